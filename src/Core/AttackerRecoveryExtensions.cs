@@ -1,0 +1,21 @@
+using UnityEngine;
+using President.Models;
+using President.Models.Herals;
+using President.Models.Defs;
+using President.CityScene.Models;
+using President.Grid;
+
+namespace Core
+{
+	/// <summary>
+	/// Queues a recovery for one building through the user's executor.
+	/// </summary>
+	static class AttackerRecoveryExtensions
+	{
+		public static AttackerBuildingRecoveryAction RecoveryBuilding(this IHasUserExecutor user, BuildingModel model)
+		{
+			var action = new AttackerBuildingRecoveryAction(model);
+			return user.Execute(action);
+		}
+	}
+}

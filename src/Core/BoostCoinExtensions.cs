@@ -1,0 +1,20 @@
+using UnityEngine;
+using President.Models;
+using President.Models.Herals;
+using President.Models.Defs;
+using President.CityScene.Models;
+
+namespace Core
+{
+	/// <summary>
+	/// Queues a coin quick-collect for one building, priced at construction.
+	/// </summary>
+	static class BoostCoinExtensions
+	{
+		public static BoostCoinAction BoostCoin(this IHasUserExecutor user, BuildingModel model)
+		{
+			var action = new BoostCoinAction(model);
+			return user.Execute(action);
+		}
+	}
+}

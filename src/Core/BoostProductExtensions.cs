@@ -1,0 +1,21 @@
+using UnityEngine;
+using President.Models;
+using President.Models.Herals;
+using President.Models.Defs;
+using President.CityScene.Models;
+using President.Grid;
+
+namespace Core
+{
+	/// <summary>
+	/// Queues a product boost for one building, priced at construction.
+	/// </summary>
+	static class BoostProductExtensions
+	{
+		public static BoostProductAction BoostProduct(this IHasUserExecutor user, BuildingModel model)
+		{
+			var action = new BoostProductAction(model);
+			return user.Execute(action);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+public enum Effects
+{
+	/// <summary>
+	/// Values are positional, so inserting an entry renumbers every entry after it.
+	/// </summary>
+	BuildComplete,
+	GetCoin,
+	GetSupport,
+	BuildingExplosion
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class MissionDetailTab : MonoBehaviour
+{
+	void Start () {
+	}
+	
+	void Update () {
+	
+	}
+
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using President.Models;
+
+using President.Views;
+using President.Controllers;
+
+/// <summary>
+/// Has no members. Its behaviour comes from Panel and the attributes.
+/// </summary>
+[IgnoreWhenNotReady]
+[UnselectGrid]
+public class PanelChoose : Panel
+{
+}

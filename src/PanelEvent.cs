@@ -1,0 +1,10 @@
+using President.Models;
+using President.Views;
+using Message;
+
+[IgnoreWhenNotReady]
+[UnselectGrid]
+public class PanelEvent : Panel
+{
+    public PanelEvent() {}
+}

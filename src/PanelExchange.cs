@@ -1,0 +1,48 @@
+using System;
+using President.Models;
+using President.Block;
+using President.Grid;
+using Message;
+using UnityEngine;
+using President.Resource;
+using President.Views;
+using President.Controllers;
+
+/// <summary>
+/// Only close is handled here; Initialize is empty.
+/// </summary>
+[HideOthers]
+[UnselectGrid]
+[IgnoreWhenNotReady]
+public class PanelExchange : Panel
+{
+    [SerializeField]
+    Scroller ExchangeList;
+
+    [SerializeField]
+    GameObject ExchangeTabPrefab;
+
+    [SerializeField]
+    float ExchangeTabSize;
+
+    [SerializeField]
+    Vector3 ExchangeTabOffset;
+
+    public enum ExchangePanelType
+    {
+        Coin,
+        Cash
+    }
+
+    public ExchangePanelType Type;
+
+
+    public void Initialize()
+    {
+    }
+
+    void Close()
+    {
+        Hide();
+    }
+}

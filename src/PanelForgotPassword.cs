@@ -1,0 +1,10 @@
+using President.Models;
+using President.Controllers;
+using Message;
+
+public class PanelForgotPassword : BasicPanel
+{
+	public PanelForgotPassword ()
+	{
+	}
+}

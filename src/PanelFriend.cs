@@ -1,0 +1,39 @@
+using UnityEngine;
+using System;
+using President.Views;
+using President.Binders;
+using President.ViewModels;
+[IgnoreWhenNotReady]
+[UnselectGrid]
+public class PanelFriend : BasicPanel{
+	public GameObject FacebookButton ;
+	public event System.Action OnSearchFriend=()=>{};
+
+	protected void Awake(){
+		if(FacebookButton != null){
+			// Assumes the button carries a BindingContext; only the button itself is null-checked.
+			FacebookButton.GetComponent<BindingContext>().SetViewModel(new FBIconViewModel(this));
+		}
+	}
+
+    void OnClose()
+    {
+        var bindingContext = GetComponent<BindingContext>();
+        if (bindingContext != null)
+        {
+            // Only a FriendListViewModel hears about the close; the panel closes either way.
+            var viewModel = bindingContext.viewModel as FriendListViewModel;
+            if (viewModel != null)
+            {
+                viewModel.OnShowClose();
+            }
+        }
+
+        this.RequestClose();
+    }
+
+    void OnBack()
+    {
+        this.RequestBack();
+    }
+}

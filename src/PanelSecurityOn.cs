@@ -1,0 +1,13 @@
+using President.Localizable;
+using President.Models;
+using President.Models.Defs;
+using President.Net;
+using President.Net.Response;
+using President.Views;
+
+/// <summary>
+/// Declares no members; behaviour comes from BasicPanel and the two attributes.
+/// </summary>
+[IgnoreWhenNotReady]
+[UnselectGrid]
+public class PanelSecurityOn : BasicPanel { }

@@ -1,0 +1,9 @@
+using UnityEngine;
+using President.Net.Response;
+
+/// <summary>
+/// Obsolete as an error, so any remaining reference fails to compile.
+/// </summary>
+[System.Obsolete("obsolete", true)]
+public class PanelStaffSelect : Panel {
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using President.Localizable;
+using President.Models;
+using President.Models.Defs;
+using President.Net.Request;
+using President.Views;
+
+/// <summary>
+/// Declares no members; behaviour comes from Panel and the two attributes.
+/// </summary>
+[IgnoreWhenNotReady]
+[UnselectGrid]
+public class PanelStorageItem : Panel {
+}

@@ -1,0 +1,22 @@
+using
+President.Localizable;
+using
+President.Localizable.Tournament;
+
+using President.Models;
+using President.Models.Defs;
+using
+President.Net.Request;
+using
+President.Net.Response;
+using President.Views;
+
+using
+TournamentService =
+  President.Models.TournamentService;
+
+using UnityEngine;
+
+[UnselectGrid, IgnoreWhenNotReady]
+public class PanelTournamentList : BasicPanel {
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+using MiniJSON;
+
+using Message = President.MessageBoxManager.Message;
+
+
+/// <summary>
+/// No members; exists so the panel can be referenced by its own type.
+/// </summary>
+public class PanelTutorialHouse : Panel
+{
+}

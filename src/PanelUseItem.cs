@@ -1,0 +1,37 @@
+using UnityEngine;
+
+using President.Localizable;
+using President.Models.Defs;
+using President.Net.Request;
+using President.Net.Response;
+
+public class PanelUseItem : Panel {
+  public GameObject m_BtnBack;
+  public GameObject m_BtnOK;
+  public Scroller   m_BuildingList;
+
+  public GameObject m_BuildingTab;
+
+  protected override void OnPanelShowing() {
+    BuildingsShow();
+  }
+
+  protected override void Update() {
+    base.Update();
+  }
+
+  private void BuildingsShow() {
+    
+  }
+
+  private void UseItem() {
+    Close();
+  }
+
+  /// <summary>
+  /// Hides the panel; within this class only UseItem reaches it.
+  /// </summary>
+  private void Close() {
+    Hide();
+  }
+}

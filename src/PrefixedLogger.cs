@@ -1,0 +1,63 @@
+using System.Diagnostics;
+
+public class PrefixedLogger
+{
+    Logger m_logger;
+    string m_prefix;
+
+    public PrefixedLogger (Logger logger, string prefix)
+    {
+	m_logger = logger;
+	m_prefix = prefix;
+    }
+
+    [Conditional("TRACE_LOG_ENABLED")]
+    public void Trace (string obj, params object[] args)
+    {
+	var categoryStash = m_logger.category;
+	try {
+	    m_logger.category = string.Format ("{0}.{1}", categoryStash, m_prefix);
+	    m_logger.Trace (obj, args);
+	} finally {
+	    m_logger.category = categoryStash;
+	}
+    }
+
+    [Conditional("DEBUG_LOG_ENABLED")]
+    public void Debug (string obj, params object[] args)
+    {
+	var categoryStash = m_logger.category;
+	try {
+	    m_logger.category = string.Format ("{0}.{1}", categoryStash, m_prefix);
+	    m_logger.Debug (obj, args);
+	} finally {
+	    m_logger.category = categoryStash;
+	}
+    }
+
+    [Conditional("WARNING_LOG_ENABLED")]
+    public void Warning (string obj, params object[] args)
+    {
+	var categoryStash = m_logger.category;
+	try {
+	    m_logger.category = string.Format ("{0}.{1}", categoryStash, m_prefix);
+	    m_logger.Warning (obj, args);
+	} finally {
+	    m_logger.category = categoryStash;
+	}
+    }
+
+    [Conditional("ERROR_LOG_ENABLED")]
+    public void Error (string obj, params object[] args)
+    {
+#if ERROR_LOG_ENABLED
+	var categoryStash = m_logger.category;
+	try {
+	    m_logger.category = string.Format ("{0}.{1}", categoryStash, m_prefix);
+	    m_logger.Error (obj, args);
+	} finally {
+	    m_logger.category = categoryStash;
+	}
+#endif
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace President.App {
+
+  public partial class RebootManager : MonoBehaviour {
+
+    List<LockerController> m_locks = new List<LockerController>();
+    bool m_waitingForResume;
+
+    System.DateTime m_lastTime;
+
+    /// <summary>
+    /// A pause counts only while authorized time is valid, and resume acts only after such a pause.
+    /// </summary>
+    void OnApplicationPause(bool paused) {
+      Debug.Log("pause: " + paused);
+      if (TimeProvider.authorizedProvider.isValid && paused == true) {
+        m_waitingForResume = true;
+        m_lastTime = TimeProvider.authorizedProvider.GetTime();
+        Core.LockerListExtensions.UnlockAll(m_locks);
+        Core.LockerListExtensions.Lock(m_locks, GameUI.Instance.visibilityLocker);
+
+      }
+      else if (!paused && m_waitingForResume) {
+        m_waitingForResume = false;
+        // Stops running coroutines so that only one Adjust runs.
+        StopAllCoroutines();
+        StartCoroutine(Adjust());
+      }
+    }
+
+    void Reboot() {
+      Application.LoadLevel("main");
+    }
+
+
+  }
+
+}

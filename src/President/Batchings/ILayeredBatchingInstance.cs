@@ -1,0 +1,7 @@
+namespace President.Batchings
+{
+    public interface ILayeredBatchingInstance
+    {
+        LayerKey GetLayerKey();
+    }
+}

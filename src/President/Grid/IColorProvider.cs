@@ -1,0 +1,7 @@
+namespace President.Grid
+{
+    public interface IColorProvider
+    {
+        ColorContainer color { get; }
+    }
+}

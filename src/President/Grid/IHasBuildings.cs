@@ -1,0 +1,9 @@
+namespace President.Grid
+{
+    using System.Collections.Generic;
+
+    public interface IHasBuildings
+    {
+        IEnumerable<Building> buildings { get; }
+    }
+}

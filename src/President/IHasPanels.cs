@@ -1,0 +1,9 @@
+namespace President
+{
+    using President.Models;
+
+    public interface IHasPanels
+    {
+        Panels panels { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace President
+{
+    using UnityEngine;
+
+    public interface IHasShape
+    {
+        Vector2 shape { get; }
+    }
+}

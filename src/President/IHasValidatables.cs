@@ -1,0 +1,9 @@
+namespace President
+{
+    using System.Collections.Generic;
+
+    public interface IHasValidatables
+    {
+        IEnumerable<IValidatable> validatables { get; }
+    }
+}

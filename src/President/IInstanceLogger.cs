@@ -1,0 +1,7 @@
+namespace President
+{
+    public interface IInstanceLogger
+    {
+        Logger logger { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace President
+{
+    public interface ILockable
+    {
+        Locker locker { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace President
+{
+    public interface IObjDeserializable
+    {
+        void Deserialize(SerializationContext ctx, object o);
+    }
+}

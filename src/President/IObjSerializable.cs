@@ -1,0 +1,7 @@
+namespace President
+{
+    public interface IObjSerializable
+    {
+        object Serialize(SerializationContext ctx);
+    }
+}

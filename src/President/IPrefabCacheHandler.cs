@@ -1,0 +1,9 @@
+namespace President
+{
+    using UnityEngine;
+
+    public interface IPrefabCacheHandler
+    {
+        void OnRelease();
+    }
+}

@@ -1,0 +1,11 @@
+namespace President
+{
+    using UnityEngine;
+
+    public interface IPrefabCacheHandlerRoot
+    {
+        void OnAcquire();
+
+        void OnRelease();
+    }
+}

@@ -1,0 +1,7 @@
+namespace President
+{
+    public interface IProgressable
+    {
+        float value { get; }
+    }
+}

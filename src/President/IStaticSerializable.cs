@@ -1,0 +1,7 @@
+namespace President
+{
+    public interface IStaticSerializable
+    {
+        void Deserialize(SerializationContext ctx, object o);
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using MsgPack.Serialization;
+using President.Networking;
+
+namespace President.Models.Apis.MatchMaking 
+{
+	/// <summary>
+	/// Always sends ready as false; the room is created without marking ready.
+	/// </summary>
+	[EntryPoint("/user-matchings/create", 
+		"プライベートマッチ用の部屋を作成する")]
+	public class Create : Api<MatchMakingModel>
+	{
+		[PostParam("multiId", "トーナメント")]
+		protected int m_tournamentId;
+
+		[PostParam("ready", "即Ready")]
+		protected bool m_ready;
+
+		[PostParam("info", "リージョンまたぎの情報")]
+		protected string m_info;
+
+		/// <summary>
+		/// model must not be null since its id is read.
+		/// </summary>
+		public Create(TournamentModel model, string info)
+		{
+			m_tournamentId = model.id;
+			m_info = info;
+			m_ready = false;
+		}
+	}
+}

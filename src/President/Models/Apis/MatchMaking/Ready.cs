@@ -1,0 +1,14 @@
+using UnityEngine;
+using MsgPack.Serialization;
+using President.Networking;
+
+namespace President.Models.Apis.MatchMaking 
+{
+	/// <summary>
+	/// Takes no parameters and returns the common UpdateModel.
+	/// </summary>
+	[EntryPoint("/user-matchings/ready", 
+		"マッチされてもいい状態であることを通知")]
+	public class Ready : Api<UpdateModel>
+	{}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using MsgPack.Serialization;
+using President.Networking;
+
+namespace President.Models.Apis.MatchMaking 
+{
+	/// <summary>
+	/// Takes no parameters and returns the room again.
+	/// </summary>
+	[EntryPoint("/user-matchings/refresh", 
+		"部屋の情報を再取得")]
+	public class Refresh : Api<MatchMakingModel>
+	{}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using MsgPack.Serialization;
+using System.Collections.Generic;
+using President.Networking;
+
+namespace President.Models.Apis 
+{
+	/// <summary>
+	/// Takes no parameters and returns the mission list.
+	/// </summary>
+	[EntryPoint("/user-missions/index")]
+	public class MissionList : Api<List<MissionModel>>
+	{}
+}

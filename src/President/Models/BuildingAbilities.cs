@@ -1,0 +1,6 @@
+namespace President.Models
+{
+	public class BuildingAbilities : CollectionManager<BuildingAbilityModel>
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace President.Models
+{
+    using President.App;
+
+    public enum BuildingMatcherState
+    {
+        ANY,
+        COMPLETED,
+        INCOMPLETED
+    }
+}

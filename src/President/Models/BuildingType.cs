@@ -1,0 +1,9 @@
+namespace President.Models
+{
+    public enum BuildingType
+    {
+        NONE,
+        OBJECT,
+        USER
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using Message;
+
+namespace President.Models {
+	[StaticSerializable]
+	[SubClass(ConditionType.BUYOUTBATTLEFIRST)]
+	public class BuyoutBattleFirstCondition : TargetUserCondtion, IStaticSerializable {
+		/// <summary>
+		/// Keys are optional. A missing key leaves that field unchanged.
+		/// </summary>
+		void IStaticSerializable.Deserialize(SerializationContext ctx, object o) {
+			var dict = o as Dictionary<string, object>;
+			object obj = null;
+			if (dict.TryGetValue("id", out obj))
+				id = Convert.ToInt32(obj);
+			if (dict.TryGetValue("value", out obj))
+				m_value = new XorInt(Convert.ToInt32(obj), ctx);
+			if (dict.TryGetValue("incrementable", out obj))
+				incrementable = Convert.ToBoolean(obj);
+		}
+
+
+		public override string GetDescription() {
+			return string.Format(GameString.GetString(Common_msg.MISSION_TRIGGER_COIN), GetTargetValue());
+		}
+
+		public override SpriteRepresentation GetIcon() { return SpriteRepresentation.UI("CB_UI_Icon_Coin02_A_001"); }
+
+		/// <summary>
+		/// Always reports 1, so the result depends only on the target in the base class.
+		/// </summary>
+		public override int GetCurrentValue(UserModel user) {
+			return 1;
+		}
+	}
+}

@@ -1,0 +1,62 @@
+#define LOG_ENABLED
+
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using President.Models.Defs;
+
+namespace President.Models
+{
+	[SubClass(ConditionType.CONNECT_FACEBOOK)]
+	[StaticSerializable]
+	public class ConnectFacebookCondition : TargetUserCondtion, IStaticSerializable
+	{
+		
+		public ConnectFacebookCondition () : base ()
+		{
+		}
+		
+		#region IStaticSerializable implementation
+		void IStaticSerializable.Deserialize (SerializationContext ctx, object o)
+		{
+			var dic = o as Dictionary<string, object>;
+			object val = null;
+			if( dic.TryGetValue("id", out val) ){
+				id = Convert.ToInt32( val );
+			}
+			
+			if( dic.TryGetValue("value", out val) ){
+				m_value = new XorInt( Convert.ToInt32( val ), ctx );
+			}
+			if( dic.TryGetValue("incrementable", out val) ){
+				incrementable = Convert.ToBoolean( val );
+			}
+			
+		}
+		#endregion
+				
+		/// <summary>
+		/// FacebookController.Instance must exist whenever progress is read. This reads the
+		/// controller's login state rather than a Session flag, giving 1 or 0.
+		/// </summary>
+		public override int GetCurrentValue (UserModel user)
+		{
+			
+			return FacebookController.Instance.isLoggedIn ? 1 : 0;
+		}
+		
+		
+		public override string GetDescription ()
+		{
+			// The target value fills the first placeholder of the localized format. A format
+			// without a placeholder simply ignores it.
+			return string.Format( GameString.GetString( Message.Common_msg.MISSION_TRIGGER_CONNECT_FACEBOOK ), this.GetTargetValue());
+		}
+		public override SpriteRepresentation GetIcon ()
+		{
+			return SpriteRepresentation.UI( "CB_UI_Icon_Approve01_A_001" );
+		}
+		
+	}
+
+}

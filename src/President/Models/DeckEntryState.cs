@@ -1,0 +1,11 @@
+namespace President.Models
+{
+    using President.App;
+
+    public enum DeckEntryState
+    {
+        BUILDING,
+        BUILDING_PARAM,
+        MISSING
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace President.Models.Defs
+{
+	[StaticSerializable]
+	public class VariationColor : IStaticSerializable 
+	{
+		/// <summary>
+		/// The "id" key holds the colour's name, read through a TranslateModel.
+		/// </summary>
+		[SerializableField("id")]
+		protected TranslateModel m_name;
+		public string name { get { return (string)m_name; } }
+		[SerializableField("color")]
+		protected ColorModel m_color;
+		public Color color { get { return m_color.color; } }
+	}
+}

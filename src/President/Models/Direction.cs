@@ -1,0 +1,10 @@
+namespace President.Models
+{
+    public enum Direction
+    {
+        UL,
+        UR,
+        BL,
+        BR
+    }
+}

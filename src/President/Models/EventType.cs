@@ -1,0 +1,9 @@
+namespace President.Models
+{
+    public enum EventType
+    {
+        NOTIMPL,
+        CAPTURE,
+        SHOP
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using Message;
+
+namespace President.Models {
+	[StaticSerializable]
+	[SubClass(ConditionType.GOLD)]
+	public class GoldCondition : TargetUserCondtion, IStaticSerializable {
+		/// <summary>
+		/// Keys are optional. A missing key leaves that field unchanged.
+		/// </summary>
+		void IStaticSerializable.Deserialize(SerializationContext ctx, object o) {
+			var dict = o as Dictionary<string, object>;
+			object obj = null;
+			if (dict.TryGetValue("id", out obj))
+				id = Convert.ToInt32(obj);
+			if (dict.TryGetValue("value", out obj))
+				m_value = new XorInt(Convert.ToInt32(obj), ctx);
+			if (dict.TryGetValue("incrementable", out obj))
+				incrementable = Convert.ToBoolean(obj);
+		}
+
+
+		public override string GetDescription() {
+			return string.Format(GameString.GetString(Common_msg.MISSION_TRIGGER_GOLD), GetTargetValue());
+		}
+
+		public override string GetSkillDescription() {
+			// AddPlural gets the same target, so the word form matches the number shown.
+			return string.Format(GameString.GetString(Common_msg.PASSIVESKILL_TRIGGER_GOLD), GetTargetValue()).AddPlural(GetTargetValue());
+		}
+
+		public override SpriteRepresentation GetIcon() { return SpriteRepresentation.UI("CB_UI_Icon_Cash01_A_001"); }
+
+		/// <summary>
+		/// Reports the raw gold amount, compared against the target in the base class.
+		/// </summary>
+		public override int GetCurrentValue(UserModel user) {
+			return user.gold;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace President.Models
+{
+    public enum GroundType
+    {
+        NORMAL,
+        RIVER
+    }
+}

@@ -1,0 +1,60 @@
+#define LOG_ENABLED
+
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using President.Models.Defs;
+
+namespace President.Models
+{
+	[SubClass(ConditionType.HAPPENING_INFRA_DOWN)]
+	[StaticSerializable]
+	public class HappeningInfraDownCondition : TargetUserCondtion, IStaticSerializable
+	{
+		
+		public HappeningInfraDownCondition () : base ()
+		{
+		}
+		
+		#region IStaticSerializable implementation
+		void IStaticSerializable.Deserialize (SerializationContext ctx, object o)
+		{
+			var dic = o as Dictionary<string, object>;
+			object val = null;
+			if( dic.TryGetValue("id", out val) ){
+				id = Convert.ToInt32( val );
+			}
+			
+			if( dic.TryGetValue("value", out val) ){
+				m_value = new XorInt( Convert.ToInt32( val ), ctx );
+			}
+			if( dic.TryGetValue("incrementable", out val) ){
+				incrementable = Convert.ToBoolean( val );
+			}
+			
+		}
+		#endregion
+				
+		/// <summary>
+		/// Reads recoverInfraDown, so it counts a recovery rather than the outage itself. It gives
+		/// 1 or 0, so targets above 1 are unreachable.
+		/// </summary>
+		public override int GetCurrentValue (UserModel user)
+		{
+			return Session.current.recoverInfraDown ? 1 : 0;
+		}
+		
+		
+		public override string GetDescription ()
+		{
+			// The target value fills the first placeholder of the localized format. A format
+			// without a placeholder ignores it.
+			return string.Format( GameString.GetString( Message.Common_msg.MISSION_TRIGGER_INFRA_DOWN ), this.GetTargetValue());
+		}
+		public override SpriteRepresentation GetIcon ()
+		{
+			return SpriteRepresentation.UI( "CB_UI_Icon_Approve01_A_001" );
+		}
+	}
+
+}

@@ -1,0 +1,9 @@
+namespace President.Models
+{
+    public enum HappeningMobType
+    {
+        NOT_TRIGGER,
+        DURING,
+        COMPLETE
+    }
+}

@@ -1,0 +1,7 @@
+namespace President.Models
+{
+    public interface IGetObjectByHash
+    {
+        object GetObjectByHash(string hash);
+    }
+}

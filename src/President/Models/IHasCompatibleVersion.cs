@@ -1,0 +1,7 @@
+namespace President.Models
+{
+    public interface IHasCompatibleVersion
+    {
+        int compatibleVersion { get; }
+    }
+}

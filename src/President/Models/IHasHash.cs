@@ -1,0 +1,7 @@
+namespace President.Models
+{
+    public interface IHasHash
+    {
+        string hash { get; }
+    }
+}

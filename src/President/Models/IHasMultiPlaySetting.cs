@@ -1,0 +1,8 @@
+namespace President.Models
+{
+    public interface IHasMultiPlaySetting
+    {
+        string host { get; }
+        string token { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace President.Models
+{
+    public interface IHasPrice
+    {
+        PriceModel price { get; }
+    }
+}

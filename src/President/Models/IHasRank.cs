@@ -1,0 +1,7 @@
+namespace President.Models
+{
+    public interface IHasRank
+    {
+        int rank { get; set; }
+    }
+}

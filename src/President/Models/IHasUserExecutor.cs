@@ -1,0 +1,9 @@
+namespace President.Models
+{
+    public interface IHasUserExecutor
+    {
+        Executor<UserModel> executor { get; }
+
+        UserModel GetProxyUser();
+    }
+}

@@ -1,0 +1,7 @@
+namespace President.Models
+{
+    public interface IHasUserId
+    {
+        int id { get; }
+    }
+}

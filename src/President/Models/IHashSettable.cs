@@ -1,0 +1,7 @@
+namespace President.Models
+{
+    public interface IHashSettable
+    {
+        void SetHash(string hash);
+    }
+}

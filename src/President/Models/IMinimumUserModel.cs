@@ -1,0 +1,8 @@
+namespace President.Models
+{
+    public interface IMinimumUserModel
+    {
+        int id { get; }
+        string name { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace President.Models
+{
+    public interface INpcParameter
+    {
+        int npcDuration { get; }
+
+        float npcDurationError { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace President.Models
+{
+    public interface IPlacementCondition
+    {
+        BuildingModel GetTarget(UserModel user);
+    }
+}

@@ -1,0 +1,7 @@
+namespace President.Models
+{
+    public interface ISessionCreationHandler
+    {
+        void OnSessionCreate();
+    }
+}

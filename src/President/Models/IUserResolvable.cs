@@ -1,0 +1,14 @@
+namespace President.Models
+{
+    using President.Models.Users;
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// The two indexers map the same lookup by either a user Ref or a UserModel.
+    /// </summary>
+    public interface IUserResolvable
+    {
+        List<BuildingModel> this[Ref user] { get; }
+        List<BuildingModel> this[UserModel user] { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace President.Models
+{
+    public enum InAppNotificationType
+    {
+        NONE,
+        LOGIN,
+        VISIT,
+        HAPPENING
+    }
+}

@@ -1,0 +1,12 @@
+namespace President.Models
+{
+    public enum LogCategory
+    {
+        NONE,
+        FRIEND,
+        PANIC,
+        NEWS,
+        EVENT,
+        MATCHING
+    }
+}

@@ -1,0 +1,12 @@
+namespace President.Models
+{
+    public enum LogIcon
+    {
+        NONE,
+        CAT,
+        GOLDMINE,
+        CRIME,
+        FIRE,
+        PLAGUE
+    }
+}

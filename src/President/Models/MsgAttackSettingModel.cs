@@ -1,0 +1,7 @@
+namespace President.Models {
+    public class MsgAttackSettingModel : MsgSettingModel {
+        public MsgAttackSettingModel() {
+            // nop
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace President.Models {
+    public class MsgMultiSettingModel : MsgSettingModel {
+        public MsgMultiSettingModel() {
+            // nop
+        }
+    }
+}

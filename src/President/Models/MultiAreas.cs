@@ -1,0 +1,16 @@
+using President.Grid;
+using UnityEngine;
+using Glibs;
+
+namespace President.Models
+{
+	/// <summary>
+	/// Collection of AreaModel entries with no behaviour beyond CollectionManager.
+	/// </summary>
+	public class MultiAreas : CollectionManager<AreaModel>
+	{
+		public MultiAreas() : base()
+		{
+		}
+	}
+}

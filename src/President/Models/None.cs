@@ -1,0 +1,10 @@
+using UnityEngine;
+
+//なにもねー
+namespace President.Models {
+    public class None {
+        public None() {
+            // nop
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace President.Models
+{
+    public enum PresentType
+    {
+        NONE,
+        BUILDING,
+        ITEM,
+        COIN,
+        GOLD,
+        POINT,
+        STAFF
+    }
+}

@@ -1,0 +1,10 @@
+namespace President.Models
+{
+    public enum PvPSkillEvent
+    {
+        LOSING,
+        COIN,
+        BOMB,
+        CHANGE_OWNER
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using UnityEngine;
+using System.Collections.Generic;
+using Network;
+using Network.RequestParam;
+using Message;
+using Message.Core;
+
+namespace President.Models.Skills
+{
+	/// <summary>
+	/// Registered under ENERGY_ELECTRIC_COUNT_UP. It adds a flat amount of power that does not
+	/// depend on the base value.
+	/// </summary>
+	[SubClass(PassiveSkillType.ENERGY_ELECTRIC_COUNT_UP)]
+	[StaticSerializable]
+	public class EnergyElectricCountUpPassiveSkill : EnergyElectricPassiveSkill,  IStaticSerializable
+	{
+		public EnergyElectricCountUpPassiveSkill() : base(){}
+		/// <summary>
+		/// Needs "skillParam", "skillId" and "condition"; the other keys are optional. skillParam
+		/// must be non-null before GetEffectElectricValue is called.
+		/// </summary>
+		void IStaticSerializable.Deserialize(SerializationContext ctx, object o) {
+			Dictionary<string, object> dict = o as Dictionary<string, object>;
+			object value = null;
+			value = dict["skillParam"];
+			m_skillParam = (President.Models.Defs.BuildingPassiveSkill.SkillParam)ObjSerializer.DeserializeImpl(ctx, typeof(President.Models.Defs.BuildingPassiveSkill.SkillParam), value);
+			if(dict.TryGetValue("level", out value)) {
+				m_level = new XorInt(System.Convert.ToInt32(value), ctx);
+			}
+			value = dict["skillId"];
+			m_DescDef = new Def<President.Models.Defs.PassiveSkillDef>.Ref(new XorInt(System.Convert.ToInt32(value), ctx));
+			value = dict["condition"];
+			m_condition = (Condition)ObjSerializer.DeserializeObject(ctx, typeof(Condition),value);
+			if(dict.TryGetValue("effectedBuildingType", out value)) {
+				m_effectedBuildingType = (Services.Skills.PassiveSkillHelper.EffectedBuildingType)(int)ObjSerializer.DeserializeEnum(ctx, typeof(Services.Skills.PassiveSkillHelper.EffectedBuildingType),value);
+			}
+			if(dict.TryGetValue("description", out value)) {
+				m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel),value);
+			}
+		}
+		
+		public override int GetEffectElectricValue(int basePower)
+		{
+			// basePower is ignored, and the value is rounded to even, so 2.5 becomes 2 and 3.5
+			// becomes 4.
+			return Mathf.RoundToInt(skillParam.value);
+		}
+	}
+}

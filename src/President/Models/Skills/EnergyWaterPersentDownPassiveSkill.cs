@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+using System.Collections.Generic;
+using Network;
+using Network.RequestParam;
+using Message;
+using Message.Core;
+
+namespace President.Models.Skills
+{
+	/// <summary>
+	/// Registered under ENERGY_WATER_PERSENT_DOWN. It removes the given percentage of the base
+	/// water output and returns it as a negative delta.
+	/// </summary>
+	[StaticSerializable]
+	[SubClass(PassiveSkillType.ENERGY_WATER_PERSENT_DOWN)]
+	public class EnergyWaterPersentDownPassiveSkill : EnergyWaterPassiveSkill,  IStaticSerializable
+	{
+		public EnergyWaterPersentDownPassiveSkill() : base(){}
+		/// <summary>
+		/// A missing "skillParam", "skillId" or "condition" throws; the three optional keys keep
+		/// their defaults when absent.
+		/// </summary>
+		void IStaticSerializable.Deserialize(SerializationContext ctx, object o) {
+			Dictionary<string, object> dict = o as Dictionary<string, object>;
+			object value = null;
+			value = dict["skillParam"];
+			m_skillParam = (President.Models.Defs.BuildingPassiveSkill.SkillParam)ObjSerializer.DeserializeImpl(ctx, typeof(President.Models.Defs.BuildingPassiveSkill.SkillParam), value);
+			if(dict.TryGetValue("level", out value)) {
+				m_level = new XorInt(System.Convert.ToInt32(value), ctx);
+			}
+			value = dict["skillId"];
+			m_DescDef = new Def<President.Models.Defs.PassiveSkillDef>.Ref(new XorInt(System.Convert.ToInt32(value), ctx));
+			value = dict["condition"];
+			m_condition = (Condition)ObjSerializer.DeserializeObject(ctx, typeof(Condition),value);
+			if(dict.TryGetValue("effectedBuildingType", out value)) {
+				m_effectedBuildingType = (Services.Skills.PassiveSkillHelper.EffectedBuildingType)(int)ObjSerializer.DeserializeEnum(ctx, typeof(Services.Skills.PassiveSkillHelper.EffectedBuildingType),value);
+			}
+			if(dict.TryGetValue("description", out value)) {
+				m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel),value);
+			}
+		}
+		
+		public override int GetEffectWaterValue(int baseWater)
+		{
+			// Rounded and then negated, so base 200 at 15 gives -30.
+			return -Mathf.RoundToInt(baseWater * skillParam.value / 100f);
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using President.Models.Defs;
+
+namespace President.Models.Skills
+{
+	/// <summary>
+	/// 配置時に指定した豆電球を電力値を増減する（%+）
+	/// </summary>
+	[SubClass(PassiveSkillType.PLACE_FIELDTYPE_ENERGY_ELECTRIC_PERSENT_UP)]
+	public class PlaceFieldTypeElectricityPercentUpPassiveSkill : PlaceFieldTypeElectricityPassiveSkill
+	{
+		/// <summary>
+		/// Percent increase: the rounded value, e.g. 10.4 gives 10.
+		/// </summary>
+		public override int GetElectricityRate()
+		{
+			return Round.ToInt(skillParam.value);
+		}	
+	}
+}

@@ -1,0 +1,48 @@
+using Draradex.LiveHelpers;
+using System;
+using System.Linq;
+using UI;
+
+namespace President.Models.Skills
+{	
+	/// <summary>
+	/// Skill that rescues happenings around the building.
+	/// </summary>
+	[StaticSerializable]
+	[SubClass(SkillType.SUPPORT_HAPPENING)]
+	public class SupportHappeningHpSkill : HappeningBuildingActiveSkill, IStaticSerializable
+	{
+		void IStaticSerializable.Deserialize(SerializationContext ctx, object o)
+		{
+			var dict = o as System.Collections.Generic.Dictionary<string, object>;
+			object obj = null;
+			obj = dict["skillParam"];
+			var skillParam_dictionary_obj_ = (HappeningBuildingActiveSkill.HappeningSkillParam)(ObjSerializer.DeserializeImpl(ctx, typeof(HappeningBuildingActiveSkill.HappeningSkillParam),obj)); m_skillParam = skillParam_dictionary_obj_;
+			obj = dict["skillId"];
+			var skillId_dictionary_obj_ = new Def<President.Models.Defs.ActiveSkillDef>.Ref((new XorInt(Convert.ToInt32(obj),ctx))); m_DescDef = skillId_dictionary_obj_;
+			obj = dict["coolTime"];
+			var coolTime_dictionary_obj_ = (ScalableTimeSpan)(ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan),obj)); m_coolTime = coolTime_dictionary_obj_;
+		}
+
+		public override void Invoke(BuildingModel building)
+		{
+			var user = Session.current.user;
+			
+			// Rechecks the condition at invoke time. If nothing around the building has a
+			// happening, it shows the first not-invokable message and calls PrepareActiveSkill
+			// instead of rescuing.
+			if(IsInvocable(user, building)){
+				Logic.RescueLogic.Rescue(user, building);
+			}else{
+				var message = descDef.staff.notInvokableMessages[0];
+				GameUI.Instance.ShowAlertDialog(message, () => {});
+				building.PrepareActiveSkill();
+			}
+		}
+		
+		public override bool IsInvocable(UserModel invoker, BuildingModel building)
+		{
+			return building.GetRescueBuildings().Where(x => x.hasHappening).Any();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace President.Networking.MultiPlayManagerStates
+{
+	/// <summary>
+	/// Idle state with no behaviour of its own; connection failures return here.
+	/// </summary>
+	public class InitialState : Base
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace President.Networking
+{
+	public class OverwriteFieldAttribute : Attribute
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace President
+{
+	/// <summary>
+	/// Marks a type that TryLock, TryUnlock and Lockable skip.
+	/// </summary>
+	public class DontLockAttribute : Attribute
+	{}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using President.Tutorial.Defs;
+using LitJson;
+using President.Grid;
+using President.Def;
+using President.Models;
+
+namespace President.Tutorial.Defs
+{
+	[SubClassAttribute(TutorialInstructionType.ARROW_ON_BUILDING)]
+	[DescribeAttribute("矢印/フィールド上の建物に出す")]
+	public class ArrowOnBuildingInstruction : ArrowInstruction
+	{
+		[SerializableField("matcher")]
+		BuildingMatcher m_matcher;
+		public BuildingMatcher matcher { get { return m_matcher; } }
+	}
+
+}

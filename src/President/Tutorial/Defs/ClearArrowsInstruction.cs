@@ -1,0 +1,18 @@
+using UnityEngine;
+using President.Tutorial.Defs;
+using LitJson;
+using President.Grid;
+using President.Def;
+
+namespace President.Tutorial.Defs
+{
+	[SubClassAttribute(TutorialInstructionType.CLEAR_ARROWS)]
+	[DescribeAttribute("矢印/全部消す")]
+	public class ClearArrowsInstruction: TutorialInstruction
+	{
+		public override void Execute(TutorialController controller)
+		{
+			controller.ClearArrow();
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using President.Models;
+using President.Models.Defs;
+using Farm;
+using Timer = Farm.Timer;
+using President.Grid;
+using President.Tweening;
+
+namespace President.Tutorial.Defs
+{
+    [SubClass(TutorialInstructionType.START_CREATE_NPC_MOB)]
+    [Describe("サプライズ/金脈のNPCモブ発生フラグをTRUEにする")]
+    public class StartCreateNpcMobInstruction : TutorialInstruction
+    {
+        public override void Execute(TutorialController controller)
+        {
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+using Helpshift;
+using MiniJSON;
+
+using President;
+using President.Grid;
+using President.Models;
+using President.Models.Defs;
+using President.Views;
+
+using Message = President.MessageBoxManager.Message;
+
+using President.Tutorial.Defs;
+
+
+namespace President.Tutorial {
+	/// <summary>
+	/// Matches every grid arrow instruction; the arrow itself places at the grid position named by
+	/// the instruction.
+	/// </summary>
+	public class GridArrowReceipter : TutorialArrowReceipter {
+
+        public override bool Match(ArrowInstruction inst)
+		{
+			return (inst as ArrowOnGridInstruction) != null;
+		}
+
+		public override bool ShouldShow()
+        {
+            return true;
+        }
+	}
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using President.Grid;
+using UnityEngine;
+using President.Models;
+
+namespace President.ViewModels
+{
+	class Resource : DataSource
+	{
+	}
+
+	class Support : DataSource
+	{
+		/// <summary>
+		/// Yields no points, so this source contributes nothing to the overlay.
+		/// </summary>
+		public override IEnumerable<STuple<Vector2, Color>> Generate(UserModel user)
+		{
+			yield break;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using president.uiLib;
+
+namespace President.Views {
+	public class NumericValueFormatter {
+
+		public static string FormatNumericSeparatorForGameUI(object num) {
+			// Groups thousands and keeps up to five decimals without trailing zeros: 1234.5 gives
+			// "1,234.5".
+			return string.Format("{0:#,##0.#####}",num);
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty MonoBehaviour with no fields or logic.
+/// </summary>
+public class SocialSendConnectingStatusAction : MonoBehaviour
+{
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using FixedPoint;
+
+/// <summary>
+/// Has no behaviour; Start and Update are empty.
+/// </summary>
+public class TroubleEffect : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

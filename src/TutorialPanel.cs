@@ -1,0 +1,18 @@
+using UnityEngine;
+using President.Models;
+
+using President.Controllers;
+using President.App;
+using President.Views;
+
+public class TutorialPanel : Panel
+{
+    /// <summary>
+    /// Closing only hides the panel through Hide.
+    /// </summary>
+    private void Close()
+    {
+        Hide();
+    }
+
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using System;
+using President;
+using UniLinq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using BestHTTP;
+using President.Models;
+using President.Controllers;
+using President.Resource;
+
+/// <summary>
+/// Public state only. This component has no behaviour of its own.
+/// </summary>
+public class Worker : MonoBehaviour
+{
+	public BuildingBar progress;
+	
+	public int 			ProductID;
+	public TimeSpan		ProductTime;
+	public DateTime 	StartTime;
+	public TimeSpan 	WorkTime;
+	
+	public bool 		IsStart;
+	public bool 		IsCompleted;
+	public GameObject	Building;
+	public ItemModel Item;
+}
