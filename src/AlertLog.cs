@@ -40,7 +40,7 @@ public class AlertLog : Singleton<AlertLog>
 		{
 			// Every TextMesh under the prefab gets the same text, for example a shadow and its
 			// face.
-			A.dj.SetText(textMesh, message, string.Empty);
+			TextMeshUtility.SetText(textMesh, message, string.Empty);
 		}
 
 		return alert_message;
@@ -84,7 +84,7 @@ public class AlertLog : Singleton<AlertLog>
 		var textMeshes = alert_obj.GetComponentsInChildren<TextMesh>();
 		foreach (var textMesh in textMeshes)
 		{
-			A.dj.SetText(textMesh, message, string.Empty);
+			TextMeshUtility.SetText(textMesh, message, string.Empty);
 		}
 		
 		return alert_message;

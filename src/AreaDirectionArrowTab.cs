@@ -95,7 +95,7 @@ public class AreaDirectionArrowTab : MonoBehaviour
 		button.transform.FindChild("ArrowButton").gameObject.SetActiveWeak(!isLocked);
 
 		var icon = button.transform.FindChild("ArrowImage").FindChild("LogoImage").GetComponent<tk2dSprite>();
-		A.pr.SetSprite(icon, def.logoImage);
+		President.tk2dSpriteExtensions.SetSprite(icon, def.logoImage);
 		icon.color = isLocked ? Color.gray : Color.white;
 	}
 

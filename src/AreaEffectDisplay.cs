@@ -87,7 +87,7 @@ public class AreaEffectDisplay : MonoBehaviour {
 		{
 			var icon = m_icons[(int)type].GetComponentInChildren<tk2dSprite>();
 			// m_item must be set whenever the list contains ITEM.
-			A.pr.SetSprite(icon, m_item.icon);
+			President.tk2dSpriteExtensions.SetSprite(icon, m_item.icon);
 		}
 	}
 }

@@ -171,7 +171,7 @@ public class BuildingBar : MonoBehaviour
 			tk2dSprite componentInChildren = progressIcon.GetComponentInChildren<tk2dSprite>();
 			if (null != componentInChildren)
 			{
-				Core.SpriteExtensions.SetSprite(componentInChildren, sp, false, 0f, false);
+				President.tk2dSpriteExtensions.SetSprite(componentInChildren, sp, false, 0f, false);
 			}
 		}
 	}

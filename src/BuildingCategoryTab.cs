@@ -29,13 +29,13 @@ public class BuildingCategoryTab : MonoBehaviour
 			{
 				// Pickup takes precedence and ignores m_group entirely.
 				foreach (var sprite in m_sprite)
-					A.pr.SetSprite(sprite, ConstantsDef.Instance.pickupCategoryIcon);
+					President.tk2dSpriteExtensions.SetSprite(sprite, ConstantsDef.Instance.pickupCategoryIcon);
 			}
 			else if (group != null)
 			{
 				foreach (var sprite in m_sprite)
 				{
-					A.pr.SetSprite(sprite, group.icon);
+					President.tk2dSpriteExtensions.SetSprite(sprite, group.icon);
 				}
 			}
 		}

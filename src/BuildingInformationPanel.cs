@@ -27,7 +27,7 @@ public class BuildingInformationPanel : Panel
 		Electricity.text = _format(building.GetElectricity());
 		Description.text = building.def.description;
 
-		pr.SetSprite(Image, building.def.icon, false, 0f, false);
+		President.tk2dSpriteExtensions.SetSprite(Image, building.def.icon, false, 0f, false);
 	}
 
 	/// <summary>

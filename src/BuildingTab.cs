@@ -111,12 +111,12 @@ public class BuildingTab : Scroller.ScrollObject
 		
 		SetupCost(store);
 
-        A.dj.SetText(TextName, store.name);
+        TextMeshUtility.SetText(TextName, store.name);
 		// The required level is shown as a population figure, both in the lock message and in
 		// TextCost[6].
-		A.dj.SetText(TextPeopleCondition, string.Format("人口{0}人以上で解放されます。",
+		TextMeshUtility.SetText(TextPeopleCondition, string.Format("人口{0}人以上で解放されます。",
 			A.my.GetPeople(store.requiredLevel)));
-		A.dj.SetText(TextCost[6], A.my.GetPeople(store.requiredLevel) + "人");
+		TextMeshUtility.SetText(TextCost[6], A.my.GetPeople(store.requiredLevel) + "人");
 		
 		if (CheckLevel(user, store))
 		{
@@ -128,7 +128,7 @@ public class BuildingTab : Scroller.ScrollObject
 			
 		foreach (var image in Images)
 		{
-			A.pr.SetSprite(image, store.icon);
+			President.tk2dSpriteExtensions.SetSprite(image, store.icon);
 		}
 		
 		if (store is StoreBuildingDef)
@@ -155,17 +155,17 @@ public class BuildingTab : Scroller.ScrollObject
 		// three at zero, the old text and icon stay.
 		if (price.coin > 0)
 		{
-			A.dj.SetText(TextCost[4], price.coin.ToString());
+			TextMeshUtility.SetText(TextCost[4], price.coin.ToString());
 			ToggleCost(Coin);
 		}
 		else if (price.gold > 0)
 		{
-			A.dj.SetText(TextCost[4], price.gold.ToString());
+			TextMeshUtility.SetText(TextCost[4], price.gold.ToString());
 			ToggleCost(Gold);
 		}
 		else if (price.point > 0)
 		{
-			A.dj.SetText(TextCost[4], price.point.ToString());
+			TextMeshUtility.SetText(TextCost[4], price.point.ToString());
 			ToggleCost(BattlePoint);
 		}
 		
@@ -212,11 +212,11 @@ public class BuildingTab : Scroller.ScrollObject
 		Water.SetActive(true);
 		Time.SetActive(true);
 		
-		A.dj.SetText(TextCost[1], FormatParam(temp.GetWater() - temp.GetNeedWater()));
-		A.dj.SetText(TextCost[2], FormatParam(temp.GetElectricity() - temp.GetNeedElectricity()));
-		A.dj.SetText(TextCost[5], LanguageHelper.FormatTimeSpan(temp.GetNeedTime()));
-		A.dj.SetText(TextCost[7], FormatParam(temp.GetIncreaseCoin()));
-		A.dj.SetText(TextCost[8], LanguageHelper.FormatTimeSpan(temp.GetIncreaseTime()));
+		TextMeshUtility.SetText(TextCost[1], FormatParam(temp.GetWater() - temp.GetNeedWater()));
+		TextMeshUtility.SetText(TextCost[2], FormatParam(temp.GetElectricity() - temp.GetNeedElectricity()));
+		TextMeshUtility.SetText(TextCost[5], LanguageHelper.FormatTimeSpan(temp.GetNeedTime()));
+		TextMeshUtility.SetText(TextCost[7], FormatParam(temp.GetIncreaseCoin()));
+		TextMeshUtility.SetText(TextCost[8], LanguageHelper.FormatTimeSpan(temp.GetIncreaseTime()));
 
 		// Info(詳細)の処理
 		Info.SetActive(false);
@@ -227,7 +227,7 @@ public class BuildingTab : Scroller.ScrollObject
 		{
 			TextBuyableCount.gameObject.SetActive(true);
 			var exLimit = user.GetBuyableNum(building, Session.current, user.effectiveLevel);
-			A.dj.SetText(TextBuyableCount, string.Format(GameString.GetString(Message.Common_msg
+			TextMeshUtility.SetText(TextBuyableCount, string.Format(GameString.GetString(Message.Common_msg
 				.BUILD_BUYABLE_LIMIT), exLimit));
 			// Reaching the buy limit blocks building and reddens the price, just like a shortage.
 			if (exLimit <= 0)
@@ -270,13 +270,13 @@ public class BuildingTab : Scroller.ScrollObject
 			// Products needs enough entries for the total.
 			foreach (var item in building.defaultParam.GetGenerateItems())
 			{
-				A.pr.SetSprite(Products[i], item.item.icon);
+				President.tk2dSpriteExtensions.SetSprite(Products[i], item.item.icon);
 				i++;
 			}
 			
 			foreach (var item in temp.GetProductItems())
 			{
-				A.pr.SetSprite(Products[i], item.item.icon);
+				President.tk2dSpriteExtensions.SetSprite(Products[i], item.item.icon);
 				i++;
 			}
 			

@@ -22,7 +22,7 @@ public abstract class ButtonBase : Control
 		{
 			foreach (TextMesh textMesh in this.Names)
 			{
-				TextService.dj.SetText(textMesh, value, string.Empty);
+				TextMeshUtility.SetText(textMesh, value, string.Empty);
 			}
 		}
 	}

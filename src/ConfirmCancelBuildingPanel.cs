@@ -22,7 +22,7 @@ public class ConfirmCancelBuildingPanel : Panel
 		m_targetBuilding = GridInput.Instance.selectedBuilding;
 		// A latest buyout for this building switches the title from building cancel to buyout
 		// cancel.
-		A.dj.SetText(message, Session.current.buyouts.GetLatestBuyoutModel(m_targetBuilding.buildingModel)!=null ? GameString.GetString(Message.Common_msg.BUYOUT_CANCEL_TITLE) : GameString.GetString(Message.Common_msg.BUILDING_CANCEL_TITLE), string.Empty);
+		TextMeshUtility.SetText(message, Session.current.buyouts.GetLatestBuyoutModel(m_targetBuilding.buildingModel)!=null ? GameString.GetString(Message.Common_msg.BUYOUT_CANCEL_TITLE) : GameString.GetString(Message.Common_msg.BUILDING_CANCEL_TITLE), string.Empty);
 	}
 
 	protected void Close()

@@ -14,7 +14,7 @@ public class ConfirmSellBuildingPanel : Panel
 	/// </summary>
 	public void SetModel(BuildingModel model)
 	{
-		A.dj.SetText(Cost, model.sellPrice.coin.ToString(), string.Empty);
+		TextMeshUtility.SetText(Cost, model.sellPrice.coin.ToString(), string.Empty);
 	}
 
 	public void SetAction(System.Action yesAction, System.Action noAction)

@@ -113,7 +113,7 @@ public class ConstructButtons : MonoBehaviour
 	
 	var commitAvailable = SingletonBehaviour<GridFacade>.Instance.features [FeatureType.COMMIT_PLOT].isAvailable;
 	if( buyableNum < int.MaxValue ) {
-	    A.dj.SetText ( RemainingNumText, buyableNum.ToString(CultureInfo.InvariantCulture ), string.Empty);
+	    TextMeshUtility.SetText ( RemainingNumText, buyableNum.ToString(CultureInfo.InvariantCulture ), string.Empty);
 	    RemainingNumText.color = buyableNum > 0 ? Color.white : Color.red;
 	    // Commit is disabled once no purchases remain, even when the feature allows it.
 	    RefreshButton (Attept, commitAvailable && buyableNum > 0);

@@ -441,7 +441,7 @@ public class ExpStarController : Singleton<ExpStarController>
 
 		// The gold icon is a fixed UI sprite set straight away, so the callback runs immediately.
 		SpriteRepresentation sprite = SpriteRepresentation.UI( "CB_UI_Icon_Cash01_A_001" );
-		A.pr.SetSprite( icon.Sprite.GetComponent<tk2dSprite>(), sprite );
+		President.tk2dSpriteExtensions.SetSprite( icon.Sprite.GetComponent<tk2dSprite>(), sprite );
 		loaded.Invoke( icon );
 	}
 }

@@ -1473,13 +1473,13 @@ public partial class GameUI : Panel, IHasStateHolder {
 		panel.SetButton( result );
 		// The title is set per shortage. Any other result keeps the prefab's title.
 		if( result == PayableResult.InsufficientCoin ) {
-			TextExtensions.SetText( panel.title,GameString.GetString( Message.Common_msg.INSUFFICIENT_COIN ),string.Empty );
+			TextMeshUtility.SetText( panel.title,GameString.GetString( Message.Common_msg.INSUFFICIENT_COIN ),string.Empty );
 		} else if( result == PayableResult.InsufficientGold ) {
-			TextExtensions.SetText( panel.title,GameString.GetString( Message.Common_msg.INSUFFICIENT_GOLD ),string.Empty );
+			TextMeshUtility.SetText( panel.title,GameString.GetString( Message.Common_msg.INSUFFICIENT_GOLD ),string.Empty );
 		} else if( result == PayableResult.InsufficientBattlePoint ) {
-			TextExtensions.SetText( panel.title,GameString.GetString( Message.Common_msg.INSUFFICIENT_BATTLE_POINT ),string.Empty );
+			TextMeshUtility.SetText( panel.title,GameString.GetString( Message.Common_msg.INSUFFICIENT_BATTLE_POINT ),string.Empty );
 		} else if( result == PayableResult.CannotFillItemByGold ) {
-			TextExtensions.SetText( panel.title,GameString.GetString( Message.Common_msg.INSUFFICIENT_ITEM ),string.Empty );
+			TextMeshUtility.SetText( panel.title,GameString.GetString( Message.Common_msg.INSUFFICIENT_ITEM ),string.Empty );
 		}
 		model.OnForward += () => {
 			// Coin, battle point and item-by-gold shortages just close. Any other result, gold

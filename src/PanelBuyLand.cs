@@ -41,6 +41,6 @@ public class PanelBuyLand : Panel {
 
     public void SetPrice(int price)
     {
-        A.dj.SetText(PriceMessage, string.Format("{0}コインで購入します。\nよろしいですか？", price), string.Empty);
+        TextMeshUtility.SetText(PriceMessage, string.Format("{0}コインで購入します。\nよろしいですか？", price), string.Empty);
     }
 }

@@ -22,11 +22,11 @@ public class PanelBuyoutResult : BasicPanel
 	{
 		if (isBuyout)
 		{
-			A.dj.SetText(buyoutText, "買収に成功しました！！", string.Empty);
+			TextMeshUtility.SetText(buyoutText, "買収に成功しました！！", string.Empty);
         }
         else
         {
-            A.dj.SetText(buyoutText, "買収に失敗しました…", string.Empty);
+            TextMeshUtility.SetText(buyoutText, "買収に失敗しました…", string.Empty);
         }
 	}
 

@@ -59,14 +59,14 @@ public class PanelConfirmUsedGold : PanelGeneralConfirm
     void SetRemainingGold()
     {
         var fml = GameString.GetString(Message.Common_msg.CONFIRM_BUILD_BOOST_GOLD_REAMINING);
-        A.dj.SetText(m_userGoldText, string.Format(fml, GridFacade.Instance.currentUser.gold), string.Empty);
+        TextMeshUtility.SetText(m_userGoldText, string.Format(fml, GridFacade.Instance.currentUser.gold), string.Empty);
     }
 
     void SetRemainingTime()
     {
         // Formatting with HH wraps at 24 hours, so a remaining time of a day or more shows only
         // the hours past whole days.
-        A.dj.SetText(m_remainingTimeText, new DateTime().Add(m_remainingTime).ToString("HH:mm:ss"), string.Empty);
+        TextMeshUtility.SetText(m_remainingTimeText, new DateTime().Add(m_remainingTime).ToString("HH:mm:ss"), string.Empty);
     }
 
     void SetButtonMessage()

@@ -10,7 +10,7 @@ public class PanelGeneralAlert : Panel{
 	}
 	public string message{
 		set{
-			TextUtils.SetText(m_message,value,string.Empty);
+			TextMeshUtility.SetText(m_message,value,string.Empty);
 		}
 	}
 	private tk2dSlicedSprite slicedBg;

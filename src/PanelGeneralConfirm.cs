@@ -30,7 +30,7 @@ public class PanelGeneralConfirm : Panel
     {
         set
         {
-            TextUtility.SetText(m_message, value, string.Empty);
+            TextMeshUtility.SetText(m_message, value, string.Empty);
         }
     }
 

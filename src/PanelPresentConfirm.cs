@@ -16,7 +16,7 @@ public class PanelPresentConfirm : Panel {
     [SerializeField] GameObject[] m_buildable = null;
     [SerializeField] GameObject m_centerOk = null;
 
-    public string message { set { TextService.SetText(m_message, value, string.Empty); } }
+    public string message { set { TextMeshUtility.SetText(m_message, value, string.Empty); } }
 
     public event Action OnOk = delegate {};
     public event Action OnBuildImmediately = delegate {};

@@ -105,7 +105,7 @@ public class PanelSetUserComment : BasicPanel
 		{
 			this.m_comment = text;
 		}
-		Core.TextMeshHelper.SetText(this.m_inputText, this.m_comment, string.Empty);
+		TextMeshUtility.SetText(this.m_inputText, this.m_comment, string.Empty);
 	}
 	private static string TrimCommentString(string comment)
 	{

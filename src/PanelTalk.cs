@@ -141,7 +141,7 @@ public class PanelTalk : Panel, ITalkCharacterContainer {
         // talk then waits for Next.
         IsNext = true;
         InitData();
-        TextMeshEx.SetText(m_Message, talkEvent.Talk.Message, string.Empty);
+        TextMeshUtility.SetText(m_Message, talkEvent.Talk.Message, string.Empty);
         m_TextSpeech.LoadMessage();
         break;
 
@@ -191,12 +191,12 @@ public class PanelTalk : Panel, ITalkCharacterContainer {
   }
 
   private void InitData() {
-    TextMeshEx.SetText(m_Message, string.Empty, string.Empty);
+    TextMeshUtility.SetText(m_Message, string.Empty, string.Empty);
   }
 
   private void SetCharacter(TalkEventParam.TalkEvent talkEvent, GameObject chara) {
     // TalkingCharacterId must be a valid index into Header.Characters.
-    TextMeshEx.SetText(m_NameLabel, m_EventParam.Header.Characters[talkEvent.Talk.TalkingCharacterId].Name, string.Empty);
+    TextMeshUtility.SetText(m_NameLabel, m_EventParam.Header.Characters[talkEvent.Talk.TalkingCharacterId].Name, string.Empty);
 
     // Talk Chara Loading
     Character obj = chara.GetComponentInChildren<Character>();

@@ -21,9 +21,9 @@ public class ProducingDialog : MonoBehaviour {
 		// The bar is cleared here, so the countdown stays idle until m_Bar is set again.
 		m_Bar = null;
 
-		A.dj.SetText(m_BuildingName, name, string.Empty);
+		TextMeshUtility.SetText(m_BuildingName, name, string.Empty);
 		m_Sprite.SetSprite(spriteName);
-		A.dj.SetText(m_CashCount, count.ToString(), string.Empty);
+		TextMeshUtility.SetText(m_CashCount, count.ToString(), string.Empty);
 	}
 
 	public void Complete()
@@ -53,7 +53,7 @@ public class ProducingDialog : MonoBehaviour {
 
 			MinSec += ts.Seconds.ToString("D2") + "s";
 
-			A.dj.SetText(m_TimeString, MinSec, string.Empty);	
+			TextMeshUtility.SetText(m_TimeString, MinSec, string.Empty);	
 		}
 		else if (m_Bar && m_Bar.IsComplete) {
 		}

@@ -53,9 +53,9 @@ public class ProductStorageTab : Scroller.ScrollObject {
 				InfoButton.GetComponent<Button>().Method = "ChangeView";
 				InfoButton.GetComponent<tk2dSprite>().SetSprite(InfoImageString);
 			}
-			U.SetText(TextName,value.Item.name);
+			TextMeshUtility.SetText(TextName,value.Item.name);
 
-			U.SetText(TextCount,"x "+value.Count);
+			TextMeshUtility.SetText(TextCount,"x "+value.Count);
 
 
 		}

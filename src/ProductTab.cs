@@ -50,7 +50,7 @@ public class ProductTab : Scroller.ScrollObject {
 
 			panel = SingletonBehaviour<PanelManager>.Instance.Show<PanelInsufficient> (
 				"InsufficientPanel",  model);
-			U.SetText (panel.title, GameString.GetString (Message.Common_msg.CONFIRM_COIN));
+			TextMeshUtility.SetText (panel.title, GameString.GetString (Message.Common_msg.CONFIRM_COIN));
 			panel.SetButton (PayableResult.InsufficientCoin);
 			
 			baseState.panels.Manage (panel);

@@ -12,8 +12,8 @@ public class ProductUseBuildingTab : MonoBehaviour {
 		set{
 			// The sprite and name are set from the value before it is stored, so a null value
 			// would fail here.
-			PresidentResourceManager.SetSprite (BuildingImage,value.def.icon);
-			U.SetText(BuildingName,value.def.name);
+			President.tk2dSpriteExtensions.SetSprite (BuildingImage,value.def.icon);
+			TextMeshUtility.SetText(BuildingName,value.def.name);
 
 			building = value;
 		}

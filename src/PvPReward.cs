@@ -17,7 +17,7 @@ public class PvPReward : MonoBehaviour
 		/// </summary>
 		public void Setup (Reward model, int valueOffset = 0)
 		{
-				A.pr.SetSprite (icon, model.GetIcon (), false, 0f, false);
+				President.tk2dSpriteExtensions.SetSprite (icon, model.GetIcon (), false, 0f, false);
 		
 				if (model is CoinReward) {
 						// "#,0" adds thousands separators, e.g. 12345 shows as "12,345".
@@ -56,7 +56,7 @@ public class PvPReward : MonoBehaviour
 						additionalPoint.gameObject.SetActive (true);
 						// Negative values already carry their minus sign, so only positive and
 						// zero get a "+", e.g. "+5%" or "-3%".
-						A.dj.SetText (additionalPoint, (point < 0 ? string.Empty : "+") + point + "%", string.Empty);
+						TextMeshUtility.SetText (additionalPoint, (point < 0 ? string.Empty : "+") + point + "%", string.Empty);
 						additionalPoint.color = point < 0 ? Color.red : Color.green;
 						iTween.MoveTo (
 				additionalPoint.gameObject, 

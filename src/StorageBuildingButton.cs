@@ -35,15 +35,15 @@ public class StorageBuildingButton : ButtonBase
 			m_building = value;
 			if (BuildingImage)
 			{
-				SpriteExtensions.SetSprite(BuildingImage, m_building.building.icon, false, 0f, false);
+				President.tk2dSpriteExtensions.SetSprite(BuildingImage, m_building.building.icon, false, 0f, false);
 			}
 			if (BuildingName)
 			{
-				TextExtensions.SetText(BuildingName, m_building.building.name, string.Empty);
+				TextMeshUtility.SetText(BuildingName, m_building.building.name, string.Empty);
 			}
 			if (BuildingLevel )
 			{
-				TextExtensions.SetText(BuildingLevel, "Lv." + m_building.level, string.Empty);
+				TextMeshUtility.SetText(BuildingLevel, "Lv." + m_building.level, string.Empty);
 			}
 		}
 		get { return m_building; }
@@ -58,11 +58,11 @@ public class StorageBuildingButton : ButtonBase
 			m_count = value;
 			if (BuildingCount)
 			{
-				TextExtensions.SetText(BuildingCount, "x" + value, string.Empty);
+				TextMeshUtility.SetText(BuildingCount, "x" + value, string.Empty);
 			}
 			if (BuildingCount2)
 			{
-				TextExtensions.SetText(BuildingCount2, value.ToString(CultureInfo.InvariantCulture), string.Empty);
+				TextMeshUtility.SetText(BuildingCount2, value.ToString(CultureInfo.InvariantCulture), string.Empty);
 			}
 		}
 	}

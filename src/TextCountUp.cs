@@ -15,7 +15,7 @@ public class TextCountUp : MonoBehaviour {
 	/// Truncates toward zero, so counting 0 to 5 shows 4 until the tween's final update.
 	/// </summary>
 	public void UpdateHandler(float value){
-		E.SetText(GetComponent<TextMesh>(),((int)value).ToString(),string.Empty);
+		TextMeshUtility.SetText(GetComponent<TextMesh>(),((int)value).ToString(),string.Empty);
 	}
 
 }

@@ -25,10 +25,10 @@ public class TextSpeech : MonoBehaviour {
 		}
 
 		if(IsSpeech==true){
-			E.SetText(GetComponent<TextMesh>(),str,string.Empty);
+			TextMeshUtility.SetText(GetComponent<TextMesh>(),str,string.Empty);
 		}else{
 			iTween.StopByName("speech");
-			E.SetText(GetComponent<TextMesh>(),__text,string.Empty);
+			TextMeshUtility.SetText(GetComponent<TextMesh>(),__text,string.Empty);
 		}
 
 	}
@@ -46,7 +46,7 @@ public class TextSpeech : MonoBehaviour {
 
 		string str = GetComponent<TextMesh>().text;
 
-		E.SetText(GetComponent<TextMesh>(),string.Empty,string.Empty);
+		TextMeshUtility.SetText(GetComponent<TextMesh>(),string.Empty,string.Empty);
 		
 		string strip=StripTagsRegex(str);
 

@@ -63,7 +63,7 @@ public class TimeProgressBar : MonoBehaviour
 		string timeText = TimeFormatter.FormatTimeSpanForGameUI(totalTime - currentTime);
 		foreach (var label in m_labels)
 		{
-			A.dj.SetText(label, timeText, string.Empty);
+			TextMeshUtility.SetText(label, timeText, string.Empty);
 		}
 	}
 }

@@ -137,16 +137,16 @@ namespace President
 			{
 				m_teamLScore[i].GetComponentInChildren<ProgressBar>().UpdateProgress();
 				m_teamRScore[i].GetComponentInChildren<ProgressBar>().UpdateProgress();
-				DataCenterManager
+				TextMeshUtility
 						.SetText(m_teamLScore[i].GetComponentInChildren<tk2dTextMesh>(), string.Empty, string.Empty);
-				DataCenterManager
+				TextMeshUtility
 						.SetText(m_teamRScore[i].GetComponentInChildren<tk2dTextMesh>(), string.Empty, string.Empty);
 			}
 			for (var i = 3; i < 5; i++)
 			{
-				DataCenterManager
+				TextMeshUtility
 						.SetText(m_teamLScore[i].GetComponentInChildren<TextMesh>(), string.Empty, string.Empty);
-				DataCenterManager
+				TextMeshUtility
 						.SetText(m_teamRScore[i].GetComponentInChildren<TextMesh>(), string.Empty, string.Empty);
 			}
 
@@ -162,8 +162,8 @@ namespace President
 			m_teamLScore[4].transform.localScale = new Vector3(1, 0, 1);
 			m_teamRScore[4].transform.localScale = new Vector3(1, 0, 1);
 
-			DataCenterManager.SetText(m_teamLTotalScoreText.GetComponent<tk2dTextMesh>(), string.Empty, string.Empty);
-			DataCenterManager.SetText(m_teamRTotalScoreText.GetComponent<tk2dTextMesh>(), string.Empty, string.Empty);
+			TextMeshUtility.SetText(m_teamLTotalScoreText.GetComponent<tk2dTextMesh>(), string.Empty, string.Empty);
+			TextMeshUtility.SetText(m_teamRTotalScoreText.GetComponent<tk2dTextMesh>(), string.Empty, string.Empty);
 		}
 
 		/// <summary>
@@ -306,7 +306,7 @@ namespace President
 			text.gameObject.transform.position = pos;
 			// Pulled to z = -10 so the label draws in front of the score row it is placed over.
 			text.gameObject.transform.SetLocalZ(-10);
-			DataCenterManager.SetText(text, string.Concat(sign, point, "pt"), string.Empty);
+			TextMeshUtility.SetText(text, string.Concat(sign, point, "pt"), string.Empty);
 			text.color = point <= 0 ? Color.red : Color.green;
 
 			iTween.MoveAdd(text.gameObject, iTween.Hash("y", 25f, "islocal", true, "time", 0.5f, "easeType", iTween.EaseType.easeOutQuad));
@@ -340,8 +340,8 @@ namespace President
 				progressBarL.UpdateProgress();
 				progressBarR.UpdateProgress();
 
-				DataCenterManager.SetText(textScoreL, string.Format("{0:#,0}", currentScoreL), string.Empty);
-				DataCenterManager.SetText(textScoreR, string.Format("{0:#,0}", currentScoreR), string.Empty);
+				TextMeshUtility.SetText(textScoreL, string.Format("{0:#,0}", currentScoreL), string.Empty);
+				TextMeshUtility.SetText(textScoreR, string.Format("{0:#,0}", currentScoreR), string.Empty);
 
 				SoundManager.Instance.PlaySE("160_e_team_point");
 
@@ -371,11 +371,11 @@ namespace President
 				var currentScoreL = scoreL * i / 20;
 				var currentScoreR = scoreR * i / 20;
 
-				DataCenterManager.SetText(
+				TextMeshUtility.SetText(
 					textScoreL,
 					string.Format(GameString.GetString(Message.Common_msg.PVP_TEAM_RESULT_FLAG_COUNT), currentScoreL),
 					string.Empty);
-				DataCenterManager.SetText(
+				TextMeshUtility.SetText(
 					textScoreR,
 					string.Format(GameString.GetString(Message.Common_msg.PVP_TEAM_RESULT_FLAG_COUNT), currentScoreR),
 					string.Empty);
@@ -415,8 +415,8 @@ namespace President
 			iTween.ScaleTo(buyoutL, iTween.Hash("scale", Vector3.one, "time", 0.5f, "easetype", iTween.EaseType.easeInOutQuad));
 			iTween.ScaleTo(buyoutR, iTween.Hash("scale", Vector3.one, "time", 0.5f, "easetype", iTween.EaseType.easeInOutQuad));
 
-			DataCenterManager.SetText(textFlagL, !isBuyoutL ? GameString.GetString(Message.Common_msg.PVP_TEAM_RESULT_NOT_BUYOUT) : GameString.GetString(Message.Common_msg.PVP_TEAM_RESULT_BUYOUT), string.Empty);
-			DataCenterManager.SetText(textFlagR, !isBuyoutR ? GameString.GetString(Message.Common_msg.PVP_TEAM_RESULT_NOT_BUYOUT) : GameString.GetString(Message.Common_msg.PVP_TEAM_RESULT_BUYOUT), string.Empty);
+			TextMeshUtility.SetText(textFlagL, !isBuyoutL ? GameString.GetString(Message.Common_msg.PVP_TEAM_RESULT_NOT_BUYOUT) : GameString.GetString(Message.Common_msg.PVP_TEAM_RESULT_BUYOUT), string.Empty);
+			TextMeshUtility.SetText(textFlagR, !isBuyoutR ? GameString.GetString(Message.Common_msg.PVP_TEAM_RESULT_NOT_BUYOUT) : GameString.GetString(Message.Common_msg.PVP_TEAM_RESULT_BUYOUT), string.Empty);
 
 			for (var i = 0; i <= 20; i++)
 			{
@@ -443,8 +443,8 @@ namespace President
 
 			for (var i = 0; i < 30; i++)
 			{
-				DataCenterManager.SetText(textScoreL, string.Format("{0:#,0}Pt", GenerateRandomNumber(5)), string.Empty);
-				DataCenterManager.SetText(textScoreR, string.Format("{0:#,0}Pt", GenerateRandomNumber(5)), string.Empty);
+				TextMeshUtility.SetText(textScoreL, string.Format("{0:#,0}Pt", GenerateRandomNumber(5)), string.Empty);
+				TextMeshUtility.SetText(textScoreR, string.Format("{0:#,0}Pt", GenerateRandomNumber(5)), string.Empty);
 
 				SoundManager.Instance.PlaySE("160_e_team_point");
 
@@ -454,8 +454,8 @@ namespace President
 			iTween.PunchScale(m_teamLTotalScoreText, new Vector3(0.4f, 0.4f), 0.5f);
 			iTween.PunchScale(m_teamRTotalScoreText, new Vector3(0.4f, 0.4f), 0.5f);
 
-			DataCenterManager.SetText(textScoreL, string.Format("{0:#,0}Pt", leftTotalPoint), string.Empty);
-			DataCenterManager.SetText(textScoreR, string.Format("{0:#,0}Pt", rightTotalPoint), string.Empty);
+			TextMeshUtility.SetText(textScoreL, string.Format("{0:#,0}Pt", leftTotalPoint), string.Empty);
+			TextMeshUtility.SetText(textScoreR, string.Format("{0:#,0}Pt", rightTotalPoint), string.Empty);
 		}
 
 		private string GenerateRandomNumber(int length)

@@ -71,7 +71,7 @@ namespace President {
             
             // The icon comes from the model, not the def, for the starting rank. Promotions and
             // demotions later use RatingModel.GetIconBig on the def.
-            A.pr.SetSprite(titleIcon, beforeRating.GetIconBig());
+            President.tk2dSpriteExtensions.SetSprite(titleIcon, beforeRating.GetIconBig());
         }
 
         private void OnUpdateAddBP(float value) {
@@ -222,7 +222,7 @@ namespace President {
                 }
 
                 if (nextRating != null) {
-                    A.pr.SetSprite(changeIcon, RatingModel.GetIconBig(nextRating));
+                    President.tk2dSpriteExtensions.SetSprite(changeIcon, RatingModel.GetIconBig(nextRating));
                     UpdateGauge(downPoint, nowBP, nowRating.upPoint);
                     // Reaching upPoint promotes. After the effect, the count restarts from the
                     // boundary value with fresh bounds for the new rank.
@@ -240,7 +240,7 @@ namespace President {
                 if (nowBP < GetDownPoint() || (nowBP == 0 && GetDownPoint() == 0)) {
                     var prevRating = GetPrevRating();
                     if (prevRating != null) {
-                        A.pr.SetSprite(changeIcon, RatingModel.GetIconBig(prevRating));
+                        President.tk2dSpriteExtensions.SetSprite(changeIcon, RatingModel.GetIconBig(prevRating));
                         yield return StartCoroutine(PlayLower(prevRating));
                         oldPoint = nowBP;
                         downPoint = GetDownPoint();
@@ -348,7 +348,7 @@ namespace President {
             changeIcon.gameObject.SetActive(false);
             titleIcon.gameObject.SetActive(true);
             
-            A.pr.SetSprite(titleIcon, RatingModel.GetIconBig(nowRating));
+            President.tk2dSpriteExtensions.SetSprite(titleIcon, RatingModel.GetIconBig(nowRating));
 
             iTween.ValueTo(this.gameObject, iTween.Hash("from", 0f, "to", 1f, "time", 0.5f, "onupdate", "OnUpdateGaugeUpperStart"));
             
@@ -428,7 +428,7 @@ namespace President {
             changeIcon.gameObject.SetActive(false);
             titleIcon.gameObject.SetActive(true);
 
-            A.pr.SetSprite(titleIcon, RatingModel.GetIconBig(nowRating));
+            President.tk2dSpriteExtensions.SetSprite(titleIcon, RatingModel.GetIconBig(nowRating));
 
             iTween.ValueTo(this.gameObject, iTween.Hash("from", 0f, "to", 1f, "time", 0.5f, "onupdate", "OnUpdateGaugeLowerStart"));
             

@@ -27,7 +27,7 @@ namespace President
         {
             this.collectBuilding = collectBuilding;
             this.onComplete = onComplete;
-            A.pr.SetSprite(sprite, reward.GetIcon());
+            President.tk2dSpriteExtensions.SetSprite(sprite, reward.GetIcon());
         }
 
         private void Start()

@@ -28,7 +28,7 @@ namespace President
             this.baseBuilding = baseBuilding;
             this.onComplete = onComplete;
 
-            A.pr.SetSprite(sprite, reward.GetIcon());
+            President.tk2dSpriteExtensions.SetSprite(sprite, reward.GetIcon());
             this.num.text = num.ToString();
         }
 

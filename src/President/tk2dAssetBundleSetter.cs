@@ -41,7 +41,7 @@ public class tk2dAssetBundleSetter : MonoBehaviour
                 nullTex.SetPixels(fcs);
 
                 nullTex.Apply(true, true);
-                s_nullSprite = Core.pu.CreateFromTexture(nullTex,
+                s_nullSprite = tk2dSpriteCollectionData.CreateFromTexture(nullTex,
                     tk2dSpriteCollectionSize.Default(),
                     new Rect(0, 0, 4, 4), new Vector2(0, 0));
                 s_nullSprite.material.shader = Shader.Find("President/GUISprite");

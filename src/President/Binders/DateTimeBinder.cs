@@ -43,14 +43,14 @@ namespace President.Binders
 				// Text is written only when it differs, which avoids rebuilding the mesh on every
 				// refresh.
 				if (text != txt) {
-					DhUtil.SetText(m_textMesh, txt, string.Empty);
+					TextMeshUtility.SetText(m_textMesh, txt, string.Empty);
 				}
 			}
 	
 			if (m_tk2dTextMesh) {
 				var text = m_tk2dTextMesh.text;
 				if (text != txt) {
-					DhUtil.SetText(m_tk2dTextMesh, txt, string.Empty);
+					TextMeshUtility.SetText(m_tk2dTextMesh, txt, string.Empty);
 				}
 			}
 		}

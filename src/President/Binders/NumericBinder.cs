@@ -120,11 +120,11 @@ namespace President.Binders
 		{
 			if(m_textMesh)
 			{
-                A.dj.SetText(m_textMesh, text);
+                TextMeshUtility.SetText(m_textMesh, text);
             }
 			if(m_tk2dTextMesh)
 			{
-                A.dj.SetText(m_tk2dTextMesh, text);
+                TextMeshUtility.SetText(m_tk2dTextMesh, text);
             }
 		}
 

@@ -31,7 +31,7 @@ namespace President.Binders{
 				m_coinIcon.SetActive(true);
 				m_goldIcon.SetActive(false);
 				if(m_label){
-                    A.dj.SetText(m_label, value.coin.ToString());
+                    TextMeshUtility.SetText(m_label, value.coin.ToString());
                 }
 			}
 			else
@@ -39,7 +39,7 @@ namespace President.Binders{
 				m_coinIcon.SetActive(false);
 				m_goldIcon.SetActive(true);
 				if(m_label){
-					A.dj.SetText(m_label, value.gold.ToString());
+					TextMeshUtility.SetText(m_label, value.gold.ToString());
 				}
 			}
 		}

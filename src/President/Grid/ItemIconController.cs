@@ -19,7 +19,7 @@ namespace President.Grid
 
         public void SetItemIcon(SpriteRepresentation sr)
         {
-			UI.UIUtil.SetSprite(itemSprite, sr, false, 0f, true);
+			President.tk2dSpriteExtensions.SetSprite(itemSprite, sr, false, 0f, true);
         }
 
         /// <summary>

@@ -464,7 +464,7 @@ namespace President.Grid
             string str = string.Format(GameString.GetString(Common_msg.SURPRISE_GET_MESSAGE), reward.GetRewardName());
             foreach (var textMesh in textMeshes)
             {
-                Core.dj.SetText(textMesh, str, string.Empty);
+                TextMeshUtility.SetText(textMesh, str, string.Empty);
             }
             return gameObject;
         }

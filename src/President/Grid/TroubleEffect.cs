@@ -60,7 +60,7 @@ namespace President.Grid
 			// Text is reset only when the message changes, to avoid rebuilding the mesh each call.
 			if(m_lastMessage != message)
 			{
-				A.dj.SetText(TextMessage, message, string.Empty);
+				TextMeshUtility.SetText(TextMessage, message, string.Empty);
 				m_lastMessage = message;
 			}
 		}
@@ -107,7 +107,7 @@ namespace President.Grid
 			var str = LanguageHelper.FormatTimeSpan(timeSpan, 3);
 			if(m_lastTimeStr != str)
 			{
-				A.dj.SetText(TextTimeLeft, LanguageHelper.FormatTimeSpan(timeSpan, 3), string.Empty);
+				TextMeshUtility.SetText(TextTimeLeft, LanguageHelper.FormatTimeSpan(timeSpan, 3), string.Empty);
 				m_lastTimeStr = str;
 			}
 		}

@@ -114,10 +114,10 @@ namespace Game.Scripts.UI {
       float currentPopulation = m_displayPopulation - m_displayLevel.people;
       int displayNumber = (int)Mathf.Round(m_displayPopulation);
       
-      TextMeshEx.SetText(m_nextPeople, "/" + President.Views.NumericValueFormatter.FormatNumericSeparatorForGameUI(nextLevel.people), string.Empty);
-      TextMeshEx.SetText(m_currentPeople, President.Views.NumericValueFormatter.FormatNumericSeparatorForGameUI(displayNumber), string.Empty);
+      TextMeshUtility.SetText(m_nextPeople, "/" + President.Views.NumericValueFormatter.FormatNumericSeparatorForGameUI(nextLevel.people), string.Empty);
+      TextMeshUtility.SetText(m_currentPeople, President.Views.NumericValueFormatter.FormatNumericSeparatorForGameUI(displayNumber), string.Empty);
   
-      TextMeshEx.SetText(m_level, m_displayLevel.id.ToString(), string.Empty);
+      TextMeshUtility.SetText(m_level, m_displayLevel.id.ToString(), string.Empty);
   
       m_bar.Total = totalPopulation;
       m_bar.Current = currentPopulation;
