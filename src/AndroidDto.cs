@@ -1,4 +1,3 @@
-using Debug = President.Debug;
 
 /// <summary>
 /// Shape of the JSON returned by getGoogleAccounts on the Java side.

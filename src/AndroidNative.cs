@@ -3,7 +3,6 @@
 
 using System;
 using UnityEngine;
-using Debug = President.Debug;
 using President;
 using President.Models;
 using Facebook;

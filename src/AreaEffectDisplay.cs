@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using FixedPoint;
 
 public class AreaEffectDisplay : MonoBehaviour {
 	public enum Type 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using President.Views;
 using President.Grid;
-using FixedPoint;
 
 public class BadStatusInfo : MonoBehaviour 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lean;
 using System;
 
 public class BasicPanel : Panel

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using President;
 using President.Views;
-using President.Controllers;
 using President.Models;
 using President.UI;
 

@@ -3,7 +3,6 @@ using President;
 using President.Grid;
 using President.Models;
 using President.Binders;
-using President.Unstable;
 using President.Models.Defs;
 using President.ViewModels;
 

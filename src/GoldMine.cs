@@ -1,6 +1,4 @@
 using UnityEngine;
-using Pelrelio.Core;
-using President.Battle;
 
 public class GoldMine : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Net;
 
-using Property = President.Property;
 using Application = UnityEngine.Application;
 using Models = President.Models;
 using President;

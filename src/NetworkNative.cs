@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debug = President.Debug;
 using President;
 using President.Grid;
 using President.Networking;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using President.Views;
 using President.Models;
-using President.Block;
 using Message;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using President;
 using President.Models;
-using President.Presenters;
-using President.Seq;
 using President.Views;
 using Message;
 using President.Grid;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using President;
 using President.Views;
-using President.Block;
 using President.Grid;
 
 public class PanelBuyLand : Panel {

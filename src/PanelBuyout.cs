@@ -1,5 +1,4 @@
 using System;
-using President.Block;
 using President.Binders;
 using President.Models;
 using President.Views;

@@ -2,7 +2,6 @@ using UnityEngine;
 using President.Models;
 
 using President.Views;
-using President.Controllers;
 
 /// <summary>
 /// Has no members. Its behaviour comes from Panel and the attributes.

@@ -1,12 +1,9 @@
 using System;
 using President.Models;
-using President.Block;
 using President.Grid;
 using Message;
 using UnityEngine;
-using President.Resource;
 using President.Views;
-using President.Controllers;
 
 /// <summary>
 /// Only close is handled here; Initialize is empty.

@@ -1,5 +1,4 @@
 using President.Models;
-using President.Controllers;
 using Message;
 
 public class PanelForgotPassword : BasicPanel

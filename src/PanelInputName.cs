@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using President.Views;
 using President.ViewModels;
-using President.Utilities;
 
 public class PanelInputName : BasicPanel
 {

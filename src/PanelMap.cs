@@ -5,7 +5,6 @@ using President.App;
 using Core;
 using President.Models;
 using President.Grid;
-using President.Controllers;
 using President.Models.Defs;
 using President.Views;
 

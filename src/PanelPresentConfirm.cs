@@ -3,7 +3,6 @@ using System;
 using President;
 using President.App;
 using Core;
-using President.Controllers;
 using President.Models;
 using President.Models.Defs;
 using President.Grid;

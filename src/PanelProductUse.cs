@@ -5,7 +5,6 @@ using President;
 using President.Models;
 using President.Grid;
 using President.Models.Defs;
-using President.Controllers;
 using President.Views;
 using President.App;
 

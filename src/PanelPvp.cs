@@ -5,7 +5,6 @@ using President.Views;
 using Core;
 using President.Models;
 using President.Grid;
-using President.Controllers;
 
 [UnselectGrid]
 [IgnoreWhenNotReady]

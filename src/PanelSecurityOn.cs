@@ -1,8 +1,5 @@
-using President.Localizable;
 using President.Models;
 using President.Models.Defs;
-using President.Net;
-using President.Net.Response;
 using President.Views;
 
 /// <summary>

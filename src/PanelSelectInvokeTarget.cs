@@ -1,7 +1,4 @@
-using President.Localizable;
 using President.Models;
-using President.Net;
-using President.Scripts.App;
 using President.Views;
 
 /// <summary>

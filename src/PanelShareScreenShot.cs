@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
-using President.Localizable;
 using President.Models;
 using President.Models.Defs;
-using President.Net.Request;
-using President.Net.Response;
 
 [President.Views.IgnoreWhenNotReady]
 [President.Views.UnselectGrid]

@@ -2,7 +2,6 @@ using UnityEngine;
 using President.Models;
 
 using President.Views;
-using President.Controllers;
 using President.App;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using President.Net.Response;
 
 /// <summary>
 /// Obsolete as an error, so any remaining reference fails to compile.

@@ -1,8 +1,6 @@
 using UnityEngine;
-using President.Localizable;
 using President.Models;
 using President.Models.Defs;
-using President.Net.Request;
 using President.Views;
 
 /// <summary>

@@ -5,11 +5,8 @@ using UnityEngine;
 
 using Core;
 using President.App;
-using President.Directors;
 using President.Models;
 using President.Models.Defs;
-using President.Net.Request;
-using President.Net.Response;
 using President.Views;
 
 using President.TalkChara;

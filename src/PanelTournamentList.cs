@@ -11,9 +11,6 @@ using
 President.Net.Response;
 using President.Views;
 
-using
-TournamentService =
-  President.Models.TournamentService;
 
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-using MiniJSON;
 
-using Message = President.MessageBoxManager.Message;
 
 
 /// <summary>

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-using President.Localizable;
 using President.Models.Defs;
-using President.Net.Request;
-using President.Net.Response;
 
 public class PanelUseItem : Panel {
   public GameObject m_BtnBack;

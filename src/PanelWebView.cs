@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 
-using President.Localizable;
-using President.Net.Request;
-using President.Net.Response;
 using President.Views;
 
 [IgnoreWhenNotReady]

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using President.Models;
-using President.Models.Instances;
 
 public class ProducingDialog : MonoBehaviour {
 	public TextMesh m_BuildingName;

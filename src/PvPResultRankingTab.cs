@@ -5,8 +5,6 @@ using President.ViewModels;
 using President.Binders;
 
 using President.Grid;
-using President.UI.App;
-using President.Framework;
 
 public class PvPResultRankingTab : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using President;
 using System;
-using Event = President.Events.Event;
 
 	/// <summary>
 	/// サウンド管理

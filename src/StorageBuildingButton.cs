@@ -1,7 +1,6 @@
 using System.Globalization;
 using Core;
 using President;
-using Fabric.Reception;
 using President.Models.Defs;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Fabric.Reception;
 using President.Models;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FixedPoint;
 
 /// <summary>
 /// Has no behaviour; Start and Update are empty.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using President.Models;
 
-using President.Controllers;
 using President.App;
 using President.Views;
 

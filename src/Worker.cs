@@ -1,13 +1,8 @@
 using UnityEngine;
 using System;
 using President;
-using UniLinq;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using BestHTTP;
 using President.Models;
-using President.Controllers;
-using President.Resource;
 
 /// <summary>
 /// Public state only. This component has no behaviour of its own.

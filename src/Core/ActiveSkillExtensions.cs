@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using President.Models;
-using President.Models.Api;
 using President.Models.Defs;
 using President.Models.Skills;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using President.App;
-using president.uiLib;
 using President.Views;
 
 namespace Core {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using President.Models;
-using President.Models.Herals;
 using President.Models.Defs;
-using President.CityScene.Models;
 using President.Grid;
 
 namespace Core

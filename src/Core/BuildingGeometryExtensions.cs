@@ -1,6 +1,5 @@
 using UnityEngine;
 using President.Models.Defs;
-using seq = President.Extensions.SequencalUtility;
 using president = President;
 
 namespace Core

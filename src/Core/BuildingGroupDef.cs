@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Extensions.Serialization;
 
 using President;
 using President.Models;
 using President.Models.Defs;
-using President.Models.Defs.Internals;
 
 namespace Core
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using President.Models;
 using President.Models.Defs;
-using ExRandom = ExRandomWrapper.ExRandom;
 
 namespace Core
 {

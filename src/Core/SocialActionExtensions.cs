@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Invariant;
 using President.Models;
 using President;
 

@@ -1,5 +1,4 @@
 using President;
-using President.Native;
 using UnityEngine;
 
 namespace Core

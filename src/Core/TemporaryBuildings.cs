@@ -5,7 +5,6 @@ using President.Models;
 using President.Models.Managers;
 using President.Models.Defs;
 using Core;
-using Message = MessageTable.Message;
 using System.Linq;
 
 namespace Core {

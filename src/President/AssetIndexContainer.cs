@@ -1,5 +1,4 @@
 using UnityEngine;
-using President.Assets;
 
 namespace President
 {

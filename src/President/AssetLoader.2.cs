@@ -4,8 +4,6 @@ namespace President
 	using UnityEngine;
 	using System.Collections;
 	using System.Collections.Generic;
-	using Tasks;
-	using Event = President.Events.Event;
 	
 	public partial class AssetLoader : SingletonBehaviour<AssetLoader>
 	{

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
-using President.Assets;
 using President.Models.Apis;
 using President.Networking;
 using President.Models;

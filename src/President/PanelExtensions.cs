@@ -1,7 +1,5 @@
 using UnityEngine;
-using President.Serializer;
 using President.Models;
-using President.DTO;
 
 namespace President {
 	public static class PanelExtensions {

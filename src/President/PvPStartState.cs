@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using President.Grid;
 using President.Models;
-using President.Models.Serializables;
 using President.Batchings;
 using President.Views;
 

@@ -4,10 +4,7 @@ using UnityEngine;
 
 using President.Models;
 using President.Views;
-using President.Views.UI;
 using President.Grid;
-using President.Buildings;
-using President.Common;
 
 
 namespace President

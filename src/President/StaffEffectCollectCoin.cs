@@ -1,4 +1,3 @@
-using deNum;
 using President.Grid;
 using President.Models;
 using System;

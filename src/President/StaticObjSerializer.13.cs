@@ -1,7 +1,6 @@
 #pragma warning disable 1591, 0067
 
 using System.Collections.Generic;
-using TcpClientImplementation;
 
 namespace President
 {

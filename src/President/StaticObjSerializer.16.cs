@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Newtonsoft.Json.Linq;
-using Newtonsoft.Json;
-using Ionic.Zlib;
 
 namespace President
 {

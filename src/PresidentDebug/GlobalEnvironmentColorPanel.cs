@@ -1,14 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using MF = Solvara.Fantasia;
 
 using President;
 using President.Grid;
 using President.Models;
-using Candy;
-using Candy.GameParameter;
-using Candy.Control;
 using PresidentDebug;
 
 namespace PresidentDebug

@@ -10,14 +10,12 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 
 using President.Resource;
-using UniLinq;
-using Logger = President.Logger;
+using System.Linq;
 using ThreadState = System.Threading.ThreadState;
 using President;
 using Core;
 
 #if UNITY_EDITOR
-using UnityEditor;
 #endif
 
 namespace President.App

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UserRank = President.Models.Session.UserRank;
 using Http = President.Networking.ApiRequester;
 using President.App.MainStates;
 using President.Assets;
@@ -10,29 +9,14 @@ using President.Models;
 using President.ViewModels;
 using GameUIElement;
 using President.Networking;
-using President.Debugger;
 using President.Grid;
 using President.Models.Apis;
-using President.Migrations;
 using President.Models.Defs;
-using President.Models.Defs.Cop;
 using President.SpritePacker;
-using Billboard = President.Models.Apis.Billboard;
-using UserBanner = President.Models.Apis.UserBanner;
-using Micropass = President.Models.Apis.Micropass;
 
 using Object = UnityEngine.Object;
 
 
-using Cross.IO;
-using Debug = Cross.Debug;
-using Path = Cross.IO.Path;
-using Directory = Cross.IO.Directory;
-using File = Cross.IO.File;
-using President.Networking.API;
-using President.Billings;
-using President.Tutorial.Operations.Storyline;
-using Migrator = President.Migrations.Migrator;
 
 
 

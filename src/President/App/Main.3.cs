@@ -1,9 +1,6 @@
 namespace President.App
 {
-	using President.Animations;
 	using President.Batchings;
-	using President.Commands;
-	using President.Effects;
 	using President.Grid;
 	using System.Collections;
 	using System.Collections.Generic;

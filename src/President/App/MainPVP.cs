@@ -6,7 +6,6 @@ using President.ViewModels;
 using President.Models;
 using President.Networking;
 using President.Models.Apis;
-using President.Migrations;
 
 namespace President.App
 {

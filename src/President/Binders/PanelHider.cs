@@ -1,5 +1,4 @@
 using UnityEngine;
-using Candlelight;
 
 namespace President.Binders
 {

@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using President.UI;
-using President.UI.Panel;
 
 namespace President.Binders
 {

@@ -1,4 +1,3 @@
-using FullSerializer;
 using President.Attackers;
 using President.Attackers.Ability;
 using President.Models;

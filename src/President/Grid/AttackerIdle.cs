@@ -1,5 +1,4 @@
 using UnityEngine;
-using FullSerializer;
 using President.Attackers;
 
 namespace President.Grid

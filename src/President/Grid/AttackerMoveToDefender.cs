@@ -1,5 +1,4 @@
 using UnityEngine;
-using FullSerializer;
 using President.Attackers;
 using President.Models;
 

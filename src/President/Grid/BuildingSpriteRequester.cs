@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Pelrelio.Core;
 using President.SpritePacker;
 
 namespace President.Grid {

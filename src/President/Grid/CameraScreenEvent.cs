@@ -1,6 +1,5 @@
 using UnityEngine;
 using President.Views;
-using EL = President.Models.EventListener;
 using President.Tweening;
 
 namespace President.Grid {

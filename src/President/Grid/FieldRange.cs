@@ -4,7 +4,7 @@ using President.Models;
 using UnityEngine;
 using GridFacade = President.Grid.GridFacade;
 using FieldMeshCreater = FieldMeshCreater;
-using DragControl = President.Grid.Controls.DragControl;
+using DragControl = Controls.DragControl;
 
 namespace President.Grid
 {

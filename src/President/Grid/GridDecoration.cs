@@ -5,8 +5,6 @@ namespace President.Grid
     using UnityEngine;
     using President.Models;
     using President.Models.Defs;
-    using CollectionsExt;
-    using President.Utils;
     using Core;
 
 

@@ -2,10 +2,7 @@ namespace President.Grid
 {
     using UnityEngine;
     using System;
-    using President.Rendering;
-    using President.Utils;
     using President.Models;
-    using President.RenderingRelated;
     using Core;
 
     public class GridEffect : MonoBehaviour

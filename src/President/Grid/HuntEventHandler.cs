@@ -6,7 +6,6 @@ namespace President.Grid
 {
     using President.Models;
     using President.Models.Defs;
-    using President.QuestTour.Outlines.Components;
     using President.Tweening;
 
     /// <summary>

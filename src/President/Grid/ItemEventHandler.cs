@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace President.Grid
 {
-    using President.Grid.Common;
     using President.Models;
     using President.Models.Items;
 

@@ -1,7 +1,4 @@
 namespace President.Grid {
-	using President.Parameters;
-	using President.PicoSocial;
-	using School;
 	using System;
 	using System.Collections;
 	using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Linq;
 
-using Charts;
 using President.Models;
 using President.Models.Defs;
 using President.ViewModels;

@@ -1,4 +1,3 @@
-using National;
 using President.Models;
 using UnityEngine;
 

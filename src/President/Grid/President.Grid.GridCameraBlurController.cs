@@ -6,10 +6,6 @@ using System.Linq;
 using President.Models;
 using President.Grid;
 using President.Views;
-using President.Grid.Parts;
-using President.Grid.AI.States;
-using President.Grid.AI.Transitions;
-using President.App.Models;
 namespace President.Grid{
 	/// <summary>
 	/// Fades the blur in while PanelManager needs it and out when it stops, tweening the amount

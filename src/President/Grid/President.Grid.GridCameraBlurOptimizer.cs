@@ -7,10 +7,6 @@ using System.Collections.Generic;
 using President.Models;
 using President.Grid;
 using President.Views;
-using President.Grid.Parts;
-using President.Grid.AI.States;
-using President.Grid.AI.Transitions;
-using President.App.Models;
 using Core;
 
 namespace President.Grid{

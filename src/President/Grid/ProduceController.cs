@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using President.Models;
 using President.Models.Defs;
-using StateLight;
 using Core;
 
 namespace President.Grid

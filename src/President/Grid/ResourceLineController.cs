@@ -1,7 +1,6 @@
 using UnityEngine;
 using President.Models;
 using Ref = President.Models.Users.Ref;
-using UpdateType = President.Models.UserModel.UpdateType;
 
 namespace President.Grid
 {

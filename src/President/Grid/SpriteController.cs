@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using President.Models;
 using President.Models.Defs;
 using President.Assets;
-using Star;
-using Star.Tween;
 using President.Grid.SpriteControllerStates;
 using President.Grid;
 using President.SpritePacker;

@@ -9,7 +9,6 @@ using President.SpritePacker;
 
 namespace President.Grid
 {
-	using Collections;
 
 	/// <summary>
 	/// A building sprite drawn either as its own mesh object or as an instance in the shared

@@ -1,11 +1,7 @@
-using President.Collections;
-using SGF.Core.Unity;
 using UnityEngine;
 
 namespace President.Grid
 {
-	using City.City;
-	using City.City.Staff;
 	
 	/// <summary>
 	/// Base for staff event handlers placed on the same object as the GridFacade they reach.

@@ -1,4 +1,3 @@
-using President.Collections;
 using President.Models;
 
 namespace President.Grid

@@ -1,12 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using City;
 using President.Models;
 
 namespace President.Grid {
-	using City.City.Surprise;
-	using Manager;
 	
 	public class SurpriseBalloon : SurpriseBase
 	{

@@ -1,7 +1,6 @@
 namespace President.Grid
 {
 	using System;
-	using School;
 	using UnityEngine;
 	
 	

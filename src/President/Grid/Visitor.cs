@@ -6,7 +6,6 @@ using President.Binders;
 using President.Models;
 using President.Models.Defs;
 using President.ViewModels;
-using Helpers;
 
 namespace President.Grid
 {

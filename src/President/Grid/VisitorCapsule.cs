@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using DebugUtils;
-using Helpers;
 using President.Models;
 
 namespace President.Grid

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using President.Models;
-using President.Systems;
 
 namespace President.Grid
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using President.Models;
-using President.Systems;
 
 namespace President.Grid
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using Extensions;
 using A;
-using Extensions.Serialize;
 using President.Models.Defs;
 
 namespace President.Models

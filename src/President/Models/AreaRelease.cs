@@ -1,7 +1,4 @@
-using H;
 using Core;
-using President.Basics;
-using President.Logic;
 using President.Models;
 using President.Models.Defs;
 using President.Grid;

@@ -1,6 +1,5 @@
 using President.Models.Defs;
 using UnityEngine;
-using SeldaNex;
 
 namespace President.Models
 {

@@ -1,6 +1,5 @@
 using System.Linq;
 using System;
-using SRF;
 using UnityEngine;
 using President.Models;
 using President.Grid;

@@ -3,7 +3,6 @@ using UnityEngine;
 using President.Models;
 using President.Models.Defs;
 using President.Models.Skills;
-using King.Logic;
 using System;
 
 namespace President.Models

@@ -1,9 +1,7 @@
 using UnityEngine;
-using King.Logic;
 using President.Models;
 using President.Models.Defs;
 using President.Grid;
-using President.Effect;
 
 namespace President.Models
 {

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using A;
-using Extensions;
 using President.Models.abilities;
-using Extensions.Serialize;
 using President.Models.Defs;
 
 namespace President.Models {

@@ -1,4 +1,3 @@
-using President.CityScene.Models;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using A;
-using Extensions.Serialize;
 using President.Models.Defs;
 using System.Linq;
 

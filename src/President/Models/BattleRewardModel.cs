@@ -1,8 +1,6 @@
 using A;
-using Extensions.Serialize;
 using UnityEngine;
 using President.Models.Defs;
-using Extensions;
 
 namespace President.Models {
 	/// <summary>

@@ -1,7 +1,5 @@
 using System;
-using Extensions.Serialize;
 using A;
-using Extensions;
 
 namespace President.Models
 {

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Collections.Generic;
-using President.Models.Herals;
 using President.Models.Defs;
 using Core;
 

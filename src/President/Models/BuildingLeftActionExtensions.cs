@@ -1,4 +1,3 @@
-using Http;
 
 namespace President.Models
 {

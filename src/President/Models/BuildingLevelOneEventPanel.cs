@@ -1,4 +1,3 @@
-using Miscreant;
 
 namespace President.Models
 {

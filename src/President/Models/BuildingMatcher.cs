@@ -1,6 +1,4 @@
 using A;
-using Extensions;
-using Extensions.Serialize;
 using System.Linq;
 using System.Collections.Generic;
 using System;

@@ -7,8 +7,6 @@ using Core;
 namespace President.Models
 {
 	using Defs;
-	using Logic;
-	using Localize;
 	using President.Models.Skills.Passive;
 
 	partial class BuildingModel

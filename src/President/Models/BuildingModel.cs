@@ -1,11 +1,9 @@
-using ModestTree;
 using System;
 using UnityEngine;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using PassiveSkill = President.Models.Defs.BuildingPassiveSkill;
-using GameLogic;
 using President.Models.Defs;
 using President.Models.Skills;
 using President.SpritePacker;

@@ -1,9 +1,6 @@
-using Http;
 using System.Collections.Generic;
-using National;
 using UnityEngine;
 using System.Linq;
-using SeldaNex;
 
 namespace President.Models
 {

@@ -7,8 +7,6 @@ using President.Grid;
 using UnityEngine;
 using President.Game;
 using President.Player;
-using Format;
-using Faithlife.Utility;
 using Core;
 
 namespace President.Models

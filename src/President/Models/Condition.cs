@@ -1,16 +1,7 @@
 using System;
 using UnityEngine;
-using Newtonsoft.Json.Linq;
-using President.WebAPI;
 using Models = President.Models;
-using Registry = President.Registry;
-using Entity = President.Models.Entity;
 using Defs = President.Models.Defs;
-using Message = President.Message;
-using Header = President.Message.MessageHeader;
-using Unit = President.Unit;
-using Network = President.Network;
-using ThreadLocal = President.ThreadLocal;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using President;
 using UnityEngine.UI;

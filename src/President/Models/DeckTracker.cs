@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using President.Models.Defs;
-using LanrorioLib;
-using IdleBank.Core.Util;
 using UnityEngine;
 using Core;
 

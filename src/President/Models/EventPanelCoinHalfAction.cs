@@ -1,8 +1,6 @@
 using UnityEngine;
 
-using President.Models.Service;
 using President.Grid;
-using President.Models.Networking.Service;
 
 namespace President.Models
 {

@@ -1,6 +1,4 @@
-using President.Models.Service;
 using President.Grid;
-using President.Models.Networking.Service;
 
 namespace President.Models
 {

@@ -3,11 +3,9 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using ObjectModel.Exceptions;
 using System.Linq;
 using President.Models.Defs;
 
-using QConfig = Q.Config;
 
 namespace President.Models
 {

@@ -1,8 +1,6 @@
 using System.Linq;
-using H;
 using Core;
 using President.Grid;
-using President.Logic;
 using President.Models;
 using President.Models.Defs;
 

@@ -1,6 +1,4 @@
-using H;
 using Core;
-using President.Logic;
 using President.Models;
 
 namespace President.Models

@@ -1,4 +1,3 @@
-using SeldaNex;
 
 namespace President.Models
 {

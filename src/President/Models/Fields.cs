@@ -1,13 +1,9 @@
 using UnityEngine;
 using System.Collections;
-using ExitGames.Client.Photon;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TinyTween;
 
-using QTween = Q.Tween;
-using QGUtils = Q.GUtils;
 
 namespace President.Models
 {

@@ -1,4 +1,3 @@
-using Constants;
 
 namespace President.Models
 {

@@ -1,4 +1,3 @@
-using Miscreant;
 using President.Models.Defs;
 
 namespace President.Models

@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using System.Linq;
 using President.Models;
-using President.Models.Api;
 using President.Models.Defs;
 using President.Models.Skills;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using President.Models;
-using President.Models.Api;
 using President.Models.Defs;
 using Action = System.Action;
 

@@ -1,4 +1,3 @@
-using MessagePack;
 using President.Models.Defs;
 
 namespace President.Models {

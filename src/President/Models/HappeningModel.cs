@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Collections.Generic;
 using System;
-using MessagePack;
 using UnityEngine;
 using Rand = UnityEngine.Random;
 using Core;

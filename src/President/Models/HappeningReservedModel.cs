@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using MessagePack;
 using UnityEngine;
 using Rand = UnityEngine.Random;
 using President.Models.Skills;

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ObjectModel.Exceptions;
-using Q;
 
-using QCalc = Q.Calc;
 
 namespace President.Models
 {

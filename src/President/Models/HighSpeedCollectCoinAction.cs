@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Core;
 using President.Models;
-using President.Models.Api;
 using President.Models.Defs;
 using UnityEngine;
 

@@ -5,8 +5,6 @@ using President.Models.Defs;
 using System.Linq;
 using System.Collections.Generic;
 using Core;
-using AnalyticsName = President.Models.AnalyticsParameterBuilder.AnalyticsName;
-using WishBuildingTargeting = President.Models.Defs.BuildingDef.WishBuildingTargeting;
 
 namespace President.Models
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using President.Models;
 using President.Models.Defs;
-using President.Models.Defs.Internals;
 
 namespace President.Models
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using President.Common;
 using President.Models.Defs;
 
 namespace President.Models

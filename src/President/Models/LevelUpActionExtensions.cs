@@ -1,5 +1,4 @@
 using President.Models.Defs;
-using Extensions;
 
 namespace President.Models
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Message = MessageTable.Message;
 using President.Models.Apis.MultiPlay;
 
 namespace President.Models {

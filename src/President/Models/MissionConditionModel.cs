@@ -1,6 +1,4 @@
 using System;
-using MessageTable;
-using Message = MessageTable.Message;
 using System.Linq;
 using President.Models.Defs;
 using System.Collections.Generic;

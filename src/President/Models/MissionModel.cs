@@ -5,7 +5,6 @@ using UnityEngine;
 
 using Message;
 using President.Grid;
-using President.Models.Entities;
 using President.Models.Defs;
 
 namespace President.Models

@@ -3,11 +3,7 @@ using System;
 using System.Collections.Generic;
 using President.Tutorial;
 using President.Models.Defs;
-using Glibs;
-using SBS;
 using President.Grid;
-using President.Metrics;
-using President.Mob;
 using President.App;
 
 

@@ -1,5 +1,4 @@
 using System;
-using SBS;
 using UnityEngine;
 
 namespace President.Models

@@ -1,6 +1,5 @@
 namespace President.Models
 {
-    using Modules.SerializedModel;
 
     [MultiPlayActionAttribute(false)]
     [PresidentActionAttribute(ActionType.BuildingSkill_moveCoinfFromSingle, "シングルのコインをPvPへ移動する")]

@@ -3,7 +3,6 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using President.Extensions;
 using President.Grid;
 using Core;
 

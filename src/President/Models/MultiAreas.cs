@@ -1,6 +1,5 @@
 using President.Grid;
 using UnityEngine;
-using Glibs;
 
 namespace President.Models
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Newtonsoft.Json;
-using PresidentLibrary;
 
 namespace President.Models
 {

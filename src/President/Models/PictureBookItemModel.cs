@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace President.Models
 {
-    using Def;
     using Models.Defs;
     /// <summary>
     /// One collection-book entry as sent in serialized data, with display text, model placement,

@@ -1,9 +1,7 @@
-using President.WebAPI.MasterData;
 using UnityEngine;
 
 namespace President.Models
 {
-    using President.WebAPI;
     using System.Linq;
 
     /// <summary>

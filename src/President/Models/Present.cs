@@ -1,4 +1,3 @@
-using President.Def;
 using President.Models.Defs;
 
 namespace President.Models

@@ -6,8 +6,6 @@ using System.Text;
 
 using UnityEngine;
 using President.Networking;
-using Metagame;
-using Invariant;
 using President;
 using Core;
 

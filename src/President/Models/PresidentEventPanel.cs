@@ -1,5 +1,4 @@
 using President.App;
-using President.Presentation;
 using System.Collections.Generic;
 using UnityEngine;
 

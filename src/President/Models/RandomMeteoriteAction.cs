@@ -1,6 +1,5 @@
 namespace President.Models
 {
-    using Modules.SerializedModel;
     using President.Models.Skills;
     using System;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Linq;
 using System;
 using President.Models.Defs;
-using SRF;
 
 namespace President.Models {
 

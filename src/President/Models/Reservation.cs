@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 using President.Models.Defs;
-using President.WebApp;
 
 namespace President.Models
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Core;
 using System.Collections.Generic;
-using ViewHandlers;
 using System;
 using System.Linq;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ViewHandlers;
 using System.Linq;
 using Core;
 using President.Models.Defs;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ModestTree;
 using President.Networking;
 using President.Models.Defs;
 

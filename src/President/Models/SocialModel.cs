@@ -1,5 +1,4 @@
 using System;
-using Clide;
 using System.Xml.Serialization;
 using President.Models.Defs;
 

@@ -1,6 +1,5 @@
 namespace President.Models
 {
-    using Modules.SerializedModel;
     using President.Grid;
     using System;
     using System.Linq;

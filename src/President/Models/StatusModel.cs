@@ -1,10 +1,5 @@
 using System.Xml.Serialization;
-using Clide;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
-using WWP;
-using WWP.SerializeData;
 
 namespace President.Models
 {

@@ -2,11 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Clide;
-using LitJson;
-using President.Models.TownMap;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using President.Models.Defs;
 
 namespace President.Models

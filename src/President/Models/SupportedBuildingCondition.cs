@@ -4,9 +4,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using President.Models.Defs;
-using Extensions;
-using Extensions.Linq;
-using Utils;
 using System.Linq;
 
 namespace President.Models

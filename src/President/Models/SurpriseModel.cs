@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System;
 using Str = System.String;
 using Bln = System.Boolean;
-using StateCb = President.ConstantValueType.ServerStationType;
 using BuildingEasySnapModel = President.Models.Defs.BuildingDef;
 using MissionModel = President.Models.Defs.MissionDef;
-using ConstantModel = President.Models.Defs.ConstantDef;
 using President;
 
 namespace President.Models

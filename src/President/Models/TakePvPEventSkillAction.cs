@@ -1,7 +1,6 @@
 namespace President.Models
 {
     using Core;
-    using Modules.SerializedModel;
     using President.Grid;
     using System;
     using System.Collections.Generic;

@@ -5,9 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using President.Models.Defs;
-using Extensions;
-using Extensions.Linq;
-using Utils;
 using System.Linq;
 
 namespace President.Models

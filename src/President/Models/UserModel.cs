@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using A;
-using Firebase.Auth;
-using GameDataExtension;
-using MessagePack;
 using President.Models;
 using President.Models.Defs;
-using President.Models.Defs.AreaOrderValueStorageDef;
 using President.Models.Managers;
 using President.Tutorial;
-using Quest;
 using UnityEngine;
 
 namespace President.Models

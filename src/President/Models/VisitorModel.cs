@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using President.Models.Defs;
 using Core;
-using Miscreant;
 using President.Grid;
 
 namespace President.Models

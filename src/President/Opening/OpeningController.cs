@@ -4,13 +4,9 @@ using System;
 using President;
 using President.App;
 using President.Views;
-using President.Controllers;
-using President.Framework;
-using President.Content;
 using President.Models;
 using President.Grid;
 
-using Screens = President.UI.App.Screens;
 
 namespace President.Opening
 {

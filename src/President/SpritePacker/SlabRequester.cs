@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using President.Assets;
 
 namespace President.SpritePacker {
 	/// <summary>

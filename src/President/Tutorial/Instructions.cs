@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using MiniJSON;
 
 using President.Models;
 using President.Models.Defs;

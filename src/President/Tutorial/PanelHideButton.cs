@@ -4,9 +4,7 @@ using President.Grid;
 using President.Models;
 using President.Views;
 
-using MiniJSON;
 
-using Message = President.MessageBoxManager.Message;
 
 
 namespace President.Tutorial

@@ -3,13 +3,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using MiniJSON;
 using President.Models;
 using President.Models.Defs;
 using President.Views;
 using President.TalkChara;
 
-using Message = President.MessageBoxManager.Message;
 
 
 namespace President.Tutorial {

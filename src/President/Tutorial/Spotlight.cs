@@ -3,7 +3,6 @@ using UnityEngine;
 using President.Grid;
 using President.Models;
 
-using Message = President.MessageBoxManager.Message;
 
 using President.Tutorial.Defs;
 

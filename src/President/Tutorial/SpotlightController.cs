@@ -6,7 +6,6 @@ using President.Grid;
 using President.Models;
 using President.Views;
 
-using Message = President.MessageBoxManager.Message;
 
 using President.Tutorial.Defs;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using President;
 
-using Message = President.MessageBoxManager.Message;
 
 using President.Tutorial.Defs;
 

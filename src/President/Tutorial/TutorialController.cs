@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 
-using Logger = Debug.Logger;
 
 using UnityEngine;
 

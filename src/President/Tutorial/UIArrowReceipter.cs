@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Helpshift;
-using MiniJSON;
 
 using President;
 using President.Grid;
@@ -9,7 +7,6 @@ using President.Models;
 using President.Models.Defs;
 using President.Views;
 
-using Message = President.MessageBoxManager.Message;
 
 using President.Tutorial.Defs;
 

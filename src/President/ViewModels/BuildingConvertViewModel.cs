@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using President.Models;
-using President.Models.Defs.Internals;
 using Singleton = Singleton<ExpStarController>;
 using President.Views;
 

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using President.Views;
-using Rounding;
 
 namespace President.ViewModels
 {

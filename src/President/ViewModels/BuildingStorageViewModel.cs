@@ -1,8 +1,6 @@
 using UnityEngine;
 using President.Models.Defs;
 using President.Game;
-using President.Models.Blueprints;
-using GameMarket = President.Models.Market;
 
 namespace President.ViewModels
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using President.Models;
 using President.Models.Defs;
-using GameMarket = President.Models.Market;
 
 namespace President.ViewModels
 {    

@@ -1,6 +1,5 @@
 using UnityEngine;
 using President.Models;
-using President.Controllers;
 using President.Grid;
 
 namespace President.ViewModels

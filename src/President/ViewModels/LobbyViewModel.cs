@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using President.Models;
-using Model = President.Models.Model;
 
 namespace President.ViewModels
 {

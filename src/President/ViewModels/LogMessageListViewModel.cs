@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Model = President.Models.Model;
 using LogModel = President.Models.LogModel;
 using MultiPlayLogManager = President.Networking.MultiPlayLogManager;
 

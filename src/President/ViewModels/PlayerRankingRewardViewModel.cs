@@ -3,7 +3,6 @@ using System.Linq;
 using President.Models.Apis.RankingReward;
 using President.Models;
 using President.Models.Defs;
-using President.Models.Exceptions;
 
 namespace President.ViewModels
 {

@@ -1,5 +1,4 @@
 using President.Models;
-using Extensions;
 
 namespace President.ViewModels
 {

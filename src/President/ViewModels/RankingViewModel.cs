@@ -4,9 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using President.Models;
-using T = Message.ConfirmDialog_msg;
-using ConfirmText = Message.CommonConfirmText;
-using President.API;
 using President.Models.Defs;
 
 namespace President.ViewModels

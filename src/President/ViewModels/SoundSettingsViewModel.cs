@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using President.Logic;
 using President.Models;
 
 namespace President.ViewModels

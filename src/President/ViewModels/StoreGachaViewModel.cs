@@ -1,4 +1,3 @@
-using President.Logic;
 using President.Models;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using President.Grid;
 using President.Tutorial;
 using President.Views;
 using UnityEngine;
-using President.Logic;
 
 namespace President.ViewModels
 {

@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using President.Models.Defs;
-using Message = President.Utils.Message;
 using President.Grid;
 using President.Models;
 using President.Views;

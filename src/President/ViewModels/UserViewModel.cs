@@ -6,7 +6,6 @@ using UnityEngine;
 using President.Models;
 using Message;
 using President.Grid;
-using Gsc.Core;
 
 namespace President.ViewModels
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using president.uiLib;
 
 namespace President.Views {
 	public class NumericValueFormatter {

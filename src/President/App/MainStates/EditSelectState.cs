@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using RSG;
 using System.Collections.Generic;
 using System.Linq;
 using President.Common;

@@ -1,6 +1,4 @@
 using President.App.MainStates;
-using at.util;
-using at;
 
 namespace President.App.MainStates {
 

@@ -1,21 +1,12 @@
 using System;
 using System.Collections.Generic;
-using at;
-using at.decodable;
-using at.debug;
-using at.network;
-using at.util;
-using DarkMotion;
 using President;
-using President.Common;
 using President.Grid;
 using President.Models;
 using President.Networking;
-using President.Networking.Messages;
 using President.ViewModels;
 using UnityEngine;
 using Object = System.Object;
-using Time = at.util.TimeProvider;
 
 namespace President.App.MainStates {
 public class FollowingState : InGameState

@@ -4,21 +4,14 @@ using System.Collections.Generic;
 using System.Text;
 using Core;
 using President;
-using President.Common;
 using President.Grid;
 using President.Models;
 using President.Models.Apis;
 using President.Networking;
-using President.Networking.Messages;
 using President.ViewModels;
-using at;
-using at.debug;
-using at.network;
-using at.util;
-using DarkMotion;
 using UnityEngine;
 using Object = System.Object;
-using Time = at.util.TimeProvider;
+using Time = President.TimeProvider;
 
 namespace President.App.MainStates {
 

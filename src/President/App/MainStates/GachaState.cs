@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Linq;
 
-using Extensions;
 using President.Grid;
 using President.Models;
 using President.Models.Defs;

@@ -1,10 +1,7 @@
 using UnityEngine;
-using Domains.Events;
 using President.Models;
 using President.Grid;
 using President.Networking;
-using cmd;
-using Net.PMessage;
 using Core;
 
 namespace President.App.MainStates

@@ -1,7 +1,5 @@
 using President.Models;
 using President.Grid;
-using PMessage.Mission;
-using cmd;
 using UnityEngine;
 
 namespace President.App.MainStates

@@ -1,10 +1,6 @@
-using PMessage;
-using PMessage.Mission;
-using Message = Net.PMessage.Defs.V2_Message;
 using President.Models;
 using President.Grid;
 using President.Networking;
-using Net.PMessage;
 
 namespace President.App.MainStates
 {

@@ -1,18 +1,7 @@
 using UnityEngine;
 using President.Grid;
-using PMessage;
-using PMessage.Mission;
-using cmd;
 using President.Models;
 using President.Networking;
-using President.Domains.CityLocation.Factories;
-using Domains.CityLocation.Domains.ValueObject;
-using President.App.MainStates.Mission.Messages;
-using President.Domains.Mission.Commands;
-using PMessage.Mission.Start;
-using President.Domains.Mission.ValueObjects;
-using President.Domains.Hunt;
-using President.Domains.User.Factories;
 
 namespace President.App.MainStates
 {

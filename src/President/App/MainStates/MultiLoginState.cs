@@ -1,6 +1,5 @@
 using President.Models;
 using President.Networking;
-using President.Threading;
 using President.Views;
 using System.Collections;
 using UnityEngine;

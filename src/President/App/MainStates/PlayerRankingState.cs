@@ -7,7 +7,6 @@ using President.Networking;
 using System;
 using JetBrains.Annotations;
 using UnityEngine;
-using President.Threading;
 
 namespace President.App.MainStates
 {

@@ -2,11 +2,9 @@ using President.Grid;
 using President.Models;
 using President.Networking;
 using President.Models.Apis;
-using President.Threading;
 using President.ViewModels;
 using President.Views;
 using UnityEngine;
-using Logger = President.Threading.Logger;
 using Reward = President.Models.Reward;
 
 namespace President.App.MainStates

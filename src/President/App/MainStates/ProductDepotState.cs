@@ -3,7 +3,6 @@ namespace President.App.MainStates
 	using President;
 	using President.Models;
 	using President.Models.Defs;
-	using President.Util;
 	using President.ViewModels;
 
 	/// <summary>

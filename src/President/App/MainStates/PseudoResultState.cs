@@ -3,7 +3,6 @@ using President.Models;
 namespace President.App.MainStates
 {
 	using Core;
-	using President.Grid.Effect;
 	using President.Models.Actions;
 	using President.Models.Apis.MultiPlay;
 	using President.Models.Future;

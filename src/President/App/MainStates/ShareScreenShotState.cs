@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using President.Domains;
 using President.Grid;
 using President.Models;
 using President.Models.Defs;

@@ -1,9 +1,6 @@
-using Galvivo;
-using Galvivo.Nw2;
 using President.Models;
 using President.Models.Apis;
 using President.Networking;
-using Proto;
 using System;
 using System.Collections;
 using System.Runtime.InteropServices;

@@ -2,7 +2,6 @@ using President.Models;
 using President.Models.Apis.MultiPlay;
 using President.Networking;
 using President.ViewModels;
-using Proto;
 
 namespace President.App.MainStates
 {

@@ -1,18 +1,10 @@
 using Assets.Game.Scripts.System.UI;
-using Galvivo;
-using Galvivo.Nw2;
-using President.Em;
 using President.Grid;
-using President.Hud;
 using President.Models;
 using President.Models.Apis;
-using President.Models.Calculators;
-using President.Models.Loggers;
 using President.Networking;
 using President.ViewModels;
 using President.Views;
-using President.Views.Hud;
-using Proto;
 using System;
 
 namespace President.App.MainStates

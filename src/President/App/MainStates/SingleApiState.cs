@@ -1,7 +1,4 @@
-using Galvivo;
-using Galvivo.Nw2;
 using President.Networking;
-using Proto;
 using System;
 
 namespace President.App.MainStates

@@ -1,9 +1,6 @@
 using President.Grid;
 using President.Models;
-using President.Models.ChooseExtendDirectionStates;
-using President.Models.Memos;
 using President.ViewModels;
-using Proto;
 
 namespace President.App.MainStates
 {

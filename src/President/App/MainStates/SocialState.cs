@@ -1,6 +1,5 @@
 using President.Models.Apis;
 using President.ViewModels;
-using Proto;
 namespace President.App.MainStates
 {
 	/// <summary>

@@ -1,14 +1,8 @@
 using Assets.Game.Scripts.System.UI;
-using Galvivo;
-using Galvivo.Nw2;
 using President.Grid;
-using President.Hud;
 using President.Models;
-using President.Models.Loggers;
-using President.Models.Notifies;
 using President.Networking;
 using President.ViewModels;
-using Proto;
 using UnityEngine;
 
 namespace President.App.MainStates

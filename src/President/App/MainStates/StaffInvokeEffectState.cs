@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Base;
-using Global;
-using President.Common.SkillFX;
 using President.Grid;
 using President.Models;
 using President.Models.Defs;

@@ -1,5 +1,3 @@
-using Base;
-using Global;
 using President.Models;
 using President.Models.Defs;
 using President.Tutorial;

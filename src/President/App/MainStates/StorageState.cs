@@ -4,7 +4,6 @@ using President.Models;
 using President.ViewModels;
 using President.ViewModels.PanelStorage;
 using President.Views;
-using President.Windows;
 using UnityEngine;
 
 namespace President.App.MainStates

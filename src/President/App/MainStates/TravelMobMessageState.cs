@@ -1,10 +1,6 @@
 using UnityEngine;
-using Domains.Events;
 using President.Models;
-using PMessage;
-using cmd;
 using President.Grid;
-using President.Domains.Visit.Factories;
 using Core;
 
 namespace President.App.MainStates

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Linq;
-using StateLight;
 using President.Models;
 using Message;
 using Core;

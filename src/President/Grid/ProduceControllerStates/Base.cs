@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using StateLight;
 using President.Models;
-using StateLight.States;
 
 namespace President.Grid.ProduceControllerStates
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using StateLight;
 using President.Models;
 
 namespace President.Grid.ProduceControllerStates

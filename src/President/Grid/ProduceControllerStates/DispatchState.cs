@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using StateLight;
 using President.Models;
 
 namespace President.Grid.ProduceControllerStates

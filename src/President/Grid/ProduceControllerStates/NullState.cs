@@ -1,5 +1,4 @@
 using UnityEngine;
-using StateLight;
 using President.Models;
 
 namespace President.Grid.ProduceControllerStates

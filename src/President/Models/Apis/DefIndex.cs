@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using President.Assets;
 
 namespace President.Models.Apis
 {

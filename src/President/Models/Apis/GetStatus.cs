@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MsgPack.Serialization;
 using President.Networking;
 
 namespace President.Models.Apis

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MsgPack.Serialization;
 using President.Models.Defs;
 using President.Networking;
 using President.Models.Apis.Responses;

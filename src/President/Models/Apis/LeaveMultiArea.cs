@@ -1,4 +1,3 @@
-using MsgPack.Serialization;
 using UnityEngine;
 using President.Networking;
 

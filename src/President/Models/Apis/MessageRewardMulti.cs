@@ -1,6 +1,4 @@
 using UnityEngine;
-using MsgPack.Serialization;
-using MessagePack;
 using President.Models.Defs;
 using President.Networking;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MiniJSON;
 using President.Models.abilities;
 
 namespace President.Models.Defs

@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using MiniJSON;
 
 namespace President.Models.Defs
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Extensions.Serialization;
 
-using President.Models.Defs.Internals;
 
 namespace President.Models.Defs
 {

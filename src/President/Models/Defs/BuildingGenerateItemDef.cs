@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Extensions.Serialization;
 
-using President.Models.Defs.Internals;
 using President.Models.Skills;
 
 namespace President.Models.Defs

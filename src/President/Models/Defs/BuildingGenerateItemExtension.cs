@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 using President.Models;
 using President.Models.Defs;
-using President.Models.Assets;
 using President.Models.Skills;
 using Core;
 

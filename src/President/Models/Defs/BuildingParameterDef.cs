@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Extensions.Serialization;
 
 using President.Models.Defs.Internals;
 using President.Models.Skills;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using President.json;
 using Message;
-using Sound;
 using President.Models.Defs;
 
 namespace President.Models.Defs

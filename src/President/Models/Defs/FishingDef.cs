@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using President.json;
 using Message;
 
 namespace President.Models.Defs

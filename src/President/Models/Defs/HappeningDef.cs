@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Linq;
 using Message;
 using President.Models.Defs;
-using President.json;
 
 namespace President.Models.Defs
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using gs;
 using President.Models;
 
 namespace President.Models.Defs {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using gs;
 using President.Models;
 
 namespace President.Models.Defs {

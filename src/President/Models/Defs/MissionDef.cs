@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using gs;
 using System.Linq;
 using President.Views;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using gs;
 using UnityEngine;
 using President.Grid;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using gs;
 using UnityEngine;
 
 namespace President.Models.Defs {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Message;
-using President.json;
 
 namespace President.Models.Defs
 {

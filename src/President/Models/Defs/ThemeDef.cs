@@ -1,8 +1,6 @@
 using President.App;
 using UnityEngine;
 using System.Linq.Expressions;
-using President.Common;
-using President.Commerce;
 
 namespace President.Models.Defs
 {

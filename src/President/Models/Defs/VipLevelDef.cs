@@ -1,10 +1,8 @@
-using President.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using UnityEngine;
 using President.App;
-using President.Commerce;
 
 namespace President.Models.Defs
 {

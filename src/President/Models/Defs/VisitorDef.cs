@@ -1,4 +1,3 @@
-using President.Common;
 using System.Linq;
 using System.Linq.Expressions;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Newtonsoft.Json;
 using President.Grid;
 using President.Models.Defs;
 using UnityEngine;

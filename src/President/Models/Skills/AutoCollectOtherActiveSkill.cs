@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using President.Models;
 using President.Models.Defs;
-using President.Models.Map;
 using System;
 
 namespace President.Models.Skills

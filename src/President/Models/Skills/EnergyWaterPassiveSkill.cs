@@ -1,8 +1,5 @@
 using UnityEngine;
-using Network;
-using Network.RequestParam;
 using Message;
-using Message.Core;
 
 namespace President.Models.Skills
 {

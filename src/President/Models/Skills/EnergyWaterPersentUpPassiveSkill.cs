@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Network;
-using Network.RequestParam;
 using Message;
-using Message.Core;
 
 namespace President.Models.Skills
 {

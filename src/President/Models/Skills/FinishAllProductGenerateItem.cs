@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using President.Gen.Apis;
 using System.Linq;
 using President.Models.Defs;
 

@@ -1,8 +1,6 @@
-using Draradex.LiveHelpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UI;
 using UnityEngine;
 
 namespace President.Models.Skills

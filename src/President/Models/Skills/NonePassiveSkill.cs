@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Network;
 using Message;
-using Services.Skills;
-using Message.Core;
 using President.Models.Defs;
 
 namespace President.Models.Skills

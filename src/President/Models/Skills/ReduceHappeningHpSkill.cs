@@ -1,7 +1,5 @@
-using Draradex.LiveHelpers;
 using System;
 using System.Linq;
-using UI;
 
 namespace President.Models.Skills
 {

@@ -1,5 +1,4 @@
 using President.Models.Defs;
-using SRF;
 using UnityEngine;
 using President.Grid;
 

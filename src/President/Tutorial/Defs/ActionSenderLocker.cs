@@ -1,6 +1,5 @@
 using UnityEngine;
 using President.Tutorial.Defs;
-using LitJson;
 using President.Models.Defs;
 
 namespace President.Tutorial.Defs

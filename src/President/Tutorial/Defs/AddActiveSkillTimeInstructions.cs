@@ -1,7 +1,6 @@
 using UnityEngine;
 using President.Models;
 using President.Tutorial.Defs;
-using LitJson;
 using President.Grid;
 using System.Linq;
 

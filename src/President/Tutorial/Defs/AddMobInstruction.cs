@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using President.Grid;
 using President.Models;
 using President.Models.Defs;
-using Rennora.Collections;
-using Extensions;
 using Grd = President.Grid;
 
 namespace President.Tutorial.Defs

@@ -1,9 +1,7 @@
 using UnityEngine;
 using President.Tutorial.Defs;
-using LitJson;
 using President.Models.Defs;
 using President.Grid;
-using President.Def;
 
 namespace President.Tutorial.Defs
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using President.Models.Defs;
 using President.Tutorial.Defs;
-using LitJson;
 using President.Grid;
-using President.Def;
 using President.Models;
 
 namespace President.Tutorial.Defs

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LitJson;
 using President.Tutorial.Defs;
 using President.Models.Defs;
 

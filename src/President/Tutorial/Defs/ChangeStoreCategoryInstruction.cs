@@ -1,19 +1,10 @@
 using UnityEngine;
-using UniRx;
-using Farm;
-using Farm.Model;
-using Farm.Drawing;
 using President.Models;
 using President.Models.Defs;
 using President.Models.Apis;
-using Timer = Farm.Timer;
-using President.Sound;
-using President.Prizes;
 using President.Grid;
-using President.Views.Parts;
 using President.Tweening;
 using President.Views;
-using ModestTree;
 
 namespace President.Tutorial.Defs
 {

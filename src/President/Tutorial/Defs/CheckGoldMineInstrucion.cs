@@ -1,8 +1,6 @@
 using UnityEngine;
 using President.Models;
 using President.Models.Defs;
-using Farm;
-using Timer = Farm.Timer;
 using President.Grid;
 using President.Tweening;
 using President.Models.Apis;

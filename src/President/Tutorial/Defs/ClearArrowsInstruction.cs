@@ -1,8 +1,6 @@
 using UnityEngine;
 using President.Tutorial.Defs;
-using LitJson;
 using President.Grid;
-using President.Def;
 
 namespace President.Tutorial.Defs
 {

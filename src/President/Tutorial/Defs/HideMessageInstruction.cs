@@ -1,9 +1,6 @@
 using President.Models.Defs;
 using President.Grid;
-using Rennora.Collections;
-using Extensions;
 using President.Views;
-using President.Views.Parts;
 using President.ViewModels;
 
 namespace President.Tutorial.Defs

@@ -1,11 +1,8 @@
 using UnityEngine;
 using President.Models;
 using President.Models.Defs;
-using Farm;
-using Timer = Farm.Timer;
 using President.Grid;
 using President.Tweening;
-using President.Views.Parts;
 using Core;
 
 namespace President.Tutorial.Defs

@@ -2,11 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Extensions;
 using President.Models;
 using President.Models.Defs;
 using President.Views;
-using President.Views.Parts;
 using President.ViewModels;
 
 namespace President.Tutorial.Defs

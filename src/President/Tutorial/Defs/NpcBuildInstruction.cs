@@ -3,12 +3,9 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Extensions;
 using President.Grid;
-using President.Defs;
 using President.Models;
 using President.Views;
-using President.Views.Parts;
 using President.ViewModels;
 using President.Models.Defs;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using President.Grid;
 using President.Models;
-using Rennora.Collections;
-using Extensions;
 
 namespace President.Tutorial.Defs
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using President.Tutorial.Models;
 
 namespace President.Tutorial.Defs
 {

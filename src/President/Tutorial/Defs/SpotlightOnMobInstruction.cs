@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Linq;
 using President.Models;
 using President.Models.Defs;
-using Farm;
-using Timer = Farm.Timer;
 using President.Grid;
 using President.Tweening;
 

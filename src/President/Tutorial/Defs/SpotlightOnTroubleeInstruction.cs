@@ -5,7 +5,6 @@ using President.Models;
 using President.Models.Defs;
 using President.Tweening;
 using President.Views;
-using President.Tutorial.Models;
 using HappeningType = President.Models.Defs.HappeningType;
 
 namespace President.Tutorial.Defs

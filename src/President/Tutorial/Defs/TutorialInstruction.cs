@@ -3,9 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using MiniJSON;
 
-using Message = President.MessageBoxManager.Message;
 
 namespace President.Tutorial.Defs {
 	/// <summary>

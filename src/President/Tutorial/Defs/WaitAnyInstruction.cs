@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using President.Models;
 using President.Models.Defs;
-using Farm;
-using Timer = Farm.Timer;
 using President.Grid;
 using President.Tweening;
-using RSG;
 
 namespace President.Tutorial.Defs
 {

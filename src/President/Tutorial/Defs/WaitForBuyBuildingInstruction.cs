@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using President.Models;
 using President.Models.Defs;
-using Farm;
-using Timer = Farm.Timer;
 using President.Grid;
 using President.Tweening;
 using President.Models.Apis;

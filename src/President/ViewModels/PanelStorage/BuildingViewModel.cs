@@ -1,4 +1,3 @@
-using Language.Message;
 using President.App;
 using President.Models;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 using Core;
 using President.Models;
 using President.Models.Apis;

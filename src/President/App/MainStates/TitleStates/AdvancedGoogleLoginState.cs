@@ -2,7 +2,6 @@ using UnityEngine;
 using President.Models;
 using President.Models.Apis;
 using President.ViewModels;
-using President.ViewModels.AdvancedLogin;
 using President.Views;
 using President.Networking;
 

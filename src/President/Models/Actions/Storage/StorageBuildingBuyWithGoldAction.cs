@@ -1,4 +1,3 @@
-using Modules.SerializedModel;
 using President.Models.Defs;
 
 

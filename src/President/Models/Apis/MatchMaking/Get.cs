@@ -1,5 +1,4 @@
 using UnityEngine;
-using MsgPack.Serialization;
 using President.Networking;
 
 namespace President.Models.Apis.MatchMaking 

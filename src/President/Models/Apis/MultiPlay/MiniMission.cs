@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MsgPack.Serialization;
 using System.Collections.Generic;
 using President.Models.Defs;
 using President.Networking;

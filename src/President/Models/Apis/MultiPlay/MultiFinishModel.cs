@@ -1,5 +1,4 @@
 using UnityEngine;
-using MsgPack.Serialization;
 using System.Linq;
 using System.Collections.Generic;
 using President.Models.Defs;
