@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine (UnityEngine.Debug): the drawing calls, which draw nothing.
+namespace UnityEngine
+{
+	public static partial class Debug
+	{
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+		public static void DrawRay(Vector3 start, Vector3 dir) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+	}
+}
