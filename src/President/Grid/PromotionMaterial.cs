@@ -1,12 +1,12 @@
 using UnityEngine;
 
-namespace President.Grid
+namespace President.Grid.BuildingHandlers
 {
 	/// <summary>
 	/// Shows a floating copy of a building while it is being moved, and keeps the source hidden
 	/// until Dispose.
 	/// </summary>
-	internal class PromotionMaterial : President.Models.IBuildingMoving
+	internal class BuildingMaterial : President.Models.IBuildingMoving
 	{
 		public President.Models.BuildingModel source;
 		public Building building;
@@ -14,7 +14,7 @@ namespace President.Grid
 		public FieldRange ground;
 		protected Building sourceBuilding;
 
-		public PromotionMaterial(GridFacade facade, President.Models.BuildingModel source)
+		public BuildingMaterial(GridFacade facade, President.Models.BuildingModel source)
 		{
 			this.sourceBuilding = facade.Retrieve(source);
 			this.source = source;
