@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BestHTTP.Decompression.Zlib;
 using UnityEngine;
+using Range = UnityEngine.RangeAttribute;
 using President.Models;
 
 namespace President.Networking

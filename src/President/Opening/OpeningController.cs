@@ -1,4 +1,5 @@
 using UnityEngine;
+using Range = UnityEngine.RangeAttribute;
 using System;
 
 using President;

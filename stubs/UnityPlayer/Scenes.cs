@@ -1,0 +1,68 @@
+// Stand-in for the Unity player: the scenes "main" and "game", which are not written; this is the code that creates their root objects.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace UnityPlayer
+{
+	static class Scenes
+	{
+		// The scene objects, by root object and the game's component types on it (by name, so that a type not yet
+		// in the build is only reported). Objects are made inactive, filled, then activated together, so each
+		// one's Awake finds the others as Unity's scene load would.
+		static readonly (string root, string[] components)[] Main =
+		{
+			("Main", new[] { "President.App.Main" }),
+			("Credentials", new[] { "Credentials" }),
+		};
+
+		static readonly (string root, string[] components)[] Game =
+		{
+		};
+
+		public static void Register(string serverHost)
+		{
+			SceneManager.Register("main", () => Create(Main, serverHost));
+			SceneManager.Register("game", () => Create(Game, serverHost));
+		}
+
+		static void Create((string root, string[] components)[] objects, string serverHost)
+		{
+			var made = objects.Select(o =>
+			{
+				var go = new GameObject(o.root);
+				go.SetActive(false);
+				foreach (var name in o.components)
+				{
+					var type = Type(name);
+					if (type == null) { Console.WriteLine("scene: no type " + name + " in the build yet"); continue; }
+					var c = go.AddComponent(type);
+					if (type.Name == "Credentials") SetHosts(c, serverHost);
+				}
+				return go;
+			}).ToList();
+			foreach (var go in made) go.SetActive(true);
+		}
+
+		// Credentials' hosts point at the server stand-in (every host name resolves to its address, see PlayerNetwork).
+		static void SetHosts(Component credentials, string serverHost)
+		{
+			foreach (var name in new[] { "apiHost", "assetHost" })
+			{
+				const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+				var p = credentials.GetType().GetProperty(name, flags);
+				if (p != null && p.CanWrite) p.SetValue(credentials, serverHost);
+				else credentials.GetType().GetField(name, flags)?.SetValue(credentials, serverHost);
+			}
+		}
+
+		internal static Type Type(string name)
+		{
+			var asm = typeof(Scenes).Assembly.GetReferencedAssemblies().Select(Assembly.Load).Where(a => a.GetName().Name == "President");
+			var types = asm.SelectMany(a => a.GetTypes()).ToList();
+			return types.FirstOrDefault(t => t.FullName == name) ?? types.FirstOrDefault(t => t.Name == name);
+		}
+	}
+}
