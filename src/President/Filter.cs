@@ -3,15 +3,19 @@ using System.Collections.Generic;
 
 namespace President
 {
+	/// <summary>
+	/// FREE is 0 and the default; the levels run from 1 to 3.
+	/// </summary>
 	public enum FilterLevel
 	{
-		FREE,
-		LOW,
-		NORMAL,
+		FREE = 0,
+		LEVEL_1 = 1,
+		LEVEL_2 = 2,
+		LEVEL_3 = 3,
 	}
 
 	/// <summary>
-	/// level param = FREE, LOW, NORMAL
+	/// level param = FREE, LEVEL_1, LEVEL_2, LEVEL_3
 	/// </summary>
 	public class Filter
 	{
@@ -43,7 +47,7 @@ namespace President
 
 		public FilterLevel isLevel {
 			get {
-				// An empty list gives FREE. Enum order FREE < LOW < NORMAL makes the highest
+				// An empty list gives FREE. Enum order FREE < LEVEL_1 < LEVEL_2 < LEVEL_3 makes the highest
 				// setting win.
 				var filter = FilterLevel.FREE;
 				foreach (FilterLevel setting in this.settingFilter) {
@@ -83,8 +87,8 @@ namespace President
 
 		public bool PermissionLevel (FilterLevel filter = FilterLevel.FREE)
 		{
-			// True when the active level is no stricter than the given one. With LOW active,
-			// PermissionLevel(LOW) is true and PermissionLevel() is false.
+			// True when the active level is no stricter than the given one. With LEVEL_1 active,
+			// PermissionLevel(LEVEL_1) is true and PermissionLevel() is false.
 			return this.isLevel <= filter;
 		}
 

@@ -9,7 +9,7 @@ namespace President.Models
 	/// The "type" string on the wire picks which subclass is built, and NoneAreaAbilityModel
 	/// handles NONE.
 	/// </summary>
-	[SuperClass(typeof(A.mh), "type", SuperClassAttribute.Type.STRING)]
+	[SuperClass(typeof(AreaAbilityType), "type", SuperClassAttribute.Type.STRING)]
 	public class AreaAbilityModel : TimerModel
 	{
 		[SerializableField("area")]
@@ -82,7 +82,7 @@ namespace President.Models
 		}
 	}
 
-	[SubClass(A.mh.NONE)]
+	[SubClass(AreaAbilityType.NONE)]
 	public class NoneAreaAbilityModel : AreaAbilityModel
 	{
 		public NoneAreaAbilityModel()

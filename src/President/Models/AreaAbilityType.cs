@@ -1,6 +1,6 @@
 namespace President.Models
 {
-    enum AreaAbilityType
+    public enum AreaAbilityType
     {
         /// <summary>
         /// NONE is 0, so a default value means no area effect.

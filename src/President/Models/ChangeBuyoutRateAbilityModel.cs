@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace President.Models
 {
-    [SubClass(A.mh.BUYOUT_PRICE_CHANGE)]
+    [SubClass(AreaAbilityType.BUYOUT_PRICE_CHANGE)]
     public class ChangeBuyoutRateAbilityModel : AreaAbilityModel
     {
         /// <summary>

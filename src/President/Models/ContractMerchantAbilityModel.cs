@@ -7,7 +7,7 @@ using A;
 
 namespace President.Models
 {
-	[SubClass(A.mh.COLLECT_LOGOUT_COIN_COMMERCE)]
+	[SubClass(AreaAbilityType.COLLECT_LOGOUT_COIN_COMMERCE)]
 	public class ContractMerchantAbilityModel : AreaAbilityModel
 	{
 		protected bool m_isDeletable;

@@ -3,11 +3,6 @@ using President.Models;
 
 namespace President.Models
 {
-    public interface IOwnedByUser
-    {
-        Users.Ref user { get; set; }
-    }
-
     public static class IHasTeamIdExtensions
     {
         /// <summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace President.Models
 {
-	[SubClass(A.mh.METEORITE)]
+	[SubClass(AreaAbilityType.METEORITE)]
 	public class MeteoriteAbilityModel : AreaAbilityModel
 	{
 		public MeteoriteAbilityModel()

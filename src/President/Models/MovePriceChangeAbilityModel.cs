@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace President.Models
 {
-	[SubClass(A.mh.MOVE_PRICE_CHANGE)]
+	[SubClass(AreaAbilityType.MOVE_PRICE_CHANGE)]
 	public class MovePriceChangeAbilityModel : AreaAbilityModel
 	{
 		[SerializableField("rate")]

@@ -44,6 +44,11 @@ namespace President.Models
             m_users.AddFirst(user);
         }
 
+        public void Remove(SupplierEntry entry)
+        {
+            m_users.Remove(entry);
+        }
+
         public override string ToString()
         {
             return string.Format("{0}, ({1}, {2})", base.ToString(), value, originalValue);

@@ -26,6 +26,12 @@ namespace President.Tutorial {
 		/// Defaults to true when the field is absent from the JSON.
 		/// </summary>
 		[Optional] [SerializableField("lockGameUI")] private bool m_lockGameUIButtons = true;
+
+		/// <summary>
+		/// False when the field is absent from the JSON; a persistent set queues the common
+		/// mission instructions once it ends.
+		/// </summary>
+		[Optional] [SerializableField("persistent")] private bool m_persistent;
 		
 		public string  langPackName
 		{
@@ -72,5 +78,6 @@ namespace President.Tutorial {
 		/// </summary>
 		public bool  cleanUpAfterInstructions { get { return true; } }
 		public bool  lockActionSender { get { return false; } }
+		public bool  persistent { get { return m_persistent; } }
 	}
 }

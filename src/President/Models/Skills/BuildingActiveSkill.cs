@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-namespace President.Models.Skills {
+namespace President.Models.Defs {
 	/// <summary>
 	/// コスト消費型のスキル
 	///   スキルIDごとにスキルクラスを追加していく

@@ -1,0 +1,12 @@
+namespace President.Models.Defs
+{
+    public enum AttackerAttackableTypes
+    {
+        DUMMY,
+        COMMERCIAL,
+        HEAD_OFFICE,
+        INDUSTRIAL,
+        INFRASTRUCTURE,
+        RESIDENTIAL,
+    }
+}

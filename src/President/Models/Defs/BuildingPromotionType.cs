@@ -1,0 +1,9 @@
+namespace President.Models.Defs
+{
+    public enum BuildingPromotionType
+    {
+        DEVELOPMENT,
+        PROMOTION,
+        RANKUP,
+    }
+}

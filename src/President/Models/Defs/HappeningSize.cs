@@ -1,0 +1,7 @@
+namespace President.Models.Defs
+{
+    public enum HappeningSize
+    {
+        NONE,
+    }
+}

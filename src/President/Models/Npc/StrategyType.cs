@@ -1,0 +1,7 @@
+namespace President.Models.Npc
+{
+    public enum StrategyType
+    {
+        NONE,
+    }
+}

@@ -1,0 +1,7 @@
+namespace President.Models
+{
+    public enum StaffActionType
+    {
+        NONE,
+    }
+}

@@ -1,0 +1,12 @@
+namespace President.Models
+{
+    public enum TournamentStatusType
+    {
+        NONE,
+        END,
+        MATCHING,
+        NUMBER_MATCHING,
+        PLAYING,
+        REWARD,
+    }
+}

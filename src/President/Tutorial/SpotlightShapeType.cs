@@ -1,0 +1,8 @@
+namespace President.Tutorial
+{
+    public enum SpotlightShapeType
+    {
+        CIRCLE,
+        QUAD,
+    }
+}

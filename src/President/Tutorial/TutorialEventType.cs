@@ -1,0 +1,7 @@
+namespace President.Tutorial
+{
+    public enum TutorialEventType
+    {
+        LEVEL_UP,
+    }
+}
