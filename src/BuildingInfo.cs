@@ -122,7 +122,7 @@ public class BuildingInfo : MonoBehaviour
 		{
 			showTags.Add("GenerateSite");
 		}
-		else if (A.ne.GetArea(viewModel.model).All(x => !user.buildings.buildableArea.Contains(x)))
+		else if (Core.BuildingGeometryExtensions.GetArea(viewModel.model).All(x => !user.buildings.buildableArea.Contains(x)))
 		{
 			// 範囲外
 			// 何もいれない

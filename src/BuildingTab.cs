@@ -114,8 +114,8 @@ public class BuildingTab : Scroller.ScrollObject
 		// The required level is shown as a population figure, both in the lock message and in
 		// TextCost[6].
 		A.dj.SetText(TextPeopleCondition, string.Format("人口{0}人以上で解放されます。",
-			A.my.GetPeople(store.requiredLevel)));
-		A.dj.SetText(TextCost[6], A.my.GetPeople(store.requiredLevel) + "人");
+			Core.LevelExtensions.GetPeople(store.requiredLevel)));
+		A.dj.SetText(TextCost[6], Core.LevelExtensions.GetPeople(store.requiredLevel) + "人");
 		
 		if (CheckLevel(user, store))
 		{

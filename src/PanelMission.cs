@@ -32,7 +32,7 @@ public class PanelMission : Panel
 
         // The lock is taken before the tween, and OnBackComplete only runs once the tween reaches
         // exactly 1.
-        A.ew.Lock(this);
+        Core.LockExtensions.Lock(this);
         OnStartBack(false);
 
         var marker = TransformMarker.Retrieve(m_containerMarker);

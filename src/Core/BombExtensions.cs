@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 using President.Models;
+using Defs = President.Models.Defs;
 
 namespace Core
 {

@@ -1,4 +1,5 @@
 using President.Models;
+using Defs = President.Models.Defs;
 
 namespace Core
 {

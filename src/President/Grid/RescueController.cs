@@ -109,7 +109,7 @@ namespace President.Grid
 
             if (TimeProvider.time - buildingModel.happening.lastUpdatedAt > System.TimeSpan.FromSeconds(10))
             {
-                var neighborings = A.ne.GetArea(buildingModel).GetNeighborings();
+                var neighborings = Core.BuildingGeometryExtensions.GetArea(buildingModel).GetNeighborings();
                 var roads = facade.session.buildings.Map(neighborings).Where(x => x.isRoad);
                 if (!roads.Any())
                 {

@@ -178,7 +178,7 @@ namespace President.Grid
 			top = 0;
 			bottom = 0;
 
-			IEnumerable<Vector2> edge = A.mj.GetEdge(Session.current.self.buildings.buildableArea);
+			IEnumerable<Vector2> edge = President.Models.IAreaExtensions.GetEdge(Session.current.self.buildings.buildableArea);
 
 			bool calculateFirstTime = true;
 

@@ -85,7 +85,7 @@ namespace President.Models
 		public bool IsEffectAreaAbilities<T>(BuildingModel building) where T : AreaAbilityModel
 		{
 			var effectAbilities = this.OfType<T>().Where(x => x.IsTarget(building.user.GetValue(Session.current)));
-			return A.mj.IsSuperSetOf(effectAbilities.Select(x => (IArea)x.area), A.ne.GetArea(building));
+			return President.Models.IAreaExtensions.IsSuperSetOf(effectAbilities.Select(x => (IArea)x.area), Core.BuildingGeometryExtensions.GetArea(building));
 		}
 
 		/// <summary>

@@ -180,7 +180,7 @@ namespace President.Models
 
 		public void Emit(EventType type, AttackerModel attacker = null)
 		{
-			A.eh.SafeInvoke(m_onEvent, new Event(type, attacker));
+			Core.SafeInvokeExtensions.SafeInvoke(m_onEvent, new Event(type, attacker));
 		}
 
 		/// <summary>

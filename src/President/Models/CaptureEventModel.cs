@@ -8,7 +8,7 @@ namespace President.Models
 	/// 捕獲イベントのモデル
 	/// </summary>
 	[SubClass(EventType.CAPTURE)]
-	public class CaptureEventModel : ShopEventModel
+	public class CaptureEventModel : BuildingEventModel
 	{
 		[SerializableField("captureMaxNum")]
 		protected XorInt m_captureMaxNum;
@@ -39,7 +39,7 @@ namespace President.Models
 		/// <summary>
 		/// Throws if triggerBuildingParamaIds never arrived.
 		/// </summary>
-		public bool isTrigger(BuildingParameterDef param)
+		public override bool isTrigger(BuildingParameterDef param)
 		{
 			return m_triggerBuildingParams.Any(p => p.id == param.id);
 		}

@@ -36,7 +36,7 @@ namespace President.Models
 			// Collects only when at least one available coin-supplier building has finished
 			// collecting; otherwise nothing is collected.
 			if(Session.current.user.buildings.userBuildings[Session.current.user].Available().Any(x => x.IsCoinSupplier() && x.GetCollectStatus() == BuildingModel.CollectStatus.COMPLETE)) {
-				A.kv.CollectMerchantCoin(Session.current.user, this);
+				CollectMerchantCoinActionExtensions.CollectMerchantCoin(Session.current.user, this);
 			}
 			// Set whether or not anything was collected, because per the existing note the server
 			// raises an error if this effect is not removed.

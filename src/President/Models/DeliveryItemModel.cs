@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace President.Models
+namespace President.Models.Defs
 {
     /// <summary>
     /// 納品で使うアイテムデータ

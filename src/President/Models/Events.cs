@@ -116,7 +116,10 @@ namespace President.Models
         private IEnumerator RequestEventModel(IEnumerable<BuildingEventModel> events)
         {
             // Every event returned by the server is merged by id into m_events.
-            yield return President.Api.EventApiClient.GetEvents(events, e => UpdateEvent(e));
+            foreach (var e in events)
+            {
+                yield return HttpManager.Instance.GetEventModel(e.id, EventType.CAPTURE.ToString(), model => UpdateEvent(model));
+            }
         }
 
         #endregion

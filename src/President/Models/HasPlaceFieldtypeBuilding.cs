@@ -118,7 +118,7 @@ namespace President.Models
             var areaField = Models.Defs.AreaFieldTypeDef.GetArea(user.area.def);
             // Tile coordinates are rounded to integers before the field type is looked up. One
             // tile on the field type is enough to satisfy the check.
-            return buildings.Any(b => A.ne.GetArea(b).Any(x => this.field == areaField.GetFieldType(Round.ToInt(x.x), Round.ToInt(x.y)))) ? 1 : 0;
+            return buildings.Any(b => Core.BuildingGeometryExtensions.GetArea(b).Any(x => this.field == areaField.GetFieldType(Round.ToInt(x.x), Round.ToInt(x.y)))) ? 1 : 0;
         }
     }
 }

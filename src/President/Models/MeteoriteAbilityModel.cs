@@ -29,7 +29,7 @@ namespace President.Models
 		public override void DeleteInvoke(UserModel user)
 		{
 			// The strike is applied when the effect is removed, not when it starts.
-			A.gy.AreaMeteorite(user, this);
+			MeteoriteActionExtensions.AreaMeteorite(user, this);
 		}
 	}
 }

@@ -257,7 +257,7 @@ public struct RectArea : IEnumerable<Vector2>, IObjSerializable, IObjDeserializa
 			bool collided = false;
 
 			foreach (RectArea inviolableArea in inviolableAreaes) {
-				if (A.mj.IsCollided (inviolableArea, rect)) {
+				if (President.Models.IAreaExtensions.IsCollided (inviolableArea, rect)) {
 					collided = true;
 					break;
 				}

@@ -806,7 +806,7 @@ namespace President.Models
         {
             var user = model.user.GetValue(Session.current);
             var areaField = Models.Defs.AreaFieldTypeDef.GetArea(user.area.def);
-            return A.ne.GetArea(model).Select(x => areaField.GetFieldType(Round.ToInt(x.x), Round.ToInt(x.y))).Contains(field) ? 1 : 0;
+            return Core.BuildingGeometryExtensions.GetArea(model).Select(x => areaField.GetFieldType(Round.ToInt(x.x), Round.ToInt(x.y))).Contains(field) ? 1 : 0;
         }
     }
 

@@ -63,8 +63,8 @@ namespace President.App.MainStates
             {
                 // The friends tab locks input and the panel until the Facebook fetch completes;
                 // FBOnFetchComplete unlocks them.
-                A.fc.Lock(lockerControllers, SingletonBehaviour<Fade>.Instance.VisibleConnectingLock);
-                A.ew.Lock(m_basePanel);
+                Core.LockerListExtensions.Lock(lockerControllers, SingletonBehaviour<Fade>.Instance.VisibleConnectingLock);
+                Core.LockExtensions.Lock(m_basePanel);
                 FacebookController.Instance.FetchFriends();
             }
             else
@@ -75,8 +75,8 @@ namespace President.App.MainStates
 
         private void FBOnFetchComplete()
         {
-            A.fc.Unlock(lockerControllers, SingletonBehaviour<Fade>.Instance.VisibleConnectingLock);
-            A.ew.Unlock(m_basePanel);
+            Core.LockerListExtensions.Unlock(lockerControllers, SingletonBehaviour<Fade>.Instance.VisibleConnectingLock);
+            Core.LockExtensions.Unlock(m_basePanel);
             m_viewModel.PopulateFBFriends();
         }
 

@@ -143,7 +143,7 @@ namespace President.Models.Defs
       if ( !bld.completed ) { return false; }
       // Buildings whose owner id is 0 are never targets.
       if ( bld.user.id == 0 ) { return false; }
-      if(A.ew.IsLocked(bld)){ return false; }
+      if(Core.LockExtensions.IsLocked(bld)){ return false; }
       // Buildings about to be promoted or removed are skipped unless this happening allows
       // promotion.
       if ( !happening.availableInPromotion && bld.toBePromotedOrRemoved ) { return false; }

@@ -56,9 +56,9 @@ namespace President.Models.Npc
         {
             // Checked in order: building completion, then promotion, then happening; only the
             // first match is acted on.
-            if (model.isCompletable) return new NpcAction("complete building", () => A.ib.Complete(user, model), 1.0f);
-            if (model.toBePromoted) return new NpcAction("complete promotion", () => A.iu.PromoteComplete(user, model), 1.0f);
-            if (model.happening.isCompletable) return new NpcAction("complete happening", () => A.ig.CompleteHappening(user, model), 1.0f);
+            if (model.isCompletable) return new NpcAction("complete building", () => A.FinishBuildingExtensions.Complete(user, model), 1.0f);
+            if (model.toBePromoted) return new NpcAction("complete promotion", () => A.FinishPromotionBuildingActionExtensions.PromoteComplete(user, model), 1.0f);
+            if (model.happening.isCompletable) return new NpcAction("complete happening", () => A.CompleteHappeningExtensions.CompleteHappening(user, model), 1.0f);
             return Nothing;
         }
 
@@ -86,11 +86,11 @@ namespace President.Models.Npc
         // モデルを回収する
         protected NpcAction CollectAny(BuildingModel model)
         {
-            if (model.HasCoin()) return new NpcAction("collect coin", () => A.hu.Collect(user, model), 1.0f);
-            if (model.HasProductItem()) return new NpcAction("collect produce", () => A.kl.ProduceComplete(user, model), 1.0f);
+            if (model.HasCoin()) return new NpcAction("collect coin", () => A.CollectExtensions.Collect(user, model), 1.0f);
+            if (model.HasProductItem()) return new NpcAction("collect produce", () => FinishProductItemActionExtensions.ProduceComplete(user, model), 1.0f);
             // The item count and elapsed time both come from GetConclusiveItemCount, which is
             // called twice.
-            if (model.HasGenerateItem()) return new NpcAction("collect generate", () => A.kk.CollectItem(user, model, model.GetGenerateItem().item.Reference, model.GetConclusiveItemCount().second, TimeProvider.time - model.GetConclusiveItemCount().first), 1.0f);
+            if (model.HasGenerateItem()) return new NpcAction("collect generate", () => CollectItemActionExtensions.CollectItem(user, model, model.GetGenerateItem().item.Reference, model.GetConclusiveItemCount().second, TimeProvider.time - model.GetConclusiveItemCount().first), 1.0f);
             return Nothing;
         }
 
@@ -207,7 +207,7 @@ namespace President.Models.Npc
             // A throwaway model from default params is used only to test placement.
             var temp = new TemporaryBuildingModel(building.def.defaultParam);
 
-            return Session.current.IsPlacable(user, A.ne.GetArea(building, loc.first, loc.second), new List<IBuildingModel> { temp }, null, null, true, false, false).succeeded;
+            return Session.current.IsPlacable(user, Core.BuildingGeometryExtensions.GetArea(building, loc.first, loc.second), new List<IBuildingModel> { temp }, null, null, true, false, false).succeeded;
         }
 
 

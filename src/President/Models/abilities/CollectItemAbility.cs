@@ -27,7 +27,7 @@ namespace President.Models.abilities
 		public override PresidentAction Invoke(UserModel user, AttackerModel attacker, BuildingModel building, int damage) {
 			// The current time from TimeProvider and the damage are both passed on to the collect
 			// action.
-			return A.ha.AttackerCollectItem (user, attacker, building, TimeProvider.time, damage);
+			return AttackerCollectItemActionExtensions.AttackerCollectItem (user, attacker, building, TimeProvider.time, damage);
 		}
 
 		public override void ShowAttackEffect(BuildingModel building) {

@@ -25,7 +25,7 @@ namespace President.Models.abilities
 
 		public override PresidentAction Invoke(UserModel user, AttackerModel attacker, BuildingModel building, int damage) {
 			// The incident comes from param.happening; damage is not used.
-			return A.hg.TakeAttackerHappening (user, attacker, building, param.happening.Value);
+			return AttackerTakeHappeningActionExtensions.TakeAttackerHappening (user, attacker, building, param.happening.Value);
 		}
 		
 		public override void ShowAttackEffect(BuildingModel building) {

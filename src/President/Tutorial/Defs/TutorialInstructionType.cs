@@ -298,7 +298,7 @@ namespace President.Tutorial.Defs
             yield return 0;
             // Both conditions must hold: the queue must be ready to show and must not be under a
             // filter.
-            while (!SingletonBehaviour<GUIEventQueue>.Instance.isReadyForShow || A.es.isFiltering(SingletonBehaviour<GUIEventQueue>.Instance))
+            while (!SingletonBehaviour<GUIEventQueue>.Instance.isReadyForShow || Core.FilterExtensions.isFiltering(SingletonBehaviour<GUIEventQueue>.Instance))
             {
                 yield return new WaitForSeconds(0.5f);
             }
