@@ -15,7 +15,7 @@ namespace President.Control
 
 		#region field
 		Dictionary<string, MenuItem> m_items;
-		Dictionary<string, Controls.Button> m_buttons;
+		Dictionary<string, global::Button> m_buttons;
 
 		List<Vector3> m_buttonPositions;
 
@@ -60,7 +60,7 @@ namespace President.Control
 			// ToDictionary throws on a duplicate tag or name. Item tags and button names must
 			// match the ids used in SetPicturePosition.
 			m_items = GetComponentsInChildren<MenuItem>().ToDictionary(x => x.tag);
-			m_buttons = m_btn.GetComponentsInChildren<Controls.Button>().ToDictionary(x => x.name);
+			m_buttons = m_btn.GetComponentsInChildren<global::Button>().ToDictionary(x => x.name);
 
 			// Open positions are taken from the scene layout before the reset below, ordered right
 			// to left. The first shown id takes the rightmost slot.
@@ -138,7 +138,7 @@ namespace President.Control
 				MenuItem item;
 				// 座標制御
 				if (!m_items.TryGetValue(o, out item)) continue;
-				Controls.Button btn;
+				global::Button btn;
 				if (!m_buttons.TryGetValue(o, out btn)) continue;
 
 				// Stays in range: every shown id has its own item, and there is one position per

@@ -1,0 +1,15 @@
+using System;
+
+namespace President.Grid
+{
+	/// <summary>
+	/// A building handler whose settings BuildingParameters holds.
+	/// </summary>
+	public class OwnerNamePresenter : BuildingHandler
+	{
+		[Serializable]
+		public class Params
+		{
+		}
+	}
+}
