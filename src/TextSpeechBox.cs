@@ -53,6 +53,14 @@ public class TextSpeechBox : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Types the text out, pointing left and waiting for a tap at the end.
+	/// </summary>
+	public void Setup(string text)
+	{
+		SetText(text, false, false);
+	}
+
 	public void SkipSpeech()
 	{
 		StopAllCoroutines();
