@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public sealed class GameObject : Object
+	public sealed partial class GameObject : Object
 	{
 		// Every live GameObject, in creation order (the scene).
 		internal static readonly List<GameObject> s_all = new List<GameObject>();

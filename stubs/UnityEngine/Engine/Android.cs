@@ -1,0 +1,23 @@
+// Stand-in for the Unity engine (the Android bridge): there is no Java here, so every call reaches nothing and returns the type's default.
+using System;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject : IDisposable
+	{
+		public AndroidJavaObject(string className, params object[] args) { }
+
+		public void Call(string methodName, params object[] args) { }
+		public T Call<T>(string methodName, params object[] args) => default(T);
+		public void CallStatic(string methodName, params object[] args) { }
+		public T CallStatic<T>(string methodName, params object[] args) => default(T);
+		public T Get<T>(string fieldName) => default(T);
+		public T GetStatic<T>(string fieldName) => default(T);
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+}
