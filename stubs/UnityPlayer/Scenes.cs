@@ -1,5 +1,6 @@
 // Stand-in for the Unity player: the scenes "main" and "game", which are not written; this is the code that creates their root objects.
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -10,7 +11,7 @@ namespace UnityPlayer
 	static class Scenes
 	{
 		// The scene objects, by root object and the game's component types on it (by name, so that a type not yet
-		// in the build is only reported). Objects are made inactive, filled, then activated together, so each
+		// in the build is only reported); a root may also come from a prefab (see Prefab). Objects are made inactive, filled, then activated together, so each
 		// one's Awake finds the others as Unity's scene load would.
 		static readonly (string root, string[] components)[] Main =
 		{
@@ -32,18 +33,32 @@ namespace UnityPlayer
 		{
 			var made = objects.Select(o =>
 			{
-				var go = new GameObject(o.root);
+				var go = Prefab(o.root) ?? new GameObject(o.root);
 				go.SetActive(false);
 				foreach (var name in o.components)
 				{
 					var type = Type(name);
 					if (type == null) { Console.WriteLine("scene: no type " + name + " in the build yet"); continue; }
-					var c = go.AddComponent(type);
+					var c = go.GetComponent(type) ?? go.AddComponent(type);
 					if (type.Name == "Credentials") SetHosts(c, serverHost);
 				}
 				return go;
 			}).ToList();
 			foreach (var go in made) go.SetActive(true);
+		}
+
+		// A root object may be given as a prefab, Resources/Scenes/<root>.prefab.json under the data folder; its copy
+		// comes inactive, to be woken with the others.
+		static GameObject Prefab(string root)
+		{
+			if (!File.Exists(Path.Combine(Application.dataPath, "Resources", "Scenes", root + ".prefab.json"))) return null;
+			var prefab = Resources.Load<GameObject>("Scenes/" + root);
+			bool active = prefab.activeSelf;
+			prefab.SetActive(false);
+			var go = UnityEngine.Object.Instantiate(prefab);
+			prefab.SetActive(active);
+			go.name = root;
+			return go;
 		}
 
 		// Credentials' hosts point at the server stand-in (every host name resolves to its address, see PlayerNetwork).

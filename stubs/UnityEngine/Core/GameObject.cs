@@ -17,8 +17,8 @@ namespace UnityEngine
 		internal bool m_dontDestroyOnLoad;
 		// A prefab or bundle asset: outside the scene, never woken.
 		internal bool m_isAsset, m_destroying;
-		// The scene (by load count) the object belongs to; see SceneManager.
-		internal int m_scene = SceneManagement.SceneManager.s_loadingScene;
+		// The scene the object belongs to: the one loading, else the active one.
+		internal int m_scene = SceneManagement.SceneManager.s_loadingScene != 0 ? SceneManagement.SceneManager.s_loadingScene : SceneManagement.SceneManager.GetActiveScene().handle;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, null) { }
