@@ -25,7 +25,7 @@ namespace President.Grid
         /// The range applies only in the inspector; the setter doesn't clamp.
         /// </summary>
         [SerializeField]
-        [Range(0, 90)]
+        [UnityEngine.Range(0, 90)]
         private float m_rot = 0.0f;
 
         public float rot

@@ -4,14 +4,13 @@ using System.Collections.Generic;
 using System.Linq;
 using BestHTTP.Decompression.Zlib;
 using UnityEngine;
-using Range = UnityEngine.RangeAttribute;
 using President.Models;
 
 namespace President.Networking
 {
 	public class ApiRequester : SingletonBehaviour<ApiRequester>
 	{
-		[Range (0, 1f)]
+		[UnityEngine.Range(0, 1f)]
 		[SerializeField]
 		float m_errorRate = 0;
 		int m_context;

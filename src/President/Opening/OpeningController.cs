@@ -1,5 +1,4 @@
 using UnityEngine;
-using Range = UnityEngine.RangeAttribute;
 using System;
 
 using President;
@@ -29,7 +28,7 @@ namespace President.Opening
 		[SerializeField] 
 		private Transform m_endPointSource;
 		[SerializeField]
-		[Range(0.0f, 4000.0f)]
+		[UnityEngine.Range(0.0f, 4000.0f)]
 		public float m_staticMove;
 		
 		private float	m_scrollStart;

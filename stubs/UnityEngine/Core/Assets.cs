@@ -53,6 +53,15 @@ namespace UnityEngine
 			}
 		}
 
+		// A blank engine object of the type (a texture is 2x2).
+		internal static Object Blank(Type type)
+		{
+			var ctor = type.GetConstructor(Members, null, Type.EmptyTypes, null)
+				?? type.GetConstructors(Members).Where(c => c.GetParameters().All(p => p.ParameterType == typeof(int))).OrderBy(c => c.GetParameters().Length).FirstOrDefault();
+			if (ctor == null) return (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			return (Object)ctor.Invoke(ctor.GetParameters().Select(p => (object)2).ToArray());
+		}
+
 		// An asset from a bundle entry: {"prefab": ...}, {"asset": ...}, {"text": ...} or {"base64": ...}.
 		internal static Object FromEntry(string name, JsonElement entry)
 		{

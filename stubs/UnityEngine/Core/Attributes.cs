@@ -24,7 +24,7 @@ namespace UnityEngine
 		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
 	}
 
-	// Files that also use System write it through an alias (System.Range takes the short name).
+	// Callers write it qualified: President.Range and System.Range take the short name.
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class RangeAttribute : PropertyAttribute
 	{

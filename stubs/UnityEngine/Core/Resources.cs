@@ -31,7 +31,7 @@ namespace UnityEngine
 				&& systemTypeInstance != typeof(Object) && systemTypeInstance != typeof(GameObject) && systemTypeInstance != typeof(TextAsset)
 				&& !typeof(Component).IsAssignableFrom(systemTypeInstance))
 			{
-				var blank = (Object)Activator.CreateInstance(systemTypeInstance, true);
+				var blank = Assets.Blank(systemTypeInstance);
 				blank.name = Path.GetFileName(path);
 				return blank;
 			}

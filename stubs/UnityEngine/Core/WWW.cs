@@ -145,6 +145,17 @@ namespace UnityEngine
 			}
 		}
 
+		// A new texture from the downloaded image each time, as Unity gives.
+		public Texture2D texture
+		{
+			get
+			{
+				var t = new Texture2D(2, 2);
+				if (m_done && m_error == null) t.LoadImage(m_bytes);
+				return t;
+			}
+		}
+
 		public void Dispose() { if (!m_done) m_cancel.Cancel(); }
 
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
