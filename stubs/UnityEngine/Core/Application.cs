@@ -80,6 +80,7 @@ namespace UnityEngine
 			isQuitting = true;
 			PlayerLoop.SendToAll("OnApplicationQuit", null);
 			quitting?.Invoke();
+			PlayerPrefs.Save();
 		}
 
 		// Opens nothing; says what would be opened.

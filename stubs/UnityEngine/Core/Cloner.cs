@@ -107,6 +107,8 @@ namespace UnityEngine
 			if (value == null || value is string || type.IsPrimitive || type.IsEnum) return true;
 			if (value is Object o) { if (map.TryGetValue(o, out var m)) result = m; return true; }
 			if (value.GetType().IsValueType) return true;
+			// Handlers (events) are not serialized: the copy starts with none.
+			if (value is Delegate) return false;
 			if (depth > 7) return false;
 			if (value is Array array)
 			{
