@@ -15,7 +15,6 @@ using Network = President.Network;
 using ThreadLocal = President.ThreadLocal;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using President;
-using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Text;
 
