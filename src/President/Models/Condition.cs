@@ -4,7 +4,6 @@ using Models = President.Models;
 using Defs = President.Models.Defs;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using President;
-using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 namespace President.Models
