@@ -5,6 +5,14 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 {
 	public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
 
+	/// <summary>
+	/// The collection's material, its materials by id (tk2dSpriteDefinition.materialId), and the
+	/// instances of those that renderers use.
+	/// </summary>
+	public Material material;
+	public Material[] materials = new Material[0];
+	public Material[] materialInsts = new Material[0];
+
 	public tk2dSpriteDefinition FirstValidDefinition
 	{
 		get { return spriteDefinitions.Length > 0 ? spriteDefinitions[0] : null; }

@@ -1,11 +1,12 @@
 // Stands in for 2D Toolkit's text mesh (tk2dTextMesh): keeps the text it shows, its colours and anchor, and draws nothing.
 using UnityEngine;
 
-public partial class tk2dTextMesh : MonoBehaviour
+public class tk2dTextMesh : MonoBehaviour
 {
 	[SerializeField] string _text = "";
 	[SerializeField] Color _color = Color.white;
 	[SerializeField] Color _color2 = Color.white;
+	[SerializeField] TextAnchor _anchor = TextAnchor.LowerLeft;
 
 	/// <summary>
 	/// The text shown.
@@ -29,6 +30,15 @@ public partial class tk2dTextMesh : MonoBehaviour
 	{
 		get { return _color2; }
 		set { _color2 = value; }
+	}
+
+	/// <summary>
+	/// Where the text sits against its position.
+	/// </summary>
+	public TextAnchor anchor
+	{
+		get { return _anchor; }
+		set { _anchor = value; }
 	}
 
 	/// <summary>
