@@ -398,12 +398,12 @@ public class AttackerController : Singleton<AttackerController> {
             if (Session.current.isReplay || Session.current.isMulti) return;
             var all_attackers = GameUI.Instance.AttackerSelector.GetAllAttackers();
             if (all_attackers.Count == 0) {
-                A.ft.State<President.App.Main>(SingletonBehaviour<President.App.Main>.Instance).Enter<President.App.MainStates.AttackResultState>();
+                Core.StateMachineExtensions.State<President.App.Main>(SingletonBehaviour<President.App.Main>.Instance).Enter<President.App.MainStates.AttackResultState>();
                 return;
             }
             int attackableBuildingCount = Session.current.buildings.attackables[Session.current.self].GetAttackableBuildingsCount();
             if (attackableBuildingCount == 0) {
-                A.ft.State<President.App.Main>(SingletonBehaviour<President.App.Main>.Instance).Enter<President.App.MainStates.AttackResultState>();
+                Core.StateMachineExtensions.State<President.App.Main>(SingletonBehaviour<President.App.Main>.Instance).Enter<President.App.MainStates.AttackResultState>();
                 return;
             }
         }

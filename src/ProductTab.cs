@@ -7,6 +7,7 @@ using President.Views;
 using System;
 using President.App;
 using President.App.MainStates;
+using Core;
 
 /// <summary>
 /// Product list tab. Tapping it starts the product, or shows the not-enough-coins prompt when it

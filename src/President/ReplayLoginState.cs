@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine;
 
 using President.Models.Apis;
+using Core;
 
 
 namespace President

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Core;
 
 namespace President
 {
@@ -158,40 +159,5 @@ namespace President
             
             return m_manager.EnterImpl<STATE, T>(x => { });
         }
-    }
-}
-
-namespace President
-{
-    static partial class StateExtensions
-    {
-        private static Logger logger = new Logger("president.state");
-
-        public static StateManager<T> State<T>(this T manager) where T : MonoBehaviour
-        {
-            return new StateManager<T>(manager);
-        }
-
-        public static STATE EnterImpl<STATE, T>(this T manager, System.Action<STATE> initializer)
-                    where STATE : State<T>
-                    where T : MonoBehaviour
-        {
-
-            // The old state is left before the new component is added, so OnLeaveState always
-            // comes before OnEnterState.
-            manager.LeaveImpl<T>();
-
-            var state = manager.GetComponent<STATE>();
-            // A new component is always added, even if one of this type already exists on the
-            // object.
-            state = manager.gameObject.AddComponent<STATE>();
-            state.enabled = true;
-            // The initializer runs after the component is enabled and before Enter, so EnterImpl
-            // sees its values.
-            initializer(state);
-            state.Enter();
-            return state;
-        }
-
     }
 }

@@ -1,9 +1,10 @@
 using UnityEngine;
 using System;
+using President;
 
-namespace President
+namespace Core
 {
-	internal static partial class StateExtensions
+	internal static partial class StateMachineExtensions
 	{
 		private static Logger logger = new Logger("president.state");
 
@@ -27,6 +28,34 @@ namespace President
 
 			state.Enter();
 			return state;
+		}
+
+		/// <summary>
+		/// The state now running on the manager's object: its enabled State&lt;T&gt; component, or
+		/// null.
+		/// </summary>
+		public static State<T> GetCurrentState<T>(this T manager) where T : MonoBehaviour
+		{
+			foreach (var state in manager.GetComponents<State<T>>())
+			{
+				if (state != null && state.enabled)
+					return state;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Leaves the current state and disables it; a [DestroyableState] state is also destroyed.
+		/// </summary>
+		public static void LeaveImpl<T>(this T manager) where T : MonoBehaviour
+		{
+			var state = manager.GetCurrentState();
+			if (state == null)
+				return;
+			state.Leave();
+			state.enabled = false;
+			if (state.GetType().IsDefined(typeof(DestroyableStateAttribute), true))
+				UnityEngine.Object.Destroy(state);
 		}
 	}
 }

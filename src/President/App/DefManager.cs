@@ -117,6 +117,7 @@ namespace President.App
         static public IEnumerator LoadFromWeb(Type type, bool threading = true, bool prepare = false, bool dontUseCache = false, int delay = 0, Action callback = null)
         {
             Type valueType = type.GetGenericArguments()[0];
+            Type defType = typeof(Def<>).MakeGenericType(valueType);
             string typeName = GetTypeName(valueType);
 
             var location = AssetManager.instance.GetLocation(AssetType.Def, typeName);
@@ -139,7 +140,7 @@ namespace President.App
 #if DEBUG && UNITY_EDITOR
                 UnityEngine.Debug.Log("<--- end loading " + (DateTime.Now - before).TotalMilliseconds + "ms " + GetTypeName(valueType));
 #endif
-                (type.GetProperty("isLoaded", flags)
+                (defType.GetProperty("isLoaded", flags)
                      .GetSetMethod(true))
                      .Invoke(null, new object[] { true });
 
@@ -154,7 +155,7 @@ namespace President.App
 
             try
             {
-                loaded = LoadFromMsgPack(valueType, bytes);
+                loaded = LoadFromMsgPack(type, bytes);
             }
             catch (Exception e)
             {
@@ -178,8 +179,8 @@ namespace President.App
                 yield break;
             }
 
-            type.GetField("m_values", flags).SetValue(null, loaded);
-            type.GetProperty("isLoaded", flags)
+            defType.GetField("m_values", flags).SetValue(null, loaded);
+            defType.GetProperty("isLoaded", flags)
                 .GetSetMethod(true)
                 .Invoke(null, new object[] { true });
 

@@ -384,7 +384,7 @@ namespace President.App
 		public void MultiPlayStart(int room, Panel panel)
 		{
 			StartCoroutine(PlayPvPStartEffect(() => {
-				A.ft.State<Main>(this).Enter<MainStates.MultiLoginState>((s) => 
+				Core.StateMachineExtensions.State<Main>(this).Enter<MainStates.MultiLoginState>((s) => 
 				{
 					s.Setup(room, panel);
 				});
@@ -399,7 +399,7 @@ namespace President.App
 				Singleton<SoundManager>.Instance.PlaySE("121_e_move_airplain");
 				UnityUtils.InvokeAfterCoroutine(this, 
 					StartCoroutine(SingletonBehaviour<Fade>.Instance.OutOnPlane(true, new GridLoadingContext(), "AirPlane001")), () => {
-						A.ft.State<Main>(this).Enter<MainStates.StartingState>((s) => {
+						Core.StateMachineExtensions.State<Main>(this).Enter<MainStates.StartingState>((s) => {
 							s.Setup(MainStates.StartingState.LoginType.PseudoMulti, false, true);
 						});
 					}
@@ -413,7 +413,7 @@ namespace President.App
 			Singleton<SoundManager>.Instance.PlaySE("121_e_move_airplain");
 			UnityUtils.InvokeAfterCoroutine(this, 
 				StartCoroutine(SingletonBehaviour<Fade>.Instance.OutOnPlane(true, new GridLoadingContext(), "AirPlane002")), () => {
-					A.ft.State<Main>(this).Enter<MainStates.StartingState>((s) => {
+					Core.StateMachineExtensions.State<Main>(this).Enter<MainStates.StartingState>((s) => {
 						s.Setup(MainStates.StartingState.LoginType.PseudoRivalCity, false, true);
 					});
 				}
@@ -431,12 +431,12 @@ namespace President.App
 			if (Models.Session.current.user.id != Models.Session.current.self.id) {
 				Debug.Log ("Session.current.cityRegion" + Http.Instance.cityRegion);
 				var requestModel = new UserRelationshipModel (Models.Session.current.self.id, Http.Instance.cityRegion, nextAreaId);
-				A.ft.State<Main>(SingletonBehaviour<Main>.Instance).Enter<MainStates.VisitFriendConnectionState>((s) => {
+				Core.StateMachineExtensions.State<Main>(SingletonBehaviour<Main>.Instance).Enter<MainStates.VisitFriendConnectionState>((s) => {
 					s.SetUserModel(requestModel, false);
 				});
 			}
 			else {
-				A.ft.State<Main>(this).Enter<MainStates.ChangeAreaState>((s) => {
+				Core.StateMachineExtensions.State<Main>(this).Enter<MainStates.ChangeAreaState>((s) => {
 					s.Setup(nextAreaId);
 				});
 			}
@@ -445,7 +445,7 @@ namespace President.App
 		public void SinglePlayStart(Panel panel, SerializableAsset<Instructions>.Ref nextInstructions)
 		{
 			m_nextInstructions = nextInstructions;
-			A.ft.State<Main>(this).Enter<MainStates.ReLoginState>((s) => 
+			Core.StateMachineExtensions.State<Main>(this).Enter<MainStates.ReLoginState>((s) => 
 			{
 				s.Setup(panel);
 			});
@@ -458,7 +458,7 @@ namespace President.App
 		
 		public YieldInstruction WaitForState(Type state)
 		{
-			return UnityUtils.WaitWhile(this, () => (A.ft.GetCurrentState<Main>(this).GetType() != state));
+			return UnityUtils.WaitWhile(this, () => (Core.StateMachineExtensions.GetCurrentState<Main>(this).GetType() != state));
 		}
 
 		/// <summary>
@@ -497,7 +497,7 @@ namespace President.App
 		}
 
 		private void OnBack() {
-			(A.ft.GetCurrentState<Main>(this) as MainStates.Base).OnBack();
+			(Core.StateMachineExtensions.GetCurrentState<Main>(this) as MainStates.Base).OnBack();
 		}
 		
 		void OnDestroy() {
@@ -528,7 +528,7 @@ namespace President.App
 		/// どうでもいいよ系の処理たち
 		/// </summary>
 		public void SoftSleep() {
-			A.ft.State<Main>(this).Enter<MainStates.SoftSleepState>();
+			Core.StateMachineExtensions.State<Main>(this).Enter<MainStates.SoftSleepState>();
 		}
 
 		/// <summary>

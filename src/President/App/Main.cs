@@ -67,7 +67,7 @@ namespace President.App
 		}
 
 		public MainStates.Base GetState() {
-			return A.ft.GetCurrentState<Main>(this) as MainStates.Base;
+			return Core.StateMachineExtensions.GetCurrentState<Main>(this) as MainStates.Base;
 		}
 		
 		protected void Awake()
@@ -131,7 +131,7 @@ namespace President.App
 			playerPrefsModel = PlayerPrefsModel.Load();
 			Singleton<SoundManager>.Instance.ApplySettings(playerPrefsModel.BGMVolume, playerPrefsModel.SEVolume);
 
-			A.ft.State<Main>(this).Enter<MainStates.BootState>();
+			Core.StateMachineExtensions.State<Main>(this).Enter<MainStates.BootState>();
 
 			ActionSender.Instance.OnError += HandleActionError;
 
@@ -325,14 +325,14 @@ namespace President.App
 		private void HandleIncompatibleAction()
 		{
 			if(PresidentDebugCommands.ignoreError){return;}
-			var s = (MainStates.Base)A.ft.GetCurrentState<Main>(SingletonBehaviour<Main>.Instance);
+			var s = (MainStates.Base)Core.StateMachineExtensions.GetCurrentState<Main>(SingletonBehaviour<Main>.Instance);
 			s.ProcessAlert(Error.CreateUnknown("使えない"));
 		}
 		
 		private void ProcessError(Error error, Panel.Layer panelLayer = Panel.Layer.FRONTMOST)
 		{
 			if(PresidentDebugCommands.ignoreError){return;}
-			var s = (MainStates.Base)A.ft.GetCurrentState<Main>(SingletonBehaviour<Main>.Instance);
+			var s = (MainStates.Base)Core.StateMachineExtensions.GetCurrentState<Main>(SingletonBehaviour<Main>.Instance);
 			// The error dialog's callback always reboots; the state is frozen right after so no
 			// input is processed while the dialog is shown.
 			s.ProcessError(error, (Error e) => {
@@ -344,7 +344,7 @@ namespace President.App
 		private void ProcessWarning(Error error, Panel.Layer panelLayer = Panel.Layer.NORMAL)
 		{
 			if(PresidentDebugCommands.ignoreError){return;}
-			var s = (MainStates.Base)A.ft.GetCurrentState<Main>(SingletonBehaviour<Main>.Instance);
+			var s = (MainStates.Base)Core.StateMachineExtensions.GetCurrentState<Main>(SingletonBehaviour<Main>.Instance);
 			s.ProcessAlert(error);
 			
 		}

@@ -22,7 +22,7 @@ namespace President.App
         {
 			
 			// The frame rate drops to sleep while in game and stays active in every other state.
-			if (A.ft.GetCurrentState<Main>(this) is MainStates.InGameState) {
+			if (Core.StateMachineExtensions.GetCurrentState<Main>(this) is MainStates.InGameState) {
 				return FramerateController.State.SLEEP;
 			}
 			return FramerateController.State.ACTIVE;

@@ -85,7 +85,7 @@ namespace President.Grid
         public void Update()
         {
             // The box shows only in the mob message and in-game main states.
-            var state = A.ft.GetCurrentState<Main>(Main.Instance);
+            var state = Core.StateMachineExtensions.GetCurrentState<Main>(Main.Instance);
             
             // 表示非表示を切り替える
             m_messageBox.gameObject.SetActiveWeak(

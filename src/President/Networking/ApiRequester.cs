@@ -109,7 +109,7 @@ namespace President.Networking
 				try {
 					partial = Serializer.Serialize (api);
 				} catch (Exception e) {
-					e.DetectUnsupportedException ();
+					ExceptionDebugger.DetectUnsupportedException (e);
 				} finally {
 					completed = true;
 				}
@@ -137,7 +137,7 @@ namespace President.Networking
 				try {
 					data = api.HasPostParams () ? form.data : null;
 				} catch (Exception e) {
-					e.DetectUnsupportedException ();
+					ExceptionDebugger.DetectUnsupportedException (e);
 				} finally {
 					callback.Invoke (data);
 				}
@@ -151,7 +151,7 @@ namespace President.Networking
 				debugger = api.logger.WithPrefix ("v");
 			}
 
-			string url = api.GetUri(cityRegion);
+			string url = api.GetURL();
 			var headers = new Hashtable();
 
 			headers["Content-Type"] = "application/x-www-form-urlencoded; charset=utf-8";
@@ -194,7 +194,7 @@ namespace President.Networking
 				yield break;
 			}
 
-			Error error = www.error;
+			Error error = string.IsNullOrEmpty(www.error) ? Error.None : Error.CreateUnknown(www.error);
 			if (error != null && error.hasError) 
 			{
 				if (debugger != null) debugger.Trace (error, www.url);
@@ -220,6 +220,8 @@ namespace President.Networking
 
 				ApiResponse apiResponse = parsedResult;
 				if (apiResponse != null) {
+					AdjustTime(apiResponse.time);
+					if (apiResponse.assetVersion != null) UpdateAssetIndex(apiResponse.assetVersion);
 					if (apiResponse.currentGold >= 0) {
 						Singleton<GameModel>.Instance.state.gold = apiResponse.currentGold;
 					}
@@ -253,11 +255,12 @@ namespace President.Networking
 
 				if (parseException != null) {
 					if (debugger != null) debugger.Trace(parseException);
+					callback(Error.CreateFailedToDeserialize(parseException), default(T), www);
 				} else {
 					if (PresidentDebugCommands.recordNetworkDebugger) {
 						if (debugger != null) debugger.Trace(Serializer.jsonSerializer.Serialize(apiResponse, true));
 					}
-					callback(null, parsedResult.response, www);
+					callback(parsedResult.error, parsedResult.response, www);
 				}
 			}
 		}
@@ -320,14 +323,14 @@ namespace President.Networking
 							result = Serializer.Deserialize<ApiResponse<T>> (uncompressed);
 							break;
 						} catch (Exception each) {
-							each.DetectUnsupportedException ();
+							ExceptionDebugger.DetectUnsupportedException (each);
 							if (fallback == null) {
 								fallback = each;
 							}
 						}
 					}
 				} catch (Exception e) {
-					e.DetectUnsupportedException ();
+					ExceptionDebugger.DetectUnsupportedException (e);
 					result = null;
 					exception = e;
 				} finally {

@@ -6,6 +6,7 @@ using President.Models.Apis;
 using President.Views;
 using UnityEngine;
 using System;
+using Core;
 
 namespace President.ViewModels
 {

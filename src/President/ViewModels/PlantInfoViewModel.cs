@@ -6,6 +6,7 @@ using President.Models;
 using President.Models.Defs;
 using President.Views;
 using UnityEngine;
+using Core;
 
 namespace President.ViewModels
 {

@@ -40,12 +40,12 @@ namespace President.App.MainStates
                 // A failed connection leaves friend social mode before returning, so the game does
                 // not stay in visit mode.
                 Session.current.DisconnectFriendSocialMode();
-                A.ft.State<Main>(manager).Enter<InGameState>();
+                Core.StateMachineExtensions.State<Main>(manager).Enter<InGameState>();
                 return;
             }
             Session.current.UpdateVisitorStatus(m_visitors);
             Session.current.Push(new Networking.SocialActionExecutor(Session.current));
-            A.ft.State<Main>(manager).Enter<InGameState>();
+            Core.StateMachineExtensions.State<Main>(manager).Enter<InGameState>();
         }
     }
 }

@@ -10,6 +10,7 @@ using President.Binders;
 using President.Tutorial;
 using President.ViewModels;
 using President.App.MainStates.MatchingStates;
+using Core;
 
 namespace President.App.MainStates {
   /// <summary>

@@ -53,7 +53,7 @@ namespace President.App.MainStates
         
         protected override void Forward()
         {
-            A.ft.State<Main>(manager).Enter<StartingState>(s => s.Setup(StartingState.LoginType.Multi, false, true));
+            Core.StateMachineExtensions.State<Main>(manager).Enter<StartingState>(s => s.Setup(StartingState.LoginType.Multi, false, true));
         }
     }
 }

@@ -39,7 +39,7 @@ namespace President.App.MainStates
         private void Back()
         {
             panels.Hide();
-            A.ft.State<Main>(manager).Enter<InGameState>();
+            Core.StateMachineExtensions.State<Main>(manager).Enter<InGameState>();
         }
     }
 }

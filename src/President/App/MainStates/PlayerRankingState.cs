@@ -154,7 +154,7 @@ namespace President.App.MainStates
                 return;
             }
 
-            A.ft.State<Main>(manager).Enter<VisitFriendConnectionState>(s => s.SetUserModel(rank.user));
+            Core.StateMachineExtensions.State<Main>(manager).Enter<VisitFriendConnectionState>(s => s.SetUserModel(rank.user));
         }
 
         private void OnChangeRanking()
@@ -204,7 +204,7 @@ namespace President.App.MainStates
         private void Back()
         {
             panels.Hide();
-            A.ft.State<Main>(manager).Enter<InGameState>();
+            Core.StateMachineExtensions.State<Main>(manager).Enter<InGameState>();
         }
     }
 }

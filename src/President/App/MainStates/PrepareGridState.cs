@@ -32,7 +32,7 @@ namespace President.App.MainStates
                 manager.gameObject.AddComponent<RebootManager>();
             }
 
-            A.ft.State<Main>(manager).Enter<StartingState>(s => s.Setup(StartingState.LoginType.Single, true));
+            Core.StateMachineExtensions.State<Main>(manager).Enter<StartingState>(s => s.Setup(StartingState.LoginType.Single, true));
         }
 
         /// <summary>

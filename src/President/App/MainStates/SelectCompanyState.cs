@@ -94,7 +94,7 @@ namespace President.App.MainStates
 							recommendId = company.recommendation.id;
 						}
 
-						A.ft.State<Main>(manager).Enter<PseudoOpeningState>((s) =>
+						Core.StateMachineExtensions.State<Main>(manager).Enter<PseudoOpeningState>((s) =>
 						{
 							s.SetCompanyId(company.id, recommendId);
 						});

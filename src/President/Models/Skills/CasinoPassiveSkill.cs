@@ -106,7 +106,7 @@ namespace President.Models.Skills
 		{
 			// Switches the main app into the bet selection state and hands it this building
 			// through Setup.
-			A.ft.GetCurrentState<President.App.Main>(President.App.Main.Instance).Enter<President.App.MainStates.BetMultiSelectState>(s => s.Setup(building));
+			Core.StateMachineExtensions.GetCurrentState<President.App.Main>(President.App.Main.Instance).Enter<President.App.MainStates.BetMultiSelectState>(s => s.Setup(building));
 		}
 		
 		public override string GetParticipateText()

@@ -4,6 +4,7 @@ using System.Collections;
 using President.App;
 using President.Models;
 using President.Views;
+using Core;
 
 
 namespace President.Tutorial.Defs

@@ -3,6 +3,7 @@ using System.Collections;
 
 using President.App;
 using President.Grid;
+using Core;
 
 namespace President.Tutorial.Defs
 {
