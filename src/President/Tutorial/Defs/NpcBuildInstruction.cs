@@ -2,12 +2,9 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using Extensions;
 using President.Grid;
-using President.Defs;
 using President.Models;
 using President.Views;
-using President.Views.Parts;
 using President.ViewModels;
 using President.Models.Defs;
 
