@@ -115,6 +115,7 @@ namespace President.App
         static public IEnumerator LoadFromWeb(Type type, bool threading = true, bool prepare = false, bool dontUseCache = false, int delay = 0, Action callback = null)
         {
             Type valueType = type.GetGenericArguments()[0];
+            Type defType = typeof(Def<>).MakeGenericType(valueType);
             string typeName = GetTypeName(valueType);
 
             var location = AssetManager.instance.GetLocation(AssetType.Def, typeName);
@@ -137,7 +138,7 @@ namespace President.App
 #if DEBUG && UNITY_EDITOR
                 UnityEngine.Debug.Log("<--- end loading " + (DateTime.Now - before).TotalMilliseconds + "ms " + GetTypeName(valueType));
 #endif
-                (type.GetProperty("isLoaded", flags)
+                (defType.GetProperty("isLoaded", flags)
                      .GetSetMethod(true))
                      .Invoke(null, new object[] { true });
 
@@ -152,7 +153,7 @@ namespace President.App
 
             try
             {
-                loaded = LoadFromMsgPack(valueType, bytes);
+                loaded = LoadFromMsgPack(type, bytes);
             }
             catch (Exception e)
             {
@@ -176,8 +177,8 @@ namespace President.App
                 yield break;
             }
 
-            type.GetField("m_values", flags).SetValue(null, loaded);
-            type.GetProperty("isLoaded", flags)
+            defType.GetField("m_values", flags).SetValue(null, loaded);
+            defType.GetProperty("isLoaded", flags)
                 .GetSetMethod(true)
                 .Invoke(null, new object[] { true });
 

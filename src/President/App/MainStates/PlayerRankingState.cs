@@ -153,7 +153,7 @@ namespace President.App.MainStates
                 return;
             }
 
-            A.ft.State<Main>(manager).Enter<VisitFriendConnectionState>(s => s.SetUserModel(rank.user));
+            Core.StateMachineExtensions.State<Main>(manager).Enter<VisitFriendConnectionState>(s => s.SetUserModel(rank.user));
         }
 
         private void OnChangeRanking()
@@ -203,7 +203,7 @@ namespace President.App.MainStates
         private void Back()
         {
             panels.Hide();
-            A.ft.State<Main>(manager).Enter<InGameState>();
+            Core.StateMachineExtensions.State<Main>(manager).Enter<InGameState>();
         }
     }
 }
