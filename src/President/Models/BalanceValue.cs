@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using A;
 using President.Models.Defs;
 using System.Linq;

@@ -6,7 +6,6 @@ using President.Models.Skills;
 using President.Grid;
 using UnityEngine;
 using President.Game;
-using President.Player;
 using Core;
 
 namespace President.Models
@@ -1410,7 +1409,7 @@ namespace President.Models
 			}
 
 			foreach (var blank in list) {
-				BuildingBelongActions.Belong (user, blank.id);
+				A.ReleaseBuildingActionExtensions.Belong (user, blank.id);
 			}
 		}
 

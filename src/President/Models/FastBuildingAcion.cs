@@ -2,7 +2,6 @@ namespace President.Models {
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using Buildings;
 	using President.Models.Defs;
 
 	/// <summary>

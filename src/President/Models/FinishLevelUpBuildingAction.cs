@@ -1,6 +1,6 @@
 namespace President.Models {
 	using System.Linq;
-	using Buildings;
+	using static Buildings;
 
 	[MultiPlayAction(false)]
 	[PresidentAction(ActionType.Building_completeLevelUp)]

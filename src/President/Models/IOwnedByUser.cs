@@ -1,9 +1,7 @@
 namespace President.Models
 {
-    using President.Models.Users;
-
     public interface IOwnedByUser
     {
-        Ref user { get; }
+        Users.Ref user { get; }
     }
 }

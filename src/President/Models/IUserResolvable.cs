@@ -1,6 +1,5 @@
 namespace President.Models
 {
-    using President.Models.Users;
     using System.Collections.Generic;
 
     /// <summary>
@@ -8,7 +7,7 @@ namespace President.Models
     /// </summary>
     public interface IUserResolvable
     {
-        List<BuildingModel> this[Ref user] { get; }
+        List<BuildingModel> this[Users.Ref user] { get; }
         List<BuildingModel> this[UserModel user] { get; }
     }
 }

@@ -7,10 +7,12 @@ namespace President.Models
 		/// <summary>
 		/// A bare attribute leaves hasDecresingResouce false.
 		/// </summary>
-		public MultiPlayActionAttribute(bool hasDecresingResouce=false) : base()
+		public MultiPlayActionAttribute(bool hasDecresingResouce=false, bool isRequiredManage=false) : base()
 		{
 			this.hasDecresingResouce = hasDecresingResouce;
+			this.isRequiredManage = isRequiredManage;
 		}
 		public bool hasDecresingResouce;
+		public bool isRequiredManage;
 	}
 }

@@ -1,6 +1,5 @@
 namespace President.Models {	
 	using System;
-	using Buildings;
 	using UnityEngine;
 
 	[PresidentAction(ActionType.Building_collectOffline, "オフライン中のコインをまとめて回収")]
