@@ -1,0 +1,75 @@
+using System;
+using President;
+using President.Models;
+using President.ViewModels;
+
+/// <summary>
+/// The birthday explanation shown before the birthday is asked.
+/// </summary>
+public class BirthSettingDescriptionPanel : BasicPanel
+{
+}
+
+/// <summary>
+/// Asks the birthday's year and month; 0 stands for "not chosen yet".
+/// </summary>
+public class BirthPanel : BasicPanel
+{
+	public int year { get; set; }
+
+	public int month { get; set; }
+
+	/// <summary>
+	/// Shows a birthday's year and month as the ones chosen.
+	/// </summary>
+	public void Set(DateTime birthday)
+	{
+		year = birthday.Year;
+		month = birthday.Month;
+	}
+}
+
+/// <summary>
+/// Asks to confirm what was entered before it is sent.
+/// </summary>
+public class VisitorConfirmPanel : BasicPanel
+{
+}
+
+namespace President.ViewModels
+{
+	/// <summary>
+	/// The birthday explanation: go on to the birthday, or close.
+	/// </summary>
+	public class BirthDescViewModel : ViewModel
+	{
+		public Command OnNext = () => { };
+		public Command OnClose = () => { };
+	}
+
+	/// <summary>
+	/// The birthday input: go on to the confirmation, or close. isChange tells a change of a
+	/// birthday already given from a first input.
+	/// </summary>
+	public class BirthViewModel : ViewModel
+	{
+		public Command OnNext = () => { };
+		public Command OnClose = () => { };
+
+		public BirthViewModel(bool isChange)
+		{
+			this.isChange = isChange;
+		}
+
+		public bool isChange { get; private set; }
+	}
+
+	/// <summary>
+	/// The confirmation: send, or close.
+	/// </summary>
+	public class VisitorConfirmViewModel : ViewModel
+	{
+		public Command OnNext = () => { };
+		public Command OnClose = () => { };
+	}
+}
