@@ -3,7 +3,7 @@ using System;
 using President.Models;
 using Scroller;
 
-public class UseItemTab : ScrollObject
+public class UseItemTab : Scroller.ScrollObject
 {
     public tk2dSprite Image;
     public UIAnimationParameter Animation;
