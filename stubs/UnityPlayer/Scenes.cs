@@ -38,7 +38,7 @@ namespace UnityPlayer
 				foreach (var name in o.components)
 				{
 					var type = Type(name);
-					if (type == null) { Console.WriteLine("scene: no type " + name + " in the build yet"); continue; }
+					if (type == null || !typeof(Component).IsAssignableFrom(type)) { Console.WriteLine("scene: no component " + name + " in the build yet"); continue; }
 					var c = go.GetComponent(type) ?? go.AddComponent(type);
 					if (type.Name == "Credentials") SetHosts(c, serverHost);
 				}
@@ -73,10 +73,11 @@ namespace UnityPlayer
 			}
 		}
 
+		static Type[] s_types;
+
 		internal static Type Type(string name)
 		{
-			var asm = typeof(Scenes).Assembly.GetReferencedAssemblies().Select(Assembly.Load).Where(a => a.GetName().Name == "President");
-			var types = asm.SelectMany(a => a.GetTypes()).ToList();
+			var types = s_types ?? (s_types = Assembly.Load(new AssemblyName("President")).GetTypes());
 			return types.FirstOrDefault(t => t.FullName == name) ?? types.FirstOrDefault(t => t.Name == name);
 		}
 	}
