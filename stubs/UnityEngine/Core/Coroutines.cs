@@ -55,12 +55,11 @@ namespace UnityEngine
 	// Work that ends later (scene loads, resource and bundle loads); a coroutine that yields it waits until isDone.
 	public class AsyncOperation : YieldInstruction
 	{
-		internal Func<float> m_progress;
 		bool m_isDone;
 		public event Action<AsyncOperation> completed;
 
 		public bool isDone { get { return m_isDone; } }
-		public float progress { get { return m_isDone ? 1f : m_progress != null ? m_progress() : 0f; } }
+		public float progress { get { return m_isDone ? 1f : 0f; } }
 		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
 
