@@ -73,13 +73,10 @@ namespace UnityEngine
 		}
 
 		public void SetBool(string name, bool value) { m_params = m_params.SetItem(name, value); }
-		public bool GetBool(string name) => m_params.TryGetValue(name, out var v) && v is bool b && b;
 		public void SetFloat(string name, float value) { m_params = m_params.SetItem(name, value); }
 		public float GetFloat(string name) => m_params.TryGetValue(name, out var v) && v is float f ? f : 0f;
 		public void SetInteger(string name, int value) { m_params = m_params.SetItem(name, value); }
-		public int GetInteger(string name) => m_params.TryGetValue(name, out var v) && v is int i ? i : 0;
 		public void SetTrigger(string name) { m_params = m_params.SetItem(name, true); }
-		public void ResetTrigger(string name) { m_params = m_params.Remove(name); }
 	}
 
 	public class AnimationClip : Object
@@ -153,7 +150,6 @@ namespace UnityEngine
 			set { m_clip = value; if (value != null && this[value.name] == null) AddClip(value, value.name); }
 		}
 
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 		public AnimationCullingType cullingType { get; set; }
 
@@ -179,7 +175,6 @@ namespace UnityEngine
 		}
 
 		public bool isPlaying { get { foreach (var s in States()) if (s.playing) return true; return false; } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
 
 		public bool Play() => m_clip != null && Play(m_clip.name);
 		public bool Play(string animation)

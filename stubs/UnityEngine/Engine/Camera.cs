@@ -3,14 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4,
-	}
-
 	public class Camera : Behaviour
 	{
 		private static readonly List<Camera> s_all = new List<Camera>();
@@ -30,7 +22,6 @@ namespace UnityEngine
 		public static Camera main => Live().Find(c => c.gameObject.CompareTag("MainCamera"));
 		// Only set while a camera renders, which never happens here.
 		public static Camera current => null;
-		public static Camera[] allCameras => Live().ToArray();
 
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
@@ -39,8 +30,6 @@ namespace UnityEngine
 		public float farClipPlane { get; set; } = 1000f;
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
 		public RenderTexture targetTexture { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
@@ -58,7 +47,6 @@ namespace UnityEngine
 		}
 
 		public int pixelWidth => (int)pixelRect.width;
-		public int pixelHeight => (int)pixelRect.height;
 
 		// Width over height of the pixel rect unless set.
 		public float aspect
@@ -71,8 +59,6 @@ namespace UnityEngine
 			}
 			set { m_aspect = value; }
 		}
-
-		public void ResetAspect() { m_aspect = null; }
 
 		public Matrix4x4 projectionMatrix
 		{
@@ -88,8 +74,6 @@ namespace UnityEngine
 			}
 			set { m_projection = value; }
 		}
-
-		public void ResetProjectionMatrix() { m_projection = null; }
 
 		// View space looks down -z, as in OpenGL; the transform's scale plays no part.
 		public Matrix4x4 cameraToWorldMatrix =>

@@ -15,14 +15,7 @@ namespace UnityEngine
 		// The world box around the collider's local box.
 		public virtual Bounds bounds => WorldBounds(new Bounds(Vector3.zero, Vector3.zero));
 
-		protected Bounds WorldBounds(Bounds local)
-		{
-			Vector3 min = local.min, max = local.max;
-			var b = new Bounds(transform.TransformPoint(min), Vector3.zero);
-			for (int i = 1; i < 8; i++)
-				b.Encapsulate(transform.TransformPoint(new Vector3((i & 1) != 0 ? max.x : min.x, (i & 2) != 0 ? max.y : min.y, (i & 4) != 0 ? max.z : min.z)));
-			return b;
-		}
+		protected Bounds WorldBounds(Bounds local) => Renderer.WorldBounds(transform, local);
 	}
 
 	public class BoxCollider : Collider

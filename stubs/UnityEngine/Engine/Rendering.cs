@@ -14,6 +14,26 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 		public bool isVisible => enabled;
+
+		// The world box around the mesh drawn (none: an empty box at the object's position).
+		public Bounds bounds
+		{
+			get
+			{
+				Mesh m = this is SkinnedMeshRenderer s ? s.sharedMesh : GetComponent<MeshFilter>()?.sharedMesh;
+				return m != null ? WorldBounds(transform, m.bounds) : new Bounds(transform.position, Vector3.zero);
+			}
+		}
+
+		// The world box around a local box of t.
+		internal static Bounds WorldBounds(Transform t, Bounds local)
+		{
+			Vector3 min = local.min, max = local.max;
+			var b = new Bounds(t.TransformPoint(min), Vector3.zero);
+			for (int i = 1; i < 8; i++)
+				b.Encapsulate(t.TransformPoint(new Vector3((i & 1) != 0 ? max.x : min.x, (i & 2) != 0 ? max.y : min.y, (i & 4) != 0 ? max.z : min.z)));
+			return b;
+		}
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingOrder { get; set; }
 
@@ -157,7 +177,6 @@ namespace UnityEngine
 			return m_props.TryGetValue(name, out v) && v is T t ? t : fallback;
 		}
 
-		public bool HasProperty(string name) => m_props.ContainsKey(name);
 		public void SetFloat(string name, float value) { m_props = m_props.SetItem(name, value); }
 		public float GetFloat(string name) => Get(name, 0f);
 		public void SetInt(string name, int value) { m_props = m_props.SetItem(name, (float)value); }
@@ -241,7 +260,6 @@ namespace UnityEngine
 			set { m_subMeshes = new[] { Copy(value) }; }
 		}
 
-		public int[] GetTriangles(int submesh) => Copy(m_subMeshes[submesh]);
 		public void SetTriangles(int[] triangles, int submesh)
 		{
 			if (submesh >= m_subMeshes.Length) subMeshCount = submesh + 1;

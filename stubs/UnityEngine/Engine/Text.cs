@@ -68,6 +68,5 @@ namespace UnityEngine
 		public TextAlignment alignment { get; set; }
 		public TextAnchor anchor { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool richText { get; set; } = true;
 	}
 }

@@ -53,11 +53,6 @@ namespace UnityEngine
 
 		private Color Stored(Color c) => format == TextureFormat.RGB24 ? new Color(c.r, c.g, c.b, 1f) : c;
 
-		public Color GetPixel(int x, int y) => PixelAt(Clamp(x, m_width), Clamp(y, m_height));
-		private static int Clamp(int v, int n) => v < 0 ? 0 : v >= n ? n - 1 : v;
-
-		public Color[] GetPixels() => (Color[])m_pixels.Clone();
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && y >= 0 && x < m_width && y < m_height) m_pixels[y * m_width + x] = Stored(color);

@@ -136,7 +136,6 @@ namespace UnityEngine
 
 		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-		public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(m_Normal, point) + m_Distance;
 
 		// The distance along the ray where it meets the plane; false if parallel or behind (enter then negative).
 		public bool Raycast(Ray ray, out float enter)
@@ -175,6 +174,5 @@ namespace UnityEngine
 		public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
 		public static int NameToLayer(string layerName) => Array.IndexOf(s_names, layerName);
-		public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? s_names[layer] ?? "" : "";
 	}
 }
