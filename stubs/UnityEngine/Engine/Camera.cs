@@ -47,6 +47,7 @@ namespace UnityEngine
 		}
 
 		public int pixelWidth => (int)pixelRect.width;
+		public int pixelHeight => (int)pixelRect.height;
 
 		// Width over height of the pixel rect unless set.
 		public float aspect
