@@ -15,10 +15,10 @@ namespace UnityEngine
 		private static List<Camera> Live()
 		{
 			s_all.RemoveAll(c => c == null);
-			return s_all.FindAll(c => c.enabled && c.gameObject.activeInHierarchy);
+			return s_all.FindAll(c => c.enabled && c.gameObject != null && !c.gameObject.m_isAsset && c.gameObject.activeInHierarchy);
 		}
 
-		// The first enabled camera tagged "MainCamera".
+		// The first enabled camera tagged "MainCamera" in the scene (prefab assets hold none).
 		public static Camera main => Live().Find(c => c.gameObject.CompareTag("MainCamera"));
 		// Only set while a camera renders, which never happens here.
 		public static Camera current => null;

@@ -70,7 +70,7 @@ namespace UnityEngine
 			Collider.s_all.RemoveAll(c => c == null);
 			foreach (Collider c in Collider.s_all)
 			{
-				if (!c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				if (!c.enabled || c.gameObject == null || c.gameObject.m_isAsset || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				Bounds b = c.bounds;
 				if (radius > 0f) b.extents += Vector3.one * radius;
 				float d;
