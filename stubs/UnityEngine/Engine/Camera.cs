@@ -3,14 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4,
-	}
-
 	public class Camera : Behaviour
 	{
 		private static readonly List<Camera> s_all = new List<Camera>();
@@ -23,14 +15,13 @@ namespace UnityEngine
 		private static List<Camera> Live()
 		{
 			s_all.RemoveAll(c => c == null);
-			return s_all.FindAll(c => c.enabled && c.gameObject.activeInHierarchy);
+			return s_all.FindAll(c => c.enabled && c.gameObject != null && !c.gameObject.m_isAsset && c.gameObject.activeInHierarchy);
 		}
 
-		// The first enabled camera tagged "MainCamera".
+		// The first enabled camera tagged "MainCamera" in the scene (prefab assets hold none).
 		public static Camera main => Live().Find(c => c.gameObject.CompareTag("MainCamera"));
 		// Only set while a camera renders, which never happens here.
 		public static Camera current => null;
-		public static Camera[] allCameras => Live().ToArray();
 
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
@@ -39,8 +30,6 @@ namespace UnityEngine
 		public float farClipPlane { get; set; } = 1000f;
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
 		public RenderTexture targetTexture { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
@@ -72,8 +61,6 @@ namespace UnityEngine
 			set { m_aspect = value; }
 		}
 
-		public void ResetAspect() { m_aspect = null; }
-
 		public Matrix4x4 projectionMatrix
 		{
 			get
@@ -88,8 +75,6 @@ namespace UnityEngine
 			}
 			set { m_projection = value; }
 		}
-
-		public void ResetProjectionMatrix() { m_projection = null; }
 
 		// View space looks down -z, as in OpenGL; the transform's scale plays no part.
 		public Matrix4x4 cameraToWorldMatrix =>

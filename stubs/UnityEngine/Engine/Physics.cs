@@ -15,14 +15,7 @@ namespace UnityEngine
 		// The world box around the collider's local box.
 		public virtual Bounds bounds => WorldBounds(new Bounds(Vector3.zero, Vector3.zero));
 
-		protected Bounds WorldBounds(Bounds local)
-		{
-			Vector3 min = local.min, max = local.max;
-			var b = new Bounds(transform.TransformPoint(min), Vector3.zero);
-			for (int i = 1; i < 8; i++)
-				b.Encapsulate(transform.TransformPoint(new Vector3((i & 1) != 0 ? max.x : min.x, (i & 2) != 0 ? max.y : min.y, (i & 4) != 0 ? max.z : min.z)));
-			return b;
-		}
+		protected Bounds WorldBounds(Bounds local) => Renderer.WorldBounds(transform, local);
 	}
 
 	public class BoxCollider : Collider
@@ -77,7 +70,7 @@ namespace UnityEngine
 			Collider.s_all.RemoveAll(c => c == null);
 			foreach (Collider c in Collider.s_all)
 			{
-				if (!c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				if (!c.enabled || c.gameObject == null || c.gameObject.m_isAsset || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				Bounds b = c.bounds;
 				if (radius > 0f) b.extents += Vector3.one * radius;
 				float d;
