@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using Message;
-using President.json;
 
 namespace President.Models.Defs
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using President.Tutorial.Models;
 using President.Models.Defs;
 using President.Models;
 
