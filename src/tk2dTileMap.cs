@@ -10,6 +10,11 @@ public class tk2dTileMap : MonoBehaviour
 	public int partitionSizeX = 32;
 	public int partitionSizeY = 32;
 
+	/// <summary>
+	/// The object that holds the chunks' meshes; Build makes one if there is none.
+	/// </summary>
+	public GameObject renderData;
+
 	[SerializeField] tk2dSpriteCollectionData spriteCollection;
 	[SerializeField] Layer[] layers = new Layer[0];
 
@@ -30,6 +35,8 @@ public class tk2dTileMap : MonoBehaviour
 	/// </summary>
 	public void Build()
 	{
+		if (renderData == null)
+			renderData = new GameObject(name + " Render Data");
 		RenderMeshBuilder.Build(this, false, false);
 		foreach (var layer in layers)
 			foreach (var chunk in layer.chunks)

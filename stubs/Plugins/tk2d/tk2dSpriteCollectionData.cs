@@ -1,4 +1,4 @@
-// Stands in for 2D Toolkit's sprite collection (tk2dSpriteCollectionData): its sprite definitions, found by name.
+// Stands in for 2D Toolkit's sprite collection (tk2dSpriteCollectionData): its sprite definitions, found by name, and collections made at run time from a texture.
 using UnityEngine;
 
 public class tk2dSpriteCollectionData : MonoBehaviour
@@ -27,5 +27,43 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 			if (spriteDefinitions[i] != null && spriteDefinitions[i].name == name)
 				return i;
 		return -1;
+	}
+
+	/// <summary>
+	/// A collection, on a new object, whose one sprite ("Unnamed" for a texture without a name)
+	/// shows region of texture, anchored at anchor (in pixels from the region's lower left).
+	/// </summary>
+	public static tk2dSpriteCollectionData CreateFromTexture(Texture texture, tk2dSpriteCollectionSize size, Rect region, Vector2 anchor)
+	{
+		var material = new Material(Shader.Find("tk2d/BlendVertexColor"));
+		material.mainTexture = texture;
+
+		// One quad, region.width x region.height pixels, scaled to world units by the size given.
+		float unit = 2.0f * size.orthoSize / size.targetHeight;
+		Vector3 min = new Vector3(-anchor.x * unit, -anchor.y * unit, 0);
+		Vector3 max = new Vector3((region.width - anchor.x) * unit, (region.height - anchor.y) * unit, 0);
+		var def = new tk2dSpriteDefinition
+		{
+			name = string.IsNullOrEmpty(texture.name) ? "Unnamed" : texture.name,
+			positions = new[] { min, new Vector3(max.x, min.y, 0), new Vector3(min.x, max.y, 0), max },
+			uvs = new[]
+			{
+				new Vector2(region.xMin / texture.width, region.yMin / texture.height),
+				new Vector2(region.xMax / texture.width, region.yMin / texture.height),
+				new Vector2(region.xMin / texture.width, region.yMax / texture.height),
+				new Vector2(region.xMax / texture.width, region.yMax / texture.height)
+			},
+			indices = new[] { 0, 3, 1, 2, 3, 0 },
+			texelSize = new Vector2(unit, unit),
+		};
+		def.boundsData = new[] { (min + max) * 0.5f, max - min };
+		def.untrimmedBoundsData = new[] { (min + max) * 0.5f, max - min };
+
+		var collection = new GameObject("SpriteCollection").AddComponent<tk2dSpriteCollectionData>();
+		collection.spriteDefinitions = new[] { def };
+		collection.material = material;
+		collection.materials = new[] { material };
+		collection.materialInsts = new[] { material };
+		return collection;
 	}
 }

@@ -13,7 +13,7 @@ public class tk2dSpriteFromTexture : MonoBehaviour
 	{
 		int column = (int)anchor % 3, row = (int)anchor / 3;
 		var pivot = new Vector2(texture.width * column / 2.0f, texture.height * row / 2.0f);
-		m_collection = Core.pu.CreateFromTexture(texture, spriteCollectionSize, new Rect(0, 0, texture.width, texture.height), pivot);
+		m_collection = tk2dSpriteCollectionData.CreateFromTexture(texture, spriteCollectionSize, new Rect(0, 0, texture.width, texture.height), pivot);
 
 		var sprite = GetComponent<tk2dBaseSprite>();
 		if (sprite == null)
