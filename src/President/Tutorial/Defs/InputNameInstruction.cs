@@ -1,9 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+<<<<<<< HEAD
 using Extensions;
+=======
+using UnityEngine.UI;
+>>>>>>> plugins
 using President.Views;
-using President.Views.Parts;
 using President.ViewModels;
 using President.Models;
 using President.Models.Defs;

@@ -1,11 +1,14 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+<<<<<<< HEAD
 using Extensions;
+=======
+using UnityEngine.UI;
+>>>>>>> plugins
 using President.Models;
 using President.Models.Defs;
 using President.Views;
-using President.Views.Parts;
 using President.ViewModels;
 
 namespace President.Tutorial.Defs
