@@ -1,11 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-<<<<<<< HEAD
-using Extensions;
-=======
-using UnityEngine.UI;
->>>>>>> plugins
 using President.Views;
 using President.ViewModels;
 using President.Models;

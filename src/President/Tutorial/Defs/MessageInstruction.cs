@@ -1,11 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-<<<<<<< HEAD
-using Extensions;
-=======
-using UnityEngine.UI;
->>>>>>> plugins
 using President.Models;
 using President.Models.Defs;
 using President.Views;
