@@ -1,0 +1,263 @@
+// Stand-in for the game's server: the answers. Each is a plain response computed from the request,
+// the stored user and the master data; the game's rules are not rebuilt (the client computes the
+// city, the stand-in records the actions it is sent).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using President;
+using President.Models;
+
+namespace GameServer
+{
+    public class ApiRequest
+    {
+        public readonly Server server;
+        public readonly string path;
+        public readonly Type apiType;
+        public readonly Dictionary<string, object> fields;
+        public User user;
+
+        public ApiRequest(Server server, string path, Type apiType, Dictionary<string, object> fields, User user)
+        {
+            this.server = server;
+            this.path = path;
+            this.apiType = apiType;
+            this.fields = fields;
+            this.user = user;
+        }
+
+        public object Raw(string name)
+        {
+            object v;
+            return fields.TryGetValue(name, out v) ? v : null;
+        }
+
+        /// <summary>A post parameter read into the type of the Api class's [PostParam] field.</summary>
+        public object Typed(string name)
+        {
+            var f = ApiCatalog.PostParams(apiType)[name];
+            return ObjSerializer.Deserialize(f.FieldType, Raw(name));
+        }
+    }
+
+    public class ApiResult
+    {
+        public object response = new Dictionary<string, object>();
+        public Dictionary<string, object> error;
+        public List<object> assetVersion;
+        public int currentGold = -1;
+        public readonly Dictionary<string, string> headers = new Dictionary<string, string>();
+        public string note;
+    }
+
+    public class Handlers
+    {
+        readonly Server m_server;
+        readonly Dictionary<string, Func<ApiRequest, ApiResult>> m_routes;
+        readonly Dictionary<string, object> m_newUser;
+
+        public Handlers(Server server)
+        {
+            m_server = server;
+            var template = Path.Combine(server.dataDirectory, "new-user.json");
+            m_newUser = File.Exists(template) ? (Dictionary<string, object>)Json.Parse(File.ReadAllText(template)) : new Dictionary<string, object>();
+            m_routes = new Dictionary<string, Func<ApiRequest, ApiResult>>
+            {
+                { "/settings/region", Region },
+                { "/asset-bundle/version", AssetBundleVersion },
+                { "/defs/index", DefIndex },
+                { "/users/create", CreateUser },
+                { "/users/login", Login },
+                { "/users/login-bonus", LoginBonus },
+                { "/multi-plays/show", MultiPlayStatus },
+                { "/gold/purchaseitemlist", PurchaseItemList },
+                { "/user-friends/polling", Polling },
+                { "/single-plays/execute", Execute },
+                { "/reports/crash", CrashReport },
+                { "/achievement/update", Achievement },
+            };
+        }
+
+        /// <summary>The paths answered with more than an empty response.</summary>
+        public IEnumerable<string> routes { get { return m_routes.Keys; } }
+
+        public ApiResult Handle(ApiRequest request)
+        {
+            Func<ApiRequest, ApiResult> route;
+            if (m_routes.TryGetValue(request.path, out route)) return route(request);
+            return new ApiResult { note = "(not served: empty response)" };
+        }
+
+        static Dictionary<string, object> Map(params object[] kv)
+        {
+            var d = new Dictionary<string, object>();
+            for (int i = 0; i < kv.Length; i += 2) d[(string)kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        static Dictionary<string, object> Error(string type, string message)
+        {
+            return Map("type", type, "message", message, "id", 0);
+        }
+
+        static long Now { get { return Wire.UnixTime(DateTime.UtcNow); } }
+
+        // ------------------------------------------------------------ start
+
+        ApiResult Region(ApiRequest r)
+        {
+            // One region for every api: the client's URLs all reach this server.
+            return new ApiResult { response = Map("region", "near", "apis", new List<object>()) };
+        }
+
+        ApiResult AssetBundleVersion(ApiRequest r)
+        {
+            return new ApiResult
+            {
+                response = Map(),
+                assetVersion = new List<object> { Map("name", "Def", "version", m_server.master.version) },
+            };
+        }
+
+        ApiResult DefIndex(ApiRequest r)
+        {
+            return new ApiResult { response = Map("entries", m_server.master.Index()) };
+        }
+
+        ApiResult CreateUser(ApiRequest r)
+        {
+            var deviceId = r.Raw("d") as string;
+            var companyId = Convert.ToInt32(r.Raw("companyId") ?? 0);
+            if (m_server.master.Record("company", companyId) == null)
+                return new ApiResult { response = null, error = Error("CRITICAL", "unknown company " + companyId) };
+            var user = m_server.users.Create(deviceId, companyId, m_newUser);
+            r.user = user;
+            user.loginCount++;
+            var login = LoginModel(user);
+            login["uh"] = user.key;
+            var result = new ApiResult { response = login, note = "created, company " + companyId };
+            result.headers["X-BRAROVIK-BCITY-TOKEN"] = user.token;
+            return result;
+        }
+
+        ApiResult Login(ApiRequest r)
+        {
+            var user = r.user;
+            if (user == null)
+                return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
+            user.loginCount++;
+            return new ApiResult { response = LoginModel(user), note = "login " + user.loginCount };
+        }
+
+        /// <summary>The SingleLoginModel of a stored user: the user, the one area, and an empty city.</summary>
+        Dictionary<string, object> LoginModel(User u)
+        {
+            var area = Map(
+                "hash", u.areaHash,
+                "areaId", u.areaId,
+                "userId", u.id,
+                "people", u.people,
+                "lastPeople", u.people,
+                "operatedAt", Now,
+                "lastHappenedAt", Now,
+                "fromX", u.fromX, "fromY", u.fromY, "toX", u.toX, "toY", u.toY);
+            var user = Map(
+                "id", u.id,
+                "name", u.name,
+                "companyId", u.companyId,
+                "levelId", u.levelId,
+                "gold", u.gold,
+                "coin", u.coin,
+                "point", u.point,
+                "areaId", u.areaId,
+                "currentArea", u.areaHash,
+                "birth", Json.Copy(u.birth),
+                "rating", Map("id", u.ratingId, "point", u.ratingPoint));
+            return Map(
+                "areas", new List<object> { area },
+                "buildings", new List<object>(),
+                "reservedHappenings", new List<object>(),
+                "happenings", new List<object>(),
+                "version", 0,
+                "happeningMaxNum", 0,
+                "happeningCoefficient", 0,
+                "finishedCaptures", new List<object>(),
+                "user", user,
+                "notice", 0,
+                "setting", Json.Copy(u.setting),
+                "missions", new List<object>(),
+                "scenes", new List<object>(),
+                "locks", new List<object>(),
+                "newsId", 0,
+                "totalPlayDayCount", u.loginCount);
+        }
+
+        ApiResult LoginBonus(ApiRequest r)
+        {
+            // Every field of LoginBonusModel is optional: no bonus today.
+            return new ApiResult { response = Map("bonusList", new List<object>()) };
+        }
+
+        // ------------------------------------------------------------ in the city
+
+        ApiResult MultiPlayStatus(ApiRequest r)
+        {
+            return new ApiResult { response = Map("type", "NONE") };
+        }
+
+        ApiResult PurchaseItemList(ApiRequest r)
+        {
+            // Nothing on sale: the billing stand-in never completes a purchase anyway.
+            return new ApiResult { response = Map("result", Map("shopList", new List<object>())) };
+        }
+
+        ApiResult Polling(ApiRequest r)
+        {
+            return new ApiResult { response = Map("visitor", false, "pollingInterval", 60, "events", new List<object>(), "users", new List<object>()) };
+        }
+
+        /// <summary>/single-plays/execute: reads the ActionListModel with the program's own class, records
+        /// each action for the user and keeps the coins and people the client reports.</summary>
+        ApiResult Execute(ApiRequest r)
+        {
+            if (r.user == null)
+                return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
+            var list = r.Raw("data") as Dictionary<string, object>;
+            string problem = null;
+            try
+            {
+                r.Typed("data");
+            }
+            catch (Exception e)
+            {
+                problem = " (not readable as ActionListModel: " + (e.InnerException ?? e).Message + ")";
+            }
+            var actions = (list != null && list.TryGetValue("actions", out var a) ? a as List<object> : null) ?? new List<object>();
+            lock (r.user.actions)
+            {
+                foreach (var action in actions.OfType<Dictionary<string, object>>()) r.user.actions.Add(action);
+            }
+            var status = list != null && list.TryGetValue("status", out var s) ? s as Dictionary<string, object> : null;
+            if (status != null)
+            {
+                r.user.coin = Users.Int(status, "coin", r.user.coin);
+                r.user.people = Users.Int(status, "people", r.user.people);
+            }
+            var names = string.Join(",", actions.OfType<Dictionary<string, object>>().Select(x => Users.Str(x, "action", "?")));
+            return new ApiResult { note = actions.Count + " action(s) " + names + problem };
+        }
+
+        ApiResult CrashReport(ApiRequest r)
+        {
+            var data = r.Raw("data") as string ?? "";
+            var firstLine = data.Split('\n')[0];
+            return new ApiResult { response = Map("time", Now), note = "crash: " + (firstLine.Length > 200 ? firstLine.Substring(0, 200) : firstLine) };
+        }
+
+        ApiResult Achievement(ApiRequest r)
+        {
+            return new ApiResult { response = Map("completedAchievements", new List<object>()) };
+        }
+    }
+}

@@ -1,0 +1,114 @@
+// Stand-in for the game's server: the users it keeps in memory, each with its city's stored state
+// and the actions the client has sent for it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+
+namespace GameServer
+{
+    public class User
+    {
+        public int id;
+        public string token;
+        public string key;
+        public string deviceId;
+        public string name;
+        public int companyId;
+        public int levelId;
+        public int ratingId;
+        public int ratingPoint;
+        public int coin;
+        public int gold;
+        public int point;
+        public int people;
+        public int areaId;
+        public string areaHash;
+        public int fromX, fromY, toX, toY;
+        public DateTime createdAt;
+        public int loginCount;
+        /// <summary>Every action the client sent, as sent (the object tree of each PresidentAction).</summary>
+        public readonly List<Dictionary<string, object>> actions = new List<Dictionary<string, object>>();
+        /// <summary>The client's settings and birth record, kept as the plain trees the client reads.</summary>
+        public Dictionary<string, object> setting;
+        public Dictionary<string, object> birth;
+    }
+
+    public class Users
+    {
+        readonly object m_lock = new object();
+        readonly List<User> m_users = new List<User>();
+
+        public User Create(string deviceId, int companyId, Dictionary<string, object> template)
+        {
+            lock (m_lock)
+            {
+                var user = new User
+                {
+                    id = m_users.Count + 1,
+                    token = NewSecret(),
+                    key = NewSecret(),
+                    deviceId = deviceId,
+                    companyId = companyId,
+                    createdAt = DateTime.UtcNow,
+                };
+                user.name = Str(template, "name", "Mayor") + user.id;
+                user.levelId = Int(template, "levelId", 1);
+                user.ratingId = Int(template, "ratingId", 1);
+                user.coin = Int(template, "coin", 0);
+                user.gold = Int(template, "gold", 0);
+                user.point = Int(template, "point", 0);
+                user.areaId = Int(template, "areaId", 1);
+                user.areaHash = "area-" + user.id + "-" + user.areaId;
+                var area = template.TryGetValue("area", out var a) ? a as Dictionary<string, object> : null;
+                if (area != null)
+                {
+                    user.fromX = Int(area, "fromX", 0);
+                    user.fromY = Int(area, "fromY", 0);
+                    user.toX = Int(area, "toX", 0);
+                    user.toY = Int(area, "toY", 0);
+                    user.people = Int(area, "people", 0);
+                }
+                user.setting = (Dictionary<string, object>)Json.Copy(template["setting"]);
+                user.setting["inviteCode"] = "U" + user.id.ToString("D6");
+                user.birth = (Dictionary<string, object>)Json.Copy(template["birth"]);
+                m_users.Add(user);
+                return user;
+            }
+        }
+
+        public User ByToken(string token)
+        {
+            if (string.IsNullOrEmpty(token)) return null;
+            lock (m_lock) return m_users.FirstOrDefault(u => u.token == token);
+        }
+
+        public User ByDevice(string deviceId)
+        {
+            if (string.IsNullOrEmpty(deviceId)) return null;
+            lock (m_lock) return m_users.LastOrDefault(u => u.deviceId == deviceId);
+        }
+
+        /// <summary>The keys of every user, to find whose key a request was encrypted with.</summary>
+        public List<User> All()
+        {
+            lock (m_lock) return m_users.ToList();
+        }
+
+        static string NewSecret()
+        {
+            // 32 hex characters: the client uses the key as an AES key string.
+            return Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
+        }
+
+        public static int Int(Dictionary<string, object> d, string k, int def)
+        {
+            return d != null && d.TryGetValue(k, out var v) && v != null ? Convert.ToInt32(v) : def;
+        }
+
+        public static string Str(Dictionary<string, object> d, string k, string def)
+        {
+            return d != null && d.TryGetValue(k, out var v) && v != null ? v.ToString() : def;
+        }
+    }
+}
