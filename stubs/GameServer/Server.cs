@@ -37,6 +37,8 @@ namespace GameServer
             this.dataDirectory = Path.GetFullPath(dataDirectory);
             master = new MasterData(this.dataDirectory);
             handlers = new Handlers(this);
+            if (SigningKey.PublicKey() != CipherData.PUBLIC_KEY_STRING)
+                Console.WriteLine("warning: CipherData.PUBLIC_KEY_STRING is not this server's key: the client's Cipher.verify will refuse its responses");
             foreach (var failed in master.Validate())
                 Console.WriteLine("master data: " + failed);
         }

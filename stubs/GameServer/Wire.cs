@@ -62,7 +62,7 @@ namespace GameServer
         /// <summary>The X-SIGNATURE value for a response's msgpack bytes, as Cipher.verify checks it.</summary>
         public static string Sign(byte[] packed)
         {
-            return Cipher.sign(packed);
+            return SigningKey.Sign(packed);
         }
 
         public static long UnixTime(DateTime t)
