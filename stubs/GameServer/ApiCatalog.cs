@@ -1,5 +1,5 @@
 // Stand-in for the game's server: finds the program's own Api class for each request path, by the
-// [EntryPoint] the class carries, and reads the request's post parameters by its [PostParam] fields.
+// [EntryPoint] the class carries (the client posts to its prefixedPartialUrl), and reads the request's post parameters by its [PostParam] fields.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,6 +40,12 @@ namespace GameServer
         {
             Type t;
             return byPath.TryGetValue(path, out t) ? t : null;
+        }
+
+        /// <summary>The path the Api names, without the prefix the client puts before it ("/users/login").</summary>
+        public static string PartialUrl(Type apiType)
+        {
+            return apiType.GetCustomAttribute<EntryPointAttribute>(false).partialUrl;
         }
 
         public static bool UsesDefaultKey(Type apiType)

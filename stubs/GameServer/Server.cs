@@ -97,6 +97,12 @@ namespace GameServer
             var what = http.Request.Method + " " + path;
             try
             {
+                var apiType = ApiCatalog.Find(path);
+                if (apiType != null)
+                {
+                    await ServeApi(http, ApiCatalog.PartialUrl(apiType), apiType, what);
+                    return;
+                }
                 if (path.StartsWith("/assets/"))
                 {
                     await ServeAsset(http, path.Substring("/assets/".Length), what);
@@ -107,14 +113,8 @@ namespace GameServer
                     await ServeRemoteDef(http, path.Substring("/ajax/defs/".Length), what);
                     return;
                 }
-                var apiType = ApiCatalog.Find(path);
-                if (apiType == null)
-                {
-                    Log(what + " -> 404");
-                    http.Response.StatusCode = 404;
-                    return;
-                }
-                await ServeApi(http, path, apiType, what);
+                Log(what + " -> 404");
+                http.Response.StatusCode = 404;
             }
             catch (Exception e)
             {

@@ -37,7 +37,8 @@ namespace GameServer
             tree = null;
             try
             {
-                var bytes = Cipher.DecryptRJ128Byte(key, Cipher.DEFAULT_IV_128, data);
+                // base64 holds no spaces: a '+' sent unescaped reads back as one.
+                var bytes = Cipher.DecryptRJ128Byte(key, Cipher.DEFAULT_IV_128, data.Replace(' ', '+'));
                 tree = MsgPack.Deserialize(bytes) as Dictionary<string, object>;
                 return tree != null && tree.ContainsKey("rcToken");
             }
