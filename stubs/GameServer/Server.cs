@@ -207,7 +207,7 @@ namespace GameServer
         }
 
         /// <summary>GET /assets/4.5/{platform}/{dir}/{file}: a def ("Def" directory) as msgpack, or a file
-        /// from data/assets/{dir}/{file}.</summary>
+        /// from data/assets/{dir}/{file} (data/assets/_blank for one that is not there).</summary>
         async Task ServeAsset(HttpContext http, string rest, string what)
         {
             var parts = rest.Split('/');
@@ -226,12 +226,17 @@ namespace GameServer
                         return;
                     }
                 }
-                var path = Path.GetFullPath(Path.Combine(dataDirectory, "assets", dir, file));
-                if (path.StartsWith(Path.Combine(dataDirectory, "assets")) && File.Exists(path))
+                var root = Path.Combine(dataDirectory, "assets");
+                var path = Path.GetFullPath(Path.Combine(root, dir, file));
+                // Missing art is a blank placeholder: a file that is not there is answered with
+                // data/assets/_blank, when the data holds one.
+                var blank = Path.Combine(root, "_blank");
+                var served = path.StartsWith(root + Path.DirectorySeparatorChar) && File.Exists(path) ? path : File.Exists(blank) ? blank : null;
+                if (served != null)
                 {
-                    Log(what + " -> 200 file");
+                    Log(what + " -> 200 " + (served == blank ? "blank" : "file"));
                     http.Response.ContentType = "application/octet-stream";
-                    await http.Response.SendFileAsync(path);
+                    await http.Response.SendFileAsync(served);
                     return;
                 }
             }
