@@ -8,7 +8,7 @@ using President;
 /// <summary>
 /// Information about the sound
 /// </summary>
-public class SoundManager : Singleton<SoundManager>
+public partial class SoundManager : Singleton<SoundManager>
 {
     //定数宣言
     private const int BufferSize = 64;

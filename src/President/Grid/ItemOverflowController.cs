@@ -3,7 +3,7 @@ using UnityEngine;
 namespace President.Grid
 {
     using President.Models;
-    using President.Models.Items;
+    using static President.Models.Items;
 
     public class ItemOverflowController : ItemEventHandler
     {

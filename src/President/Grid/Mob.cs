@@ -12,7 +12,7 @@ namespace President.Grid
 	/// Map character that loads its model, picks a state and a movement by def.type, and can be
 	/// tapped; Mob returns itself so state code can reach it.
 	/// </summary>
-	public class Mob : MobStateHolder, ITapHandler {
+	public partial class Mob : MobStateHolder, ITapHandler {
         private static readonly Logger Logger = new Logger("mob");
 
         private static readonly string[] TutorialModelPath = new string[] { "Chara_Mob_Male_A_001", "Chara_Mob_Male_A_002", "Chara_Mob_Male_A_003", "Obj_Mob_Garbage_056_A_002" };

@@ -14,7 +14,7 @@ namespace President.Grid
 /// Map character driven by StateManager states. Tapping runs OnTap. Asset requesters added to it
 /// are disposed when it is destroyed.
 /// </summary>
-public class Visitor : MonoBehaviour, ITapHandler
+public partial class Visitor : MonoBehaviour, ITapHandler
 {
 	/// <summary>
 	/// Spine2 までの Transform の path。
