@@ -138,7 +138,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Every unassigned serialized reference of a script to a GameObject or a Component gets a blank object, as missing art would.
+		// Every unassigned [SerializeField] reference of a script to a GameObject or a Component gets a blank object, as missing art would.
 		static void FillPlaceholders(Component c, int depth)
 		{
 			if (depth > 1 || c is Transform) return;
@@ -148,7 +148,7 @@ namespace UnityEngine
 				if (asm == "UnityEngine" || asm == "Plugins") continue;
 				foreach (var f in t.GetFields(Members | BindingFlags.DeclaredOnly))
 				{
-					if (!Cloner.IsSerialized(f) || f.GetValue(c) != null) continue;
+					if (f.IsStatic || !f.IsDefined(typeof(SerializeField), false) || f.GetValue(c) != null) continue;
 					var ft = f.FieldType;
 					if (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)) continue;
 					var holder = new GameObject(f.Name);
