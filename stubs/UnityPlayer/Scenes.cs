@@ -13,14 +13,56 @@ namespace UnityPlayer
 		// The scene objects, by root object and the game's component types on it (by name, so that a type not yet
 		// in the build is only reported); a root may also come from a prefab (see Prefab). Objects are made inactive, filled, then activated together, so each
 		// one's Awake finds the others as Unity's scene load would.
+		// From reading the callers: each type the code finds as a singleton (SingletonBehaviour<T>.Instance, i.e.
+		// FindObjectOfType) and that no code creates, with what finds itself on the same object (GetComponent).
+		// Fade, GachaManager and SelectCompanyBackground are left out: the code makes them from Resources.
 		static readonly (string root, string[] components)[] Main =
 		{
 			("Main", new[] { "President.App.Main" }),
 			("Credentials", new[] { "Credentials" }),
+			("ApiRequester", new[] { "President.Networking.ApiRequester" }),
+			("ApiRegionManager", new[] { "ApiRegionManager" }),
+			("AssetDownloader", new[] { "AssetDownloader" }),
+			("AssetLoader", new[] { "AssetLoader" }),
+			("DefManager", new[] { "DefManager" }),
+			("FramerateController", new[] { "FramerateController" }),
+			("GUIEventQueue", new[] { "GUIEventQueue" }),
+			("HTTP", new[] { "HTTP" }),
+			("MultiPlayManager", new[] { "MultiPlayManager" }),
+			("MultiPlayLogManager", new[] { "MultiPlayLogManager" }),
+			("FriendSocialManager", new[] { "FriendSocialManager" }),
+			("NativeReceiver", new[] { "NativeReceiver" }),
+			("PanelManager", new[] { "PanelManager" }),
+			("PollingController", new[] { "PollingController" }),
+			("PresidentDialogManager", new[] { "PresidentDialogManager" }),
+			("TimeProvider", new[] { "TimeProvider" }),
+			("TutorialController", new[] { "TutorialController" }),
+			("UICamera", new[] { "President.Views.UICamera" }),
+			("DisplayManager", new[] { "DisplayManager" }),
+			("InAppNotificationController", new[] { "InAppNotificationController" }),
+			("RendererHookManager", new[] { "RendererHookManager" }),
+			("SlabPacker", new[] { "SlabPacker" }),
+			("SlabCapture", new[] { "SlabCapture" }),
 		};
 
 		static readonly (string root, string[] components)[] Game =
 		{
+			("GridFacade", new[] { "President.Grid.GridFacade", "GridDecoration", "MarkerController", "ReleaseEffectController", "ItemOverflowController", "StaffEffectController" }),
+			("GridCamera", new[] { "President.Grid.GridCamera" }),
+			("GridInput", new[] { "President.Grid.GridInput" }),
+			("GridRotator", new[] { "GridRotator" }),
+			("GridSelector", new[] { "GridSelector" }),
+			("BGManager", new[] { "BGManager" }),
+			("LayerManager", new[] { "LayerManager" }),
+			("LayeredBatchingManager", new[] { "LayeredBatchingManager" }),
+			("BackBuildingViewManager", new[] { "BackBuildingViewManager" }),
+			("BuildingSpriteLoader", new[] { "BuildingSpriteLoader" }),
+			("OverlookController", new[] { "OverlookController" }),
+			("OverlookCamera", new[] { "OverlookCamera" }),
+			("OutOfBounds", new[] { "OutOfBounds" }),
+			("PopulationVisualizationController", new[] { "PopulationVisualizationController" }),
+			("HuntEventHandler", new[] { "HuntEventHandler" }),
+			("EventPanelEffectController", new[] { "EventPanelEffectController" }),
 		};
 
 		public static void Register(string serverHost)
@@ -38,7 +80,7 @@ namespace UnityPlayer
 				foreach (var name in o.components)
 				{
 					var type = Type(name);
-					if (type == null || !typeof(Component).IsAssignableFrom(type)) { Console.WriteLine("scene: no component " + name + " in the build yet"); continue; }
+					if (type == null || type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) { Console.WriteLine("scene: no component " + name + " in the build yet"); continue; }
 					var c = go.GetComponent(type) ?? go.AddComponent(type);
 					if (type.Name == "Credentials") SetHosts(c, serverHost);
 				}
@@ -61,16 +103,22 @@ namespace UnityPlayer
 			return go;
 		}
 
-		// Credentials' hosts point at the server stand-in (every host name resolves to its address, see PlayerNetwork).
+		// Credentials' hosts point at the server stand-in (every host name resolves to its address, see PlayerNetwork);
+		// the cookie domain is its address without the port.
 		static void SetHosts(Component credentials, string serverHost)
 		{
-			foreach (var name in new[] { "apiHost", "assetHost" })
-			{
-				const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-				var p = credentials.GetType().GetProperty(name, flags);
-				if (p != null && p.CanWrite) p.SetValue(credentials, serverHost);
-				else credentials.GetType().GetField(name, flags)?.SetValue(credentials, serverHost);
-			}
+			int colon = serverHost.LastIndexOf(':');
+			Set(credentials, "apiHost", serverHost);
+			Set(credentials, "assetHost", serverHost);
+			Set(credentials, "domain", colon < 0 ? serverHost : serverHost.Substring(0, colon));
+		}
+
+		static void Set(Component c, string name, string value)
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			var p = c.GetType().GetProperty(name, flags);
+			if (p != null && p.CanWrite) p.SetValue(c, value);
+			else c.GetType().GetField(name, flags)?.SetValue(c, value);
 		}
 
 		static Type[] s_types;
