@@ -11,14 +11,14 @@ namespace President.Tests
 		{
 			int changes = 0;
 			var filter = new Filter(() => changes++);
-			filter.SetFilter(FilterLevel.LOW).SetFilter(FilterLevel.NORMAL).SetFilter(FilterLevel.LOW);
-			Assert.Equal(FilterLevel.NORMAL, filter.isLevel);
-			Assert.False(filter.PermissionLevel(FilterLevel.LOW));
+			filter.SetFilter(FilterLevel.LEVEL_1).SetFilter(FilterLevel.LEVEL_2).SetFilter(FilterLevel.LEVEL_1);
+			Assert.Equal(FilterLevel.LEVEL_2, filter.isLevel);
+			Assert.False(filter.PermissionLevel(FilterLevel.LEVEL_1));
 			Assert.Equal(2, changes);
-			filter.RemoveFilter(FilterLevel.NORMAL);
-			Assert.True(filter.PermissionLevel(FilterLevel.LOW));
+			filter.RemoveFilter(FilterLevel.LEVEL_2);
+			Assert.True(filter.PermissionLevel(FilterLevel.LEVEL_1));
 			Assert.Equal(3, changes);
-			Assert.Throws<System.InvalidOperationException>(() => filter.RemoveFilter(FilterLevel.NORMAL));
+			Assert.Throws<System.InvalidOperationException>(() => filter.RemoveFilter(FilterLevel.LEVEL_2));
 		}
 	}
 }
