@@ -71,7 +71,6 @@ namespace UnityEngine
 		// --- read by the game ---
 		public static Vector3 mousePosition { get; set; }
 		public static Vector3 acceleration { get; set; }
-		public static bool multiTouchEnabled { get; set; } = true;
 
 		public static bool GetMouseButton(int button) => Held("mouse" + button);
 		public static bool GetMouseButtonDown(int button) => Down("mouse" + button);

@@ -25,8 +25,8 @@ namespace UnityEngine
 		protected Color[] m_pixels = new Color[0];
 		protected int m_width, m_height;
 
-		public virtual int width { get { return m_width; } set { Resize(value, m_height); } }
-		public virtual int height { get { return m_height; } set { Resize(m_width, value); } }
+		public int width => m_width;
+		public int height => m_height;
 
 		protected void Resize(int w, int h)
 		{
