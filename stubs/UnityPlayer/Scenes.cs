@@ -25,8 +25,8 @@ namespace UnityPlayer
 
 		public static void Register(string serverHost)
 		{
-			SceneManager.Register("main", () => Create(Main, serverHost));
-			SceneManager.Register("game", () => Create(Game, serverHost));
+			UnityEngine.SceneManagement.SceneManager.Register("main", () => Create(Main, serverHost));
+			UnityEngine.SceneManagement.SceneManager.Register("game", () => Create(Game, serverHost));
 		}
 
 		static void Create((string root, string[] components)[] objects, string serverHost)
