@@ -3,7 +3,6 @@ using System;
 using President;
 using President.App;
 using Core;
-using President.Controllers;
 using President.Models;
 using President.Models.Defs;
 using President.Grid;
@@ -16,7 +15,7 @@ public class PanelPresentConfirm : Panel {
     [SerializeField] GameObject[] m_buildable = null;
     [SerializeField] GameObject m_centerOk = null;
 
-    public string message { set { TextService.SetText(m_message, value, string.Empty); } }
+    public string message { set { TextMeshUtility.SetText(m_message, value, string.Empty); } }
 
     public event Action OnOk = delegate {};
     public event Action OnBuildImmediately = delegate {};

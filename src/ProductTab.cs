@@ -7,6 +7,7 @@ using President.Views;
 using System;
 using President.App;
 using President.App.MainStates;
+using Core;
 
 /// <summary>
 /// Product list tab. Tapping it starts the product, or shows the not-enough-coins prompt when it
@@ -50,7 +51,7 @@ public class ProductTab : Scroller.ScrollObject {
 
 			panel = SingletonBehaviour<PanelManager>.Instance.Show<PanelInsufficient> (
 				"InsufficientPanel",  model);
-			U.SetText (panel.title, GameString.GetString (Message.Common_msg.CONFIRM_COIN));
+			TextMeshUtility.SetText (panel.title, GameString.GetString (Message.Common_msg.CONFIRM_COIN));
 			panel.SetButton (PayableResult.InsufficientCoin);
 			
 			baseState.panels.Manage (panel);

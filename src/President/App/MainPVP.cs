@@ -6,7 +6,6 @@ using President.ViewModels;
 using President.Models;
 using President.Networking;
 using President.Models.Apis;
-using President.Migrations;
 
 namespace President.App
 {
@@ -22,7 +21,7 @@ namespace President.App
         {
 			
 			// The frame rate drops to sleep while in game and stays active in every other state.
-			if (A.ft.GetCurrentState<Main>(this) is MainStates.InGameState) {
+			if (Core.StateMachineExtensions.GetCurrentState<Main>(this) is MainStates.InGameState) {
 				return FramerateController.State.SLEEP;
 			}
 			return FramerateController.State.ACTIVE;

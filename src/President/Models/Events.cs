@@ -3,11 +3,9 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using ObjectModel.Exceptions;
 using System.Linq;
 using President.Models.Defs;
 
-using QConfig = Q.Config;
 
 namespace President.Models
 {
@@ -118,7 +116,10 @@ namespace President.Models
         private IEnumerator RequestEventModel(IEnumerable<BuildingEventModel> events)
         {
             // Every event returned by the server is merged by id into m_events.
-            yield return President.Api.EventApiClient.GetEvents(events, e => UpdateEvent(e));
+            foreach (var e in events)
+            {
+                yield return HttpManager.Instance.GetEventModel(e.id, EventType.CAPTURE.ToString(), model => UpdateEvent(model));
+            }
         }
 
         #endregion

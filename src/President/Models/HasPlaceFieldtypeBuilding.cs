@@ -2,20 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Newtonsoft.Json.Linq;
-using President.WebAPI;
 using Models = President.Models;
-using Registry = President.Registry;
-using Entity = President.Models.Entity;
 using Defs = President.Models.Defs;
-using Message = President.Message;
-using Header = President.Message.MessageHeader;
-using Unit = President.Unit;
-using Network = President.Network;
-using ThreadLocal = President.ThreadLocal;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using President;
-using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Text;
 
@@ -127,7 +117,7 @@ namespace President.Models
             var areaField = Models.Defs.AreaFieldTypeDef.GetArea(user.area.def);
             // Tile coordinates are rounded to integers before the field type is looked up. One
             // tile on the field type is enough to satisfy the check.
-            return buildings.Any(b => A.ne.GetArea(b).Any(x => this.field == areaField.GetFieldType(Round.ToInt(x.x), Round.ToInt(x.y)))) ? 1 : 0;
+            return buildings.Any(b => Core.BuildingGeometryExtensions.GetArea(b).Any(x => this.field == areaField.GetFieldType(Round.ToInt(x.x), Round.ToInt(x.y)))) ? 1 : 0;
         }
     }
 }

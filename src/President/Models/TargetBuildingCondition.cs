@@ -3,20 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Newtonsoft.Json.Linq;
-using President.WebAPI;
 using Models = President.Models;
-using Registry = President.Registry;
-using Entity = President.Models.Entity;
 using Defs = President.Models.Defs;
-using Message = President.Message;
-using Header = President.Message.MessageHeader;
-using Unit = President.Unit;
-using Network = President.Network;
-using ThreadLocal = President.ThreadLocal;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using President;
-using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Text;
 
@@ -815,7 +805,7 @@ namespace President.Models
         {
             var user = model.user.GetValue(Session.current);
             var areaField = Models.Defs.AreaFieldTypeDef.GetArea(user.area.def);
-            return A.ne.GetArea(model).Select(x => areaField.GetFieldType(Round.ToInt(x.x), Round.ToInt(x.y))).Contains(field) ? 1 : 0;
+            return Core.BuildingGeometryExtensions.GetArea(model).Select(x => areaField.GetFieldType(Round.ToInt(x.x), Round.ToInt(x.y))).Contains(field) ? 1 : 0;
         }
     }
 

@@ -1,6 +1,5 @@
 using President.Models;
 using President.Networking;
-using President.Threading;
 using President.Views;
 using System.Collections;
 using UnityEngine;
@@ -53,7 +52,7 @@ namespace President.App.MainStates
         
         protected override void Forward()
         {
-            A.ft.State<Main>(manager).Enter<StartingState>(s => s.Setup(StartingState.LoginType.Multi, false, true));
+            Core.StateMachineExtensions.State<Main>(manager).Enter<StartingState>(s => s.Setup(StartingState.LoginType.Multi, false, true));
         }
     }
 }

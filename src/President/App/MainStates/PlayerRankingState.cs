@@ -7,7 +7,6 @@ using President.Networking;
 using System;
 using JetBrains.Annotations;
 using UnityEngine;
-using President.Threading;
 
 namespace President.App.MainStates
 {
@@ -64,8 +63,8 @@ namespace President.App.MainStates
             {
                 // The friends tab locks input and the panel until the Facebook fetch completes;
                 // FBOnFetchComplete unlocks them.
-                A.fc.Lock(lockerControllers, SingletonBehaviour<Fade>.Instance.VisibleConnectingLock);
-                A.ew.Lock(m_basePanel);
+                Core.LockerListExtensions.Lock(lockerControllers, SingletonBehaviour<Fade>.Instance.VisibleConnectingLock);
+                Core.LockExtensions.Lock(m_basePanel);
                 FacebookController.Instance.FetchFriends();
             }
             else
@@ -76,8 +75,8 @@ namespace President.App.MainStates
 
         private void FBOnFetchComplete()
         {
-            A.fc.Unlock(lockerControllers, SingletonBehaviour<Fade>.Instance.VisibleConnectingLock);
-            A.ew.Unlock(m_basePanel);
+            Core.LockerListExtensions.Unlock(lockerControllers, SingletonBehaviour<Fade>.Instance.VisibleConnectingLock);
+            Core.LockExtensions.Unlock(m_basePanel);
             m_viewModel.PopulateFBFriends();
         }
 
@@ -154,7 +153,7 @@ namespace President.App.MainStates
                 return;
             }
 
-            A.ft.State<Main>(manager).Enter<VisitFriendConnectionState>(s => s.SetUserModel(rank.user));
+            Core.StateMachineExtensions.State<Main>(manager).Enter<VisitFriendConnectionState>(s => s.SetUserModel(rank.user));
         }
 
         private void OnChangeRanking()
@@ -204,7 +203,7 @@ namespace President.App.MainStates
         private void Back()
         {
             panels.Hide();
-            A.ft.State<Main>(manager).Enter<InGameState>();
+            Core.StateMachineExtensions.State<Main>(manager).Enter<InGameState>();
         }
     }
 }

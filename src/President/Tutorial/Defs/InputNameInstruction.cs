@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using Extensions;
 using President.Views;
-using President.Views.Parts;
 using President.ViewModels;
 using President.Models;
 using President.Models.Defs;
