@@ -7,7 +7,6 @@ using Models = President.Models;
 using Defs = President.Models.Defs;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using President;
-using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Text;
 
