@@ -1,4 +1,4 @@
-// Stands in for 2D Toolkit's tile map (tk2dTileMap): its size, partitions, layers, colour channel and sprite collection; the tree's tk2dRuntime.TileMap.RenderMeshBuilder builds meshes from it.
+// Stands in for 2D Toolkit's tile map (tk2dTileMap); it sits beside the plug-in's pieces that the tree holds (tk2dTileFlags, tk2dRuntime.TileMap.RenderMeshBuilder), which it builds with.
 using UnityEngine;
 using tk2dRuntime.TileMap;
 
@@ -31,13 +31,23 @@ public class tk2dTileMap : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Brings the map up to date with the tiles and colours set. Nothing is drawn here, so only the
-	/// render data object is made (if there is none).
+	/// Rebuilds the meshes of the chunks whose tiles or colours changed, under the render data object
+	/// (made if there is none).
 	/// </summary>
 	public void Build()
 	{
 		if (renderData == null)
 			renderData = new GameObject(name + " Render Data");
+		RenderMeshBuilder.Build(this, false, false);
+		foreach (var layer in layers)
+			for (int y = 0; y < layer.numRows; ++y)
+				for (int x = 0; x < layer.numColumns; ++x)
+				{
+					layer.GetChunk(x, y).Dirty = false;
+					var colorChunk = ColorChannel != null ? ColorChannel.GetChunk(x, y) : null;
+					if (colorChunk != null)
+						colorChunk.Dirty = false;
+				}
 	}
 
 	/// <summary>
