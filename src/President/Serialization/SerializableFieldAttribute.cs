@@ -8,14 +8,13 @@ namespace President
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, Inherited = true)]
 	public class SerializableFieldAttribute : Attribute, IHasDescriptionAttribute
 	{
-		public SerializableFieldAttribute(string fieldName)
+		/// <summary>
+		/// The description is given as direction (or, in some files, as remarks).
+		/// </summary>
+		public SerializableFieldAttribute(string fieldName, string direction = null, string remarks = null)
 		{
 			this.fieldName = fieldName;
-		}
-
-		public SerializableFieldAttribute(string fieldName, string description) : this(fieldName)
-		{
-			this.description = description;
+			this.description = direction ?? remarks;
 		}
 
 		public string fieldName { get; private set; }
