@@ -38,6 +38,40 @@ namespace President
 			public Dictionary<long, Type> byNumber = new Dictionary<long, Type>();
 		}
 
+		/// <summary>
+		/// The generated registry (StaticObjSerializer, CreateInstance(Type, map)) builds the
+		/// instance for a map when it is in the build: it knows every serialized class and picks
+		/// subclasses by its own tables. It names every model class, so it is found by name here
+		/// rather than referenced, and the reflection below stands in while it is not built.
+		/// </summary>
+		static readonly Func<Type, Dictionary<string, object>, object> s_registryCreate = FindRegistry();
+
+		static Func<Type, Dictionary<string, object>, object> FindRegistry()
+		{
+			var registry = typeof(ObjSerializer).Assembly.GetType("President.StaticObjSerializer");
+			if (registry == null)
+				return null;
+			var m = registry.GetMethod("CreateInstance", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(Type), typeof(Dictionary<string, object>) }, null);
+			if (m == null)
+				return null;
+			return (Func<Type, Dictionary<string, object>, object>)Delegate.CreateDelegate(typeof(Func<Type, Dictionary<string, object>, object>), m);
+		}
+
+		/// <summary>
+		/// A new instance for the map: from the registry when it gives one of type t, else of the
+		/// subclass the map names.
+		/// </summary>
+		static object CreateInstance(SerializationContext ctx, Type t, Dictionary<string, object> dict)
+		{
+			if (s_registryCreate != null)
+			{
+				var o = s_registryCreate(t, dict);
+				if (o != null && t.IsInstanceOfType(o))
+					return o;
+			}
+			return CreateInstance(GetSubClass(ctx, t, dict));
+		}
+
 		static readonly object s_lock = new object();
 		static readonly Dictionary<Type, Func<SerializationContext, Type, object, object>> s_deserializers = new Dictionary<Type, Func<SerializationContext, Type, object, object>>();
 		static readonly Dictionary<Type, FieldEntry[]> s_fields = new Dictionary<Type, FieldEntry[]>();
@@ -241,8 +275,7 @@ namespace President
 			if (o == null)
 				return null;
 			var dict = o as Dictionary<string, object>;
-			var concrete = dict != null ? GetSubClass(ctx, t, dict) : t;
-			var instance = CreateInstance(concrete);
+			var instance = dict != null ? CreateInstance(ctx, t, dict) : CreateInstance(t);
 			var self = instance as IObjDeserializable;
 			if (self == null)
 				return DeserializeObject(ctx, t, o);
@@ -271,14 +304,13 @@ namespace President
 			if (dict == null)
 				throw new InvalidCastException(string.Format("{0} cannot be read from {1}", t, o.GetType()));
 
-			var concrete = GetSubClass(ctx, t, dict);
-			var instance = CreateInstance(concrete);
+			var instance = CreateInstance(ctx, t, dict);
 			if (instance is IStaticSerializable)
 				((IStaticSerializable)instance).Deserialize(ctx, dict);
 			else if (instance is IObjDeserializable)
 				((IObjDeserializable)instance).Deserialize(ctx, dict);
 			else
-				DeserializeFields(ctx, concrete, instance, dict);
+				DeserializeFields(ctx, instance.GetType(), instance, dict);
 
 			var handler = instance as IDeserializationHandler;
 			if (handler != null)
