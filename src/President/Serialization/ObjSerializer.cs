@@ -18,8 +18,6 @@ namespace President
 	/// </summary>
 	public static class ObjSerializer
 	{
-		static Logger logger = new Logger("serializer");
-
 		static readonly DateTime s_epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		const BindingFlags FieldFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -514,7 +512,7 @@ namespace President
 		{
 			lock (s_lock)
 			{
-				logger.Debug(string.Format("deserializers: {0}, field tables: {1}, subclass tables: {2}", s_deserializers.Count, s_fields.Count, s_subClasses.Count));
+				UnityEngine.Debug.Log(string.Format("deserializers: {0}, field tables: {1}, subclass tables: {2}", s_deserializers.Count, s_fields.Count, s_subClasses.Count));
 			}
 		}
 	}
