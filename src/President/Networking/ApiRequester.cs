@@ -148,7 +148,7 @@ namespace President.Networking
 		{
 			PrefixedLogger debugger = null;
 			if (typeof(DebugApi).IsAssignableFrom (api.GetType ())) {
-				debugger = api.logger.WithPrefix ("v");
+				debugger = logger.Prefix ("v");
 			}
 
 			string url = api.GetURL();
@@ -175,7 +175,7 @@ namespace President.Networking
 			}));
 
 			if (debugger != null && PresidentDebugCommands.recordNetworkDebugger) {
-				var parameterString = (parameter == null) ? "null" : parameter.Length < 3000000 ? parameter.encodeToUTF8() : "<<a long parameter>>";
+				var parameterString = (parameter == null) ? "null" : parameter.Length < 3000000 ? System.Text.Encoding.UTF8.GetString(parameter) : "<<a long parameter>>";
 				debugger.Trace(url.Substring(url.LastIndexOf('?') + 1), parameterString);
 			}
 			while (parameterCompleted == false) {
@@ -197,9 +197,9 @@ namespace President.Networking
 			Error error = string.IsNullOrEmpty(www.error) ? Error.None : Error.CreateUnknown(www.error);
 			if (error != null && error.hasError) 
 			{
-				if (debugger != null) debugger.Trace (error, www.url);
-				else api.logger.Trace (error, www.url);
-				Core.eh.SafeInvoke (OnError, error);
+				if (debugger != null) debugger.Trace ("{0} {1}", error, www.url);
+				else logger.Trace ("{0} {1}", error, www.url);
+				Core.SafeInvokeExtensions.SafeInvoke (OnError, error);
 
 				callback (error, default(T), null);
 			}
@@ -254,7 +254,7 @@ namespace President.Networking
 				}
 
 				if (parseException != null) {
-					if (debugger != null) debugger.Trace(parseException);
+					if (debugger != null) debugger.Trace("{0}", parseException);
 					callback(Error.CreateFailedToDeserialize(parseException), default(T), www);
 				} else {
 					if (PresidentDebugCommands.recordNetworkDebugger) {
