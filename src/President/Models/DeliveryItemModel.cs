@@ -25,6 +25,13 @@ namespace President.Models.Defs
         {
         }
 
+        void IStaticSerializable.Deserialize(SerializationContext ctx, object o)
+        {
+            var dict = o as Dictionary<string, object>;
+            m_item = new Def<President.Models.Defs.ItemDef>.Ref(new XorInt(System.Convert.ToInt32(dict["itemId"]), ctx));
+            m_count = new XorInt(System.Convert.ToInt32(dict["count"]), ctx);
+        }
+
         /// <summary>
         /// Looks up the item def at construction, so itemId must name an existing ItemDef.
         /// </summary>

@@ -11,7 +11,7 @@ namespace President.Models.Defs
   /// Base of all happening (trouble) definitions; the concrete subclass is chosen by the string
   /// "type" key.
   /// </summary>
-  [SuperClass( typeof( HappeningType ), "type", SuperClass.Type.STRING )]
+  [SuperClass( typeof( HappeningType ), "type", SuperClassAttribute.Type.STRING )]
   public abstract class HappeningDef : Def<HappeningDef>
   {
     private static Logger logger = new Logger( "happening" );

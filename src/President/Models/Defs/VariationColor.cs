@@ -14,5 +14,12 @@ namespace President.Models.Defs
 		[SerializableField("color")]
 		protected ColorModel m_color;
 		public Color color { get { return m_color.color; } }
+
+		void IStaticSerializable.Deserialize(SerializationContext ctx, object o)
+		{
+			var dict = o as System.Collections.Generic.Dictionary<string, object>;
+			m_name = (TranslateModel)ObjSerializer.DeserializeImpl(ctx, typeof(TranslateModel), dict["id"]);
+			m_color = (ColorModel)ObjSerializer.DeserializeImpl(ctx, typeof(ColorModel), dict["color"]);
+		}
 	}
 }
