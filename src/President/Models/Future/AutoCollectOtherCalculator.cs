@@ -16,6 +16,39 @@ namespace President.Models.Future
             m_user = user;
         }
 
+        /// <summary>
+        /// The earliest moment an available building holding an auto-collect ability can collect
+        /// from a coin or item building inside its effect area: when that building's harvest is
+        /// ready, but not sooner than COOL_TIME after its last collection, and only while the
+        /// ability runs. Locked buildings are waiting for a collection already started.
+        /// </summary>
+        protected override Event GetNextEvent()
+        {
+            var buildings = m_user.buildings;
+            Event next = Never;
+            foreach (var abilityBuilding in buildings)
+            {
+                if (!abilityBuilding.available) continue;
+                var ability = abilityBuilding.abilities.OfType<AutoCollectOtherBuildingAbilityModel>().FirstOrDefault();
+                if (ability == null) continue;
+
+                foreach (var pos in BuildingGeometryExtensions.GetEffectArea(abilityBuilding))
+                {
+                    var target = buildings.collisionMap.Get(pos);
+                    if (target == null || target == abilityBuilding) continue;
+                    if (!target.available || LockExtensions.IsLocked(target)) continue;
+                    if (!target.IsCoinSupplier() && !target.isGenerateItem) continue;
+
+                    var at = target.collectableTime;
+                    if (at < target.collectedAt + COOL_TIME) at = target.collectedAt + COOL_TIME;
+                    if (at < ability.startedAt) at = ability.startedAt;
+                    if (at > ability.completedAt) continue;
+                    if (at < next.at) next = new Event(at, new PairBuilding(abilityBuilding, target));
+                }
+            }
+            return next;
+        }
+
         protected override void Take(PairBuilding pair)
         {
             if (isOffline)
