@@ -53,6 +53,15 @@ namespace UnityEngine
 			}
 		}
 
+		// A blank engine object of the type (a texture is 2x2).
+		internal static Object Blank(Type type)
+		{
+			var ctor = type.GetConstructor(Members, null, Type.EmptyTypes, null)
+				?? type.GetConstructors(Members).Where(c => c.GetParameters().All(p => p.ParameterType == typeof(int))).OrderBy(c => c.GetParameters().Length).FirstOrDefault();
+			if (ctor == null) return (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			return (Object)ctor.Invoke(ctor.GetParameters().Select(p => (object)2).ToArray());
+		}
+
 		// An asset from a bundle entry: {"prefab": ...}, {"asset": ...}, {"text": ...} or {"base64": ...}.
 		internal static Object FromEntry(string name, JsonElement entry)
 		{
@@ -129,7 +138,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Every unassigned serialized reference of a script to a GameObject or a Component gets a blank object, as missing art would.
+		// Every unassigned [SerializeField] reference of a script to a GameObject or a Component gets a blank object, as missing art would.
 		static void FillPlaceholders(Component c, int depth)
 		{
 			if (depth > 1 || c is Transform) return;
@@ -139,7 +148,7 @@ namespace UnityEngine
 				if (asm == "UnityEngine" || asm == "Plugins") continue;
 				foreach (var f in t.GetFields(Members | BindingFlags.DeclaredOnly))
 				{
-					if (!Cloner.IsSerialized(f) || f.GetValue(c) != null) continue;
+					if (f.IsStatic || !f.IsDefined(typeof(SerializeField), false) || f.GetValue(c) != null) continue;
 					var ft = f.FieldType;
 					if (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)) continue;
 					var holder = new GameObject(f.Name);
