@@ -18,4 +18,9 @@ public class PresidentDebugCommands
 	public static float networkErrorRate = 0.0f;
 
 	public static float networkDelay = 0.0f;
+
+	/// <summary>
+	/// Off by default: the traffic of the debug APIs is traced only when this is set.
+	/// </summary>
+	public static bool recordNetworkDebugger = false;
 }

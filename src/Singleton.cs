@@ -28,6 +28,14 @@ public class Singleton<T> : MonoBehaviour where T : Singleton<T>
         }
     }
 
+    public static T I
+    {
+        get
+        {
+            return instance;
+        }
+    }
+
     public static T Current
     {
         get

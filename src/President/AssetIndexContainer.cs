@@ -1,4 +1,5 @@
 using UnityEngine;
+using President.Assets;
 
 namespace President
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
+using President.Assets;
 using President.Models.Apis;
 using President.Networking;
 using President.Models;
@@ -15,7 +16,7 @@ namespace President
 	/// Tracks the server's latest version per package directory and the loaded index for each
 	/// directory. It also keeps the last applied version per directory in PlayerPrefs.
 	/// </summary>
-	public class AssetVersionManager : Singleton<AssetVersionManager>
+	public partial class AssetVersionManager : Singleton<AssetVersionManager>
 	{
 		protected Dictionary<string, AssetIndex> m_versions;
 

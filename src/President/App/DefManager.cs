@@ -9,7 +9,6 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 
-using President.Resource;
 using System.Linq;
 using ThreadState = System.Threading.ThreadState;
 using President;

@@ -7,10 +7,10 @@ using President.App.MainStates;
 using President.Assets;
 using President.Models;
 using President.ViewModels;
-using GameUIElement;
 using President.Networking;
 using President.Grid;
 using President.Models.Apis;
+using President.Tutorial;
 using President.Models.Defs;
 using President.SpritePacker;
 
@@ -82,7 +82,7 @@ namespace President.App
 			GameUI.Instance.itemFrame.GetComponent<Binders.BindingContext>().SetViewModel(vm);
 			GameUI.Instance.itemFrameModel = vm;
 
-			(TimeProvider.defaultProvider as UnityTimeProvider).timeScale = login.timeScale;
+			TimeProvider.authorizedProvider.timeScale = login.timeScale;
 			
 			CheckAchievement(login);
 			
@@ -404,6 +404,11 @@ namespace President.App
 			);
 		}
 		
+		public void SinglePlayStart()
+		{
+			SinglePlayStart(null, null);
+		}
+
 		public void SinglePlayStart(Panel panel)
 		{
 			SinglePlayStart(panel, null);

@@ -185,6 +185,8 @@ namespace President.Networking
 
 			yield return null;
 
+			while (api.waitSignal) yield return null;
+
 			var www = new WWW(url, parameter, headers);
 			while (www.isDone == false)
 			{

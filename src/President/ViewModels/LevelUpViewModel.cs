@@ -11,6 +11,19 @@ namespace President.ViewModels
 		public Command OnClose;
 		public Command OnClickUpgrade;
 		public Command OnClickInfo;
+
+		public LevelUpViewModel( BuildingModel building, UserModel user )
+		{
+			m_beforeBuilding = building;
+			m_user = user;
+			m_afterBuildingDef = building.buildingParam.GetNext();
+			parameters = new List<LevelUpParameterViewModel>();
+			attackers = new List<AttackerLevelUpParameterViewModel>();
+			needItemLists = new List<RankUpTabViewModel>();
+			foreach ( var item in m_afterBuildingDef.levelUpPrice.items ) {
+				needItemLists.Add( new RankUpTabViewModel( item, building, user, true ) );
+			}
+		}
 		
 		public int beforeLevel { get{ return m_beforeBuilding.level; } }
 		public int afterLevel { get{ return m_afterBuildingDef.level; } }

@@ -3,7 +3,6 @@ using UnityEngine;
 using President.Models;
 using President.Models.Apis;
 using President.Models.Defs;
-using President.Expansion;
 using President.Views;
 using President.Networking;
 using President.Tutorial;
@@ -75,6 +74,7 @@ namespace President.App.MainStates
 			gameUI.viewModel.OnFollow += OnFollow;
 			gameUI.viewModel.OnUnfollow += OnUnfollow;
 			gameUI.OnShipping += OnShipping;
+			gameUI.OnMarket += OnMarket;
 			gameUI.OnInfoWindow += OnInfoWindow;
 			gameUI.viewModel.OnCamera += OnCamera;
 			gameUI.viewModel.OnRanking += OnRanking;
@@ -174,6 +174,7 @@ namespace President.App.MainStates
 				gameUI.viewModel.OnFollow -= OnFollow;
 				gameUI.viewModel.OnUnfollow -= OnUnfollow;
 				gameUI.OnShipping -= OnShipping;
+				gameUI.OnMarket -= OnMarket;
 				gameUI.OnInfoWindow -= OnInfoWindow;
 				gameUI.viewModel.OnCamera -= OnCamera;
 				gameUI.viewModel.OnRanking -= OnRanking;

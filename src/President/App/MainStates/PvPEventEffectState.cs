@@ -1,10 +1,8 @@
 namespace President.App.MainStates
 {
 	using Core;
-    using President.Business;
     using President.Common;
 	using President.Grid;
-	using President.Grid.Effect;
 	using President.Models;
 	using System;
 	using System.Collections;

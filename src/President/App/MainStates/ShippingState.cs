@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 
-using President.Domains;
 using President.Models;
 using President.Models.Defs;
 using President.Views;

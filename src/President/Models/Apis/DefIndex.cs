@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using President.Assets;
 
 namespace President.Models.Apis
 {
