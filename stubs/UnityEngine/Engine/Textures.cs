@@ -25,8 +25,8 @@ namespace UnityEngine
 		protected Color[] m_pixels = new Color[0];
 		protected int m_width, m_height;
 
-		public virtual int width { get { return m_width; } set { Resize(value, m_height); } }
-		public virtual int height { get { return m_height; } set { Resize(m_width, value); } }
+		public int width => m_width;
+		public int height => m_height;
 
 		protected void Resize(int w, int h)
 		{
@@ -52,11 +52,6 @@ namespace UnityEngine
 		public TextureFormat format { get; private set; }
 
 		private Color Stored(Color c) => format == TextureFormat.RGB24 ? new Color(c.r, c.g, c.b, 1f) : c;
-
-		public Color GetPixel(int x, int y) => PixelAt(Clamp(x, m_width), Clamp(y, m_height));
-		private static int Clamp(int v, int n) => v < 0 ? 0 : v >= n ? n - 1 : v;
-
-		public Color[] GetPixels() => (Color[])m_pixels.Clone();
 
 		public void SetPixel(int x, int y, Color color)
 		{
