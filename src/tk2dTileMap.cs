@@ -31,7 +31,8 @@ public class tk2dTileMap : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Rebuilds the meshes of the chunks whose tiles or colours changed.
+	/// Rebuilds the meshes of the chunks whose tiles or colours changed, under the render data object
+	/// (made if there is none).
 	/// </summary>
 	public void Build()
 	{
@@ -39,16 +40,14 @@ public class tk2dTileMap : MonoBehaviour
 			renderData = new GameObject(name + " Render Data");
 		RenderMeshBuilder.Build(this, false, false);
 		foreach (var layer in layers)
-			foreach (var chunk in layer.chunks)
-				chunk.Dirty = false;
-		if (ColorChannel != null)
-			for (int y = 0; ; y++)
-			{
-				if (ColorChannel.GetChunk(0, y) == null)
-					break;
-				for (int x = 0; ColorChannel.GetChunk(x, y) != null; x++)
-					ColorChannel.GetChunk(x, y).Dirty = false;
-			}
+			for (int y = 0; y < layer.numRows; ++y)
+				for (int x = 0; x < layer.numColumns; ++x)
+				{
+					layer.GetChunk(x, y).Dirty = false;
+					var colorChunk = ColorChannel != null ? ColorChannel.GetChunk(x, y) : null;
+					if (colorChunk != null)
+						colorChunk.Dirty = false;
+				}
 	}
 
 	/// <summary>
