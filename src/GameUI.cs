@@ -17,12 +17,10 @@ using President.Models;
 using Assets.Game.Scripts.System.UI;
 using Models = President.Models;
 using President.Models.Apis;
-using Grid = President.Grid;
 using Views = President.Views;
 using Binders = President.Binders;
 using Tutorial = President.Tutorial;
 using App = President.App;
-using Control = President.Control;
 using TalkChara = President.TalkChara;
 
 public partial class GameUI : Panel, IHasStateHolder {
@@ -34,7 +32,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	#region ExternalEvents
 	public event Action<BuildingModel> OnShipping;
 	public event Action<BuildingModel> OnMarket;
-	public event Action<UserModel, Grid.Building> OnInfoWindow;
+	public event Action<UserModel, President.Grid.Building> OnInfoWindow;
 	public event Action OnBirthFinished;
 	#endregion
 
@@ -70,7 +68,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	public ConstructButtons ConstructButton;
 	public StorageButtons SingleStorageButton;
 	public StorageButtons MultiStorageButton;
-	public Control.MenuControl MenuButton;
+	public President.Control.MenuControl MenuButton;
 	public ButtonToggle ChatButton;
 
 	/// <summary>
@@ -153,7 +151,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	}
 
 	public void ShowNpcPurchase() {
-		var target = Grid.GridInput.Instance.selectedBuilding;
+		var target = President.Grid.GridInput.Instance.selectedBuilding;
 		// 建設部品から購入する場合は上に積んだ時限建設物の方を購入する
 		if( target.buildingModel.toBePromotedAsMaterial )
 			target = facade.Retrieve(target.buildingModel.basePromotionModel);
@@ -232,7 +230,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	}
 
 	/// <summary>
-	/// A branch with no placed Grid.Building is ignored by FocusBranch, LightUpBranch and
+	/// A branch with no placed President.Grid.Building is ignored by FocusBranch, LightUpBranch and
 	/// LightOffBranch.
 	/// </summary>
 	void FocusBranch(BuildingModel branch) {
@@ -242,7 +240,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 		if( target == null )
 			return;
 
-		Grid.GridCamera.Instance.MoveTo(target);
+		President.Grid.GridCamera.Instance.MoveTo(target);
 	}
 
 	void LightUpBranch(BuildingModel branch) {
@@ -282,7 +280,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 
 	protected Views.PanelManager panelManager => Views.PanelManager.Instance;
 
-	private static Grid.GridFacade facade => Grid.GridFacade.Instance;
+	private static President.Grid.GridFacade facade => President.Grid.GridFacade.Instance;
 
 	void TryShowLevelUpButtons(List<string> show,BuildingModel buildingModel) {
 		var prom = buildingModel.promotionContext;
@@ -314,7 +312,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	/// 情報ボタンを表示する
 	/// </summary>
 	public void ShowInformationButtons() {
-		Grid.Building building = Grid.GridInput.Instance.lastSelectedBuilding;
+		President.Grid.Building building = President.Grid.GridInput.Instance.lastSelectedBuilding;
 		// Nothing is shown with no selection or for objects that are not actual buildings.
 		if( building == null || building.isNotActualBuilding )
 			return;
@@ -489,7 +487,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 			}
 		}
 
-		var features = Grid.GridFacade.Instance.features;
+		var features = President.Grid.GridFacade.Instance.features;
 		// 拡張系
 		if( !features[FeatureType.MOVE_BUILDING] )
 			disable.Add("move");
@@ -689,7 +687,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 		OnMarket.SafeInvoke( model );
 	}
 
-	public void ShowInfoWindow( UserModel user,Grid.Building model ) {
+	public void ShowInfoWindow( UserModel user,President.Grid.Building model ) {
 		OnInfoWindow.SafeInvoke( user,model );
 	}
 
@@ -708,7 +706,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 		// チュートリアル中は保護
 		if( Tutorial.TutorialController.Instance.processing )
 			return;
-		if( !Grid.GridFacade.Instance.features[FeatureType.USE_GOLD].isAvailable )
+		if( !President.Grid.GridFacade.Instance.features[FeatureType.USE_GOLD].isAvailable )
 			return;
 		Views.PanelManager.Instance.Show<PanelConfirmBoostAll>( "ConfirmBoostAllBuildingPanel",p => {
 			p.OnOk += () => {
@@ -717,7 +715,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 					var message = GameString.GetString(Message.Common_msg.BUILDING_ERROR_FAILED_BY_COINSUPPLYER);
 					Instance.ShowAlertDialog( message,() => {} );
 				}else{
-					Grid.Building.BoostAllCoin(p.boostAllAction);
+					President.Grid.Building.BoostAllCoin(p.boostAllAction);
 				}
 			};
 			// Cancel restores the construct buttons.
@@ -732,7 +730,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 		// Returns null during the tutorial or without USE_GOLD, so callers must accept null.
 		if( Tutorial.TutorialController.Instance.processing )
 			return null;
-		if( !Grid.GridFacade.Instance.features[FeatureType.USE_GOLD].isAvailable )
+		if( !President.Grid.GridFacade.Instance.features[FeatureType.USE_GOLD].isAvailable )
 			return null;
 
 		// An open BuildPanel is reused and switched to the gold page instead of opening another
@@ -870,7 +868,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	/// </summary>
 	/// <returns>The use ticket.</returns>
 	/// <param name="building">Building.</param>
-	public BasicPanel ShowUseTicket( Grid.Building building, bool isSkillBoost = false ) {
+	public BasicPanel ShowUseTicket( President.Grid.Building building, bool isSkillBoost = false ) {
 		var viewModel = new UseTicketViewModel(facade.loginUser,building);
 		viewModel.isSkillBoost = isSkillBoost;
 		var panel = panelManager.Show<BasicPanel>( "UseTicketPanel",viewModel );
@@ -950,7 +948,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	/// <summary>
 	/// 建物売却前の確認ポップアップ
 	/// </summary>
-	public void ConfirmSellBuilding( Grid.Building building,Action yesAction,Action noAction ) {
+	public void ConfirmSellBuilding( President.Grid.Building building,Action yesAction,Action noAction ) {
 		// The removal result converts to bool. On failure its message goes to the alert log and no
 		// panel opens.
 		var result = facade.IsRemovable( building );
@@ -1070,7 +1068,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	/// <summary>
 	/// Shows the pay confirm.
 	/// </summary>
-	public void ShowReleaseBuildingWithGold( Grid.Building building,PriceModel price ) {
+	public void ShowReleaseBuildingWithGold( President.Grid.Building building,PriceModel price ) {
 		var message = GameString.GetString( Message.Common_msg.CONFIRM_REMOVE_OBJECT );
 		message = string.Format( message,building.buildingModel.name );
 		panelManager.Show<PanelGeneralConfirm>( "GeneralConfirmPanel",p => {
@@ -1296,7 +1294,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	}
 
 	public void BuildingMove( Button btn = null ) {
-		var building = Grid.GridInput.Instance.lastSelectedBuilding;
+		var building = President.Grid.GridInput.Instance.lastSelectedBuilding;
 		if( !building )
 			return;
 
@@ -1311,7 +1309,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 		if( IsLocked() )
 			return;
 
-		var building = Grid.GridInput.Instance.lastSelectedBuilding;
+		var building = President.Grid.GridInput.Instance.lastSelectedBuilding;
 		if( !building )
 			return;
 
@@ -1340,10 +1338,10 @@ public partial class GameUI : Panel, IHasStateHolder {
 		} );
 	}
 
-	public void Storage( IEnumerable<Grid.Building> building,RectArea rect,Action callback ) {
+	public void Storage( IEnumerable<President.Grid.Building> building,RectArea rect,Action callback ) {
 		// The sequence is reused as a list when possible, so it is enumerated only once for the
 		// count and the coroutine.
-		IList<Grid.Building> bs = building as IList<Grid.Building> ?? building.ToList();
+		IList<President.Grid.Building> bs = building as IList<President.Grid.Building> ?? building.ToList();
 
 		// Capacity is checked for the whole batch up front. If the batch does not fit, nothing is
 		// stored. Multiplay only alerts; elsewhere the player is offered the building storage
@@ -1366,7 +1364,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 		StartCoroutine( StorageActions( bs,rect,callback ) );
 	}
 
-	public void StartStorageAction(Grid.Building building){
+	public void StartStorageAction(President.Grid.Building building){
 		var temp = GridFacade.Instance.CreateBuilding(building.buildingModel,BuildingConfig.External);
 		// The copy exists only for the fly-out animation. Its FloatingPowerSupplyPresenter is
 		// removed from it.
@@ -1375,7 +1373,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 		StartCoroutine(StorageAction(temp));
 	}
 
-	IEnumerator StorageAction( Grid.Building temp ) {
+	IEnumerator StorageAction( President.Grid.Building temp ) {
 		temp.IsStorageAnimating = true;
 		var currentPosition = temp.gameObject.transform.position;
 		var desiredPosition = temp.gameObject.transform.position + new Vector3( 0,10f,0 );
@@ -1390,7 +1388,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 		// The end of the rise is projected from the grid camera to the screen and then into UI
 		// camera space. The second leg runs in UI coordinates, and z is zeroed to keep it on the
 		// UI plane.
-		var screenPosition = Grid.GridCamera.Instance.WorldToScreen( desiredPosition );
+		var screenPosition = President.Grid.GridCamera.Instance.WorldToScreen( desiredPosition );
 		var uiPosition = Views.UICamera.Instance.mainCamera.camera.ScreenToWorldPoint( screenPosition );
 		uiPosition.z = 0;
 
@@ -1401,7 +1399,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 			if( v <= 0 ) {
 				// The layer is switched on the first tween step, so the UI camera renders the copy
 				// for the whole second leg.
-				GameObjectExtension.SetLayerRecursively( temp.gameObject,Grid.LayerManager.GameUI );
+				GameObjectExtension.SetLayerRecursively( temp.gameObject,President.Grid.LayerManager.GameUI );
 			}
 			// The goal position is read on each step, so the copy follows the marker if it moves.
 			var endPosition = endPoint.transform.position;
@@ -1428,12 +1426,12 @@ public partial class GameUI : Panel, IHasStateHolder {
 	}
 
 	public void BuildingBuyout( Button btn = null ) {
-		var component = Grid.GridFacade.Instance.GetComponent<Grid.BuyoutViewer>();
+		var component = President.Grid.GridFacade.Instance.GetComponent<President.Grid.BuyoutViewer>();
 		// Toggles the buyout view: if a BuyoutViewer is present, the grid returns to normal.
 		if( component ) {
 			GridFacade.Instance.StartNormal();
 		} else {
-			Grid.GridFacade.Instance.StartBuyoutView();
+			President.Grid.GridFacade.Instance.StartBuyoutView();
 		}
 	}
 
@@ -1762,7 +1760,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	/// <summary>
 	/// Shows the thank you.
 	/// </summary>
-	public void ShowThankYou( Grid.Visitor visitor ) {
+	public void ShowThankYou( President.Grid.Visitor visitor ) {
 		if( m_thankYou == null )
 			return;
 		if( visitor == null )

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using Core;
 using President;
-using Scroller;
+using static Scroller;
 using President.ViewModels;
 
 /// <summary>

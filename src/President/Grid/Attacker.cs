@@ -7,7 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using AttackerModel = President.Models.AttackerModel;
-using Logger = global::Logger;
 
 namespace President.Grid
 {

@@ -3,7 +3,6 @@ using Core;
 using President.Models;
 using UnityEngine;
 using GridFacade = President.Grid.GridFacade;
-using FieldMeshCreater = FieldMeshCreater;
 using DragControl = Controls.DragControl;
 
 namespace President.Grid

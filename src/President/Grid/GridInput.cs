@@ -94,7 +94,7 @@ namespace President.Grid {
 
 		public bool selected { get { return selectedBuilding != null || selectedField != null; } }
 
-		public global::Touch[] lastTouches { get; private set; }
+		public UnityEngine.Touch[] lastTouches { get; private set; }
 		public Vector3 lastTouchWorld { get; private set; }
 
 		private RaycastHit[] m_hits;

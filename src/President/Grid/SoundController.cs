@@ -1,6 +1,6 @@
 using UnityEngine;
 using President.Models;
-using President.Models.Users;
+using static President.Models.Users;
 using President.Models.Defs;
 
 namespace President.Grid

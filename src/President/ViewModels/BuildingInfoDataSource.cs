@@ -7,6 +7,13 @@ namespace President.ViewModels
 {
 	class Resource : DataSource
 	{
+		/// <summary>
+		/// Yields no points, as Support does.
+		/// </summary>
+		public override IEnumerable<STuple<Vector2, Color>> Generate(UserModel user)
+		{
+			yield break;
+		}
 	}
 
 	class Support : DataSource
