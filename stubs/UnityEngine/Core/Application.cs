@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
 	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 	public enum SystemLanguage
@@ -34,19 +33,11 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return Path.Combine(s_home, "persistent"); } }
 		public static string temporaryCachePath { get { return Path.Combine(s_home, "cache"); } }
 		public static string dataPath { get { return Path.GetFullPath(s_data); } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 
-		public static RuntimePlatform platform
-		{
-			get { return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer; }
-		}
+		// A desktop player: not the editor, not a phone.
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static string version { get; set; } = "1.0";
-		public static string unityVersion { get { return "5.6.0f3"; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
@@ -65,21 +56,17 @@ namespace UnityEngine
 
 		// --- levels (scenes are registered by the player; see SceneManager.Register) ---
 		public static string loadedLevelName { get { return SceneManager.GetActiveScene().name; } }
-		public static int loadedLevel { get { return SceneManager.GetActiveScene().buildIndex; } }
 		public static void LoadLevel(string name) { SceneManager.Load(name, false); }
 		public static void LoadLevelAdditive(string name) { SceneManager.Load(name, true); }
-		public static AsyncOperation LoadLevelAsync(string name) { return SceneManager.Load(name, false); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return SceneManager.Load(name, true); }
 
 		// --- the rest ---
-		public static event Action quitting;
 		public static bool isQuitting { get; private set; }
 		public static void Quit()
 		{
 			if (isQuitting) return;
 			isQuitting = true;
 			PlayerLoop.SendToAll("OnApplicationQuit", null);
-			quitting?.Invoke();
 			PlayerPrefs.Save();
 		}
 
@@ -88,10 +75,9 @@ namespace UnityEngine
 
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		static LogCallback s_logCallback;
-		public static event LogCallback logMessageReceived;
 		public static void RegisterLogCallback(LogCallback handler) { s_logCallback = handler; }
 		[ThreadStatic] static bool s_inCallback;
-		// Callbacks hear the main thread's messages only, once (not those they write themselves).
+		// The callback hears the main thread's messages only, once (not those they write themselves).
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)
 		{
 			if (s_inCallback || !PlayerLoop.IsMainThread) return;
@@ -99,7 +85,6 @@ namespace UnityEngine
 			try
 			{
 				s_logCallback?.Invoke(condition, stackTrace, type);
-				logMessageReceived?.Invoke(condition, stackTrace, type);
 			}
 			finally { s_inCallback = false; }
 		}

@@ -15,13 +15,6 @@ namespace UnityEngine
 		public AssetBundle assetBundle { get { return m_bundle; } }
 	}
 
-	public class AssetBundleRequest : AsyncOperation
-	{
-		internal Object[] m_assets;
-		public Object asset { get { return m_assets != null && m_assets.Length > 0 ? m_assets[0] : null; } }
-		public Object[] allAssets { get { return m_assets; } }
-	}
-
 	public sealed class AssetBundle : Object
 	{
 		readonly JsonElement m_entries;
@@ -50,9 +43,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static AssetBundle LoadFromMemory(byte[] binary) { return Read(binary); }
 		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return Read(binary); }
-		public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return CreateFromMemory(binary); }
 		// The bundle is ready on the next frame.
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
 		{
@@ -60,12 +51,10 @@ namespace UnityEngine
 			PlayerLoop.Post(request.Complete);
 			return request;
 		}
-		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? Read(File.ReadAllBytes(path)) : null; }
 
-		public Object mainAsset { get { return m_main == null ? null : LoadAsset(m_main); } }
+		public Object mainAsset { get { return m_main == null ? null : Load(m_main); } }
 
 		public bool Contains(string name) { return !m_unloaded && Entry(name).HasValue; }
-		public string[] GetAllAssetNames() { return m_entries.EnumerateObject().Select(p => p.Name).ToArray(); }
 
 		JsonElement? Entry(string name)
 		{
@@ -75,11 +64,8 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Object Load(string name) { return LoadAsset(name, typeof(Object)); }
-		public Object Load(string name, Type type) { return LoadAsset(name, type); }
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-		public Object LoadAsset(string name, Type type)
+		public Object Load(string name) { return Load(name, typeof(Object)); }
+		public Object Load(string name, Type type)
 		{
 			if (m_unloaded) { Debug.LogError("The AssetBundle has been unloaded"); return null; }
 			if (!m_loaded.TryGetValue(name, out var obj))
@@ -90,20 +76,6 @@ namespace UnityEngine
 			}
 			return Resources.As(obj, type);
 		}
-
-		public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
-		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
-		public AssetBundleRequest LoadAssetAsync(string name, Type type)
-		{
-			var asset = LoadAsset(name, type);
-			var request = new AssetBundleRequest { m_assets = asset == null ? new Object[0] : new[] { asset } };
-			PlayerLoop.Post(request.Complete);
-			return request;
-		}
-
-		public Object[] LoadAll() { return LoadAllAssets(typeof(Object)); }
-		public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
-		public Object[] LoadAllAssets(Type type) { return GetAllAssetNames().Select(n => LoadAsset(n, type)).Where(o => o != null).ToArray(); }
 
 		// With true, the assets loaded from it go too.
 		public void Unload(bool unloadAllLoadedObjects)

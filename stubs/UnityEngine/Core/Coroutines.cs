@@ -14,7 +14,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	// A running coroutine; yielding it waits until it ends. Stepped by the PlayerLoop.
 	public sealed class Coroutine : YieldInstruction
@@ -45,29 +44,18 @@ namespace UnityEngine
 		public override bool keepWaiting { get { return !m_predicate(); } }
 	}
 
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-		public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-		public override bool keepWaiting { get { return m_predicate(); } }
-	}
-
 	// Work that ends later (scene loads, resource and bundle loads); a coroutine that yields it waits until isDone.
 	public class AsyncOperation : YieldInstruction
 	{
 		bool m_isDone;
-		public event Action<AsyncOperation> completed;
 
 		public bool isDone { get { return m_isDone; } }
 		public float progress { get { return m_isDone ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 
 		internal void Complete()
 		{
 			if (m_isDone) return;
 			m_isDone = true;
-			completed?.Invoke(this);
 		}
 	}
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
 		static readonly List<(Object obj, float due)> s_destroys = new List<(Object, float)>();
 		static readonly ConcurrentQueue<Action> s_posted = new ConcurrentQueue<Action>();
 		static int s_mainThreadId = Environment.CurrentManagedThreadId;
-		internal static float s_levelLoadTime;
 
 		enum Phase { None, Fixed, Update, EndOfFrame }
 		static Phase s_phase;
@@ -46,9 +45,7 @@ namespace UnityEngine
 			s_mainThreadId = Environment.CurrentManagedThreadId;
 			while (s_posted.TryDequeue(out var action)) Guard(action);
 
-			Time.unscaledDeltaTime = FrameTime;
 			Time.deltaTime = FrameTime * Time.timeScale;
-			Time.unscaledTime += FrameTime;
 			Time.time += Time.deltaTime;
 			Time.frameCount++;
 
@@ -92,10 +89,9 @@ namespace UnityEngine
 			foreach (var go in GameObject.s_all.ToArray()) if (go.transform.parent == null) go.DestroyNow();
 			s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroys.Clear();
 			while (s_posted.TryDequeue(out _)) { }
-			Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0f;
+			Time.time = Time.deltaTime = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
-			s_levelLoadTime = 0f;
 			SceneManager.ResetState();
 		}
 
@@ -262,8 +258,6 @@ namespace UnityEngine
 			{
 				case WaitForEndOfFrame _:
 					return phase == Phase.EndOfFrame && (co.m_waitFrame < Time.frameCount || co.m_waitPhase != (int)Phase.EndOfFrame);
-				case WaitForFixedUpdate _:
-					return phase == Phase.Fixed && co.m_waitFrame < Time.frameCount;
 			}
 			if (phase != Phase.Update || co.m_waitFrame >= Time.frameCount) return false;
 			switch (co.m_waitFor)
@@ -300,11 +294,6 @@ namespace UnityEngine
 		internal static void CancelInvokes(MonoBehaviour target, string name)
 		{
 			s_invokes.RemoveAll(e => e.target == (object)target && (name == null || e.name == name));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string name)
-		{
-			return s_invokes.Any(e => e.target == (object)target && (name == null || e.name == name));
 		}
 
 		static void RunInvokes()

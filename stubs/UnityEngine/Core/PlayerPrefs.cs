@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue)
@@ -45,16 +44,9 @@ namespace UnityEngine
 			lock (typeof(PlayerPrefs))
 				return Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out int i) ? i : defaultValue;
 		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			lock (typeof(PlayerPrefs))
-				return Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
-		}
 
 		public static bool HasKey(string key) { lock (typeof(PlayerPrefs)) return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { lock (typeof(PlayerPrefs)) Values.Remove(key); }
-		public static void DeleteAll() { lock (typeof(PlayerPrefs)) Values.Clear(); }
 
 		public static void Save()
 		{

@@ -72,23 +72,8 @@ namespace UnityEngine
 				return doc.RootElement.Clone();
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			string dir = Path.Combine(Folder, path);
-			if (!Directory.Exists(dir)) return new Object[0];
-			return Directory.GetFiles(dir)
-				.Select(f => Path.GetFileName(f))
-				.Select(f => f.EndsWith(".prefab.json") ? f.Substring(0, f.Length - 12) : f.EndsWith(".asset.json") ? f.Substring(0, f.Length - 11) : Path.GetFileNameWithoutExtension(f))
-				.Distinct()
-				.Select(n => Find(path.TrimEnd('/') + "/" + n, systemTypeInstance))
-				.Where(o => o != null).ToArray();
-		}
-
 		// The load is done on the next frame.
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path, Type type)
 		{
 			var request = new ResourceRequest { m_asset = Load(path, type) };

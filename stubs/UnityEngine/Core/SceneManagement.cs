@@ -11,37 +11,23 @@ namespace UnityEngine.SceneManagement
 		internal string m_name;
 
 		public string name { get { return m_name; } }
-		public int buildIndex { get { return SceneManager.s_order.IndexOf(m_name); } }
-		public bool isLoaded { get { return m_handle != 0; } }
 		public bool IsValid() { return m_handle != 0; }
-		public int handle { get { return m_handle; } }
-		public GameObject[] GetRootGameObjects()
-		{
-			int h = m_handle;
-			return GameObject.s_all.Where(go => go.transform.parent == null && go.m_scene == h).ToArray();
-		}
 	}
 
 	public static class SceneManager
 	{
 		static readonly Dictionary<string, Action> s_builders = new Dictionary<string, Action>();
-		internal static readonly List<string> s_order = new List<string>();
 		static readonly List<(string name, bool additive, AsyncOperation op)> s_pending = new List<(string, bool, AsyncOperation)>();
 		static Scene s_active;
 		static int s_nextHandle;
-		// The scene that objects created now belong to.
-		internal static int s_loadingScene;
 
 		// The player stand-in names each scene and the code that creates its root objects.
 		public static void Register(string sceneName, Action createRootObjects)
 		{
-			if (!s_builders.ContainsKey(sceneName)) s_order.Add(sceneName);
 			s_builders[sceneName] = createRootObjects;
 		}
 
 		public static Scene GetActiveScene() { return s_active; }
-		public static void LoadScene(string sceneName) { Load(sceneName, false); }
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return Load(sceneName, false); }
 
 		// The load happens at the end of the frame, as in Unity; the operation is done then.
 		internal static AsyncOperation Load(string name, bool additive)
@@ -68,15 +54,11 @@ namespace UnityEngine.SceneManagement
 				{
 					foreach (var go in GameObject.s_all.ToArray())
 						if (!go.m_destroyed && go.transform.parent == null && !go.m_dontDestroyOnLoad) go.DestroyNow();
-					PlayerLoop.s_levelLoadTime = Time.time;
 				}
 				var scene = new Scene { m_handle = ++s_nextHandle, m_name = key };
 				if (!additive || !s_active.IsValid()) s_active = scene;
-				int before = s_loadingScene;
-				s_loadingScene = scene.m_handle;
 				try { s_builders[key](); }
 				catch (Exception e) { Debug.LogException(e); }
-				finally { s_loadingScene = before; }
 				op.Complete();
 			}
 		}

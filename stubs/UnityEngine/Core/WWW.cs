@@ -124,7 +124,6 @@ namespace UnityEngine
 		public string url { get { return m_url; } }
 		public string error { get { return m_done ? m_error : null; } }
 		public byte[] bytes { get { return m_done ? m_bytes : new byte[0]; } }
-		public int bytesDownloaded { get { return (int)Interlocked.Read(ref m_received); } }
 		public string text { get { return m_done ? Encoding.UTF8.GetString(m_bytes) : ""; } }
 		public Dictionary<string, string> responseHeaders { get { return m_done ? m_headers : new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase); } }
 		public float progress
@@ -141,7 +140,7 @@ namespace UnityEngine
 			get
 			{
 				if (!m_done || m_error != null) return null;
-				return m_bundle ?? (m_bundle = AssetBundle.LoadFromMemory(m_bytes));
+				return m_bundle ?? (m_bundle = AssetBundle.CreateFromMemoryImmediate(m_bytes));
 			}
 		}
 
@@ -158,55 +157,24 @@ namespace UnityEngine
 
 		public void Dispose() { if (!m_done) m_cancel.Cancel(); }
 
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace("+", " ")); }
+		internal static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
 	}
 
+	// Fields sent form-urlencoded.
 	public class WWWForm
 	{
-		readonly List<(string name, byte[] data, string fileName, string mimeType)> m_fields = new List<(string, byte[], string, string)>();
-		bool m_multipart;
-		readonly string m_boundary = "----UnityFormBoundary" + Guid.NewGuid().ToString("N");
+		readonly List<(string name, string value)> m_fields = new List<(string, string)>();
 
-		public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
-		public void AddField(string fieldName, string value, Encoding e) { m_fields.Add((fieldName, e.GetBytes(value ?? ""), null, null)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
-		{
-			m_multipart = true;
-			m_fields.Add((fieldName, contents, fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream"));
-		}
+		public void AddField(string fieldName, string value) { m_fields.Add((fieldName, value ?? "")); }
 
 		public Dictionary<string, string> headers
 		{
-			get
-			{
-				return new Dictionary<string, string>
-				{
-					{ "Content-Type", m_multipart ? "multipart/form-data; boundary=\"" + m_boundary + "\"" : "application/x-www-form-urlencoded" }
-				};
-			}
+			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
 		}
 
 		public byte[] data
 		{
-			get
-			{
-				if (!m_multipart)
-					return Encoding.ASCII.GetBytes(string.Join("&", m_fields.Select(f => WWW.EscapeURL(f.name) + "=" + WWW.EscapeURL(Encoding.UTF8.GetString(f.data)))));
-				var body = new MemoryStream();
-				void Write(string s) { var b = Encoding.UTF8.GetBytes(s); body.Write(b, 0, b.Length); }
-				foreach (var f in m_fields)
-				{
-					Write("--" + m_boundary + "\r\n");
-					Write("Content-Disposition: form-data; name=\"" + f.name + "\"" + (f.fileName != null ? "; filename=\"" + f.fileName + "\"" : "") + "\r\n");
-					Write("Content-Type: " + (f.mimeType ?? "text/plain; charset=utf-8") + "\r\n\r\n");
-					body.Write(f.data, 0, f.data.Length);
-					Write("\r\n");
-				}
-				Write("--" + m_boundary + "--\r\n");
-				return body.ToArray();
-			}
+			get { return Encoding.ASCII.GetBytes(string.Join("&", m_fields.Select(f => WWW.EscapeURL(f.name) + "=" + WWW.EscapeURL(f.value)))); }
 		}
 	}
 }
