@@ -19,16 +19,13 @@ namespace UnityEngine
 		internal bool m_isAsset, m_destroying;
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, null) { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			m_isAsset = s_creatingAsset;
 			if (!m_isAsset) s_all.Add(this);
 			var t = new Transform();
 			t.Attach(this);
-			if (components != null)
-				foreach (var type in components) AddComponent(type);
 		}
 
 		public Transform transform { get { return (Transform)m_components[0]; } }
@@ -46,7 +43,6 @@ namespace UnityEngine
 				return !m_destroyed;
 			}
 		}
-		[Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
