@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Core;
 using President;
-using Scroller;
 using President.ViewModels;
 
 /// <summary>

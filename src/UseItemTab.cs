@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using President.Models;
-using Scroller;
+using static Scroller;
 
 public class UseItemTab : ScrollObject
 {

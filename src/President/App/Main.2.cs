@@ -7,7 +7,6 @@ using President.App.MainStates;
 using President.Assets;
 using President.Models;
 using President.ViewModels;
-using GameUIElement;
 using President.Networking;
 using President.Grid;
 using President.Models.Apis;

@@ -6,7 +6,6 @@ using Http = President.Networking.ApiRequester;
 using President.App.MainStates;
 using President.Models;
 using President.ViewModels;
-using GameUIElement;
 using President.Networking;
 using President.Grid;
 using President.Models.Apis;

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace President.Grid
 {
     using President.Models;
-    using President.Models.Items;
+    using static President.Models.Items;
 
     /// <summary>
     /// Base for grid components that react to item events. The facade lookup runs GetComponent on

@@ -3,7 +3,8 @@ using UnityEngine;
 namespace President.Grid
 {
     using President.Models;
-    using President.Models.Items;
+    using static President.Models.Items;
+    using EventType = President.Models.Items.EventType;
 
     public class ItemOverflowController : ItemEventHandler
     {

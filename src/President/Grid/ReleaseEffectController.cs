@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using President.Models.Buildings;
+using static President.Models.Buildings;
 using President.Tweening;
 
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using President.Models;
-using President.Models.Users;
 using President.Models.Defs;
 using UserModel = President.Models.UserModel;
 using Ref = President.Models.Users.Ref;

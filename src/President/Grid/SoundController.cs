@@ -1,6 +1,5 @@
 using UnityEngine;
 using President.Models;
-using President.Models.Users;
 using President.Models.Defs;
 
 namespace President.Grid

@@ -4,7 +4,6 @@ namespace President.ViewModels
 	using System.Linq;
 	using President.Models.Defs;
 	using President.Models;
-	using President.Models.Items;
 	using President.Grid;
 	using UnityEngine;
 	using President.ViewModels;

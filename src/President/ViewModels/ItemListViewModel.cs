@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using President.Models;
-using President.Models.Items;
+using static President.Models.Items;
 using ViewModel = President.ViewModels.ViewModel;
 using SpriteRepresentation = President.SpriteRepresentation;
 

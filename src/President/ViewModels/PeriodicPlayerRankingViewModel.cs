@@ -4,7 +4,7 @@ namespace President.ViewModels
     using System.Linq;
     using President.Models;
     using President.Models.Apis;
-    using President.Models.Apis.PeriodicPlayerRanking;
+    using static President.Models.Apis.PeriodicPlayerRanking;
     using President.Models.Defs;
 
     /// <summary>

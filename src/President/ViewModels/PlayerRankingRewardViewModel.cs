@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using President.Models.Apis.RankingReward;
+using static President.Models.Apis.RankingReward;
 using President.Models;
 using President.Models.Defs;
 

@@ -7,7 +7,6 @@ using President.Models;
 using President.Models.Apis;
 using President.Grid;
 using President.Models.Defs;
-using President.Models.Buildings;
 using President.Models.Managers;
 using A;
 
