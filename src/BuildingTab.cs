@@ -114,8 +114,8 @@ public class BuildingTab : Scroller.ScrollObject
 		// The required level is shown as a population figure, both in the lock message and in
 		// TextCost[6].
 		TextMeshUtility.SetText(TextPeopleCondition, string.Format("人口{0}人以上で解放されます。",
-			Core.LevelExtensions.GetPeople(store.requiredLevel)));
-		TextMeshUtility.SetText(TextCost[6], Core.LevelExtensions.GetPeople(store.requiredLevel) + "人");
+			President.Models.Defs.LevelDefExtensions.GetPeople(store.requiredLevel)));
+		TextMeshUtility.SetText(TextCost[6], President.Models.Defs.LevelDefExtensions.GetPeople(store.requiredLevel) + "人");
 		
 		if (CheckLevel(user, store))
 		{

@@ -1,5 +1,6 @@
 using A;
 using President.Models;
+using Core;
 
 namespace A
 {

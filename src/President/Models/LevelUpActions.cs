@@ -1,4 +1,5 @@
 using President.Models.Defs;
+using Core;
 
 namespace President.Models
 {
