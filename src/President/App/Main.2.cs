@@ -10,6 +10,7 @@ using President.ViewModels;
 using President.Networking;
 using President.Grid;
 using President.Models.Apis;
+using President.Tutorial;
 using President.Models.Defs;
 using President.SpritePacker;
 
@@ -81,7 +82,7 @@ namespace President.App
 			GameUI.Instance.itemFrame.GetComponent<Binders.BindingContext>().SetViewModel(vm);
 			GameUI.Instance.itemFrameModel = vm;
 
-			(TimeProvider.defaultProvider as UnityTimeProvider).timeScale = login.timeScale;
+			TimeProvider.authorizedProvider.timeScale = login.timeScale;
 			
 			CheckAchievement(login);
 			
@@ -403,6 +404,11 @@ namespace President.App
 			);
 		}
 		
+		public void SinglePlayStart()
+		{
+			SinglePlayStart(null, null);
+		}
+
 		public void SinglePlayStart(Panel panel)
 		{
 			SinglePlayStart(panel, null);

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Http = President.Networking.ApiRequester;
 using President.App.MainStates;
+using President.Assets;
 using President.Models;
 using President.ViewModels;
 using President.Networking;

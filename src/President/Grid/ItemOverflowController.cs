@@ -4,7 +4,6 @@ namespace President.Grid
 {
     using President.Models;
     using static President.Models.Items;
-    using EventType = President.Models.Items.EventType;
 
     public class ItemOverflowController : ItemEventHandler
     {
