@@ -5,8 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using President;
-using President.Models;
 
 namespace GameServer
 {
@@ -36,8 +34,8 @@ namespace GameServer
         /// <summary>A post parameter read into the type of the Api class's [PostParam] field.</summary>
         public object Typed(string name)
         {
-            var f = ApiCatalog.PostParams(apiType)[name];
-            return ObjSerializer.Deserialize(f.FieldType, Raw(name));
+            var f = Game.PostParams(apiType)[name];
+            return Game.ObjDeserialize(f.FieldType, Raw(name));
         }
     }
 

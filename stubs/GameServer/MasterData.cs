@@ -1,13 +1,11 @@
 // Stand-in for the game's server: the master data (Defs). Reads one plain JSON list per def from the
 // data folder (data/defs/<slug>.json, the slug DefTypes gives each def), and serves it as the client
-// reads it: msgpack through the program's own Serializer.
+// reads it: msgpack through the program's own MsgPack.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using President;
-using President.App;
 
 namespace GameServer
 {
@@ -34,11 +32,19 @@ namespace GameServer
         public MasterData(string dataDirectory)
         {
             directory = Path.Combine(dataDirectory, "defs");
-            foreach (var master in DefTypes.GetMasters())
+            var masters = Game.Masters();
+            if (masters == null)
             {
-                var slug = (string)master.GetType().GetField("url", BindingFlags.Public | BindingFlags.Instance).GetValue(master);
-                var e = new Entry { slug = slug, type = master.type, listType = master.listType };
-                var file = Path.Combine(directory, slug + ".json");
+                // DefTypes is not in the program's build yet: the data's own files, without their classes.
+                Console.WriteLine("warning: DefTypes is not in the program's build yet: defs are served by slug only");
+                masters = Directory.Exists(directory)
+                    ? Directory.GetFiles(directory, "*.json").OrderBy(f => f).Select(f => new Game.Master { slug = Path.GetFileNameWithoutExtension(f) }).ToList()
+                    : new List<Game.Master>();
+            }
+            foreach (var master in masters)
+            {
+                var e = new Entry { slug = master.slug, type = master.type, listType = master.listType };
+                var file = Path.Combine(directory, master.slug + ".json");
                 if (File.Exists(file))
                 {
                     e.records = (List<object>)Json.Parse(File.ReadAllText(file));
@@ -46,15 +52,16 @@ namespace GameServer
                 }
                 else
                 {
+                    Console.WriteLine("master data: no " + file + ": " + master.slug + " is served empty");
                     e.records = new List<object>();
                     e.version = 1;
                 }
                 e.packed = Wire.Pack(e.records);
                 entries.Add(e);
-                m_byName[slug] = e;
-                m_byName[TypeName(e.type)] = e;
+                m_byName[e.slug] = e;
+                if (e.type != null) m_byName[TypeName(e.type)] = e;
             }
-            version = entries.Max(x => x.version);
+            version = entries.Count == 0 ? 1 : entries.Max(x => x.version);
         }
 
         /// <summary>A def by its slug ("building") or by its class name ("BuildingDef"), as DefManager names it.</summary>
@@ -80,18 +87,17 @@ namespace GameServer
         public List<string> Validate()
         {
             var failed = new List<string>();
-            foreach (var e in entries)
+            if (!Game.canDeserialize) return failed;
+            foreach (var e in entries.Where(x => x.listType != null))
             {
                 try
                 {
-                    ObjSerializer.Deserialize(e.listType, President.MsgPack.Deserialize(e.packed));
+                    Game.ObjDeserialize(e.listType, MsgPack.Deserialize(e.packed));
                     e.error = null;
                 }
                 catch (Exception ex)
                 {
-                    var inner = ex;
-                    while (inner is TargetInvocationException && inner.InnerException != null) inner = inner.InnerException;
-                    e.error = inner.GetType().Name + ": " + inner.Message;
+                    e.error = ex.GetType().Name + ": " + ex.Message.Split('\n')[0].Trim();
                     failed.Add(e.slug + ": " + e.error);
                 }
             }

@@ -41,6 +41,8 @@ namespace GameServer
                 Console.WriteLine("warning: CipherData.PUBLIC_KEY_STRING is not this server's key: the client's Cipher.verify will refuse its responses");
             foreach (var failed in master.Validate())
                 Console.WriteLine("master data: " + failed);
+            if (ApiCatalog.count == 0)
+                Console.WriteLine("warning: no Api class is in the program's build yet: no api can be answered");
         }
 
         /// <summary>The project's data folder: the first "data" folder with defs in it, from the
@@ -100,7 +102,7 @@ namespace GameServer
                 var apiType = ApiCatalog.Find(path);
                 if (apiType != null)
                 {
-                    await ServeApi(http, ApiCatalog.PartialUrl(apiType), apiType, what);
+                    await ServeApi(http, Game.PartialUrl(apiType), apiType, what);
                     return;
                 }
                 if (path.StartsWith("/assets/"))
@@ -138,7 +140,7 @@ namespace GameServer
             if (form.TryGetValue("debug", out var debug) && debug == "dontEncrypt")
             {
                 tree = Json.Parse(data ?? "{}") as Dictionary<string, object>;
-                key = user != null && !ApiCatalog.UsesDefaultKey(apiType) ? user.key : Cipher.DEFAULT_NETWORKHASH;
+                key = user != null && !Game.UsesDefaultKey(apiType) ? user.key : Cipher.DEFAULT_NETWORKHASH;
             }
             else if (data != null)
             {
@@ -192,17 +194,16 @@ namespace GameServer
         /// a response the client cannot read shows in the log.</summary>
         static string Check(Type apiType, byte[] packed)
         {
-            var responseType = ApiCatalog.ResponseType(apiType);
-            if (responseType == null) return "";
+            var envelope = Game.ResponseEnvelope(apiType);
+            if (envelope == null || !Game.canDeserialize) return "";
             try
             {
-                Serializer.Deserialize(typeof(President.Networking.ApiResponse<>).MakeGenericType(responseType), packed);
+                Game.ObjDeserialize(envelope, President.MsgPack.Deserialize(packed));
                 return "";
             }
             catch (Exception e)
             {
-                while (e is System.Reflection.TargetInvocationException && e.InnerException != null) e = e.InnerException;
-                return " [not readable as " + responseType.Name + ": " + e.GetType().Name + ": " + e.Message + "]";
+                return " [not readable as " + envelope.GetGenericArguments()[0].Name + ": " + e.GetType().Name + ": " + e.Message + "]";
             }
         }
 

@@ -48,10 +48,10 @@ namespace GameServer
             }
         }
 
-        /// <summary>An object tree (or any object the program can serialize) to msgpack bytes.</summary>
+        /// <summary>An object tree (maps, lists, numbers, strings) to msgpack bytes.</summary>
         public static byte[] Pack(object tree)
         {
-            return Serializer.Serialize(tree);
+            return MsgPack.Serialize(tree);
         }
 
         /// <summary>The response body: zlib over the msgpack, encrypted, base64.</summary>
