@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace President.Models
 {
-	[SubClass(A.mh.METEORITE)]
+	[SubClass(AreaAbilityType.METEORITE)]
 	public class MeteoriteAbilityModel : AreaAbilityModel
 	{
 		public MeteoriteAbilityModel()
@@ -29,7 +29,7 @@ namespace President.Models
 		public override void DeleteInvoke(UserModel user)
 		{
 			// The strike is applied when the effect is removed, not when it starts.
-			A.gy.AreaMeteorite(user, this);
+			MeteoriteActionExtensions.AreaMeteorite(user, this);
 		}
 	}
 }

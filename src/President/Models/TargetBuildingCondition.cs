@@ -7,7 +7,6 @@ using Models = President.Models;
 using Defs = President.Models.Defs;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using President;
-using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Text;
 
@@ -806,7 +805,7 @@ namespace President.Models
         {
             var user = model.user.GetValue(Session.current);
             var areaField = Models.Defs.AreaFieldTypeDef.GetArea(user.area.def);
-            return A.ne.GetArea(model).Select(x => areaField.GetFieldType(Round.ToInt(x.x), Round.ToInt(x.y))).Contains(field) ? 1 : 0;
+            return Core.BuildingGeometryExtensions.GetArea(model).Select(x => areaField.GetFieldType(Round.ToInt(x.x), Round.ToInt(x.y))).Contains(field) ? 1 : 0;
         }
     }
 
