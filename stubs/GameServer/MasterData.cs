@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using President;
 
 namespace GameServer
 {
@@ -92,7 +91,7 @@ namespace GameServer
             {
                 try
                 {
-                    Game.ObjDeserialize(e.listType, MsgPack.Deserialize(e.packed));
+                    Game.ObjDeserialize(e.listType, President.MsgPack.Deserialize(e.packed));
                     e.error = null;
                 }
                 catch (Exception ex)

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using BestHTTP.Decompression.Zlib;
-using President;
 
 namespace GameServer
 {
@@ -39,7 +38,7 @@ namespace GameServer
             {
                 // base64 holds no spaces: a '+' sent unescaped reads back as one.
                 var bytes = Cipher.DecryptRJ128Byte(key, Cipher.DEFAULT_IV_128, data.Replace(' ', '+'));
-                tree = MsgPack.Deserialize(bytes) as Dictionary<string, object>;
+                tree = President.MsgPack.Deserialize(bytes) as Dictionary<string, object>;
                 return tree != null && tree.ContainsKey("rcToken");
             }
             catch (Exception)
@@ -51,7 +50,7 @@ namespace GameServer
         /// <summary>An object tree (maps, lists, numbers, strings) to msgpack bytes.</summary>
         public static byte[] Pack(object tree)
         {
-            return MsgPack.Serialize(tree);
+            return President.MsgPack.Serialize(tree);
         }
 
         /// <summary>The response body: zlib over the msgpack, encrypted, base64.</summary>
