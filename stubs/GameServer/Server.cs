@@ -206,8 +206,10 @@ namespace GameServer
             }
         }
 
-        /// <summary>GET /assets/4.5/{platform}/{dir}/{file}: a def ("Def" directory) as msgpack, or a file
-        /// from data/assets/{dir}/{file} (data/assets/_blank for one that is not there).</summary>
+        /// <summary>GET /assets/4.5/{platform}/{dir}/{file}, as SingleAssetBundleHolder.Decompress reads the
+        /// downloaded file: a def ("Def" directory, an encrypted location) is the asset key's cipher over zlib
+        /// over msgpack of its records; any other file, data/assets/{dir}/{file} (data/assets/_blank for one
+        /// that is not there) under zlib.</summary>
         async Task ServeAsset(HttpContext http, string rest, string what)
         {
             var parts = rest.Split('/');
@@ -222,7 +224,7 @@ namespace GameServer
                     {
                         Log(what + " -> 200 def " + def.slug);
                         http.Response.ContentType = "application/octet-stream";
-                        await http.Response.Body.WriteAsync(def.packed);
+                        await http.Response.Body.WriteAsync(Wire.SealAsset(def.packed));
                         return;
                     }
                 }
@@ -236,7 +238,7 @@ namespace GameServer
                 {
                     Log(what + " -> 200 " + (served == blank ? "blank" : "file"));
                     http.Response.ContentType = "application/octet-stream";
-                    await http.Response.SendFileAsync(served);
+                    await http.Response.Body.WriteAsync(Wire.Compress(File.ReadAllBytes(served)));
                     return;
                 }
             }

@@ -59,6 +59,18 @@ namespace GameServer
             return Cipher.EncryptRJ128ByteToString(key, Cipher.DEFAULT_IV_128, ZlibStreamUtil.CompressBuffer(packed));
         }
 
+        public static byte[] Compress(byte[] bytes)
+        {
+            return ZlibStreamUtil.CompressBuffer(bytes);
+        }
+
+        /// <summary>An encrypted asset file (AssetLocation.encryption, as the Def files are): the asset
+        /// key's cipher over zlib.</summary>
+        public static byte[] SealAsset(byte[] bytes)
+        {
+            return Cipher.EncryptRJ128Byte(Cipher.ASSET_HASH, Cipher.ASSET_IV_128, Compress(bytes));
+        }
+
         /// <summary>The X-SIGNATURE value for a response's msgpack bytes, as Cipher.verify checks it.</summary>
         public static string Sign(byte[] packed)
         {
