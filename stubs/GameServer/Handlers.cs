@@ -165,6 +165,8 @@ namespace GameServer
                 "name", u.name,
                 "companyId", u.companyId,
                 "levelId", u.levelId,
+                "vipLevelId", u.vipLevelId,
+                "vipPoint", u.vipPoint,
                 "gold", u.gold,
                 "coin", u.coin,
                 "point", u.point,

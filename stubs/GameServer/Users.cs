@@ -16,6 +16,8 @@ namespace GameServer
         public string name;
         public int companyId;
         public int levelId;
+        public int vipLevelId;
+        public int vipPoint;
         public int ratingId;
         public int ratingPoint;
         public int coin;
@@ -54,6 +56,8 @@ namespace GameServer
                 };
                 user.name = Str(template, "name", "Mayor") + user.id;
                 user.levelId = Int(template, "levelId", 1);
+                user.vipLevelId = Int(template, "vipLevelId", 1);
+                user.vipPoint = Int(template, "vipPoint", 0);
                 user.ratingId = Int(template, "ratingId", 1);
                 user.coin = Int(template, "coin", 0);
                 user.gold = Int(template, "gold", 0);
