@@ -433,7 +433,7 @@ namespace President
 				ret = new SubClassTable { attr = attr };
 				foreach (var type in t.Assembly.GetTypes())
 				{
-					if (type.IsAbstract || !IsSubclassOf(type, rootDef))
+					if (type.IsAbstract || type.ContainsGenericParameters || !IsSubclassOf(type, rootDef))
 						continue;
 					var sub = type.GetCustomAttributes(typeof(SubClassAttribute), false).FirstOrDefault() as SubClassAttribute;
 					if (sub == null || sub.value == null)
