@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using President.Models.Defs;
-using Def = President.Models.Defs;
 using Message;
 using System.Linq;
 
 namespace President.Models
 {
+	using Def = President.Models.Defs;
 	/// <summary>
 	///  Mission condtion for creating building.
 	/// </summary>
