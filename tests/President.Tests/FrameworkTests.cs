@@ -44,6 +44,10 @@ namespace President.Tests
 		[Fact]
 		public void ActionListComesBackAsItsSubclasses()
 		{
+			// actions take their time from the game's clock
+			if (TimeProvider.defaultProvider == null)
+				new UnityEngine.GameObject("TimeProvider").AddComponent<TimeProvider>();
+			TimeProvider.defaultProvider.SetAuthorizedTime(new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc));
 			var tree = ObjSerializer.Serialize(new List<PresidentAction> { new CollectTaxAction(), new BuildingDeleteAction() }, null);
 			var back = ObjSerializer.Deserialize<List<PresidentAction>>(MsgPack.Deserialize(MsgPack.Serialize(tree)));
 			Assert.Equal("BuildingSkill_collectTax", ((Dictionary<string, object>)((List<object>)tree)[0])["action"]);
