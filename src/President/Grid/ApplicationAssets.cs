@@ -264,7 +264,7 @@ namespace President.Grid {
 				Complete(() => {
 					// 領域を更新。先にやっといたほうが拡張したパーティクルとかが出せるね。
 					var nowgets = facade.currentUser.buildings.buildableArea;
-					var gets = AreaCollisionChecker.Sub(nowgets, past);
+					var gets = President.Models.IAreaExtensions.Sub(nowgets, past);
 
 					GridEffect(gets);
 					EmitParticles(gets);

@@ -21,12 +21,12 @@ class BuildingSelection {
         // Balloon locks move from the old building to the new one before the count changes.
         if (this.building != null && this.building.balloon != null)
         {
-            LockManager.Unlock(this.building.balloon);
+            Core.LockExtensions.Unlock(this.building.balloon);
         }
 
         if (building != null && building.balloon != null)
         {
-            LockManager.Lock(building.balloon);
+            Core.LockExtensions.Lock(building.balloon);
         }
 
         // Buildings without a model are never counted, so they are also never uncounted.

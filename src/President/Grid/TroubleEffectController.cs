@@ -88,7 +88,7 @@ public class TroubleEffectController : BuildingHandler, IColorProvider
 
         // Waits until the model is unlocked, so the effect does not start while the model is held
         // elsewhere.
-        while( LockManager.IsLocked(model) )
+        while( Core.LockExtensions.IsLocked(model) )
         {
             yield return null;
         }

@@ -837,7 +837,7 @@ namespace President.Models
 			var source = new BuildingModel (sourceModel);
 
 			if (realSource != null) m_waterways.Remove (realSource);
-			if (!AreaCollisionChecker.IsEmpty (destArea)) m_waterways.Add (source, destArea);
+			if (!President.Models.IAreaExtensions.IsEmpty (destArea)) m_waterways.Add (source, destArea);
 
 			try {
 				Func<Vector2, bool> isGoal = b => GroundTypeExtensions.GetAt (groundInfo, b) == GroundType.RIVER;
@@ -855,7 +855,7 @@ namespace President.Models
 				// A storage area stands for removal, so there is no new position to test.
 				if (!destArea.IsStorage () && !m_waterways.Find (destArea.pos, isGoal)) return false;
 			} finally {
-				if (!AreaCollisionChecker.IsEmpty (destArea)) m_waterways.Remove (source, destArea);
+				if (!President.Models.IAreaExtensions.IsEmpty (destArea)) m_waterways.Remove (source, destArea);
 				if (realSource != null) m_waterways.Add (realSource);
 			}
 
@@ -917,7 +917,7 @@ namespace President.Models
 			var source = sources.First ();
 			if (!fromStorage) {
 				var realSource = sources.First () as BuildingModel;
-				if (realSource != null && AreaCollisionChecker.EqualArea (area, BuildingGeometryExtensions.GetArea (source))) return CheckPlacableResult.Succeeded;
+				if (realSource != null && President.Models.IAreaExtensions.EqualArea (area, BuildingGeometryExtensions.GetArea (source))) return CheckPlacableResult.Succeeded;
 			}
 
 			// 自領地外には配置できない
@@ -1111,11 +1111,11 @@ namespace President.Models
 			HashSet<BuildingModel> result = new HashSet<BuildingModel>();
 			var area = BuildingGeometryExtensions.GetArea(building, pos, rot);
 
-			foreach(var p in AreaCollisionChecker.ToArea(BuildingGeometryExtensions.GetEffectArea(building))) {
+			foreach(var p in President.Models.IAreaExtensions.ToArea(BuildingGeometryExtensions.GetEffectArea(building))) {
 				var model = m_collisionMap.Get(p);
 
 				if(model != null && !result.Contains(model)) {
-					foreach(var p2 in AreaCollisionChecker.ToArea(BuildingGeometryExtensions.GetEffectArea(model))) {
+					foreach(var p2 in President.Models.IAreaExtensions.ToArea(BuildingGeometryExtensions.GetEffectArea(model))) {
 						if(area.Contains(p2)) {
 							result.Add(model);
 						}
@@ -1400,7 +1400,7 @@ namespace President.Models
 
 			foreach (var building in this.Where (x => x is BlankBuildingModel)) {
 				var blank = building as BlankBuildingModel;
-				if (AreaCollisionChecker.IsSuperSetOf (buildableArea, BuildingGeometryExtensions.GetArea (blank))) {
+				if (President.Models.IAreaExtensions.IsSuperSetOf (buildableArea, BuildingGeometryExtensions.GetArea (blank))) {
 					if (blank.def.isReleasable || blank.def.isObject)
 						blank.EnterUserArea ();
 					else

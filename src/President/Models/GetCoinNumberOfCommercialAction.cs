@@ -34,7 +34,7 @@ namespace President.Models
 		    // This query is lazy. It runs again for Count and again for ToList in Execute, so the
 		    // buildings shown can differ from those counted if the city changes in between.
 		    buildings = Session.current.buildings.userBuildings[
-                        currentSession.user].Where(x => AreaCollisionChecker.IsCollided(x.GetArea(), area)).Where(x => x.buildingId == id);
+                        currentSession.user].Where(x => President.Models.IAreaExtensions.IsCollided(x.GetArea(), area)).Where(x => x.buildingId == id);
             float times = skill.skillParam.value;
             int limit = skill.skillParam.limit;
             // Example: 7 matching buildings with value 1.5 give 10 coins. With limit 8 the award

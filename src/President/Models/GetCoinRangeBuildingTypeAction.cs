@@ -57,7 +57,7 @@ namespace President.Models
 									 user.buildings.ToList();
 				// A building is counted once per matching entry in buildingTypes, so a repeated
 				// type counts it twice.
-				var targetBuildings =  buildings.Available().Where(x => x != building).Where(x => x.def.type == targetType).Where(x => AreaCollisionChecker.IsCollided(building.GetEffectArea(), x.GetArea()));
+				var targetBuildings =  buildings.Available().Where(x => x != building).Where(x => x.def.type == targetType).Where(x => President.Models.IAreaExtensions.IsCollided(building.GetEffectArea(), x.GetArea()));
 				foreach (BuildingModel building2 in targetBuildings)
 				{
 					BuildingParameterDef parameter = building2.buildingParam;

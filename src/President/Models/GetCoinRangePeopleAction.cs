@@ -30,7 +30,7 @@ namespace President.Models
 		    // as well.
 		    var area = building.GetEffectArea();
 		    buildings = currentSession.buildings.userBuildings[
-                        currentSession.user].Where(x => AreaCollisionChecker.IsCollided(x.GetArea(), area));
+                        currentSession.user].Where(x => President.Models.IAreaExtensions.IsCollided(x.GetArea(), area));
 		    var skill = building.def.activeSkill as GetCoinRangePeopleSkill;
 
 		    int count = 0;

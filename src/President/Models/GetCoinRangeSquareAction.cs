@@ -36,7 +36,7 @@ namespace President.Models
                         :
                             Session.current.user.buildings.ToList();
 		    // Only available people-supplier buildings whose area overlaps the effect area count.
-		    m_buildings = buildings.Available().Where(x => x.IsPeopleSupplier()).Where(x => AreaCollisionChecker.IsCollided(x.GetArea(), area)).ToList();
+		    m_buildings = buildings.Available().Where(x => x.IsPeopleSupplier()).Where(x => President.Models.IAreaExtensions.IsCollided(x.GetArea(), area)).ToList();
 
 		    var skill = building.def.activeSkill as GetCoinRangeBuildingSquaresSkill;
 

@@ -38,7 +38,7 @@ namespace President.Models
 		    var def = skill.skillParam.buildingDef;
 		    // Only the user's buildings with exactly the skill's def that overlap the effect area
 		    // are boosted.
-		    var collectionBuildings = currentSession.buildings.userBuildings[currentSession.user].Where(x => x.def == def).Where(x => AreaCollisionChecker.IsCollided(x.GetArea(), area));
+		    var collectionBuildings = currentSession.buildings.userBuildings[currentSession.user].Where(x => x.def == def).Where(x => President.Models.IAreaExtensions.IsCollided(x.GetArea(), area));
 		    highSpeedCollectBuildingList = collectionBuildings.Select(x => new SetBuildingAbility(x, HashGenerator.defaultGenerator.Generate())).ToList();
 		}
 

@@ -34,6 +34,14 @@ namespace President.Models
         /// <summary>
         /// 空のエリアかどうか
         /// </summary>
+        /// <summary>
+        /// The positions the area covers.
+        /// </summary>
+        public static IEnumerable<Vector2> ToArea(this IArea area)
+        {
+            return area;
+        }
+
         public static bool IsEmpty(this IArea area)
         {
             return area.Count == 0;

@@ -223,7 +223,7 @@ namespace President.Models.Skills
 		public override bool IsSetArea(RectArea area) {
 			return
 				base.IsSetArea(area) &&
-				!Session.current.inviolableAreas.Any(x => MapUtils.IsCollided(x.rect, area));
+				!Session.current.inviolableAreas.Any(x => President.Models.IAreaExtensions.IsCollided(x.rect, area));
 		}
 
 	}
@@ -261,7 +261,7 @@ namespace President.Models.Skills
 			var user = Session.current.user;
 			return 
 				base.IsSetArea(area) &&
-				user.buildings.userBuildings[user].Any(x => MapUtils.IsSuperSetOf(area, x.GetArea()) && x.IsCoinSupplier());
+				user.buildings.userBuildings[user].Any(x => President.Models.IAreaExtensions.IsSuperSetOf(area, x.GetArea()) && x.IsCoinSupplier());
 		}
 
 	}
@@ -302,7 +302,7 @@ namespace President.Models.Skills
 		public override bool IsInvocable(UserModel invoker, BuildingModel building) {
 			return invoker.buildings.userBuildings[invoker]
 				.Where(x => x.def == skillParam.buildingDef)
-				.Where(x => MapUtils.IsCollided(x.GetArea(), building.GetEffectArea())).Any();
+				.Where(x => President.Models.IAreaExtensions.IsCollided(x.GetArea(), building.GetEffectArea())).Any();
 		}
 
 		public class BuildingSkillParam : BuildingActiveSkill.SkillParam
@@ -557,8 +557,8 @@ namespace President.Models.Skills
 			return
 				base.IsSetArea(area) &&
 				user.buildings.Completed().Where(x => x.user.IsSameUser(user) == false)
-					.Where(x => MapUtils.IsSuperSetOf(area, x.GetArea()) && x.IsCoinSupplier()).Any() &&
-				!Session.current.inviolableAreas.Any(x => MapUtils.IsCollided(x.rect, area));
+					.Where(x => President.Models.IAreaExtensions.IsSuperSetOf(area, x.GetArea()) && x.IsCoinSupplier()).Any() &&
+				!Session.current.inviolableAreas.Any(x => President.Models.IAreaExtensions.IsCollided(x.rect, area));
 		}
 	}
 	#endregion

@@ -39,7 +39,7 @@ namespace President.Models.Skills {
             var list = (VersionContext.IsCompatibleWith( VersionUpdate.PEOPLE_UI ) ? p.buildings : p.buildings.userBuildings[p]).ToList();
             // The skill is usable only when at least one available people supplier overlaps this
             // building's effect area. Otherwise the server call is skipped.
-            var quarryList = list.Available().Where( x => x.IsPeopleSupplier() ).Where( x => KMath.IsCollided( building.GetEffectArea(), x.GetArea() ) );
+            var quarryList = list.Available().Where( x => x.IsPeopleSupplier() ).Where( x => President.Models.IAreaExtensions.IsCollided( building.GetEffectArea(), x.GetArea() ) );
             if ( quarryList.Any() ) {
                 Network.API.GetCoinRangeSquare( p, building );
             }
@@ -155,7 +155,7 @@ namespace President.Models.Skills {
             // Targets are buildings still under construction and not yet completable, or
             // promotions not yet completable, whose area overlaps this building's effect area.
             // Anything that is already completable gains nothing from the time cut.
-            var boostTarget = Session.current.buildings.Where( x => ( !x.isCompletable && !x.completed ) || ( x.isPromoting && !x.isPromotionCompletable ) ).Where( x => KMath.IsCollided( building.GetEffectArea(), x.GetArea() ) );
+            var boostTarget = Session.current.buildings.Where( x => ( !x.isCompletable && !x.completed ) || ( x.isPromoting && !x.isPromotionCompletable ) ).Where( x => President.Models.IAreaExtensions.IsCollided( building.GetEffectArea(), x.GetArea() ) );
             if ( boostTarget.Any() ) {
                 Network.API.BoostCompleteBuildings( user, building );
             } else {
@@ -446,10 +446,10 @@ namespace President.Models.Skills {
                 // Cooldown boosters are excluded so they cannot shorten each other. Only buildings
                 // whose skill is still cooling down (cannot be invoked) and that overlap the
                 // effect area count.
-                effectTarget = Session.current.user.buildings.teamBuildings[Session.current.user].Where( x => x.HasActiveSkill() && !( x.def.activeSkill is BoostActiveSkillCoolTime ) ).Where( x => !x.CanInvokeActiveSkill() ).Where( x => KMath.IsCollided( building.GetEffectArea(), x.GetArea() ) );
+                effectTarget = Session.current.user.buildings.teamBuildings[Session.current.user].Where( x => x.HasActiveSkill() && !( x.def.activeSkill is BoostActiveSkillCoolTime ) ).Where( x => !x.CanInvokeActiveSkill() ).Where( x => President.Models.IAreaExtensions.IsCollided( building.GetEffectArea(), x.GetArea() ) );
             } else {
                 // 全部の待ち時間になっている施設
-                effectTarget = Session.current.buildings.activeSkillBuildings[Session.current.user].Where( x => !( x.def.activeSkill is BoostActiveSkillCoolTime ) ).Where( x => !x.CanInvokeActiveSkill() ).Where( x => KMath.IsCollided( building.GetEffectArea(), x.GetArea() ) );
+                effectTarget = Session.current.buildings.activeSkillBuildings[Session.current.user].Where( x => !( x.def.activeSkill is BoostActiveSkillCoolTime ) ).Where( x => !x.CanInvokeActiveSkill() ).Where( x => President.Models.IAreaExtensions.IsCollided( building.GetEffectArea(), x.GetArea() ) );
             }
             if ( effectTarget.Any() ) {
                 Network.API.GetBoostActiveSkillCoolTimeActiveSkill( Session.current.user, building );

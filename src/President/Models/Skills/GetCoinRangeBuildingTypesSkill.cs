@@ -53,7 +53,7 @@ namespace President.Models.Skills
 			var targetBuildings = Logic.BuildingAvailability.Available(buildings)
 				.Where(x => x != building)
 				.Where(x => skillParam.buildingTypes.Any(y => y == x.def.type))
-				.Where(x => Logic.Collision.IsCollided(Logic.BuildingGeometry.GetEffectArea(building), Logic.BuildingGeometry.GetArea(x)));
+				.Where(x => President.Models.IAreaExtensions.IsCollided(Core.BuildingGeometryExtensions.GetEffectArea(building), Core.BuildingGeometryExtensions.GetArea(x)));
 
 			// Any() stops at the first target found. With no target, it alerts and calls
 			// PrepareActiveSkill.

@@ -12,7 +12,7 @@ namespace President.Tutorial.Defs
 		public override void Execute(TutorialController controller)
 		{
 			// Releases the GlobalLock taken by LOCK_GAME_UI_INPUT.
-			LockManager.Unlock (controller.lockerControllers, PanelBase.GlobalLock);
+			Core.LockExtensions.Unlock (controller.lockerControllers, PanelBase.GlobalLock);
 		}
 	}
 }
