@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Core;
 using President;
-using static Scroller;
 using President.ViewModels;
 
 /// <summary>
