@@ -260,7 +260,7 @@ namespace President
 
 			// A null transportation keeps whatever sprite the plane already has.
 			if( transportation != null ){
-				m_airPlane.SetSprite( transportation );
+				tk2dSpriteExtensions.SetSprite( m_airPlane, transportation );
 			}
 
 			this.isPlaneComplete = false;
