@@ -70,7 +70,7 @@ namespace President
 				new Rect(0, 0, texture.width, texture.height),
 				new Vector2(texture.width / 2f, texture.height / 2f));
 			data.material.shader = Shader.Find(monochrome ? "President/GUISpriteMonochrome" : "President/GUISprite");
-			target.SetSprite(data, 0);
+			target.SetSprite(data, string.IsNullOrEmpty(texture.name) ? "Unnamed" : texture.name);
 		}
 
 		public bool Equals(SpriteRepresentation other)
