@@ -36,5 +36,41 @@ namespace President.Tests
 			PlayerLoop.Frame();
 			Assert.Equal("<second>", text.text);
 		}
+	
+		class VolumeViewModel : ViewModel
+		{
+			public float volume;
+			public CommandWithArg OnVolume;
+
+			public VolumeViewModel()
+			{
+				OnVolume = x => volume = (float)x;
+			}
+		}
+
+		[Fact]
+		public void CommandBoundToASliderRunsWhenSlidAndNotWhenDisabled()
+		{
+			var root = new GameObject("panel");
+			var context = root.AddComponent<BindingContext>();
+			var knob = new GameObject("slider");
+			knob.transform.parent = root.transform;
+			var slider = knob.AddComponent<HorizontalSlider>();
+			var commander = knob.AddComponent<HorizontalSliderCommander>();
+			// what the prefab sets on the commander: the name of the view model's command
+			typeof(Commander).GetField("m_command", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.SetValue(commander, "OnVolume");
+			var vm = new VolumeViewModel();
+			context.SetViewModel(vm);
+
+			slider.OnPressed(Vector2.zero);
+			slider.OnMove(Vector2.zero, new Vector2(150f, 0f));
+			Assert.Equal(0.5f, vm.volume, 3);
+
+			slider.SetEnable(false);
+			slider.OnPressed(Vector2.zero);
+			slider.OnMove(Vector2.zero, new Vector2(300f, 0f));
+			Assert.Equal(0.5f, vm.volume, 3);
+		}
 	}
 }
