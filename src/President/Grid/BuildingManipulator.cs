@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Core;
 using President.Models;
+using President.Models.Defs;
 
 namespace President.Grid
 {

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using President.Models;
+using President.Models.Defs;
 
 namespace President.Grid
 {

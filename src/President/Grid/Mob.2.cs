@@ -51,7 +51,7 @@ namespace President.Grid {
 		}
 		
 		
-		public void LoadMobModelForGacha(MobDef mobdef, System.Action<bool> onComplete)
+		public void LoadMobModelForGacha(Models.Defs.MobDef mobdef, System.Action<bool> onComplete)
 		{
 			// With no batching manager this returns and onComplete is never called.
 			if (!Batchings.LayeredBatchingManager.Exists) return;

@@ -50,7 +50,7 @@ namespace President.Grid
 		{
 		}
 
-		public void SetType(Defs.HappeningType type)
+		public void SetType(Models.Defs.HappeningType type)
 		{
 			m_panic.SetType(type);
 		}
