@@ -103,7 +103,7 @@ namespace President.Models.Managers {
 		}
 
 		public int Count() {
-			return m_temporaryBuildings.Sum(temp => temp.Value.Count);
+			return m_temporaryBuildings.Select(temp => temp.Value.Count).Sum();
 		}
 
 		public int GetCount(Def<BuildingParameterDef>.Ref param) {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using President.Models.Defs;
-using Def = President.Models.Defs;
 using Message;
 using System.Linq;
 
@@ -25,9 +24,9 @@ namespace President.Models
 			var data = o as Dictionary<string, object>;
 			object obj = null;
 			if (data.TryGetValue("buildingId", out obj))
-				m_building = new Def<Def.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_building = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("buildingParamId", out obj))
-				m_buildingParameter = new Def<Def.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_buildingParameter = new Def<Defs.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("overTime", out obj))
 				m_overTime = (TimeSpan)ObjSerializer.DeserializeTimeSpan(ctx, typeof(TimeSpan), obj);
 			if (data.TryGetValue("underTime", out obj))
@@ -60,9 +59,9 @@ namespace President.Models
 			var data = o as Dictionary<string, object>;
 			object obj = null;
 			if (data.TryGetValue("buildingId", out obj))
-				m_building = new Def<Def.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_building = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("buildingParamId", out obj))
-				m_buildingParameter = new Def<Def.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_buildingParameter = new Def<Defs.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("overTime", out obj))
 				m_overTime = (TimeSpan)ObjSerializer.DeserializeTimeSpan(ctx, typeof(TimeSpan), obj);
 			if (data.TryGetValue("underTime", out obj))
@@ -94,9 +93,9 @@ namespace President.Models
 			var data = o as Dictionary<string, object>;
 			object obj = null;
 			if (data.TryGetValue("buildingId", out obj))
-				m_building = new Def<Def.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_building = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("buildingParamId", out obj))
-				m_buildingParameter = new Def<Def.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_buildingParameter = new Def<Defs.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("overTime", out obj))
 				m_overTime = (TimeSpan)ObjSerializer.DeserializeTimeSpan(ctx, typeof(TimeSpan), obj);
 			if (data.TryGetValue("underTime", out obj))
@@ -129,9 +128,9 @@ namespace President.Models
 			var data = o as Dictionary<string, object>;
 			object obj = null;
 			if (data.TryGetValue("buildingId", out obj))
-				m_building = new Def<Def.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_building = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("buildingParamId", out obj))
-				m_buildingParameter = new Def<Def.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_buildingParameter = new Def<Defs.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("overTime", out obj))
 				m_overTime = (TimeSpan)ObjSerializer.DeserializeTimeSpan(ctx, typeof(TimeSpan), obj);
 			if (data.TryGetValue("underTime", out obj))
@@ -158,7 +157,7 @@ namespace President.Models
 			// The list holds the buildings the target can be promoted into, and the target itself
 			// is appended, so owning the base building or any promoted form satisfies the
 			// condition.
-			var allPromoteBuild = Def.BuildingPromotionDef.GetAllPromoteBuilding(building);
+			var allPromoteBuild = Defs.BuildingPromotionDef.GetAllPromoteBuilding(building);
 			allPromoteBuild.Add(building);
 
 			// Blank buildings and those flagged toBePromoted are skipped, so a slot that is only
@@ -179,9 +178,9 @@ namespace President.Models
 			var data = o as Dictionary<string, object>;
 			object obj = null;
 			if (data.TryGetValue("buildingId", out obj))
-				m_building = new Def<Def.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_building = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("buildingParamId", out obj))
-				m_buildingParameter = new Def<Def.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_buildingParameter = new Def<Defs.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("overTime", out obj))
 				m_overTime = (TimeSpan)ObjSerializer.DeserializeTimeSpan(ctx, typeof(TimeSpan), obj);
 			if (data.TryGetValue("underTime", out obj))
@@ -215,9 +214,9 @@ namespace President.Models
 			var data = o as Dictionary<string, object>;
 			object obj = null;
 			if (data.TryGetValue("buildingId", out obj))
-				m_building = new Def<Def.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_building = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("buildingParamId", out obj))
-				m_buildingParameter = new Def<Def.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_buildingParameter = new Def<Defs.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("overTime", out obj))
 				m_overTime = (TimeSpan)ObjSerializer.DeserializeTimeSpan(ctx, typeof(TimeSpan), obj);
 			if (data.TryGetValue("underTime", out obj))
@@ -252,9 +251,9 @@ namespace President.Models
 			var data = o as Dictionary<string, object>;
 			object obj = null;
 			if (data.TryGetValue("buildingId", out obj))
-				m_building = new Def<Def.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_building = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("buildingParamId", out obj))
-				m_buildingParameter = new Def<Def.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_buildingParameter = new Def<Defs.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("overTime", out obj))
 				m_overTime = (TimeSpan)ObjSerializer.DeserializeTimeSpan(ctx, typeof(TimeSpan), obj);
 			if (data.TryGetValue("underTime", out obj))
@@ -283,7 +282,7 @@ namespace President.Models
 			}
 			// Unlike the release check, the target building itself is not added here, so only a
 			// promoted form counts; owning the base building alone yields 0.
-			return Def.BuildingPromotionDef.GetAllPromoteBuilding(building).Any(pb => // progress value(0 or 1) is decided by whether at least one of building that has same def is exists.
+			return Defs.BuildingPromotionDef.GetAllPromoteBuilding(building).Any(pb => // progress value(0 or 1) is decided by whether at least one of building that has same def is exists.
 				 user.buildings.Own(user).Any(x => x.def == pb && !x.toBePromoted)) ? 1 : 0;
 		}
 	}
@@ -310,9 +309,9 @@ namespace President.Models
 			if (data.TryGetValue("buildinglevel", out obj))
 				m_buildingLevel = new XorInt(Convert.ToInt32(obj), ctx);
 			if (data.TryGetValue("buildingId", out obj))
-				m_building = new Def<Def.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_building = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("buildingParamId", out obj))
-				m_buildingParameter = new Def<Def.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_buildingParameter = new Def<Defs.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("overTime", out obj))
 				m_overTime = (TimeSpan)ObjSerializer.DeserializeTimeSpan(ctx, typeof(TimeSpan), obj);
 			if (data.TryGetValue("underTime", out obj))
@@ -387,7 +386,7 @@ namespace President.Models
 			if (result == null) {
 				// Only the first promotion that leads to this building is used; if several defs
 				// promote into it, the others are ignored.
-				var beforeBuilding = Def<Def.BuildingPromotionDef>.GetAll().Where(x => x.to == building).Select(x => x.mainBuilding).FirstOrDefault();
+				var beforeBuilding = Def<Defs.BuildingPromotionDef>.GetAll().Where(x => x.to == building).Select(x => x.mainBuilding).FirstOrDefault();
 				if (beforeBuilding != null) {
 					result = user.buildings.Where(x => x.buildingParam == beforeBuilding).MaxOrDefault(new MaxBuildingLevel());
 				}
@@ -418,9 +417,9 @@ namespace President.Models
 			var data = o as Dictionary<string, object>;
 			object obj = null;
 			if (data.TryGetValue("buildingId", out obj))
-				m_building = new Def<Def.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_building = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("buildingParamId", out obj))
-				m_buildingParameter = new Def<Def.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_buildingParameter = new Def<Defs.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("overTime", out obj))
 				m_overTime = (TimeSpan)ObjSerializer.DeserializeTimeSpan(ctx, typeof(TimeSpan), obj);
 			if (data.TryGetValue("underTime", out obj))
@@ -465,9 +464,9 @@ namespace President.Models
 			var data = o as Dictionary<string, object>;
 			object obj = null;
 			if (data.TryGetValue("buildingId", out obj))
-				m_building = new Def<Def.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_building = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("buildingParamId", out obj))
-				m_buildingParameter = new Def<Def.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_buildingParameter = new Def<Defs.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("overTime", out obj))
 				m_overTime = (TimeSpan)ObjSerializer.DeserializeTimeSpan(ctx, typeof(TimeSpan), obj);
 			if (data.TryGetValue("underTime", out obj))
@@ -523,9 +522,9 @@ namespace President.Models
 			obj = data["skillType"];
 			m_type = (PassiveSkillType)(int)ObjSerializer.DeserializeEnum(ctx, typeof(PassiveSkillType), obj);
 			if (data.TryGetValue("buildingId", out obj))
-				m_building = new Def<Def.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_building = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("buildingParamId", out obj))
-				m_buildingParameter = new Def<Def.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
+				m_buildingParameter = new Def<Defs.BuildingParameterDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			if (data.TryGetValue("overTime", out obj))
 				m_overTime = (TimeSpan)ObjSerializer.DeserializeTimeSpan(ctx, typeof(TimeSpan), obj);
 			if (data.TryGetValue("underTime", out obj))

@@ -157,7 +157,7 @@ namespace President.Models
             currentAreaPeople = currentPeople;
             // Adds people from the user's other areas, leaving out the current area, which the
             // buildings and addPeople already cover.
-            currentPeople += Session.current.areas.Where(area => (area.userId == user.id && area.def.id != user.areaId)).Sum(area => area.people);
+            currentPeople += Session.current.areas.Where(area => (area.userId == user.id && area.def.id != user.areaId)).Select(area => area.people).Sum();
             this.currentPeople = currentPeople;
             this.peopleCapacity = peopleCapacity;
             // Each calculation resets the balance to zeros.

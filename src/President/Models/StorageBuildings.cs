@@ -49,7 +49,12 @@ namespace President.Models
         /// </summary>
         public int GetCount()
         {
-            return elements.Sum(x => (int)x.count);
+            int count = 0;
+            foreach (var model in elements)
+            {
+                count += (int)model.count;
+            }
+            return count;
         }
 
         public int Count(BuildingParameterDef param)

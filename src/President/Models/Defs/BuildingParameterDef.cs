@@ -148,83 +148,83 @@ namespace President.Models.Defs
 			get { return this; }
 		}
 
-		Vector2 IBuildingParameter.shape {
+		public Vector2 shape {
 			get { return this.building.shape; }
 		}
 
-		int IBuildingParameter.cost {
+		public int cost {
 			get { return this.building.cost; }
 		}
 
 		/// <summary>
 		/// Combines effectRangeX and effectRangeY as Vector2(x, y).
 		/// </summary>
-		Vector2 IBuildingParameter.effectRange {
+		public Vector2 effectRange {
 			get { return new Vector2(effectRangeX, effectRangeY); }
 		}
 
-		int IBuildingParameter.electricity {
+		public int electricity {
 			get { return (int)m_electricity; }
 		}
 
-		int IBuildingParameter.water {
+		public int water {
 			get { return (int)m_water; }
 		}
 
-		int IBuildingParameter.needElectricity {
+		public int needElectricity {
 			get { return (int)m_needElectricity; }
 		}
 
-		int IBuildingParameter.needWater {
+		public int needWater {
 			get { return (int)m_needWater; }
 		}
 
-		int IBuildingParameter.peopleCapacity {
+		public int peopleCapacity {
 			get { return (int)m_peopleCapacity; }
 		}
 
-		int IBuildingParameter.people {
+		public int people {
 			get { return (int)m_people; }
 		}
 
 		/// <summary>
 		/// Reports maxCoin, not increaseTime, widened to double.
 		/// </summary>
-		double IBuildingParameter.increaseCoin {
+		public double increaseCoin {
 			get { return (int)m_maxCoin; }
 		}
 
-		int IBuildingParameter.coin {
+		public int coin {
 			get { return (int)m_coin; }
 		}
 
 		/// <summary>
 		/// 分解時に生成されるアイテムリスト。
 		/// </summary>
-		List<Reward> IBuildingParameter.convertItems {
+		public List<Reward> convertItems {
 			get { return m_convertItems; }
 		}
 
-		ScalableTimeSpan IBuildingParameter.buyoutTime {
+		public ScalableTimeSpan buyoutTime {
 			get { return m_buyoutTime; }
 		}
 
 		/// <summary>
 		/// The buyout price carries only the coin amount, and the other two parts are 0.
 		/// </summary>
-		PriceModel IBuildingParameter.buyoutPrice {
+		public PriceModel buyoutPrice {
 			get { return new PriceModel (buyoutCoin, 0, 0); }
 		}
 
-		BuyoutRateDef IBuildingParameter.buyoutRates {
+		public BuyoutRateDef buyoutRates {
 			get { return m_buyoutRates.Value; }
 		}
 
-		int IBuildingParameter.productItemNum {
+		public int productItemNum {
 			get { return (int)m_productItemNum; }
 		}
 
-		ScalableTimeSpan IBuildingParameter.needTime {
+		public ScalableTimeSpan needTime {
 			get { return m_needTime; }
 		}
 
