@@ -36,7 +36,7 @@ namespace President.Models
 			// the area are picked; an empty result still runs the skill and starts its cooldown.
 			m_buildingHashes = currentUser.buildings.userBuildings[currentUser]
 				.Where(x => x.completed).Where(x => x.IsCoinSupplier())
-				.Where(x => AreaManager.instance.IsSuperSetOf(area, x.GetArea()))
+				.Where(x => President.Models.IAreaExtensions.IsSuperSetOf(area, x.GetArea()))
 				.Select(x => new CollectionManager<BuildingModel >.Ref(x))
 				.ToList();
 		}

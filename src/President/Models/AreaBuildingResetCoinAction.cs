@@ -37,7 +37,7 @@ namespace President.Models
 			m_buildingHashes = currentUser.buildings
 				.Where(x => !x.user.IsSameUser(currentUser))
 				.Where(x => x.completed).Where(x => x.IsCoinSupplier())
-				.Where(x => AreaManager.instance.IsSuperSetOf(area, x.GetArea()))
+				.Where(x => President.Models.IAreaExtensions.IsSuperSetOf(area, x.GetArea()))
 				.Select(x => new CollectionManager<BuildingModel>.Ref(x))
 				.ToList();
 		}

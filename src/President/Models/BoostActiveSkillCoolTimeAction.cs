@@ -41,12 +41,12 @@ namespace President.Models {
 				targetBuildings = user.buildings.teamBuildings[user]
 					.Where(x => x.HasActiveSkill()).Where(x => !(x.def.activeSkill is BoostActiveSkillCoolTime))
 					.Where(x => !x.CanInvokeActiveSkill()) // アクティブスキルの発動可能なビルはブーストしない
-					.Where(x => AreaManager.instance.IsCollided(model.GetEffectArea(), x.GetArea())).ToList();
+					.Where(x => President.Models.IAreaExtensions.IsCollided(model.GetEffectArea(), x.GetArea())).ToList();
 			} else {
 				targetBuildings = user.buildings.activeSkillBuildings[user]
 					.Where(x => !(x.def.activeSkill is BoostActiveSkillCoolTime))
 					.Where(x => !x.CanInvokeActiveSkill()) // アクティブスキルの発動可能なビルはブーストしない
-					.Where(x => AreaManager.instance.IsCollided(model.GetEffectArea(), x.GetArea())).ToList();
+					.Where(x => President.Models.IAreaExtensions.IsCollided(model.GetEffectArea(), x.GetArea())).ToList();
 			}
 
 			// With no targets the list keeps its earlier contents.

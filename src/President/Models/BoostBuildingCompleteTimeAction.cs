@@ -31,7 +31,7 @@ namespace President.Models {
 
 			// Buildings are picked when their area collides with the skill's effect area, not only
 			// when fully inside it.
-			var incompleteBuildings = user.buildings.incompleteBuildings.GetAll().Where(x => AreaManager.instance.IsCollided(model.GetEffectArea(), x.GetArea()));
+			var incompleteBuildings = user.buildings.incompleteBuildings.GetAll().Where(x => President.Models.IAreaExtensions.IsCollided(model.GetEffectArea(), x.GetArea()));
 			// Buildings that are already completable are skipped. Example: a build started at
 			// 10:00 with a 30-minute skill time is stored as started at 9:30.
 			var completeBuildings = incompleteBuildings.Where(x => !x.completed && !x.isCompletable);
@@ -43,7 +43,7 @@ namespace President.Models {
 
 			// Promotions that can already be completed are skipped.
 			var promotionBuildings = user.buildings.Where(x => x.isPromoting && !x.isPromotionCompletable)
-				.Where(x => AreaManager.instance.IsCollided(model.GetEffectArea(), x.GetArea()));
+				.Where(x => President.Models.IAreaExtensions.IsCollided(model.GetEffectArea(), x.GetArea()));
 			if (promotionBuildings.Any()) {
 				// SetBuildingData
 				var promotionBaseBuildings = new HashSet<BuildingModel>();

@@ -48,7 +48,7 @@ namespace President.Models.Skills
 		public override void Invoke(BuildingModel building)
 		{
 			UserModel user = Session.current.user;
-			Api.autoCollectOtherSkill.AutoCollectOtherSkill(user, building);
+			President.Models.BuildingActionExtention.AutoCollectOtherSkill(user, building);
 		}
 	}
 }

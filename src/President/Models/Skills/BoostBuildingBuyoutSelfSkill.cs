@@ -38,7 +38,7 @@ namespace President.Models.Skills
 		{
 			var user = Session.current.user;
 			var buyout = Session.current.buyouts.GetLatestBuyoutModel(building);
-			Logic.BuyoutLogic.BoostBuyoutComplete(user, building, buyout);
+			President.Models.FinishBoostBuyoutActionExtensions.BoostBuyoutComplete(user, building, buyout);
 		}
 		
 		/// <summary>

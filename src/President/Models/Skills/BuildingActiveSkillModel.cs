@@ -132,7 +132,7 @@ namespace President.Models.Skills
 			// The request targets the most recent buyout against this building.
 			var DeleTarget = Session.current.buyouts.GetLatestBuyoutModel(building);
 
-			BuyoutOpposedApi.BuyoutOpposed(Session.current.user, DeleTarget, building);
+			President.Models.OpposedBuyoutActionExtensions.BuyoutOpposed(Session.current.user, DeleTarget, building);
 		}
 
 		// このスキルを実行できるかどうか
@@ -177,7 +177,7 @@ namespace President.Models.Skills
 				Session.current.user.buildings.buildableArea,
 				Session.current.inviolableAreas.Select(x => x.rect));
 
-			RandomMeteoriteApi.RandomMeteorite(Session.current.user, building, area);
+			President.Models.RandomMeteoriteActionExtensions.RandomMeteorite(Session.current.user, building, area);
 		}
 
 		// このスキルを実行できるかどうか
@@ -214,7 +214,7 @@ namespace President.Models.Skills
 		public override void Invoke(BuildingModel building) { }
 
 		public override void InvokeArea(UserModel self, BuildingModel building, RectArea area) {
-			SetChangeBuyoutAreaApi.SetChangeBuyoutArea(self, building, area);
+			President.Models.BuildingActionExtention.SetChangeBuyoutArea(self, building, area);
 		}
 
 		/// <summary>
@@ -251,7 +251,7 @@ namespace President.Models.Skills
 		public override void Invoke(BuildingModel building) { }
 
 		public override void InvokeArea(UserModel self, BuildingModel building, RectArea area) {
-			AreaBuildingBoostCoinApi.AreaBuildingBoostCoin(self, building, area);
+			President.Models.BuildingActionExtention.AreaBuildingBoostCoin(self, building, area);
 		}
 
 		/// <summary>
@@ -296,7 +296,7 @@ namespace President.Models.Skills
 		public BuildingSkillParam skillParam { get { return m_skillParam; } }
 		public override SkillTargetType skillTargetType { get { return SkillTargetType.NONE; } }
 
-		public override void Invoke(BuildingModel building) { HighSpeedCollectCoinApi.HighSpeedCollectCoin(Session.current.user, building); }
+		public override void Invoke(BuildingModel building) { President.Models.HighSpeedCollectCoinActionExtensions.HighSpeedCollectCoin(Session.current.user, building); }
 
 		// このスキルを実行できるかどうか
 		public override bool IsInvocable(UserModel invoker, BuildingModel building) {
@@ -338,7 +338,7 @@ namespace President.Models.Skills
 
 		public override SkillTargetType skillTargetType { get { return SkillTargetType.NONE; } }
 
-		public override void Invoke(BuildingModel building) { GetCoinNumberOfCommercialApi.GetCoinNumberOfCommercial(Session.current.user, building); }
+		public override void Invoke(BuildingModel building) { President.Models.GetCoinNumberOfCommercialActionExtensions.GetCoinNumberOfCommercial(Session.current.user, building); }
 
 	}
 	#endregion
@@ -362,7 +362,7 @@ namespace President.Models.Skills
 
 		public override SkillTargetType skillTargetType { get { return SkillTargetType.NONE; } }
 
-		public override void Invoke(BuildingModel building) { GetCoinRangePeopleApi.GetCoinRangePeople(Session.current.user, building); }
+		public override void Invoke(BuildingModel building) { President.Models.GetCoinRangePeopleActionExtensions.GetCoinRangePeople(Session.current.user, building); }
 	}
 	#endregion
 	[StaticSerializable]
@@ -390,7 +390,7 @@ namespace President.Models.Skills
 
 		public override SkillTargetType skillTargetType { get { return SkillTargetType.NONE; } }
 
-		public override void Invoke(BuildingModel building) { GetCoinTotalPeopleApi.GetCoinTotalPeople(Session.current.user, building); }
+		public override void Invoke(BuildingModel building) { President.Models.GetCoinTotalPeopleActionExtensions.GetCoinTotalPeople(Session.current.user, building); }
 
 		// このスキルを使用して収益化できるお金の量
 		public virtual int GetCollectableCoins(UserModel invoker) {
@@ -425,7 +425,7 @@ namespace President.Models.Skills
 			m_coolTime = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), obj);
 		}
 
-		public override void Invoke(BuildingModel building) { CollectTaxApi.CollectTax(Session.current.user, building); }
+		public override void Invoke(BuildingModel building) { President.Models.CollectTaxActionExtensions.CollectTax(Session.current.user, building); }
 
 		/// <summary>
 		/// Uses the team population in place of the user's own population.
@@ -459,7 +459,7 @@ namespace President.Models.Skills
 
 		public override SkillTargetType skillTargetType { get { return SkillTargetType.NONE; } }
 
-		public override void Invoke(BuildingModel building) { GetCoinActiveSkillApi.GetCoinActiveSkill(Session.current.user, building); }
+		public override void Invoke(BuildingModel building) { President.Models.GetCoinActiveSkillActionExtensions.GetCoinActiveSkill(Session.current.user, building); }
 
 		public override bool isEffectCoinFromTargetBuildings { get { return true; } }
 	}
@@ -519,7 +519,7 @@ namespace President.Models.Skills
 		/// <summary>
 		/// With no override, this skill uses the base target type and usability check.
 		/// </summary>
-		public override void Invoke(BuildingModel building) { ContractMerchantApi.ContractMerchant(Session.current.user, building); }
+		public override void Invoke(BuildingModel building) { President.Models.ContractMerchantActionExtensions.ContractMerchant(Session.current.user, building); }
 	}
 	#endregion
 	#region エリア内コイン配布
@@ -545,7 +545,7 @@ namespace President.Models.Skills
 		public override void Invoke(BuildingModel building) { }
 
 		public override void InvokeArea(UserModel self, BuildingModel building, RectArea area) {
-			AreaBuildingResetCoinApi.AreaBuildingResetCoin(self, building, area);
+			President.Models.BuildingActionExtention.AreaBuildingResetCoin(self, building, area);
 		}
 
 		/// <summary>

@@ -41,7 +41,7 @@ namespace President.Models.Skills {
             // building's effect area. Otherwise the server call is skipped.
             var quarryList = list.Available().Where( x => x.IsPeopleSupplier() ).Where( x => President.Models.IAreaExtensions.IsCollided( building.GetEffectArea(), x.GetArea() ) );
             if ( quarryList.Any() ) {
-                Network.API.GetCoinRangeSquare( p, building );
+                President.Models.GetCoinRangeSquareActionExtensions.GetCoinRangeSquare( p, building );
             }
             else {
                 // Only the first configured not-invokable message is ever shown, so this list must
@@ -107,17 +107,17 @@ namespace President.Models.Skills {
                     // an alert.
                     GameUI.Instance.ShowConfirmPanel( descDef.staff.notInvokableMessages[0],
                         () => {
-                            Network.API.GetRandomItemSkill( Session.current.user, building );
+                            President.Models.GetRandomItemActiveSkillActionExtensions.GetRandomItemSkill( Session.current.user, building );
                         },
                         () => {
                             building.PrepareActiveSkill();
                         }
                     );
                 } else {
-                    Network.API.GetRandomItemSkill( Session.current.user, building );
+                    President.Models.GetRandomItemActiveSkillActionExtensions.GetRandomItemSkill( Session.current.user, building );
                 }
             } else {
-                Network.API.GetRandomItemSkill( Session.current.user, building );
+                President.Models.GetRandomItemActiveSkillActionExtensions.GetRandomItemSkill( Session.current.user, building );
             }
         }
     }
@@ -157,7 +157,7 @@ namespace President.Models.Skills {
             // Anything that is already completable gains nothing from the time cut.
             var boostTarget = Session.current.buildings.Where( x => ( !x.isCompletable && !x.completed ) || ( x.isPromoting && !x.isPromotionCompletable ) ).Where( x => President.Models.IAreaExtensions.IsCollided( building.GetEffectArea(), x.GetArea() ) );
             if ( boostTarget.Any() ) {
-                Network.API.BoostCompleteBuildings( user, building );
+                President.Models.BuildingActionExtention.BoostCompleteBuildings( user, building );
             } else {
                 var message = descDef.staff.notInvokableMessages[0];
                 GameUI.Instance.ShowAlertDialog( message, () => { } );
@@ -236,7 +236,7 @@ namespace President.Models.Skills {
 
         public override void Invoke( Models.BuildingModel building ) {
             var user = Session.current.user;
-            Network.API.PvPEvent( user, building );
+            President.Models.TakePvPEventSkillActionExtensions.PvPEvent( user, building );
         }
 
         public override bool IsInvocable( UserModel invoker, BuildingModel building ) {
@@ -328,7 +328,7 @@ namespace President.Models.Skills {
                 // never empty.
                 int choiceIndex                 = Random.Range( 0, list.Count() );
                 BlankBuildingModel removeObject = list[choiceIndex];
-                Network.API.GetDestroyBuildingObjectRandomActiveSkill( Session.current.user, building, removeObject );
+                President.Models.DestroyBuildingObjectRandomActionExtensions.GetDestroyBuildingObjectRandomActiveSkill( Session.current.user, building, removeObject );
             }
         }
 
@@ -415,7 +415,7 @@ namespace President.Models.Skills {
             } else {
                 // Choose picks one candidate. Duplicates in the list weigh that pick.
                 BuildingModel target = list.Choose();
-                Network.API.GetCompleteBuildingRandomActiveSkill( Session.current.user, building, target );
+                President.Models.CompleteBuildingRandomActionExtensions.GetCompleteBuildingRandomActiveSkill( Session.current.user, building, target );
             }
         }
     }
@@ -452,7 +452,7 @@ namespace President.Models.Skills {
                 effectTarget = Session.current.buildings.activeSkillBuildings[Session.current.user].Where( x => !( x.def.activeSkill is BoostActiveSkillCoolTime ) ).Where( x => !x.CanInvokeActiveSkill() ).Where( x => President.Models.IAreaExtensions.IsCollided( building.GetEffectArea(), x.GetArea() ) );
             }
             if ( effectTarget.Any() ) {
-                Network.API.GetBoostActiveSkillCoolTimeActiveSkill( Session.current.user, building );
+                President.Models.BuildingActionExtention.GetBoostActiveSkillCoolTimeActiveSkill( Session.current.user, building );
             } else {
                 var message = descDef.staff.notInvokableMessages[0];
                 GameUI.Instance.ShowAlertDialog( message, () => { } );

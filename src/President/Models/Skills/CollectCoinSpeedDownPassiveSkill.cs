@@ -33,7 +33,7 @@ namespace President.Models.Skills
 			if(dict.TryGetValue("effectedBuildingType", out value)) {
 				// The enum arrives boxed as object, so it is cast to int first and then to
 				// EffectedBuildingType.
-				m_effectedBuildingType = (Services.Skills.PassiveSkillHelper.EffectedBuildingType)(int)ObjSerializer.DeserializeEnum(ctx, typeof(Services.Skills.PassiveSkillHelper.EffectedBuildingType),value);
+				m_effectedBuildingType = (EffectedBuildingType)(int)ObjSerializer.DeserializeEnum(ctx, typeof(EffectedBuildingType),value);
 			}
 			if(dict.TryGetValue("description", out value)) {
 				m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel),value);

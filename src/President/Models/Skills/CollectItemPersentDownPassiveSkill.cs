@@ -32,7 +32,7 @@ namespace President.Models.Skills
 			value = dict["condition"];
 			m_condition = (Condition)ObjSerializer.DeserializeObject(ctx, typeof(Condition),value);
 			if(dict.TryGetValue("effectedBuildingType", out value)) {
-				m_effectedBuildingType = (Services.Skills.PassiveSkillHelper.EffectedBuildingType)(int)ObjSerializer.DeserializeEnum(ctx, typeof(Services.Skills.PassiveSkillHelper.EffectedBuildingType),value);
+				m_effectedBuildingType = (EffectedBuildingType)(int)ObjSerializer.DeserializeEnum(ctx, typeof(EffectedBuildingType),value);
 			}
 			if(dict.TryGetValue("description", out value)) {
 				m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel),value);

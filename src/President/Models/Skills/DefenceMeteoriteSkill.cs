@@ -34,7 +34,7 @@ namespace President.Models.Skills
 		public override void Invoke(BuildingModel building)
 		{
 			var user = Session.current.user;
-			Logic.MeteoriteLogic.DefenceMeteorite(user, building);
+			President.Models.DefenseMeteoriteActionExtensions.DefenceMeteorite(user, building);
 		}
 		
 		/// <summary>

@@ -67,7 +67,7 @@ namespace President.Models.Skills
 			// the skill.
 			if (target != null && target.available)
 			{
-				Api.feverMiningSkill.FeverMining(user, building, target);
+				President.Models.FeverMiningActiveSkillActionExtensions.FeverMining(user, building, target);
 			}
 			else
 			{

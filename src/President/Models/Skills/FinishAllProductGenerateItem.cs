@@ -119,7 +119,7 @@ namespace President.Models.Skills
 			}
 
 			// The server call receives both lists, which may overlap in team games.
-			Api.finishAllProductGenerateItemSkill.GetFinishAllProductGenerateItemSkill(Session.current.user, building, generatableBuildings, gettableBuildings);
+			President.Models.FinishAllProductGenerateItemActionExtensions.GetFinishAllProductGenerateItemSkill(Session.current.user, building, generatableBuildings, gettableBuildings);
 		}
 	}
 }

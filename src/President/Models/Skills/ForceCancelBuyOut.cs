@@ -60,7 +60,7 @@ namespace President.Models.Skills
 				building.PrepareActiveSkill();
 				return;
 			}
-			Api.forceCancelBuyOutSkill.forceCancelBuyoutBySkill(Session.current.user, building, hashs, versions);
+			President.Models.BuildingActionExtention.forceCancelBuyoutBySkill(Session.current.user, building, hashs, versions);
 		}
 
 		/// <summary>

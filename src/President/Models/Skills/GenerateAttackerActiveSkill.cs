@@ -65,7 +65,7 @@ namespace President.Models.Skills
 
 			if (canGenerateAttack)
 			{
-				Api.generateAttackerSkill.StartGenerateAttacker(user, building);
+				President.Models.StartGenerateAttackerActiveSkillActionExtensions.StartGenerateAttacker(user, building);
 			}
 			else
 			{

@@ -54,14 +54,14 @@ namespace President.Models.Skills
 			
 			// buildingIds rebuilds its list for each building checked, and Any() stops at the
 			// first match.
-			var buildings = Logic.BuildingAvailability.Available(user.buildings)
+			var buildings = President.Models.BuildingsExtensions.Available(user.buildings)
 				.Where(x => skillParam.buildingIds.Any(y => y == x.def));
 			
 			// With no matching building, it alerts with the first not-invokable message and calls
 			// PrepareActiveSkill instead of collecting.
 			if(buildings.Any())
 			{
-				Logic.AreaCoinLogic.GetCoinAreaBuildingsSkill(user, building);
+				President.Models.GetCoinAreaBuildingIdsActionExtensions.GetCoinAreaBuildingsSkill(user, building);
 			}else{
 				var message = descDef.staff.notInvokableMessages[0];
 				GameUI.Instance.ShowAlertDialog(message, () =>{});

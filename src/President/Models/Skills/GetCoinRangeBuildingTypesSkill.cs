@@ -50,7 +50,7 @@ namespace President.Models.Skills
 
 			// Excludes the invoking building. A target must match one of the types and its area
 			// must collide with the invoker's effect area.
-			var targetBuildings = Logic.BuildingAvailability.Available(buildings)
+			var targetBuildings = President.Models.BuildingsExtensions.Available(buildings)
 				.Where(x => x != building)
 				.Where(x => skillParam.buildingTypes.Any(y => y == x.def.type))
 				.Where(x => President.Models.IAreaExtensions.IsCollided(Core.BuildingGeometryExtensions.GetEffectArea(building), Core.BuildingGeometryExtensions.GetArea(x)));
@@ -59,7 +59,7 @@ namespace President.Models.Skills
 			// PrepareActiveSkill.
 			if(targetBuildings.Any())
 			{
-				Logic.RangeCoinLogic.GetCoinBuildingTypesSkill(user, building);
+				President.Models.GetCoinRangeBuildingTypeActionExtensions.GetCoinBuildingTypesSkill(user, building);
 			}else{
 				var message = descDef.staff.notInvokableMessages[0];
 				GameUI.Instance.ShowAlertDialog(message, () =>{});

@@ -109,7 +109,7 @@ namespace President.Models.Skills
 				x => new TakeHappeningAction.Data(x.second, x.first)
 			).ToList();
 			
-			Logic.HappeningLogic.TakeHappening(user, building, happenings, Session.current);
+			President.Models.TakeHappeningActionExtensions.TakeHappening(user, building, happenings, Session.current);
 		}
 		
 		public override bool IsInvocable(UserModel invoker, BuildingModel building)

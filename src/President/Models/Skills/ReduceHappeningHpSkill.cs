@@ -26,7 +26,7 @@ namespace President.Models.Skills
 		public override void Invoke(BuildingModel building)
 		{
 			var user = Session.current.user;
-			Logic.HappeningHpLogic.ReduceHappeningHPSkill(user, building);
+			President.Models.ReduceHappeningHPActionExtensions.ReduceHappeningHPSkill(user, building);
 		}
 		
 		/// <summary>

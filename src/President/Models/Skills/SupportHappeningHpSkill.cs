@@ -30,7 +30,7 @@ namespace President.Models.Skills
 			// happening, it shows the first not-invokable message and calls PrepareActiveSkill
 			// instead of rescuing.
 			if(IsInvocable(user, building)){
-				Logic.RescueLogic.Rescue(user, building);
+				President.Models.RescueHappeningActionExtensions.Rescue(user, building);
 			}else{
 				var message = descDef.staff.notInvokableMessages[0];
 				GameUI.Instance.ShowAlertDialog(message, () => {});
