@@ -243,9 +243,9 @@ namespace President
 		
 		IEnumerator ProcessDownload(AssetDownloadingContext context)
 		{
-			var location = context;
+			var location = context.location;
 			
-			string url = location.url+GetURLParameter(context);
+			string url = location.url+GetURLParameter(location);
 			
 			var www = new WWW(url);
 			numProcessing++;

@@ -37,6 +37,48 @@ namespace President {
         yield return 0;
     }
 
+    private static RetryController s_instance = new RetryController();
+
+    /// <summary>
+    /// The controller shared by the asset downloads.
+    /// </summary>
+    public static RetryController instance {
+      get { return s_instance; }
+    }
+
+    /// <summary>
+    /// Runs the task on a worker thread.
+    /// </summary>
+    public void RegisterTask(System.Threading.WaitCallback task) {
+      ThreadPoolWrapper.QueueUserWorkItem(task);
+    }
+
+    /// <summary>
+    /// A task failed with the given error; retry decides whether it runs again.
+    /// </summary>
+    public Failure from(Exception error) {
+      UE.Debug.LogError(error);
+      return new Failure(this);
+    }
+
+    public class Failure {
+      private RetryController m_controller;
+
+      public Failure(RetryController controller) {
+        m_controller = controller;
+      }
+
+      /// <summary>
+      /// Runs the action again unless the retries are used up.
+      /// </summary>
+      public void retry(Action action) {
+        if(m_controller.failed)
+          return;
+        m_controller.Retry();
+        action();
+      }
+    }
+
     public void Retry() {
       m_count--;
       var lastDuration = m_lastDuration;
