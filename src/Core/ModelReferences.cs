@@ -17,15 +17,15 @@ namespace Core
 
         public static IEnumerable<CollectionManager<T>.Ref> References<T>(this IEnumerable<T> models) where T : IHasHash
         {
-            return models.Select(x => new CollectionManager<T>.Ref(x));
+            return President.Models.ModelExtensions.Reference(models);
         }
 
         /// <summary>
-        /// The models the references name that the collection still holds.
+        /// The models the references name, looked up in the collection (ModelExtensions.Values).
         /// </summary>
-        public static IEnumerable<T> Values<T>(this IEnumerable<CollectionManager<T>.Ref> references, CollectionManager<T> manager) where T : IHasHash
+        public static IEnumerable<T> Values<T>(IEnumerable<CollectionManager<T>.Ref> references, CollectionManager<T> manager) where T : IHasHash
         {
-            return references.Select(x => x.GetValue(manager)).Where(x => x != null);
+            return President.Models.ModelExtensions.Values(references, manager);
         }
 
         /// <summary>

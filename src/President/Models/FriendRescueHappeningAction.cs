@@ -1,6 +1,5 @@
 namespace President.Models {
 	using Core;
-	using President;
 	using President.Grid;
 	using President.Models.Defs;
 

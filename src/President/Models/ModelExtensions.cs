@@ -20,6 +20,13 @@ namespace President.Models {
             yield break;
         }
 
+        /// <summary>
+        /// The reference to one model.
+        /// </summary>
+        public static CollectionManager<T>.Ref Reference<T>(this T model) where T : IHasHash {
+            return new CollectionManager<T>.Ref(model);
+        }
+
         public static IEnumerable<CollectionManager<T>.Ref> Reference<T>(this IEnumerable<T> collection) where T : IHasHash {
             foreach (var val in collection) {
                 yield return new CollectionManager<T>.Ref(val);
@@ -31,6 +38,13 @@ namespace President.Models {
         /// Each Ref is resolved against the given manager, so the result depends on that manager's
         /// contents at enumeration time.
         /// </summary>
+        /// <summary>
+        /// manager.Values(refs) for refs.Values(manager).
+        /// </summary>
+        public static IEnumerable<T> Values<T>(this CollectionManager<T> manager, IEnumerable<CollectionManager<T>.Ref> collection) where T : IHasHash {
+            return collection.Values(manager);
+        }
+
         public static IEnumerable<T> Values<T>(this IEnumerable<CollectionManager<T>.Ref> collection, CollectionManager<T> manager) where T : IHasHash {
             foreach (var val in collection) {
                 yield return val.GetValue(manager);

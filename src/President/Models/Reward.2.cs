@@ -25,6 +25,14 @@ namespace President.Models
 
 		public abstract void RequestStar(UnityEngine.Transform trans, UnityEngine.Vector3 offset);
 
+		/// <summary>
+		/// The star rises from trans itself, with no offset.
+		/// </summary>
+		public void RequestStar(UnityEngine.Transform trans)
+		{
+			RequestStar(trans, UnityEngine.Vector3.zero);
+		}
+
 		public float coefficient
 		{
 			get
