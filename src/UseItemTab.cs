@@ -1,9 +1,9 @@
 using UnityEngine;
 using System;
 using President.Models;
-using Scroller;
+using static Scroller;
 
-public class UseItemTab : ScrollObject
+public class UseItemTab : Scroller.ScrollObject
 {
     public tk2dSprite Image;
     public UIAnimationParameter Animation;

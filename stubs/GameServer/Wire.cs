@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using BestHTTP.Decompression.Zlib;
-using President;
 
 namespace GameServer
 {
@@ -39,7 +38,7 @@ namespace GameServer
             {
                 // base64 holds no spaces: a '+' sent unescaped reads back as one.
                 var bytes = Cipher.DecryptRJ128Byte(key, Cipher.DEFAULT_IV_128, data.Replace(' ', '+'));
-                tree = MsgPack.Deserialize(bytes) as Dictionary<string, object>;
+                tree = President.MsgPack.Deserialize(bytes) as Dictionary<string, object>;
                 return tree != null && tree.ContainsKey("rcToken");
             }
             catch (Exception)
@@ -48,16 +47,28 @@ namespace GameServer
             }
         }
 
-        /// <summary>An object tree (or any object the program can serialize) to msgpack bytes.</summary>
+        /// <summary>An object tree (maps, lists, numbers, strings) to msgpack bytes.</summary>
         public static byte[] Pack(object tree)
         {
-            return Serializer.Serialize(tree);
+            return President.MsgPack.Serialize(tree);
         }
 
         /// <summary>The response body: zlib over the msgpack, encrypted, base64.</summary>
         public static string Seal(byte[] packed, string key)
         {
             return Cipher.EncryptRJ128ByteToString(key, Cipher.DEFAULT_IV_128, ZlibStreamUtil.CompressBuffer(packed));
+        }
+
+        public static byte[] Compress(byte[] bytes)
+        {
+            return ZlibStreamUtil.CompressBuffer(bytes);
+        }
+
+        /// <summary>An encrypted asset file (AssetLocation.encryption, as the Def files are): the asset
+        /// key's cipher over zlib.</summary>
+        public static byte[] SealAsset(byte[] bytes)
+        {
+            return Cipher.EncryptRJ128Byte(Cipher.ASSET_HASH, Cipher.ASSET_IV_128, Compress(bytes));
         }
 
         /// <summary>The X-SIGNATURE value for a response's msgpack bytes, as Cipher.verify checks it.</summary>

@@ -7,6 +7,7 @@ using System.Linq;
 
 namespace President.Models
 {
+	using Def = President.Models.Defs;
 	/// <summary>
 	///  Mission condtion for creating building.
 	/// </summary>
