@@ -42,7 +42,7 @@ namespace President.Models {
             // Remaining time is increaseTime minus the time since the last collect. Example:
             // increaseTime 60 min, 20 min elapsed, a 30 min ticket leaves 10 min, so the timer is
             // not complete.
-            TimeSpan elapsed = TimeProvider.time - value.collectedAt;
+            TimeSpan elapsed = President.TimeProvider.time - value.collectedAt;
             TimeSpan remaining = value.increaseTime - elapsed;
             TimeSpan reduction = TimeSpan.Zero;
             List<ItemModel>.Enumerator enumerator = this.m_items.GetEnumerator();

@@ -39,7 +39,7 @@ namespace President.Models {
         public override bool PrepareImpl(UserModel context) {
             BuildingModel value = base.GetValue(context.buildings);
             DateTime startedAt = value.productItem.GetStartedAt(value);
-            TimeSpan time = TimeProvider.time - startedAt;
+            TimeSpan time = President.TimeProvider.time - startedAt;
             // Wall time is scaled by speed. Example: 40 min at speed 1.5 is 60 min of production,
             // so a 90 min item has 30 min left.
             TimeSpan produced = time.Mul((double) value.speedForProduce);

@@ -43,7 +43,7 @@ namespace President.Models {
 			// still set and TROUBLE_START is still emitted.
 			if (happening != null) {
 				using (user.buildings.Modify(buildingModel)) {
-					buildingModel.StartHappening(new BuildingHappeningModel(happening.happening, Models.TimeProvider.time, happening.userHappeningId, buildingModel.hash, this.m_attackValue, happening.rewards, happening.friendReward));
+					buildingModel.StartHappening(new BuildingHappeningModel(happening.happening, President.TimeProvider.time, happening.userHappeningId, buildingModel.hash, this.m_attackValue, happening.rewards, happening.friendReward));
 				}
 
 				// Missions may be null. The condition is keyed by the happening def's type.
@@ -55,7 +55,7 @@ namespace President.Models {
 				currentSession.reservedHappenings.Remove(happening);
 			}
 
-			user.area.happenedAt = Models.TimeProvider.time;
+			user.area.happenedAt = President.TimeProvider.time;
 			user.Emit(UserModel.EventType.TROUBLE_START, buildingModel);
 
 			this.currentSession.SetDirty();

@@ -28,7 +28,7 @@ namespace President.Models
         {
             BuildingModel value = base.GetValue(user.buildings);
             RandomMeteoriteSkill activeSkill = value.def.activeSkill as RandomMeteoriteSkill;
-            value.SetActiveSkillCoolTimeStart(TimeProvider.time);
+            value.SetActiveSkillCoolTimeStart(President.TimeProvider.time);
 
             // Requires the building's active skill to be a RandomMeteoriteSkill, because the
             // as-cast gives null otherwise. The ability runs from the action time for the skill's

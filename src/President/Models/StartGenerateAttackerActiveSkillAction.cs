@@ -40,7 +40,7 @@ namespace President.Models
             {
                 return false;
             }
-            building.SetActiveSkillCoolTimeStart(TimeProvider.time);
+            building.SetActiveSkillCoolTimeStart(President.TimeProvider.time);
 
             GenerateAttackerAbilityModel generateAbility;
             // The ability is added and reset only inside this Modify scope.

@@ -35,12 +35,12 @@ namespace President.Models
                 BuildingModel buildingModel = data.targetBuilding.GetValue(invokeUser.buildings);
                 using (invokeUser.buildings.Modify(buildingModel, true))
                 {
-                    BuildingHappeningModel happening = new BuildingHappeningModel(data.happeningParam.Value, TimeProvider.time, data.userHappeningId, buildingModel.hash, 0, new List<Reward>(), new HappeningModel.FriendReward());
+                    BuildingHappeningModel happening = new BuildingHappeningModel(data.happeningParam.Value, President.TimeProvider.time, data.userHappeningId, buildingModel.hash, 0, new List<Reward>(), new HappeningModel.FriendReward());
                     buildingModel.StartHappening(happening);
                 }
             }
             // Cool time starts only after every target has its happening.
-            value.SetActiveSkillCoolTimeStart(TimeProvider.time);
+            value.SetActiveSkillCoolTimeStart(President.TimeProvider.time);
 
             SkillInvokeContext context = new SkillInvokeContext(value, null, null, null);
             invokeUser.Emit(UserModel.EventType.SKILL_INVOKE, context);

@@ -109,7 +109,7 @@ namespace President.Models
                 return false;
             }
 
-            building.SetActiveSkillCoolTimeStart(TimeProvider.time);
+            building.SetActiveSkillCoolTimeStart(President.TimeProvider.time);
             Action callback = null;
             BuildingModel targetBuilding = base.GetSecondaryValue(invokeUser.buildings);
             List<BuildingModel> targetBuildings = new List<BuildingModel>();

@@ -57,7 +57,7 @@ namespace President.Tutorial.Defs
             // zero. For example, 0.2 s left rounds up to 1, so the step keeps waiting until the
             // end time has actually passed.
             while (true) {
-                var remainTime = Session.current.areaSetting.endAt - TimeProvider.time;
+                var remainTime = Session.current.areaSetting.endAt - President.TimeProvider.time;
                 var timer_remain_sec = Mathf.CeilToInt ((float)remainTime.TotalSeconds);
                 if (timer_remain_sec <= 0) {
                     yield break;
