@@ -12,5 +12,17 @@ namespace President
         {
             return source == null || !source.Any();
         }
+
+        /// <summary>
+        /// Hands every element to onRemove, then empties the collection.
+        /// </summary>
+        public static void Clear<T>(this ICollection<T> collection, System.Action<T> onRemove)
+        {
+            foreach (var item in collection.ToList())
+            {
+                onRemove(item);
+            }
+            collection.Clear();
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace President.Tutorial.Defs
 		public override void Execute(TutorialController controller)
 		{
 			// Blocks input through the shared GlobalLock; release it with UNLOCK_GAME_UI_INPUT.
-			Core.LockExtensions.Lock (controller.lockerControllers, PanelBase.GlobalLock);
+			Core.LockerListExtensions.Lock (controller.lockerControllers, PanelBase.GlobalLock);
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace President.Tutorial.Defs
 		public override void Execute(TutorialController controller)
 		{
 			// Hides the whole game UI through its visibility locker until UNLOCK_ALL_GAME_UI runs.
-			Core.LockExtensions.Lock (controller.lockerControllers, GameUI.Instance.visibilityLocker);
+			Core.LockerListExtensions.Lock (controller.lockerControllers, GameUI.Instance.visibilityLocker);
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace President.Tutorial.Defs
 		public override void Execute(TutorialController controller)
 		{
 			// Releases the GlobalLock taken by LOCK_GAME_UI_INPUT.
-			Core.LockExtensions.Unlock (controller.lockerControllers, PanelBase.GlobalLock);
+			Core.LockerListExtensions.Unlock (controller.lockerControllers, PanelBase.GlobalLock);
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace President.Tutorial.Defs
 		public override void Execute(TutorialController controller)
 		{
 			// Releases the visibility lock taken by LOCK_ALL_GAME_UI.
-			Core.LockExtensions.Unlock (controller.lockerControllers, GameUI.Instance.visibilityLocker);
+			Core.LockerListExtensions.Unlock (controller.lockerControllers, GameUI.Instance.visibilityLocker);
 		}
 	}
 }
