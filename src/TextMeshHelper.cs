@@ -15,7 +15,7 @@ public class TextMeshHelper : MonoBehaviour
 	}
 
 	[SerializeField]
-	private Effect m_textEffect = Effect.OUTLINE;
+	private Effect m_textEffect = Effect.NONE;
 
 	[SerializeField]
 	private Color m_outlineColor = Color.black;
