@@ -12,6 +12,11 @@ namespace Core
             if (action != null) action();
         }
 
+        public static void SafeInvoke(this President.Command command)
+        {
+            if (command != null) command();
+        }
+
         public static void SafeInvoke<T>(this Action<T> action, T arg)
         {
             if (action != null) action(arg);

@@ -23,9 +23,6 @@ namespace President
 			INDEX
 		}
 
-		/// <summary>
-		/// Instances come only from the static factories below.
-		/// </summary>
 		private AssetLocation(Type type, string directory, string fileName, System.Type assetType, LoadingPriority priority = LoadingPriority.MIDDLE, bool encryption = false, bool dontCleanup = false, bool unloadUnusedAssets = false)
 		{
 			this.type = type;
@@ -36,6 +33,13 @@ namespace President
 			this.encryption = encryption;
 			this.dontCleanup = dontCleanup;
 			this.unloadUnusedAssets = unloadUnusedAssets;
+		}
+
+		/// <summary>
+		/// A plain asset bundle in the given directory.
+		/// </summary>
+		public AssetLocation(string directory, string fileName) : this(Type.ASSET_BUNDLE, directory, fileName, typeof(object))
+		{
 		}
 
 		public bool isCached

@@ -109,7 +109,7 @@ namespace President
 			this.OnStart.SafeInvoke<ActionBase<T>, T>(action, context);
 		}
 
-		protected void ExecuteAction(ActionBase<T> action, T context, bool combined, bool speculative)
+		protected void ExecuteAction(ActionBase<T> action, T context, bool combined, bool speculative = false)
 		{
 			if (this.OnExecute != null)
 			{

@@ -78,6 +78,11 @@ namespace President {
 			return false;
 		}
 
+		/// <summary>
+		/// Whether a notification alert is on screen; none is shown by this manager.
+		/// </summary>
+		public bool showingAlert { get; private set; }
+
 		public void Initialize() {
 			if (m_initialized) return;
 

@@ -23,9 +23,9 @@ namespace President
             m_registeredPanels.Add(panel);
         }
 
-        public T Show<T>(string name, ViewModel model, Panel.Layer layer) where T : Panel
+        public T Show<T>(string name, ViewModel model = null, Panel.Layer panelLayer = Panel.Layer.NORMAL) where T : Panel
         {
-            var panel = PanelManager.Instance.Show<T>(name, model, layer);
+            var panel = PanelManager.Instance.Show<T>(name, model, panelLayer);
             m_registeredPanels.Add(panel);
             return panel;
         }

@@ -30,6 +30,23 @@ namespace President.App {
       }
     }
 
+    /// <summary>
+    /// After a resume: a pause longer than ConstantsDef.maximumPauseDuration, or a clock that went
+    /// back by more than reversePauseDuration, reboots the game; otherwise the UI is released.
+    /// </summary>
+    System.Collections.IEnumerator Adjust() {
+      yield return null;
+
+      var elapsed = System.DateTime.UtcNow - m_lastTime;
+      var constants = President.Models.Defs.ConstantsDef.Instance;
+      if (elapsed > constants.maximumPauseDuration || -elapsed > constants.reversePauseDuration) {
+        Reboot();
+        yield break;
+      }
+
+      Core.LockerListExtensions.UnlockAll(m_locks);
+    }
+
     void Reboot() {
       Application.LoadLevel("main");
     }

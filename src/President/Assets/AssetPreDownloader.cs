@@ -70,7 +70,7 @@ namespace President.Assets
 
 		public static void PreDownloadBuildings(Buildings buildings)
 		{
-			foreach (var building in buildings.GetAll())
+			foreach (var building in buildings)
 			{
 				foreach (var assets in building.GetRequiredAssets())
 				{

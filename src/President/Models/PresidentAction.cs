@@ -46,6 +46,11 @@ namespace President.Models
 		[Optional, SerializableField("_ac", "アクションのカウント")]
 		public int actionCount;
 
+		/// <summary>
+		/// Debug mark: set while the UI is held for this action, after it came from the server.
+		/// </summary>
+		public bool _debugIsActionExecutionRequestedInInterLevel;
+
 		public System.DateTime time { get { return this.m_time; } }
 		[SerializableField("time", "アクションが再生されるべき時刻")]
 		protected System.DateTime m_time;

@@ -348,8 +348,8 @@ namespace President.Networking
 
 				if (typeof(BaseAction).IsAssignableFrom (api.GetType ()) == false) {
 					if (result.actionListModel != null) {
-						var actionNames = result.actionListModel.Select (a => a.name);
-						Debug.LogWarningFormat ("{0} no longer inherits BaseAction yet has actions [{1}]", api.GetType(), string.Join (", ", actionNames.ToArray ()));
+						var actionNames = result.actionListModel.Select (a => a.GetType().Name);
+						UnityEngine.Debug.LogWarningFormat ("{0} no longer inherits BaseAction yet has actions [{1}]", api.GetType(), string.Join (", ", actionNames.ToArray ()));
 					}
 				}
 

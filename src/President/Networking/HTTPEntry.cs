@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Security.Cryptography;
+using Core;
 
 namespace President.Networking
 {

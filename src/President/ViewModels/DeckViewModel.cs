@@ -28,12 +28,21 @@ namespace President.ViewModels
 
             public int cost
             {
-                get { return deck.Sum(x => x.model.building.stockCost); }
+                get
+                {
+                    var total = 0;
+                    foreach (var target in deck)
+                    {
+                        total += target.model.building.stockCost;
+                    }
+                    return total;
+                }
             }
         }
 
         public event Command OnClose = () => { };
         public event Command OnAcceptEnd = () => { };
+        public event Command OnEdit = () => { };
 
         private UserModel m_user;
         private int m_selectDeckIndex;
@@ -73,6 +82,32 @@ namespace President.ViewModels
             m_user.ApplyDeck(Deck.CreateDeckList(this));
             m_user.selectDeckIndex = m_selectDeckIndex;
             OnAcceptEnd();
+        }
+
+        /// <summary>
+        /// Fills the chosen deck with the free buildings, dearest first, as far as the cost limit
+        /// allows.
+        /// </summary>
+        public void OnRecommend()
+        {
+            var deck = deckList[m_selectDeckIndex];
+            var cost = deck.cost;
+            foreach (var target in targets)
+            {
+                if (target.isInDeck)
+                {
+                    continue;
+                }
+                var targetCost = (int)target.model.building.stockCost;
+                if (cost + targetCost > deckCostLimit)
+                {
+                    continue;
+                }
+                target.SetDeck(m_selectDeckIndex);
+                deck.deck.Add(target);
+                cost += targetCost;
+            }
+            SetDirty();
         }
 
         public void Close()

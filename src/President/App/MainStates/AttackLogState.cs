@@ -1,3 +1,4 @@
+using Core;
 using President.Models;
 using UnityEngine;
 using President.Binders;

@@ -69,7 +69,7 @@ namespace President.App.MainStates
 			if (error.type == ErrorType.BANNED)
 			{
 				Enter<SetUpStates.WebViewState>(s => {
-					s.Initialize(new WebPage.Banned(), () => {
+					s.Initialize(new Models.WebPage.Banned(), () => {
 						if (customErrorHandler != null) customErrorHandler(error);
 					});
 				});

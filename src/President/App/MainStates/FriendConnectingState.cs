@@ -111,7 +111,7 @@ public abstract class FriendConnectingState : PlayingState
     multi.targetUserId     = GetVisitCittyUserId();
     multi.targetUserAreaId = GetVisitCittyAreaId();
 
-    var usage =  IsConnectRivalCity() ? MultiPlayManager.Usage.RivalCity : MultiPlayManager.Usage.FriendCity;
+    var usage =  IsConnectRivalCity() ? MultiPlayManager.Usage.ATTACK : MultiPlayManager.Usage.FRIEND;
     
     multi.Use(usage, error => {
       if( error.hasError ){

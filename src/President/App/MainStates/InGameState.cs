@@ -1,3 +1,4 @@
+using Core;
 using System.Linq;
 using UnityEngine;
 using President.Models;

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using President.Grid;
 
 namespace President.App.MainStates
 {

@@ -1,3 +1,4 @@
+using Core;
 using President.Models;
 using President.Models.Apis;
 using President.Networking;
@@ -68,7 +69,7 @@ namespace President.App.MainStates
 
 		protected override void Forward()
 		{
-			StartingState.LoginType loginType = (!this.m_isRival) ? StartingState.LoginType.FRIEND : StartingState.LoginType.RIVAL;
+			StartingState.LoginType loginType = (!this.m_isRival) ? StartingState.LoginType.ShowUser : StartingState.LoginType.RivalCity;
 			this.manager.State<Main>().Enter<StartingState>(delegate(StartingState s)
 			{
 				s.Setup(loginType, this.m_visitors, true);

@@ -59,7 +59,7 @@ namespace President.App.MainStates
 		/// Call before entering. dontDevide picks the longer slice for the divided setup and the
 		/// init-effect path in Process.
 		/// </summary>
-		public void Setup(LoginType type, bool dontDevide, bool fade)
+		public void Setup(LoginType type, bool dontDevide, bool fade = true)
 		{
 			Type = type;
 			m_dontDevide = dontDevide;

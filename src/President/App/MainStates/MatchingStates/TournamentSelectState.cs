@@ -299,7 +299,7 @@ namespace President.App.MainStates.MatchingStates
                                 GameUI.Instance.ShowAlertDialog(message, () =>
                                 {
                                     view.OnRecommend();
-                                    DeckExtensions.ApplyDeck(user, Deck.CreateDeckList(view));
+                                    Models.DeckExtensions.ApplyDeck(user, Deck.CreateDeckList(view));
                                     onOk.SafeInvoke();
                                 });
                             }

@@ -1,3 +1,4 @@
+using Core;
 using UnityEngine;
 using President.Models;
 using President.Models.WebPage;
