@@ -34,7 +34,7 @@ namespace President.App.MainStates
 			if (!m_viewModel.isOpenAttack) return;
 
 			// The panel is locked so repeated taps cannot start several transitions.
-			ew.Lock(m_basePanel);
+			Core.LockExtensions.Lock(m_basePanel);
 
 			// Until the attack unlock tutorial is finished, the tutorial runs instead of the
 			// attack and the panel is hidden.
@@ -49,18 +49,18 @@ namespace President.App.MainStates
 				string message = GameString.GetString(Message.Common_msg.HAVE_NO_ATTACKER);
 				GameUI.Instance.ShowAlertDialog(message, () =>
 				{
-					ft.State<Main>(manager).Enter<InGameState>();
+					Core.StateMachineExtensions.State<Main>(manager).Enter<InGameState>();
 				});
 			}
 			else
 			{
-				ft.State<Main>(manager).Enter<ConfirmGoToRivalCityState>();
+				Core.StateMachineExtensions.State<Main>(manager).Enter<ConfirmGoToRivalCityState>();
 			}
 		}
 		
 		void OnSelectMyCompany()
 		{
-			ft.State<Main>(manager).Enter<FriendSelectState>();
+			Core.StateMachineExtensions.State<Main>(manager).Enter<FriendSelectState>();
 		}
 
 		public override void OnBack()
@@ -75,7 +75,7 @@ namespace President.App.MainStates
 		void Back()
 		{
 			panels.Hide();
-			ft.State<Main>(manager).Enter<InGameState>();
+			Core.StateMachineExtensions.State<Main>(manager).Enter<InGameState>();
 		}
 	}
 }

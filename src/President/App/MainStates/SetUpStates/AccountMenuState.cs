@@ -71,7 +71,7 @@ namespace President.App.MainStates.SetUpStates
 
 		void OnRegisterFacebook()
 		{
-			ew.Lock(m_panel);
+			Core.LockExtensions.Lock(m_panel);
 			gameUI.ShowConfirmPanel(
 					GameString.GetString(Message.Common_msg.ACCOUNT_REGISTER_FACEBOOK_QUESTION),
 					() =>
@@ -92,7 +92,7 @@ namespace President.App.MainStates.SetUpStates
 					},
 					() =>
 					{
-						ew.Unlock(m_panel);
+						Core.LockExtensions.Unlock(m_panel);
 					}
 				);
 		}
@@ -119,14 +119,14 @@ namespace President.App.MainStates.SetUpStates
 			{
 				gameUI.ShowAlertDialog(error, () =>
 				{
-					ew.Unlock(m_panel);
+					Core.LockExtensions.Unlock(m_panel);
 				});
 			}
 			else
 			{
 				// Login failed without a message, for example when cancelled; only the panel is
 				// unlocked.
-				ew.Unlock(m_panel);
+				Core.LockExtensions.Unlock(m_panel);
 			}
 		}
 
@@ -146,7 +146,7 @@ namespace President.App.MainStates.SetUpStates
 					error.message,
 					() =>
 					{
-						ew.Unlock(m_panel);
+						Core.LockExtensions.Unlock(m_panel);
 					});
 			}
 		}
