@@ -1,36 +1,38 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using President.Models.Defs;
 
 namespace President.Networking
 {
 	/// <summary>
-	/// Scene object that sends the plain HTTP requests (RequestQueue) and hosts the coroutines of
-	/// the request helpers (ApiRequestRetryer). Each request waits its delay, goes out with the
-	/// game's headers (HTTPEntry) and calls back once the reply is in.
+	/// Sends one HTTP request (an HTTPEntry with the game's headers) after its delay and reports
+	/// its end to the callback; a request that takes longer than ConstantsDef.wwwTimeout fails.
 	/// </summary>
 	public class HTTP : SingletonBehaviour<HTTP>
 	{
-		public YieldInstruction Request(string url, byte[] postParams, Action<Error, WWW> callback, float delay, int context)
+		public void Request(string url, byte[] postParams, Action<Error, WWW> callback, float delay, int context)
 		{
-			var entry = new HTTPEntry(url, postParams, delay, context, callback);
-			return StartCoroutine(Process(entry));
+			StartCoroutine(_Request(new HTTPEntry(url, postParams, delay, context, callback)));
 		}
 
-		IEnumerator Process(HTTPEntry entry)
+		IEnumerator _Request(HTTPEntry entry)
 		{
 			if (entry.delay > 0)
-			{
 				yield return new WaitForSeconds(entry.delay);
-			}
 
 			entry.Start();
-
+			var timeout = ConstantsDef.Instance.wwwTimeout.TotalSeconds;
+			var startedAt = Time.realtimeSinceStartup;
 			while (!entry.www.isDone)
 			{
+				if (Time.realtimeSinceStartup - startedAt > timeout)
+				{
+					entry.Finish(false);
+					yield break;
+				}
 				yield return null;
 			}
-
 			entry.Finish(true);
 		}
 	}
