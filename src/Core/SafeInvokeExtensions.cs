@@ -41,6 +41,11 @@ namespace Core
 /// </summary>
 public static class DelegateExtensions
 {
+    public static void SafeInvoke(this President.Command command)
+    {
+        if (command != null) command();
+    }
+
     public static void SafeInvoke(this System.Action action)
     {
         Core.SafeInvokeExtensions.SafeInvoke(action);
