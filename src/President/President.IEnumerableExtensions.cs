@@ -9,14 +9,6 @@ namespace President{
         static Logger logger = new Logger("enumerable");
         #region Mono.Linq
         /// <summary>
-        /// True for null and for a sequence without elements.
-        /// </summary>
-        public static bool IsNullOrEmpty<T>(this IEnumerable<T> src)
-        {
-            return src == null || !System.Linq.Enumerable.Any(src);
-        }
-
-        /// <summary>
         /// Lazily yields the whole source num times. A zero or negative num yields nothing. The
         /// source is enumerated again on each pass.
         /// </summary>

@@ -171,6 +171,36 @@ namespace President
 				}
 
 				/// <summary>
+				/// The intro of a battle: the camera goes to the player's own office, the players'
+				/// buildings appear channel by channel (OnUpdateBuildingAppear0 to 3), the start logo
+				/// shows during the countdown, and the battle starts once the countdown and the
+				/// battle's opening instructions are over.
+				/// </summary>
+				private IEnumerator Process()
+				{
+					Building own;
+					if (this.offices.TryGetValue(Session.current.user, out own)) {
+						this.gridCamera.MoveTo(GridFacade.GridToWorld(own.pos), 0.5f, President.Tweening.Methods.easeOutQuad);
+					}
+
+					foreach (var phase in new[] { "OnUpdateBuildingAppear0", "OnUpdateBuildingAppear1", "OnUpdateBuildingAppear2", "OnUpdateBuildingAppear3" }) {
+						iTween.ValueTo(gameObject, iTween.Hash("from", 0f, "to", 1f, "time", 0.5f, "onupdate", phase));
+						yield return new WaitForSeconds(0.5f);
+					}
+
+					this.logo.SetActive(true);
+					StartCoroutine(UpdateSEAndTimer());
+					while (!this.isValidGameStart) {
+						yield return null;
+					}
+					this.logo.SetActive(false);
+
+					while (President.Tutorial.TutorialController.Instance.processing) {
+						yield return null;
+					}
+				}
+
+				/// <summary>
 				/// Three countdown beeps one second apart, then the start sound; isValidGameStart
 				/// becomes true one second after that, four seconds in all.
 				/// </summary>

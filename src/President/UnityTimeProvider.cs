@@ -21,7 +21,7 @@ namespace President
 		{
 			m_start = start;
 			m_parent = parent;
-			m_lastRealtime = Time.unscaledTime;
+			m_lastRealtime = Time.realtimeSinceStartup;
 		}
 
 		public bool isValid
@@ -57,7 +57,7 @@ namespace President
 
 		private void Advance()
 		{
-			var now = Time.unscaledTime;
+			var now = Time.realtimeSinceStartup;
 			if (!m_paused)
 			{
 				m_elapsed += (now - m_lastRealtime) * timeScale;

@@ -16,7 +16,7 @@ namespace President.ViewModels
 		{
 			m_beforeBuilding = building;
 			m_user = user;
-			m_afterBuildingDef = building.buildingParam.GetNext();
+			m_afterBuildingDef = BuildingParameterDef.GetNext(building.buildingParam);
 			parameters = new List<LevelUpParameterViewModel>();
 			attackers = new List<AttackerLevelUpParameterViewModel>();
 			needItemLists = new List<RankUpTabViewModel>();

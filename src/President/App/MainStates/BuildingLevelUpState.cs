@@ -53,7 +53,7 @@ namespace President.App.MainStates
 				return;
 			}
 
-			facade.currentUser.LevelUpStart(m_build.buildingParam.GetNext().levelUpPrice, m_build);
+			facade.currentUser.LevelUpStart(BuildingParameterDef.GetNext(m_build.buildingParam).levelUpPrice, m_build);
 			Close();
 		}
 

@@ -135,7 +135,7 @@ namespace President.App.MainStates
         {
             // Order matters: the cleared mission is finished first, then a new mission is
             // requested, then the mission mobs are removed.
-            A.kf.FinishMission(currentUser, model);
+            Core.FinishMissionExtensions.FinishMission(currentUser, model);
             //新しいミッションを取得
             currentUser.missions.CallNewMission();
             Singleton<MobController>.Instance.RemoveAllMissionMob();

@@ -47,7 +47,7 @@ namespace President.App.MainStates
                                                             // alert and then cancels.
                                                             if (currentUser.IsPayable(price))
                                                             {
-                                                                A.gw.ExtendByCoin(Session.current.user, GetRange(), GetRange().GetExpandedArea(dir, 1), price);
+                                                                Models.ExtendLandByCoinActionExtensions.ExtendByCoin(Session.current.user, GetRange(), GetRange().GetExpandedArea(dir, 1), price);
                                                                 // After a purchase, Cancel returns the grid to
                                                                 // normal mode and goes back to the game view.
                                                                 Cancel();
