@@ -149,6 +149,14 @@ namespace President
             return m_manager.EnterImpl<STATE, T>(initializer);
         }
 
+        /// <summary>
+        /// The manager's current state (M is the manager's type).
+        /// </summary>
+        public State<T> GetCurrentState<M>() where M : T
+        {
+            return m_manager.GetCurrentState<T>();
+        }
+
         public STATE TryEnter<STATE>()
             where STATE : State<T>, new()
         {

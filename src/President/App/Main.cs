@@ -63,6 +63,13 @@ namespace President.App
 			}
 		}
 
+		/// <summary>
+		/// The machine of Main's states.
+		/// </summary>
+		public StateManager<Main> state {
+			get { return Core.StateMachineExtensions.State(this); }
+		}
+
 		public MainStates.Base GetState() {
 			return Core.StateMachineExtensions.GetCurrentState<Main>(this) as MainStates.Base;
 		}

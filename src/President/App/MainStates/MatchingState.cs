@@ -1,3 +1,4 @@
+using MatchMaking = President.Models.Apis.MatchMaking;
 using UnityEngine;
 using System;
 using System.Linq;
@@ -86,6 +87,13 @@ namespace President.App.MainStates {
       set;
     }
 
+    /// <summary>
+    /// The machine of the matching's sub-states (MatchingStates).
+    /// </summary>
+    protected StateManager<MatchingState> state {
+      get { return Core.StateMachineExtensions.State(this); }
+    }
+
     public EventBalloonViewModel balloonViewModel {
       get {
         return m_balloonViewModel;
@@ -130,7 +138,7 @@ namespace President.App.MainStates {
     public override void OnBack() {
       // The current sub-state decides whether back is allowed; leaving to InGameState happens only
       // when it returns true.
-      if(((Base)state.GetCurrentState<MatchingState>()).OnBack()) {
+      if(((MatchingStates.Base)state.GetCurrentState<MatchingState>()).OnBack()) {
         Enter<InGameState>();
       }
     }
@@ -232,7 +240,7 @@ namespace President.App.MainStates {
     void ProcessMsgs() {
       // Messages stay queued until the current sub-state says it can handle them. The queue is
       // then drained in arrival order within one frame.
-      if(!((Base)state.GetCurrentState<MatchingState>()).CanProcessMsg()) {
+      if(!((MatchingStates.Base)state.GetCurrentState<MatchingState>()).CanProcessMsg()) {
         return;
       }
 

@@ -15,6 +15,11 @@ namespace President.App.MainStates.MatchingStates
 	{
 		protected Panels panels = new Panels();
 
+		/// <summary>
+		/// The machine of the matching's sub-states, to move on to the next one.
+		/// </summary>
+		protected StateManager<MatchingState> state { get { return Core.StateMachineExtensions.State(manager); } }
+
 		protected MultiPlayManager
 			multi { get { return SingletonBehaviour<MultiPlayManager>.Instance; } }
 

@@ -1,3 +1,4 @@
+using MatchMaking = President.Models.Apis.MatchMaking;
 using President.Networking;
 using President.Models;
 using President.Models.Apis;

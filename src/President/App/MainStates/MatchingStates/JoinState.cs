@@ -1,3 +1,4 @@
+using MatchMaking = President.Models.Apis.MatchMaking;
 using System.Linq;
 
 using President.Networking;

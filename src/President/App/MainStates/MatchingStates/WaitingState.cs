@@ -1,3 +1,4 @@
+using MatchMaking = President.Models.Apis.MatchMaking;
 using System.Collections;
 using UnityEngine;
 using President.ViewModels;
