@@ -77,9 +77,9 @@ namespace President.Common
             rotate = model.rotation;
         }
 
-        public BuildingParameterDef param
+        public Def<BuildingParameterDef>.Ref param
         {
-            get { return m_param.Value; }
+            get { return m_param; }
         }
 
         /// <summary>

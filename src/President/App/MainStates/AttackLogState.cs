@@ -18,8 +18,8 @@ namespace President.App.MainStates
 
     protected override Api<List<AttackLogModel>> CreateApi()
     {
-      // force makes the log fetched again rather than reused.
-      return new AttackLog(force:true);
+      // Fetched as the log shown at login.
+      return new AttackLog(isLogin:true);
     }
 
     protected override List<AttackLogModel> CreateDebugResponse()

@@ -130,6 +130,29 @@ namespace President.App.MainStates
 			);
 		}
 
+		/// <summary>
+		/// After an accept: the accepted present leaves the list (after accept-all the list is
+		/// fetched again), and the player's present count becomes what the server still holds.
+		/// The accepted items themselves reach the user through the reply's actions.
+		/// </summary>
+		private void UpdateUser(AcceptModel model, bool all = false)
+		{
+			if (all)
+			{
+				InitViewModel();
+				m_hasLast = false;
+				FetchPresentList();
+			}
+			else if (m_lastAcceptedPresent != null)
+			{
+				m_viewModel.RemovePresent(m_lastAcceptedPresent.id);
+			}
+
+			currentUser.notice = model.notice;
+			currentUser.checkedNotice = model.notice;
+			currentUser.SetDirty();
+		}
+
 		private void OnAcceptFinish(AcceptModel model)
 		{
 			UpdateUser(model);

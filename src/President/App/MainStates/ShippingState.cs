@@ -73,7 +73,7 @@ namespace President.App.MainStates
         
         // When the user cannot pay, the missing items are offered for purchase and the ship goes
         // through ShipWithGold with the purchase result.
-        Utility.ShowBuyItemPanel(this, items, x =>
+        Core.ItemPurchaseExtensions.ShowBuyItemPanel(this, items, x =>
           {
             m_viewModel.Shiped(s);
             m_viewModel.OnRequestClose();

@@ -1,3 +1,4 @@
+using Core;
 using Assets.Game.Scripts.System.UI;
 using Assets.President.ViewModels;
 using President.App.MainStates.SetUpStates;
