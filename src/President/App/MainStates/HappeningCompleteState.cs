@@ -193,7 +193,7 @@ namespace President.App.MainStates
                 Grid.Building targetBuilding = Grid.GridFacade.Instance.Retrieve(m_model.building);
                 foreach (Reward reward in m_model.rewards)
                 {
-                    reward.RequestStar(targetBuilding.transform);
+                    reward.RequestStar(targetBuilding.transform, Vector3.zero);
                 }
             }
 

@@ -61,7 +61,7 @@ namespace President.App.MainStates.SetUpStates
 		/// </summary>
 		void OnVisit(LogModel log)
 		{
-			UserModel target = log.user;
+			IUserRelationshipModel target = log.user;
 			if(target != null)
 			{
 				// Log entries that have no user cannot be visited and are ignored.
