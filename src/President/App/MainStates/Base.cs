@@ -179,6 +179,32 @@ namespace President.App.MainStates
 			SafeInvokeExtensions.SafeInvoke(callback);
 		}
 
+		/// <summary>
+		/// Locks the panel until UnlockPanel.
+		/// </summary>
+		protected void WithPanelLock(PanelBase panel)
+		{
+			LockExtensions.Lock(panel);
+		}
+
+		protected void UnlockPanel(PanelBase panel)
+		{
+			LockExtensions.Unlock(panel);
+		}
+
+		/// <summary>
+		/// Holds the locker while this state runs, or until UnlockController.
+		/// </summary>
+		protected void WithControllerLock(Locker locker)
+		{
+			LockerListExtensions.Lock(lockerControllers, locker);
+		}
+
+		protected void UnlockController(Locker locker)
+		{
+			LockerListExtensions.Unlock(lockerControllers, locker);
+		}
+
 		protected void WaitForInstructionsComplete(Action callback)
 		{
 			StartCoroutine(_WaitForInstructionsComplete(callback));

@@ -123,6 +123,30 @@ namespace President.App.MainStates
 
 		private SpecialistCutIn m_cutIn = null;
 
+		/// <summary>
+		/// The staff's cut-in: the staff's full picture is loaded and shown with a copy of the
+		/// invoking building. Skills without a cut-in show nothing here.
+		/// </summary>
+		private IEnumerator PlayEffect()
+		{
+			if (!m_context.showCutInEffect || m_context.staff == null)
+			{
+				yield break;
+			}
+
+			AssetHolder bustup = null;
+			m_context.staff.tallImage.Load(x => bustup = x);
+			while (bustup == null)
+			{
+				yield return null;
+			}
+			m_assetBustup = bustup;
+
+			m_temporaryBuilding = facade.CreateBuilding(m_context.invokeBuilding, BuildingConfig.External);
+
+			yield return StartCoroutine(PlayCutIn());
+		}
+
 		private IEnumerator PlayCutIn()
 		{
 			var cutIn =
