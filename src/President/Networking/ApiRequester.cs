@@ -186,11 +186,8 @@ namespace President.Networking
 
 			while (api.waitSignal) yield return null;
 
-			var www = new WWW(url, parameter, headers);
-			while (www.isDone == false)
-			{
-				yield return 0;
-			}
+			WWW www = null;
+			yield return m_queue.Request(url, parameter, (e, w) => www = w, delay, context);
 
 			if (context != m_context) {
 				yield break;
