@@ -186,11 +186,8 @@ namespace President.Networking
 
 			while (api.waitSignal) yield return null;
 
-			var www = new WWW(url, parameter, headers);
-			while (www.isDone == false)
-			{
-				yield return 0;
-			}
+			WWW www = null;
+			yield return m_queue.Request(url, parameter, (e, w) => www = w, delay, context);
 
 			if (context != m_context) {
 				yield break;
@@ -348,8 +345,8 @@ namespace President.Networking
 
 				if (typeof(BaseAction).IsAssignableFrom (api.GetType ()) == false) {
 					if (result.actionListModel != null) {
-						var actionNames = result.actionListModel.Select (a => a.name);
-						Debug.LogWarningFormat ("{0} no longer inherits BaseAction yet has actions [{1}]", api.GetType(), string.Join (", ", actionNames.ToArray ()));
+						var actionNames = result.actionListModel.Select (a => a.GetType().Name);
+						UnityEngine.Debug.LogWarningFormat ("{0} no longer inherits BaseAction yet has actions [{1}]", api.GetType(), string.Join (", ", actionNames.ToArray ()));
 					}
 				}
 
