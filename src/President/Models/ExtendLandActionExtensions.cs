@@ -7,24 +7,6 @@ namespace President.Models
 	internal static class ExtendLandActionExtensions
 	{
 		/// <summary>
-		/// The charge is taken as the point price of the first store land def.
-		/// </summary>
-		public static ExtendLandAction Extend(this UserModel user, RectArea range)
-		{
-			var action = new ExtendLandAction(range, (int)StoreLandDef.GetAll(user).First().GetPrice(user).point);
-			return user.Execute(action);
-		}
-
-		/// <summary>
-		/// This variant charges a price of 0.
-		/// </summary>
-		public static ExtendLandAction ExtendInMulti(this UserModel user, RectArea range)
-		{
-			var action = new ExtendLandAction(range, 0);
-			return user.Execute(action);
-		}
-
-		/// <summary>
 		/// Adds up how far the range grows past the initial size on each side. For example, one
 		/// cell on the left plus two on the right gives 3.
 		/// </summary>

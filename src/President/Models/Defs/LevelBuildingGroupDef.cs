@@ -87,16 +87,16 @@ public LevelDef level { get { return m_level.Value; } }
         /// <summary>
         /// 指定したユーザの購入可能な数を取得します。
         /// </summary>
-        public static int GetBuyableNum(Buildings buildings, StorageBuildings storageBuildings, UserModel user, BuildingDef building, LevelDef level, List<OtherAreaBuildingModel> otherAreaBuildingList)
+        public static int GetBuyableNum(Buildings buildings, StorageBuildings storageBuildings, UserModel user, BuildingDef building, LevelDef level, List<OtherAreaBuildingModel> otherAreaBuildings)
         {
             var def = Get(level, building);
             if (def == null) return int.MaxValue;
 
             int groupNum = 0;
             // Only the first entry with the same group counts, and later matches are ignored.
-            for (int i = 0; i < otherAreaBuildingList.Count; ++i)
+            for (int i = 0; i < otherAreaBuildings.Count; ++i)
             {
-                var otherAreaBuilding = otherAreaBuildingList[i];
+                var otherAreaBuilding = otherAreaBuildings[i];
 
                 if (def.group == otherAreaBuilding.groupId)
                 {
