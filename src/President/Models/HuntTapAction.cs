@@ -79,7 +79,7 @@ namespace President.Models
         {
             // The locally built count wins over m_count, which the network may overwrite. A local
             // third tap uses 3 whatever m_count holds.
-            var tapCount = m_myTapCount >= 0 ? m_myTapCount : m_count;
+            var tapCount = m_myTapCount >= 0 ? m_myTapCount : (int)m_count;
             var originalBuilding = m_building.GetValue(currentSession.buildings);
             var hunting = GetHuntingModel();
             BuildingModel effecteddBuilding = null;

@@ -21,6 +21,13 @@ namespace President.Models
 		#endregion
 
 		#region 생성자 및 소멸자
+		/// <summary>
+		/// A map filled only through Mark(obj, pos) and Unmark(obj, area), which need no retriever.
+		/// </summary>
+		public PositionMap() : this(null)
+		{
+		}
+
 		public PositionMap(System.Func<T, IArea> retriever) : base(retriever)
 		{
 			m_dic = new T[SIZE, SIZE];			//사이즈 만큼 차원 배열에 집어넣기
@@ -82,6 +89,7 @@ namespace President.Models
 		#region 맵 비우기
 		public void Clear()
 		{
+			System.Array.Clear(m_dic, 0, m_dic.Length);
 		}
 		#endregion
 

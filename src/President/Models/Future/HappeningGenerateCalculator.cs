@@ -43,7 +43,7 @@ namespace President.Models.Future
                 // building-happening cap is already reached.
                 if (target == null || CanTakeHappeningWithLimit())
                 {
-                    Core.CancelHappeningExtensions.CancelHappening(m_session.user, model);
+                    A.CancelHappeningExtensions.CancelHappening(m_session.user, model);
                 }
                 else
                 {
