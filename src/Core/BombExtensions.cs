@@ -22,7 +22,7 @@ namespace Core
 			// left null.
 			foreach (var item in buildings.Where(x => x.def.IsBombTargetBuilding()).Where(x => x.GetArea().IsCollided(area)))
 			{
-				yield return new SetBuildingAbility(item, null);
+				yield return new SetBuildingAbility(item.Reference(), null);
 			}
 		}
 
@@ -42,7 +42,7 @@ namespace Core
 					// Records each hit building's current top-priority ability before it is
 					// destroyed.
 					string currentUnleashAbility = item.betters.TopPriorityAbility;
-					list.Add(new SetBuildingAbility(item, currentUnleashAbility));
+					list.Add(new SetBuildingAbility(item.Reference(), currentUnleashAbility));
 				}
 			}
 
