@@ -69,7 +69,7 @@ namespace President.App.MainStates
 			if (error.type == ErrorType.BANNED)
 			{
 				Enter<SetUpStates.WebViewState>(s => {
-					s.Initialize(new WebPage.Banned(), () => {
+					s.Initialize(new Models.WebPage.Banned(), () => {
 						if (customErrorHandler != null) customErrorHandler(error);
 					});
 				});
@@ -177,6 +177,32 @@ namespace President.App.MainStates
 			LockExtensions.Unlock(panel);
 			
 			SafeInvokeExtensions.SafeInvoke(callback);
+		}
+
+		/// <summary>
+		/// Locks the panel until UnlockPanel.
+		/// </summary>
+		protected void WithPanelLock(PanelBase panel)
+		{
+			LockExtensions.Lock(panel);
+		}
+
+		protected void UnlockPanel(PanelBase panel)
+		{
+			LockExtensions.Unlock(panel);
+		}
+
+		/// <summary>
+		/// Holds the locker while this state runs, or until UnlockController.
+		/// </summary>
+		protected void WithControllerLock(Locker locker)
+		{
+			LockerListExtensions.Lock(lockerControllers, locker);
+		}
+
+		protected void UnlockController(Locker locker)
+		{
+			LockerListExtensions.Unlock(lockerControllers, locker);
 		}
 
 		protected void WaitForInstructionsComplete(Action callback)
