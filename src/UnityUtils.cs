@@ -350,6 +350,8 @@ public static class UnityUtils
         }
     }
 
+    public static T Instantiate<T>(T prefab) where T : UnityEngine.Object => Instantiate<T>((UnityEngine.Object)prefab);
+
     public static T Instantiate<T>(UnityEngine.Object prefab) where T : UnityEngine.Object
     {
         if (prefab is GameObject)

@@ -126,12 +126,12 @@ namespace President.Batchings
 		void Rebuild(Layer layer)
 		{
 			layer.dirty = false;
-			var vertexCount = layer.instances.Sum(x => x.GetVerticesCount());
+			var vertexCount = layer.instances.Select(x => x.GetVerticesCount()).Sum();
 			var vertices = new Vector3[vertexCount];
 			var uv = new Vector2[vertexCount];
 			var uv2 = new Vector2[vertexCount];
 			var colors = new Color[vertexCount];
-			var triangles = new List<int>(layer.instances.Sum(x => x.GetTrianglesCount()));
+			var triangles = new List<int>(layer.instances.Select(x => x.GetTrianglesCount()).Sum());
 			var worldToLocal = layer.gameObject.transform.worldToLocalMatrix;
 			var offset = 0;
 			foreach (var instance in layer.instances)

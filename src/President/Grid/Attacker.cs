@@ -1,5 +1,4 @@
 using President.Attackers;
-using President.Attackers.Ability;
 using President.Models;
 using President.Models.Defs;
 using System;

@@ -3,6 +3,7 @@ namespace President.Grid
     using President.Models;
     using System.Collections;
     using System;
+    using TimeProvider = President.TimeProvider;
     using UnityEngine;
 
     public class AttackerAppear : AttackerState

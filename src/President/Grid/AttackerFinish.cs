@@ -2,6 +2,7 @@ namespace President.Grid
 {
     using System.Collections;
     using System;
+    using TimeProvider = President.TimeProvider;
     using UnityEngine;
 
     public class AttackerFinish : AttackerState

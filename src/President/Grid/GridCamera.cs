@@ -7,8 +7,6 @@ namespace President.Grid
     using President.Models;
     using President.Tweening;
     using President.Models.Defs;
-    using President.Utils;
-    using President.RenderingRelated;
 
     /// <summary>
     /// Orthographic city camera. zoomValue is the orthographic size itself, and the camera position

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using President.Models;
-using President.Systems;
 
 namespace President.Grid
 {
