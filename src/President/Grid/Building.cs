@@ -8,6 +8,18 @@ using System.Linq;
 using Core;
 using President.Models;
 using President.Models.Defs;
+using CompleteExtensions = A.FinishBuildingExtensions;
+using CollectExtensions = A.CollectExtensions;
+using PromoteCompleteExtensions = A.FinishPromotionBuildingActionExtensions;
+using PromoteCompleteNowExtensions = A.FinishPromotionBuildingNowActionExtensions;
+using CompleteNowExtensions = A.FinishBuildingNowExtensions;
+using FasterCompleteExtensions = A.FasterBuildingCompleteExtensions;
+using FasterCoinExtensions = A.FasterCoinExtensions;
+using FasterActiveSkillExtensions = A.FasterActiveSkillExtensions;
+using FasterProductExtensions = A.FasterProductExtensions;
+using FasterCollectItemExtensions = A.FasterCollectItemExtensions;
+using ReleaseExtensions = A.ReleaseObjectActionExtensions;
+using ReleaseWithGoldExtensions = A.ReleaseObjectWithGoldActionExtensions;
 
 namespace President.Grid {
 	/// <summary>
@@ -315,8 +327,8 @@ namespace President.Grid {
 			if(collider == null) {
 				return false;
 			}
-			// A collectable building whose collect status is CANNOT_COLLECT shows no balloon.
-			if(isCollectable && buildingModel.GetCollectStatus() == BuildingModel.CollectStatus.CANNOT_COLLECT) {
+			// A collectable building whose collect status is NONE shows no balloon.
+			if(isCollectable && buildingModel.GetCollectStatus() == BuildingModel.CollectStatus.NONE) {
 				return false;
 			}
 			return collider.enabled;
@@ -709,6 +721,27 @@ namespace President.Grid {
 			}
 		}
 
+		/// <summary>
+		/// The boosted buildings give their coin effect one after another, 0.1 s apart; the coin
+		/// figure is split evenly among them, the first taking what the division leaves over.
+		/// </summary>
+		static IEnumerator BoostAllEffect(int coin, List<Building> buildings) {
+			if(buildings.Count == 0) {
+				yield break;
+			}
+			var share = coin / buildings.Count;
+			for(int i = 0; i < buildings.Count; i++) {
+				var building = buildings[i];
+				var coinEffect = building ? building.GetComponent<CoinEffectController>() : null;
+				var rewardEffectController = building ? building.GetComponent<RewardEffectController>() : null;
+				if(coinEffect && rewardEffectController) {
+					rewardEffectController.ShotCoinEffect(true, 6, false);
+					coinEffect.RequestEffect(i == 0 ? coin - share * (buildings.Count - 1) : share);
+				}
+				yield return new WaitForSeconds(0.1f);
+			}
+		}
+
 		public void BoostActiveSkill() {
 			if(buildingModel.isBoostable){
 				PayableResult result = facade.currentUser.IsPayable(PriceModel.TimeBoostGold(buildingModel.activeSkillRemainings));
@@ -871,13 +904,13 @@ namespace President.Grid {
             if(m_effectRectPlane == null) {
             	m_effectRectPlane = ((GameObject)Instantiate(Resources.Load("Common/FieldRangeEffect"))).GetComponent<FieldRangeEffect>();
 			}
-			// A positive people value gives UP with the up colour, a negative one DOWN with the
-			// down colour, zero NONE with the neutral colour.
-			FieldRangeEffect.Type type = model.GetPeople() != 0 ? (model.GetPeople() >= 0 ? FieldRangeEffect.Type.UP : FieldRangeEffect.Type.DOWN) : FieldRangeEffect.Type.NONE;
+			// A positive people value gives GOOD with the up colour, a negative one BAD with the
+			// down colour, zero NEUTRAL with the neutral colour.
+			FieldRangeEffect.Type type = model.GetPeople() != 0 ? (model.GetPeople() >= 0 ? FieldRangeEffect.Type.GOOD : FieldRangeEffect.Type.BAD) : FieldRangeEffect.Type.NEUTRAL;
 			Color color = model.GetPeople() >= 0 ? (model.GetPeople() == 0 ? facade.buildingParameters.color.NeutralEffectColor : facade.buildingParameters.color.UpEffectColor) : facade.buildingParameters.color.DownEffectColor;
-			m_effectRectPlane.Setup(BuildingGeometryExtensions.GetEffectArea(m_model), color, type);
+			m_effectRectPlane.Setup((RectArea)BuildingGeometryExtensions.GetEffectArea(m_model), color, type);
 			// The rect uses both the effect area and the building's own area.
-			m_effectRectPlane.UpdateRect(BuildingGeometryExtensions.GetEffectArea(m_model), BuildingGeometryExtensions.GetArea(m_model));
+			m_effectRectPlane.UpdateRect((RectArea)BuildingGeometryExtensions.GetEffectArea(m_model), BuildingGeometryExtensions.GetArea(m_model));
         }
         
         /// <summary>

@@ -44,6 +44,27 @@ namespace President.Grid
 		}
 
 		/// <summary>
+		/// The building belongs to the logged-in user or to a member of the same team.
+		/// </summary>
+		public bool isMineOrTeams
+		{
+			get { return facade.loginUser.IsSameUserOrTeam(buildingModel.user); }
+		}
+
+		/// <summary>
+		/// The building belongs to the logged-in user, or to the same team when its definition is
+		/// shared.
+		/// </summary>
+		public bool isMineOrTeamsShared
+		{
+			get
+			{
+				var user = facade.loginUser;
+				return buildingModel.user.IsSameUser(user) || (buildingModel.user.IsSameUserOrTeam(user) && buildingModel.def.shared);
+			}
+		}
+
+		/// <summary>
 		/// The frame of the last event handed to this handler.
 		/// </summary>
 		public int dispatchedAt { get; set; }

@@ -61,10 +61,10 @@ namespace President.Grid
             {
                 var transmitting = model.temporaryTransmitElectricity;
             m_electricity.Set(
-                   transmitting.ul,
-                   transmitting.ur,
-                   transmitting.bl,
-                   transmitting.br);
+                   transmitting.UpperLeft,
+                   transmitting.UpperRight,
+                   transmitting.BottomLeft,
+                   transmitting.BottomRight);
             }
         }
 
@@ -74,10 +74,10 @@ namespace President.Grid
             {
                 var transmitting = model.temporaryTransmitWater;
             m_water.Set(
-                transmitting.ul,
-                transmitting.ur,
-                transmitting.bl,
-                transmitting.br);
+                transmitting.UpperLeft,
+                transmitting.UpperRight,
+                transmitting.BottomLeft,
+                transmitting.BottomRight);
             }
         }
 

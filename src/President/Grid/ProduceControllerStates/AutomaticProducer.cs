@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Linq;
 using President.Models;
+using President.Models.Defs;
 using Message;
 using Core;
 
@@ -74,8 +75,8 @@ namespace President.Grid.ProduceControllerStates
 					// Animation and sound play only when the status changes, not on every
 					// one-second tick.
 					if( value != preValue ) {
-						controller.manager.building.GetComponent<BuildingAnimationPlayer>().PlayStoreItemAnimation();
-						controller.manager.building.GetComponent<SoundController>().PlayStoreItemSound();
+						controller.building.GetComponent<BuildingAnimationPlayer>().PlayStoreItemAnimation();
+						controller.building.GetComponent<SoundController>().PlayStoreItemSound();
 						SetItemIconBase( value );
 					}
 					preValue = value;

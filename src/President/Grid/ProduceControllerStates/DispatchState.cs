@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Linq;
 using President.Models;
+using President.Models.Defs;
 
 namespace President.Grid.ProduceControllerStates
 {

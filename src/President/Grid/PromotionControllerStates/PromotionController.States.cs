@@ -223,7 +223,7 @@ namespace President.Grid.PromotionControllerStates
 			// The button is hidden before the request so it cannot be sent twice. If the request
 			// fails while this state is still active, the machine returns to WaitingState.
 			controller.HideButton();
-			ScheduleOnFail(Core.iu.PromoteComplete(Session.current.user, model),
+			ScheduleOnFail(A.FinishPromotionBuildingActionExtensions.PromoteComplete(Session.current.user, model),
 				HandleFail);
 		}
 
@@ -308,7 +308,7 @@ namespace President.Grid.PromotionControllerStates
 			return
 				context.executable &&
 				m_user.IsPayable(context.promotion) &&
-				context.promotion.level <= m_user.level;
+				!(context.promotion.level > m_user.level);
 		}
 
 		protected override void Foward()
