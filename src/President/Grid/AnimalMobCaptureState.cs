@@ -53,7 +53,7 @@ namespace President.Grid {
             var scrPos = mob.transform.position;
             Singleton<SoundManager>.Current.PlaySE("035_e_rareitem_drop");
 
-            Singleton<ExpStarController>.Current.AddNormalProduceStar(scrPos, 1, reward.item.id, overwriteTo:true, variable:true, isFull: isFull, changeEffect: true);
+            Singleton<ExpStarController>.Current.AddNormalProduceStar(scrPos, 1, reward.item.id, isFull: isFull);
             Singleton<CollectCoinEffect>.Current.ShotItem(scrPos, new ItemModel(reward.item, (int)reward.value));
 
             // The position is read before this, so the effects start where the mob stood.

@@ -1,3 +1,4 @@
+using Core;
 using President.Attackers;
 using President.Models;
 using President.Models.Defs;
@@ -178,7 +179,7 @@ namespace President.Grid
             m_model = attacker;
             m_model.OnEvent += this.HandleEvent;
             var location = AssetLocation.PrefabBundle("MapCharacter", def.filePath);
-            assetRequester = new AssetRequester(RequestOptions.NoCache);
+            assetRequester = new AssetRequester(0);
             assetRequester.OnUpdateHolder += holder =>
             {
                 if (holder.asset == null)
@@ -235,13 +236,13 @@ namespace President.Grid
 
         public void Appear()
         {
-            this.TryEnter<AttackerAppear>();
+            this.State().TryEnter<AttackerAppear>();
         }
 
         public void Hold(Vector2 pos)
         {
             currentGridPos = pos;
-            this.TryEnter<AttackerHold>();
+            this.State().TryEnter<AttackerHold>();
         }
 
         private void UpdateHpBar()
@@ -322,20 +323,20 @@ namespace President.Grid
                 Remove();
                 break;
             case AttackerModel.EventType.CHANGE_TARGET:
-                this.TryEnter<AttackerIdle>();
+                this.State().TryEnter<AttackerIdle>();
                 break;
             case AttackerModel.EventType.CHANGE_TARGET_DEFENDER:
-                this.TryEnter<AttackerMoveToDefender>();
+                this.State().TryEnter<AttackerMoveToDefender>();
                 break;
             case AttackerModel.EventType.CHANGE_PATH:
-                this.TryEnter<AttackerMove>();
+                this.State().TryEnter<AttackerMove>();
                 break;
             case AttackerModel.EventType.REACH_TARGET:
-                this.TryEnter<AttackerAttack>();
+                this.State().TryEnter<AttackerAttack>();
                 break;
             // Attacks on defenders pass no buildings, so no per-building effect is shown.
             case AttackerModel.EventType.ATTACK_DEFENDER:
-                this.TryEnter<AttackerAttack>();
+                this.State().TryEnter<AttackerAttack>();
                 PlayAttackEffect(false);
                 break;
             case AttackerModel.EventType.ATTACK:

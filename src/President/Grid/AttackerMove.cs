@@ -1,5 +1,6 @@
 using UnityEngine;
 using President.Attackers;
+using President.Models;
 using System;
 
 namespace President.Grid

@@ -6,6 +6,7 @@ using President.Models;
 using President.Tweening;
 using UnityEngine;
 using Methods = President.Tweening.Methods;
+using ColorProviderExtensions = President.Grid.IColorProviderExtensions;
 
 namespace President.Grid
 {
@@ -13,6 +14,8 @@ namespace President.Grid
     public class BackBuildingViewController
         : BuildingHandler, ICollisionIgnorer, IColorProvider
     {
+        static readonly Logger logger = new Logger("ingame.grid.back_building_view");
+
         /// <summary>
         /// Renderers with this tag stay visible while the building is hidden.
         /// </summary>

@@ -22,6 +22,24 @@ namespace President.Grid
 			this.unpack = unpack;
 		}
 
+		/// <summary>
+		/// The city's own (pooled) buildings unload their sprites while off screen; temporary ones
+		/// keep them.
+		/// </summary>
+		public bool unload
+		{
+			get { return !temporary; }
+		}
+
+		/// <summary>
+		/// The city's own buildings draw their sprites through the batching manager; temporary
+		/// ones draw their own meshes.
+		/// </summary>
+		public bool batched
+		{
+			get { return !temporary; }
+		}
+
 		/// <summary>Buildings of the city.</summary>
 		public static readonly BuildingConfig Normal = new BuildingConfig(false, false, true, false);
 

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using President.Models;
 using President.Models.Defs;
+using FilterExtensions = Core.FilterExtensions;
 
 namespace President.Grid
 {

@@ -15,7 +15,7 @@ namespace President.Grid {
 		public static RandomMovement StartBuilding<T>(BuildingModel model) where T : class, IMobPath, new()
 		{
 			var pos = model.pos;
-			var lpos = Config.instance.ToVector(Session.current.layerInfo.GetLayer(model));
+			var lpos = model.GetLayer().ToVector();
 			var movement = new RandomMovement();
 			var buildingPath = new T();
 			buildingPath.Initialize(lpos + (Vector3)pos);
@@ -32,17 +32,17 @@ namespace President.Grid {
 		public static RandomMovement StartNearWater<T>(BuildingModel model) where T : class, IMobPath, new()
 		{
 			var ginfo = model.parent.groundInfo;
-			var rect = Config.instance.GetArea(model);
+			var rect = model.GetArea();
 			// If no neighbouring cell is river, pos is the default value and the walker starts
 			// there.
-			var pos = rect.GetNeighboringPositions().FirstOrDefault(pp => Config.instance.GetAt(ginfo, pp) == GroundType.RIVER);
+			var pos = rect.GetNeighboringPositions().FirstOrDefault(pp => ginfo.GetAt(pp) == GroundType.RIVER);
 			var path = new T();
 			path.Initialize(pos);
 			// Unlike StartBuilding, an empty NearPath is not checked here before GetAngle is
 			// called on the result.
 			var p = path.NearPath().Choose();
 			var angle = p.GetAngle(path);
-			var lpos = Config.instance.ToVector(Session.current.layerInfo.GetLayer(model));
+			var lpos = model.GetLayer().ToVector();
 			var movement = new RandomMovement();
 			return movement.Initialize(path.GetPosition() + lpos, p, lpos, angle) ? movement : null;
 		}
@@ -59,7 +59,7 @@ namespace President.Grid {
 			bpath.Initialize(b.pos);
 			var p = bpath.NearPath().Choose();
 			var angle = p.GetAngle(bpath);
-			var lpos = Config.instance.ToVector(Session.current.layerInfo.GetLayer(model));
+			var lpos = model.GetLayer().ToVector();
 			var movement = new RandomMovement();
 			return movement.Initialize(bpath.GetPosition() + lpos, p, lpos, angle) ? movement : null;
 		}
@@ -79,20 +79,20 @@ namespace President.Grid {
 			var start = isRandom ? np.Choose() : np.First();
 			// Picks the cell of the road's area whose neighbour is this building, so the walker
 			// starts on the edge facing it.
-			var pp = Config.instance.GetArea(start).GetNeighborings().FirstOrDefault(f => start.parent.GetAt(f) == model);
+			var pp = start.GetArea().GetNeighborings().FirstOrDefault(f => start.parent.GetAt(f) == model);
 			var wpath = new RoadWalkPath();
-			var lpos = Config.instance.ToVector(Session.current.layerInfo.GetLayer(model));
+			var lpos = model.GetLayer().ToVector();
 			wpath.Initialize(pp.ToVector3() + lpos);
 			var startPath = wpath.NearPath().FirstOrDefault();
 			return startPath;
 		}
 		public static StayMovement StayBuildingForHuman(BuildingModel model)
 		{
-			var rect = Config.instance.GetArea(model);
+			var rect = model.GetArea();
 			// Shifts the standing point along z by half the building depth times 50, e.g. a
 			// shape.y of 2 gives -50.
 			var len = new Vector3(0, 0, -model.shape.y / 2.0f * 50);
-            var lpos = Config.instance.ToVector(GridLayer.BUILDING) + len;
+            var lpos = GridLayer.BUILDING.ToVector() + len;
 			// Unrotated buildings face the bottom side, so the walker stands mid-left facing 180;
 			// rotated ones face right at 90.
 			if (!model.rotation) {
@@ -119,7 +119,7 @@ namespace President.Grid {
 			// stacking.
 			var pos = building.pos + new Vector2(UnityEngine.Random.Range(-0.5f, 0.5f), UnityEngine.Random.Range(-0.5f, 0.5f));
 			var wpos = GridFacade.GridToWorld(new Vector3(pos.x, pos.y, 0));
-			return new StayMovement(wpos, Config.instance.ToVector(GridLayer.BUILDING), 0);
+			return new StayMovement(wpos, GridLayer.BUILDING.ToVector(), 0);
 		}
 
 		public static RandomMovement StartNearRoadForHuman(BuildingModel model)
@@ -128,7 +128,7 @@ namespace President.Grid {
 			if (startPath == null) {
 				return null;
 			}
-			var lpos = Config.instance.ToVector(Session.current.layerInfo.GetLayer(model));
+			var lpos = model.GetLayer().ToVector();
 
 			// The walker starts at the road point and then moves toward its first neighbour, so
 			// the angle is measured from startPath to np.
@@ -146,7 +146,7 @@ namespace President.Grid {
 		public static FreePointMovement StartFromRandomPointForAnimal()
 		{
 			var pos = SingletonBehaviour<GridFacade>.Instance.GetPlacablePositionForAnimal(false);
-			var offset = Config.instance.ToVector(GridLayer.BUILDING);
+			var offset = GridLayer.BUILDING.ToVector();
 			var movement = new FreePointMovement();
 			movement.Initialize(pos, offset, inWater: false);
 			return movement;
@@ -155,7 +155,7 @@ namespace President.Grid {
 		public static FreePointMovement StartFromRandomPointForFish()
 		{
 			var pos = SingletonBehaviour<GridFacade>.Instance.GetPlacablePositionForAnimal(true);
-			var offset = Config.instance.ToVector(GridLayer.BUILDING);
+			var offset = GridLayer.BUILDING.ToVector();
 			var movement = new FreePointMovement();
 			movement.Initialize(pos, offset, inWater: true);
 			return movement;
@@ -245,7 +245,7 @@ namespace President.Grid {
 				}
 			}
 
-			var offsetPos = Config.instance.ToVector(GridLayer.BUILDING);
+			var offsetPos = GridLayer.BUILDING.ToVector();
 			var movement = new PathMovement();
 			return movement.Initialize(paths, offsetPos) ? movement : null;
 		} 
@@ -257,7 +257,7 @@ namespace President.Grid {
 				return null;
 			}
 			var phase = new List<IMobPath>() {path, leavePath};
-			var offsetPos = Config.instance.ToVector(GridLayer.BUILDING);
+			var offsetPos = GridLayer.BUILDING.ToVector();
 			var movement = new PathMovement();
 			return movement.Initialize(phase, pos, angle, offsetPos) ? movement : null;
 		}

@@ -7,6 +7,7 @@ namespace President.Grid
     using President.Models;
     using President.Models.Defs;
     using President.Tweening;
+    using EventHandler = Core.SafeInvokeExtensions;
 
     /// <summary>
     /// Plays the hunt character's on-map animation in response to HuntingModel events and reports

@@ -14,6 +14,8 @@ namespace President.Grid
 {
 	public class SpriteController : BuildingHandler, IHasStateHolder, IColorProvider
 	{
+		static readonly Logger logger = new Logger("ingame.grid.sprite_controller");
+
 		public static readonly bool UsePacker = true;
 		public static readonly bool UseBatcher = true;
 		public static readonly bool DisableUnloading = true;

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using President.Models;
+using GridConventions = President.Grid.IColorProviderExtensions;
 
 namespace President.Grid {
 public class TemporaryBuildingOwnerColorController : BuildingHandler, IColorProvider

@@ -4,6 +4,7 @@ using System.Collections;
 
 using President.Models;
 using President.Models.Defs;
+using GridConventions = President.Grid.IColorProviderExtensions;
 
 
 namespace President.Grid {
