@@ -16,6 +16,7 @@ namespace President
         private static Logger logger = new Logger("assets");
 
         protected AssetBundle m_bundle;
+        public AssetBundle assetBundle { get { return m_bundle; } }
         private bool m_autoRelease; // 다 쓰면 번들은 자동으로 release.
         private bool m_dontCleanup;
         private bool m_unloadUnusedAssets;

@@ -261,7 +261,7 @@ namespace President.Grid
         public void Remove()
         {
             m_model.OnEvent -= this.HandleEvent;
-            this.TryEnter((AttackerFinish s) => s.SetDelay(model.delay));
+            this.State().Enter<AttackerFinish>(s => s.SetDelay(model.delay));
         }
 
         /// <summary>

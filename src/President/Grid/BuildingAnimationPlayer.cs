@@ -48,6 +48,14 @@ namespace President.Grid
 		}
 
 		/// <summary>
+		/// A small bounce when the building's stored items reach a new level.
+		/// </summary>
+		public void PlayStoreItemAnimation()
+		{
+			StartCoroutine(Squash(0.2f, 0.05f));
+		}
+
+		/// <summary>
 		/// Scales the building by 1 + amount * sin(pi t / duration), back to its own scale at the end.
 		/// </summary>
 		IEnumerator Squash(float duration, float amount)

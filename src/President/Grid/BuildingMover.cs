@@ -47,7 +47,7 @@ namespace President.Grid
 			get {
 				return facade.IsPlacable(
 					RectArea.Combine(
-						GenerateUpdate().Select(x => x.second.GetArea()))
+						GenerateUpdate().Select(x => Core.BuildingGeometryExtensions.GetArea(x.second)))
 						, GenerateUpdate().Select(x => x.first).Cast<IBuildingModel>()
 					, false, false, false
 				);
@@ -348,7 +348,7 @@ namespace President.Grid
 		{
 			yield return new CTuple<BuildingModel, TemporaryBuildingModel>(m_building.buildingModel, m_model);
 			foreach(var material in m_materials) {
-				yield return new CTuple<BuildingModel, TemporaryBuildingModel>(material.model as BuildingModel, material.model);
+				yield return new CTuple<BuildingModel, TemporaryBuildingModel>(material.source, material.model);
 			}
 		}
 
@@ -371,7 +371,7 @@ namespace President.Grid
 			// and then the material itself is turned.
 			foreach(BuildingMaterial x in m_materials) {
 				Vector2 baseVec = (x.model.pos - m_model.pos);
-				x.model.pos = m_model.pos + VectorRotator.Rotate(baseVec, true);
+				x.model.pos = m_model.pos + baseVec.Rotate(true);
 				x.model.Rotate();
 			}
 			m_model.Rotate();
@@ -470,9 +470,9 @@ namespace President.Grid
 		protected virtual void ShowUI()
 		{
 			GameUI.Instance.ConstructButton.Show(!m_temporaryBuilding.model.isRoad, 
-				enableCompleteNow: false, 
-				enableAttept: false,
-				enableStop: false);
+				false, 
+				false,
+				false);
 		}
 		
 		protected virtual void HideUI()

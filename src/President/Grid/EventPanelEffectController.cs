@@ -562,7 +562,7 @@ namespace President.Grid
                     expandSize = bombPanel.expandSize;
                 }
 
-                var area = Models.AreaExtentions.GetArea(mainBuilding).GetExpandedArea(expandSize);
+                var area = Models.IBuildingModelExtensions.GetArea(mainBuilding).GetExpandedArea(expandSize);
 
                 FieldRangeEffect fieldRangeEffect = ((GameObject)Instantiate(Resources.Load("Common/FieldRangeEffect"))).GetComponent<FieldRangeEffect>();
                 fieldRangeEffect.transform.parent = GridFacade.Instance.transform;
@@ -571,7 +571,7 @@ namespace President.Grid
                 fieldRangeEffect.transform.localScale = Vector3.one;
 
                 fieldRangeEffect.Setup(area, Color.red, FieldRangeEffect.Type.BAD);
-                fieldRangeEffect.ColorTo(1.0f, Color.white);
+                fieldRangeEffect.ColorTo(1.0f, Color.white, null);
 
                 gridCamera.Shake(0.5f);
                 break;

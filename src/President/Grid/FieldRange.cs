@@ -50,8 +50,9 @@ namespace President.Grid
         {
             get
             {
-                // With no model it sits on the Piece layer. With a model it sits on Land.
-                return this.m_model == null  ? GridLayer.Piece : GridLayer.Land;
+                // With no model (an effect's range) it sits on GROUND_EFFECT_2. With a model it sits on
+                // GROUND_EFFECT.
+                return this.m_model == null  ? GridLayer.GROUND_EFFECT_2 : GridLayer.GROUND_EFFECT;
             }
         }
 

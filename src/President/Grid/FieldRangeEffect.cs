@@ -86,9 +86,9 @@ namespace President.Grid
             if (type == Type.NEUTRAL)
                 m_effect = null;
             else if (type == Type.BAD)
-                m_effect = Singleton<PrefabCache>.Instance.Acquire(fieldDownEffect);
+                m_effect = (GameObject)Singleton<PrefabCache>.Instance.Acquire(fieldDownEffect);
             else
-                m_effect = Singleton<PrefabCache>.Instance.Acquire(fieldUpEffect);
+                m_effect = (GameObject)Singleton<PrefabCache>.Instance.Acquire(fieldUpEffect);
 
             if (m_effect != null)
                 m_effect.transform.parent = transform;

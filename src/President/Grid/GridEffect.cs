@@ -29,9 +29,9 @@ namespace President.Grid
         public void Set(Vector2 pos, GridEffect.Rotation rot)
         {
             
-            // AreaEdgeEffect sits at the GROUND2 layer offset; every other effect uses the
-            // BUILDINGS layer.
-            Vector3 localPosition = GridFacade.GridToLocal(pos) + (!(this is AreaEdgeEffect) ? GridLayerExtensions.ToVector(GridLayer.BUILDINGS) : GridLayerExtensions.ToVector(GridLayer.GROUND2));
+            // AreaEdgeEffect sits at the GROUND_EFFECT_2 layer offset; every other effect uses the
+            // BUILDING layer.
+            Vector3 localPosition = GridFacade.GridToLocal(pos) + (!(this is AreaEdgeEffect) ? GridLayerExtensions.ToVector(GridLayer.BUILDING) : GridLayerExtensions.ToVector(GridLayer.GROUND_EFFECT_2));
 
             transform.localPosition = localPosition;
             // Scale is reset to one on every Set.

@@ -4,6 +4,7 @@ namespace President.Grid
 {
     using President.Models;
     using static President.Models.Items;
+    using EventType = President.Models.Items.EventType;
 
     public class ItemOverflowController : ItemEventHandler
     {

@@ -5,6 +5,7 @@ using System.Linq;
 using President.Models;
 using President.Models.Defs;
 using President.ViewModels;
+using President.Tweening;
 
 namespace President.Grid
 {
@@ -184,7 +185,7 @@ namespace President.Grid
             // This runs when the requester gets a holder; a holder that is not an
             // AssetBundleHolder counts as a failed load.
             this.assetRequester.OnUpdateHolder += holder => {
-                var bundle = this.assetRequester.holder as AssetBundleHolder;
+                var bundle = this.assetRequester.holder as SingleAssetBundleHolder;
                 if (bundle == null) {
                     Logger.Error("Bundle is null : " + def.fileName );
                     if(onComplete != null) {
@@ -214,7 +215,7 @@ namespace President.Grid
             var assetLocation = AssetLocation.PrefabBundle("MapCharacter", mobdef.fileName);
             this.assetRequester = new AssetRequester(0);
             this.assetRequester.OnUpdateHolder += holder => {
-                var bundle = this.assetRequester.holder as AssetBundleHolder;
+                var bundle = this.assetRequester.holder as SingleAssetBundleHolder;
                 if (bundle == null) {
                     Logger.Error("Bundle is null : " + mobdef.fileName );
                     if(onComplete != null) {

@@ -57,6 +57,15 @@ namespace President.Grid
                 -100f);
         }
 
+        /// <summary>
+        /// Destroys the given effect once the delay has passed.
+        /// </summary>
+        System.Collections.IEnumerator _Destroy(UnityEngine.Object target, float delay)
+        {
+            yield return new WaitForSeconds(delay);
+            Destroy(target);
+        }
+
         public void ShotDevelopmentPoint(int numEffects)
         {
             Singleton<ExpStarController>.Instance.AddDevelopmentPoint(this.transform.position, numEffects);

@@ -154,7 +154,7 @@ namespace President.Grid
 			}
 
 			Vector3 position = GetPosition(pos);
-			transform.position = GridFacade.GridToWorld(position) + A.ge.ToVector(GridLayer.BUILDING);
+			transform.position = GridFacade.GridToWorld(position) + GridLayer.BUILDING.ToVector();
 
 			Vector2 pos2 = new Vector2(position.x, position.y);
 

@@ -5,6 +5,8 @@ using System.Collections;
 using President.Models;
 using President.Models.Defs;
 using GridConventions = President.Grid.IColorProviderExtensions;
+using HappeningActions = A.CompleteHappeningExtensions;
+using HappeningRequests = President.Models.SendHappeningActionExtensions;
 
 
 namespace President.Grid {

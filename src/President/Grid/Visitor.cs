@@ -75,7 +75,7 @@ public partial class Visitor : MonoBehaviour, ITapHandler
 	{
 		return System.Linq.Enumerable.Select(this.m_assetRequester, delegate(AssetRequester req)
 		{
-			return req.currentHolder;
+			return req.holder;
 		});
 	}
 	public void SetActiveNameText(bool flag)
@@ -271,8 +271,8 @@ public partial class Visitor : MonoBehaviour, ITapHandler
 		mob.transform.parent = transform;
 		mob.Initialize(def, null, null, 0, delegate(bool init)
 			{
-				RoadDrivePath roadDrivePath = new Helpers.RoadDrivePath(this.transform.position, RoadDrivePath.RoadwayPoint.BOTTOMRIGHT);
-				RoadDrivePath roadDrivePath2 = new Helpers.RoadDrivePath(this.transform.position, RoadDrivePath.RoadwayPoint.BOTTOMLEFT);
+				RoadDrivePath roadDrivePath = new RoadDrivePath(this.transform.position, RoadDrivePath.RoadwayPoint.BOTTOMRIGHT);
+				RoadDrivePath roadDrivePath2 = new RoadDrivePath(this.transform.position, RoadDrivePath.RoadwayPoint.BOTTOMLEFT);
 				// Midpoint of the two roadway corners, then moved 100 along -z.
 				Vector3 vector = (roadDrivePath.GetPosition() + roadDrivePath2.GetPosition()) / 2f;
 				vector.z -= 100f;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using President.Models;
 
 namespace President.Grid
@@ -113,6 +114,26 @@ namespace President.Grid
 			} else {
 				manager.currentBuildingModel = manager.targetBuildingModel;
 				manager.stateManager.Enter<VisitorIdle>();
+			}
+		}
+
+		/// <summary>
+		/// Lands on a random road or bridge of the visited city, waiting a frame at a time until
+		/// the city has one; that road becomes the visitor's current building.
+		/// </summary>
+		private IEnumerator GetTargetRoadPosition(Action<Vector3> onFound)
+		{
+			while (true)
+			{
+				var roads = Session.current.self.buildings.Where(x => x.isRoad || x.isBridge).ToArray();
+				if (roads.Length > 0)
+				{
+					var road = roads[UnityEngine.Random.Range(0, roads.Length)];
+					manager.currentBuildingModel = road;
+					onFound(CreateRandomMovement.GetRoadPath(road).GetPosition());
+					yield break;
+				}
+				yield return null;
 			}
 		}
 
