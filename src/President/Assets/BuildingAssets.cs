@@ -28,6 +28,7 @@ namespace President.Assets
 	public class BuildingMaterialAsset : ScriptableObject
 	{
 		public Material material;
+		public Texture2D texture;
 	}
 }
 

@@ -11,6 +11,7 @@ using President.Models.Skills;
 using President.Grid;
 using President.App;
 using President.Tutorial;
+using MainStates = President.App.MainStates;
 using Action = System.Action;
 using Random = UnityEngine.Random;
 
@@ -431,10 +432,10 @@ namespace President.Grid
         Dictionary<AssetLocation, BuildingSpriteHolder> m_holdersForVisit = new Dictionary<AssetLocation, BuildingSpriteHolder>();
         IEnumerator InitBuildings()
         {
-            // OrderBy is stable and sorts 0 before 1, so BuildingMasterDef buildings are created
-            // after all others. Other buildings keep their original order. One building is created
-            // per frame.
-            var evts = session.buildings.GetTail().OrderBy(b => b.def is BuildingMasterDef ? 1 : 0);
+            // OrderBy is stable and sorts 0 before 1, so head (master) buildings are created after
+            // all others. Other buildings keep their original order. One building is created per
+            // frame.
+            var evts = session.buildings.OrderBy(b => b.def.type.isHead ? 1 : 0);
             foreach (var evt in evts)
             {
                 AddBuilding(CreateBuilding(evt, BuildingConfig.GetNormal(evt)));
@@ -641,7 +642,7 @@ namespace President.Grid
         {
             iTween.StopByName( gameObject, "BGMono" );
             OnUpdateBGMono( 0 );
-            Core.BuildingModifyExtensions.Modify( currentUser, updates, price );
+            A.BuildingUpdateExtensions.Modify( currentUser, updates, price );
             foreach ( var update in updates ) {
                 if ( update.first.hunting != null ) {
                     Core.HuntUpdateExtensions.HuntUpdate( currentUser, update.first.hunting, update.first );
@@ -662,7 +663,7 @@ namespace President.Grid
             if ( placable ) {
                 iTween.StopByName( gameObject, "BGMono" );
                 OnUpdateBGMono( 0 );
-                Core.BuildingModifyExtensions.Modify( currentUser, target, pos, rotate, price);
+                A.BuildingUpdateExtensions.Modify( currentUser, target, pos, rotate, price);
                 if ( target.hunting != null ) {
                     Core.HuntUpdateExtensions.HuntUpdate( currentUser, target.hunting, target );
                 }
@@ -1200,7 +1201,7 @@ namespace President.Grid
             if ( !session.self.area.def.maxSize.Contains( gridPos ) ) return false;
             var buildings = session.buildings;
             var building = buildings.GetAt( gridPos );
-            bool isRiver = buildings.groundInfo != null && buildings.groundInfo.GetAt( gridPos ) == GroundType.RIVER;
+            bool isRiver = buildings.groundInfo != null && President.Models.IGroundInformationProviderExtensions.GetAt( buildings.groundInfo, gridPos ) == GroundType.RIVER;
             bool isNotBuilding = building == null;
             bool isRoad = building != null && (building.IsRoad() || building.isBridge);
             // In water: only a free river tile counts.

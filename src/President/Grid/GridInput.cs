@@ -8,6 +8,7 @@ namespace President.Grid {
 	using President.App;
 	using President.Models;
 	using President.Tweening;
+	using MainStates = President.App.MainStates;
 
 	public class GridInput : SingletonBehaviour<GridInput>, IFramerateRequester, ILockable {
 		private static Logger logger = new Logger("president.grid.grid_input");
@@ -94,7 +95,7 @@ namespace President.Grid {
 
 		public bool selected { get { return selectedBuilding != null || selectedField != null; } }
 
-		public UnityEngine.Touch[] lastTouches { get; private set; }
+		public President.Touch[] lastTouches { get; private set; }
 		public Vector3 lastTouchWorld { get; private set; }
 
 		private RaycastHit[] m_hits;

@@ -35,11 +35,11 @@ namespace President.Grid
         protected virtual void SetupInputMode()
         {
             gridInput.SetMode(
-                multiselect:false,
-                scroll:false,
-                pinch:false,
-                move:false,
-                rotate:false);
+                false,
+                false,
+                false,
+                false,
+                false);
         }
 
         /// <summary>

@@ -274,6 +274,7 @@ namespace President.Models
             EFFECT_EVENT_PANEL,
             SET_HUNT,
             PVP_SKILL_EVENT,
+            PVP_KILL_EVENT,
         }
 
         public class Event

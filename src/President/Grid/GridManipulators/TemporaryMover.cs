@@ -1,4 +1,5 @@
 using UnityEngine;
+using President.Models;
 
 namespace President.Grid.GridManipulators
 {
