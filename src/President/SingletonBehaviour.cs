@@ -21,5 +21,7 @@ namespace President
 				return s_instance;
 			}
 		}
+
+		public static bool hasInstance { get { return Instance != null; } }
 	}
 }

@@ -299,6 +299,8 @@ namespace President.Models
             private set { s_current = value; }
         }
 
+        public string locale { get { return Native.GetSystemLocale(); } }
+
         public int key = new System.Random().Next();
         public int actionCount;
 

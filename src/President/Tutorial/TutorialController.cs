@@ -195,7 +195,7 @@ namespace President.Tutorial
 			{
 				// The language pack loads once, before the first instruction set; Say and
 				// ResolveMessage read it afterwards.
-				yield return Models.SerializeAsync<Models.LangPack>(x => m_currentLangPack = x, Models.Session.current.locale);
+				m_currentLangPack = Models.SerializableAsset<Models.LangPack>.Get(Models.Session.current.locale);
 			}
 
 			// Stops without calling onComplete, so the caller is not told this request ended.

@@ -42,7 +42,7 @@ namespace President.Tutorial.Defs
 					// The id is removed before SceneFinish and the FINISH_SCENE event, so
 					// listeners no longer see the scene as executing.
 					user.executingScenes.Remove(scene.id);
-					DisposableSceneUtils.SceneFinish(user, scene);
+					CompleteSceneActionExtensions.SceneFinish(user, scene);
 					user.Emit(UserModel.EventType.FINISH_SCENE, scene);
 				}
 			}

@@ -41,7 +41,7 @@ namespace President.Tutorial.Defs
 					// Same order as the completed-building case: remove the id, finish the scene,
 					// then raise FINISH_SCENE.
 					user.executingScenes.Remove(scene.id);
-					DisposableSceneUtils.SceneFinish(user, scene);
+					CompleteSceneActionExtensions.SceneFinish(user, scene);
 					user.Emit(UserModel.EventType.FINISH_SCENE, scene);
 				}
 			}

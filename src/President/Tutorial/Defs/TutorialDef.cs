@@ -581,6 +581,38 @@ namespace President.Tutorial.Defs
         {
             yield return m_current;
         }
+
+        /// <summary>
+        /// Lays coin roads for the 'from' user, one a frame, from its road nearest to a road of the
+        /// 'to' user straight toward that road (along x first, then along y), until the two meet
+        /// or a square cannot be built on.
+        /// </summary>
+        System.Collections.IEnumerator Process(TutorialController controller)
+        {
+            var session = Session.current;
+            var fromUser = session.RetrieveUser(m_from.id);
+            var toUser = session.RetrieveUser(m_to.id);
+            var store = Def<StoreBuildingDef>.GetAll().FirstOrDefault(x => x.building.IsRoad() && x.GetRawPrice().isCoinPrice);
+            var nearest = (from a in session.buildings.roadsCounter[fromUser]
+                           from b in session.buildings.roadsCounter[toUser]
+                           orderby (a.pos - b.pos).sqrMagnitude
+                           select new { start = a.pos, goal = b.pos }).FirstOrDefault();
+            if (store == null || nearest == null)
+            {
+                yield break;
+            }
+            var pos = nearest.start;
+            while (true)
+            {
+                pos += (pos.x != nearest.goal.x) ? new Vector2(Mathf.Sign(nearest.goal.x - pos.x), 0) : new Vector2(0, Mathf.Sign(nearest.goal.y - pos.y));
+                if (pos == nearest.goal || !session.IsPlacable(fromUser, new RectArea(pos, store.building.shape), Enumerable.Empty<IBuildingModel>()))
+                {
+                    yield break;
+                }
+                UserActionExecutions.Execute(fromUser, new StartBuildingAction(PriceModel.Empty, store, (int)pos.x, (int)pos.y, false, true));
+                yield return null;
+            }
+        }
     }
 
     [SubClass(TutorialInstructionType.INVOKE_EVENT_PANEL)]

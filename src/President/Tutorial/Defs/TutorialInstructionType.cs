@@ -217,13 +217,13 @@ namespace President.Tutorial.Defs
             {
                 var cell = cenum.Current;
                 var model = cell.GetComponent<BindingContext>().viewModel as IBuildingStoreItem;
-                if (model.id == m_storeID)
+                if ((model as StoreBuildingDef).id == m_storeID)
                 {
                     break;
                 }
             }
             yield return 1;
-            input.isEnabled = false;
+            input.enabled = false;
             while (true)
             {
                 yield return 0;
