@@ -49,7 +49,7 @@ public class LanguageHelper
 
         if (span.Days > 0)
         {
-            if (President.Singleton<President.LanguageManager>.Instance.currentLanguage == President.Language.ja)
+            if (Singleton<President.LanguageManager>.Instance.currentLanguage == President.Language.ja)
             {
                 sb.AppendFormat("{0}日 ", span.Days);
             }
@@ -63,7 +63,7 @@ public class LanguageHelper
 
         if (span.Hours > 0)
         {
-            if (President.Singleton<President.LanguageManager>.Instance.currentLanguage == President.Language.ja)
+            if (Singleton<President.LanguageManager>.Instance.currentLanguage == President.Language.ja)
             {
                 sb.AppendFormat("{0}時間 ", span.Hours);
             }
@@ -77,7 +77,7 @@ public class LanguageHelper
 
         if (span.Minutes > 0 && count < num)
         {
-            if (President.Singleton<President.LanguageManager>.Instance.currentLanguage == President.Language.ja)
+            if (Singleton<President.LanguageManager>.Instance.currentLanguage == President.Language.ja)
             {
                 sb.AppendFormat("{0}分 ", span.Minutes);
             }
@@ -91,7 +91,7 @@ public class LanguageHelper
 
         if (span.Seconds > 0 && count < num)
         {
-            if (President.Singleton<President.LanguageManager>.Instance.currentLanguage == President.Language.ja)
+            if (Singleton<President.LanguageManager>.Instance.currentLanguage == President.Language.ja)
             {
                 sb.AppendFormat("{0}秒 ", span.Seconds);
             }
@@ -104,7 +104,7 @@ public class LanguageHelper
         }
 				
 		if(count == 0){
-            if (President.Singleton<President.LanguageManager>.Instance.currentLanguage == President.Language.ja)
+            if (Singleton<President.LanguageManager>.Instance.currentLanguage == President.Language.ja)
             {
                 sb.AppendFormat("0秒 ");
             }

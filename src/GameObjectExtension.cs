@@ -54,4 +54,11 @@ public static class GameObjectExtension {
 		}
 		return component;
 	}
+
+	/// <summary>
+	/// The component of the object, or null when the component itself is null or destroyed.
+	/// </summary>
+	public static T SafeGetComponent<T>(this Component component) where T : Component {
+		return component ? component.GetComponent<T>() : null;
+	}
 }

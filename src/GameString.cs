@@ -135,7 +135,7 @@ public class GameString : Singleton<GameString>
 
     public MessageData.LANGUAGE GetLanguage()
     {
-        switch (President.Singleton<LanguageManager>.I.currentLanguage)
+        switch (Singleton<LanguageManager>.I.currentLanguage)
         {
             case President.Language.ja:
                 return MessageData.LANGUAGE.JAPAN;
@@ -150,7 +150,7 @@ public class GameString : Singleton<GameString>
 
     public GameString.FontInfo GetFontInfomation()
     {
-        switch (President.Singleton<LanguageManager>.I.currentLanguage)
+        switch (Singleton<LanguageManager>.I.currentLanguage)
         {
             case President.Language.ja:
                 return Fonts[0];

@@ -136,7 +136,7 @@ public class PanelBase : MonoBehaviour, ILockable
         // Mouse state is read after touch and overrides it whenever a mouse button event occurs.
         if (Input.touchCount > 0)
         {
-            Touch touch = Input.GetTouch(0);
+            UnityEngine.Touch touch = Input.GetTouch(0);
             state = touch.phase;
             position = Input.GetTouch(0).position;
         }

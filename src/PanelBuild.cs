@@ -308,7 +308,7 @@ public class PanelBuild : Panel
 
 	IEnumerator BuildShowExchange(System.Action callback = null)
 	{
-		var purches = President.Singleton<PurchaseListManager>.I.purchaseList;
+		var purches = Singleton<PurchaseListManager>.I.purchaseList;
 		foreach (var purchas in purches)
 		{
 			AddPurchaseTab(purchas);
@@ -410,7 +410,7 @@ public class PanelBuild : Panel
 				tabGo =>
 				{
 					var eventRes = Resources.Load ("Panels/EventTab") as GameObject;
-					bindObj = (GameObject)President.Singleton<PrefabCache>.Instance.Acquire(eventRes, new Vector3(), new Quaternion());
+					bindObj = (GameObject)Singleton<PrefabCache>.Instance.Acquire(eventRes, new Vector3(), new Quaternion());
 					bindObj.SetActiveWeak(true);
 					bindObj.transform.parent = tabGo.transform.GetChild(0);
 					bindObj.transform.localPosition = Vector3.zero;
@@ -423,9 +423,9 @@ public class PanelBuild : Panel
 				},
 				tabGo =>
 				{
-					President.Singleton<PrefabCache>.Instance.Release(bindObj);
+					Singleton<PrefabCache>.Instance.Release(bindObj);
 					bindObj.SetActiveWeak(false);
-					bindObj.transform.parent = President.Singleton<PrefabCache>.Instance.invalidObjectRoot;
+					bindObj.transform.parent = Singleton<PrefabCache>.Instance.invalidObjectRoot;
 				});
 			BuildingList.AddClonedObjectWithoutResetPosition(ctx.gameObject, EventTabWidth, EventTabOffset);
 
@@ -470,7 +470,7 @@ public class PanelBuild : Panel
 			if (category.type == CategoryType.THEME)
 			{
 				//テーマ建物を販売中のものから抽出する
-				var sales = President.Singleton<PurchaseListManager>.I.themebuildingsales;
+				var sales = Singleton<PurchaseListManager>.I.themebuildingsales;
 
 				cache = new List<IStoreDef>();
 				// Theme buildings are only the store buildings whose productId is in the current
@@ -574,7 +574,7 @@ public class PanelBuild : Panel
 				}
 				// The gold cost prefab is chosen at bind time from isShowTermsBottom, not when the
 				// tab is added.
-				tab = (GameObject)President.Singleton<PrefabCache>.Instance.Acquire(m_model.isShowTermsBottom ? m_goldCostBuildingTab : m_buildingTab, new Vector3(), new Quaternion());
+				tab = (GameObject)Singleton<PrefabCache>.Instance.Acquire(m_model.isShowTermsBottom ? m_goldCostBuildingTab : m_buildingTab, new Vector3(), new Quaternion());
 				tab.SetActiveWeak(true);
 				tab.transform.parent = tabGo.transform.GetChild(0);
 				tab.transform.localPosition = Vector3.zero;
@@ -590,9 +590,9 @@ public class PanelBuild : Panel
 			},
 			tabGo =>
 			{
-				President.Singleton<PrefabCache>.Instance.Release(tab);
+				Singleton<PrefabCache>.Instance.Release(tab);
 				tab.SetActiveWeak(false);
-				tab.transform.parent = President.Singleton<PrefabCache>.Instance.invalidObjectRoot;
+				tab.transform.parent = Singleton<PrefabCache>.Instance.invalidObjectRoot;
 			});
 		BuildingList.AddClonedObjectWithoutResetPosition(ctx.gameObject, BuildingTabWidth, BuildingTabOffset);
 		// The tab prefab is parented under child 0 of the content, and the scroll squash and the
@@ -617,7 +617,7 @@ public class PanelBuild : Panel
 				{
 					m_trainingTab = Resources.Load ("Panels/TrainingTab") as GameObject;
 				}
-				tab = (GameObject)President.Singleton<PrefabCache>.Instance.Acquire(m_trainingTab, new Vector3(), new Quaternion());
+				tab = (GameObject)Singleton<PrefabCache>.Instance.Acquire(m_trainingTab, new Vector3(), new Quaternion());
 				tab.SetActiveWeak(true);
 				tab.transform.parent = tabGo.transform.GetChild(0);
 				tab.transform.localPosition = Vector3.zero;
@@ -632,9 +632,9 @@ public class PanelBuild : Panel
 			},
 			tabGo =>
 			{
-				President.Singleton<PrefabCache>.Instance.Release(tab);
+				Singleton<PrefabCache>.Instance.Release(tab);
 				tab.SetActiveWeak(false);
-				tab.transform.parent = President.Singleton<PrefabCache>.Instance.invalidObjectRoot;
+				tab.transform.parent = Singleton<PrefabCache>.Instance.invalidObjectRoot;
 			});
 		BuildingList.AddClonedObjectWithoutResetPosition(ctx.gameObject, TrainingTabWidth, TrainingTabOffset);
 		var child = ctx.transform.GetChild(0);
@@ -831,7 +831,7 @@ public class PanelBuild : Panel
 
 		// PurchseModelからproductIdと一致するものを検索し、課金情報として送信する
 		var purchaseModel =
-			President.Singleton<PurchaseListManager>.I.purchaseList.FirstOrDefault (p => p.productId == productId);
+			Singleton<PurchaseListManager>.I.purchaseList.FirstOrDefault (p => p.productId == productId);
 		if(purchaseModel != null) {
 			Native.TrackAdjustRevenueEvent (purchaseModel.price, purchaseModel.currencyCode);
 		}
@@ -845,7 +845,7 @@ public class PanelBuild : Panel
 			if (!x.hasError)
 			{
 				this.GetCurrentUser().SetGold((int)y);
-				var item = President.Singleton<PurchaseListManager>.I.purchaseList.FirstOrDefault(p => p.productId == productId);
+				var item = Singleton<PurchaseListManager>.I.purchaseList.FirstOrDefault(p => p.productId == productId);
 				if (item != null)
 				{
 					GameUI.Instance.ShowAlertDialog(string.Format(GameString.GetString(Message.Common_msg.GOLD_PURCHASE), item.gold), () =>{});

@@ -181,6 +181,45 @@ namespace President
             return false;
         }
 
+        /// <summary>
+        /// Loads one queued bundle: downloads it first unless a valid cache has it, then loads it
+        /// into a holder that is cached when it holds an asset, and hands it to the observers.
+        /// </summary>
+        private IEnumerator ProcessLoad(AssetLoadingContext context, LoadingPriority priority)
+        {
+            var location = context.location;
+            ++numProcessing;
+            m_processings[location.hash] = priority;
+
+            if (!HasValidCache(context))
+            {
+                var done = false;
+                SingletonBehaviour<AssetDownloader>.Instance.RequestDownload(location, success => done = true);
+                while (!done)
+                {
+                    context.ProcessTimeouts();
+                    yield return null;
+                }
+            }
+
+            var holder = AssetHolder.Create(location, context.label);
+            yield return StartCoroutine(holder.Load(location, context));
+
+            m_processings.Remove(location.hash);
+            m_loadings.Remove(location.hash);
+            --numProcessing;
+
+            if (holder.HasValidAsset())
+            {
+                m_loadeds[location.hash] = holder;
+                context.Finish(holder);
+            }
+            else
+            {
+                context.Finish(null);
+            }
+        }
+
         public static void RequestAutoRelease(bool full = false)
         {
             // With full it adds 61, which passes the limit of 60 in one call; otherwise it adds 1.

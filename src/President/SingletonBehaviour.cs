@@ -21,5 +21,10 @@ namespace President
 				return s_instance;
 			}
 		}
+
+		/// <summary>
+		/// Whether the scene holds one.
+		/// </summary>
+		public static bool hasInstance { get { return Instance != null; } }
 	}
 }

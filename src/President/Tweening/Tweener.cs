@@ -20,6 +20,14 @@ namespace President.Tweening
 		[SerializeField]
 		private bool m_playOnStart = true;
 
+		[SerializeField]
+		private Groups m_group = Groups.Default;
+
+		/// <summary>
+		/// The group whose PlayTween plays this tweener.
+		/// </summary>
+		public Groups group { get { return m_group; } }
+
 		private TweeningContext<float> m_context;
 
 		protected abstract void Apply(float val01);
