@@ -20,7 +20,7 @@ public class BuildingInformationPanel : Panel
 	public void Awake()
 	{
 		var building = President.SingletonBehaviour<President.Grid.GridInput>.Instance.selectedBuilding.buildingModel;
-		dj.SetText(Name, building.def.name.ToString(), string.Empty);
+		TextMeshUtility.SetText(Name, building.def.name.ToString(), string.Empty);
 
 		People.text = _format(building.GetPeopleCapacity());
 		Water.text = _format(building.GetWater());

@@ -17,7 +17,8 @@ public class Panel : PanelBase
         Showing,
         Showed,
         Hideing,
-        Hided
+        Hided,
+        Appearing
     }
 
     public enum Layer

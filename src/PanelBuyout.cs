@@ -28,7 +28,7 @@ public class PanelBuyout : BasicPanel
 	public void StartBuyout()
 	{
 		// Passes no callback, false, zero and an empty duration for the remaining options.
-		A.jj.Buyout(GridFacade.Instance.currentUser, selectedBuilding, null, false, 0, TimeSpan.Zero);
+		Core.BuyoutStartExtensions.Buyout(GridFacade.Instance.currentUser, selectedBuilding, null, false, 0, TimeSpan.Zero);
 		Hide();
 	}
 }

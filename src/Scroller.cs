@@ -219,6 +219,27 @@ public class Scroller : ScrollControl
 		return obj;
 	}
 
+	/// <summary>
+	/// As AddObject, but the scroll position stays where it is; only the bounds are recomputed.
+	/// </summary>
+	public GameObject AddObjectWithoutResetPosition(GameObject setobj, float size, Vector3 offset)
+	{
+		var obj = Instantiate(setobj, ScrollTarget.transform.position, Quaternion.identity) as GameObject;
+		return AddClonedObjectWithoutResetPosition(obj, size, offset);
+	}
+
+	public GameObject AddClonedObjectWithoutResetPosition(GameObject obj, float size, Vector3 offset)
+	{
+		obj.SetActiveWeak(true);
+		var scale = obj.transform.localScale;
+		obj.transform.parent = ScrollTarget.transform;
+		obj.transform.localScale = scale;
+		Objects.Add(new ScrollData(obj, size, offset));
+		Add(obj, size, offset);
+		ResetSize();
+		return obj;
+	}
+
 	public void Freeze()
 	{
 		foreach (var getObject in GetObjects())

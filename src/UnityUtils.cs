@@ -370,4 +370,36 @@ public static class UnityUtils
     {
         Resources.UnloadUnusedAssets();
     }
+
+    /// <summary>
+    /// The throw from start that rises to overHeight above the target (or leaves level when start
+    /// is already higher) and falls onto target under gravity (a magnitude, pulling -y): the flight
+    /// time, the launch direction and its speed. False when no such throw exists.
+    /// </summary>
+    public static bool GetParabola2D(Vector2 start, Vector2 target, float overHeight, float gravity, out float time, out Vector2 direction, out float pow)
+    {
+        time = 0f;
+        direction = Vector2.zero;
+        pow = 0f;
+        if (gravity <= 0f)
+        {
+            return false;
+        }
+        var rise = Mathf.Max(0f, target.y + overHeight - start.y);
+        var fall = start.y + rise - target.y;
+        if (fall < 0f)
+        {
+            return false;
+        }
+        var vy = Mathf.Sqrt(2f * gravity * rise);
+        time = vy / gravity + Mathf.Sqrt(2f * fall / gravity);
+        if (time <= 0f)
+        {
+            return false;
+        }
+        var velocity = new Vector2((target.x - start.x) / time, vy);
+        pow = velocity.magnitude;
+        direction = pow > 0f ? velocity / pow : Vector2.zero;
+        return true;
+    }
 }

@@ -102,7 +102,7 @@ namespace President.Binders
 						{
 							// on create
 
-							var go = Singleton<PrefabCache>.Instance.Acquire(m_elementPrefab);
+							var go = (GameObject)Singleton<PrefabCache>.Instance.Acquire(m_elementPrefab);
 							go.SetActiveWeak(true);
 
 							go.transform.parent = tabGo.transform;

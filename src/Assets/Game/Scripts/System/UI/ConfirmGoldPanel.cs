@@ -29,7 +29,7 @@ namespace Assets.Game.Scripts.System.UI
 		{
 			set
 			{
-				dj.SetText(m_message, value, string.Empty);
+				TextMeshUtility.SetText(m_message, value, string.Empty);
 			}
 		}
 
@@ -39,7 +39,7 @@ namespace Assets.Game.Scripts.System.UI
 			{
 				// The invariant culture keeps the digits the same in every locale.
 				var s = value.ToString(CultureInfo.InvariantCulture);
-				dj.SetText(m_cost, s, string.Empty);
+				TextMeshUtility.SetText(m_cost, s, string.Empty);
 			}
 		}
 
@@ -48,7 +48,7 @@ namespace Assets.Game.Scripts.System.UI
 			set
 			{
 				var s = string.Format("{0}", value);
-				dj.SetText(m_currentGold, s, string.Empty);
+				TextMeshUtility.SetText(m_currentGold, s, string.Empty);
 			}
 		}
 
