@@ -91,6 +91,11 @@ public class BGMPlayer : AudioPlayer
         return source.GetInstanceID();
     }
 
+    // Set the volume of what plays now.
+    public void SetVolume(float volume) {
+        source.volume = volume;
+    }
+
     // Stop BGM at once.
     public void Stop () {
         isLoading = false;

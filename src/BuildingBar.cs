@@ -158,7 +158,7 @@ public class BuildingBar : MonoBehaviour
 		for (int i = 0; i < labels.Length; i++)
 		{
 			tk2dTextMesh text2 = labels[i];
-			Core.TextService.SetText(text2, text, string.Empty);
+			TextMeshUtility.SetText(text2, text, string.Empty);
 		}
 	}
 

@@ -251,11 +251,11 @@ public class BuyoutBar : BuildingBar
 		// blocked buyout.
 		if (isBuyout)
 		{
-			Core.TextService.SetText(this.BuyoutText, "買収されました…", string.Empty);
+			TextMeshUtility.SetText(this.BuyoutText, "買収されました…", string.Empty);
 		}
 		else
 		{
-			Core.TextService.SetText(this.BuyoutText, "買収を阻止しました！", string.Empty);
+			TextMeshUtility.SetText(this.BuyoutText, "買収を阻止しました！", string.Empty);
 		}
 	}
 }

@@ -20,7 +20,7 @@ public class CollectCoinEffect : Singleton<CollectCoinEffect>
 	/// </summary>
 	public void ShotCoin(Vector3 pos, int value, bool playSE = false)
 	{
-		Shot(pos, new PriceModel(value));
+		Shot(pos, new PriceModel(value, 0, 0));
 		if (playSE) {
 			SoundManager.Instance.PlaySE("022_tap_coin_get");
 		}

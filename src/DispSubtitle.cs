@@ -39,14 +39,14 @@ public class DispSubtitle : MonoBehaviour {
   }
 
   private void DispMessage(string id_str) {
-    // Ids are 1-based: "3" shows OPENING_1 + 2. A non-numeric id leaves the text as it is.
+    // Ids are 1-based: "3" shows OPENING_MESSAGE_01 + 2. A non-numeric id leaves the text as it is.
     int id = 0;
     if (!int.TryParse(id_str, out id)) {
       return;
     }
 
     text.gameObject.SetActive(true);
-    text.SetText(GameString.GetString((Message.Common_msg)((int)Message.Common_msg.OPENING_1 + (id - 1))), string.Empty);
+    text.SetText(GameString.GetString((Message.Common_msg)((int)Message.Common_msg.OPENING_MESSAGE_01 + (id - 1))), string.Empty);
   }
 
   private void EraseMessage() {

@@ -46,6 +46,34 @@ public abstract partial class GraphSearch<T> where T:class,GraphNode    {
 		}
 
 	}
+	/// <summary>
+	/// A*: expands the cheapest open node until the target is reached (it stays in Open) or
+	/// nothing is left open.
+	/// </summary>
+	bool SearchAstar(T target)
+	{
+		T node;
+		CostData data;
+		while (SearchMinCost(out node, out data)) {
+			if (node == target) {
+				return true;
+			}
+			Open.Remove(node);
+			Close[node] = data;
+			foreach (var link in node.LinkNodes) {
+				var next = link as T;
+				if (next == null || Close.ContainsKey(next)) {
+					continue;
+				}
+				var g = data.GCost + Cost(node, next);
+				CostData known;
+				if (!Open.TryGetValue(next, out known) || g < known.GCost) {
+					Open[next] = new CostData { GCost = g, FCost = g + HeuristicCost(next, target), Parent = node };
+				}
+			}
+		}
+		return false;
+	}
 	bool SearchMinCost(out T minKey,out CostData minValue)
 	{
 		

@@ -37,3 +37,24 @@ public class PanelFriend : BasicPanel{
         this.RequestBack();
     }
 }
+
+namespace President.ViewModels
+{
+	/// <summary>
+	/// The friend panel's Facebook icon: shows whether Facebook is signed in.
+	/// </summary>
+	public class FBIconViewModel : BasicViewModel
+	{
+		private PanelFriend m_panel;
+
+		public FBIconViewModel(PanelFriend panel)
+		{
+			m_panel = panel;
+		}
+
+		public bool isLoggedIn
+		{
+			get { return FacebookController.Instance.isLoggedIn; }
+		}
+	}
+}

@@ -57,3 +57,38 @@ public class PanelSetUp : BasicPanel {
     viewModel.SetDirty();
   }
 }
+
+namespace President.ViewModels
+{
+  /// <summary>
+  /// The set-up panel's Facebook button: shows whether Facebook is signed in, and a press signs
+  /// in or out.
+  /// </summary>
+  public class FButtonViewModel : BasicViewModel
+  {
+    private PanelSetUp m_panel;
+
+    public FButtonViewModel(PanelSetUp panel)
+    {
+      m_panel = panel;
+    }
+
+    public bool isLoggedIn
+    {
+      get { return FacebookController.Instance.isLoggedIn; }
+    }
+
+    public void OnPressFb()
+    {
+      if (FacebookController.Instance.isLoggedIn)
+      {
+        FacebookController.Instance.Logout();
+      }
+      else
+      {
+        FacebookController.Instance.Login();
+      }
+      SetDirty();
+    }
+  }
+}

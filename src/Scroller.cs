@@ -532,3 +532,40 @@ public class Scroller : ScrollControl
 		return Mathf.Abs (posx - m_max) <= margin;
 	}
 }
+
+/// <summary>
+/// A Scroller whose items change size as they open (BattleTab); Scroll lays them out again and
+/// keeps the given item in view.
+/// </summary>
+public class ScaleScroller : Scroller
+{
+	public void Scroll(ScrollObject item)
+	{
+		Reposition();
+		var col = GetComponent<BoxCollider>();
+		var pos = ScrollTarget.transform.localPosition;
+		var local = item.transform.localPosition;
+		var half = item.GetSize() / 2f;
+		if (Vartical)
+		{
+			var high = pos.y + local.y + half;
+			var low = pos.y + local.y - half;
+			var viewHigh = col.center.y + col.size.y / 2f;
+			var viewLow = col.center.y - col.size.y / 2f;
+			if (low < viewLow) pos.y += viewLow - low;
+			if (high > viewHigh) pos.y -= high - viewHigh;
+			pos.y = ScrollPositionClamp(pos.y);
+		}
+		else
+		{
+			var high = pos.x + local.x + half;
+			var low = pos.x + local.x - half;
+			var viewHigh = col.center.x + col.size.x / 2f;
+			var viewLow = col.center.x - col.size.x / 2f;
+			if (high > viewHigh) pos.x -= high - viewHigh;
+			if (low < viewLow) pos.x += viewLow - low;
+			pos.x = ScrollPositionClamp(pos.x);
+		}
+		ScrollTarget.transform.localPosition = pos;
+	}
+}

@@ -772,7 +772,18 @@ public partial class SoundManager : Singleton<SoundManager>
     private void LoadCacheSE(string key, LoadingPriority prio, Action<SoundSetting> onComplete, bool play = false, float volume = 1.0f)
     {
         this.LoadAudio("Sound/SE", key, false, prio,
-            (holder) => onComplete(holder), 1.0f);
+            (holder) =>
+            {
+                // The bundled clip is kept like one from Resources; the setting owns the holder.
+                var si = new SoundSetting();
+                si.Clip = holder.asset as AudioClip;
+                si.Volume = volume;
+                si.UniqueNumber = key.GetHashCode();
+                si.Assetholder = holder;
+                si.RefTime = UnityEngine.Time.time;
+                m_SEs[key] = si;
+                onComplete(si);
+            }, 1.0f);
     }
 
     /// <summary>
