@@ -1,14 +1,5 @@
-using
-President.Localizable;
-using
-President.Localizable.Tournament;
-
 using President.Models;
 using President.Models.Defs;
-using
-President.Net.Request;
-using
-President.Net.Response;
 using President.Views;
 
 

@@ -4,11 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Assets.President.ViewModels;
 using President;
-using President.Templates;
-using President.Utils;
 using President.Models;
-using President.Models.Elements;
-using President.Controllers;
 using President.TalkChara;
 using President.Models.Defs;
 

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using President;
 using President.Binders;
-using President.Managers;
 using President.Models;
 using President.Models.Apis.MultiPlay;
 using President.ViewModels;

@@ -470,9 +470,9 @@ namespace President.Grid
 		protected virtual void ShowUI()
 		{
 			GameUI.Instance.ConstructButton.Show(!m_temporaryBuilding.model.isRoad, 
-				enableCompleteNow: false, 
-				enableAttept: false,
-				enableStop: false);
+				false, 
+				false,
+				false);
 		}
 		
 		protected virtual void HideUI()
