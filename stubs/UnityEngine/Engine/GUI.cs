@@ -33,6 +33,7 @@ namespace UnityEngine
 	public static class GUILayout
 	{
 		public static void BeginArea(Rect screenRect) { }
+		public static void BeginArea(Rect screenRect, GUIStyle style) { }
 		public static void EndArea() { }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
