@@ -219,6 +219,27 @@ public class Scroller : ScrollControl
 		return obj;
 	}
 
+	/// <summary>
+	/// As AddObject, but the scroll position stays where it is; only the bounds are recomputed.
+	/// </summary>
+	public GameObject AddObjectWithoutResetPosition(GameObject setobj, float size, Vector3 offset)
+	{
+		var obj = Instantiate(setobj, ScrollTarget.transform.position, Quaternion.identity) as GameObject;
+		return AddClonedObjectWithoutResetPosition(obj, size, offset);
+	}
+
+	public GameObject AddClonedObjectWithoutResetPosition(GameObject obj, float size, Vector3 offset)
+	{
+		obj.SetActiveWeak(true);
+		var scale = obj.transform.localScale;
+		obj.transform.parent = ScrollTarget.transform;
+		obj.transform.localScale = scale;
+		Objects.Add(new ScrollData(obj, size, offset));
+		Add(obj, size, offset);
+		ResetSize();
+		return obj;
+	}
+
 	public void Freeze()
 	{
 		foreach (var getObject in GetObjects())
@@ -509,5 +530,42 @@ public class Scroller : ScrollControl
 		var posx = Vartical ? ScrollPosition.y : ScrollPosition.x;
 
 		return Mathf.Abs (posx - m_max) <= margin;
+	}
+}
+
+/// <summary>
+/// A Scroller whose items change size as they open (BattleTab); Scroll lays them out again and
+/// keeps the given item in view.
+/// </summary>
+public class ScaleScroller : Scroller
+{
+	public void Scroll(ScrollObject item)
+	{
+		Reposition();
+		var col = GetComponent<BoxCollider>();
+		var pos = ScrollTarget.transform.localPosition;
+		var local = item.transform.localPosition;
+		var half = item.GetSize() / 2f;
+		if (Vartical)
+		{
+			var high = pos.y + local.y + half;
+			var low = pos.y + local.y - half;
+			var viewHigh = col.center.y + col.size.y / 2f;
+			var viewLow = col.center.y - col.size.y / 2f;
+			if (low < viewLow) pos.y += viewLow - low;
+			if (high > viewHigh) pos.y -= high - viewHigh;
+			pos.y = ScrollPositionClamp(pos.y);
+		}
+		else
+		{
+			var high = pos.x + local.x + half;
+			var low = pos.x + local.x - half;
+			var viewHigh = col.center.x + col.size.x / 2f;
+			var viewLow = col.center.x - col.size.x / 2f;
+			if (high > viewHigh) pos.x -= high - viewHigh;
+			if (low < viewLow) pos.x += viewLow - low;
+			pos.x = ScrollPositionClamp(pos.x);
+		}
+		ScrollTarget.transform.localPosition = pos;
 	}
 }

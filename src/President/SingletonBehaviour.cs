@@ -22,6 +22,12 @@ namespace President
 			}
 		}
 
+<<<<<<< HEAD
+=======
+		/// <summary>
+		/// Whether the scene holds one.
+		/// </summary>
+>>>>>>> panels
 		public static bool hasInstance { get { return Instance != null; } }
 	}
 }
