@@ -22,12 +22,6 @@ namespace President
 			}
 		}
 
-<<<<<<< HEAD
-=======
-		/// <summary>
-		/// Whether the scene holds one.
-		/// </summary>
->>>>>>> panels
 		public static bool hasInstance { get { return Instance != null; } }
 	}
 }
