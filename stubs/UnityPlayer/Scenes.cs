@@ -16,6 +16,8 @@ namespace UnityPlayer
 		// From reading the callers: each type the code finds as a singleton (SingletonBehaviour<T>.Instance, i.e.
 		// FindObjectOfType) and that no code creates, with what finds itself on the same object (GetComponent).
 		// Fade, GachaManager and SelectCompanyBackground are left out: the code makes them from Resources.
+		// GameUI (the city's HUD, which sets its static Instance in Awake), UICamera with DisplayManager (whose
+		// UICamera is the UI camera's own camera) and GridCamera with its screen effect come from their prefabs.
 		static readonly (string root, string[] components)[] Main =
 		{
 			("Main", new[] { "President.App.Main" }),
@@ -37,8 +39,9 @@ namespace UnityPlayer
 			("PresidentDialogManager", new[] { "PresidentDialogManager" }),
 			("TimeProvider", new[] { "TimeProvider" }),
 			("TutorialController", new[] { "TutorialController" }),
-			("UICamera", new[] { "President.Views.UICamera" }),
-			("DisplayManager", new[] { "DisplayManager" }),
+			("UICamera", new[] { "President.Views.UICamera", "DisplayManager" }),
+			("ActionSender", new[] { "ActionSender" }),
+			("GameUI", new[] { "GameUI" }),
 			("InAppNotificationController", new[] { "InAppNotificationController" }),
 			("RendererHookManager", new[] { "RendererHookManager" }),
 			("SlabPacker", new[] { "SlabPacker" }),
@@ -94,7 +97,10 @@ namespace UnityPlayer
 		static GameObject Prefab(string root)
 		{
 			if (!File.Exists(Path.Combine(Application.dataPath, "Resources", "Scenes", root + ".prefab.json"))) return null;
-			var prefab = Resources.Load<GameObject>("Scenes/" + root);
+			GameObject prefab;
+			// A prefab naming a type not yet in the build is reported, and the root made plain.
+			try { prefab = Resources.Load<GameObject>("Scenes/" + root); }
+			catch (InvalidDataException e) { Console.WriteLine("scene: prefab " + root + ": " + e.Message); return null; }
 			bool active = prefab.activeSelf;
 			prefab.SetActive(false);
 			var go = UnityEngine.Object.Instantiate(prefab);
