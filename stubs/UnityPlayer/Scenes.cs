@@ -17,7 +17,9 @@ namespace UnityPlayer
 		// FindObjectOfType) and that no code creates, with what finds itself on the same object (GetComponent).
 		// Fade, GachaManager and SelectCompanyBackground are left out: the code makes them from Resources.
 		// GameUI (the city's HUD, which sets its static Instance in Awake), UICamera with DisplayManager (whose
-		// UICamera is the UI camera's own camera) and GridCamera with its screen effect come from their prefabs.
+		// UICamera is the UI camera's own camera), GridCamera with its screen effect, and GridFacade with the effects,
+		// decorators and event handlers that it finds on itself (GetComponent(s)), OverlookController with its
+		// OverlookCamera, and each root whose [SerializeField] references the code reaches come from their prefabs.
 		static readonly (string root, string[] components)[] Main =
 		{
 			("Main", new[] { "President.App.Main" }),
@@ -50,7 +52,7 @@ namespace UnityPlayer
 
 		static readonly (string root, string[] components)[] Game =
 		{
-			("GridFacade", new[] { "President.Grid.GridFacade", "GridDecoration", "MarkerController", "ReleaseEffectController", "ItemOverflowController", "StaffEffectController" }),
+			("GridFacade", new[] { "President.Grid.GridFacade" }),
 			("GridCamera", new[] { "President.Grid.GridCamera" }),
 			("GridInput", new[] { "President.Grid.GridInput" }),
 			("GridRotator", new[] { "GridRotator" }),
@@ -61,7 +63,6 @@ namespace UnityPlayer
 			("BackBuildingViewManager", new[] { "BackBuildingViewManager" }),
 			("BuildingSpriteLoader", new[] { "BuildingSpriteLoader" }),
 			("OverlookController", new[] { "OverlookController" }),
-			("OverlookCamera", new[] { "OverlookCamera" }),
 			("OutOfBounds", new[] { "OutOfBounds" }),
 			("PopulationVisualizationController", new[] { "PopulationVisualizationController" }),
 			("HuntEventHandler", new[] { "HuntEventHandler" }),
