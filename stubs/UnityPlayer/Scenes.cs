@@ -14,7 +14,8 @@ namespace UnityPlayer
 		// in the build is only reported); a root may also come from a prefab (see Prefab). Objects are made inactive, filled, then activated together, so each
 		// one's Awake finds the others as Unity's scene load would.
 		// From reading the callers: each type the code finds as a singleton (SingletonBehaviour<T>.Instance, i.e.
-		// FindObjectOfType) and that no code creates, with what finds itself on the same object (GetComponent).
+		// FindObjectOfType, or Singleton<T>.Instance, set in the object's Awake) and that no code creates, with what
+		// finds itself on the same object (GetComponent).
 		// Fade, GachaManager and SelectCompanyBackground are left out: the code makes them from Resources.
 		// GameUI (the city's HUD, which sets its static Instance in Awake), UICamera with DisplayManager (whose
 		// UICamera is the UI camera's own camera), GridCamera with its screen effect, and GridFacade with the effects,
@@ -22,6 +23,22 @@ namespace UnityPlayer
 		// OverlookCamera, and each root whose [SerializeField] references the code reaches come from their prefabs.
 		static readonly (string root, string[] components)[] Main =
 		{
+			// Singleton<T> (the global one) sets its instance in Awake, so these wake before Main, which uses them in its own.
+			("SoundManager", new[] { "SoundManager" }),
+			("HttpManager", new[] { "HttpManager" }),
+			("AssetVersionManager", new[] { "President.AssetVersionManager" }),
+			("PrefabCache", new[] { "President.PrefabCache" }),
+			("GameString", new[] { "GameString" }),
+			("LanguageManager", new[] { "President.LanguageManager" }),
+			("LocalNotificationManager", new[] { "President.LocalNotificationManager" }),
+			("CookieManager", new[] { "CookieManager" }),
+			("AlertLog", new[] { "AlertLog" }),
+			("LODManager", new[] { "President.LODManager" }),
+			("PurchaseListManager", new[] { "President.PurchaseListManager" }),
+			("SceneTransitionManager", new[] { "President.SceneTransitionManager" }),
+			("GameModel", new[] { "President.GameModel" }),
+			("ConstantBuildingImages", new[] { "President.Models.ConstantBuildingImages" }),
+			("AlreadyReadsController", new[] { "AlreadyReadsController" }),
 			("Main", new[] { "President.App.Main" }),
 			("Credentials", new[] { "Credentials" }),
 			("ApiRequester", new[] { "President.Networking.ApiRequester" }),
@@ -52,6 +69,11 @@ namespace UnityPlayer
 
 		static readonly (string root, string[] components)[] Game =
 		{
+			("MobController", new[] { "MobController" }),
+			("AttackerController", new[] { "AttackerController" }),
+			("ExpStarController", new[] { "ExpStarController" }),
+			("CollectCoinEffect", new[] { "CollectCoinEffect" }),
+			("SmokeEffectController", new[] { "SmokeEffectController" }),
 			("GridFacade", new[] { "President.Grid.GridFacade" }),
 			("GridCamera", new[] { "President.Grid.GridCamera" }),
 			("GridInput", new[] { "President.Grid.GridInput" }),
