@@ -18,7 +18,7 @@ namespace UnityPlayer
 		// finds itself on the same object (GetComponent).
 		// Fade, GachaManager and SelectCompanyBackground are left out: the code makes them from Resources.
 		// GameUI (the city's HUD, which sets its static Instance in Awake), UICamera with DisplayManager (whose
-		// UICamera is the UI camera's own camera), GridCamera with its screen effect, and GridFacade with the effects,
+		// UICamera is the UI camera's own camera), GridCamera with its screen effect (GridInput and LayerManager sit on it: they use its camera), and GridFacade with the effects,
 		// decorators and event handlers that it finds on itself (GetComponent(s)), OverlookController with its
 		// OverlookCamera, and each root whose [SerializeField] references the code reaches come from their prefabs.
 		static readonly (string root, string[] components)[] Main =
@@ -75,12 +75,10 @@ namespace UnityPlayer
 			("CollectCoinEffect", new[] { "CollectCoinEffect" }),
 			("SmokeEffectController", new[] { "SmokeEffectController" }),
 			("GridFacade", new[] { "President.Grid.GridFacade" }),
-			("GridCamera", new[] { "President.Grid.GridCamera" }),
-			("GridInput", new[] { "President.Grid.GridInput" }),
+			("GridCamera", new[] { "President.Grid.GridCamera", "President.Grid.GridInput", "President.Grid.LayerManager" }),
 			("GridRotator", new[] { "GridRotator" }),
 			("GridSelector", new[] { "GridSelector" }),
 			("BGManager", new[] { "BGManager" }),
-			("LayerManager", new[] { "LayerManager" }),
 			("LayeredBatchingManager", new[] { "LayeredBatchingManager" }),
 			("BackBuildingViewManager", new[] { "BackBuildingViewManager" }),
 			("BuildingSpriteLoader", new[] { "BuildingSpriteLoader" }),
