@@ -99,6 +99,33 @@ public class AreaDirectionArrowTab : MonoBehaviour
 		icon.color = isLocked ? Color.gray : Color.white;
 	}
 
+	/// <summary>
+	/// The grid step from the current area toward each arrow position (see SetUp).
+	/// </summary>
+	private static readonly Vector2[] s_directions = { new Vector2(0f, -1f), new Vector2(1f, 0f), new Vector2(-1f, 0f), new Vector2(0f, 1f) };
+
+	/// <summary>
+	/// Points an arrow at each neighbouring area, locked while the area is not yet released;
+	/// directions with no area stay hidden.
+	/// </summary>
+	public void RefreshAreaArrowButton()
+	{
+		SetUp();
+		var here = Session.current.user.area.def.position;
+		for (int i = 0; i < m_directionButtons.Length; i++)
+		{
+			var def = President.Def<AreaDef>.GetAll().FirstOrDefault(x => x.position == here + s_directions[i]);
+			m_areaIds[i] = def != null ? def.id : 0;
+			if (def == null)
+			{
+				m_directionButtons[i].SetActiveWeak(false);
+				continue;
+			}
+			SetArea(m_directionButtons[i], def, Session.current.areas.GetByAreaId(def.id) == null);
+			m_directionButtons[i].SetActiveWeak(true);
+		}
+	}
+
 	#region Local
 	public void hide()
 	{
@@ -148,7 +175,7 @@ public class AreaDirectionArrowTab : MonoBehaviour
 					var result = Session.current.user.IsPayable(gemPrice);
 					if(result)
 					{
-						A.gu.AreaRelease(Session.current.user, def);	
+						President.Models.AreaReleaseActionExtensions.AreaRelease(Session.current.user, def);	
 						
 						// Sends the queued release action straight away, before the effect plays.
 						President.InjectableSingletonBehaviour<President.ActionSender, President.IActionSender>

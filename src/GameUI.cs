@@ -13,6 +13,8 @@ using President.Grid;
 using President.Tweening;
 using Panels = President.Panels;
 using Error = President.Error;
+using TimeProvider = President.TimeProvider;
+using LightWeightStateExtensions = President.LightWeightStateExtensions;
 using President.Models;
 using Assets.Game.Scripts.System.UI;
 using Models = President.Models;
@@ -1364,6 +1366,20 @@ public partial class GameUI : Panel, IHasStateHolder {
 		StartCoroutine( StorageActions( bs,rect,callback ) );
 	}
 
+	/// <summary>
+	/// Stores the batch one building a frame, each with its storage animation, then calls back.
+	/// </summary>
+	IEnumerator StorageActions( IList<President.Grid.Building> bs,RectArea rect,Action callback ) {
+		foreach( var building in bs ) {
+			if( !building.isStorable )
+				continue;
+			StartStorageAction( building );
+			building.Store();
+			yield return null;
+		}
+		callback.SafeInvoke();
+	}
+
 	public void StartStorageAction(President.Grid.Building building){
 		var temp = GridFacade.Instance.CreateBuilding(building.buildingModel,BuildingConfig.External);
 		// The copy exists only for the fly-out animation. Its FloatingPowerSupplyPresenter is
@@ -1514,7 +1530,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 			// with gold. Other shortages show the insufficient panel.
 			var payCheck = facade.currentUser.IsPayable(building.RepairPrice());
 			if( payCheck ) {
-				BuildingRepairExtensions.RepairBuilding( facade.currentUser,building );
+				A.RepairBuildingAbilityActionExtensions.RepairBuilding( facade.currentUser,building );
 				panel.Hide();
 			} else if( payCheck == PayableResult.InsufficientItem ) {
 				// itemで足りない分の差を計算してGoldで払う
@@ -1531,7 +1547,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 					// payable.
 					var payCanNot = facade.currentUser.IsPayable( ItemPriceExtensions.GetGoldPrice( remainingItems ) );
 					if( payCanNot ) {
-						BuildingRepairExtensions.RepairBuilding( facade.currentUser,building );
+						A.RepairBuildingAbilityActionExtensions.RepairBuilding( facade.currentUser,building );
 						panel.Hide();
 					} else {
 						ShowInsufficient( payCanNot );

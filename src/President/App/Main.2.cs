@@ -308,7 +308,7 @@ namespace President.App
 				me.OnIncompatibleAction += HandleIncompatibleAction;
 			}
 
-			GameUI.Instance.Setup(new GameViewModel(s, m.user, isLIXMulti: true, isPseudoRivalCity: login2 != null));
+			GameUI.Instance.Setup(new GameViewModel(s, m.user, isMulti: true, isRival: login2 != null));
 
 			yield return 0;
 			
@@ -353,7 +353,7 @@ namespace President.App
 			this.m_queue.Initialize(Session.current.user, session.missions);
 
 			yield return SingletonBehaviour<GridFacade>.Instance.Initialize(session);
-			GameUI.Instance.Setup(new GameViewModel(session, m.user, isLIXMulti: true, isPseudoRivalCity: true));
+			GameUI.Instance.Setup(new GameViewModel(session, m.user, isMulti: true, isRival: true));
 
 			yield return 0;
 
@@ -526,11 +526,11 @@ namespace President.App
 		public void ApplyBuildingSpriteSettings()
 		{
 			if (!ConstantsDef.Instance.enableLowQualityAsset) {
-				SlabPacker.Setup(enableAOM: Singleton<LODManager>.Instance.isLowerDevice, enableDynamicLOD: false, disableMaterialBatchDrawing: false);
+				SlabPacker.Setup(useLqAtlasScale: Singleton<LODManager>.Instance.isLowerDevice, useLqAtlasSize: false, useLqAssets: false);
 			} else {
 				var settingModel = playerPrefsModel;
 				bool disableMaterialBatchDrawing = !settingModel.isHighVisual || Singleton<LODManager>.Instance.isLowerDevice;
-				SlabPacker.Setup(enableAOM: false, enableDynamicLOD: Singleton<LODManager>.Instance.isLowerDevice, disableMaterialBatchDrawing: disableMaterialBatchDrawing);
+				SlabPacker.Setup(useLqAtlasScale: false, useLqAtlasSize: Singleton<LODManager>.Instance.isLowerDevice, useLqAssets: disableMaterialBatchDrawing);
 			}
 		}
 	}

@@ -1121,6 +1121,18 @@ namespace President.Models
             m_calculator = new Calculator(GetCalculators());
         }
 
+        /// <summary>
+        /// Takes the events due since the last session end up to now, a batch per frame.
+        /// </summary>
+        public IEnumerator<object> Calculation()
+        {
+            var now = TimeProvider.time;
+            while (m_calculator != null && !m_calculator.locker.isLocked && m_calculator.nextEventAt <= now) {
+                m_calculator.Take(now, 100);
+                yield return null;
+            }
+        }
+
         public UserModel RetrieveUser(int userId)
         {
             // This returns the first match in allUsers order, so m_user wins over other users,

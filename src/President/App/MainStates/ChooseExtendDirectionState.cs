@@ -23,7 +23,7 @@ namespace President.App.MainStates
 			// for this state.
 			m_storedRange = GetRangeImpl();
 			gameUI.Lock();
-			GridInput.Instance.SetMode(false, false, true, true);
+			GridInput.Instance.SetMode(false, false, true, true, false);
 
 			if (!IsPossibleToExtend(Direction.UL) && !IsPossibleToExtend(Direction.UR)
 			    && !IsPossibleToExtend(Direction.BL) && !IsPossibleToExtend(Direction.BR)) {
@@ -39,12 +39,14 @@ namespace President.App.MainStates
 
 			panel = gameUI.ShowExtendDirectionSelect();
 			// A null action marks a direction that cannot be extended.
+			// The panel's buttons stand at the range's corners (x,y), (maxX,y), (maxX,maxY), (x,maxY),
+			// where the UL, UR, BR and BL extensions start.
 			panel.Setup(
-					GetRange(),
+					GetRange(), new Action[] {
 					IsPossibleToExtend(Direction.UL) ? () => Extend(Direction.UL) : (Action)null,
 					IsPossibleToExtend(Direction.UR) ? () => Extend(Direction.UR) : (Action)null,
-					IsPossibleToExtend(Direction.BL) ? () => Extend(Direction.BL) : (Action)null,
-					IsPossibleToExtend(Direction.BR) ? () => Extend(Direction.BR) : (Action)null
+					IsPossibleToExtend(Direction.BR) ? () => Extend(Direction.BR) : (Action)null,
+					IsPossibleToExtend(Direction.BL) ? () => Extend(Direction.BL) : (Action)null }
 			);
 		}
 

@@ -343,7 +343,7 @@ namespace President.App.MainStates
                 foreach (var overFlowBuildingParameter in overFlowBuildingParameters)
                 {
                     var overlapList =
-                            list.Where(b => Core.AreaCollisionChecker.IsCollided(
+                            list.Where(b => President.Models.IAreaExtensions.IsCollided(
                                                Core.BuildingGeometryExtensions.GetArea(b),
                                                Core.BuildingGeometryExtensions.GetArea(overFlowBuildingParameter)))
                                 .ToList();

@@ -324,7 +324,7 @@ namespace President.App.MainStates
             tempdata.Remove(s);
             var shape = b.GetShape(s.rotate);
             var area = new RectArea(s.x, s.y, (int)shape.x, (int)shape.y);
-            return facade.IsPlacable(area, new List<IBuildingModel>() { b });
+            return facade.IsPlacable(area, new List<IBuildingModel>() { b }).succeeded;
         }
 
         void Edit(EditSaveDataModel data)

@@ -88,7 +88,7 @@ namespace President.App.MainStates
 			{
 				if (Session.current.reservedHunt != null && !Session.current.isRivalCity)
 				{
-					Session.current.user.HuntSync(
+					Core.HuntSyncExtensions.HuntSync(Session.current.user,
 						Session.current.reservedHunt,
 						Session.current.self);
 				}
@@ -471,7 +471,7 @@ namespace President.App.MainStates
 		{
 			switch (e.type)
 			{
-			case MobController.MobEvent.Type.Selected:
+			case MobController.MobEvent.Type.TAP:
 				// The hunt-help mob path needs version 108 compatibility and a configured
 				// huntHelpMob. Otherwise a mob with a mission opens the travel or mission message,
 				// and any other mob does nothing.

@@ -22,7 +22,7 @@ namespace President.App.MainStates{
 		/// <summary>
 		/// Recomputed on each access and, unlike userGold, not formatted.
 		/// </summary>
-		public string reqGold => m_items.GetGoldPrice().gold.ToString();
+		public string reqGold => Core.ItemPriceExtensions.GetGoldPrice(m_items).gold.ToString();
 		
 		public string reqGoldMessage {
 			get{

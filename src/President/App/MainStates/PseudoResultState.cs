@@ -37,7 +37,7 @@ namespace President.App.MainStates
 		protected override void LeaveImpl()
 		{
 			// Restores the default time provider on leaving.
-			TimeProvider.UnsetDefaultProvider();
+			President.TimeProvider.UnsetDefaultProvider();
 		}
 
 		protected override void RequestResult()

@@ -485,7 +485,7 @@ namespace President.App.MainStates
 			{
 				// When the BUY_FREE feature is on, the build is made without charging.
 				bool isCharged = !SingletonBehaviour<GridFacade>.Instance.features[FeatureType.BUY_FREE];
-				this.currentUser.Build(this.m_extraPrice, storeBuildingDef, (int)pos.x, (int)pos.y, rotated, isCharged);
+				Core.BuildingActionExtensions.Build(this.currentUser, this.m_extraPrice, storeBuildingDef, (int)pos.x, (int)pos.y, rotated, isCharged);
 			}
 		}
 
