@@ -34,6 +34,27 @@ public class BirthPanel : BasicPanel
 /// </summary>
 public class VisitorConfirmPanel : BasicPanel
 {
+	[UnityEngine.SerializeField]
+	private UnityEngine.Transform modelParent;
+
+	/// <summary>
+	/// Shows the visitor of the entered passport under modelParent, as the settings panel does.
+	/// </summary>
+	public void CreateModel(PassportModel passport)
+	{
+		var visitor = President.Grid.Visitor.Create(passport, (v, holder, ret) => { });
+		if (modelParent == null)
+		{
+			Destroy(visitor.gameObject);
+			return;
+		}
+		visitor.transform.parent = modelParent;
+		visitor.transform.localPosition = UnityEngine.Vector3.zero;
+		visitor.transform.localRotation = UnityEngine.Quaternion.identity;
+		visitor.transform.localScale = UnityEngine.Vector3.one;
+		visitor.gameObject.SetLayerRecursively(President.Grid.LayerManager.GameUI);
+		visitor.stateManager.Enter<President.Grid.VisitorIdle>();
+	}
 }
 
 namespace President.ViewModels

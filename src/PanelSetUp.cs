@@ -57,3 +57,29 @@ public class PanelSetUp : BasicPanel {
     viewModel.SetDirty();
   }
 }
+
+namespace President.ViewModels
+{
+	/// <summary>
+	/// The settings panel's Facebook button: a press logs out when logged in, else logs in.
+	/// </summary>
+	public class FButtonViewModel : ViewModel
+	{
+		public FButtonViewModel(PanelSetUp panel)
+		{
+			this.panel = panel;
+		}
+
+		public PanelSetUp panel { get; private set; }
+
+		public void OnPressFb()
+		{
+			if (FacebookController.Instance.isLoggedIn) {
+				FacebookController.Instance.Logout();
+			} else {
+				FacebookController.Instance.Login();
+			}
+			SetDirty();
+		}
+	}
+}

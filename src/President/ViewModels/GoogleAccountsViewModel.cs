@@ -10,6 +10,7 @@ namespace President.ViewModels
 	/// </summary>
 	public abstract class GoogleAccountsViewModel : BasicViewModel
 	{
+		public Command OnOk;
 		protected RegistrationInfo m_info;
 		private List<GoogleAccountViewModel> m_accounts;
 

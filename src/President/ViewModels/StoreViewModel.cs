@@ -1383,4 +1383,24 @@ namespace President.ViewModels
             set;
         }
     }
+
+    /// <summary>
+    /// The store's event tab: the event's first store building, locked with its open condition
+    /// while none is open (as the event's other buildings are); OnSelectEventAnnouncement opens the
+    /// event's notice.
+    /// </summary>
+    public class EventStoreItemViewModel : BuildingStoreItemViewModel
+    {
+        public Command OnSelectEventAnnouncement;
+
+        public EventStoreItemViewModel(UserModel user, EventStoreModel eventStore, StoreBuildingDef data, Features features)
+            : base(user, data, features)
+        {
+            var first = eventStore.storeItems.First();
+            if (first.quantity == 0)
+            {
+                Lock(first.openConditionText);
+            }
+        }
+    }
 }

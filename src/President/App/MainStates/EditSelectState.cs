@@ -9,6 +9,8 @@ using President.Grid;
 using President.Models.Defs;
 using President.Models.Managers;
 using A;
+using System.Collections;
+using President.Models.Apis.Responses;
 
 namespace President.App.MainStates
 {
@@ -229,7 +231,7 @@ namespace President.App.MainStates
                     var taken = model;
                     var hash = currentUser.temporaryBuildings.GetRowHash(model.hash);
                     ((IHashSettable)model).SetHash(hash);
-                    model = model.GetUnlockedModel();
+                    model = ((LockedBuildingModel)model).GetUnlockedModel();
 
                     var any = curr.FirstOrDefault(f => f.hash == model.hash);
                     if (any != null)
@@ -390,6 +392,104 @@ namespace President.App.MainStates
                     m_user.buildings.Emit(President.Models.Buildings.EventType.DELETE, m, null);
                 }
                 m_elements.Clear();
+            }
+        }
+
+        /// <summary>
+        /// The building with those its promotion combines: a promoting building with its
+        /// materials, a material with its base and the base's other materials, any other alone.
+        /// </summary>
+        List<BuildingModel> GetCombinedBuildings(BuildingModel b, List<BuildingModel> buildings)
+        {
+            var basePromotion = buildings.FirstOrDefault(x => x.toBePromoted && (x == b || x.promotion.materials.Any(m => m.hash == b.hash)));
+            if (basePromotion == null)
+            {
+                return new List<BuildingModel> { b };
+            }
+            var hashes = basePromotion.promotion.materials.Select(m => m.hash).ToList();
+            return buildings.Where(x => x == basePromotion || hashes.Contains(x.hash)).ToList();
+        }
+
+        /// <summary>
+        /// A promoting building keeps its promotion only if the layout moves it and all its
+        /// materials alike: each has an entry, with the same offsets and turn as now. Entries
+        /// matched are taken out of tempdata, as IsPlacable does.
+        /// </summary>
+        bool IsValidPromotion(BuildingModel b, List<BuildingSaveDataModel> tempdata, IEnumerable<BuildingModel> owned)
+        {
+            if (!b.toBePromoted)
+            {
+                return true;
+            }
+            var group = GetCombinedBuildings(b, owned.ToList());
+            var entry = tempdata.FirstOrDefault(s => s.Hit(b));
+            if (entry == null || entry.rotate != b.rotation)
+            {
+                return false;
+            }
+            foreach (var m in group)
+            {
+                var s = tempdata.FirstOrDefault(ss => ss.Hit(m));
+                if (s == null || s.x - entry.x != m.x - b.x || s.y - entry.y != m.y - b.y || s.rotate != m.rotation)
+                {
+                    return false;
+                }
+                tempdata.Remove(s);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Sends the applied layout: LayoutStart with the building count, then the buildings in
+        /// batches of the answer's sendCount, delayTime seconds apart.
+        /// </summary>
+        IEnumerator RequestLayout()
+        {
+            var list = currentUser.buildings.Own(currentUser).Select(b => new LayoutBuildingModel(b)).ToList();
+            LayoutStartModel start = null;
+            yield return Singleton<HttpManager>.Instance.LayoutStart(list.Count, m => start = m);
+            if (start != null)
+            {
+                var count = Math.Max(1, start.sendCount);
+                for (int i = 0; i < list.Count; i += count)
+                {
+                    yield return Singleton<HttpManager>.Instance.LayoutUpdate(list.Skip(i).Take(count).ToList(), currentUser.population.currentPeople, m => { });
+                    if (start.delayTime > 0)
+                    {
+                        yield return new WaitForSeconds(start.delayTime);
+                    }
+                }
+            }
+            m_waitRequest = false;
+        }
+
+        /// <summary>
+        /// Draws the applied layout: the buildings taken from the pool get their views (the moved
+        /// ones follow their own Modify). Once the layout is also sent, the panel and the
+        /// user are unlocked; if some buildings could not follow the layout, the player is told.
+        /// </summary>
+        IEnumerator CreateBuilding(List<BuildingModel> added, List<BuildingModel> moved, List<BuildingModel> storage, bool confirm)
+        {
+            foreach (var model in added)
+            {
+                facade.AddBuilding(facade.CreateBuilding(model, BuildingConfig.GetNormal(model)));
+                yield return null;
+            }
+            currentUser.buildings.UpdateResources();
+            gameUI.ResetPopulation();
+            gameUI.SingleStorageButton.Reset();
+            m_waitCalc = false;
+
+            while (m_waitRequest)
+            {
+                yield return null;
+            }
+
+            facade.currentUser.Unlock();
+            m_panel.Unlock();
+            if (confirm)
+            {
+                gameUI.ShowAlertDialog(GameString.GetString(Message.Common_msg.EDIT_ERROR_CONSTRUCT), () => { });
             }
         }
     }

@@ -140,7 +140,7 @@ namespace President.App.MainStates
 		private IEnumerator ShowLogo() {
 			// This Push is matched by the Pop in OnFinishResult, or in OnOk for pseudo sessions.
 			global::Singleton<SoundManager>.Current.Push();
-			global::Singleton<SoundManager>.Current.PlaySE("011_jingle_pvpresult", -1f, 0f, isLoop: false );
+			global::Singleton<SoundManager>.Current.PlaySE("011_jingle_pvpresult", -1f, 0f, loop: false );
 			yield return StartCoroutine(m_rewardPanel.AppearTitle());
 			global::Singleton<SoundManager>.Current.PlayBGM("03_cty_bgm_PvPresult");
 		}

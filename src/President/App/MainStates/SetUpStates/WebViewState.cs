@@ -89,7 +89,7 @@ public class WebViewState : Base
 			webViewObject.AddHeader ("X-BRAROVIK-BCITY-TOKEN", prefs.token);
 			webViewObject.AddHeader ("X-BRAROVIK-BCITY-REGION", prefs.region);
 			webViewObject.AddHeader ("X-BRAROVIK-BCITY-DBNO", prefs.dbno);
-			webViewObject.AddHeader ("X-BRAROVIK-BCITY-BUNDLENAME", DeviceInfo.GetPackageName ());
+			webViewObject.AddHeader ("X-BRAROVIK-BCITY-BUNDLENAME", President.Networking.HTTPEntry.GetPackageName ());
 			webViewObject.AddHeader ("X-BRAROVIK-BCITY-APV", NetworkNative.getNativeVersionName ());
 			webViewObject.AddHeader ("X-BRAROVIK-BCITY-ACV", Env.compatibilityVersion.ToString ());
 			webViewObject.AddHeader ("X-BRAROVIK-BCITY-AMV", Env.minorVersion.ToString ());
