@@ -22,6 +22,9 @@ namespace President
 			}
 		}
 
+		/// <summary>
+		/// Whether the scene holds one.
+		/// </summary>
 		public static bool hasInstance { get { return Instance != null; } }
 	}
 }
