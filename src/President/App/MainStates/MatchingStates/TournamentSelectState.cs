@@ -41,7 +41,7 @@ namespace President.App.MainStates.MatchingStates
         /// </summary>
         protected override void EnterImpl()
         {
-            ProcessApi<List<TournamentModel>>(new Tournament.List(), OnGetTournament);
+            ProcessApi<List<TournamentModel>>(new Models.Apis.Tournament.List(), OnGetTournament);
         }
 
         /// <summary>

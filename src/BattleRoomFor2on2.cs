@@ -1,9 +1,11 @@
+using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Four-player room; players enter from the four diagonal corners, 800 units out on each axis.
+/// Two-on-two room (four players); players enter from the four diagonal corners, 800 units out on each axis.
 /// </summary>
-public class BattleRoom : BattleMiniPanel
+public class BattleRoomFor2on2 : BattleMiniPanel
 {
 	[SerializeField]
 	private GameObject BackButton;
@@ -39,6 +41,11 @@ public class BattleRoom : BattleMiniPanel
 	/// When set, Player3 and Player4 are placed off screen but not tweened in, so they stay hidden.
 	/// </summary>
 	private bool isFriendMatch = false;
+	/// <summary>
+	/// Set once the enemy team has come in; StartBattle waits on it in friend matches. Hide
+	/// clears both flags.
+	/// </summary>
+	private bool isTeamMatched = false;
 
 
 	/// <summary>
@@ -118,6 +125,54 @@ public class BattleRoom : BattleMiniPanel
 		iTween.MoveTo(Player2, iTween.Hash("position", player2Pos + new Vector3(800, 800), "time", 0.5f, "islocal", true));
 		iTween.MoveTo(Player3, iTween.Hash("position", player3Pos + new Vector3(-800, -800), "time", 0.5f, "islocal", true));
 		iTween.MoveTo(Player4, iTween.Hash("position", player4Pos + new Vector3(800, -800), "time", 0.5f, "islocal", true));
+		isFriendMatch = false;
+		isTeamMatched = false;
+	}
+
+	/// <summary>
+	/// In a friend match, brings the enemy team (Player3, Player4) in once it is found.
+	/// </summary>
+	public void SearchEnemyTeam()
+	{
+		if (isFriendMatch)
+		{
+			UnityUtils.InvokeAfterSeconds(this, 0.1f, () => StartCoroutine(SearchEnemyTeamEffect()));
+		}
+	}
+
+	private IEnumerator SearchEnemyTeamEffect()
+	{
+		if (isTeamMatched)
+		{
+			yield break;
+		}
+		iTween.MoveTo(Player3, iTween.Hash("position", player3Pos, "time", 1f, "islocal", true, "easeType", iTween.EaseType.easeInQuad));
+		iTween.MoveTo(Player4, iTween.Hash("position", player4Pos, "time", 1f, "islocal", true, "easeType", iTween.EaseType.easeInQuad));
+		yield return new WaitForSeconds(1f);
+		isTeamMatched = true;
+	}
+
+	/// <summary>
+	/// Waits (at most about 300 frames) for the enemy team of a friend match, then lets the
+	/// players leave and calls onComplete once.
+	/// </summary>
+	public void StartBattle(Action onComplete)
+	{
+		StartCoroutine(StartBattleEffect(onComplete));
+	}
+
+	private IEnumerator StartBattleEffect(Action onComplete)
+	{
+		for (int count = 0; !(isTeamMatched || !isFriendMatch) && count <= 300; ++count)
+		{
+			yield return null;
+		}
+		iTween.MoveAdd(Player1, iTween.Hash("x", -500, "time", 1f, "islocal", true, "easeType", iTween.EaseType.easeInBack, "delay", 1f));
+		iTween.MoveAdd(Player2, iTween.Hash("x", 500, "time", 1f, "islocal", true, "easeType", iTween.EaseType.easeInBack, "delay", 1f));
+		iTween.MoveAdd(Player3, iTween.Hash("x", -500, "time", 1f, "islocal", true, "easeType", iTween.EaseType.easeInBack, "delay", 1f));
+		iTween.MoveAdd(Player4, iTween.Hash("x", 500, "time", 1f, "islocal", true, "easeType", iTween.EaseType.easeInBack, "delay", 1f));
+		yield return new WaitForSeconds(1f);
+		onComplete();
 	}
 
 	private void ResetPosition() {
