@@ -60,26 +60,35 @@ public class PanelSetUp : BasicPanel {
 
 namespace President.ViewModels
 {
-	/// <summary>
-	/// The settings panel's Facebook button: a press logs out when logged in, else logs in.
-	/// </summary>
-	public class FButtonViewModel : ViewModel
-	{
-		public FButtonViewModel(PanelSetUp panel)
-		{
-			this.panel = panel;
-		}
+  /// <summary>
+  /// The set-up panel's Facebook button: shows whether Facebook is signed in, and a press signs
+  /// in or out.
+  /// </summary>
+  public class FButtonViewModel : BasicViewModel
+  {
+    private PanelSetUp m_panel;
 
-		public PanelSetUp panel { get; private set; }
+    public FButtonViewModel(PanelSetUp panel)
+    {
+      m_panel = panel;
+    }
 
-		public void OnPressFb()
-		{
-			if (FacebookController.Instance.isLoggedIn) {
-				FacebookController.Instance.Logout();
-			} else {
-				FacebookController.Instance.Login();
-			}
-			SetDirty();
-		}
-	}
+    public bool isLoggedIn
+    {
+      get { return FacebookController.Instance.isLoggedIn; }
+    }
+
+    public void OnPressFb()
+    {
+      if (FacebookController.Instance.isLoggedIn)
+      {
+        FacebookController.Instance.Logout();
+      }
+      else
+      {
+        FacebookController.Instance.Login();
+      }
+      SetDirty();
+    }
+  }
 }
