@@ -79,7 +79,7 @@ namespace President.App.MainStates {
 
 		private void ShowPodium()
 		{
-			var podiumModel = new ResultPodiumViewModel(m_finish);
+			var podiumModel = new ResultPodiumViewModel(m_finish.ranks);
 			podiumModel.OnOk += () => isSkip = true;
 			m_podiumPanel = panels.Show<PanelResultPodium>("PvPResultPodiumPanel", podiumModel);
 			m_podiumPanel.window.SetActive(false);
@@ -88,7 +88,7 @@ namespace President.App.MainStates {
 
 		private IEnumerator _LoadVisitors()
 		{
-			foreach (var it in m_finish.ranking)
+			foreach (var it in m_finish.ranks)
 			{
 				bool isActive = false;
 				// Ranks start at 1, so rank 1 goes to podium slot 0.
@@ -177,7 +177,7 @@ namespace President.App.MainStates {
 		{
 			gameUI.Lock();
 
-			var resultViewModel = new President.ViewModels.ResultViewModel(m_finish);
+			var resultViewModel = new President.ViewModels.ResultViewModel(m_finish.ranks);
 			resultViewModel.OnOk += OnOk;
 			resultViewModel.OnInfo += OnInfo;
 			m_rankingPanel = panels.Show<PanelPvPResultRanking>("PvPResultRankingPanel" , resultViewModel);
@@ -209,7 +209,7 @@ namespace President.App.MainStates {
 				return;
 			}
 
-			var resultViewModel = new ResultViewModel(m_finish);
+			var resultViewModel = new ResultViewModel(m_finish.ranks);
 			resultViewModel.OnOk += OnOk;
 			resultViewModel.OnInfo += OnInfo;
 			m_rankingPanel = panels.Show<PanelPvPResultRanking>("PvPResultRankingPanel" , resultViewModel);
