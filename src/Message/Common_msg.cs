@@ -1185,6 +1185,34 @@ namespace Message
 		UI_LANGUAGE,
 		
 		/// <summary>
+		/// The secretary's name for the user's company, put into the hunt's messages.
+		/// </summary>
+		Parameter_BillSecretary,
+		Parameter_ZachSecretary,
+		
+		/// <summary>
+		/// Asked of an in-app notification: visit the user, or go back to the own city.
+		/// </summary>
+		IN_APP_NOTIFICATION_VISIT_CONFIRM,
+		IN_APP_NOTIFICATION_RETURN_CONFIRM,
+		
+		/// <summary>
+		/// How a mission is triggered: tapping, recovering the stall of or opening the balloon of
+		/// a given mob; upgrading a housing or another building.
+		/// </summary>
+		MISSION_TRIGGER_SPECIFIC_MOB_TAP,
+		MISSION_TRIGGER_SPECIFIC_MOB_RECOVER_STALL,
+		MISSION_TRIGGER_SPECIFIC_MOB_BALLOON,
+		MISSION_TRIGGER_UPGRADE_HOUSING,
+		MISSION_TRIGGER_UPGRADE_BUILDING,
+		
+		/// <summary>
+		/// Why a rank-up is locked: the density would go up, or down.
+		/// </summary>
+		RANKUP_DENSITY_UP_LOCK,
+		RANKUP_DENSITY_DOWN_LOCK,
+		
+		/// <summary>
 		/// Sentinel, not a message. Because values run 0, 1, 2 … without gaps, MAX_NUM equals the
 		/// number of members above it and can serve as a table size or loop bound. It must stay
 		/// last, or the count it gives will no longer cover every ID.

@@ -98,4 +98,95 @@ namespace President.Networking
 			}
 		}
 	}
+
+	/// <summary>
+	/// The visitors of a friend's city and their chat: creates and finds the visitor of each user
+	/// met, and shows what they write on them and in the friend message log.
+	/// </summary>
+	public class FriendSocialManager : SingletonBehaviour<FriendSocialManager>
+	{
+		public Grid.VisitorMessage visitorMessagePrefab;
+		public FriendMessageLog friendMessageLog;
+
+		private System.Collections.Generic.Dictionary<int, Grid.Visitor> m_visitors = new System.Collections.Generic.Dictionary<int, Grid.Visitor>();
+		private System.Collections.Generic.HashSet<int> m_metUsers = new System.Collections.Generic.HashSet<int>();
+
+		/// <summary>
+		/// onCreated gets the visitor once its model is loaded.
+		/// </summary>
+		public void CreateVisitor(VisitorModel model, Action<Grid.Visitor> onCreated)
+		{
+			var passport = new PassportModel(model.passportId, model.variationNum, model.skinVariationNum);
+			var visitor = Grid.Visitor.Create(passport, (v, holder, ok) => {
+				v.model = model;
+				if (onCreated != null) onCreated(v);
+			});
+			m_visitors[model.id] = visitor;
+		}
+
+		public Grid.Visitor GetVisitor(int userId)
+		{
+			Grid.Visitor visitor;
+			m_visitors.TryGetValue(userId, out visitor);
+			return visitor;
+		}
+
+		public void DestroyVisitor(VisitorModel model)
+		{
+			var visitor = GetVisitor(model.id);
+			if (visitor != null)
+			{
+				m_visitors.Remove(model.id);
+				Destroy(visitor.gameObject);
+			}
+		}
+
+		public void AddMetUser(int userId)
+		{
+			m_metUsers.Add(userId);
+		}
+
+		/// <summary>
+		/// False when the user has no visitor here or it already holds a capsule.
+		/// </summary>
+		public bool SetCapsule(int userId, int itemId)
+		{
+			var visitor = GetVisitor(userId);
+			return visitor != null && visitor.SetCapsule(itemId);
+		}
+
+		/// <summary>
+		/// Shows a message over the user's visitor and in the log; finish ends the user's writing.
+		/// </summary>
+		public void UpdateMessage(int userId, string message, bool finish)
+		{
+			var visitor = GetVisitor(userId);
+			if (visitor == null) return;
+			visitor.SetMessage(message);
+			if (friendMessageLog != null)
+			{
+				friendMessageLog.UpdateMessage(visitor.model.name, message, userId == Session.current.self.id, visitor, false);
+			}
+			if (finish) EndWriteMessage(userId);
+		}
+
+		public void BeginWriteMessage(int userId)
+		{
+			var visitor = GetVisitor(userId);
+			if (visitor != null && friendMessageLog != null)
+			{
+				friendMessageLog.BeginWriteMessage(visitor.model.name, visitor);
+			}
+		}
+
+		public void EndWriteMessage(int userId)
+		{
+			if (friendMessageLog != null) friendMessageLog.EndWriteMessage(userId);
+		}
+
+		public void ClearMessage()
+		{
+			if (friendMessageLog != null) friendMessageLog.Clear();
+		}
+	}
 }
