@@ -274,6 +274,7 @@ namespace President.Models
             EFFECT_EVENT_PANEL,
             SET_HUNT,
             PVP_SKILL_EVENT,
+            PVP_KILL_EVENT,
         }
 
         public class Event
@@ -298,6 +299,8 @@ namespace President.Models
             get { return s_current; }
             private set { s_current = value; }
         }
+
+        public string locale { get { return Native.GetSystemLocale(); } }
 
         public int key = new System.Random().Next();
         public int actionCount;
