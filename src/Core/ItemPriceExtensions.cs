@@ -14,12 +14,12 @@ namespace Core
 				goldPrice += item.goldPrice;
 			}
 
-			// The total goes into cash, and gold stays 0. Rounding to four places before the
+			// The total goes into gold. Rounding to four places before the
 			// ceiling keeps float noise from adding one: 12.00001 gives 12, while 12.3 gives 13.
 			// No items gives 0.
 			return new PriceModel(
-				gold: 0,
-				cash: (int)System.Math.Ceiling(System.Math.Round((decimal)goldPrice, 4)),
+				point: 0,
+				gold: (int)System.Math.Ceiling(System.Math.Round((decimal)goldPrice, 4)),
 				coin: 0
 			);
 

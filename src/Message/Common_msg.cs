@@ -1183,6 +1183,11 @@ namespace Message
 		/// </summary>
 		LANGUAGE_SETTING,
 		UI_LANGUAGE,
+		MISSION_TRIGGER_UPGRADE_HOUSING,
+		MISSION_TRIGGER_UPGRADE_BUILDING,
+		MISSION_TRIGGER_SPECIFIC_MOB_TAP,
+		MISSION_TRIGGER_SPECIFIC_MOB_BALLOON,
+		MISSION_TRIGGER_SPECIFIC_MOB_RECOVER_STALL,
 		
 		/// <summary>
 		/// Sentinel, not a message. Because values run 0, 1, 2 … without gaps, MAX_NUM equals the

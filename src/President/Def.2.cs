@@ -136,6 +136,13 @@ namespace President
 
 			public T Value { get { return Get(id); } }
 
+			/// <summary>
+			/// The def, or null where none has this id.
+			/// </summary>
+			public T SafeValue { get { return SafeGet(id); } }
+
+			public bool isValid { get { return SafeGet(id) != null; } }
+
 			public override bool Equals(object obj)
 			{
 				var other = obj as Ref;

@@ -160,7 +160,7 @@ namespace President.Models
 			m_teamId = team == null ? 0 : team.id;
 			m_coin = user.coin;
 			// Self actions record the player's own id; others record the session user's id.
-			m_ownerUserId = (action.ownerUserType == PresidentAction.OwnerUserType.Self) ?Session.current.self.id : Session.current.user.id;
+			m_ownerUserId = (action.ownerUserType == PresidentAction.OwnerUserType.SELF) ?Session.current.self.id : Session.current.user.id;
 			m_userAttackId =Session.current.userAttackId;
 			m_areaId = Session.current.self.area.def.id;
 		}

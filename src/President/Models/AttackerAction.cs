@@ -129,7 +129,7 @@ namespace President.Models
                 }
                 else
                 {
-                    attacker.Emit(new AttackerModel.Event(m_isCritical ? AttackerModel.EventType.ATTACK_COLLIDER_CRITICAL : AttackerModel.EventType.ATTACK_COLLIDER, attacker, target));
+                    attacker.Emit(new AttackerModel.Event(m_isCritical ? AttackerModel.EventType.ATTACK_CRITICAL : AttackerModel.EventType.ATTACK, attacker, target));
 
                 }
 
@@ -140,7 +140,7 @@ namespace President.Models
                     context.AttackerCollectCoin(attacker, target, m_damage);
                 }
 
-                using (currentSession.buildings.Modify(target, pushOperation: false))
+                using (currentSession.buildings.Modify(target, updateResources: false))
                 {
                     target.AddDamage(m_damage);
                 }

@@ -511,8 +511,8 @@ namespace President.Models {
 		/// <param name="session">セッション</param>
 		/// <returns>ターゲット</returns>
 		public IEnumerable<BuildingModel> GetTargetBuildings(Session session) {
-			foreach(BuildingModel building in session.collectionAggregate.allBuildings.models){
-				if(levelDef.attackableTypes.Any((x => x == building.GetAttackableType())))
+			foreach(BuildingModel building in session.buildings){
+				if(def.attackableBuildingTypes.Any((x => x == building.GetAttackableType())))
 					yield return building;
 			}
 		}
@@ -594,7 +594,7 @@ namespace President.Models {
 			// NOTE:経路が見つからない場合
 			// パス取得時に経路が見つからない場合、ターゲットに一番近い場所までの経路が取得されて、かつ、ターゲットまでの経路も含まれてしまう問題。
 			// ターゲットまでの経路を含めるのは要望により取得（見つけたターゲットを攻撃位置へ移動してから攻撃するため）。
-			var path = AttackerPathFinder.SearchAttackerPath (session.buildings, pos, positions, pointCost);
+			var path = BuildingsExtensions.SearchAttackerPath (session.buildings, pos, positions, pointCost);
 
 			// The exact float position is added last and the list is then reversed, so the path
 			// begins at where the attacker stands now.

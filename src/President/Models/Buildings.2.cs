@@ -1078,7 +1078,7 @@ namespace President.Models
 			list.ForEach (x => Unmanage (x.boundBuilding));
 
 			// それぞれ新しい位置へ移動させる
-			list.ForEach (x => x.boundBuilding.Modify (x.pos, x.rotation, updateResources: false));
+			list.ForEach (x => x.boundBuilding.Modify (x.pos, x.rotation, supress: true));
 			list.ForEach (x => Manage (x.boundBuilding));
 
 			list.ForEach (x => neighborings.AddRange (BuildingGeometryExtensions.GetArea (x.boundBuilding).GetNeighborings ()));

@@ -67,7 +67,7 @@ namespace President.Models
 		{
 			BuildingModel building = GetValue(user.buildings);
 			building.SetActiveSkillCoolTimeStart(TimeProvider.time);
-			user.Emit(UserModel.EventType.SKILL_INVOKE, new Grid.SkillInvokeContext(building));
+			user.Emit(UserModel.EventType.SKILL_INVOKE, new Grid.SkillInvokeContext(building, null));
 			return true;
 		}
 		

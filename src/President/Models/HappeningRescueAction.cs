@@ -56,6 +56,8 @@ namespace President.Models {
 
 		public RescueHappeningAction(){}
 
+		public RescueHappeningAction(BuildingModel target) : base(target) { }
+
 		public System.Collections.Generic.List<HappeningResuceSendData> userHappenings {
 			get { return this.m_userHappenings; }
 		}

@@ -39,7 +39,7 @@ namespace President.Models
 		    // Only the user's buildings with exactly the skill's def that overlap the effect area
 		    // are boosted.
 		    var collectionBuildings = currentSession.buildings.userBuildings[currentSession.user].Where(x => x.def == def).Where(x => President.Models.IAreaExtensions.IsCollided(x.GetArea(), area));
-		    highSpeedCollectBuildingList = collectionBuildings.Select(x => new SetBuildingAbility(x, HashGenerator.defaultGenerator.Generate())).ToList();
+		    highSpeedCollectBuildingList = collectionBuildings.Select(x => new SetBuildingAbility(x.Reference(), HashGenerator.defaultGenerator.Generate())).ToList();
 		}
 
 		public override bool PrepareImpl(UserModel context)
@@ -63,7 +63,7 @@ namespace President.Models
 			}
 			BuildingModel building = GetValue(user.buildings);
 			building.SetActiveSkillCoolTimeStart(TimeProvider.time);
-			user.Emit(UserModel.EventType.SKILL_INVOKE, new Grid.SkillInvokeContext(building));
+			user.Emit(UserModel.EventType.SKILL_INVOKE, new Grid.SkillInvokeContext(building, null));
 			return true;
 		}
 		#endregion			

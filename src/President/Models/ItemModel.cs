@@ -94,7 +94,7 @@ namespace President.Models
 		public PriceModel price
 		{
 			// A price with all currencies at zero that lists this item as its only item.
-			get { return new PriceModel(gold: 0, cash: 0, coin: 0, items: tempIEnumerable.ToList()); }
+			get { return new PriceModel(gold: 0, point: 0, coin: 0, items: tempIEnumerable.ToList()); }
 		}
 
 		public bool isDefault

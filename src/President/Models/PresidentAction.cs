@@ -198,7 +198,7 @@ namespace President.Models
 				if (m_eventMessages != null && 0 < m_eventMessages.Length)
 				{
 					// Messages go to the session's own user, not to the executing context.
-					currentSession.user.Emit(UserModel.EventType.MULTI_EVENT_MESSAGE, m_eventMessages, m_eventSoundEffect);
+					currentSession.user.Emit(UserModel.EventType.MULTI_EVENT_MESSAGE, new object[] { m_eventMessages, m_eventSoundEffect });
 				}
 			}
 			finally

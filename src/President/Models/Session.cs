@@ -78,7 +78,7 @@ namespace President.Models
         /// Lazy iterator: nothing runs until the result is enumerated, and removing panels from the
         /// list during enumeration throws. The first panel of each concrete type is always yielded.
         /// Later panels of an already seen type are yielded only when they target coins, and at
-        /// most once per applyDef id.
+        /// most once per eventPanelId.
         /// </summary>
         public IEnumerable<EventPanel> GetTypeUniqueEventPanels()
         {
@@ -90,17 +90,17 @@ namespace President.Models
                 if (!exists.Contains(targetType)) {
                     exists.Add(targetType);
                     yield return eventPanel;
-                } else if (exists2.Contains(eventPanel.applyDef.id)) {
+                } else if (exists2.Contains(eventPanel.eventPanelId)) {
                     continue;
                 } else if (eventPanel.targetObject == EventPanel.TargetObject.COIN) {
 					//現状コインのやつは種類毎に1つ出現させてるが
 					//リクエストによって例外を作りたいのでフラグで管理
-					if (exists3.Contains(eventPanel.applyDef.id)) {
+					if (exists3.Contains(eventPanel.eventPanelId)) {
 						continue;
 					}
                     // exists3 records only the coin panels yielded through this branch, not the
                     // first panel of each type.
-                    exists3.Add(eventPanel.applyDef.id);
+                    exists3.Add(eventPanel.eventPanelId);
                     yield return eventPanel;
                 }
             }
@@ -202,7 +202,7 @@ namespace President.Models
             if (eventPanels.Count == 0) return null;
             var chooseEvent = RandomChoiceExtensions.ChooseByWeights(eventPanels);
             UserModel targetUser = null;
-            if (chooseEvent.targetUser == EventPanel.TargetUser.OTHER) {
+            if (chooseEvent.targetUser == EventPanel.TargetUser.SINGLE) {
                 targetUser = current.allUsers.NotNull().Choose();
             }
             BuildingModel targetBuilding = null;
@@ -233,7 +233,7 @@ namespace President.Models
             if (eventPanels.Count == 0) return null;
             var chooseEvent = eventPanels.Choose();
             UserModel targetUser = null;
-            if (chooseEvent.targetUser == EventPanel.TargetUser.OTHER) {
+            if (chooseEvent.targetUser == EventPanel.TargetUser.SINGLE) {
                 targetUser = current.allUsers.NotNull().Choose();
             }
             BuildingModel targetBuilding = null;

@@ -1,6 +1,7 @@
 using A;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace President.Models
 {
@@ -38,6 +39,22 @@ namespace President.Models
 
 		public StartPromotionBuildingAction()
 		{
+		}
+
+		/// <summary>
+		/// The materials, def and rotation come from the context; the coin, point and items from
+		/// price. The coins collectable now are recorded before the promotion starts.
+		/// </summary>
+		public StartPromotionBuildingAction(UserModel user, PriceModel price, PromotionContext context)
+			: base(context.mainBuilding)
+		{
+			m_materials = context.materials.Select(x => new CollectionManager<BuildingModel>.Ref(x)).ToList();
+			m_promotionDef = new Def<Defs.BuildingPromotionDef>.Ref(context.promotion);
+			m_rotation = context.rotation;
+			m_coin = (int)price.coin;
+			m_point = (int)price.point;
+			m_items = price.items.ToList();
+			m_collectedCoin = context.mainBuilding.GetCollectableCoins(user);
 		}
 
 		public Defs.BuildingPromotionDef promotionDef

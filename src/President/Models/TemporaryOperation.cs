@@ -128,7 +128,7 @@ namespace President.Models
 				m_lastRotations[x] = x.source.rotation;
 			});
 			m_buildingMovings.ForEach(x => m_buildings.Unmanage(x.source));
-			m_buildingMovings.ForEach(x => x.source.Modify(x.pos, x.rotation, willModify: true));
+			m_buildingMovings.ForEach(x => x.source.Modify(x.pos, x.rotation, supress: true));
 			m_buildingMovings.ForEach(x => m_buildings.Manage(x.source));
 		}
 		
@@ -138,7 +138,7 @@ namespace President.Models
 		public override void Dispose()
 		{
 			m_buildingMovings.ForEach(x => m_buildings.Unmanage(x.source));
-			m_buildingMovings.ForEach(x => x.source.Modify(m_lastPositions[x], m_lastRotations[x], willModify: true));
+			m_buildingMovings.ForEach(x => x.source.Modify(m_lastPositions[x], m_lastRotations[x], supress: true));
 			m_buildingMovings.ForEach(x => m_buildings.Manage(x.source));
 			
 			stack.Pop();

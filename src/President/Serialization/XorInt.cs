@@ -36,6 +36,12 @@ namespace President
 			set { m_masked = value ^ m_key; }
 		}
 
+		public int value
+		{
+			get { return value_; }
+			set { value_ = value; }
+		}
+
 		/// <summary>
 		/// An unset (null) XorInt reads as 0.
 		/// </summary>
