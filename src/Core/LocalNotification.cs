@@ -103,7 +103,7 @@ namespace President
 		{
 			get
 			{
-				return President.GameString.GetString(President.Message.Common_msg.LOCAL_NOTIFICATION_NO_LOGIN_MESSAGE);
+				return global::GameString.GetString(global::Message.Common_msg.LOCAL_NOTIFICATION_NO_LOGIN_MESSAGE);
 			}
 		}
 		public string url
@@ -155,7 +155,7 @@ namespace President
 		{
 			get
 			{
-				return President.GameString.GetString(President.Message.Common_msg.LOCAL_NOTIFICATION_FULL_COIN_MESSAGE);
+				return global::GameString.GetString(global::Message.Common_msg.LOCAL_NOTIFICATION_FULL_COIN_MESSAGE);
 			}
 		}
 		public string url
@@ -212,7 +212,7 @@ namespace President
 		{
 			get
 			{
-				return President.GameString.GetString(President.Message.Common_msg.LOCAL_NOTIFICATION_ALL_BUILDING_COMPLETE_MESSAGE);
+				return global::GameString.GetString(global::Message.Common_msg.LOCAL_NOTIFICATION_ALL_BUILDING_COMPLETE_MESSAGE);
 			}
 		}
 		public string url

@@ -24,7 +24,7 @@ UnityEngine.Vector2 from;
 UnityEngine.Vector2 pos;
 BuildingPathing.PathNode node;
 from=startEnumerator.Current;
-pos=VectorRotator.Fixed(from);
+pos=President.VectorExtensions.Fixed(from);
 node=new BuildingPathing.PathNode(pos, null, costAtPoint.Invoke(pos));
 // Priority is the accumulated cost plus the estimate to the goal. A start cell already carries its
 // own cost, so its score is costAtPoint(pos), not zero.

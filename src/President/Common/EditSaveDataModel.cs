@@ -80,6 +80,7 @@ namespace President.Common
         public Def<BuildingParameterDef>.Ref param
         {
             get { return m_param; }
+            set { m_param = value; }
         }
 
         /// <summary>

@@ -113,7 +113,7 @@ namespace President.Models {
 
 			//攻撃対象がビルの場合
 			if (targetBuilding != null) {
-				RectArea targetRect = TeamBuildMapping.GetArea( targetBuilding);
+				RectArea targetRect = Core.BuildingGeometryExtensions.GetArea( targetBuilding);
 				var GridCollisionRange = targetRect.GetExpandedArea(1);
 				return GridCollisionRange.Contains (gridPos);
 			} 

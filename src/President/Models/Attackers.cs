@@ -204,7 +204,7 @@ namespace President.Models
 					}
 				}
 			}
-			var buildinglist = buildings.attackables[team].GetAttackableBuildings(attacker).ToList<BuildingModel>();
+			var buildinglist = buildings.attackables[team].GetAttackableBuildings(new[] { attacker }).ToList<BuildingModel>();
 			// The score is distance plus targetCount × targetingMultiplier. For example, at
 			// distance 5, with 2 attackers already on that building and a multiplier of 3, the
 			// score is 11. A closer building that is already heavily targeted can therefore lose

@@ -44,8 +44,8 @@ namespace President.Models {
 					if (abilityModel == null) {
 						// abilityの追加
 						AutoCollectOtherBuildingAbilityModel ability = new AutoCollectOtherBuildingAbilityModel(
-							                                               startTime: time,
-							                                               endTime: time + spec.skillParam.time,
+							                                               start: time,
+							                                               finish: time + spec.skillParam.time,
 							                                               hash: m_abilityHash
 						                                               );
 						building.abilities.Add(ability);

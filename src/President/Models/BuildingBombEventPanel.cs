@@ -40,7 +40,7 @@ namespace President.Models
 		/// </summary>
 		protected PresidentAction TakeAction(UserModel user, BuildingModel building)
 		{
-			List<SetBuildingAbility> abilities = Core.BombExtensions.GetBombInvolvedBuildingAbilities(Session.current.buildings,building,Session.current,expandSize).ToList();
+			List<SetBuildingAbility> abilities = EventPanelBombActionExtensions.GetBombInvolvedBuildingAbilities(Session.current.buildings,building,Session.current,expandSize).ToList();
 			
 			if(abilities.Count == 0)
 				return null;

@@ -59,7 +59,7 @@ namespace President.Models
 		{
 			foreach(UserModel user in Session.current.allUsers)
 			{
-				yield return user.baseDesc;
+				yield return string.Format(description, user.name);
 			}
 		}
 

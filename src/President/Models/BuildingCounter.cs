@@ -55,7 +55,7 @@ namespace President.Models {
 
         public IEnumerable<BuildingDef> GetUnique() {
             foreach (int id in m_dic.Keys) {
-                yield return DefRepository.GetById<BuildingDef>(id);
+                yield return Def<BuildingDef>.Get(id);
             }
         }
     }

@@ -3399,7 +3399,7 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 
 		public Vector2 GetRotatedCombinedShape()
 		{
-			return VectorRotator.Rotate(combinedShape, rotation);
+			return VectorExtensions.Rotate(combinedShape, rotation);
 		}
 		
 		/// <summary>

@@ -165,7 +165,7 @@ namespace President.Models
                 {
                     // A cell placable for animals costs 1 and any other cell costs 5. Blocked
                     // cells stay reachable, just dearer.
-                    cost = Grid.GridFacade.Instance.IsPlacableForAnimal(x) ? 1 : 5;
+                    cost = Grid.GridFacade.Instance.IsPlacableForAnimal(x, false) ? 1 : 5;
                     // The cache outlives this call and is filled in place. Entries already in it
                     // are reused and never refreshed.
                     pointCostCache.Add(x, cost);

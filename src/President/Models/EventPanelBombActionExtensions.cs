@@ -53,8 +53,8 @@ namespace President.Models
 				var area = x.GetArea ();
 				// Uses the origin building's area grown by expandSize; unlike GetBrokenBuildings
 				// there is no bomb target filter here.
-				if (area.IsCollided (building.GetArea ().Expand (expandSize))) {
-					yield return new SetBuildingAbility (x.Ref (), hashGenerator.Generate ());
+				if (area.IsCollided (building.GetArea ().GetExpandedArea (expandSize))) {
+					yield return new SetBuildingAbility (x.Reference (), hashGenerator.Generate ());
 				}
 			}
 		}

@@ -13,8 +13,8 @@ namespace President.Models
         GroundType IGroundInformationProvider.GetAt(int x, int y)
         {
 			// NORMAL until SetUp assigns an area. The field lookup takes (row, column), hence (y,
-			// x). Only water maps to WATER.
-			return m_area == null ? GroundType.NORMAL : AreaFieldTypeDef.GetArea(m_area.Value).GetFieldType(y, x).isWater ? GroundType.WATER : GroundType.NORMAL;
+			// x). Only water maps to RIVER.
+			return m_area == null ? GroundType.NORMAL : AreaFieldTypeDef.GetArea(m_area.Value).GetFieldType(y, x).isWater ? GroundType.RIVER : GroundType.NORMAL;
         }
 
         #endregion

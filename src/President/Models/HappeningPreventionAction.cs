@@ -23,7 +23,7 @@ namespace President.Models {
 			var target = currentSession.reservedHappenings.Where(x => x.userHappeningId == m_happening).FirstOrDefault();
 			if (target != null) {
 				this.Lock(target);
-				user.GetRewards(target.dynamicRewards, onUndoReceiveReward: false);
+				user.GetRewards(target.dynamicRewards);
 				return true;
 			}
 			return false;

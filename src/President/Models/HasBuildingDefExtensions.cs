@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
+using System.Linq;
 using President.Models.Defs;
 
 namespace President.Models
@@ -48,7 +49,8 @@ namespace President.Models
 
         public static IEnumerable<STuple<AssetLocation, AssetLocation>> GetAllAssets(this IHasBuildingDef model)
         {
-            return model.def.allAssets;
+            // Both rotations, at the shared BuildingModel.isLower setting.
+            return model.def.GetRequiredAssets(false, BuildingModel.isLower).Concat(model.def.GetRequiredAssets(true, BuildingModel.isLower));
         }
 
         public static IEnumerable<STuple<AssetLocation, AssetLocation>> GetRequiredAssets<T>(this T model)

@@ -208,7 +208,7 @@ namespace President.Models
 		{
 			if (error.hasError)
 			{
-				MainStates.Base state = Core.StateMachineExtensions.GetCurrentState<Main>(SingletonBehaviour<Main>.Instance) as MainStates.Base;
+				App.MainStates.Base state = Core.StateMachineExtensions.GetCurrentState<Main>(SingletonBehaviour<Main>.Instance) as App.MainStates.Base;
 				state.ProcessError(error, null, Panel.Layer.FRONTMOST);
 			}
 			else

@@ -248,8 +248,8 @@ namespace President.Models
         public override bool CanProgress(object param)
         {
             var e = param as MobController.MobEvent;
-            // Drops from mobs tied to a mission never count.
-            if (e == null || e.type != MobController.MobEvent.Type.DROP_ITEM || e.mob.mission != null)
+            // Balloons opened on mobs tied to a mission never count.
+            if (e == null || e.type != MobController.MobEvent.Type.OPEN_BALLOON || e.mob.mission != null)
             {
                 return false;
             }

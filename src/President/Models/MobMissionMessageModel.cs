@@ -51,7 +51,7 @@ namespace President.Models {
                     ret = m_mission.def.completeMobComment;
                     // An empty completion comment falls back to the common thank-you string.
                     if (string.IsNullOrEmpty(ret)) {
-                        ret = GameString.GetString(President.Message.Common_msg.THANK_YOU);
+                        ret = GameString.GetString(global::Message.Common_msg.THANK_YOU);
                     }
                 } else {
                     ret = m_mission.def.mobComment;

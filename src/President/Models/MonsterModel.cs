@@ -145,7 +145,7 @@ namespace President.Models {
         }
 
         void MoveCollide(UserModel user) {
-            var hitBuildngs = user.buildings.Where(x => AreaUtility.IsCollided(x.GetArea(), this.rect));
+            var hitBuildngs = user.buildings.Where(x => President.Models.IAreaExtensions.IsCollided(x.GetArea(), this.rect));
 
             foreach (var building in hitBuildngs) {
                 // Each building is handled once per monster, because both Attack and Pass add it

@@ -61,6 +61,18 @@ namespace President.Models
         }
 
         /// <summary>
+        /// Starts at the status's time, with the param's hp.
+        /// </summary>
+        public MoveHappeningModel(Defs.HappeningParamDef paramRef, MoveHappeningStatus status, int userHappeningId, int attackValue, System.Collections.Generic.List<Reward> rewards, FriendReward friendReward)
+            : base(paramRef, status.lastMovedAt, userHappeningId, rewards, friendReward)
+        {
+            OnEvent = x => { };
+            m_happeningStatus = status;
+            m_happeningStatus.hp = paramRef.hp;
+            m_attackValue = attackValue;
+        }
+
+        /// <summary>
         /// Persisted state of the moving monster. A non-empty actBuildingHash means it is standing
         /// still attacking that building.
         /// </summary>

@@ -39,5 +39,16 @@ namespace President.Models
             a.Unlink(b);
             b.Unlink(a);
         }
+
+        /// <summary>
+        /// Unlinks this node from each node it is linked with, on both sides.
+        /// </summary>
+        public void UnlinkFromOthers()
+        {
+            foreach (var other in others)
+            {
+                Unlink((T)this, other);
+            }
+        }
     }
 }

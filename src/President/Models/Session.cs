@@ -712,7 +712,7 @@ namespace President.Models
                 yield return m_user;
                 foreach (var u in m_otherUsers) yield return u;
                 if (m_self != null) yield return m_self;
-                foreach (var v in m_otherVisitors) yield return v.model;
+                foreach (var v in m_otherVisitors) yield return m_otherUsers.FirstOrDefault(u => u.id == v.model.id);
             }
         }
 
@@ -1641,7 +1641,7 @@ namespace President.Models
             ClearCalculators();
             this.finishByBuyout = finishByBuyout;
             MultiStorageCalculator.Clear();
-            m_resultUsers = MultiResultModel.CreateResult(allUsers).ToList();
+            m_resultUsers = AreaModelExtensions.CreateResult(allUsers).ToList();
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace President.Models
         /// </summary>
         public bool isBlocked(BuildingDef b)
         {
-            return TextService.nb.GetStores(b).Any(s => isBlocked(s));
+            return StoreBuildingDefExtensions.GetStores(b).Any(s => isBlocked(s));
         }
 
         /// <summary>
