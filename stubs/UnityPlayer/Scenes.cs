@@ -14,10 +14,31 @@ namespace UnityPlayer
 		// in the build is only reported); a root may also come from a prefab (see Prefab). Objects are made inactive, filled, then activated together, so each
 		// one's Awake finds the others as Unity's scene load would.
 		// From reading the callers: each type the code finds as a singleton (SingletonBehaviour<T>.Instance, i.e.
-		// FindObjectOfType) and that no code creates, with what finds itself on the same object (GetComponent).
+		// FindObjectOfType, or Singleton<T>.Instance, set in the object's Awake) and that no code creates, with what
+		// finds itself on the same object (GetComponent).
 		// Fade, GachaManager and SelectCompanyBackground are left out: the code makes them from Resources.
+		// GameUI (the city's HUD, which sets its static Instance in Awake), UICamera with DisplayManager (whose
+		// UICamera is the UI camera's own camera), GridCamera with its screen effect (GridInput and LayerManager sit on it: they use its camera), and GridFacade with the effects,
+		// decorators and event handlers that it finds on itself (GetComponent(s)), OverlookController with its
+		// OverlookCamera, and each root whose [SerializeField] references the code reaches come from their prefabs.
 		static readonly (string root, string[] components)[] Main =
 		{
+			// Singleton<T> (the global one) sets its instance in Awake, so these wake before Main, which uses them in its own.
+			("SoundManager", new[] { "SoundManager" }),
+			("HttpManager", new[] { "HttpManager" }),
+			("AssetVersionManager", new[] { "President.AssetVersionManager" }),
+			("PrefabCache", new[] { "President.PrefabCache" }),
+			("GameString", new[] { "GameString" }),
+			("LanguageManager", new[] { "President.LanguageManager" }),
+			("LocalNotificationManager", new[] { "President.LocalNotificationManager" }),
+			("CookieManager", new[] { "CookieManager" }),
+			("AlertLog", new[] { "AlertLog" }),
+			("LODManager", new[] { "President.LODManager" }),
+			("PurchaseListManager", new[] { "President.PurchaseListManager" }),
+			("SceneTransitionManager", new[] { "President.SceneTransitionManager" }),
+			("GameModel", new[] { "President.GameModel" }),
+			("ConstantBuildingImages", new[] { "President.Models.ConstantBuildingImages" }),
+			("AlreadyReadsController", new[] { "AlreadyReadsController" }),
 			("Main", new[] { "President.App.Main" }),
 			("Credentials", new[] { "Credentials" }),
 			("ApiRequester", new[] { "President.Networking.ApiRequester" }),
@@ -37,8 +58,9 @@ namespace UnityPlayer
 			("PresidentDialogManager", new[] { "PresidentDialogManager" }),
 			("TimeProvider", new[] { "TimeProvider" }),
 			("TutorialController", new[] { "TutorialController" }),
-			("UICamera", new[] { "President.Views.UICamera" }),
-			("DisplayManager", new[] { "DisplayManager" }),
+			("UICamera", new[] { "President.Views.UICamera", "DisplayManager" }),
+			("ActionSender", new[] { "ActionSender" }),
+			("GameUI", new[] { "GameUI" }),
 			("InAppNotificationController", new[] { "InAppNotificationController" }),
 			("RendererHookManager", new[] { "RendererHookManager" }),
 			("SlabPacker", new[] { "SlabPacker" }),
@@ -47,18 +69,20 @@ namespace UnityPlayer
 
 		static readonly (string root, string[] components)[] Game =
 		{
-			("GridFacade", new[] { "President.Grid.GridFacade", "GridDecoration", "MarkerController", "ReleaseEffectController", "ItemOverflowController", "StaffEffectController" }),
-			("GridCamera", new[] { "President.Grid.GridCamera" }),
-			("GridInput", new[] { "President.Grid.GridInput" }),
+			("MobController", new[] { "MobController" }),
+			("AttackerController", new[] { "AttackerController" }),
+			("ExpStarController", new[] { "ExpStarController" }),
+			("CollectCoinEffect", new[] { "CollectCoinEffect" }),
+			("SmokeEffectController", new[] { "SmokeEffectController" }),
+			("GridFacade", new[] { "President.Grid.GridFacade" }),
+			("GridCamera", new[] { "President.Grid.GridCamera", "President.Grid.GridInput", "President.Grid.LayerManager" }),
 			("GridRotator", new[] { "GridRotator" }),
 			("GridSelector", new[] { "GridSelector" }),
 			("BGManager", new[] { "BGManager" }),
-			("LayerManager", new[] { "LayerManager" }),
 			("LayeredBatchingManager", new[] { "LayeredBatchingManager" }),
 			("BackBuildingViewManager", new[] { "BackBuildingViewManager" }),
 			("BuildingSpriteLoader", new[] { "BuildingSpriteLoader" }),
 			("OverlookController", new[] { "OverlookController" }),
-			("OverlookCamera", new[] { "OverlookCamera" }),
 			("OutOfBounds", new[] { "OutOfBounds" }),
 			("PopulationVisualizationController", new[] { "PopulationVisualizationController" }),
 			("HuntEventHandler", new[] { "HuntEventHandler" }),
@@ -94,7 +118,10 @@ namespace UnityPlayer
 		static GameObject Prefab(string root)
 		{
 			if (!File.Exists(Path.Combine(Application.dataPath, "Resources", "Scenes", root + ".prefab.json"))) return null;
-			var prefab = Resources.Load<GameObject>("Scenes/" + root);
+			GameObject prefab;
+			// A prefab naming a type not yet in the build is reported, and the root made plain.
+			try { prefab = Resources.Load<GameObject>("Scenes/" + root); }
+			catch (InvalidDataException e) { Console.WriteLine("scene: prefab " + root + ": " + e.Message); return null; }
 			bool active = prefab.activeSelf;
 			prefab.SetActive(false);
 			var go = UnityEngine.Object.Instantiate(prefab);
