@@ -252,7 +252,12 @@ namespace President
 			bool Succeeded = false;
 			try
 			{
-				yield return www;
+				while (!www.isDone)
+				{
+					context.progress = www.progress;
+					yield return null;
+				}
+				context.progress = 1.0f;
 				
 				string cachePath = location.cachePath;
 				

@@ -184,39 +184,63 @@ namespace President
         /// <summary>
         /// Loads one queued bundle: downloads it first unless a valid cache has it, then loads it
         /// into a holder that is cached when it holds an asset, and hands it to the observers.
+        /// The finally block balances numProcessing, m_processings and m_loadings and finishes
+        /// the context even if the load fails on the way.
         /// </summary>
         private IEnumerator ProcessLoad(AssetLoadingContext context, LoadingPriority priority)
         {
             var location = context.location;
+            var hash = location.hash;
+
+            // 読んでる途中に時間が掛かるともう一回読み込みが走る可能性も
+            // A context queued again at a more urgent level while it loads is served by the run
+            // already going, or was finished by it.
+            if (m_processings.ContainsKey(hash) || m_loadeds.ContainsKey(hash))
+                yield break;
+
             ++numProcessing;
-            m_processings[location.hash] = priority;
-
-            if (!HasValidCache(context))
-            {
-                var done = false;
-                SingletonBehaviour<AssetDownloader>.Instance.RequestDownload(location, success => done = true);
-                while (!done)
-                {
-                    context.ProcessTimeouts();
-                    yield return null;
-                }
-            }
-
+            m_processings[hash] = priority;
             var holder = AssetHolder.Create(location, context.label);
-            yield return StartCoroutine(holder.Load(location, context));
 
-            m_processings.Remove(location.hash);
-            m_loadings.Remove(location.hash);
-            --numProcessing;
-
-            if (holder.HasValidAsset())
+            try
             {
-                m_loadeds[location.hash] = holder;
-                context.Finish(holder);
+                if (!HasValidCache(context))
+                {
+                    bool? downloaded = null;
+                    var download = SingletonBehaviour<AssetDownloader>.Instance.RequestDownload(location, succeeded => downloaded = succeeded);
+                    while (!downloaded.HasValue)
+                    {
+                        context.downloadProgress = download.progress;
+                        context.ProcessTimeouts();
+                        yield return null;
+                    }
+
+                    if (!downloaded.Value)
+                    {
+                        logger.Error("download failed: {0}", location);
+                    }
+                }
+
+                yield return StartCoroutine(holder.Load(location, context));
             }
-            else
+            finally
             {
-                context.Finish(null);
+                --numProcessing;
+                m_processings.Remove(hash);
+                m_loadings.Remove(hash);
+
+                // Only holders that hold a valid asset are cached, so later requests don't reuse
+                // an empty bundle.
+                if (holder.HasValidAsset())
+                {
+                    m_loadeds[hash] = holder;
+                    context.Finish(holder);
+                }
+                else
+                {
+                    logger.Warning("Could not create asset: {0}", location);
+                    context.Finish(null);
+                }
             }
         }
 
