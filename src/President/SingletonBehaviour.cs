@@ -22,9 +22,6 @@ namespace President
 			}
 		}
 
-		/// <summary>
-		/// Whether the scene holds one.
-		/// </summary>
 		public static bool hasInstance { get { return Instance != null; } }
 	}
 }
