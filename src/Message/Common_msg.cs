@@ -1183,11 +1183,6 @@ namespace Message
 		/// </summary>
 		LANGUAGE_SETTING,
 		UI_LANGUAGE,
-		MISSION_TRIGGER_UPGRADE_HOUSING,
-		MISSION_TRIGGER_UPGRADE_BUILDING,
-		MISSION_TRIGGER_SPECIFIC_MOB_TAP,
-		MISSION_TRIGGER_SPECIFIC_MOB_BALLOON,
-		MISSION_TRIGGER_SPECIFIC_MOB_RECOVER_STALL,
 		
 		/// <summary>
 		/// The secretary's name for the user's company, put into the hunt's messages.
