@@ -244,6 +244,7 @@ namespace President
 		IEnumerator ProcessDownload(AssetDownloadingContext context)
 		{
 			var location = context.location;
+			context.Start();
 			
 			string url = location.url+GetURLParameter(location);
 			
@@ -286,6 +287,8 @@ namespace President
 				});
 				
 				yield return new WaitUntil(()=> writeDone);
+				// IsCached keeps its first answer, which was false for a file fetched here.
+				if(Succeeded) m_cached[location] = true;
 				if(writeError != null)
 				{
 					RetryController.instance.from(writeError).retry(()=> m_downloadings[location.hash] = context);
