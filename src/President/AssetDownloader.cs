@@ -244,6 +244,7 @@ namespace President
 		IEnumerator ProcessDownload(AssetDownloadingContext context)
 		{
 			var location = context.location;
+			context.Start();
 			
 			string url = location.url+GetURLParameter(location);
 			
@@ -252,7 +253,12 @@ namespace President
 			bool Succeeded = false;
 			try
 			{
-				yield return www;
+				while (!www.isDone)
+				{
+					context.progress = www.progress;
+					yield return null;
+				}
+				context.progress = 1.0f;
 				
 				string cachePath = location.cachePath;
 				
@@ -281,6 +287,8 @@ namespace President
 				});
 				
 				yield return new WaitUntil(()=> writeDone);
+				// IsCached keeps its first answer, which was false for a file fetched here.
+				if(Succeeded) m_cached[location] = true;
 				if(writeError != null)
 				{
 					RetryController.instance.from(writeError).retry(()=> m_downloadings[location.hash] = context);
