@@ -193,7 +193,7 @@ namespace President
 		{
 			if (t == typeof(object))
 				return (ctx, type, o) => o;
-			var underlying = Nullable.GetUnderlyingType(t);
+			var underlying = System.Nullable.GetUnderlyingType(t);
 			if (underlying != null)
 			{
 				var inner = GetDeserializer(underlying);
