@@ -9,6 +9,8 @@ namespace President.ViewModels
 {
     public class VisitorViewModel : BasicViewModel
     {
+        private VisitorModel m_model;
+
         public VisitorViewModel(VisitorModel model)
         {
             m_model = model;
