@@ -96,7 +96,7 @@ namespace President {
 						}
 
 						mainState.Enter<VisitFriendConnectionState>(s => {
-							s.SetUserModel(new UserRelationshipModel(notif.userId, (Region)notif.region), false, false);
+							s.SetUserModel(new UserRelationshipModel(notif.userId, notif.region), false, false);
 						});
 					}
 				}, () => {});
