@@ -661,7 +661,7 @@ namespace President.ViewModels
                     .Where(s => !constants.ignoreBadgeCategoryGroupIdSet.Contains(s.category.group.id))
                     .Where(s => !limit.isBlocked(s))
                     .Where(s => s.requiredLevel.GetValue() <= userValue)
-                    .GroupBy(s => LimitedItemGroupMapping.instance.GetGroup(s.building))
+                    .GroupBy(s => Core.BuildingGroupExtensions.GetGroup(s.building))
                     .Select(s => m_user.GetBuyableNum(s.FirstOrDefault().building, Session.current))
                     .Where(x => x != int.MaxValue)
                     .Sum();
