@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Core;
+using President.Models;
 
 /// <summary>
 /// 通信メッセージ入力パネルコンポーネント
