@@ -36,7 +36,7 @@ namespace President.Models.Skills {
             var p = Session.current.user;
             // Which building collection is used depends on whether the PEOPLE_UI version update is
             // supported. Either way it is copied to a list before filtering.
-            var list = (VersionContext.IsCompatibleWith( VersionUpdate.PEOPLE_UI ) ? p.buildings : p.buildings.userBuildings[p]).ToList();
+            var list = (VersionContext.IsCompatibleWith( VersionUpdate.PEOPLE_UI ) ? (IEnumerable<BuildingModel>)p.buildings : p.buildings.userBuildings[p]).ToList();
             // The skill is usable only when at least one available people supplier overlaps this
             // building's effect area. Otherwise the server call is skipped.
             var quarryList = list.Available().Where( x => x.IsPeopleSupplier() ).Where( x => President.Models.IAreaExtensions.IsCollided( building.GetEffectArea(), x.GetArea() ) );
