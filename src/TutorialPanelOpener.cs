@@ -9,7 +9,7 @@ public class TutorialPanelOpener : MonoBehaviour {
     void OnOpen() {
         // Opens the panel named in the inspector as a simple panel state in the main state
         // machine.
-        StateMachineHelper.State<President.App.Main>(President.App.Main.Instance)
+        Core.StateMachineExtensions.State<President.App.Main>(President.App.Main.Instance)
           .Enter<SimplePanelState>(state => state.Setup<Panel>(m_panelName, null));
     }
 
