@@ -459,7 +459,7 @@ namespace President
 			};
 			typeTable[767] = new ClassInfo
 			{
-				constructor = () => new President.Tutorial.Defs.PreDownloadInstruction(),
+				constructor = () => null,
 				listConstructor = x => new List<President.Tutorial.Defs.PreDownloadInstruction>(x),
 				type = typeof(President.Tutorial.Defs.PreDownloadInstruction),
 			};
