@@ -73,6 +73,7 @@ namespace President.Tutorial
 
 		private readonly List<TutorialArrowReceipter> m_receipters = new List<TutorialArrowReceipter>();
 		private readonly List<TutorialArrow> m_arrows = new List<TutorialArrow>();
+		private readonly List<FieldRange> m_fieldRanges = new List<FieldRange>();
 		private readonly Queue<InstructionRequest> m_queueInstruction = new Queue<InstructionRequest>();
 
 		private List<LockerController> m_lockerControllers = new List<LockerController>();
@@ -553,9 +554,19 @@ namespace President.Tutorial
 			}
 		}
 
+		/// <summary>
+		/// Draws a coloured range on the grid; ClearFieldRange removes every range drawn so far.
+		/// </summary>
 		public void GenerateFieldRange(Vector2 pos, Color color, Vector2 shape)
 		{
+			var range = GridFacade.Instance.CreateFieldRange(pos, shape);
+			range.color = color;
+			m_fieldRanges.Add(range);
+		}
 
+		public void ClearFieldRange()
+		{
+			m_fieldRanges.Clear(x => GameObject.Destroy(x.gameObject));
 		}
 
 
