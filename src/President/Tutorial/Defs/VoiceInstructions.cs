@@ -1,4 +1,3 @@
-using President.Models;
 using President.Models.Defs;
 
 namespace President.Tutorial.Defs
