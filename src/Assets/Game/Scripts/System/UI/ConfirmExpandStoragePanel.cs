@@ -27,7 +27,7 @@ namespace Assets.Game.Scripts.System.UI
 
 				// Picks the sprite for the current language.
 				var sprite = SpriteRepresentation.Language(spr_name);
-				President.tk2dSpriteExtensions.SetSprite(m_title, sprite, false, 0f, false);
+				global::President.tk2dSpriteExtensions.SetSprite(m_title, sprite, false, 0f, false);
 			}
 		}
 	}

@@ -58,7 +58,7 @@ namespace Assets.Game.Scripts.System.UI
 		public void SetImage(SpriteRepresentation sprite) 
 		{
 			if (m_image != null) {
-				President.tk2dSpriteExtensions.SetSprite(m_image, sprite, false, 0f, false);
+				global::President.tk2dSpriteExtensions.SetSprite(m_image, sprite, false, 0f, false);
 			}
 		}
 		
