@@ -157,6 +157,17 @@ namespace Assets.President.ViewModels
 			}
 		}
 
+		/// <summary>
+		/// The items of the set shown in the given row (row 0 the weekly set, row 1 the monthly
+		/// set); empty for a row with no set.
+		/// </summary>
+		IEnumerable<GachaItemModel> GetItemByRow( int row ) {
+			if( row >= m_model.gachaSets.Count || m_model.gachaSets[ row ].items == null ) {
+				return Enumerable.Empty<GachaItemModel>();
+			}
+			return m_model.gachaSets[ row ].items;
+		}
+
 		public BuildingDef selected {
 			get { return m_featureOrder[m_selectedIndex].building; }
 		}
