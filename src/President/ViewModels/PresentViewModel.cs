@@ -16,6 +16,17 @@ namespace President.ViewModels
             m_present = present;
         }
 
+        /// <summary>
+        /// A row of the present list: OnAccept accepts this present.
+        /// </summary>
+        public PresentViewModel(PresentModel present, Command onAccept)
+            : this(present)
+        {
+            OnAccept = onAccept;
+        }
+
+        public Command OnAccept;
+
         public PresentModel   present      { get { return m_present; } }         // プレゼントモデル
         public string         name         { get { return m_present.item.name; } }
         public int            num          { get { return m_present.item.value; } }
