@@ -95,7 +95,7 @@ namespace President.Game
 						},
 						(tabGo) =>
 						{
-							tab = PrefabCache.Instance.Acquire(StorageBuildingPrefab.gameObject, Vector3.zero, default(Quaternion), false);
+							tab = (GameObject)PrefabCache.Instance.Acquire(StorageBuildingPrefab.gameObject, Vector3.zero, default(Quaternion), false);
 							tab.SetActiveWeak(true);
 							// GetChild(0) expects the "animation" object added by the callback
 							// above to be the first child.
