@@ -569,7 +569,7 @@ namespace President.Grid {
 		}
 		
 		public void ProduceStart(BuildingProductItemDef item) {
-			ProduceStartExtensions.ProduceStart(facade.currentUser, buildingModel, item);
+			StartProductItemActionExtensions.ProduceStart(facade.currentUser, buildingModel, item);
 		}
 
 		public void ProduceCollect() {

@@ -72,27 +72,3 @@ namespace President.Models
         }
     }
 }
-namespace Core
-{
-    using President.Models;
-
-    ///<summary>
-    ///StartProductItemAction用のModelActionFactory
-    ///</summary>
-    static internal class ProduceStartExtensions
-    {
-        public static StartProductItemAction ProduceStart(this IHasUserExecutor user, BuildingModel model,
-            President.Models.Defs.BuildingProductItemDef productItem)
-        {
-            var act = new StartProductItemAction(model, productItem);
-            return UserActionExecutions.Execute(user, act);
-        }
-
-        public static StartProductItemWithGoldAction ProduceStartWithGold(this IHasUserExecutor user, PriceModel price,
-            BuildingModel model, President.Models.Defs.BuildingProductItemDef productItem)
-        {
-            var act = new StartProductItemWithGoldAction(price, model, productItem);
-            return UserActionExecutions.Execute(user, act);
-        }
-    }
-}
