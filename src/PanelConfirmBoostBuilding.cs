@@ -156,7 +156,7 @@ public class PanelConfirmBoostBuilding : PanelGeneralConfirm
                 
                 // Elapsed real time scaled by the production speed, truncated to whole seconds.
                 // Example: 100 s at speed 2 gives 200.
-                int multiply = (int)(TimeProvider.time - start).Mul(model.speedForProduce).TotalSeconds;       // 消費済み時間
+                int multiply = (int)(President.TimeProvider.time - start).Mul(model.speedForProduce).TotalSeconds;       // 消費済み時間
 
                 // 進捗すべて完了させるまでの時間
                 double end = productModel.GetItem(0).time.TotalSeconds;
@@ -173,7 +173,7 @@ public class PanelConfirmBoostBuilding : PanelGeneralConfirm
             else if (model.CanProduceCoin())
             {
                 // Time left until the next coin increase since the last collection.
-                var timeSpan = TimeProvider.time - model.collectedAt;
+                var timeSpan = President.TimeProvider.time - model.collectedAt;
                 UnityEngine.Debug.Log(model.increaseTime);
                 remainingTime = model.increaseTime - timeSpan;
                 
@@ -190,7 +190,7 @@ public class PanelConfirmBoostBuilding : PanelGeneralConfirm
         else
         {
             // Fallback when no building is set: counts down to the date given to SetDateTime.
-            remainingTime = m_targetTime - TimeProvider.time;
+            remainingTime = m_targetTime - President.TimeProvider.time;
         }
     }
 
