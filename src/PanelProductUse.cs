@@ -7,6 +7,7 @@ using President.Grid;
 using President.Models.Defs;
 using President.Views;
 using President.App;
+using MainStates = President.App.MainStates;
 
 [IgnoreWhenNotReady]
 [UnselectGrid]
