@@ -1112,8 +1112,8 @@ namespace President.ViewModels
                     .Where(s => s.category.group.id == m_def.id)
                     .Where(s => !limit.isBlocked(s))
                     .Where(s => s.requiredLevel.GetValue() <= m_user.level.GetValue())
-                    .GroupBy(s => m_user.buildingLimit.GetGroup(s.building))
-                    .Select(s => m_user.GetBuyableNum(s.FirstOrDefault().building))
+                    .GroupBy(s => Core.BuildingGroupExtensions.GetGroup(s.building))
+                    .Select(s => m_user.GetBuyableNum(s.FirstOrDefault().building, Session.current))
                     .Where(s => s != int.MaxValue)
                     .Sum();
             }

@@ -40,9 +40,12 @@ namespace President.Models.Defs
 		[SerializableField("type", "種類"), Optional]
 		private CategoryType m_type = CategoryType.NORMAL;
 
-		public string title { get { return m_title; } }
+		public SpriteRepresentation title { get { return SpriteRepresentation.UI(m_title); } }
 
-		public string title2 { get { return m_title2; } }
+		/// <summary>
+		/// Null when the menu has no subtitle.
+		/// </summary>
+		public SpriteRepresentation title2 { get { return string.IsNullOrEmpty(m_title2) ? null : SpriteRepresentation.UI(m_title2); } }
 
 		public SpriteRepresentation icon { get { return SpriteRepresentation.UI(m_icon); } }
 

@@ -31,7 +31,7 @@ namespace President.Models.Defs
 
 		public StoreCategoryDef category { get { return m_category.Value; } }
 
-		public string name { get { return category.group.title; } }
+		public string name { get { return category.group.title.sprite; } }
 
 		public SpriteRepresentation icon { get { return category.group.icon; } }
 
