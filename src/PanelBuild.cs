@@ -447,10 +447,9 @@ public class PanelBuild : Panel
 		var levelDef = userLevel;
 		var building = null as List<IStoreDef>;
 		var cache = null as List<IStoreDef>;
-		var open = new Range(levelDef.at, levelDef.openEnd);
 		var category = this.m_model.menuCategoryGroups[s_menuIndex];
 		var user = GridFacade.Instance.currentUser;
-		var limit = new StoreLimitModel(user, Singleton<NetworkConfiguration>.Current.appVersion);
+		var limit = GridFacade.Instance.session.storeLimit;
 
 		var list = null as IEnumerable<IStoreDef>;
 		// For SWEET and the BABY types, list stays null. The later steps skip these types, so list
@@ -462,7 +461,7 @@ public class PanelBuild : Panel
 		}
 		else if (category.type == CategoryType.TRAINING)
 		{
-			list = Def<StoreTrainingDef>.GetAll().Where (store => !limit.isBlocked (store));
+			list = Def<StoreBuildingDef>.GetAll().Where (store => !limit.isBlocked (store));
 		}
 		else
 		{
@@ -470,7 +469,7 @@ public class PanelBuild : Panel
 			if (category.type == CategoryType.THEME)
 			{
 				//テーマ建物を販売中のものから抽出する
-				var sales = Singleton<PurchaseListManager>.I.themebuildingsales;
+				var sales = Singleton<PurchaseListManager>.I.purchaseList;
 
 				cache = new List<IStoreDef>();
 				// Theme buildings are only the store buildings whose productId is in the current
@@ -496,7 +495,7 @@ public class PanelBuild : Panel
 			&& category.type != CategoryType.BABY_B&& category.type != CategoryType.BABY_C && category.type != CategoryType.BABY)
 		{
 			this.m_itemNum = list.Count (store => store.category.group.id == category.id);
-			this.m_itemOpenExp = list.FirstOrDefault (store => store.category.group.id == category.id).openExp;
+			this.m_itemOpenExp = list.FirstOrDefault (store => store.category.group.id == category.id).requiredLevel.people;
 			this.m_model.SetDirty();
 		}
 
@@ -516,9 +515,9 @@ public class PanelBuild : Panel
 		{
 			foreach(var storeDef in list)
 			{
-				var trnStore = storeDef as StoreTrainingDef;
-				// Training entries without a trainingTiming get no tab.
-				if(trnStore.training.trainingTiming == null) continue;
+				var trnStore = storeDef as StoreBuildingDef;
+				// Only the training buildings get a tab.
+				if(!trnStore.building.isTrainingBuilding) continue;
 				AddTrainingTab(trnStore);
 			}
 		}
@@ -529,8 +528,7 @@ public class PanelBuild : Panel
 			//開いているところのテーブルのみ追加
 			foreach (var store in storeDefs)
 			{
-				// Each store can add several tabs, one per item EachStore hands back.
-				store.EachStore(i => AddBuildingTab(i));
+				AddBuildingTab(store);
 			}
 		}
 

@@ -30,6 +30,9 @@ namespace President.Models.Defs
 		[SerializableField("items", "消費アイテム"), Optional]
 		private List<ItemModel> m_items;
 
+		[SerializableField("productId", "課金アイテムID"), Optional]
+		private string m_productId;
+
 		public BuildingDef building { get { return m_building.Value; } }
 
 		public StoreCategoryDef category { get { return m_category.Value; } }
@@ -48,6 +51,11 @@ namespace President.Models.Defs
 		public int quantity { get { return m_quantity; } }
 
 		public List<ItemModel> items { get { return m_items; } }
+
+		/// <summary>
+		/// The in-app product that sells the building (a theme building), or null.
+		/// </summary>
+		public string productId { get { return m_productId; } }
 
 		/// <summary>
 		/// The price as the master gives it.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace President.Models.Defs
 {
@@ -50,5 +51,14 @@ namespace President.Models.Defs
 		public SpriteRepresentation icon { get { return SpriteRepresentation.UI(m_icon); } }
 
 		public CategoryType type { get { return m_type; } }
+
+		/// <summary>
+		/// A category's stores in the order the store lists them: by the level that opens each,
+		/// stores opened at the same level kept in master order.
+		/// </summary>
+		public static IEnumerable<IStoreDef> TerminateOrder(IEnumerable<IStoreDef> stores)
+		{
+			return stores.OrderBy(store => store.requiredLevel.value);
+		}
 	}
 }
