@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace President.Models.Defs
 {
@@ -40,12 +41,24 @@ namespace President.Models.Defs
 		[SerializableField("type", "種類"), Optional]
 		private CategoryType m_type = CategoryType.NORMAL;
 
-		public string title { get { return m_title; } }
+		public SpriteRepresentation title { get { return SpriteRepresentation.UI(m_title); } }
 
-		public string title2 { get { return m_title2; } }
+		/// <summary>
+		/// Null when the menu has no subtitle.
+		/// </summary>
+		public SpriteRepresentation title2 { get { return string.IsNullOrEmpty(m_title2) ? null : SpriteRepresentation.UI(m_title2); } }
 
 		public SpriteRepresentation icon { get { return SpriteRepresentation.UI(m_icon); } }
 
 		public CategoryType type { get { return m_type; } }
+
+		/// <summary>
+		/// A category's stores in the order the store lists them: by the level that opens each,
+		/// stores opened at the same level kept in master order.
+		/// </summary>
+		public static IEnumerable<IStoreDef> TerminateOrder(IEnumerable<IStoreDef> stores)
+		{
+			return stores.OrderBy(store => store.requiredLevel.value);
+		}
 	}
 }
