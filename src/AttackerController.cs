@@ -97,7 +97,7 @@ public class AttackerController : Singleton<AttackerController> {
 
     void HandleEvent(Attackers.Event evt) {
         switch (evt.type) {
-        case Attackers.EventType.Create:
+        case Attackers.EventType.CREATE:
             HandleCreate(evt.attacker);
             break;
         }
@@ -335,7 +335,7 @@ public class AttackerController : Singleton<AttackerController> {
             return;
         }
 
-        A.hd.PutAttacker(user, def.Value, user.GetAttackerLevel(def.Value.attacker.Reference).level, (Vector2)pos, target);
+        President.Models.AttackerPutActionExtensions.PutAttacker(user, def.Value, user.GetAttackerLevel(def.Value.attacker.Reference).level, (Vector2)pos, target);
     }
 
     /// <summary>

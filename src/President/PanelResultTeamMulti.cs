@@ -474,8 +474,8 @@ namespace President
 		/// </summary>
 		public IEnumerator AppearResult()
 		{
-			var leftTeam = PanelWorldBattleResultTeamMulti.GetLeftTeam(m_finishModel);
-			var rightTeam = PanelWorldBattleResultTeamMulti.GetRightTeam(m_finishModel);
+			var leftTeam = FinishTeamMultiModelExtensions.GetLeftTeam(m_finishModel);
+			var rightTeam = FinishTeamMultiModelExtensions.GetRightTeam(m_finishModel);
 
 			yield return StartCoroutine(UpdateProgress(m_teamLScore[0], leftTeam.population, leftTeam.populationPoint, m_teamRScore[0], rightTeam.population, rightTeam.populationPoint));
 			yield return StartCoroutine(UpdateProgress(m_teamLScore[1], leftTeam.coin, leftTeam.coinPoint, m_teamRScore[1], rightTeam.coin, rightTeam.coinPoint));
@@ -501,7 +501,7 @@ namespace President
 			// A draw shows only the draw icon, and both teams use the thinking pose. Otherwise
 			// both signs drop in from double size. Then the winner pulses, gets the halo and
 			// jumps, while the loser tilts and thinks.
-			if (PanelWorldBattleResultTeamMulti.IsDraw(this.m_finishModel))
+			if (FinishTeamMultiModelExtensions.IsDraw(this.m_finishModel))
 			{
 				m_leftTeamAnim = "thinking";
 				m_rightTeamAnim = "thinking";
@@ -517,7 +517,7 @@ namespace President
 				GameObject winSign;
 				GameObject loseSign;
 
-				if (PanelWorldBattleResultTeamMulti.IsLeftTeamWin(this.m_finishModel))
+				if (FinishTeamMultiModelExtensions.IsLeftTeamWin(this.m_finishModel))
 				{
 					winSign = m_teamLWinLose;
 					loseSign = m_teamRWinLose;
@@ -537,8 +537,8 @@ namespace President
 
 				yield return new WaitForSeconds(0.5f);
 
-				m_leftTeamAnim = PanelWorldBattleResultTeamMulti.IsLeftTeamWin(this.m_finishModel) ? "jump" : "thinking";
-				m_rightTeamAnim = PanelWorldBattleResultTeamMulti.IsLeftTeamWin(this.m_finishModel) ? "thinking" : "jump";
+				m_leftTeamAnim = FinishTeamMultiModelExtensions.IsLeftTeamWin(this.m_finishModel) ? "jump" : "thinking";
+				m_rightTeamAnim = FinishTeamMultiModelExtensions.IsLeftTeamWin(this.m_finishModel) ? "thinking" : "jump";
 
 				halo.transform.position = winSign.transform.position;
 				iTween.PunchScale(winSign, iTween.Hash("amount", new Vector3(0.3f, 0.3f, 1f), "time", 1.0f, "loopType", "loop"));
@@ -628,7 +628,7 @@ namespace President
 						continue;
 					}
 
-					var currentOffSetPoint = SystemData.GetExtraValueOffset(battleRewardModel) * j / 15;
+					var currentOffSetPoint = BattleRewardModelExtensions.GetExtraValueOffset(battleRewardModel) * j / 15;
 					pvpRewards[i].Setup(battleRewardModel.reward, currentOffSetPoint);
 					SoundManager.Instance.PlaySE("160_e_team_point");
 				}

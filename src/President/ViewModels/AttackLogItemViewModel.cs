@@ -6,6 +6,7 @@ namespace President.ViewModels
     using System.Linq;
     using President.Models;
     using President.Models.Apis.Attack;
+    using TimeProvider = President.TimeProvider;
 
     public class AttackLogItemViewModel : ViewModel
     {

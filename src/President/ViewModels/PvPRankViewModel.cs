@@ -34,7 +34,7 @@ namespace President.ViewModels
 
         private void OnUserEvent(UserModel.Event e)
         {
-            if(e.type == UserModel.EventType.UPDATE_POPULATION)
+            if(e.type == UserModel.EventType.UPDATE_PEOPLE)
             {
                 // The coroutine runs on GridFacade, not on this view model.
                 GridFacade.Instance.StartCoroutine(UpdatePeople());

@@ -33,7 +33,7 @@ namespace President.ViewModels
             get
             {
                 // Empty name when the left team has no players.
-                var firstOrDefault = FinishTeamMultiExtensions.GetLeftTeam(m_model).players.FirstOrDefault();
+                var firstOrDefault = Models.Apis.MultiPlay.FinishTeamMultiModelExtensions.GetLeftTeam(m_model).players.FirstOrDefault();
                 return firstOrDefault != null ? firstOrDefault.name : string.Empty;
             }
         }
@@ -58,14 +58,14 @@ namespace President.ViewModels
             {
                 // Builds new view models on each read. A visitor is own when its id matches the
                 // session user.
-                return FinishTeamMultiExtensions.GetLeftTeam(m_model).players.Select(p => new VisitorContainerViewModel(p.passport, p.id == Session.current.user.id));
+                return Models.Apis.MultiPlay.FinishTeamMultiModelExtensions.GetLeftTeam(m_model).players.Select(p => new VisitorContainerViewModel(p.passport, p.id == Session.current.user.id));
             }
         }
         public IEnumerable<VisitorContainerViewModel> rightVisitors
         {
             get
             {
-                return FinishTeamMultiExtensions.GetRightTeam(m_model).players.Select(p => new VisitorContainerViewModel(p.passport, p.id == Session.current.user.id));
+                return Models.Apis.MultiPlay.FinishTeamMultiModelExtensions.GetRightTeam(m_model).players.Select(p => new VisitorContainerViewModel(p.passport, p.id == Session.current.user.id));
             }
         }
         public PassportModel currentUser
@@ -83,7 +83,7 @@ namespace President.ViewModels
             }
         }
         public SpriteRepresentation officeIcon { get { return SpriteRepresentation.Building("CB_bl_THOLv1_A_01_001_L"); } }
-        public bool isLeftWin { get { return FinishTeamMultiExtensions.IsLeftTeamWin(m_model); } }
+        public bool isLeftWin { get { return Models.Apis.MultiPlay.FinishTeamMultiModelExtensions.IsLeftTeamWin(m_model); } }
 
         /// <summary>
         /// Grade index 0 to 5 maps to F through A, so 2 gives "D". Any index outside 0 to 5 throws
@@ -108,7 +108,7 @@ namespace President.ViewModels
         /// <summary>
         /// Judged from the left team's size alone.
         /// </summary>
-        public bool is1on1 { get { return FinishTeamMultiExtensions.GetLeftTeam(m_model).players.Count == 1; } }
+        public bool is1on1 { get { return Models.Apis.MultiPlay.FinishTeamMultiModelExtensions.GetLeftTeam(m_model).players.Count == 1; } }
 
         /// <summary>
         /// True for overallRank 5 and above. 5 is the last index rankTable can show.

@@ -26,7 +26,7 @@ namespace President.Models.Future
 		private void ProcessAttacker(AttackerModel attacker, Dictionary<Vector2, int> cost)
 		{
 			var user = attacker.owner.GetValue(Session.current);
-			attacker.ChangePath(user, attacker.SearchPathToTarget(Session.current, cost));
+			user.ChangePath(attacker, attacker.SearchPathToTarget(Session.current, cost));
 		}
 
 		private IEnumerable<AttackerModel> GetTargetAttackers()
