@@ -101,4 +101,27 @@ public partial class BattlePreview : BattleMiniPanel
 			this.SetReward(this.itemColumns[i], notTicketRewards, user);
 		}
 	}
+
+	[SerializeField] private GameObject rewardItemPrefab;
+	[SerializeField] private Vector3 rewardItemSpacing = new Vector3(0f, -60f, 0f);
+
+	/// <summary>
+	/// One reward item per reward, stacked down the column by rewardItemSpacing; each is kept in
+	/// rewardItems so that the next SetRewardItems puts it back.
+	/// </summary>
+	private void SetReward(GameObject column, IEnumerable<Reward> rewards, UserModel user)
+	{
+		int index = 0;
+		foreach (Reward reward in rewards)
+		{
+			Vector3 position = this.rewardItemSpacing * index++;
+			var item = new PrefabHolder<GameObject>(this.rewardItemPrefab, instance =>
+			{
+				instance.transform.Setup(column.transform, position);
+				instance.GetComponent<President.Binders.BindingContext>().SetViewModel(new BattleRewardViewModel(reward, user));
+			});
+			item.SetActive(true);
+			this.rewardItems.Add(item);
+		}
+	}
 }
