@@ -932,6 +932,26 @@ namespace President.Grid {
 		}
 
 		/// <summary>
+		/// Shows the building with its hp; this version draws no hp of its own, so this is Show.
+		/// </summary>
+		public void Show(HPEffect effect) {
+			Show();
+		}
+
+		/// <summary>
+		/// True once the building's object has been destroyed.
+		/// </summary>
+		public bool destroyed { get { return !this; } }
+
+		public List<SpriteSegment> spriteSegments {
+			get {
+				var segments = new List<SpriteSegment>();
+				sprite.EachSegment(segments.Add);
+				return segments;
+			}
+		}
+
+		/// <summary>
 		/// Each Hide locks the model's visibility and each Show unlocks it.
 		/// </summary>
 		public void Hide() {

@@ -84,6 +84,7 @@ namespace President.Grid
         public List<Building> buildings = new List<Building>();
         public List<Monster> monsters = new List<Monster>();
         protected Dictionary<IBuildingModel, Building> modelToBuilding = new Dictionary<IBuildingModel, Building>();
+        public Dictionary<IBuildingModel, Building> buildingDictionary { get { return modelToBuilding; } }
 
         public void ScheduleBackground(Action action)
         {
