@@ -56,6 +56,19 @@ public static class GameObjectExtension {
 	}
 
 	/// <summary>
+	/// Runs action on each child that match accepts: the direct children, or every descendant when
+	/// recursive. The children are taken before any action runs.
+	/// </summary>
+	public static void ForEachChild(this GameObject go, System.Func<Transform, bool> match, bool recursive, System.Action<Transform> action) {
+		var children = recursive
+			? go.GetComponentsInChildren<Transform>(true).Where(t => t != go.transform).ToList()
+			: go.transform.Cast<Transform>().ToList();
+		foreach (var child in children.Where(match)) {
+			action(child);
+		}
+	}
+
+	/// <summary>
 	/// The component of the object, or null when the component itself is null or destroyed.
 	/// </summary>
 	public static T SafeGetComponent<T>(this Component component) where T : Component {

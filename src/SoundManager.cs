@@ -30,6 +30,15 @@ public partial class SoundManager : Singleton<SoundManager>
         NUM,           //!< Number of sounds
     }
     /// <summary>
+    /// The sound effects that skill effects play by name (PvPEventEffectState).
+    /// </summary>
+    public enum SoundName
+    {
+        SE_PYUPYU,
+        SE_CARD,
+        SE_COIN_CHARGE,
+    }
+    /// <summary>
     /// SoundKeyValuePair as a pair of Key(int) and Value(Sound_obj)
     /// </summary>
     [System.Serializable]

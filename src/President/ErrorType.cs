@@ -12,5 +12,6 @@ namespace President
         FORCE_UPDATE = 4,
         UNKNOWN = 5,
         BANNED = 6,
+        ConnectionTimeout = 7,
     }
 }

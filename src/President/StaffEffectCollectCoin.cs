@@ -14,6 +14,15 @@ namespace President
         private Building collectBuilding;
         private Action onComplete;
 
+        /// <summary>
+        /// Raised with onComplete, when the coin has reached its building.
+        /// </summary>
+        public event Action fault
+        {
+            add { onComplete += value; }
+            remove { onComplete -= value; }
+        }
+
         private Vector3 startPosition;
         private Vector3 endPosition;
         private bool isComplete;
@@ -27,6 +36,14 @@ namespace President
             this.collectBuilding = collectBuilding;
             this.onComplete = onComplete;
             President.tk2dSpriteExtensions.SetSprite(sprite, reward.GetIcon());
+        }
+
+        /// <summary>
+        /// A coin that keeps the sprite its prefab has; the handlers come through fault.
+        /// </summary>
+        public void Setup(Building collectBuilding)
+        {
+            this.collectBuilding = collectBuilding;
         }
 
         private void Start()

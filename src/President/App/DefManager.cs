@@ -33,6 +33,14 @@ namespace President.App
 
         private static Logger logger = new Logger("def.manager");
 
+        /// <summary>
+        /// A skill coin's speed and frame (GridFacade.AddCoin), and the effect of the coin that
+        /// brings a drawn card; this version's data has none of these, so they are fixed here.
+        /// </summary>
+        public const float SkillCoinSpeed = 1f;
+        public const int SkillCoinFrame = 0;
+        public const string SkillCoinGetPlusCard = "SkillFX_GetPlusCard";
+
         static public void MarkUninitialize()
         {
             m_isInitialized = false;

@@ -29,6 +29,8 @@ namespace President.App
 		public AreaModel loginAreaModel;
 		public List<GameUIElement.Behaviour> loginLockUIs;
 
+		public SoundManager soundManager { get { return Singleton<SoundManager>.Instance; } }
+
 		public PlayerPrefsModel playerPrefsModel;
 		public SettingModel settingModel;
 		public Session pseudoSession;

@@ -939,6 +939,13 @@ namespace President.Grid {
 		}
 
 		/// <summary>
+		/// What skill effects and coins take a building by (PvPEventEffectState): the building
+		/// itself, and its object.
+		/// </summary>
+		public Building modelRef { get { return this; } }
+		public GameObject buildObj { get { return gameObject; } }
+
+		/// <summary>
 		/// True once the building's object has been destroyed.
 		/// </summary>
 		public bool destroyed { get { return !this; } }

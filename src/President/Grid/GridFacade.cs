@@ -86,6 +86,12 @@ namespace President.Grid
         protected Dictionary<IBuildingModel, Building> modelToBuilding = new Dictionary<IBuildingModel, Building>();
         public Dictionary<IBuildingModel, Building> buildingDictionary { get { return modelToBuilding; } }
 
+        /// <summary>
+        /// The building a skill's effects and coins are drawn on (PvPEventEffectState); the skills
+        /// of this version set none.
+        /// </summary>
+        public Building coinRenderTextureTargetBuilding;
+
         public void ScheduleBackground(Action action)
         {
             m_backgroundActionQueue.Enqueue(action);
@@ -289,6 +295,42 @@ namespace President.Grid
             Building building = null;
             modelToBuilding.TryGetValue(model, out building);
             return building;
+        }
+
+        /// <summary>
+        /// The building standing at the grid point, or null.
+        /// </summary>
+        public Building Retrieve(Coord coord)
+        {
+            return buildings.FirstOrDefault(x => x.model.pos == new Vector2(coord.x, coord.y));
+        }
+
+        /// <summary>
+        /// An instance of the preloaded effect under parent (PreloadAssetUtil.Instantiate).
+        /// </summary>
+        public GameObject Instantiate(string effectName, Transform parent)
+        {
+            return PreloadAssetUtil.Instantiate(effectName, parent);
+        }
+
+        /// <summary>
+        /// A skill's effect over the whole screen, on the skill effect plane.
+        /// </summary>
+        public void AddEffectForSkill(string effectName)
+        {
+            Instantiate(effectName, GridCamera.Instance.ScreenEffect.SkillEffectPlane.transform);
+        }
+
+        /// <summary>
+        /// A coin, the preloaded effect of that name, that rises from the middle of the screen and
+        /// flies into building (StaffEffectCollectCoin, whose tweens have their own times, so
+        /// speed and frame are not used).
+        /// </summary>
+        public StaffEffectCollectCoin AddCoin(Building building, string effectName, float speed, int frame)
+        {
+            var coin = Instantiate(effectName, GameUI.Instance.Anchors.Center.transform).AddOrGetComponent<StaffEffectCollectCoin>();
+            coin.Setup(building);
+            return coin;
         }
 
         private Session m_session;

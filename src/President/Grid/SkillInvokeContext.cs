@@ -16,6 +16,17 @@ namespace President.Grid {
 		public CoinReward coinReward;
 		protected StaffDef m_staff;
 
+		// What PvPEventEffectState plays for the invocation: the skill's effects, the hp and credit
+		// counts before (base) and after (detail), and where the shot leaves from. The invokers of
+		// this version set none of these.
+		public SkillDef skill;
+		public SkillEffectBlock effect;
+		public SkillInvokeDetail detail;
+		public int baseHpCount;
+		public int baseCreditCount;
+		public UnityEngine.Vector3 shootPosition;
+		public int sizeY;
+
 		public SkillInvokeContext (BuildingModel building, List<BuildingModel> targets, System.Action complete = null, System.Action prepare = null) {
 			m_invokeBuilding = building;
 			m_targetBuildings = targets;
@@ -87,4 +98,93 @@ namespace President.Grid {
 
 	}
 
+	/// <summary>
+	/// The effects a skill plays when it is invoked (PvPEventEffectState reads them): the state
+	/// effect of the target building (the asset, and the node of the building's model it stands
+	/// under), the use effects of the building's state, the default hp/credit block and the sound.
+	/// </summary>
+	public class SkillDef
+	{
+		public string effectState;
+		public string effectStateNode;
+		public string sound;
+		public bool invocable;
+		public SkillEffectBlock defaultBlock = new SkillEffectBlock();
+		public List<SkillEffectBlock> stateEffects = new List<SkillEffectBlock>();
+
+		/// <summary>
+		/// The state effect's asset name when asset is true, else the node path in the building's
+		/// model (empty: the model's root).
+		/// </summary>
+		public static string GetEffectState(Building building, SkillDef skill, bool asset = false)
+		{
+			return asset ? skill.effectState : skill.effectStateNode;
+		}
+
+		public static string GetPopupEffect(string popupType, bool plus)
+		{
+			return SkillFX.Popup.GetEffect(popupType, plus);
+		}
+
+		public static string GetSound(Building building, SkillDef skill)
+		{
+			return skill.sound;
+		}
+
+		public IEnumerable<SkillEffectBlock> GetAllStateEffects(Building building)
+		{
+			return stateEffects;
+		}
+
+		public bool CanInvoke()
+		{
+			return invocable;
+		}
+	}
+
+	/// <summary>
+	/// One block of a skill's effect: hp and credit as "target;effect", the effect asset, the
+	/// popups, the sound ("play" plays the skill's sound) and the card drawn (null: none).
+	/// </summary>
+	public class SkillEffectBlock
+	{
+		public string hp;
+		public string credit;
+		public string effect;
+		public string sound;
+		public string cardDraw;
+		public List<SkillPopup> popups;
+	}
+
+	public class SkillPopup
+	{
+		public string effectType;
+	}
+
+	/// <summary>
+	/// The hp and credit counts after the skill; the context's base counts hold those before.
+	/// </summary>
+	public class SkillInvokeDetail
+	{
+		public int hpCount;
+		public int creditCount;
+	}
+
+	public static class SkillFX
+	{
+		/// <summary>
+		/// The popup effects by type: each type has one effect for a plus and one for a minus.
+		/// </summary>
+		public static class Popup
+		{
+			static readonly Dictionary<string, string[]> s_effects = new Dictionary<string, string[]>();
+
+			public static readonly string[] popupTypes = new List<string>(s_effects.Keys).ToArray();
+
+			public static string GetEffect(string popupType, bool plus)
+			{
+				return s_effects[popupType][plus ? 0 : 1];
+			}
+		}
+	}
 }

@@ -24,6 +24,7 @@ namespace President.App.MainStates
 		public Action onComplete;
 		private readonly Dictionary<string, AssetHolder> m_useEffectAssets = new Dictionary<string, AssetHolder>();
 		private Queue<PvpEventContext> m_eventQueue = new Queue<PvpEventContext>();
+		private SoundManager m_SoundManager { get { return Singleton<SoundManager>.Instance; } }
 
 
 
@@ -240,7 +241,7 @@ namespace President.App.MainStates
 						// With no trail emitters there is no wait, and the next effect starts at
 						// once.
 						if (emitter.Length == 0) continue;
-						new AssetHolderAutoRelease(effect.effectName).AddTo(obj);
+						obj.AddComponent<AssetHolderAutoRelease>().Set(m_useEffectAssets[effect.effectName]);
 
 						if(ParticleUtility.AttachParticleAndReturnIsNoLoop(obj))
 							yield return new WaitUntil(() => obj.GetComponentsInChildren<CapsuleTrailMesh>().Length == 0);
@@ -401,7 +402,9 @@ namespace President.App.MainStates
 					items = hpTarget;
 				}
 
-				if (m_context.type != PvPSkillEvent.FinalEffect) {
+				// PvPSkillEvent has no FinalEffect here (one added would be picked by ChooseEvent);
+				// NONE, the value ChooseEvent never picks, stands in for it.
+				if (m_type != PvPSkillEvent.NONE) {
 					SingletonBehaviour<Main>.Instance.soundManager.PlaySE(SoundManager.SoundName.SE_PYUPYU.ToString());
 				}
 
@@ -435,6 +438,60 @@ namespace President.App.MainStates
 				x.fault+=()=>m_SoundManager.PlaySE(SoundManager.SoundName.SE_COIN_CHARGE.ToString());
 			});
 			yield return coins;
+		}
+	}
+}
+
+namespace President
+{
+	using System;
+	using System.Linq;
+	using UnityEngine;
+
+	public static class PreloadAssetUtil
+	{
+		/// <summary>
+		/// Where the effect asset of this name is kept: the "FX" prefab bundle.
+		/// </summary>
+		public static AssetLocation Location(string name)
+		{
+			return AssetLocation.PrefabBundle("FX", name);
+		}
+
+		/// <summary>
+		/// Loads the effect asset under the default label; callback gets its holder (a
+		/// NullAssetHolder when it cannot be had), which the caller releases with that label.
+		/// </summary>
+		public static void PreloadAsset(string name, Action<AssetHolder> callback)
+		{
+			SingletonBehaviour<AssetLoader>.Instance.LoadAsset(Location(name), callback);
+		}
+
+		/// <summary>
+		/// An instance of the effect asset that PreloadAsset loaded, under parent at its local
+		/// origin; null when that asset is not loaded.
+		/// </summary>
+		public static GameObject Instantiate(string name, Transform parent)
+		{
+			var location = Location(name);
+			var holder = SingletonBehaviour<AssetLoader>.Instance.GetAll().FirstOrDefault(x => location.Equals(x.location));
+			if (holder == null || holder.asset == null) {
+				return null;
+			}
+			var obj = (GameObject)UnityEngine.Object.Instantiate(holder.asset);
+			obj.transform.Setup(parent, Vector3.zero);
+			return obj;
+		}
+	}
+
+	public static class ErrorHandler
+	{
+		/// <summary>
+		/// Raises a client error of this type as an application error: Main shows it and reboots.
+		/// </summary>
+		public static void OccurError(ErrorType type)
+		{
+			SingletonBehaviour<App.Main>.Instance.HandleApplicationError(new ClientError(type.ToString(), type));
 		}
 	}
 }
