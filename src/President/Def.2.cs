@@ -76,6 +76,15 @@ namespace President
 			return m_values ?? Enumerable.Empty<T>();
 		}
 
+		/// <summary>
+		/// The one record of a master kept as a single record; a blank one (its defaults) while
+		/// none is loaded.
+		/// </summary>
+		public static T Get()
+		{
+			return GetAll().FirstOrDefault() ?? (T)Activator.CreateInstance(typeof(T), true);
+		}
+
 		public static T Get(int id)
 		{
 			var ret = SafeGet(id);

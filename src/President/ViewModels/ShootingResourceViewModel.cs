@@ -51,7 +51,7 @@ namespace President.ViewModels
                             // share one icon and color.
                             foreach(var item in m_price.items)
                             {
-								yield return new BadgeViewModel(item.num, GetDevelopPointIcon(), Def<MasterDef>.Get().common.developPointColor);
+								yield return new BadgeViewModel(item.count, GetDevelopPointIcon(), Def<MasterDef>.Get().common.developPointColor);
                             }
                             break;
                     }
