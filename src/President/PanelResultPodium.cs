@@ -225,6 +225,40 @@ namespace President
         }
 
         /// <summary>
+        /// Creates the figure of a ranked user on podium slot: it stands at the slot's origin at
+        /// zero scale until ScaleUpStandVisitors grows it; onComplete gets it once loaded.
+        /// </summary>
+        public void CreateVisitor(int slot, President.Models.FinishPlayerModel user, Action<Grid.Visitor, MultiAssetBundleHolder, bool> onComplete)
+        {
+            Grid.Visitor.Create(user.passport, (visitor, holder, e) => {
+                Transform parent = modelParents[slot];
+                visitor.transform.parent = parent;
+                visitor.transform.localPosition = Vector3.zero;
+                visitor.transform.localRotation = Quaternion.identity;
+                visitor.transform.localScale = Vector3.zero;
+                visitor.gameObject.SetLayerRecursively( LayerManager.GameUI );
+                if (m_models == null || m_models.Length <= slot) {
+                    Array.Resize(ref m_models, slot + 1);
+                }
+                m_models[slot] = visitor;
+                onComplete(visitor, holder, e);
+            });
+        }
+
+        /// <summary>
+        /// Called each frame: grows the figures on the stand toward visitorModelScale, reaching it
+        /// in the half second the podium's tweens take.
+        /// </summary>
+        public void ScaleUpStandVisitors()
+        {
+            var target = Vector3.one * visitorModelScale;
+            foreach (var visitor in m_models) {
+                if (visitor == null) continue;
+                visitor.transform.localScale = Vector3.MoveTowards(visitor.transform.localScale, target, visitorModelScale * Time.deltaTime / 0.5f);
+            }
+        }
+
+        /// <summary>
         /// Detaches the figures so they are not destroyed with the podium; the slots are nulled,
         /// which Update then skips.
         /// </summary>

@@ -93,7 +93,7 @@ namespace President.App.MainStates {
 				bool isActive = false;
 				// Ranks start at 1, so rank 1 goes to podium slot 0.
 				var x = it.rank - 1;
-				m_podiumPanel.CreateVisitor(x, it.user, (visitor, holder, e) => {
+				m_podiumPanel.CreateVisitor(x, it, (visitor, holder, e) => {
 					visitor.stateManager.Enter<VisitorIdle>();
 					visitorList.Add(visitor);
 					isActive = true;

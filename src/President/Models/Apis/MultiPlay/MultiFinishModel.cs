@@ -90,6 +90,22 @@ namespace President.Models.Apis.MultiPlay
 		/// Set locally and never serialized.
 		/// </summary>
 		public bool isTutorial { get; set; }
+
+		/// <summary>
+		/// First place wins; every other place loses.
+		/// </summary>
+		public GameDef.ResultStatus result
+		{
+			get { return rank == 1 ? GameDef.ResultStatus.Win : GameDef.ResultStatus.Lose; }
+		}
+
+		/// <summary>
+		/// The rating points the match gave (after less before); 0 without ratings.
+		/// </summary>
+		public int score
+		{
+			get { return (m_beforeRate != null && m_afterRate != null) ? m_afterRate.point - m_beforeRate.point : 0; }
+		}
 	}
 	
 	/// <summary>
