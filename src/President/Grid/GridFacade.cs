@@ -298,11 +298,12 @@ namespace President.Grid
         }
 
         /// <summary>
-        /// The building standing at the grid point, or null.
+        /// The building whose area covers the grid point, or null.
         /// </summary>
         public Building Retrieve(Coord coord)
         {
-            return buildings.FirstOrDefault(x => x.model.pos == new Vector2(coord.x, coord.y));
+            var model = session.buildings.collisionMap.GetFast(new Vector2(coord.x, coord.y));
+            return model != null ? Retrieve(model) : null;
         }
 
         /// <summary>

@@ -179,7 +179,7 @@ namespace President.Grid {
 		{
 			static readonly Dictionary<string, string[]> s_effects = new Dictionary<string, string[]>();
 
-			public static readonly string[] popupTypes = new List<string>(s_effects.Keys).ToArray();
+			public static readonly string[] popupTypes = s_effects.Keys.ToArray();
 
 			public static string GetEffect(string popupType, bool plus)
 			{
