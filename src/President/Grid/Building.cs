@@ -932,6 +932,33 @@ namespace President.Grid {
 		}
 
 		/// <summary>
+		/// Shows the building with its hp; this version draws no hp of its own, so this is Show.
+		/// </summary>
+		public void Show(HPEffect effect) {
+			Show();
+		}
+
+		/// <summary>
+		/// What skill effects and coins take a building by (PvPEventEffectState): the building
+		/// itself, and its object.
+		/// </summary>
+		public Building modelRef { get { return this; } }
+		public GameObject buildObj { get { return gameObject; } }
+
+		/// <summary>
+		/// True once the building's object has been destroyed.
+		/// </summary>
+		public bool destroyed { get { return !this; } }
+
+		public List<SpriteSegment> spriteSegments {
+			get {
+				var segments = new List<SpriteSegment>();
+				sprite.EachSegment(segments.Add);
+				return segments;
+			}
+		}
+
+		/// <summary>
 		/// Each Hide locks the model's visibility and each Show unlocks it.
 		/// </summary>
 		public void Hide() {
