@@ -49,7 +49,7 @@ namespace President.Views.TopPage
             {
                 Color color = Color.Lerp(minColor, maxColor, (float)totalNum / 50f);
 
-                foreach (var pos in building.GetBoundsPos())
+                foreach (var pos in building.GetAreaPositions())
                 {
                     yield return new STuple<Vector2, Color>(pos, color);
                 }
@@ -93,7 +93,7 @@ namespace President.Views.TopPage
                 // Same shared colour as the population overlay: a total of 10 gives t = 0.2.
                 Color color = Color.Lerp(minColor, maxColor, (float)totalNum / 50f);
 
-                foreach (var pos in building.GetBoundsPos())
+                foreach (var pos in building.GetAreaPositions())
                 {
                     yield return new STuple<Vector2, Color>(pos, color);
                 }
