@@ -14,6 +14,11 @@ namespace Core
             if (action != null) action();
         }
 
+        public static void SafeInvoke(President.Command command)
+        {
+            if (command != null) command();
+        }
+
         public static void SafeInvoke<T>(Action<T> action, T arg)
         {
             if (action != null) action(arg);
