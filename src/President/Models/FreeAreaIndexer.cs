@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using President.Models.Defs;
 using UnityEngine;
 
@@ -73,7 +74,15 @@ namespace President.Models {
         public class Entry {
             public int x;
             public int y;
+            // Size of the free rectangle starting here; zero for a cell that is not free.
+            public int width;
+            public int height;
             private int count;
+
+            public Vector2 pos { get { return new Vector2(x, y); } }
+
+            // The cell just right of the entry; a cell that is not free steps one cell.
+            public Vector2 right { get { return new Vector2(x + Mathf.Max(width, 1), y); } }
 
             public bool Acquire() {
                 count++;
@@ -93,6 +102,10 @@ namespace President.Models {
     /// </summary>
     public class CombinedFreeAreaIndexer : IUserBuildingIndexer {
         private Dictionary<string, FreeAreaIndexer> m_indexers = new Dictionary<string, FreeAreaIndexer>();
+        private FreeAreaIndexer.Entry[,] m_cells;
+
+        public int width { get; private set; }
+        public int height { get; private set; }
 
         public CombinedFreeAreaIndexer() {
             for (int w = 1; w <= 4; w++) {
@@ -100,6 +113,55 @@ namespace President.Models {
                     m_indexers[GetKey(w, h)] = new FreeAreaIndexer(w, h);
                 }
             }
+        }
+
+        /// <summary>
+        /// A snapshot of one user's grid, from (0,0) to the far corner of the user's land, cut into
+        /// free rectangles: scanning rows from y=0 and cells from x=0, each free cell not yet taken
+        /// starts a rectangle that first grows right, then down while its whole row stays free.
+        /// A cell off the land or under one of the user's buildings gets an entry of zero size.
+        /// </summary>
+        public CombinedFreeAreaIndexer(UserModel user) {
+            var land = user.area.range;
+            width = land.x + land.width;
+            height = land.y + land.height;
+            m_cells = new FreeAreaIndexer.Entry[width, height];
+            var used = new HashSet<Vector2>(Vector2Comparer.comparer);
+            foreach (var building in user.buildings.userBuildings[user]) {
+                used.UnionWith(building.GetAreaPositions());
+            }
+            System.Func<int, int, bool> free = (x, y) => m_cells[x, y] == null && land.Contains(new Vector2(x, y)) && !used.Contains(new Vector2(x, y));
+
+            for (int y = 0; y < height; y++) {
+                for (int x = 0; x < width; x++) {
+                    if (m_cells[x, y] != null) continue;
+                    var entry = new FreeAreaIndexer.Entry {x = x, y = y};
+                    if (free(x, y)) {
+                        int w = 1, h = 1;
+                        while (x + w < width && free(x + w, y)) w++;
+                        while (y + h < height && Enumerable.Range(x, w).All(i => free(i, y + h))) h++;
+                        entry.width = w;
+                        entry.height = h;
+                    }
+                    for (int i = x; i < x + Mathf.Max(entry.width, 1); i++) {
+                        for (int j = y; j < y + Mathf.Max(entry.height, 1); j++) {
+                            m_cells[i, j] = entry;
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The entry that covers pos; off the grid, an entry of zero size at pos.
+        /// </summary>
+        public void GetEntry(Vector2 pos, out FreeAreaIndexer.Entry entry) {
+            int x = (int)pos.x, y = (int)pos.y;
+            if (x < 0 || y < 0 || x >= width || y >= height) {
+                entry = new FreeAreaIndexer.Entry {x = x, y = y};
+                return;
+            }
+            entry = m_cells[x, y];
         }
 
         public void Dispose() {

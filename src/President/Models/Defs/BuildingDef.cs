@@ -203,6 +203,14 @@ namespace President.Models.Defs {
 		}
 
 		/// <summary>
+		/// A building's pos is the lowest corner of its shape (see BuildingGeometryExtensions.GetArea),
+		/// so the site's origin lies at no offset from it.
+		/// </summary>
+		public Vector2 siteOrigin {
+			get { return Vector2.zero; }
+		}
+
+		/// <summary>
 		/// 建物制限に使うコスト
 		/// </summary>
 		public int cost {

@@ -31,5 +31,16 @@ namespace President.Models.Defs {
 			// part. The filter is lazy, so prices are read when the result is enumerated.
 			return prices.Where (x => x.GetPrice (Session.current.self).coin > 0);
 		}
+
+		public
+		static
+		IEnumerable<StoreBuildingDef>
+		Buyables(this IEnumerable<StoreBuildingDef> stores, UserModel user)
+		{
+			// Stores the user has the level for, has not bought up to the limit, and can pay for.
+			return stores.Where (x => x.requiredLevel.GetValue () <= user.level.GetValue ())
+				.Where (x => user.IsBuyable (x))
+				.Where (x => user.IsPayable (x.GetPrice (user)));
+		}
 	}
 }

@@ -47,7 +47,7 @@ namespace President.Models.Npc {
                 // through user.Execute.
                 return new NpcAction("connect road", () => {
                     return user.Execute(new StartBuildingAction(PriceModel.Empty, m_coinRoad,
-                                            (int)loc.first.x, (int)loc.first.y, loc.second));
+                                            (int)loc.first.x, (int)loc.first.y, loc.second, false));
                 }, 1f);
             }
             return Nothing;

@@ -162,7 +162,7 @@ namespace President.Models.Npc
         // 禁止エリアなど一部不考慮
         public IEnumerable<CTuple<Vector2, bool>> GetPlacablePositions(IHasBuildingDef building, IBuildingModel source = null)
         {
-            var areaIndexer = new CombinedFreeAreaIndexer(user.def);
+            var areaIndexer = new CombinedFreeAreaIndexer(user);
             var entries = new HashSet<FreeAreaIndexer.Entry>();
             FreeAreaIndexer.Entry entry;
             for (var y = 0; y < areaIndexer.height; y++)
@@ -188,13 +188,13 @@ namespace President.Models.Npc
                 // Up to four candidates per free area, one per corner: e.g. a 5x3 area with a 2x2
                 // building gives x offsets 0 and 3, y offsets 0 and 1.
                 var vec = e.pos - building.def.siteOrigin;
-                if (user.parcel.IsInArea(vec)) yield return new CTuple<Vector2, bool>(vec, false);
-                vec.x += Mathf.Max(0, e.width - building.def.size.x);
-                if (user.parcel.IsInArea(vec)) yield return new CTuple<Vector2, bool>(vec, false);
-                vec.y += Mathf.Max(0, e.height - building.def.size.y);
-                if (user.parcel.IsInArea(vec)) yield return new CTuple<Vector2, bool>(vec, false);
+                if (user.area.range.Contains(vec)) yield return new CTuple<Vector2, bool>(vec, false);
+                vec.x += Mathf.Max(0, e.width - building.def.shape.x);
+                if (user.area.range.Contains(vec)) yield return new CTuple<Vector2, bool>(vec, false);
+                vec.y += Mathf.Max(0, e.height - building.def.shape.y);
+                if (user.area.range.Contains(vec)) yield return new CTuple<Vector2, bool>(vec, false);
                 vec.x = e.pos.x - building.def.siteOrigin.x;
-                if (user.parcel.IsInArea(vec)) yield return new CTuple<Vector2, bool>(vec, false);
+                if (user.area.range.Contains(vec)) yield return new CTuple<Vector2, bool>(vec, false);
             }
             yield break;
         }
