@@ -206,7 +206,7 @@ namespace President
             {
                 var building = m_condition as BuildingCondition;
                 if (building != null) {
-                    return Core.StoreCatalog.GetStores(building.building).FirstOrDefault();
+                    return StoreBuildingDefExtensions.GetStores(building.building).FirstOrDefault();
                 }
                 if (m_condition is LandRangeCondition) {
                     return StoreLandDef.GetAll(Session.current.user).FirstOrDefault();

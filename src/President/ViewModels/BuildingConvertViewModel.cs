@@ -196,14 +196,14 @@ namespace President.ViewModels
 
 		private void ConvertStart(List<Reward> toPresentReward)
 		{
-			panelManager.Show<PanelGeneralConfirm>("GeneralConfirmPanel",p=>
+			PanelManager.Instance.Show<PanelGeneralConfirm>("GeneralConfirmPanel",p=>
 			{
 				p.message = GameString.GetString(Message.Common_msg.CONFIRM_CONVERT_BUILDING);
 				p.OnOk += () =>
 				{
 					foreach (var item in convertItems)
 					{
-						Singleton.I.AddReward(GameUI.Instance.GUICamera.transform, item);
+						Singleton.I.AddReward(GameUI.Instance.GUICamera.transform, item, true);
 					}
 					OnConvert(m_model, m_convertCount, toPresentReward);
 				};

@@ -275,7 +275,7 @@ namespace President.ViewModels
 		public void OnInfo()
 		{			
 			var vm = new InfoWindowViewModel(m_parameter);
-			panelManager.Show<BasicPanel>("InfoWindowPanel", vm);
+			PanelManager.Instance.Show<BasicPanel>("InfoWindowPanel", vm);
 		}
 #endregion
 	}

@@ -460,7 +460,7 @@ namespace President.ViewModels
                 // The range extends the footprint on both sides. For example, a range of 1 around
                 // a 2x2 shape gives "4x4".
                 var effectRange = m_model.GetEffectRange();
-                var shape = m_model.GetShape();
+                var shape = m_model.GetShape(false);
                 return string.Format("{0}x{1}", (effectRange.x * 2) + shape.x, (effectRange.y * 2) + shape.y); 
             }
         }

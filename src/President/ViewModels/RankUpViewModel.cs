@@ -50,7 +50,7 @@ namespace President.ViewModels
             get
             {
                 int needLevel = m_upgradeDef.level.value;
-                return needLevel > m_user.level;
+                return needLevel > m_user.level.value;
             }
         }
 
