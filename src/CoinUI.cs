@@ -130,6 +130,6 @@ public class CoinUI : MonoBehaviour, President.IFramerateRequester {
 	/// High frame rate is requested only while coins are in flight.
 	/// </summary>
 	public President.FramerateController.State GetRate() {
-		return m_particleNum > 0 ? President.FramerateController.State.HIGH : President.FramerateController.State.LOW;
+		return m_particleNum > 0 ? President.FramerateController.State.ACTIVE : President.FramerateController.State.SLEEP;
 	}
 }

@@ -393,7 +393,7 @@ public partial class MobController : Singleton<MobController>, ILockable
                 }
             }
 
-            var mob0 = GetMobMission(user).FirstOrDefault();
+            var mob0 = user.missions.GetNewMobMissions().FirstOrDefault();
 
             if (mob0 != null && mob0.def.IsMobMission)
             {
@@ -425,6 +425,19 @@ public partial class MobController : Singleton<MobController>, ILockable
             {
                 InitMob(def, 0);
             }
+        }
+    }
+
+    /// <summary>
+    /// Brings the mobs out at the building one after another: InitMob drops a mob still loading,
+    /// so each waits until the one before it has finished.
+    /// </summary>
+    Iterator Add(List<Models.Defs.MobDef> mobdefs, Models.BuildingModel building, Models.MissionModel mission)
+    {
+        for (var i = 0; i < mobdefs.Count; i++)
+        {
+            InitMob(mobdefs[i], i, mission, building);
+            while (m_initingMob != null) yield return null;
         }
     }
 
@@ -569,7 +582,7 @@ public partial class MobController : Singleton<MobController>, ILockable
 
             foreach (var @event in responseModel.events)
             {
-                @event(user);
+                @event.Invoke(user);
             }
 
             // ソーシャル通知

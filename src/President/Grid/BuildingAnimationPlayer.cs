@@ -56,6 +56,14 @@ namespace President.Grid
 		}
 
 		/// <summary>
+		/// A small bounce when collected coins or items land on the building.
+		/// </summary>
+		public void PlayCollectItemAnimation()
+		{
+			StartCoroutine(Squash(0.2f, 0.05f));
+		}
+
+		/// <summary>
 		/// Scales the building by 1 + amount * sin(pi t / duration), back to its own scale at the end.
 		/// </summary>
 		IEnumerator Squash(float duration, float amount)

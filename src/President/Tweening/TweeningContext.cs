@@ -106,8 +106,8 @@ namespace President.Tweening
 	/// </summary>
 	public class TweeningContext<T> : TweeningContext
 	{
-		private readonly T m_from;
-		private readonly T m_to;
+		private T m_from;
+		private T m_to;
 		private readonly Func<T, T, float, T> m_lerp;
 		private Action<T> m_onUpdate = x => { };
 		private Action<TweeningContext<T>> m_onComplete = x => { };
@@ -117,6 +117,13 @@ namespace President.Tweening
 			m_from = from;
 			m_to = to;
 			m_lerp = lerp;
+		}
+
+		public TweeningContext<T> Value(T from, T to)
+		{
+			m_from = from;
+			m_to = to;
+			return this;
 		}
 
 		public TweeningContext<T> Duration(float duration)
@@ -143,6 +150,15 @@ namespace President.Tweening
 		public TweeningContext<T> Curve(Method method)
 		{
 			m_method = method;
+			return this;
+		}
+
+		/// <summary>
+		/// The rate at t is the curve's value at t.
+		/// </summary>
+		public TweeningContext<T> Curve(AnimationCurve curve)
+		{
+			m_method = (from, to, t) => from + (to - from) * curve.Evaluate(t);
 			return this;
 		}
 
@@ -186,6 +202,19 @@ namespace President.Tweening
 		static float LerpUnclamped(float from, float to, float t)
 		{
 			return from + (to - from) * t;
+		}
+
+		/// <summary>
+		/// A tween of a float or Vector2, to be given its values (Value), set up and started by
+		/// Invoke.
+		/// </summary>
+		public static TweeningContext<T> Tween<T>(this MonoBehaviour owner)
+		{
+			object lerp = null;
+			if (typeof(T) == typeof(float)) lerp = (Func<float, float, float, float>)LerpUnclamped;
+			if (typeof(T) == typeof(Vector2)) lerp = (Func<Vector2, Vector2, float, Vector2>)Vector2.LerpUnclamped;
+			if (lerp == null) throw new NotSupportedException(typeof(T).Name);
+			return new TweeningContext<T>(owner, default(T), default(T), (Func<T, T, float, T>)lerp);
 		}
 
 		/// <summary>
