@@ -54,6 +54,9 @@ public class PlayerLevelupPanel : BasicPanel
 	private GameObject ItemRoot;
 
 	[SerializeField]
+	private GameObject UIRoot;
+
+	[SerializeField]
 	private List<int> facebookSharePeople = new List<int>();
 
 	[SerializeField]
@@ -255,7 +258,7 @@ public class PlayerLevelupPanel : BasicPanel
 		// シェア画面だす
 		//-----------------------------------
 
-		if(SingletonMonoBehaviour<ConnectionManager>.Instance.IsLoginFacebook)
+		if(FacebookController.Instance.isLoggedIn)
 		{
 			textSpeechBox.Setup( viewModel.def.message_thanks );
 
@@ -431,4 +434,21 @@ public class PlayerLevelupPanel : BasicPanel
 		characterAnimator.SetBool("Idoling", true);
 	}
 	private bool isNext = false;
+}
+
+/// <summary>
+/// A Button that, when clicked, also runs the EventDelegates added to onClick, in order.
+/// </summary>
+public class PushButton : Button
+{
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	public override void OnClick(GameObject sender)
+	{
+		base.OnClick(sender);
+		foreach (var d in onClick)
+		{
+			d.Execute();
+		}
+	}
 }

@@ -68,6 +68,18 @@ public class TextSpeechBox : MonoBehaviour
 		EndSpeech();
 	}
 
+	/// <summary>
+	/// Stops typing and empties the balloon.
+	/// </summary>
+	public void Clear()
+	{
+		StopAllCoroutines();
+		m_text = string.Empty;
+		textMesh.SetText(string.Empty);
+		isSpeech = false;
+		if (m_nextMark != null) m_nextMark.SetActive(false);
+	}
+
 	IEnumerator Speak()
 	{
 		for (var i = 1; i <= m_text.Length; i++)

@@ -51,6 +51,11 @@ namespace President.Models
 			}
 		}
 
+		public override int id
+		{
+			get { return this.m_item.id; }
+		}
+
 		public override string GetRewardName()
 		{
 			return this.m_item.Value.name;

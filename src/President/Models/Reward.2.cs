@@ -33,6 +33,22 @@ namespace President.Models
 			RequestStar(trans, UnityEngine.Vector3.zero);
 		}
 
+		/// <summary>
+		/// The kind of reward as its "type" key names it, e.g. "ITEM".
+		/// </summary>
+		public string category
+		{
+			get { return ((SubClassAttribute)Attribute.GetCustomAttribute(GetType(), typeof(SubClassAttribute))).value.ToString(); }
+		}
+
+		/// <summary>
+		/// The id of the def given: an item reward's item; 0 for the others.
+		/// </summary>
+		public virtual int id
+		{
+			get { return 0; }
+		}
+
 		public float coefficient
 		{
 			get

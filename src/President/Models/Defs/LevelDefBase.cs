@@ -79,6 +79,28 @@ namespace President.Models.Defs
         [OptionalAttribute]
         protected List<Reward> m_rewards;
 
+        // What the level-up panel shows after the mission rewards: members who join, the items
+        // given, and the secretary's lines for each; all optional.
+        [SerializableField("members")]
+        [OptionalAttribute]
+        private List<int> m_members;
+
+        [SerializableField("items")]
+        [OptionalAttribute]
+        private List<Reward> m_items;
+
+        [SerializableField("message_member")]
+        [OptionalAttribute]
+        private TranslateModel m_messageMember;
+
+        [SerializableField("message_item")]
+        [OptionalAttribute]
+        private TranslateModel m_messageItem;
+
+        [SerializableField("message_thanks")]
+        [OptionalAttribute]
+        private TranslateModel m_messageThanks;
+
         [SerializableField("voiceFileName", "ペニーの声")]
         private TranslateModel m_voice;
 
@@ -123,6 +145,21 @@ namespace President.Models.Defs
 					m_rewards.Add(tmp);
 				}
 			}
+		}
+		if (obj.TryGetValue("members", out v)) {
+			m_members = ((System.Collections.IList)v).Cast<object>().Select(x => System.Convert.ToInt32(x)).ToList();
+		}
+		if (obj.TryGetValue("items", out v)) {
+			m_items = ((System.Collections.IList)v).Cast<object>().Select(x => (Reward)ObjSerializer.DeserializeObject(ctx, typeof(Reward), x)).ToList();
+		}
+		if (obj.TryGetValue("message_member", out v)) {
+			m_messageMember = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+		}
+		if (obj.TryGetValue("message_item", out v)) {
+			m_messageItem = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+		}
+		if (obj.TryGetValue("message_thanks", out v)) {
+			m_messageThanks = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
 		}
 		{
 			v = obj["voiceFileName"];
@@ -173,6 +210,12 @@ public int value { get { return id; } }
         /// is not kept.
         /// </summary>
         public List<Reward> rewards { get { return m_rewards ?? new List<Reward>(); } }
+
+        public List<int> members { get { return m_members ?? new List<int>(); } }
+        public List<Reward> items { get { return m_items ?? new List<Reward>(); } }
+        public string message_member { get { return m_messageMember; } }
+        public string message_item { get { return m_messageItem; } }
+        public string message_thanks { get { return m_messageThanks; } }
 
         /// <summary>
         /// The prefix depends on the current session user's company and is chosen on every read, so
