@@ -249,7 +249,7 @@ namespace President
                 {
                     // Reading missions rebuilds, sorts and re-wires the current tab's list on
                     // every call.
-                    return missions.Where(x => !x.isCompleted).Sum(x => 1);
+                    return missions.Where(x => !x.isCompleted).Select(x => 1).Sum();
 
                 }
             }
@@ -258,7 +258,7 @@ namespace President
             {
                 get
                 {
-                    return missions.Where(x => x.isAccepted && !x.isCompleted).Sum(x => 1);
+                    return missions.Where(x => x.isAccepted && !x.isCompleted).Select(x => 1).Sum();
                 }
             }
 

@@ -6,9 +6,9 @@ namespace System.Linq {
 	// JITの危険性を示唆する拡張メソッド
 	public static class JitDetector {
 		/// <summary>
-		/// A plain static method, not an extension: as one it shared the namespace and signature of
-		/// the LINQ Sum with an int selector, so every such call was ambiguous.
+		/// It shares the namespace and signature of the LINQ Sum with an int selector, so such
+		/// calls become ambiguous and fail to compile.
 		/// </summary>
-		public static int Sum<T>(IEnumerable<T> collection, Func<T, int> func) { return 0; }
+		public static int Sum<T>(this IEnumerable<T> collection, Func<T, int> func) { return 0; }
 	}
 }

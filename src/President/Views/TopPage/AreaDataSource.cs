@@ -42,7 +42,7 @@ namespace President.Views.TopPage
             assignLists.AddRange(user.buildings.Where(x => x.HasPeople()));
             // Every building gets the same colour because it depends on the total, not on the
             // building: 25 people give t = 0.5; 50 or more give maxColor, since Lerp clamps t.
-            int totalNum = assignLists.Sum(x => x.GetPeople());
+            int totalNum = assignLists.Select(x => x.GetPeople()).Sum();
 
             int coverCount = 0;
             foreach (var building in assignLists)
@@ -80,7 +80,7 @@ namespace President.Views.TopPage
 
             // A building counts its larger need, e.g. water 3 and electricity 5 count as 5;
             // buildings short of resources are excluded from the total.
-            int totalNum = assignLists.Where(x => x.hasEnoughResource).Sum(x => Mathf.Max(x.GetNeedWater(), x.GetNeedElectricity()));
+            int totalNum = assignLists.Where(x => x.hasEnoughResource).Select(x => Mathf.Max(x.GetNeedWater(), x.GetNeedElectricity())).Sum();
 
             int coverCount = 0;
             foreach (var building in assignLists)
