@@ -91,6 +91,9 @@ namespace UnityPlayer
 
 		public static void Register(string serverHost)
 		{
+			// This player is no Android device: the build setting that picks the game's native bridge points it at
+			// the game's own PseudoNative.
+			Type("Property").GetField("useNative").SetValue(null, false);
 			UnityEngine.SceneManagement.SceneManager.Register("main", () => Create(Main, serverHost));
 			UnityEngine.SceneManagement.SceneManager.Register("game", () => Create(Game, serverHost));
 		}

@@ -68,7 +68,6 @@ namespace President.Networking
 
 		public YieldInstruction Request<T>(Api api, Action<Error, T, WWW> callback)
 		{
-			m_context++;
 			return StartCoroutine(_RequestWeak<T>(api, callback, m_context));
 		}
 

@@ -66,7 +66,8 @@ namespace UnityEngine
 		{
 			if (isQuitting) return;
 			isQuitting = true;
-			PlayerLoop.SendToAll("OnApplicationQuit", null);
+			// Latest first: the scripts that use the early ones (the singletons, which forget themselves on quit) hear first.
+			PlayerLoop.SendToAll("OnApplicationQuit", null, true);
 			PlayerPrefs.Save();
 		}
 

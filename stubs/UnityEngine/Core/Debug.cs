@@ -7,8 +7,12 @@ namespace UnityEngine
 
 	public static partial class Debug
 	{
+		// An exception thrown again from the same place each frame is printed once, as the editor's console collapses it.
+		static readonly System.Collections.Generic.HashSet<string> s_printed = new System.Collections.Generic.HashSet<string>();
+
 		internal static void Write(LogType type, string message, string stackTrace)
 		{
+			if (type == LogType.Exception) lock (s_printed) if (!s_printed.Add(stackTrace ?? message)) { Application.RaiseLog(message, stackTrace ?? "", type); return; }
 			string prefix = type == LogType.Log ? "" : type + ": ";
 			lock (Console.Out) Console.WriteLine(prefix + message);
 			Application.RaiseLog(message, stackTrace ?? "", type);

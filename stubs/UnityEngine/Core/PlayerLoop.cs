@@ -101,9 +101,11 @@ namespace UnityEngine
 				if (!b.m_destroyed && b.m_started && b.isActiveAndEnabled) Send(b, message);
 		}
 
-		internal static void SendToAll(string message, object value)
+		internal static void SendToAll(string message, object value, bool latestFirst = false)
 		{
-			foreach (var b in s_behaviours.ToArray())
+			var all = s_behaviours.ToArray();
+			if (latestFirst) Array.Reverse(all);
+			foreach (var b in all)
 				if (!b.m_destroyed && b.gameObject.activeInHierarchy) Messages.Call(b, message, value);
 		}
 
