@@ -78,6 +78,7 @@ namespace UnityEngine
 			var obj = (Object)Activator.CreateInstance(type, true);
 			obj.name = name;
 			if (desc.TryGetProperty("fields", out var fields)) SetMembers(obj, fields, null);
+			FillSerializable(obj, 0);
 			if (obj is ScriptableObject)
 			{
 				Messages.Call(obj, "Awake", null);
@@ -96,6 +97,8 @@ namespace UnityEngine
 				var made = new List<(Component, JsonElement)>();
 				var root = Build(desc, name, null, made);
 				foreach (var (c, fields) in made) SetMembers(c, fields, root);
+				foreach (var go in Tree(root).ToList())
+					foreach (var c in go.m_components.ToArray()) FillSerializable(c, 0);
 				foreach (var go in Tree(root).ToList())
 					foreach (var c in go.m_components.ToArray()) FillPlaceholders(c, 0);
 				return root;
@@ -136,6 +139,28 @@ namespace UnityEngine
 			if (desc.TryGetProperty("children", out var children))
 				foreach (var cd in children.EnumerateArray()) Build(cd, "GameObject", go.transform, made);
 			return go;
+		}
+
+		// As Unity's serializer does: a serialized field of a [Serializable] class type is never null (the class made with its
+		// parameterless constructor when the data gives none).
+		static void FillSerializable(object obj, int depth)
+		{
+			if (depth > 7) return;
+			for (var t = obj.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+			{
+				string asm = t.Assembly.GetName().Name;
+				if (asm == "UnityEngine" || asm == "Plugins") continue;
+				foreach (var f in t.GetFields(Members | BindingFlags.DeclaredOnly))
+				{
+					if (!Cloner.IsSerialized(f)) continue;
+					var ft = f.FieldType;
+					if (!ft.IsClass || ft.IsAbstract || ft.IsGenericType || typeof(Object).IsAssignableFrom(ft) || typeof(Delegate).IsAssignableFrom(ft)
+						|| !ft.IsDefined(typeof(SerializableAttribute), false) || (ft.Namespace ?? "").StartsWith("System") || ft.GetConstructor(Type.EmptyTypes) == null) continue;
+					var value = f.GetValue(obj);
+					if (value == null) f.SetValue(obj, value = Activator.CreateInstance(ft));
+					FillSerializable(value, depth + 1);
+				}
+			}
 		}
 
 		// Every unassigned [SerializeField] reference of a script to a GameObject or a Component gets a blank object, as missing art would.

@@ -21,6 +21,8 @@ namespace UnityEngine
 		public static float FrameTime = 1f / 30f;
 
 		static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
+		// Every renderer, with whether the last frame drew it (nothing is culled: an enabled renderer on an active object is seen).
+		static readonly Dictionary<Renderer, bool> s_renderers = new Dictionary<Renderer, bool>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
 		static readonly List<(Object obj, float due)> s_destroys = new List<(Object, float)>();
@@ -64,6 +66,7 @@ namespace UnityEngine
 			RunInvokes();
 			Resume(Phase.Update);
 			Broadcast("LateUpdate");
+			SendVisibility();
 			s_phase = Phase.EndOfFrame;
 			Resume(Phase.EndOfFrame);
 			s_phase = Phase.None;
@@ -87,12 +90,27 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var go in GameObject.s_all.ToArray()) if (go.transform.parent == null) go.DestroyNow();
-			s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroys.Clear();
+			s_behaviours.Clear(); s_renderers.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroys.Clear();
 			while (s_posted.TryDequeue(out _)) { }
 			Time.time = Time.deltaTime = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
 			SceneManager.ResetState();
+		}
+
+		// As rendering does: OnBecameVisible / OnBecameInvisible to the scripts of a renderer's object when it starts or stops being drawn.
+		static void SendVisibility()
+		{
+			foreach (var entry in s_renderers.ToArray())
+			{
+				var r = entry.Key;
+				if (r.m_destroyed) { s_renderers.Remove(r); continue; }
+				bool visible = r.enabled && r.gameObject.activeInHierarchy;
+				if (visible == entry.Value) continue;
+				s_renderers[r] = visible;
+				foreach (var b in r.gameObject.m_components.OfType<MonoBehaviour>().ToArray())
+					if (!b.m_destroyed) Messages.Call(b, visible ? "OnBecameVisible" : "OnBecameInvisible", null);
+			}
 		}
 
 		static void Broadcast(string message)
@@ -133,6 +151,7 @@ namespace UnityEngine
 			if (c.m_registered || c.gameObject.m_isAsset) return;
 			c.m_registered = true;
 			if (c is MonoBehaviour mb) s_behaviours.Add(mb);
+			if (c is Renderer r) s_renderers[r] = false;
 			if (c.gameObject.activeInHierarchy) Wake(c);
 		}
 
