@@ -66,8 +66,7 @@ namespace President.Grid
 		{
 			get
 			{
-				var excepts = sourceModel == null ? Enumerable.Empty<IBuildingModel>() : new[] { sourceModel };
-				return facade.IsPlacable(BuildingGeometryExtensions.GetArea(m_model), excepts);
+				return facade.IsPlacable(BuildingGeometryExtensions.GetArea(m_model), new[] { sourceModel ?? m_model });
 			}
 		}
 
@@ -100,7 +99,7 @@ namespace President.Grid
 					{
 						if (Mathf.Max(Mathf.Abs(dx), Mathf.Abs(dy)) != r) continue;
 						var pos = ClampPosition(origin + new Vector2(dx, dy));
-						var result = facade.IsPlacable(BuildingGeometryExtensions.GetArea(m_model, pos, m_model.rotation), Enumerable.Empty<IBuildingModel>());
+						var result = facade.IsPlacable(BuildingGeometryExtensions.GetArea(m_model, pos, m_model.rotation), new[] { sourceModel ?? m_model });
 						if (result.succeeded)
 						{
 							return pos;
