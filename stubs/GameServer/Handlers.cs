@@ -148,9 +148,11 @@ namespace GameServer
             return new ApiResult { response = LoginModel(user), note = "login " + user.loginCount };
         }
 
-        /// <summary>The SingleLoginModel of a stored user: the user, the one area, and an empty city.</summary>
+        /// <summary>The SingleLoginModel of a stored user: the user, the one area, and the buildings kept.</summary>
         Dictionary<string, object> LoginModel(User u)
         {
+            List<object> buildings;
+            lock (u.actions) buildings = u.buildings.Select(Json.Copy).ToList();
             var area = Map(
                 "hash", u.areaHash,
                 "areaId", u.areaId,
@@ -176,7 +178,7 @@ namespace GameServer
                 "rating", Map("id", u.ratingId, "point", u.ratingPoint));
             return Map(
                 "areas", new List<object> { area },
-                "buildings", new List<object>(),
+                "buildings", buildings,
                 "reservedHappenings", new List<object>(),
                 "happenings", new List<object>(),
                 "version", 0,
@@ -218,7 +220,8 @@ namespace GameServer
         }
 
         /// <summary>/single-plays/execute: reads the ActionListModel with the program's own class, records
-        /// each action for the user and keeps the coins and people the client reports.</summary>
+        /// each action for the user, keeps the buildings it starts and completes, and the coins and people
+        /// the client reports.</summary>
         ApiResult Execute(ApiRequest r)
         {
             if (r.user == null)
@@ -236,7 +239,11 @@ namespace GameServer
             var actions = (list != null && list.TryGetValue("actions", out var a) ? a as List<object> : null) ?? new List<object>();
             lock (r.user.actions)
             {
-                foreach (var action in actions.OfType<Dictionary<string, object>>()) r.user.actions.Add(action);
+                foreach (var action in actions.OfType<Dictionary<string, object>>())
+                {
+                    r.user.actions.Add(action);
+                    KeepBuilding(r.user, action);
+                }
             }
             var status = list != null && list.TryGetValue("status", out var s) ? s as Dictionary<string, object> : null;
             if (status != null)
@@ -246,6 +253,36 @@ namespace GameServer
             }
             var names = string.Join(",", actions.OfType<Dictionary<string, object>>().Select(x => Users.Str(x, "action", "?")));
             return new ApiResult { note = actions.Count + " action(s) " + names + problem };
+        }
+
+        /// <summary>The city's buildings as the login reads them back: a building started (at the action's
+        /// time, from the store's building) and its completion.</summary>
+        void KeepBuilding(User user, Dictionary<string, object> action)
+        {
+            var hash = Users.Str(action, "hash", null);
+            var time = action.TryGetValue("time", out var t) ? t : Now;
+            switch (Users.Str(action, "action", null))
+            {
+                case "Building_create":
+                    var store = m_server.master.Record("store-building", Users.Int(action, "storeBuildingId", 0));
+                    if (store == null || hash == null) return;
+                    user.buildings.Add(Map(
+                        "hash", hash,
+                        "userId", user.id,
+                        "buildingId", Users.Int(store, "buildingId", 0),
+                        "level", 1,
+                        "x", Users.Int(action, "x", 0),
+                        "y", Users.Int(action, "y", 0),
+                        "rotation", action.TryGetValue("rotation", out var rot) && rot is bool b && b,
+                        "buildStartedAt", time));
+                    break;
+                case "Building_complete":
+                    var building = user.buildings.FirstOrDefault(x => Users.Str(x, "hash", null) == hash);
+                    if (building == null) return;
+                    building["completedAt"] = time;
+                    building["collectedAt"] = time;
+                    break;
+            }
         }
 
         ApiResult CrashReport(ApiRequest r)

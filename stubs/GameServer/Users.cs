@@ -31,6 +31,8 @@ namespace GameServer
         public int loginCount;
         /// <summary>Every action the client sent, as sent (the object tree of each PresidentAction).</summary>
         public readonly List<Dictionary<string, object>> actions = new List<Dictionary<string, object>>();
+        /// <summary>The city's buildings, as the login sends them (BuildingModel's fields).</summary>
+        public readonly List<Dictionary<string, object>> buildings = new List<Dictionary<string, object>>();
         /// <summary>The client's settings and birth record, kept as the plain trees the client reads.</summary>
         public Dictionary<string, object> setting;
         public Dictionary<string, object> birth;
