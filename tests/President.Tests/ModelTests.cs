@@ -35,7 +35,7 @@ namespace President.Tests
 			Def<T>.Load(ObjSerializer.Deserialize<List<T>>(records.Cast<object>().ToList()));
 		}
 
-		static void Clock(int minutes)
+		internal static void Clock(int minutes)
 		{
 			TimeProvider.authorizedProvider.SetAuthorizedTime(T0.AddMinutes(minutes));
 		}
@@ -60,7 +60,7 @@ namespace President.Tests
 				"levelUpTime", level * 300, "levelUpCoin", levelUpCoin, "repairCoin", 1, "levelUpPoint", 0, "height", 1, "levelUpItems", L());
 		}
 
-		static Session Login(List<object> reservedHappenings = null, List<object> missions = null)
+		internal static Session Login(List<object> reservedHappenings = null, List<object> missions = null)
 		{
 			if (ActionSender.Instance == null)
 			{
