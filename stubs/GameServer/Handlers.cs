@@ -74,6 +74,7 @@ namespace GameServer
                 { "/single-plays/execute", Execute },
                 { "/reports/crash", CrashReport },
                 { "/achievement/update", Achievement },
+                { "/user-missions/index", MissionList },
             };
         }
 
@@ -130,6 +131,9 @@ namespace GameServer
             if (m_server.master.Record("company", companyId) == null)
                 return new ApiResult { response = null, error = Error("CRITICAL", "unknown company " + companyId) };
             var user = m_server.users.Create(deviceId, companyId, m_newUser);
+            // the user's missions: one per mission of the master data, none started yet
+            foreach (var def in m_server.master.Records("mission").OfType<Dictionary<string, object>>())
+                user.missions.Add(Map("hash", "mission-" + user.id + "-" + Users.Int(def, "id", 0), "missionId", Users.Int(def, "id", 0), "progresses", new List<object>()));
             r.user = user;
             user.loginCount++;
             var login = LoginModel(user);
@@ -186,11 +190,16 @@ namespace GameServer
                 "user", user,
                 "notice", 0,
                 "setting", Json.Copy(u.setting),
-                "missions", new List<object>(),
+                "missions", Missions(u),
                 "scenes", new List<object>(),
                 "locks", new List<object>(),
                 "newsId", 0,
                 "totalPlayDayCount", u.loginCount);
+        }
+
+        static List<object> Missions(User u)
+        {
+            lock (u.actions) return u.missions.Select(m => Json.Copy(m)).ToList();
         }
 
         ApiResult LoginBonus(ApiRequest r)
@@ -236,7 +245,14 @@ namespace GameServer
             var actions = (list != null && list.TryGetValue("actions", out var a) ? a as List<object> : null) ?? new List<object>();
             lock (r.user.actions)
             {
-                foreach (var action in actions.OfType<Dictionary<string, object>>()) r.user.actions.Add(action);
+                foreach (var action in actions.OfType<Dictionary<string, object>>())
+                {
+                    r.user.actions.Add(action);
+                    // a mission started or finished: its record takes the time
+                    var field = Users.Str(action, "action", "") == "Mission_start" ? "startedAt" : Users.Str(action, "action", "") == "Mission_complete" ? "completedAt" : null;
+                    var mission = field == null ? null : r.user.missions.FirstOrDefault(m => Users.Str(m, "hash", "") == Users.Str(action, "hash", null));
+                    if (mission != null) mission[field] = Now;
+                }
             }
             var status = list != null && list.TryGetValue("status", out var s) ? s as Dictionary<string, object> : null;
             if (status != null)
@@ -253,6 +269,14 @@ namespace GameServer
             var data = r.Raw("data") as string ?? "";
             var firstLine = data.Split('\n')[0];
             return new ApiResult { response = Map("time", Now), note = "crash: " + (firstLine.Length > 200 ? firstLine.Substring(0, 200) : firstLine) };
+        }
+
+        /// <summary>/user-missions/index: the user's missions not finished yet (the client adds those it has not got).</summary>
+        ApiResult MissionList(ApiRequest r)
+        {
+            if (r.user == null)
+                return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
+            return new ApiResult { response = Missions(r.user).OfType<Dictionary<string, object>>().Where(m => !m.ContainsKey("completedAt")).Cast<object>().ToList() };
         }
 
         ApiResult Achievement(ApiRequest r)

@@ -34,6 +34,8 @@ namespace GameServer
         /// <summary>The client's settings and birth record, kept as the plain trees the client reads.</summary>
         public Dictionary<string, object> setting;
         public Dictionary<string, object> birth;
+        /// <summary>The user's missions as MissionModel reads them (hash, missionId, startedAt, completedAt, progresses).</summary>
+        public readonly List<Dictionary<string, object>> missions = new List<Dictionary<string, object>>();
     }
 
     public class Users
