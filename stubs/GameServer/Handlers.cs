@@ -54,12 +54,15 @@ namespace GameServer
         readonly Server m_server;
         readonly Dictionary<string, Func<ApiRequest, ApiResult>> m_routes;
         readonly Dictionary<string, object> m_newUser;
+        readonly List<object> m_loginBonus;
 
         public Handlers(Server server)
         {
             m_server = server;
             var template = Path.Combine(server.dataDirectory, "new-user.json");
             m_newUser = File.Exists(template) ? (Dictionary<string, object>)Json.Parse(File.ReadAllText(template)) : new Dictionary<string, object>();
+            var bonus = Path.Combine(server.dataDirectory, "login-bonus.json");
+            m_loginBonus = File.Exists(bonus) ? (List<object>)Json.Parse(File.ReadAllText(bonus)) : new List<object>();
             m_routes = new Dictionary<string, Func<ApiRequest, ApiResult>>
             {
                 { "/settings/region", Region },
@@ -75,6 +78,9 @@ namespace GameServer
                 { "/reports/crash", CrashReport },
                 { "/achievement/update", Achievement },
                 { "/user-missions/index", MissionList },
+                { "/user-present/index", PresentList },
+                { "/user-present/accept", AcceptPresent },
+                { "/user-present/accept-all", AcceptAllPresents },
             };
         }
 
@@ -188,7 +194,7 @@ namespace GameServer
                 "happeningCoefficient", 0,
                 "finishedCaptures", new List<object>(),
                 "user", user,
-                "notice", 0,
+                "notice", u.presents.Count,
                 "setting", Json.Copy(u.setting),
                 "missions", Missions(u),
                 "scenes", new List<object>(),
@@ -202,10 +208,87 @@ namespace GameServer
             lock (u.actions) return u.missions.Select(m => Json.Copy(m)).ToList();
         }
 
+        /// <summary>/users/login-bonus: on the first login of a day, the day's bonus of the round
+        /// (data/login-bonus.json, one reward a day), which goes into the user's present box; later the
+        /// same day, no bonus (every field of LoginBonusModel is optional).</summary>
         ApiResult LoginBonus(ApiRequest r)
         {
-            // Every field of LoginBonusModel is optional: no bonus today.
-            return new ApiResult { response = Map("bonusList", new List<object>()) };
+            var user = r.user;
+            var today = DateTime.UtcNow.Date;
+            if (user == null || m_loginBonus.Count == 0 || user.lastBonusDay == today)
+                return new ApiResult { response = Map("bonusList", new List<object>()) };
+            lock (user.actions)
+            {
+                user.bonusDays++;
+                user.lastBonusDay = today;
+                int i = (user.bonusDays - 1) % m_loginBonus.Count, round = (user.bonusDays - 1) / m_loginBonus.Count + 1;
+                var list = m_loginBonus.Select(x => (object)Map("reward", Json.Copy(x))).ToList();
+                AddPresent(user, "Login bonus, day " + (i + 1), (Dictionary<string, object>)m_loginBonus[i]);
+                return new ApiResult { response = Map("round", round, "i", i, "bonus", Json.Copy(list[i]), "bonusList", list), note = "bonus: day " + (i + 1) + " of round " + round };
+            }
+        }
+
+        // ------------------------------------------------------------ the present box
+
+        /// <summary>A reward put in the user's present box: the present's type is the reward's (PresentType
+        /// matches RewardType), its value the amount, or "id,amount" for what has an id.</summary>
+        static void AddPresent(User user, string description, Dictionary<string, object> reward)
+        {
+            var value = reward.ContainsKey("id") ? Users.Int(reward, "id", 0) + "," + Users.Int(reward, "value", 0) : Users.Int(reward, "value", 0).ToString();
+            user.presents.Add(Map("id", ++user.lastPresentId, "description", description,
+                "item", Map("type", Users.Str(reward, "type", "NONE"), "value", value), "createdAt", Now));
+        }
+
+        /// <summary>/user-present/index: the box from offset, at most limit presents.</summary>
+        ApiResult PresentList(ApiRequest r)
+        {
+            if (r.user == null)
+                return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
+            int offset = Convert.ToInt32(r.Raw("offset") ?? 0), limit = Convert.ToInt32(r.Raw("limit") ?? 0);
+            lock (r.user.actions)
+                return new ApiResult { response = r.user.presents.Skip(offset).Take(limit).Select(Json.Copy).ToList() };
+        }
+
+        ApiResult AcceptPresent(ApiRequest r)
+        {
+            return Accept(r, Convert.ToInt32(r.Raw("userPresentId") ?? 0));
+        }
+
+        ApiResult AcceptAllPresents(ApiRequest r)
+        {
+            return Accept(r, null);
+        }
+
+        /// <summary>Takes one present (or all) out of the box: gold and battle points are the server's to
+        /// keep (the reply's currentGold gives the client its gold); coins, items and buildings are
+        /// recorded only (the client keeps those). The AcceptModel: how many were taken, what is left.</summary>
+        ApiResult Accept(ApiRequest r, int? id)
+        {
+            var user = r.user;
+            if (user == null)
+                return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
+            lock (user.actions)
+            {
+                var taken = user.presents.Where(p => id == null || Users.Int(p, "id", 0) == id).ToList();
+                foreach (var p in taken)
+                {
+                    var item = (Dictionary<string, object>)p["item"];
+                    var amount = Convert.ToInt32(Users.Str(item, "value", "0").Split(',').Last());
+                    switch (Users.Str(item, "type", ""))
+                    {
+                        case "GOLD": user.gold += amount; break;
+                        case "POINT": user.point += amount; break;
+                    }
+                    user.presents.Remove(p);
+                }
+                var result = new ApiResult
+                {
+                    response = Map("acceptCount", taken.Count, "notice", user.presents.Count, "gifts", user.presents.Select(Json.Copy).ToList()),
+                    note = taken.Count + " present(s) taken, " + user.presents.Count + " left",
+                };
+                result.currentGold = user.gold;
+                return result;
+            }
         }
 
         // ------------------------------------------------------------ in the city

@@ -36,6 +36,12 @@ namespace GameServer
         public Dictionary<string, object> birth;
         /// <summary>The user's missions as MissionModel reads them (hash, missionId, startedAt, completedAt, progresses).</summary>
         public readonly List<Dictionary<string, object>> missions = new List<Dictionary<string, object>>();
+        /// <summary>The present box, as PresentModel reads each (id, description, item, createdAt).</summary>
+        public readonly List<Dictionary<string, object>> presents = new List<Dictionary<string, object>>();
+        public int lastPresentId;
+        /// <summary>The days the user has had a login bonus, and the last of them.</summary>
+        public int bonusDays;
+        public DateTime lastBonusDay;
     }
 
     public class Users
