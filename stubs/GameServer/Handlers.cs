@@ -49,7 +49,7 @@ namespace GameServer
         public string note;
     }
 
-    public class Handlers
+    public partial class Handlers
     {
         readonly Server m_server;
         readonly Dictionary<string, Func<ApiRequest, ApiResult>> m_routes;
@@ -75,6 +75,7 @@ namespace GameServer
                 { "/reports/crash", CrashReport },
                 { "/achievement/update", Achievement },
             };
+            AddSettingRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
