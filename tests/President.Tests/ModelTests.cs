@@ -73,6 +73,9 @@ namespace President.Tests
 				new UnityEngine.GameObject("EventPanelEffectController").AddComponent<President.Grid.EventPanelEffectController>();
 			}
 			Clock(0);
+			// only this town's masters: what another test loaded goes
+			foreach (var e in President.App.DefTypes.GetRemoteMasters())
+				typeof(Def<>).MakeGenericType(e.type).GetMethod("Unload").Invoke(null, null);
 			Load<VipLevelDef>(D("id", 1, "minPoint", 0));
 			Load<LevelDef>(D("id", 1, "totalPeople", 0, "mobCount", 0, "missionId", 0, "message", "", "voiceFileName", "", "faceAnimationFileName", "", "bodyAnimationFileName", ""));
 			Load<ThemeDef>(D("id", 1));
