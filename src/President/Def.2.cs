@@ -26,7 +26,7 @@ namespace President
 		static void EnsureIndexed()
 		{
 			var values = m_values;
-			if (ReferenceEquals(values, s_indexedValues))
+			if (s_byId != null && ReferenceEquals(values, s_indexedValues))
 				return;
 			var byId = new Dictionary<int, T>();
 			if (values != null)

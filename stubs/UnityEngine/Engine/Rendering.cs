@@ -49,7 +49,8 @@ namespace UnityEngine
 			set { m_shared = value != null ? (Material[])value.Clone() : new Material[0]; s_instanced.Remove(this); }
 		}
 
-		// As in the engine, reading material(s) gives this renderer its own copies of the shared ones.
+		// As in the engine, reading material(s) gives this renderer its own copies of the shared ones; a slot the
+		// scene left empty (the art is not here) gets a blank material.
 		public Material material
 		{
 			get { Instance(); return sharedMaterial; }
@@ -66,7 +67,7 @@ namespace UnityEngine
 		{
 			if (s_instanced.TryGetValue(this, out _)) return;
 			for (int i = 0; i < m_shared.Length; i++)
-				if (m_shared[i] != null) m_shared[i] = new Material(m_shared[i]);
+				m_shared[i] = m_shared[i] != null ? new Material(m_shared[i]) : new Material((Shader)null);
 			s_instanced.AddOrUpdate(this, null);
 		}
 	}
