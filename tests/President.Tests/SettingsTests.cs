@@ -1,49 +1,73 @@
-using System.Collections.Generic;
-using President.Binders;
+using System.Linq;
+using President.App;
+using President.App.MainStates;
+using President.App.MainStates.SetUpStates;
 using President.Models;
-using President.Models.Apis.SetUp;
-using President.ViewModels;
 using UnityEngine;
 using Xunit;
 
 namespace President.Tests
 {
-	// The push setting as the settings screen runs it: the player's settings come with the login
-	// reply ("setting", read as the client reads it); the push panel shows them, its button raises
-	// the view model's OnSingle, and PushSettingsState answers that with SetPush asking the server
-	// for the opposite of the current value.
+	// Settings from the city, as the player reaches them: the HUD's setup entry opens SetUpState, its
+	// push button PushSettingsState, whose single-play toggle sends SetPush with the opposite of the
+	// login's setting and, once the server took it, turns the setting and the panel over; the server
+	// keeps it, so the next login (a reboot) brings it back in the login's setting.
+	[Collection("Player")]
 	public class SettingsTests
 	{
 		[Fact]
-		public void PushButtonAsksTheServerForTheOppositeOfTheLoginsSetting()
+		public void PushSettingChangedInTheCityIsSentAndHoldsAfterLoggingInAgain()
 		{
-			var setting = ObjSerializer.Deserialize<SettingModel>(new Dictionary<string, object> {
-				{ "inviteCode", "U000001" }, { "enablePush", true }, { "enablePushPvp", false }, { "enableStopper", false },
-				{ "enableSecurity", false }, { "language", "en" }, { "isAdvancedUser", false }, { "accountType", 0 },
-				{ "enableInAppNotification", false } });
+			using (var player = new InProcessPlayer())
+			{
+				Assert.True(player.RunUntil(() => player.state is TitleState));
+				Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+				Tap(player, "PanelManager/TitlePanel/SkipButton");
+				// the company is picked once the masters have come
+				Assert.True(player.RunUntil(() => player.state is SelectCompanyState && !DefManager.isLoading));
+				Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+				Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState), "state " + player.state);
+				Assert.False(Setting(player).enablePush);
 
-			// the push panel: a toggle raising OnSingle, and a label showing the single push flag
-			var root = new GameObject("PushSettingsPanel");
-			var context = root.AddComponent<BindingContext>();
-			var button = new GameObject("SingleButton");
-			button.SetActive(false);
-			button.transform.parent = root.transform;
-			var toggle = button.AddComponent<ButtonToggle>();
-			button.AddComponent<ClickCommander>().Set("OnSingle");
-			var text = button.AddComponent<TextMesh>();
-			button.AddComponent<TextBinder>().Set("isSinglePushEnabled", "{0}");
-			button.SetActive(true);
+				Tap(player, "GameUI/UITabButton/SetUpButton");
+				Assert.True(player.RunUntil(() => player.state is SetUpState));
+				Tap(player, "PanelManager/SetUpPanel/PushButton");
+				Assert.True(player.RunUntil(() => player.state is PushSettingsState));
+				Assert.Equal("False", Text("PanelManager/PushSettingsPanel/SingleButton/Value"));
 
-			var vm = new PushSettingViewModel(setting);
-			SetPush sent = null;
-			// PushSettingsState.OnSingle's request
-			vm.OnSingle = () => sent = new SetPush(!setting.enablePush);
-			context.SetViewModel(vm);
-			Assert.Equal("True", text.text);
+				Tap(player, "PanelManager/PushSettingsPanel/SingleButton");
+				Assert.True(player.RunUntil(() => Setting(player).enablePush));
+				Assert.Contains("POST /ajax/user-settings/set-push -> 200 user 1 enablePush True", player.serverLog);
+				Assert.True(player.RunUntil(() => Text("PanelManager/PushSettingsPanel/SingleButton/Value") == "True"));
 
-			toggle.OnClick(root);
-			Assert.NotNull(sent);
-			Assert.Equal(false, sent.GetPostParams()["enable"]);
+				var firstLogin = player.main.currentLoginModel;
+				player.main.Reboot();
+				Assert.True(player.RunUntil(() => player.state is InGameState && player.main.currentLoginModel != firstLogin));
+				Assert.Equal(2, player.serverLog.Count(l => l.StartsWith("POST /ajax/users/") && !l.Contains("login-bonus")));
+				Assert.True(Setting(player).enablePush);
+			}
+		}
+
+		static SettingModel Setting(InProcessPlayer player)
+		{
+			return ((PlayingLoginModel)player.main.currentLoginModel).setting;
+		}
+
+		static string Text(string path)
+		{
+			var go = GameObject.Find(path);
+			return go != null ? go.GetComponent<tk2dTextMesh>().text : null;
+		}
+
+		// A touch on the control at that path once it shows, as the player stand-in gives it: clicked with
+		// its panel as sender.
+		static void Tap(InProcessPlayer player, string path)
+		{
+			GameObject go = null;
+			Assert.True(player.RunUntil(() => (go = GameObject.Find(path)) != null), "no " + path);
+			var panel = go.GetComponentInParent<PanelBase>();
+			go.GetComponent<ButtonBase>().OnClick(panel != null ? panel.gameObject : go);
 		}
 	}
 }
