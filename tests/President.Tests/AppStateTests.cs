@@ -38,8 +38,6 @@ namespace President.Tests
 				prefs.token = storedToken;
 				prefs.Save();
 			}
-			// Not an Android device: the game's own PseudoNative answers (to go once Scenes.Register sets it).
-			Property.useNative = false;
 			UnityPlayer.Scenes.Register("127.0.0.1:" + server.port);
 			Application.LoadLevel("main");
 		}
@@ -57,6 +55,16 @@ namespace President.Tests
 			server.Stop();
 			server = new GameServer.Server(m_data) { quiet = true };
 			server.Start(port);
+		}
+
+		// The app started again on this device: the same home folder, the same server.
+		public void Restart()
+		{
+			RunUntil(() => !DefManager.isLoading, 30);
+			PlayerPrefs.Save();
+			PlayerLoop.Reset();
+			UnityPlayer.Scenes.Register("127.0.0.1:" + server.port);
+			Application.LoadLevel("main");
 		}
 
 		// Runs frames (game time goes on by a frame each; the network answers on its own threads) until the
