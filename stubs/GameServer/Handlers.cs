@@ -49,7 +49,7 @@ namespace GameServer
         public string note;
     }
 
-    public class Handlers
+    public partial class Handlers
     {
         readonly Server m_server;
         readonly Dictionary<string, Func<ApiRequest, ApiResult>> m_routes;
@@ -82,6 +82,7 @@ namespace GameServer
                 { "/user-present/accept", AcceptPresent },
                 { "/user-present/accept-all", AcceptAllPresents },
             };
+            AddSettingRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
