@@ -27,6 +27,9 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is SelectCompanyState && !DefManager.isLoading));
 				Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
 				Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+				// the day's login bonus, closed once its close button has grown in
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
+				Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState), "state " + player.state);
 				Assert.False(Setting(player).enablePush);
 

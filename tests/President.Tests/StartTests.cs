@@ -21,6 +21,9 @@ namespace President.Tests
 				Tap(player, "PanelManager/TitlePanel/SkipButton");
 				Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
 				Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+				// the day's login bonus, closed once its close button has grown in
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
+				Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 				var user = player.server.users.All().Single();
 				Assert.Single(player.serverLog, l => l.StartsWith("POST /ajax/users/create "));
