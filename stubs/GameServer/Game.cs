@@ -148,6 +148,14 @@ namespace GameServer
             public Type listType;
         }
 
+        /// <summary>Def&lt;T&gt;.Load(list): the def's records, as DefManager loads them in the client.</summary>
+        public static void LoadDef(Type defType, object list)
+        {
+            var def = Type("President.Def`1");
+            if (def == null) return;
+            Call(def.MakeGenericType(defType).GetMethod("Load", BindingFlags.Public | BindingFlags.Static), list);
+        }
+
         /// <summary>DefTypes.GetMasters(): each def's slug ("building") and class.</summary>
         public static List<Master> Masters()
         {

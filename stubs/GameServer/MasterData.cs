@@ -82,7 +82,8 @@ namespace GameServer
         }
 
         /// <summary>Reads each def's records through the program's own ObjSerializer into List&lt;TDef&gt;,
-        /// as the client does; returns the defs that fail, with the reason.</summary>
+        /// as the client does, and loads them into the program's Def&lt;TDef&gt; (the responses that the
+        /// server reads back hold references to them); returns the defs that fail, with the reason.</summary>
         public List<string> Validate()
         {
             var failed = new List<string>();
@@ -91,7 +92,8 @@ namespace GameServer
             {
                 try
                 {
-                    Game.ObjDeserialize(e.listType, President.MsgPack.Deserialize(e.packed));
+                    var list = Game.ObjDeserialize(e.listType, President.MsgPack.Deserialize(e.packed));
+                    Game.LoadDef(e.type, list);
                     e.error = null;
                 }
                 catch (Exception ex)
