@@ -49,7 +49,7 @@ namespace GameServer
         public string note;
     }
 
-    public class Handlers
+    public partial class Handlers
     {
         readonly Server m_server;
         readonly Dictionary<string, Func<ApiRequest, ApiResult>> m_routes;
@@ -75,6 +75,7 @@ namespace GameServer
                 { "/reports/crash", CrashReport },
                 { "/achievement/update", Achievement },
             };
+            AddFriendRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -151,7 +152,36 @@ namespace GameServer
         /// <summary>The SingleLoginModel of a stored user: the user, the one area, and an empty city.</summary>
         Dictionary<string, object> LoginModel(User u)
         {
-            var area = Map(
+            var login = City(u);
+            login["user"] = UserTree(u);
+            login["notice"] = 0;
+            login["setting"] = Json.Copy(u.setting);
+            login["missions"] = new List<object>();
+            login["scenes"] = new List<object>();
+            login["locks"] = new List<object>();
+            login["newsId"] = 0;
+            login["totalPlayDayCount"] = u.loginCount;
+            return login;
+        }
+
+        /// <summary>The LoginModel part of a stored user's city: its one area, no buildings (the client
+        /// computes the city; the stand-in keeps only the actions).</summary>
+        static Dictionary<string, object> City(User u)
+        {
+            return Map(
+                "areas", new List<object> { Area(u) },
+                "buildings", new List<object>(),
+                "reservedHappenings", new List<object>(),
+                "happenings", new List<object>(),
+                "version", 0,
+                "happeningMaxNum", 0,
+                "happeningCoefficient", 0,
+                "finishedCaptures", new List<object>());
+        }
+
+        static Dictionary<string, object> Area(User u)
+        {
+            return Map(
                 "hash", u.areaHash,
                 "areaId", u.areaId,
                 "userId", u.id,
@@ -160,9 +190,15 @@ namespace GameServer
                 "operatedAt", Now,
                 "lastHappenedAt", Now,
                 "fromX", u.fromX, "fromY", u.fromY, "toX", u.toX, "toY", u.toY);
-            var user = Map(
+        }
+
+        /// <summary>The UserModel of a stored user.</summary>
+        static Dictionary<string, object> UserTree(User u)
+        {
+            return Map(
                 "id", u.id,
                 "name", u.name,
+                "comment", u.comment,
                 "companyId", u.companyId,
                 "levelId", u.levelId,
                 "vipLevelId", u.vipLevelId,
@@ -172,25 +208,9 @@ namespace GameServer
                 "point", u.point,
                 "areaId", u.areaId,
                 "currentArea", u.areaHash,
+                "passport", Json.Copy(u.passport),
                 "birth", Json.Copy(u.birth),
                 "rating", Map("id", u.ratingId, "point", u.ratingPoint));
-            return Map(
-                "areas", new List<object> { area },
-                "buildings", new List<object>(),
-                "reservedHappenings", new List<object>(),
-                "happenings", new List<object>(),
-                "version", 0,
-                "happeningMaxNum", 0,
-                "happeningCoefficient", 0,
-                "finishedCaptures", new List<object>(),
-                "user", user,
-                "notice", 0,
-                "setting", Json.Copy(u.setting),
-                "missions", new List<object>(),
-                "scenes", new List<object>(),
-                "locks", new List<object>(),
-                "newsId", 0,
-                "totalPlayDayCount", u.loginCount);
         }
 
         ApiResult LoginBonus(ApiRequest r)
@@ -212,9 +232,17 @@ namespace GameServer
             return new ApiResult { response = Map("result", Map("shopList", new List<object>())) };
         }
 
+        /// <summary>/user-friends/polling: "visitor" when someone is in the user's city (its social room)
+        /// and the user is not there to greet them.</summary>
         ApiResult Polling(ApiRequest r)
         {
-            return new ApiResult { response = Map("visitor", false, "pollingInterval", 60, "events", new List<object>(), "users", new List<object>()) };
+            var here = r.user == null ? new List<User>() : m_server.sockets.Users(SocialRoom(r.user.id));
+            var visitor = here.Count > 0 && !here.Contains(r.user);
+            return new ApiResult
+            {
+                response = Map("visitor", visitor, "pollingInterval", 10, "events", new List<object>(), "users", new List<object>()),
+                note = visitor ? "visitors: " + string.Join(",", here.Select(u => u.id)) : null,
+            };
         }
 
         /// <summary>/single-plays/execute: reads the ActionListModel with the program's own class, records

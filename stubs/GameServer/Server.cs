@@ -24,6 +24,7 @@ namespace GameServer
         public readonly MasterData master;
         public readonly Users users = new Users();
         public readonly Handlers handlers;
+        public readonly Sockets sockets;
         public int port { get; private set; }
         /// <summary>Each request answered, as "METHOD PATH -> result", for the log and for tests.</summary>
         public readonly List<string> log = new List<string>();
@@ -35,6 +36,7 @@ namespace GameServer
         {
             this.dataDirectory = Path.GetFullPath(dataDirectory);
             master = new MasterData(this.dataDirectory);
+            sockets = new Sockets(this);
             handlers = new Handlers(this);
             if (SigningKey.PublicKey() != CipherData.PUBLIC_KEY_STRING)
                 Console.WriteLine("warning: CipherData.PUBLIC_KEY_STRING is not this server's key: the client's Cipher.verify will refuse its responses");
@@ -72,6 +74,7 @@ namespace GameServer
                 });
             });
             m_app = builder.Build();
+            m_app.UseWebSockets();
             m_app.Run(Handle);
             m_app.StartAsync().GetAwaiter().GetResult();
             var address = m_app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
@@ -98,6 +101,11 @@ namespace GameServer
             var what = http.Request.Method + " " + path;
             try
             {
+                if (path == Sockets.PATH && http.WebSockets.IsWebSocketRequest)
+                {
+                    await sockets.Serve(http, Log);
+                    return;
+                }
                 var apiType = ApiCatalog.Find(path);
                 if (apiType != null)
                 {

@@ -31,9 +31,19 @@ namespace GameServer
         public int loginCount;
         /// <summary>Every action the client sent, as sent (the object tree of each PresidentAction).</summary>
         public readonly List<Dictionary<string, object>> actions = new List<Dictionary<string, object>>();
-        /// <summary>The client's settings and birth record, kept as the plain trees the client reads.</summary>
+        /// <summary>The client's settings, birth record and passport (its visitor's look), kept as the
+        /// plain trees the client reads.</summary>
         public Dictionary<string, object> setting;
         public Dictionary<string, object> birth;
+        public Dictionary<string, object> passport;
+        public string comment = "";
+        /// <summary>The users this user follows, and the ones it blocks.</summary>
+        public readonly HashSet<int> follows = new HashSet<int>();
+        public readonly HashSet<int> blocks = new HashSet<int>();
+        /// <summary>The visitor models (passport ids) the user has seen in the visitor settings.</summary>
+        public readonly HashSet<int> viewedPassports = new HashSet<int>();
+        /// <summary>The region the user's city is served from: this server's one region.</summary>
+        public string region { get { return "near"; } }
     }
 
     public class Users
@@ -76,6 +86,7 @@ namespace GameServer
                 user.setting = (Dictionary<string, object>)Json.Copy(template["setting"]);
                 user.setting["inviteCode"] = "U" + user.id.ToString("D6");
                 user.birth = (Dictionary<string, object>)Json.Copy(template["birth"]);
+                user.passport = (Dictionary<string, object>)Json.Copy(template["passport"]);
                 m_users.Add(user);
                 return user;
             }
@@ -85,6 +96,11 @@ namespace GameServer
         {
             if (string.IsNullOrEmpty(token)) return null;
             lock (m_lock) return m_users.FirstOrDefault(u => u.token == token);
+        }
+
+        public User ById(int id)
+        {
+            lock (m_lock) return m_users.FirstOrDefault(u => u.id == id);
         }
 
         public User ByDevice(string deviceId)
