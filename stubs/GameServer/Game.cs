@@ -176,6 +176,15 @@ namespace GameServer
         }
     }
 
+    /// <summary>The clock the program's TimeProvider gives while the server reads actions back (a
+    /// PresidentAction takes its time at construction): this machine's time.</summary>
+    class Clock : President.ITimeProvider
+    {
+        public bool isValid { get { return true; } }
+        public DateTime GetTime() { return DateTime.UtcNow; }
+        public void SetAuthorizedTime(DateTime time) { }
+    }
+
     class MissingInBuildException : Exception
     {
         public MissingInBuildException(string what) : base(what + " is not in the build yet") { }

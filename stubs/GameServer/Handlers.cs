@@ -76,6 +76,7 @@ namespace GameServer
                 { "/achievement/update", Achievement },
             };
             AddFriendRoutes();
+            AddBattleRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -223,7 +224,7 @@ namespace GameServer
 
         ApiResult MultiPlayStatus(ApiRequest r)
         {
-            return new ApiResult { response = Map("type", "NONE") };
+            return new ApiResult { response = Map("type", MultiStatus(r.user)) };
         }
 
         ApiResult PurchaseItemList(ApiRequest r)
@@ -252,16 +253,20 @@ namespace GameServer
             if (r.user == null)
                 return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
             var list = r.Raw("data") as Dictionary<string, object>;
-            string problem = null;
-            try
-            {
-                r.Typed("data");
-            }
-            catch (Exception e)
-            {
-                problem = " (not readable as ActionListModel: " + (e.InnerException ?? e).Message + ")";
-            }
             var actions = (list != null && list.TryGetValue("actions", out var a) ? a as List<object> : null) ?? new List<object>();
+            string problem = null;
+            var actionType = Game.Type("President.Models.PresidentAction");
+            if (actionType != null && Game.canDeserialize)
+            {
+                try
+                {
+                    Game.ObjDeserialize(typeof(List<>).MakeGenericType(actionType), actions);
+                }
+                catch (Exception e)
+                {
+                    problem = " (not readable as PresidentActions: " + (e.InnerException ?? e).Message.Split('\n')[0] + ")";
+                }
+            }
             lock (r.user.actions)
             {
                 foreach (var action in actions.OfType<Dictionary<string, object>>()) r.user.actions.Add(action);

@@ -24,6 +24,8 @@ namespace GameServer
         public int gold;
         public int point;
         public int people;
+        /// <summary>The cost the user's PvP deck may hold.</summary>
+        public int deckCostLimit;
         public int areaId;
         public string areaHash;
         public int fromX, fromY, toX, toY;
@@ -73,6 +75,7 @@ namespace GameServer
                 user.gold = Int(template, "gold", 0);
                 user.point = Int(template, "point", 0);
                 user.areaId = Int(template, "areaId", 1);
+                user.deckCostLimit = Int(template, "deckCostLimit", 0);
                 user.areaHash = "area-" + user.id + "-" + user.areaId;
                 var area = template.TryGetValue("area", out var a) ? a as Dictionary<string, object> : null;
                 if (area != null)

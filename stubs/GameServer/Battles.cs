@@ -1,0 +1,442 @@
+// Stand-in for the game's server: the battles' answers. An attack goes to another user's city: the
+// attacker gets a rival among the other users, a socket for the attack, the rival's city, and at the
+// end a result computed from the counts it reports; the attacked user finds it in its attack log (and
+// its replay: the actions recorded). A multiplay (PvP) match starts when as many users as the
+// tournament (data/tournaments.json) holds have entered it: the server makes their multiplay area and
+// tells their matching sockets; the area's socket carries the players' actions, and the finish ranks
+// the players by the people each one reports.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace GameServer
+{
+    public partial class Handlers
+    {
+        class Attack
+        {
+            public int id;
+            public User attacker;
+            public User target;
+            public DateTime at;
+            public bool finished;
+            public readonly List<object> actions = new List<object>();
+        }
+
+        class MultiArea
+        {
+            public int id;
+            public Dictionary<string, object> tournament;
+            public List<User> users;
+            public DateTime startAt;
+            public DateTime endAt;
+            public readonly HashSet<int> finished = new HashSet<int>();
+        }
+
+        readonly List<Attack> m_attacks = new List<Attack>();
+        readonly List<Dictionary<string, object>> m_tournaments = new List<Dictionary<string, object>>();
+        /// <summary>The users waiting in each tournament's matching, in the order they entered.</summary>
+        readonly Dictionary<int, List<User>> m_matching = new Dictionary<int, List<User>>();
+        readonly List<MultiArea> m_multiAreas = new List<MultiArea>();
+        readonly object m_battleLock = new object();
+
+        void AddBattleRoutes()
+        {
+            var file = Path.Combine(m_server.dataDirectory, "tournaments.json");
+            if (File.Exists(file)) m_tournaments.AddRange(((List<object>)Json.Parse(File.ReadAllText(file))).OfType<Dictionary<string, object>>());
+
+            m_routes["/attack/entry"] = AttackEntry;
+            m_routes["/attack/bind"] = PrepareAttack;
+            m_routes["/attack/join"] = JoinAttack;
+            m_routes["/attack/show"] = ShowRivalCity;
+            m_routes["/attack-plays/execute"] = ExecuteAttack;
+            m_routes["/attack/result"] = AttackFinish;
+            m_routes["/attack/log"] = AttackLog;
+            m_routes["/attack/replay"] = ShowReplay;
+
+            m_routes["/multis/index"] = TournamentList;
+            m_routes["/user-matchings/stock-capacity"] = DeckCostLimit;
+            m_routes["/user-matchings/setup"] = MatchingSetup;
+            m_routes["/multi-plays/prepare"] = PrepareMatchmake;
+            m_routes["/user-matchings/entry"] = MatchingEntry;
+            m_routes["/user-matchings/refresh"] = MatchingRefresh;
+            m_routes["/user-matchings/cancel"] = MatchingCancel;
+            m_routes["/multi-areas/show"] = GetMultiArea;
+            m_routes["/multi-plays/bind"] = PrepareMulti;
+            m_routes["/user-multi-areas/show"] = MultiLogin;
+            m_routes["/multi-plays/execute"] = ExecuteInRoom;
+            m_routes["/multi-areas/city-log"] = MultiLog;
+            m_routes["/user-multi-areas/reward"] = MultiFinish;
+        }
+
+        // ------------------------------------------------------------ attack
+
+        /// <summary>/attack/entry: the rival, among the other users (the next one at each retry), or the
+        /// one the user takes revenge on.</summary>
+        ApiResult AttackEntry(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            User rival;
+            if (r.Raw("targetUserId") != null)
+            {
+                rival = m_server.users.ById(IntParam(r, "targetUserId"));
+            }
+            else
+            {
+                var rivals = Others(r.user).Where(x => !r.user.blocks.Contains(x.id)).ToList();
+                rival = rivals.Count == 0 ? null : rivals[IntParam(r, "retryCount") % rivals.Count];
+            }
+            if (rival == null)
+                return new ApiResult { response = null, error = Error("NON_CRITICAL", "no rival city") };
+            return new ApiResult { response = Relation(rival, r.user), note = "rival " + rival.id };
+        }
+
+        static string AttackRoom(User attacker)
+        {
+            return "attack:" + attacker.id;
+        }
+
+        ApiResult PrepareAttack(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            return new ApiResult { response = m_server.sockets.Setting(r.user, AttackRoom(r.user)), note = AttackRoom(r.user) };
+        }
+
+        /// <summary>/attack/join: the JoinAttackMsg the client waits for on its socket.</summary>
+        ApiResult JoinAttack(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            m_server.sockets.SendTo(r.user, AttackRoom(r.user), Sockets.Msg(Sockets.MESSAGE_JOIN_ATTACK));
+            return new ApiResult { note = "joined " + AttackRoom(r.user) };
+        }
+
+        /// <summary>/attack/show: the rival's city, and a new attack on it.</summary>
+        ApiResult ShowRivalCity(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            var target = m_server.users.ById(IntParam(r, "userId"));
+            if (target == null)
+                return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown user " + r.Raw("userId")) };
+            Attack attack;
+            lock (m_battleLock)
+            {
+                attack = new Attack { id = m_attacks.Count + 1, attacker = r.user, target = target, at = DateTime.UtcNow };
+                m_attacks.Add(attack);
+            }
+            var city = City(target);
+            city["self"] = UserTree(target);
+            city["userAttackId"] = attack.id;
+            return new ApiResult { response = city, note = "attack " + attack.id + " on user " + target.id };
+        }
+
+        Attack CurrentAttack(User attacker)
+        {
+            lock (m_battleLock) return m_attacks.LastOrDefault(a => a.attacker == attacker && !a.finished);
+        }
+
+        /// <summary>/attack-plays/execute: recorded for the attack's replay and sent back over the socket.</summary>
+        ApiResult ExecuteAttack(ApiRequest r)
+        {
+            var result = ExecuteInRoom(r);
+            var attack = r.user == null ? null : CurrentAttack(r.user);
+            var actions = (r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>;
+            if (attack != null && actions != null)
+                lock (attack.actions) attack.actions.AddRange(actions);
+            return result;
+        }
+
+        /// <summary>/attack/result: the buildings the attacker reports destroyed, of the attackable ones;
+        /// a star for each third of them.</summary>
+        ApiResult AttackFinish(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            Attack attack;
+            lock (m_battleLock) attack = m_attacks.FirstOrDefault(a => a.id == IntParam(r, "userAttackId") && a.attacker == r.user);
+            if (attack == null)
+                return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown attack " + r.Raw("userAttackId")) };
+            attack.finished = true;
+            var max = Math.Max(1, IntParam(r, "maxBuildingNum"));
+            var destroyed = Math.Min(max, IntParam(r, "attackBuildingNum"));
+            var stars = 3 * destroyed / max;
+            return new ApiResult
+            {
+                response = Map("rank", stars, "buildingsAttackedCount", destroyed, "itemsAcquired", new List<object>(), "star", stars),
+                note = "attack " + attack.id + ": " + destroyed + "/" + max + ", " + stars + " star(s)",
+            };
+        }
+
+        /// <summary>/attack/log: the attacks on the user's city, newest first.</summary>
+        ApiResult AttackLog(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            List<Attack> attacks;
+            lock (m_battleLock) attacks = m_attacks.Where(a => a.target == r.user && a.finished).OrderByDescending(a => a.at).ToList();
+            var logs = attacks.Select(a => (object)Map(
+                "user", Relation(a.attacker, r.user),
+                "userAttackId", a.id,
+                "attackTime", Wire.UnixTime(a.at),
+                "developPoint", 0,
+                "coin", 0,
+                "items", new List<object>())).ToList();
+            return new ApiResult { response = logs, note = logs.Count + " attack(s)" };
+        }
+
+        /// <summary>/attack/replay: the attacked city and the attack's recorded actions.</summary>
+        ApiResult ShowReplay(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            Attack attack;
+            lock (m_battleLock) attack = m_attacks.FirstOrDefault(a => a.id == IntParam(r, "userAttackId"));
+            if (attack == null)
+                return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown attack " + r.Raw("userAttackId")) };
+            var city = City(attack.target);
+            city["self"] = UserTree(attack.target);
+            city["userAttackId"] = attack.id;
+            lock (attack.actions) city["actions"] = attack.actions.ToList();
+            city["attackerUserId"] = attack.attacker.id;
+            return new ApiResult { response = city, note = "replay of attack " + attack.id };
+        }
+
+        // ------------------------------------------------------------ multiplay: matching
+
+        Dictionary<string, object> Tournament(int id)
+        {
+            return m_tournaments.FirstOrDefault(t => Users.Int(t, "id", 0) == id);
+        }
+
+        ApiResult TournamentList(ApiRequest r)
+        {
+            return new ApiResult { response = m_tournaments.Select(t => (object)Json.Copy(t)).ToList() };
+        }
+
+        /// <summary>/user-matchings/stock-capacity: the user's deck cost limit; nothing in other areas or camps.</summary>
+        ApiResult DeckCostLimit(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            return new ApiResult { response = Map("capacity", r.user.deckCostLimit, "otherAreaBuildings", new List<object>(), "stockBuildings", new List<object>()) };
+        }
+
+        /// <summary>/user-matchings/setup: the matching's "info" the client hands to the entry: here the
+        /// tournament's id.</summary>
+        ApiResult MatchingSetup(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            if (Tournament(IntParam(r, "multiId")) == null)
+                return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown tournament " + r.Raw("multiId")) };
+            return new ApiResult { response = IntParam(r, "multiId").ToString() };
+        }
+
+        static string MatchingRoom(User u)
+        {
+            return "matching:" + u.id;
+        }
+
+        ApiResult PrepareMatchmake(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            return new ApiResult { response = m_server.sockets.Setting(r.user, MatchingRoom(r.user)), note = MatchingRoom(r.user) };
+        }
+
+        /// <summary>The MatchMakingModel of a tournament's matching: its users in their slots.</summary>
+        Dictionary<string, object> MatchMaking(Dictionary<string, object> tournament, List<User> users)
+        {
+            var capacity = Users.Int(tournament, "capacity", 2);
+            var slots = users.Select(u => (object)Map(
+                "id", u.id,
+                "name", u.name,
+                "passport", Json.Copy(u.passport),
+                "rating", Map("id", u.ratingId, "point", u.ratingPoint),
+                "rank", u.levelId,
+                "comment", u.comment)).ToList();
+            while (slots.Count < capacity) slots.Add(null);
+            return Map("multi", Json.Copy(tournament), "users", slots, "interval", 0);
+        }
+
+        List<User> Queue(int tournamentId)
+        {
+            List<User> queue;
+            if (!m_matching.TryGetValue(tournamentId, out queue)) m_matching[tournamentId] = queue = new List<User>();
+            return queue;
+        }
+
+        /// <summary>/user-matchings/entry: the user waits in the tournament's matching; once it holds as
+        /// many users as the tournament, they get their multiplay area (MatchingCompleteMsg).</summary>
+        ApiResult MatchingEntry(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            var tournamentId = IntParam(r, "multiId");
+            var tournament = Tournament(tournamentId);
+            if (tournament == null)
+                return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown tournament " + tournamentId) };
+            List<User> waiting;
+            MultiArea area = null;
+            lock (m_battleLock)
+            {
+                foreach (var q in m_matching.Values) q.Remove(r.user);
+                var queue = Queue(tournamentId);
+                queue.Add(r.user);
+                waiting = queue.ToList();
+                if (queue.Count >= Users.Int(tournament, "capacity", 2))
+                {
+                    var now = DateTime.UtcNow;
+                    area = new MultiArea
+                    {
+                        id = m_multiAreas.Count + 1,
+                        tournament = tournament,
+                        users = queue.ToList(),
+                        startAt = now,
+                        endAt = now.AddSeconds(Users.Int(tournament, "time", 300)),
+                    };
+                    m_multiAreas.Add(area);
+                    queue.Clear();
+                }
+            }
+            var result = new ApiResult { response = MatchMaking(tournament, waiting), note = "tournament " + tournamentId + ": " + waiting.Count + " waiting" };
+            foreach (var u in waiting.Where(u => u != r.user))
+                m_server.sockets.SendTo(u, MatchingRoom(u), Sockets.Msg(Sockets.REFRESH));
+            if (area != null)
+            {
+                var room = Map("id", area.id, "users", area.users.Select(u => (object)UserTree(u)).ToList());
+                foreach (var u in area.users)
+                    m_server.sockets.SendTo(u, MatchingRoom(u), Sockets.Msg(Sockets.COMPLETE_MATCHING, "room", room));
+                result.note += ", multiplay area " + area.id;
+            }
+            return result;
+        }
+
+        ApiResult MatchingRefresh(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            lock (m_battleLock)
+            {
+                foreach (var kv in m_matching)
+                    if (kv.Value.Contains(r.user)) return new ApiResult { response = MatchMaking(Tournament(kv.Key), kv.Value.ToList()) };
+            }
+            return new ApiResult { response = null, error = Error("NON_CRITICAL", "not matching") };
+        }
+
+        ApiResult MatchingCancel(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            lock (m_battleLock)
+            {
+                foreach (var q in m_matching.Values) q.Remove(r.user);
+            }
+            return new ApiResult { response = Map("time", Now) };
+        }
+
+        /// <summary>The status /multi-plays/show reports: matching, playing in an area not finished, or none.</summary>
+        string MultiStatus(User u)
+        {
+            if (u == null) return "NONE";
+            lock (m_battleLock)
+            {
+                if (m_matching.Values.Any(q => q.Contains(u))) return "MATCHING";
+                if (CurrentMultiArea(u) != null) return "PLAYING";
+            }
+            return "NONE";
+        }
+
+        MultiArea CurrentMultiArea(User u)
+        {
+            lock (m_battleLock) return m_multiAreas.LastOrDefault(a => a.users.Contains(u) && !a.finished.Contains(u.id));
+        }
+
+        // ------------------------------------------------------------ multiplay: the area
+
+        MultiArea MultiAreaOf(ApiRequest r)
+        {
+            var id = IntParam(r, "multiAreaId");
+            lock (m_battleLock) return m_multiAreas.FirstOrDefault(a => a.id == id && a.users.Contains(r.user));
+        }
+
+        static string MultiRoom(MultiArea area)
+        {
+            return "multi:" + area.id;
+        }
+
+        ApiResult GetMultiArea(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            var area = CurrentMultiArea(r.user);
+            if (area == null)
+                return new ApiResult { response = null, error = Error("NON_CRITICAL", "no multiplay area") };
+            return new ApiResult { response = Map("id", area.id, "users", area.users.Select(u => (object)UserTree(u)).ToList()) };
+        }
+
+        ApiResult PrepareMulti(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            var area = MultiAreaOf(r);
+            if (area == null)
+                return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown multiplay area " + r.Raw("multiAreaId")) };
+            return new ApiResult { response = m_server.sockets.Setting(r.user, MultiRoom(area)), note = MultiRoom(area) };
+        }
+
+        /// <summary>/user-multi-areas/show: the multiplay area: each player with its own city, the others,
+        /// the tournament's coin to play with, and the area's times.</summary>
+        ApiResult MultiLogin(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            var area = MultiAreaOf(r);
+            if (area == null)
+                return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown multiplay area " + r.Raw("multiAreaId")) };
+            var coin = Users.Int(area.tournament, "coin", 0);
+            Func<User, Dictionary<string, object>> player = u =>
+            {
+                var tree = UserTree(u);
+                tree["coin"] = coin;
+                return tree;
+            };
+            var login = City(r.user);
+            login["areas"] = area.users.Select(u => (object)Area(u)).ToList();
+            login["user"] = player(r.user);
+            login["notice"] = 0;
+            login["setting"] = Json.Copy(r.user.setting);
+            login["multiAreaId"] = area.id;
+            login["others"] = area.users.Where(u => u != r.user).Select(u => (object)player(u)).ToList();
+            login["areaSetting"] = Map(
+                "startAt", Wire.UnixTime(area.startAt),
+                "timeScale", Users.Int(area.tournament, "timeScale", 1),
+                "endAt", Wire.UnixTime(area.endAt));
+            return new ApiResult { response = login, note = "multiplay area " + area.id };
+        }
+
+        ApiResult MultiLog(ApiRequest r)
+        {
+            return new ApiResult { response = Map("logs", new List<object>()) };
+        }
+
+        /// <summary>/user-multi-areas/reward: the players ranked by the people the client reports for
+        /// each one's area (the "result").</summary>
+        ApiResult MultiFinish(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            var area = CurrentMultiArea(r.user);
+            if (area == null)
+                return new ApiResult { response = null, error = Error("NON_CRITICAL", "no multiplay area") };
+            var people = new Dictionary<int, int>();
+            foreach (var a in (r.Raw("result") as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())
+                people[Users.Int(a, "userId", 0)] = Users.Int(a, "people", 0);
+            var ranked = area.users.OrderByDescending(u => people.GetValueOrDefault(u.id)).ToList();
+            var ranks = ranked.Select((u, i) => (object)Map(
+                "id", u.id,
+                "name", u.name,
+                "people", people.GetValueOrDefault(u.id),
+                "coin", 0,
+                "areaId", u.areaId,
+                "passport", Json.Copy(u.passport),
+                "follow", r.user.follows.Contains(u.id),
+                "follower", u.follows.Contains(r.user.id),
+                "rank", i + 1)).ToList();
+            lock (m_battleLock) area.finished.Add(r.user.id);
+            var rank = ranked.IndexOf(r.user) + 1;
+            return new ApiResult
+            {
+                response = Map("ranks", ranks, "rank", rank, "rewards", new List<object>()),
+                note = "multiplay area " + area.id + ": rank " + rank + " of " + ranked.Count,
+            };
+        }
+    }
+}
