@@ -30,13 +30,6 @@ namespace GameServer
             object v;
             return fields.TryGetValue(name, out v) ? v : null;
         }
-
-        /// <summary>A post parameter read into the type of the Api class's [PostParam] field.</summary>
-        public object Typed(string name)
-        {
-            var f = Game.PostParams(apiType)[name];
-            return Game.ObjDeserialize(f.FieldType, Raw(name));
-        }
     }
 
     public class ApiResult
@@ -77,6 +70,7 @@ namespace GameServer
             };
             AddFriendRoutes();
             AddBattleRoutes();
+            AddCityRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -157,7 +151,7 @@ namespace GameServer
             login["user"] = UserTree(u);
             login["notice"] = 0;
             login["setting"] = Json.Copy(u.setting);
-            login["missions"] = new List<object>();
+            login["missions"] = u.missions.Select(Json.Copy).ToList();
             login["scenes"] = new List<object>();
             login["locks"] = new List<object>();
             login["newsId"] = 0;
@@ -207,6 +201,7 @@ namespace GameServer
                 "gold", u.gold,
                 "coin", u.coin,
                 "point", u.point,
+                "developmentPoint", u.developmentPoint,
                 "areaId", u.areaId,
                 "currentArea", u.areaHash,
                 "passport", Json.Copy(u.passport),
@@ -269,7 +264,11 @@ namespace GameServer
             }
             lock (r.user.actions)
             {
-                foreach (var action in actions.OfType<Dictionary<string, object>>()) r.user.actions.Add(action);
+                foreach (var action in actions.OfType<Dictionary<string, object>>())
+                {
+                    r.user.actions.Add(action);
+                    r.user.developmentPoint += Users.Int(action, "diffDevelopmentPoint", 0);
+                }
             }
             var status = list != null && list.TryGetValue("status", out var s) ? s as Dictionary<string, object> : null;
             if (status != null)

@@ -44,6 +44,16 @@ namespace GameServer
         public readonly HashSet<int> blocks = new HashSet<int>();
         /// <summary>The visitor models (passport ids) the user has seen in the visitor settings.</summary>
         public readonly HashSet<int> viewedPassports = new HashSet<int>();
+        /// <summary>The development points the user's actions reported (their diffDevelopmentPoint).</summary>
+        public int developmentPoint;
+        /// <summary>The missions given to the user (MissionModel trees), and its presents (PresentModel trees).</summary>
+        public readonly List<Dictionary<string, object>> missions = new List<Dictionary<string, object>>();
+        public readonly List<Dictionary<string, object>> presents = new List<Dictionary<string, object>>();
+        public int lastPresentId;
+        public int goods;
+        public int birthYear, birthMonth;
+        /// <summary>The parental password, when one is set.</summary>
+        public string parentalPassword;
         /// <summary>The region the user's city is served from: this server's one region.</summary>
         public string region { get { return "near"; } }
     }
