@@ -28,6 +28,7 @@ namespace GameServer
             var quit = new ManualResetEventSlim();
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; quit.Set(); };
             AppDomain.CurrentDomain.ProcessExit += (s, e) => quit.Set();
+            server.stopping.Register(quit.Set);
             quit.Wait();
             server.Stop();
             return 0;

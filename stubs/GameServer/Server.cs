@@ -82,6 +82,9 @@ namespace GameServer
             this.port = new Uri(address).Port;
         }
 
+        /// <summary>Cancelled when the host stops (it takes SIGTERM for itself).</summary>
+        public System.Threading.CancellationToken stopping { get { return m_app.Lifetime.ApplicationStopping; } }
+
         public void Stop()
         {
             if (m_app == null) return;
