@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the answers to the city's panels (shop, missions, presents, ranking,
-// settings, profile). Each is computed from the request, the stored users and the master data; gold is
-// never sold (no billing), and what the stand-in does not keep (gachas, events, logs) is answered empty.
+// profile, parental password). Each is computed from the request, the stored users and the master
+// data; gold is never sold (no billing), and what the stand-in does not keep (gachas, events, logs)
+// is answered empty.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,11 +28,6 @@ namespace GameServer
             m_routes["/users/rename"] = Rename;
             m_routes["/users/move-area"] = MoveArea;
             m_routes["/user-settings/check-password"] = CheckParentalPassword;
-            m_routes["/user-settings/set-stopper"] = r => SetSetting(r, "enableStopper", true, Map("success", 1, "reason", ""));
-            m_routes["/user-settings/reset-stopper"] = r => SetSetting(r, "enableStopper", false, Map("success", 1, "reason", ""));
-            m_routes["/user-settings/set-push"] = r => SetSetting(r, "enablePush", r.Raw("enable"), Map());
-            m_routes["/user-settings/set-push-pvp"] = r => SetSetting(r, "enablePushPvp", r.Raw("enable"), Map());
-            m_routes["/user-settings/set-inapp-notification"] = r => SetSetting(r, "enableInAppNotification", r.Raw("enable"), Map());
             m_routes["/user-share/default"] = ShareScreenShot;
             m_routes["/user-logs/city-log"] = CityLog;
             m_routes["/ranking/list"] = RankingList;
@@ -194,14 +190,6 @@ namespace GameServer
             if (r.user == null) return NoUser();
             var ok = r.user.parentalPassword != null && r.user.parentalPassword == r.Raw("password") as string;
             return new ApiResult { response = Map("success", ok ? 1 : 0, "reason", ok ? "" : "wrong password") };
-        }
-
-        /// <summary>A setting the login gives back (SettingModel), kept for the user.</summary>
-        ApiResult SetSetting(ApiRequest r, string name, object value, Dictionary<string, object> response)
-        {
-            if (r.user == null) return NoUser();
-            r.user.setting[name] = Convert.ToBoolean(value ?? false);
-            return new ApiResult { response = response, note = name + " " + r.user.setting[name] };
         }
 
         ApiResult ShareScreenShot(ApiRequest r)

@@ -30,6 +30,13 @@ namespace GameServer
             object v;
             return fields.TryGetValue(name, out v) ? v : null;
         }
+
+        /// <summary>A post parameter read into the type of the Api class's [PostParam] field.</summary>
+        public object Typed(string name)
+        {
+            var f = Game.PostParams(apiType)[name];
+            return Game.ObjDeserialize(f.FieldType, Raw(name));
+        }
     }
 
     public class ApiResult
@@ -68,6 +75,7 @@ namespace GameServer
                 { "/reports/crash", CrashReport },
                 { "/achievement/update", Achievement },
             };
+            AddSettingRoutes();
             AddFriendRoutes();
             AddBattleRoutes();
             AddCityRoutes();
