@@ -176,8 +176,8 @@ namespace GameServer
         }
     }
 
-    /// <summary>The clock the program's TimeProvider gives while the server reads actions back (a
-    /// PresidentAction takes its time at construction): this machine's time.</summary>
+    /// <summary>The clock of the server run on its own, for the program's TimeProvider (a PresidentAction
+    /// takes its time at construction): this machine's time.</summary>
     class Clock : President.ITimeProvider
     {
         public bool isValid { get { return true; } }

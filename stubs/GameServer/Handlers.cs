@@ -195,10 +195,11 @@ namespace GameServer
                 "fromX", u.fromX, "fromY", u.fromY, "toX", u.toX, "toY", u.toY);
         }
 
-        /// <summary>The UserModel of a stored user.</summary>
+        /// <summary>The UserModel of a stored user; its passport once the user has set one (a passport
+        /// makes the client create the user's visitor in the city).</summary>
         static Dictionary<string, object> UserTree(User u)
         {
-            return Map(
+            var user = Map(
                 "id", u.id,
                 "name", u.name,
                 "comment", u.comment,
@@ -212,9 +213,11 @@ namespace GameServer
                 "developmentPoint", u.developmentPoint,
                 "areaId", u.areaId,
                 "currentArea", u.areaHash,
-                "passport", Json.Copy(u.passport),
                 "birth", Json.Copy(u.birth),
                 "rating", Map("id", u.ratingId, "point", u.ratingPoint));
+            if (Convert.ToBoolean(u.passport["isSetPassport"]))
+                user["passport"] = Json.Copy(u.passport);
+            return user;
         }
 
         ApiResult LoginBonus(ApiRequest r)
@@ -259,7 +262,8 @@ namespace GameServer
             var actions = (list != null && list.TryGetValue("actions", out var a) ? a as List<object> : null) ?? new List<object>();
             string problem = null;
             var actionType = Game.Type("President.Models.PresidentAction");
-            if (actionType != null && Game.canDeserialize)
+            // A PresidentAction takes its time from the program's TimeProvider as it is made.
+            if (actionType != null && Game.canDeserialize && President.TimeProvider.defaultProvider != null)
             {
                 try
                 {

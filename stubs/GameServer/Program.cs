@@ -21,6 +21,9 @@ namespace GameServer
                 }
             }
 
+            // The program's TimeProvider gives the time a PresidentAction is made with (the server reads
+            // actions back); run on its own, the server's clock is this machine's.
+            President.TimeProvider.SetDefaultProvider(new Clock());
             var server = new Server(data ?? Server.FindDataDirectory());
             server.Start(port);
             Console.WriteLine("game server stand-in listening on 127.0.0.1:" + server.port + " (data: " + server.dataDirectory + ")");

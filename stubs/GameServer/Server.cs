@@ -35,7 +35,6 @@ namespace GameServer
         public Server(string dataDirectory)
         {
             this.dataDirectory = Path.GetFullPath(dataDirectory);
-            if (President.TimeProvider.defaultProvider == null) President.TimeProvider.SetDefaultProvider(new Clock());
             master = new MasterData(this.dataDirectory);
             sockets = new Sockets(this);
             handlers = new Handlers(this);
