@@ -83,6 +83,9 @@ namespace GameServer
                 { "/user-present/accept-all", AcceptAllPresents },
             };
             AddSettingRoutes();
+            AddFriendRoutes();
+            AddBattleRoutes();
+            AddCityRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -162,7 +165,36 @@ namespace GameServer
         /// <summary>The SingleLoginModel of a stored user: the user, the one area, and an empty city.</summary>
         Dictionary<string, object> LoginModel(User u)
         {
-            var area = Map(
+            var login = City(u);
+            login["user"] = UserTree(u);
+            login["notice"] = u.presents.Count;
+            login["setting"] = Json.Copy(u.setting);
+            login["missions"] = Missions(u);
+            login["scenes"] = new List<object>();
+            login["locks"] = new List<object>();
+            login["newsId"] = 0;
+            login["totalPlayDayCount"] = u.loginCount;
+            return login;
+        }
+
+        /// <summary>The LoginModel part of a stored user's city: its one area, no buildings (the client
+        /// computes the city; the stand-in keeps only the actions).</summary>
+        static Dictionary<string, object> City(User u)
+        {
+            return Map(
+                "areas", new List<object> { Area(u) },
+                "buildings", new List<object>(),
+                "reservedHappenings", new List<object>(),
+                "happenings", new List<object>(),
+                "version", 0,
+                "happeningMaxNum", 0,
+                "happeningCoefficient", 0,
+                "finishedCaptures", new List<object>());
+        }
+
+        static Dictionary<string, object> Area(User u)
+        {
+            return Map(
                 "hash", u.areaHash,
                 "areaId", u.areaId,
                 "userId", u.id,
@@ -171,9 +203,16 @@ namespace GameServer
                 "operatedAt", Now,
                 "lastHappenedAt", Now,
                 "fromX", u.fromX, "fromY", u.fromY, "toX", u.toX, "toY", u.toY);
+        }
+
+        /// <summary>The UserModel of a stored user; its passport once the user has set one (a passport
+        /// makes the client create the user's visitor in the city).</summary>
+        static Dictionary<string, object> UserTree(User u)
+        {
             var user = Map(
                 "id", u.id,
                 "name", u.name,
+                "comment", u.comment,
                 "companyId", u.companyId,
                 "levelId", u.levelId,
                 "vipLevelId", u.vipLevelId,
@@ -181,27 +220,14 @@ namespace GameServer
                 "gold", u.gold,
                 "coin", u.coin,
                 "point", u.point,
+                "developmentPoint", u.developmentPoint,
                 "areaId", u.areaId,
                 "currentArea", u.areaHash,
                 "birth", Json.Copy(u.birth),
                 "rating", Map("id", u.ratingId, "point", u.ratingPoint));
-            return Map(
-                "areas", new List<object> { area },
-                "buildings", new List<object>(),
-                "reservedHappenings", new List<object>(),
-                "happenings", new List<object>(),
-                "version", 0,
-                "happeningMaxNum", 0,
-                "happeningCoefficient", 0,
-                "finishedCaptures", new List<object>(),
-                "user", user,
-                "notice", u.presents.Count,
-                "setting", Json.Copy(u.setting),
-                "missions", Missions(u),
-                "scenes", new List<object>(),
-                "locks", new List<object>(),
-                "newsId", 0,
-                "totalPlayDayCount", u.loginCount);
+            if (Convert.ToBoolean(u.passport["isSetPassport"]))
+                user["passport"] = Json.Copy(u.passport);
+            return user;
         }
 
         static List<object> Missions(User u)
@@ -296,7 +322,7 @@ namespace GameServer
 
         ApiResult MultiPlayStatus(ApiRequest r)
         {
-            return new ApiResult { response = Map("type", "NONE") };
+            return new ApiResult { response = Map("type", MultiStatus(r.user)) };
         }
 
         ApiResult PurchaseItemList(ApiRequest r)
@@ -305,9 +331,17 @@ namespace GameServer
             return new ApiResult { response = Map("result", Map("shopList", new List<object>())) };
         }
 
+        /// <summary>/user-friends/polling: "visitor" when someone is in the user's city (its social room)
+        /// and the user is not there to greet them.</summary>
         ApiResult Polling(ApiRequest r)
         {
-            return new ApiResult { response = Map("visitor", false, "pollingInterval", 60, "events", new List<object>(), "users", new List<object>()) };
+            var here = r.user == null ? new List<User>() : m_server.sockets.Users(SocialRoom(r.user.id));
+            var visitor = here.Count > 0 && !here.Contains(r.user);
+            return new ApiResult
+            {
+                response = Map("visitor", visitor, "pollingInterval", 10, "events", new List<object>(), "users", new List<object>()),
+                note = visitor ? "visitors: " + string.Join(",", here.Select(u => u.id)) : null,
+            };
         }
 
         /// <summary>/single-plays/execute: reads the ActionListModel with the program's own class, records
@@ -317,16 +351,21 @@ namespace GameServer
             if (r.user == null)
                 return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
             var list = r.Raw("data") as Dictionary<string, object>;
-            string problem = null;
-            try
-            {
-                r.Typed("data");
-            }
-            catch (Exception e)
-            {
-                problem = " (not readable as ActionListModel: " + (e.InnerException ?? e).Message + ")";
-            }
             var actions = (list != null && list.TryGetValue("actions", out var a) ? a as List<object> : null) ?? new List<object>();
+            string problem = null;
+            var actionType = Game.Type("President.Models.PresidentAction");
+            // A PresidentAction takes its time from the program's TimeProvider as it is made.
+            if (actionType != null && Game.canDeserialize && President.TimeProvider.defaultProvider != null)
+            {
+                try
+                {
+                    Game.ObjDeserialize(typeof(List<>).MakeGenericType(actionType), actions);
+                }
+                catch (Exception e)
+                {
+                    problem = " (not readable as PresidentActions: " + (e.InnerException ?? e).Message.Split('\n')[0] + ")";
+                }
+            }
             lock (r.user.actions)
             {
                 foreach (var action in actions.OfType<Dictionary<string, object>>())
@@ -336,6 +375,7 @@ namespace GameServer
                     var field = Users.Str(action, "action", "") == "Mission_start" ? "startedAt" : Users.Str(action, "action", "") == "Mission_complete" ? "completedAt" : null;
                     var mission = field == null ? null : r.user.missions.FirstOrDefault(m => Users.Str(m, "hash", "") == Users.Str(action, "hash", null));
                     if (mission != null) mission[field] = Now;
+                    r.user.developmentPoint += Users.Int(action, "diffDevelopmentPoint", 0);
                 }
             }
             var status = list != null && list.TryGetValue("status", out var s) ? s as Dictionary<string, object> : null;
