@@ -148,6 +148,14 @@ namespace GameServer
             public Type listType;
         }
 
+        /// <summary>Def&lt;T&gt;.Load(list): the def's records, as DefManager loads them in the client.</summary>
+        public static void LoadDef(Type defType, object list)
+        {
+            var def = Type("President.Def`1");
+            if (def == null) return;
+            Call(def.MakeGenericType(defType).GetMethod("Load", BindingFlags.Public | BindingFlags.Static), list);
+        }
+
         /// <summary>DefTypes.GetMasters(): each def's slug ("building") and class.</summary>
         public static List<Master> Masters()
         {
@@ -166,6 +174,15 @@ namespace GameServer
             }
             return ret;
         }
+    }
+
+    /// <summary>The clock of the server run on its own, for the program's TimeProvider (a PresidentAction
+    /// takes its time at construction): this machine's time.</summary>
+    class Clock : President.ITimeProvider
+    {
+        public bool isValid { get { return true; } }
+        public DateTime GetTime() { return DateTime.UtcNow; }
+        public void SetAuthorizedTime(DateTime time) { }
     }
 
     class MissingInBuildException : Exception

@@ -49,17 +49,20 @@ namespace GameServer
         public string note;
     }
 
-    public class Handlers
+    public partial class Handlers
     {
         readonly Server m_server;
         readonly Dictionary<string, Func<ApiRequest, ApiResult>> m_routes;
         readonly Dictionary<string, object> m_newUser;
+        readonly List<object> m_loginBonus;
 
         public Handlers(Server server)
         {
             m_server = server;
             var template = Path.Combine(server.dataDirectory, "new-user.json");
             m_newUser = File.Exists(template) ? (Dictionary<string, object>)Json.Parse(File.ReadAllText(template)) : new Dictionary<string, object>();
+            var bonus = Path.Combine(server.dataDirectory, "login-bonus.json");
+            m_loginBonus = File.Exists(bonus) ? (List<object>)Json.Parse(File.ReadAllText(bonus)) : new List<object>();
             m_routes = new Dictionary<string, Func<ApiRequest, ApiResult>>
             {
                 { "/settings/region", Region },
@@ -74,7 +77,15 @@ namespace GameServer
                 { "/single-plays/execute", Execute },
                 { "/reports/crash", CrashReport },
                 { "/achievement/update", Achievement },
+                { "/user-missions/index", MissionList },
+                { "/user-present/index", PresentList },
+                { "/user-present/accept", AcceptPresent },
+                { "/user-present/accept-all", AcceptAllPresents },
             };
+            AddSettingRoutes();
+            AddFriendRoutes();
+            AddBattleRoutes();
+            AddCityRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -130,6 +141,9 @@ namespace GameServer
             if (m_server.master.Record("company", companyId) == null)
                 return new ApiResult { response = null, error = Error("CRITICAL", "unknown company " + companyId) };
             var user = m_server.users.Create(deviceId, companyId, m_newUser);
+            // the user's missions: one per mission of the master data, none started yet
+            foreach (var def in m_server.master.Records("mission").OfType<Dictionary<string, object>>())
+                user.missions.Add(Map("hash", "mission-" + user.id + "-" + Users.Int(def, "id", 0), "missionId", Users.Int(def, "id", 0), "progresses", new List<object>()));
             r.user = user;
             user.loginCount++;
             var login = LoginModel(user);
@@ -151,9 +165,38 @@ namespace GameServer
         /// <summary>The SingleLoginModel of a stored user: the user, the one area, and the buildings kept.</summary>
         Dictionary<string, object> LoginModel(User u)
         {
+            var login = City(u);
+            login["user"] = UserTree(u);
+            login["notice"] = u.presents.Count;
+            login["setting"] = Json.Copy(u.setting);
+            login["missions"] = Missions(u);
+            login["scenes"] = new List<object>();
+            login["locks"] = new List<object>();
+            login["newsId"] = 0;
+            login["totalPlayDayCount"] = u.loginCount;
+            return login;
+        }
+
+        /// <summary>The LoginModel part of a stored user's city: its one area and the buildings kept (the
+        /// client computes the city; the stand-in keeps the actions and the buildings they start and complete).</summary>
+        static Dictionary<string, object> City(User u)
+        {
             List<object> buildings;
             lock (u.actions) buildings = u.buildings.Select(Json.Copy).ToList();
-            var area = Map(
+            return Map(
+                "areas", new List<object> { Area(u) },
+                "buildings", buildings,
+                "reservedHappenings", new List<object>(),
+                "happenings", new List<object>(),
+                "version", 0,
+                "happeningMaxNum", 0,
+                "happeningCoefficient", 0,
+                "finishedCaptures", new List<object>());
+        }
+
+        static Dictionary<string, object> Area(User u)
+        {
+            return Map(
                 "hash", u.areaHash,
                 "areaId", u.areaId,
                 "userId", u.id,
@@ -162,9 +205,16 @@ namespace GameServer
                 "operatedAt", Now,
                 "lastHappenedAt", Now,
                 "fromX", u.fromX, "fromY", u.fromY, "toX", u.toX, "toY", u.toY);
+        }
+
+        /// <summary>The UserModel of a stored user; its passport once the user has set one (a passport
+        /// makes the client create the user's visitor in the city).</summary>
+        static Dictionary<string, object> UserTree(User u)
+        {
             var user = Map(
                 "id", u.id,
                 "name", u.name,
+                "comment", u.comment,
                 "companyId", u.companyId,
                 "levelId", u.levelId,
                 "vipLevelId", u.vipLevelId,
@@ -172,40 +222,109 @@ namespace GameServer
                 "gold", u.gold,
                 "coin", u.coin,
                 "point", u.point,
+                "developmentPoint", u.developmentPoint,
                 "areaId", u.areaId,
                 "currentArea", u.areaHash,
                 "birth", Json.Copy(u.birth),
                 "rating", Map("id", u.ratingId, "point", u.ratingPoint));
-            return Map(
-                "areas", new List<object> { area },
-                "buildings", buildings,
-                "reservedHappenings", new List<object>(),
-                "happenings", new List<object>(),
-                "version", 0,
-                "happeningMaxNum", 0,
-                "happeningCoefficient", 0,
-                "finishedCaptures", new List<object>(),
-                "user", user,
-                "notice", 0,
-                "setting", Json.Copy(u.setting),
-                "missions", new List<object>(),
-                "scenes", new List<object>(),
-                "locks", new List<object>(),
-                "newsId", 0,
-                "totalPlayDayCount", u.loginCount);
+            if (Convert.ToBoolean(u.passport["isSetPassport"]))
+                user["passport"] = Json.Copy(u.passport);
+            return user;
         }
 
+        static List<object> Missions(User u)
+        {
+            lock (u.actions) return u.missions.Select(m => Json.Copy(m)).ToList();
+        }
+
+        /// <summary>/users/login-bonus: on the first login of a day, the day's bonus of the round
+        /// (data/login-bonus.json, one reward a day), which goes into the user's present box; later the
+        /// same day, no bonus (every field of LoginBonusModel is optional).</summary>
         ApiResult LoginBonus(ApiRequest r)
         {
-            // Every field of LoginBonusModel is optional: no bonus today.
-            return new ApiResult { response = Map("bonusList", new List<object>()) };
+            var user = r.user;
+            var today = DateTime.UtcNow.Date;
+            if (user == null || m_loginBonus.Count == 0 || user.lastBonusDay == today)
+                return new ApiResult { response = Map("bonusList", new List<object>()) };
+            lock (user.actions)
+            {
+                user.bonusDays++;
+                user.lastBonusDay = today;
+                int i = (user.bonusDays - 1) % m_loginBonus.Count, round = (user.bonusDays - 1) / m_loginBonus.Count + 1;
+                var list = m_loginBonus.Select(x => (object)Map("reward", Json.Copy(x))).ToList();
+                AddPresent(user, "Login bonus, day " + (i + 1), (Dictionary<string, object>)m_loginBonus[i]);
+                return new ApiResult { response = Map("round", round, "i", i, "bonus", Json.Copy(list[i]), "bonusList", list), note = "bonus: day " + (i + 1) + " of round " + round };
+            }
+        }
+
+        // ------------------------------------------------------------ the present box
+
+        /// <summary>A reward put in the user's present box: the present's type is the reward's (PresentType
+        /// matches RewardType), its value the amount, or "id,amount" for what has an id.</summary>
+        static void AddPresent(User user, string description, Dictionary<string, object> reward)
+        {
+            var value = reward.ContainsKey("id") ? Users.Int(reward, "id", 0) + "," + Users.Int(reward, "value", 0) : Users.Int(reward, "value", 0).ToString();
+            user.presents.Add(Map("id", ++user.lastPresentId, "description", description,
+                "item", Map("type", Users.Str(reward, "type", "NONE"), "value", value), "createdAt", Now));
+        }
+
+        /// <summary>/user-present/index: the box from offset, at most limit presents.</summary>
+        ApiResult PresentList(ApiRequest r)
+        {
+            if (r.user == null)
+                return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
+            int offset = Convert.ToInt32(r.Raw("offset") ?? 0), limit = Convert.ToInt32(r.Raw("limit") ?? 0);
+            lock (r.user.actions)
+                return new ApiResult { response = r.user.presents.Skip(offset).Take(limit).Select(Json.Copy).ToList() };
+        }
+
+        ApiResult AcceptPresent(ApiRequest r)
+        {
+            return Accept(r, Convert.ToInt32(r.Raw("userPresentId") ?? 0));
+        }
+
+        ApiResult AcceptAllPresents(ApiRequest r)
+        {
+            return Accept(r, null);
+        }
+
+        /// <summary>Takes one present (or all) out of the box: gold and battle points are the server's to
+        /// keep (the reply's currentGold gives the client its gold); coins, items and buildings are
+        /// recorded only (the client keeps those). The AcceptModel: how many were taken, what is left.</summary>
+        ApiResult Accept(ApiRequest r, int? id)
+        {
+            var user = r.user;
+            if (user == null)
+                return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
+            lock (user.actions)
+            {
+                var taken = user.presents.Where(p => id == null || Users.Int(p, "id", 0) == id).ToList();
+                foreach (var p in taken)
+                {
+                    var item = (Dictionary<string, object>)p["item"];
+                    var amount = Convert.ToInt32(Users.Str(item, "value", "0").Split(',').Last());
+                    switch (Users.Str(item, "type", ""))
+                    {
+                        case "GOLD": user.gold += amount; break;
+                        case "POINT": user.point += amount; break;
+                    }
+                    user.presents.Remove(p);
+                }
+                var result = new ApiResult
+                {
+                    response = Map("acceptCount", taken.Count, "notice", user.presents.Count, "gifts", user.presents.Select(Json.Copy).ToList()),
+                    note = taken.Count + " present(s) taken, " + user.presents.Count + " left",
+                };
+                result.currentGold = user.gold;
+                return result;
+            }
         }
 
         // ------------------------------------------------------------ in the city
 
         ApiResult MultiPlayStatus(ApiRequest r)
         {
-            return new ApiResult { response = Map("type", "NONE") };
+            return new ApiResult { response = Map("type", MultiStatus(r.user)) };
         }
 
         ApiResult PurchaseItemList(ApiRequest r)
@@ -214,9 +333,17 @@ namespace GameServer
             return new ApiResult { response = Map("result", Map("shopList", new List<object>())) };
         }
 
+        /// <summary>/user-friends/polling: "visitor" when someone is in the user's city (its social room)
+        /// and the user is not there to greet them.</summary>
         ApiResult Polling(ApiRequest r)
         {
-            return new ApiResult { response = Map("visitor", false, "pollingInterval", 60, "events", new List<object>(), "users", new List<object>()) };
+            var here = r.user == null ? new List<User>() : m_server.sockets.Users(SocialRoom(r.user.id));
+            var visitor = here.Count > 0 && !here.Contains(r.user);
+            return new ApiResult
+            {
+                response = Map("visitor", visitor, "pollingInterval", 10, "events", new List<object>(), "users", new List<object>()),
+                note = visitor ? "visitors: " + string.Join(",", here.Select(u => u.id)) : null,
+            };
         }
 
         /// <summary>/single-plays/execute: reads the ActionListModel with the program's own class, records
@@ -227,22 +354,32 @@ namespace GameServer
             if (r.user == null)
                 return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
             var list = r.Raw("data") as Dictionary<string, object>;
-            string problem = null;
-            try
-            {
-                r.Typed("data");
-            }
-            catch (Exception e)
-            {
-                problem = " (not readable as ActionListModel: " + (e.InnerException ?? e).Message + ")";
-            }
             var actions = (list != null && list.TryGetValue("actions", out var a) ? a as List<object> : null) ?? new List<object>();
+            string problem = null;
+            var actionType = Game.Type("President.Models.PresidentAction");
+            // A PresidentAction takes its time from the program's TimeProvider as it is made.
+            if (actionType != null && Game.canDeserialize && President.TimeProvider.defaultProvider != null)
+            {
+                try
+                {
+                    Game.ObjDeserialize(typeof(List<>).MakeGenericType(actionType), actions);
+                }
+                catch (Exception e)
+                {
+                    problem = " (not readable as PresidentActions: " + (e.InnerException ?? e).Message.Split('\n')[0] + ")";
+                }
+            }
             lock (r.user.actions)
             {
                 foreach (var action in actions.OfType<Dictionary<string, object>>())
                 {
                     r.user.actions.Add(action);
                     KeepBuilding(r.user, action);
+                    // a mission started or finished: its record takes the time
+                    var field = Users.Str(action, "action", "") == "Mission_start" ? "startedAt" : Users.Str(action, "action", "") == "Mission_complete" ? "completedAt" : null;
+                    var mission = field == null ? null : r.user.missions.FirstOrDefault(m => Users.Str(m, "hash", "") == Users.Str(action, "hash", null));
+                    if (mission != null) mission[field] = Now;
+                    r.user.developmentPoint += Users.Int(action, "diffDevelopmentPoint", 0);
                 }
             }
             var status = list != null && list.TryGetValue("status", out var s) ? s as Dictionary<string, object> : null;
@@ -290,6 +427,14 @@ namespace GameServer
             var data = r.Raw("data") as string ?? "";
             var firstLine = data.Split('\n')[0];
             return new ApiResult { response = Map("time", Now), note = "crash: " + (firstLine.Length > 200 ? firstLine.Substring(0, 200) : firstLine) };
+        }
+
+        /// <summary>/user-missions/index: the user's missions not finished yet (the client adds those it has not got).</summary>
+        ApiResult MissionList(ApiRequest r)
+        {
+            if (r.user == null)
+                return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
+            return new ApiResult { response = Missions(r.user).OfType<Dictionary<string, object>>().Where(m => !m.ContainsKey("completedAt")).Cast<object>().ToList() };
         }
 
         ApiResult Achievement(ApiRequest r)

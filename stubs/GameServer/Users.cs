@@ -24,6 +24,8 @@ namespace GameServer
         public int gold;
         public int point;
         public int people;
+        /// <summary>The cost the user's PvP deck may hold.</summary>
+        public int deckCostLimit;
         public int areaId;
         public string areaHash;
         public int fromX, fromY, toX, toY;
@@ -33,9 +35,32 @@ namespace GameServer
         public readonly List<Dictionary<string, object>> actions = new List<Dictionary<string, object>>();
         /// <summary>The city's buildings, as the login sends them (BuildingModel's fields).</summary>
         public readonly List<Dictionary<string, object>> buildings = new List<Dictionary<string, object>>();
-        /// <summary>The client's settings and birth record, kept as the plain trees the client reads.</summary>
+        /// <summary>The client's settings, birth record and passport (its visitor's look), kept as the
+        /// plain trees the client reads.</summary>
         public Dictionary<string, object> setting;
         public Dictionary<string, object> birth;
+        public Dictionary<string, object> passport;
+        public string comment = "";
+        /// <summary>The users this user follows, and the ones it blocks.</summary>
+        public readonly HashSet<int> follows = new HashSet<int>();
+        public readonly HashSet<int> blocks = new HashSet<int>();
+        /// <summary>The visitor models (passport ids) the user has seen in the visitor settings.</summary>
+        public readonly HashSet<int> viewedPassports = new HashSet<int>();
+        /// <summary>The development points the user's actions reported (their diffDevelopmentPoint).</summary>
+        public int developmentPoint;
+        /// <summary>The missions given to the user (MissionModel trees), and its presents (PresentModel trees).</summary>
+        public readonly List<Dictionary<string, object>> missions = new List<Dictionary<string, object>>();
+        public readonly List<Dictionary<string, object>> presents = new List<Dictionary<string, object>>();
+        public int lastPresentId;
+        public int goods;
+        public int birthYear, birthMonth;
+        /// <summary>The parental password, when one is set.</summary>
+        public string parentalPassword;
+        /// <summary>The region the user's city is served from: this server's one region.</summary>
+        public string region { get { return "near"; } }
+        /// <summary>The days the user has had a login bonus, and the last of them.</summary>
+        public int bonusDays;
+        public DateTime lastBonusDay;
     }
 
     public class Users
@@ -65,6 +90,7 @@ namespace GameServer
                 user.gold = Int(template, "gold", 0);
                 user.point = Int(template, "point", 0);
                 user.areaId = Int(template, "areaId", 1);
+                user.deckCostLimit = Int(template, "deckCostLimit", 0);
                 user.areaHash = "area-" + user.id + "-" + user.areaId;
                 var area = template.TryGetValue("area", out var a) ? a as Dictionary<string, object> : null;
                 if (area != null)
@@ -78,6 +104,7 @@ namespace GameServer
                 user.setting = (Dictionary<string, object>)Json.Copy(template["setting"]);
                 user.setting["inviteCode"] = "U" + user.id.ToString("D6");
                 user.birth = (Dictionary<string, object>)Json.Copy(template["birth"]);
+                user.passport = (Dictionary<string, object>)Json.Copy(template["passport"]);
                 m_users.Add(user);
                 return user;
             }
@@ -87,6 +114,11 @@ namespace GameServer
         {
             if (string.IsNullOrEmpty(token)) return null;
             lock (m_lock) return m_users.FirstOrDefault(u => u.token == token);
+        }
+
+        public User ById(int id)
+        {
+            lock (m_lock) return m_users.FirstOrDefault(u => u.id == id);
         }
 
         public User ByDevice(string deviceId)

@@ -65,14 +65,17 @@ namespace President.Tests
 			if (ActionSender.Instance == null)
 			{
 				// the managers of the "main" and "game" scenes that a session reaches
-				if (TimeProvider.authorizedProvider == null)
-					new UnityEngine.GameObject("TimeProvider").AddComponent<TimeProvider>();
 				new UnityEngine.GameObject("ActionSender").AddComponent<ActionSender>();
 				new UnityEngine.GameObject("MultiPlayManager").AddComponent<President.Networking.MultiPlayManager>();
 				new UnityEngine.GameObject("ApiRequester").AddComponent<President.Networking.ApiRequester>();
 				new UnityEngine.GameObject("EventPanelEffectController").AddComponent<President.Grid.EventPanelEffectController>();
 			}
+			// a clock of its own (another test's scene may have left one with its login's time scale)
+			new UnityEngine.GameObject("TimeProvider").AddComponent<TimeProvider>();
 			Clock(0);
+			// only this town's masters: what another test loaded goes
+			foreach (var e in President.App.DefTypes.GetRemoteMasters())
+				typeof(Def<>).MakeGenericType(e.type).GetMethod("Unload").Invoke(null, null);
 			Load<VipLevelDef>(D("id", 1, "minPoint", 0));
 			Load<LevelDef>(D("id", 1, "totalPeople", 0, "mobCount", 0, "missionId", 0, "message", "", "voiceFileName", "", "faceAnimationFileName", "", "bodyAnimationFileName", ""));
 			Load<ThemeDef>(D("id", 1));
