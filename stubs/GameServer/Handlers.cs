@@ -205,8 +205,8 @@ namespace GameServer
                 "fromX", u.fromX, "fromY", u.fromY, "toX", u.toX, "toY", u.toY);
         }
 
-        /// <summary>The UserModel of a stored user; its passport once the user has set one (a passport
-        /// makes the client create the user's visitor in the city).</summary>
+        /// <summary>The UserModel of a stored user, with its passport (isSetPassport false until the user
+        /// sets one: the friend list's passport panels read it).</summary>
         static Dictionary<string, object> UserTree(User u)
         {
             var user = Map(
@@ -224,9 +224,8 @@ namespace GameServer
                 "areaId", u.areaId,
                 "currentArea", u.areaHash,
                 "birth", Json.Copy(u.birth),
-                "rating", Map("id", u.ratingId, "point", u.ratingPoint));
-            if (Convert.ToBoolean(u.passport["isSetPassport"]))
-                user["passport"] = Json.Copy(u.passport);
+                "rating", Map("id", u.ratingId, "point", u.ratingPoint),
+                "passport", Json.Copy(u.passport));
             return user;
         }
 

@@ -50,8 +50,8 @@ namespace President.ViewModels
 
 		protected override void UpdateFollow(FriendUserModel model)
 		{
-			m_follows = model.follows.Select((x, i) => new UserViewModel(x, i)).ToList();
-			m_followers = model.followers.Select((x, i) => new UserViewModel(x, i)).ToList();
+			m_follows = model.follows.Select((x, i) => new UserViewModel(x, i) { parent = this }).ToList();
+			m_followers = model.followers.Select((x, i) => new UserViewModel(x, i) { parent = this }).ToList();
 			SetDirty();
 		}
 
@@ -70,7 +70,7 @@ namespace President.ViewModels
 		{
 			var instruction = Singleton<HttpManager>.Current.SearchUserListFromCode(searchText, (error, model) => {
 				if (m_isDisposed || model == null) return;
-				m_searched = model.users.Select((x, i) => new UserViewModel(x, i)).ToList();
+				m_searched = model.users.Select((x, i) => new UserViewModel(x, i) { parent = this }).ToList();
 				SetDirty();
 			});
 			OnAsyncOperation(instruction);
