@@ -100,7 +100,7 @@ namespace GameServer
                     user.people = Int(area, "people", 0);
                 }
                 user.setting = (Dictionary<string, object>)Json.Copy(template["setting"]);
-                user.setting["inviteCode"] = "U" + user.id.ToString("D6");
+                user.setting["inviteCode"] = user.id.ToString("D10");
                 user.birth = (Dictionary<string, object>)Json.Copy(template["birth"]);
                 user.passport = (Dictionary<string, object>)Json.Copy(template["passport"]);
                 m_users.Add(user);
