@@ -35,7 +35,7 @@ namespace President.Tests
 			Def<T>.Load(ObjSerializer.Deserialize<List<T>>(records.Cast<object>().ToList()));
 		}
 
-		static void Clock(int minutes)
+		internal static void Clock(int minutes)
 		{
 			TimeProvider.authorizedProvider.SetAuthorizedTime(T0.AddMinutes(minutes));
 		}
@@ -60,18 +60,18 @@ namespace President.Tests
 				"levelUpTime", level * 300, "levelUpCoin", levelUpCoin, "repairCoin", 1, "levelUpPoint", 0, "height", 1, "levelUpItems", L());
 		}
 
-		static Session Login(List<object> reservedHappenings = null, List<object> missions = null)
+		internal static Session Login(List<object> reservedHappenings = null, List<object> missions = null)
 		{
 			if (ActionSender.Instance == null)
 			{
 				// the managers of the "main" and "game" scenes that a session reaches
-				if (TimeProvider.authorizedProvider == null)
-					new UnityEngine.GameObject("TimeProvider").AddComponent<TimeProvider>();
 				new UnityEngine.GameObject("ActionSender").AddComponent<ActionSender>();
 				new UnityEngine.GameObject("MultiPlayManager").AddComponent<President.Networking.MultiPlayManager>();
 				new UnityEngine.GameObject("ApiRequester").AddComponent<President.Networking.ApiRequester>();
 				new UnityEngine.GameObject("EventPanelEffectController").AddComponent<President.Grid.EventPanelEffectController>();
 			}
+			// a clock of its own (another test's scene may have left one with its login's time scale)
+			new UnityEngine.GameObject("TimeProvider").AddComponent<TimeProvider>();
 			Clock(0);
 			// only this town's masters: what another test loaded goes
 			foreach (var e in President.App.DefTypes.GetRemoteMasters())
