@@ -434,10 +434,94 @@ public partial class Visitor : MonoBehaviour, ITapHandler
 		var requester = new AssetRequester(timeout);
 		requester.OnUpdateHolder += delegate (AssetHolder holder)
 			{
-				
-				if (visitor.m_modelObject == null)
+				// once the model is built, a later holder update changes nothing
+				if (visitor.m_modelObject != null)
 				{
 					return;
+				}
+				var multiHolder = holder as MultiAssetBundleHolder;
+				if (multiHolder != null)
+				{
+					// The visitor was destroyed while loading, so the third argument true reports
+					// a failure to the caller.
+					if (visitor == null || visitor.gameObject == null)
+					{
+						onComplete.SafeInvoke((Visitor)null, (MultiAssetBundleHolder)null, true);
+						return;
+					}
+					
+					visitor.m_multiHolder = multiHolder;
+					var mobj = (GameObject)Instantiate(multiHolder.asset);
+					var t = mobj.transform;
+					t.parent = visitor.transform;
+					t.localPosition = Vector3.zero;
+					// Turns the model 180 degrees about Y to face the visitor's forward direction.
+					t.localRotation = Quaternion.AngleAxis(180f, Vector3.up);
+					
+					visitor.m_modelObject = mobj;
+					
+					var anim = visitor.animator;
+					if (anim != null)
+					{
+						anim.runtimeAnimatorController = Resources.Load("MapCharacter/VisitorAnim") as RuntimeAnimatorController;
+						anim.applyRootMotion = true;
+					}
+					
+					var smr = mobj.GetComponentInChildren<SkinnedMeshRenderer>();
+					
+					if (smr != null)
+					{
+						// Cloth and skin textures come from the same multi-asset holder; a missing
+						// texture is logged but loading goes on with the default shader.
+						int clothIndex = visitor.GetClothMaterialIndex();
+						int skinIndex = visitor.GetSkinMaterialIndex();
+						
+						// Renderer.materials returns a copy of the array of instanced materials,
+						// so edits on it reach this renderer only.
+						smr.materials[clothIndex].mainTexture = multiHolder.LoadAsset<Texture2D>(clothTexturePath);
+						if (smr.materials[clothIndex].mainTexture == null)
+						{
+							logger.Error("Visitor texture is not found : " + clothTexturePath);
+						}
+						
+						smr.materials[clothIndex].shader = Singleton<MobController>.Instance.DefaultShader;
+						
+						smr.materials[skinIndex].mainTexture = multiHolder.LoadAsset<Texture2D>(skinTexturePath);
+						if (smr.materials[skinIndex].mainTexture == null)
+						{
+							logger.Error("Visitor texture is not found : " + skinTexturePath);
+						}
+						
+						smr.materials[skinIndex].shader = Singleton<MobController>.Instance.DefaultShader;
+						
+						// スキン用のカラー
+						smr.materials[skinIndex].SetColor("_Color", skinColor);
+						
+						
+						visitor.SaveModelDefaultBones(smr);
+					}
+					
+					if (anim != null)
+					{
+						// An event receiver is added on each load, so calling LoadModel again
+						// subscribes OnAnimEvent once more.
+						var evrecv = anim.gameObject.AddComponent<VisitorAnimationEventReceiver>();
+						evrecv.onEvent += visitor.OnAnimEvent;
+						
+						// Root Motionがあるアニメーションに変更
+						anim.applyRootMotion = true;
+					}
+					
+					// onComplete is called before CompleteLoad on both the success and the failure
+					// path.
+					onComplete.SafeInvoke(visitor, multiHolder, false);
+					
+					visitor.CompleteLoad();
+				}
+				else
+				{
+					onComplete.SafeInvoke((Visitor)null, (MultiAssetBundleHolder)null, true);
+					visitor.CompleteLoad();
 				}
 			};
 		requester.asset = location;
