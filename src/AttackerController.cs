@@ -206,13 +206,13 @@ public class AttackerController : Singleton<AttackerController> {
     }
 
     /// <summary>
-    /// Unlike the rebuild there is no null check on the building list, and entries must already
+    /// Like the rebuild, a type with no building placed gives null and loots nothing; entries must already
     /// exist.
     /// </summary>
     public void UpdateItemLootUI()
     {
         var item_buildings = Session.current.buildings.attackables[Session.current.self].GetAttackableBuildingsByType(AttackableBuildingIndexer.AttackableBuildingType.ITEM);
-        foreach (var building in item_buildings)
+        foreach (var building in item_buildings ?? new HashSet<BuildingModel>())
         {
             var itemDef = building.GetGenerateItem();
             var collectable = GetCollectableItem(itemDef.item, false);
@@ -261,7 +261,7 @@ public class AttackerController : Singleton<AttackerController> {
         int total_coins = collectableCoins;
 
         var item_buildings = Session.current.buildings.attackables[Session.current.self].GetAttackableBuildingsByType(AttackableBuildingIndexer.AttackableBuildingType.ITEM);
-        foreach (var building in item_buildings)
+        foreach (var building in item_buildings ?? new HashSet<BuildingModel>())
         {
             var itemDef = building.GetGenerateItem();
             var collectable = GetCollectableItem(itemDef.item, false);

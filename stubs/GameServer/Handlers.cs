@@ -224,7 +224,8 @@ namespace GameServer
                 "areaId", u.areaId,
                 "currentArea", u.areaHash,
                 "birth", Json.Copy(u.birth),
-                "rating", Map("id", u.ratingId, "point", u.ratingPoint));
+                "rating", Map("id", u.ratingId, "point", u.ratingPoint),
+                "attackerItems", Json.Copy(u.attackerItems));
             if (Convert.ToBoolean(u.passport["isSetPassport"]))
                 user["passport"] = Json.Copy(u.passport);
             return user;

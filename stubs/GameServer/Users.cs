@@ -38,6 +38,7 @@ namespace GameServer
         public Dictionary<string, object> setting;
         public Dictionary<string, object> birth;
         public Dictionary<string, object> passport;
+        public List<object> attackerItems = new List<object>();
         public string comment = "";
         /// <summary>The users this user follows, and the ones it blocks.</summary>
         public readonly HashSet<int> follows = new HashSet<int>();
@@ -103,6 +104,8 @@ namespace GameServer
                 user.setting["inviteCode"] = "U" + user.id.ToString("D6");
                 user.birth = (Dictionary<string, object>)Json.Copy(template["birth"]);
                 user.passport = (Dictionary<string, object>)Json.Copy(template["passport"]);
+                if (template.TryGetValue("attackerItems", out var items) && items is List<object> list)
+                    user.attackerItems = (List<object>)Json.Copy(list);
                 m_users.Add(user);
                 return user;
             }

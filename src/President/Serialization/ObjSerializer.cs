@@ -91,7 +91,7 @@ namespace President
 			if (t.IsEnum)
 				return o.ToString();
 			if (o is DateTime)
-				return Narrow((long)Math.Floor((((DateTime)o).ToUniversalTime() - s_epoch).TotalSeconds));
+				return Narrow((((DateTime)o).ToUniversalTime().Ticks - s_epoch.Ticks) / TimeSpan.TicksPerSecond);
 			if (o is TimeSpan)
 				return Narrow((long)((TimeSpan)o).TotalSeconds);
 			if (o is IObjSerializable)
