@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.Linq;
+using President.App.MainStates;
+using President.Models;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// PvP on a rival city as the HUD offers it: the friend button, the rival company, the confirmation; the attack
+	// entry picks the other user, the attack's socket is bound and joined, the rival's city is shown in the attack
+	// state; going home after the preparation ends in the result, whose OK goes back to the own city.
+	[Collection("Player")]
+	public class PvpTests
+	{
+		[Fact]
+		public void AttackReachesTheRivalsCityAndEndsInTheResult()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				// the rival: a second user on the server, with its own city (its area, no buildings)
+				var template = new Dictionary<string, object> {
+					{ "name", "Rival" }, { "coin", 5000 }, { "areaId", 1 },
+					{ "area", new Dictionary<string, object> { { "fromX", 20 }, { "fromY", 20 }, { "toX", 30 }, { "toY", 30 } } },
+					{ "setting", new Dictionary<string, object> { { "inviteCode", "" }, { "enablePush", false }, { "enablePushPvp", false }, { "enableStopper", false },
+						{ "enableSecurity", false }, { "language", "en" }, { "isAdvancedUser", false }, { "accountType", 0 }, { "enableInAppNotification", false } } },
+					{ "birth", new Dictionary<string, object> { { "isSetBirthday", false }, { "isSetConfirmMessage", false }, { "canPurchase", false },
+						{ "canMessage", false }, { "isOnlyTemplate", true } } },
+					{ "passport", new Dictionary<string, object> { { "isSetPassport", false }, { "passportId", 1 }, { "clothVariationNum", 0 }, { "skinVariationNum", 0 } } } };
+				var rival = player.server.users.Create("rival-device", 1, template);
+				ToTheCity(player);
+
+				Tap(player, "GameUI/FriendButton");
+				Tap(player, "PanelManager/SelectDestinationPanel/EnemyCompanyButton");
+				Assert.True(player.RunUntil(() => player.state is ConfirmGoToRivalCityState));
+				Tap(player, "PanelManager/ConfirmGoToRivalCityPanel/OkButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isRivalCity, 90), "state: " + player.state + string.Join("\n", player.serverLog.Where(l => l.Contains("attack"))));
+				Assert.Equal(rival.id, Session.current.self.id);
+				foreach (var route in new[] { "/attack/entry", "/attack/bind", "/attack/join", "/attack/show" })
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax" + route + " -> 200"));
+
+				Assert.True(player.RunUntil(() => Session.current.isPrepareAttackFinished, 90));
+				Tap(player, "GameUI/HomeButton");
+				Tap(player, "PanelManager/GeneralConfirmPanel/Window/OkButton");
+				Assert.True(player.RunUntil(() => player.state is AttackResultState && GameObject.Find("PanelManager/AttackResultPanel") != null, 60), "state: " + player.state);
+				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/attack/result -> 200"));
+
+				Tap(player, "PanelManager/AttackResultPanel/OkButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
+			}
+		}
+
+		static void ToTheCity(InProcessPlayer player)
+		{
+			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+			Tap(player, "PanelManager/TitlePanel/SkipButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			const string close = "PanelManager/LoginBonusPanel/CloseButton";
+			Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
+			UnityPlayer.Program.Tap(close);
+			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+		}
+
+		// A touch once the control shows and its panel takes touches.
+		static void Tap(InProcessPlayer player, string path)
+		{
+			Assert.True(player.RunUntil(() =>
+			{
+				var go = GameObject.Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}), "no " + path + " in state " + player.state);
+			UnityPlayer.Program.Tap(path);
+		}
+	}
+}
