@@ -227,7 +227,8 @@ namespace GameServer
                 "currentArea", u.areaHash,
                 "birth", Json.Copy(u.birth),
                 "rating", Map("id", u.ratingId, "point", u.ratingPoint),
-                "passport", Json.Copy(u.passport));
+                "passport", Json.Copy(u.passport),
+                "attackerItems", Json.Copy(u.attackerItems));
             return user;
         }
 

@@ -40,6 +40,7 @@ namespace GameServer
         public Dictionary<string, object> setting;
         public Dictionary<string, object> birth;
         public Dictionary<string, object> passport;
+        public List<object> attackerItems = new List<object>();
         public string comment = "";
         /// <summary>The users this user follows, and the ones it blocks.</summary>
         public readonly HashSet<int> follows = new HashSet<int>();
@@ -105,6 +106,8 @@ namespace GameServer
                 user.setting["inviteCode"] = user.id.ToString("D10");
                 user.birth = (Dictionary<string, object>)Json.Copy(template["birth"]);
                 user.passport = (Dictionary<string, object>)Json.Copy(template["passport"]);
+                if (template.TryGetValue("attackerItems", out var items) && items is List<object> list)
+                    user.attackerItems = (List<object>)Json.Copy(list);
                 m_users.Add(user);
                 return user;
             }
