@@ -66,7 +66,7 @@ namespace President.Grid
 			base.Update();
 		}
 
-		void ShowUI()
+		protected void ShowUI()
 		{
 			GameUI.Instance.ConstructButton.Show(!m_model.isRoad, false, false, false);
 		}
@@ -115,7 +115,7 @@ namespace President.Grid
 	/// Puts a building from storage down: as BuildingPlotter, but accepting takes the building out
 	/// of storage (BuildStart) instead of buying it.
 	/// </summary>
-	public class BuildingStorageMover : BuildingManipulator
+	public class BuildingStorageMover : BuildingPlotter
 	{
 		private BuildingParameterDef m_param;
 		private Action m_callback;
@@ -146,43 +146,11 @@ namespace President.Grid
 			RequestUpdateState();
 		}
 
-		protected override void SetupInputMode()
-		{
-			SingletonBehaviour<LayerManager>.Instance.PlottingMode();
-			gridInput.SetMode(true, true, true, true, true);
-			FilterExtensions.SetFilter(SingletonBehaviour<GUIEventQueue>.Instance, movingPermissionLevel, "default");
-			gridInput.OnGrabBuilding += HandleGrab;
-			gridInput.OnRelease += HandleRelease;
-			gridInput.OnSelectField += OnSelectField;
-			InjectHandler(GameUI.Instance.ConstructButton.Attept, "__OnAttept");
-			InjectHandler(GameUI.Instance.ConstructButton.Cancel, "__OnCancel");
-			InjectHandler(GameUI.Instance.ConstructButton.Rotation, "__OnRotate");
-		}
-
 		protected override void LeaveImpl()
 		{
-			gridInput.OnGrabBuilding -= HandleGrab;
-			gridInput.OnRelease -= HandleRelease;
-			gridInput.OnSelectField -= OnSelectField;
-			FilterExtensions.RemoveFilter(SingletonBehaviour<GUIEventQueue>.Instance, movingPermissionLevel, "default");
-			GameUI.Instance.ConstructButton.Hide();
-			Singleton<MobController>.Instance.ShowAllMob();
 			ShowAllBuildings();
-			if (m_temporaryBuilding != null) Destroy(m_temporaryBuilding.gameObject);
-			if (m_temporaryGround != null) Destroy(m_temporaryGround.gameObject);
 			base.LeaveImpl();
 			m_callback();
-		}
-
-		public override void Update()
-		{
-			FollowTouch();
-			base.Update();
-		}
-
-		protected void ShowUI()
-		{
-			GameUI.Instance.ConstructButton.Show(!m_model.isRoad, false, false, false);
 		}
 
 		/// <summary>
@@ -205,14 +173,7 @@ namespace President.Grid
 			return GetPlacablePosition();
 		}
 
-		void OnSelectField(global::Grid g)
-		{
-			if (g == null) return;
-			m_model.pos = ClampPosition(new Vector2(g.X, g.Y));
-			RequestUpdateState();
-		}
-
-		protected virtual void __OnAttept()
+		protected override void __OnAttept()
 		{
 			var placable = isPlacable;
 			if (!placable.succeeded)
@@ -234,16 +195,9 @@ namespace President.Grid
 			facade.StartNormal();
 		}
 
-		protected virtual void __OnCancel()
+		protected override void __OnCancel()
 		{
 			facade.StartNormal();
-		}
-
-		protected virtual void __OnRotate()
-		{
-			m_model.Rotate();
-			RequestUpdateState();
-			Singleton<SoundManager>.Instance.PlaySE("051_e_build_rotate");
 		}
 	}
 }
