@@ -11,7 +11,8 @@ public class BirthSettingDescriptionPanel : BasicPanel
 }
 
 /// <summary>
-/// Asks the birthday's year and month; 0 stands for "not chosen yet".
+/// Asks the birthday's year and month, each typed on its input's keyboard; 0 stands for "not
+/// chosen yet", as for what is no year (1-9999) or month (1-12).
 /// </summary>
 public class BirthPanel : BasicPanel
 {
@@ -26,6 +27,22 @@ public class BirthPanel : BasicPanel
 	{
 		year = birthday.Year;
 		month = birthday.Month;
+	}
+
+	void InputYear(Button b)
+	{
+		b.GetComponent<Keyboard>().Open((result, text) => year = Parse(text, 9999));
+	}
+
+	void InputMonth(Button b)
+	{
+		b.GetComponent<Keyboard>().Open((result, text) => month = Parse(text, 12));
+	}
+
+	static int Parse(string text, int max)
+	{
+		int value;
+		return int.TryParse(text, out value) && value >= 1 && value <= max ? value : 0;
 	}
 }
 

@@ -4,7 +4,8 @@ using President.Tweening;
 
 /// <summary>
 /// A row of items (children of its content, each with a SpinnerItem) scrolled so that one item
-/// index stands at the spinner's origin. Scrolling stops at scrollLimit.
+/// index stands at the spinner's origin. Scrolling stops at scrollLimit. When a scroll that is
+/// not immediate comes to rest, Method is sent to Receiver with the index chosen.
 /// </summary>
 public class Spinner : MonoBehaviour
 {
@@ -20,6 +21,10 @@ public class Spinner : MonoBehaviour
 	private TweeningContext<float> m_scrolling;
 
 	public int scrollLimit = int.MaxValue;
+
+	public GameObject Receiver;
+
+	public string Method;
 
 	public int index { get; private set; }
 
@@ -53,7 +58,10 @@ public class Spinner : MonoBehaviour
 			content.localPosition = to;
 			return;
 		}
-		m_scrolling = this.Tween01(m_duration, x => content.localPosition = Vector3.Lerp(from, to, x), Methods.easeOutQuad);
+		m_scrolling = this.Tween01(m_duration, x => content.localPosition = Vector3.Lerp(from, to, x), Methods.easeOutQuad, x =>
+		{
+			if (Receiver != null && !string.IsNullOrEmpty(Method)) Receiver.SendMessage(Method, index);
+		});
 	}
 }
 

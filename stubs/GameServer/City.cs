@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the answers to the city's panels (shop, missions, presents, ranking,
 // profile, parental password). Each is computed from the request, the stored users and the master
-// data; gold is never sold (no billing), and what the stand-in does not keep (gachas, events, logs)
-// is answered empty.
+// data; gold is never sold (no billing); the roulettes are those of data/gachas.json, their balls left
+// kept per user; what the stand-in does not keep (events, logs) is answered empty.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +15,8 @@ namespace GameServer
             m_routes["/users/gold-num"] = CurrentGold;
             m_routes["/gold/canpurchase"] = CanPurchase;
             m_routes["/box-gacha/list"] = GachaList;
+            m_routes["/box-gacha/exe"] = GachaDraw;
+            m_routes["/box-gacha/reset"] = GachaReset;
             m_routes["/event-information/shop"] = EventStoreItems;
             m_routes["/users/event-items"] = EventItems;
             m_routes["/user-friends/send-item"] = PresentItem;
@@ -38,19 +40,96 @@ namespace GameServer
             return new ApiResult { response = r.user.gold };
         }
 
-        /// <summary>/gold/canpurchase: never (no billing here), so the purchase stays unpaid.</summary>
+        /// <summary>/gold/canpurchase: never (no billing here), so the purchase stays unpaid; the reason is
+        /// one the client knows.</summary>
         ApiResult CanPurchase(ApiRequest r)
         {
             return new ApiResult
             {
-                response = Map("productId", r.Raw("productId") as string ?? "", "result", 0, "reason", "no billing"),
+                response = Map("productId", r.Raw("productId") as string ?? "", "result", 0, "reason", "ERR_GOLD_CHARGE_IS_NOT_ENABLED"),
                 note = "product " + r.Raw("productId") + ": not sold",
             };
         }
 
+        /// <summary>/box-gacha/list: the roulettes of data/gachas.json, each item's rate the user's balls
+        /// left of it.</summary>
         ApiResult GachaList(ApiRequest r)
         {
-            return new ApiResult { response = Map("gachaMasterList", new List<object>(), "gachaAds", new List<object>()) };
+            return new ApiResult { response = Gachas(r.user) };
+        }
+
+        Dictionary<string, object> Gachas(User user)
+        {
+            var list = m_gachas.Select(Json.Copy).OfType<Dictionary<string, object>>().ToList();
+            if (user != null)
+                lock (user.actions)
+                    foreach (var item in list.SelectMany(GachaItems))
+                        item["rate"] = BallsLeft(user, item);
+            return Map("gachaMasterList", list.Cast<object>().ToList(), "gachaAds", new List<object>());
+        }
+
+        static IEnumerable<Dictionary<string, object>> GachaItems(Dictionary<string, object> gacha)
+        {
+            var sets = gacha.TryGetValue("gachaItemSets", out var s) ? s as List<object> : null;
+            return (sets ?? new List<object>()).OfType<Dictionary<string, object>>()
+                .SelectMany(set => ((set.TryGetValue("items", out var i) ? i as List<object> : null) ?? new List<object>()).OfType<Dictionary<string, object>>()
+                    .Select(item => { item["setId"] = set["id"]; return item; }));
+        }
+
+        static string BallKey(Dictionary<string, object> item)
+        {
+            return Users.Int(item, "gachaId", 0) + "/" + Users.Int(item, "setId", 0) + "/" + Users.Int(item, "buildingId", 0);
+        }
+
+        static int BallsLeft(User user, Dictionary<string, object> item)
+        {
+            return user.gachaBalls.TryGetValue(BallKey(item), out var n) ? n : Users.Int(item, "maxRate", 0);
+        }
+
+        /// <summary>/box-gacha/exe: one of the remaining balls of the roulette's sets, drawn at random, for
+        /// its needGold; the building is the client's to keep (isPresent false: into storage).</summary>
+        ApiResult GachaDraw(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            var id = IntParam(r, "id");
+            var gacha = m_gachas.OfType<Dictionary<string, object>>().FirstOrDefault(g => Users.Int(g, "id", 0) == id);
+            if (gacha == null)
+                return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown roulette " + id) };
+            var needGold = Users.Int(gacha, "needGold", 0);
+            lock (r.user.actions)
+            {
+                if (r.user.gold < needGold)
+                    return new ApiResult { response = null, error = Error("NON_CRITICAL", "not enough gold") };
+                var sets = (r.Raw("setId") as List<object> ?? new List<object>()).Select(Convert.ToInt32).ToList();
+                var items = GachaItems((Dictionary<string, object>)Json.Copy(gacha)).Where(i => sets.Count == 0 || sets.Contains(Users.Int(i, "setId", 0))).ToList();
+                var total = Enumerable.Sum(items, i => BallsLeft(r.user, i));
+                var ball = total == 0 ? -1 : Random.Shared.Next(total);
+                var won = ball < 0 ? null : items.First(i => (ball -= BallsLeft(r.user, i)) < 0);
+                if (won == null)
+                    return new ApiResult { response = null, error = Error("NON_CRITICAL", "no balls left") };
+                r.user.gachaBalls[BallKey(won)] = BallsLeft(r.user, won) - 1;
+                r.user.gold -= needGold;
+                won.Remove("setId");
+                won["rate"] = r.user.gachaBalls[BallKey(won)];
+                var result = new ApiResult
+                {
+                    response = Map("buildingGachaItem", new List<object> { won }, "isPresent", false, "list", Gachas(r.user)),
+                    note = "roulette " + id + ": building " + Users.Int(won, "buildingId", 0) + " for " + needGold + " gold",
+                };
+                result.currentGold = r.user.gold;
+                return result;
+            }
+        }
+
+        /// <summary>/box-gacha/reset: every ball of the roulette back in.</summary>
+        ApiResult GachaReset(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            var id = IntParam(r, "gachaId");
+            lock (r.user.actions)
+                foreach (var key in r.user.gachaBalls.Keys.Where(k => k.StartsWith(id + "/")).ToList())
+                    r.user.gachaBalls.Remove(key);
+            return new ApiResult { note = "roulette " + id + " refilled" };
         }
 
         ApiResult EventStoreItems(ApiRequest r)
@@ -104,14 +183,18 @@ namespace GameServer
             return new ApiResult { response = Map("time", Now), note = "user " + target.id + ": " + target.goods + " good(s)" };
         }
 
-        /// <summary>/users/birthday: the birthday is set; what it allows (purchase, messages) stays as it was.</summary>
+        /// <summary>/users/birthday: the birthday is set; an adult (18 or older) may purchase, a child may
+        /// not.</summary>
         ApiResult SetBirthday(ApiRequest r)
         {
             if (r.user == null) return NoUser();
             r.user.birth["isSetBirthday"] = true;
             r.user.birthYear = IntParam(r, "year");
             r.user.birthMonth = IntParam(r, "month");
-            return new ApiResult { response = Json.Copy(r.user.birth), note = r.user.birthYear + "-" + r.user.birthMonth };
+            var today = DateTime.UtcNow;
+            var months = (today.Year - r.user.birthYear) * 12 + today.Month - r.user.birthMonth;
+            r.user.birth["canPurchase"] = months >= 18 * 12;
+            return new ApiResult { response = Json.Copy(r.user.birth), note = r.user.birthYear + "-" + r.user.birthMonth + (months >= 18 * 12 ? ", adult" : ", child") };
         }
 
         ApiResult Rename(ApiRequest r)

@@ -55,6 +55,8 @@ namespace GameServer
         readonly Dictionary<string, Func<ApiRequest, ApiResult>> m_routes;
         readonly Dictionary<string, object> m_newUser;
         readonly List<object> m_loginBonus;
+        readonly List<object> m_goldProducts;
+        readonly List<object> m_gachas;
 
         public Handlers(Server server)
         {
@@ -63,6 +65,10 @@ namespace GameServer
             m_newUser = File.Exists(template) ? (Dictionary<string, object>)Json.Parse(File.ReadAllText(template)) : new Dictionary<string, object>();
             var bonus = Path.Combine(server.dataDirectory, "login-bonus.json");
             m_loginBonus = File.Exists(bonus) ? (List<object>)Json.Parse(File.ReadAllText(bonus)) : new List<object>();
+            var products = Path.Combine(server.dataDirectory, "gold-products.json");
+            m_goldProducts = File.Exists(products) ? (List<object>)Json.Parse(File.ReadAllText(products)) : new List<object>();
+            var gachas = Path.Combine(server.dataDirectory, "gachas.json");
+            m_gachas = File.Exists(gachas) ? (List<object>)Json.Parse(File.ReadAllText(gachas)) : new List<object>();
             m_routes = new Dictionary<string, Func<ApiRequest, ApiResult>>
             {
                 { "/settings/region", Region },
@@ -329,8 +335,8 @@ namespace GameServer
 
         ApiResult PurchaseItemList(ApiRequest r)
         {
-            // Nothing on sale: the billing stand-in never completes a purchase anyway.
-            return new ApiResult { response = Map("result", Map("shopList", new List<object>())) };
+            // The products of data/gold-products.json; the billing stand-in never completes a purchase.
+            return new ApiResult { response = Map("result", Map("shopList", m_goldProducts.Select(Json.Copy).ToList())) };
         }
 
         /// <summary>/user-friends/polling: "visitor" when someone is in the user's city (its social room)

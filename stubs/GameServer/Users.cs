@@ -55,6 +55,8 @@ namespace GameServer
         public int lastPresentId;
         public int goods;
         public int birthYear, birthMonth;
+        /// <summary>The balls left in the roulettes' sets ("gachaId/setId/buildingId"), where some were drawn.</summary>
+        public readonly Dictionary<string, int> gachaBalls = new Dictionary<string, int>();
         /// <summary>The parental password, when one is set.</summary>
         public string parentalPassword;
         /// <summary>The region the user's city is served from: this server's one region.</summary>
