@@ -107,10 +107,10 @@ namespace GameServer
                 var won = ball < 0 ? null : items.First(i => (ball -= BallsLeft(r.user, i)) < 0);
                 if (won == null)
                     return new ApiResult { response = null, error = Error("NON_CRITICAL", "no balls left") };
-                r.user.gachaBalls[BallKey(won)] = BallsLeft(r.user, won) - 1;
-                r.user.gold -= needGold;
+                var key = BallKey(won);
+                won["rate"] = r.user.gachaBalls[key] = BallsLeft(r.user, won) - 1;
                 won.Remove("setId");
-                won["rate"] = r.user.gachaBalls[BallKey(won)];
+                r.user.gold -= needGold;
                 var result = new ApiResult
                 {
                     response = Map("buildingGachaItem", new List<object> { won }, "isPresent", false, "list", Gachas(r.user)),

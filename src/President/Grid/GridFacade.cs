@@ -560,6 +560,7 @@ namespace President.Grid
             Destroy(building.GetComponent<CoinEffectController>());
             Destroy(building.GetComponent<MovingConstPresenter>());
             Destroy(building.GetComponent<AreaEffectAnimator>());
+            Destroy(building.GetComponent<BackBuildingViewController>());
             Destroy(building.GetComponent<RendererHook>());
 
             return building;
