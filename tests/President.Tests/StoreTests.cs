@@ -1,0 +1,209 @@
+using System;
+using System.Linq;
+using President.App.MainStates;
+using President.Models;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// The shop as the HUD's shop button opens it: the store menu's categories (the spinner's choice rebuilds the
+	// tabs), the roulette (its gold check, the draw, the result back to the shop) and the gold exchange, whose
+	// purchase asks the birthday and the parental password and ends in the server's refusal (billing stays unpaid).
+	[Collection("Player")]
+	public class StoreTests
+	{
+		const string Menu = "PanelManager/BuildPanel/Menu/m_content/StoreMenuItem(Clone)";
+		const string Content = "PanelManager/BuildPanel/BuildingContext/BuildingList/Content";
+
+		// The second menu item shows the infrastructure (a road and a power station), each bought and placed.
+		[Fact]
+		public void StoreMenuShowsEachCategoryAndARoadAndAPowerStationArePlaced()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				ToTheCity(player);
+				Tap(player, "GameUI/ShopButton");
+				Assert.True(player.RunUntil(() => player.state is ShopState));
+				Assert.True(player.RunUntil(() => Tabs().SequenceEqual(new[] { "Small House", "Apartment", "Corner Shop" })), string.Join(",", Tabs()));
+				Assert.Equal(new[] { "UI/Buildings", "UI/Infrastructure", "UI/Roulette" }, Enumerable.Range(1, 3).Select(i => Text(Menu + "#" + i + "/title")));
+
+				Tap(player, Menu + "#2");
+				Assert.True(player.RunUntil(() => Tabs().SequenceEqual(new[] { "Road", "Power Station" })), string.Join(",", Tabs()));
+				Tap(player, Content + "/BuildingTab#1/animation/BuildingTab(Clone)/SelectButton");
+				Tap(player, "GameUI/ConstructButtons/Attept");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_create"))));
+				Tap(player, "GameUI/ConstructButtons/Cancel");
+				Assert.True(player.RunUntil(() => player.state is InGameState));
+
+				Tap(player, "GameUI/ShopButton");
+				Tap(player, Menu + "#2");
+				Assert.True(player.RunUntil(() => Tabs().Contains("Power Station")));
+				Tap(player, Content + "/BuildingTab#2/animation/BuildingTab(Clone)/SelectButton");
+				Tap(player, "GameUI/ConstructButtons/Attept");
+				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Building_create")) == 2));
+				Assert.Equal(new[] { 1, 5 }, player.server.users.All().Single().buildings.Select(b => Convert.ToInt32(b["buildingId"])).OrderBy(x => x));
+			}
+		}
+
+		// With no gold the roulette shows the insufficient panel; with the login bonus's gold it draws one of its
+		// buildings (charged on the server), the result closes back to the shop and the building is in storage.
+		[Fact]
+		public void RouletteDrawsABuildingIntoStorageOnceTheGoldSuffices()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				ToTheCity(player);
+				Tap(player, "GameUI/ShopButton");
+				Tap(player, Menu + "#3");
+				Assert.True(player.RunUntil(() => Text("PanelManager/BuildPanel/Gacha/gachaResetText") == "3/3"));
+				Tap(player, "PanelManager/BuildPanel/Gacha/GachaButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/InsufficientPanel") != null));
+				Assert.Null(GameObject.Find("PanelManager/InsufficientPanel/CloseButton"));
+				Tap(player, "PanelManager/InsufficientPanel/NoButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/InsufficientPanel") == null));
+				Assert.DoesNotContain(player.serverLog, l => l.Contains("/box-gacha/exe"));
+				Tap(player, "PanelManager/BuildPanel/CloseButton");
+
+				Tap(player, "GameUI/PresentButton");
+				Tap(player, "PanelManager/PresentPanel/List/Target/Present(Clone)/AcceptButton");
+				Assert.True(player.RunUntil(() => Session.current.self.gold == 1));
+				Tap(player, "PanelManager/PresentPanel/CloseButton");
+
+				Tap(player, "GameUI/ShopButton");
+				Tap(player, Menu + "#3");
+				Tap(player, "PanelManager/BuildPanel/Gacha/GachaButton");
+				Tap(player, "PanelManager/GeneralConfirmPanel/Window/OkButton");
+				Assert.True(player.RunUntil(() => player.state is GachaState));
+				Assert.True(player.RunUntil(() => GachaManager.Instance != null && GachaManager.Instance.IsComplete()));
+				Press(player);
+				Assert.True(player.RunUntil(() => player.state is GachaResultState));
+				Tap(player, "PanelManager/GachaResultPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is ShopState && GameObject.Find("PanelManager/BuildPanel") != null));
+				Assert.Equal(1, Session.current.self.storageBuildings.GetCount());
+				Assert.Equal(0, Session.current.self.gold);
+				Assert.Equal(0, player.server.users.All().Single().gold);
+				Assert.True(player.RunUntil(() => Text("PanelManager/BuildPanel/Gacha/gachaResetText") == "2/3"));
+			}
+		}
+
+		// The exchange lists the products; a purchase asks the birthday (a month 13 refused), the parental password
+		// (security on) and ends in the server's refusal: no gold is added.
+		[Fact]
+		public void ExchangePurchaseAsksTheBirthdayAndThePasswordAndIsRefused()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				ToTheCity(player);
+				((PlayingLoginModel)player.main.currentLoginModel).setting.enableSecurity = true;
+				player.server.users.All().Single().parentalPassword = "1234";
+				Tap(player, "GameUI/Status/GoldButton");
+				const string list = "PanelManager/BuildPanel/ExchangeContext/ExchangeList/Content/ChargeTab(Clone)";
+				Assert.True(player.RunUntil(() => Text(list + "#2/TabRoot/Gold") == "60"));
+				Assert.Equal("10", Text(list + "#1/TabRoot/Gold"));
+
+				Tap(player, list + "#1/TabRoot/BuyButton");
+				Tap(player, "PanelManager/BirthDescriptionPanel/NextButton");
+				Tap(player, "PanelManager/BirthPanel/YearInput");
+				Type(player, "1990");
+				Tap(player, "PanelManager/BirthPanel/MonthInput");
+				Type(player, "13");
+				Tap(player, "PanelManager/BirthPanel/NextButton");
+				Tap(player, "PanelManager/GeneralAlertPanel/Window/OkButton");
+				Assert.Null(GameObject.Find("PanelManager/BirthConfirmPanel"));
+				Tap(player, "PanelManager/BirthPanel/MonthInput");
+				Type(player, "5");
+				Tap(player, "PanelManager/BirthPanel/NextButton");
+				Tap(player, "PanelManager/BirthConfirmPanel/NextButton");
+				Assert.True(player.RunUntil(() => Session.current.user.birth.canPurchase));
+
+				Tap(player, "PanelManager/ParentSecurityCheckPanel/PasswordInput");
+				Type(player, "1234");
+				Tap(player, "PanelManager/ParentSecurityCheckPanel/OkButton");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/gold/canpurchase -> 200"))));
+				Tap(player, "PanelManager/GeneralAlertPanel/Window/OkButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/BuildPanel") == null));
+				Assert.Equal(0, Session.current.self.gold);
+				Assert.Equal(0, player.server.users.All().Single().gold);
+			}
+		}
+
+		static string[] Tabs()
+		{
+			var content = GameObject.Find(Content);
+			if (content == null) return new string[0];
+			return content.GetComponentsInChildren<BuildingTab>().Select(t => t.transform.Find("Name").GetComponent<TextMesh>().text).ToArray();
+		}
+
+		static string Text(string path)
+		{
+			var go = Find(path);
+			return go != null ? go.GetComponent<tk2dTextMesh>().text : null;
+		}
+
+		static void ToTheCity(InProcessPlayer player)
+		{
+			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+			Tap(player, "PanelManager/TitlePanel/SkipButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			const string close = "PanelManager/LoginBonusPanel/CloseButton";
+			Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
+			UnityPlayer.Program.Tap(close);
+			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+		}
+
+		// temporary: the keyboard's text and the screen press, until the player takes them
+		static void Type(InProcessPlayer player, string text)
+		{
+			var field = typeof(Keyboard).GetField("m_key", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			TouchScreenKeyboard key = null;
+			Assert.True(player.RunUntil(() => (key = UnityEngine.Object.FindObjectsOfType<Keyboard>().Select(k => (TouchScreenKeyboard)field.GetValue(k)).FirstOrDefault(k => k != null)) != null));
+			key.text = text;
+			key.done = true;
+			Assert.True(player.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Keyboard>().All(k => field.GetValue(k) == null)));
+		}
+
+		static void Press(InProcessPlayer player)
+		{
+			Input.SetMouseButton(0, true);
+			player.RunUntil(() => false, 0.2);
+			Input.SetMouseButton(0, false);
+		}
+
+		static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+
+		static GameObject Find(string path)
+		{
+			if (!path.Contains("#")) return GameObject.Find(path);
+			var segs = path.Split('/');
+			var cur = GameObject.Find(segs[0]);
+			foreach (var seg in segs.Skip(1))
+			{
+				if (cur == null) return null;
+				var parts = seg.Split('#');
+				var n = parts.Length > 1 ? int.Parse(parts[1]) : 1;
+				var parent = cur.transform;
+				cur = Enumerable.Range(0, parent.childCount).Select(k => parent.GetChild(k)).Where(t => t.name == parts[0] && t.gameObject.activeInHierarchy).Skip(n - 1).Select(t => t.gameObject).FirstOrDefault();
+			}
+			return cur;
+		}
+
+		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
+		static void Tap(InProcessPlayer player, string path)
+		{
+			Assert.True(player.RunUntil(() =>
+			{
+				var go = Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}), "no " + path + " in state " + player.state);
+			if (!path.Contains("#")) { UnityPlayer.Program.Tap(path); return; }
+			var target = Find(path);
+			for (var t = target.transform; t != null; t = t.parent) t.name = t.name + "~";
+			UnityPlayer.Program.Tap(Path(target.transform));
+			for (var t = target.transform; t != null; t = t.parent) t.name = t.name.TrimEnd('~');
+		}
+	}
+}
