@@ -40,6 +40,10 @@ namespace President.Tests
 				Tap(player, Menu + "#2");
 				Assert.True(player.RunUntil(() => Tabs().Contains("Power Station")));
 				Tap(player, Content + "/BuildingTab#2/animation/BuildingTab(Clone)/SelectButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("GameUI/ConstructButtons/Attept") != null));
+				// the field three cells on from the road: the power station moves there
+				var road = player.server.users.All().Single().buildings.Single();
+				TapField(player, Convert.ToInt32(road["x"]) + 3, Convert.ToInt32(road["y"]) + 3);
 				Tap(player, "GameUI/ConstructButtons/Attept");
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Building_create")) == 2));
 				Assert.Equal(new[] { 1, 5 }, player.server.users.All().Single().buildings.Select(b => Convert.ToInt32(b["buildingId"])).OrderBy(x => x));
@@ -163,6 +167,16 @@ namespace President.Tests
 			key.text = text;
 			key.done = true;
 			Assert.True(player.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Keyboard>().All(k => field.GetValue(k) == null)));
+		}
+
+		static void TapField(InProcessPlayer player, int x, int y)
+		{
+			var screen = President.Grid.GridCamera.Instance.WorldToScreen(President.Grid.GridFacade.GridToWorld(new Vector3(x, y, 0)));
+			Input.SetTouches(new UnityEngine.Touch { position = screen, phase = TouchPhase.Began });
+			PlayerLoop.Frame();
+			Input.SetTouches(new UnityEngine.Touch { position = screen, phase = TouchPhase.Ended });
+			PlayerLoop.Frame();
+			player.RunUntil(() => false, 0.3);
 		}
 
 		static void Press(InProcessPlayer player)
