@@ -50,7 +50,7 @@ namespace President.Tests
 			}
 		}
 
-		// With no gold the roulette shows the insufficient panel; with the login bonus's gold it draws one of its
+		// With no gold the roulette shows the insufficient panel (its OK leads to the exchange); with the login bonus's gold it draws one of its
 		// buildings (charged on the server), the result closes back to the shop and the building is in storage.
 		[Fact]
 		public void RouletteDrawsABuildingIntoStorageOnceTheGoldSuffices()
@@ -64,8 +64,9 @@ namespace President.Tests
 				Tap(player, "PanelManager/BuildPanel/Gacha/GachaButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/InsufficientPanel") != null));
 				Assert.Null(GameObject.Find("PanelManager/InsufficientPanel/CloseButton"));
-				Tap(player, "PanelManager/InsufficientPanel/NoButton");
-				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/InsufficientPanel") == null));
+				// its OK goes on to the gold exchange
+				Tap(player, "PanelManager/InsufficientPanel/OkButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/InsufficientPanel") == null && GameObject.Find("PanelManager/BuildPanel/ExchangeContext") != null));
 				Assert.DoesNotContain(player.serverLog, l => l.Contains("/box-gacha/exe"));
 				Tap(player, "PanelManager/BuildPanel/CloseButton");
 
@@ -129,6 +130,29 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/BuildPanel") == null));
 				Assert.Equal(0, Session.current.self.gold);
 				Assert.Equal(0, player.server.users.All().Single().gold);
+			}
+		}
+
+		// A child's birthday allows no purchase: refused before the password is asked or the server is.
+		[Fact]
+		public void ExchangePurchaseOfAChildIsRefused()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				ToTheCity(player);
+				((PlayingLoginModel)player.main.currentLoginModel).setting.enableSecurity = true;
+				Tap(player, "GameUI/Status/GoldButton");
+				Tap(player, "PanelManager/BuildPanel/ExchangeContext/ExchangeList/Content/ChargeTab(Clone)#1/TabRoot/BuyButton");
+				Tap(player, "PanelManager/BirthDescriptionPanel/NextButton");
+				Tap(player, "PanelManager/BirthPanel/YearInput");
+				Type(player, (DateTime.UtcNow.Year - 10).ToString());
+				Tap(player, "PanelManager/BirthPanel/NextButton");
+				Tap(player, "PanelManager/BirthConfirmPanel/NextButton");
+				Tap(player, "PanelManager/GeneralAlertPanel/Window/OkButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/BuildPanel") == null));
+				Assert.False(Session.current.user.birth.canPurchase);
+				Assert.Null(GameObject.Find("PanelManager/ParentSecurityCheckPanel"));
+				Assert.DoesNotContain(player.serverLog, l => l.Contains("/gold/canpurchase"));
 			}
 		}
 
