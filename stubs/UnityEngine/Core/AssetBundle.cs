@@ -72,7 +72,10 @@ namespace UnityEngine
 			{
 				var entry = Entry(name);
 				if (!entry.HasValue) return null;
-				m_loaded[name] = obj = Assets.FromEntry(name, entry.Value);
+				var outer = Assets.s_bundle;
+				Assets.s_bundle = this;
+				try { m_loaded[name] = obj = Assets.FromEntry(name, entry.Value); }
+				finally { Assets.s_bundle = outer; }
 			}
 			return Resources.As(obj, type);
 		}

@@ -8,6 +8,8 @@
 // A field naming a GameObject or Component takes the path of an object in the prefab ("" is the root); any other
 // engine object takes {"resource": "<Resources path>"}. Numbers, strings, enums (by name), arrays, lists, vectors
 // ([x,y,z] or {"x":..}), colors and plain classes ({"field": value}) are given as JSON; byte[] as base64.
+// In a bundle, {"asset": "<name>"} takes another asset of the same bundle (its prefab, or an engine object given as
+// {"asset": {"type": "Mesh", "fields": {"vertices": [...], "triangles": [...], "bounds": {...}}}}).
 // A scriptable object ("<path>.asset.json", or {"asset": {...}} in a bundle): {"type": "TalkEventConfig", "fields": {...}}.
 // A text asset: a raw file "<path>.txt" (.json, .bytes, .xml, .csv...), or {"text": "..."} / {"base64": "..."} in a bundle.
 using System;
@@ -246,8 +248,13 @@ namespace UnityEngine
 			return obj;
 		}
 
+		// The bundle whose asset is being read, for its {"asset": name} references.
+		[ThreadStatic] internal static AssetBundle s_bundle;
+
 		static Object Reference(JsonElement v, Type t, GameObject root)
 		{
+			if (v.ValueKind == JsonValueKind.Object && v.TryGetProperty("asset", out var own))
+				return s_bundle?.Load(own.GetString(), t) ?? throw new InvalidDataException("no asset " + own.GetString() + " in the bundle");
 			if (v.ValueKind == JsonValueKind.Object && v.TryGetProperty("resource", out var res))
 				return Resources.Load(res.GetString(), t);
 			string path = v.GetString();

@@ -158,17 +158,19 @@ namespace UnityEngine
 		static void Wake(Component c)
 		{
 			if (c.m_destroyed || !c.m_registered) return;
-			var mb = c as MonoBehaviour;
-			if (!c.m_awoken)
-			{
-				c.m_awoken = true;
-				if (mb != null) Send(mb, "Awake");
-			}
+			Awaken(c);
 			if (c is Behaviour b && b.m_enabled && !b.m_onEnabled && !b.m_destroyed && b.gameObject.activeInHierarchy)
 			{
 				b.m_onEnabled = true;
-				if (mb != null) Send(mb, "OnEnable");
+				if (c is MonoBehaviour mb) Send(mb, "OnEnable");
 			}
+		}
+
+		static void Awaken(Component c)
+		{
+			if (c.m_awoken) return;
+			c.m_awoken = true;
+			if (c is MonoBehaviour mb) Send(mb, "Awake");
 		}
 
 		static void Disable(Component c)
@@ -184,10 +186,17 @@ namespace UnityEngine
 		{
 			var list = new List<Component>();
 			Subtree(go.transform, list);
+			// As the engine queues an activation: an object that an Awake before it has deactivated (its parent
+			// still active) gets its Awake all the same, and its OnEnable once it is active again.
+			if (active) list.RemoveAll(c => !c.gameObject.activeInHierarchy);
 			foreach (var c in list)
 			{
 				if (!c.m_registered || c.m_destroyed) continue;
-				if (active) { if (c.gameObject.activeInHierarchy) Wake(c); }
+				if (active)
+				{
+					if (c.gameObject.activeInHierarchy) Wake(c);
+					else if (c.transform.parent != null && c.transform.parent.gameObject.activeInHierarchy) Awaken(c);
+				}
 				else
 				{
 					Disable(c);
