@@ -4,8 +4,9 @@ using President.Models;
 namespace President.Grid
 {
 	/// <summary>
-	/// The normal mode: the city is scrolled and zoomed, a tapped building plays its tap, and in
-	/// layout mode a building held long enough is picked up to be moved.
+	/// The normal mode: the city is scrolled and zoomed, a tapped building plays its tap and shows
+	/// its action buttons (hidden when the selection ends), and in layout mode a building held long
+	/// enough is picked up to be moved.
 	/// </summary>
 	public class GridViewer : GridManipulator
 	{
@@ -24,6 +25,7 @@ namespace President.Grid
 		{
 			gridInput.OnSelectBuilding -= OnSelectBuilding;
 			gridInput.OnHoldBuilding -= OnHoldBuilding;
+			GameUI.Instance.HideInformationButtons();
 			base.LeaveImpl();
 		}
 
@@ -32,6 +34,11 @@ namespace President.Grid
 			if (building != null)
 			{
 				building.Tap();
+				GameUI.Instance.ShowInformationButtons();
+			}
+			else
+			{
+				GameUI.Instance.HideInformationButtons();
 			}
 		}
 
