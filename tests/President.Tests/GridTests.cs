@@ -148,12 +148,16 @@ namespace President.Tests
 			ui.AddComponent<DisplayManager>().UICamera = ui.AddComponent<Camera>();
 			var manager = Root("PanelManager").AddComponent<PanelManager>();
 
-			// as a state shows an error (MainStates.Base.ProcessAlert)
+			// as a state shows an error (MainStates.Base.ProcessAlert); its show reaches what the caller
+			// subscribes once Show has returned
 			var alert = new Panels().Show<PanelGeneralAlert>("GeneralAlertPanel");
 			var ok = 0;
+			var showing = 0;
 			alert.OnOk += () => ok++;
+			alert.PanelShowing += () => showing++;
 			alert.message = "E42";
 			PlayerLoop.Frame();
+			Assert.Equal(1, showing);
 			Assert.Equal("E42", alert.transform.Find("Window/Message").GetComponent<TextMesh>().text);
 
 			// a touch on OK as the panel hands it to its button: pressed, released, clicked with the panel as sender

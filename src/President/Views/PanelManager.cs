@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -8,7 +9,7 @@ namespace President.Views
 {
 	/// <summary>
 	/// Opens the panels by name: the prefab "Panels/&lt;name&gt;" is loaded from Resources,
-	/// instantiated under this object, given its view model and shown. It keeps the panels on
+	/// instantiated under this object, given its view model and shown on the next frame. It keeps the panels on
 	/// screen in the order they were opened; while it is locked (loading) the panels marked
 	/// IgnoreWhenNotReady are not shown.
 	/// </summary>
@@ -122,10 +123,24 @@ namespace President.Views
 			}
 
 			m_panels.Add(panel);
-			panel.Show();
-			OnPanelShow(panel);
+			StartCoroutine(ShowOnNextFrame(panel));
 
 			return panel;
+		}
+
+		/// <summary>
+		/// The panel is shown on the frame after it was made, once its Start has run, so the caller
+		/// of Show has subscribed to its PanelShowing by then; one hidden before that is not shown.
+		/// </summary>
+		private IEnumerator ShowOnNextFrame(Panel panel)
+		{
+			yield return null;
+			if (!panel.isAvailable)
+			{
+				yield break;
+			}
+			panel.Show();
+			OnPanelShow(panel);
 		}
 
 		public Panel GetPanel(string name)
