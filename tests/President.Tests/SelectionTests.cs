@@ -1,0 +1,72 @@
+using System.Linq;
+using President.App.MainStates;
+using President.Grid;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// A building in the city is selected by a touch on it: the grid camera's ray (through the layers the grid
+	// uses) hits the collider its base gives it, GridViewer takes the selection and the HUD shows the building's
+	// action buttons.
+	[Collection("Player")]
+	public class SelectionTests
+	{
+		const string House = "GridFacade/b_Small House_2";
+
+		[Fact]
+		public void TouchOnABuiltHouseSelectsItAndShowsItsButtons()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+				Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+				Tap(player, "PanelManager/TitlePanel/SkipButton");
+				Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+				Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
+				Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+
+				// a Small House from the shop, placed and finished once its build time is up
+				Tap(player, "GameUI/ShopButton");
+				Tap(player, "PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+				Tap(player, "GameUI/ConstructButtons/Attept");
+				Tap(player, House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton");
+				Assert.True(player.RunUntil(() => GameObject.Find(House + "/Collider") != null && GridFacade.Instance.buildings.Single().buildingModel.completed));
+
+				// a finger down and up where the grid camera shows the house
+				var screen = GridCamera.Instance.camera.WorldToScreenPoint(GameObject.Find(House + "/Collider").GetComponent<Collider>().bounds.center);
+				Input.SetTouches(new UnityEngine.Touch { position = screen, phase = TouchPhase.Began });
+				PlayerLoop.Frame();
+				Input.SetTouches(new UnityEngine.Touch { position = screen, phase = TouchPhase.Ended });
+				PlayerLoop.Frame();
+
+				Assert.Equal(House, Path(GridInput.Instance.selectedBuilding.transform));
+				// its own finished house: level it up (payable), move it, store it
+				var buttons = new[] { "LevelUp2", "Move", "Storage" };
+				Assert.True(player.RunUntil(() => Shown().SequenceEqual(buttons), 10), string.Join(", ", Shown()));
+			}
+		}
+
+		static string[] Shown()
+		{
+			var root = GameObject.Find("GameUI/InformationButtons");
+			return root == null ? new string[0] : Enumerable.Range(0, root.transform.childCount).Select(i => root.transform.GetChild(i).gameObject).Where(go => go.activeSelf).Select(go => go.name).ToArray();
+		}
+
+		static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+
+		// A touch once the control shows and its panel takes touches.
+		static void Tap(InProcessPlayer player, string path)
+		{
+			Assert.True(player.RunUntil(() =>
+			{
+				var go = GameObject.Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}), "no " + path + " in state " + player.state);
+			UnityPlayer.Program.Tap(path);
+		}
+	}
+}
