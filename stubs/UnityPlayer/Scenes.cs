@@ -17,7 +17,8 @@ namespace UnityPlayer
 		// FindObjectOfType, or Singleton<T>.Instance, set in the object's Awake) and that no code creates, with what
 		// finds itself on the same object (GetComponent).
 		// Fade, GachaManager and SelectCompanyBackground are left out: the code makes them from Resources.
-		// GameUI (the city's HUD, which sets its static Instance in Awake), UICamera with DisplayManager (whose
+		// GameUI (the city's HUD, which sets its static Instance in Awake and stays inactive until the grid is activated, with the
+		// InAppNotificationController among its children, whose Update reads the login's settings), UICamera with DisplayManager (whose
 		// UICamera is the UI camera's own camera), GridCamera with its screen effect (GridInput and LayerManager sit on it: they use its camera), and GridFacade with the effects,
 		// decorators and event handlers that it finds on itself (GetComponent(s)), OverlookController with its
 		// OverlookCamera, and each root whose [SerializeField] references the code reaches come from their prefabs.
@@ -61,7 +62,6 @@ namespace UnityPlayer
 			("UICamera", new[] { "President.Views.UICamera", "DisplayManager" }),
 			("ActionSender", new[] { "ActionSender" }),
 			("GameUI", new[] { "GameUI" }),
-			("InAppNotificationController", new[] { "InAppNotificationController" }),
 			("RendererHookManager", new[] { "RendererHookManager" }),
 			("SlabPacker", new[] { "SlabPacker" }),
 			("SlabCapture", new[] { "SlabCapture" }),

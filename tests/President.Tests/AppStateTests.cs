@@ -137,10 +137,10 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => (alert = Alert()) != null));
 
 				var firstMain = player.main;
-				// BootState's own error path showed it (the alert's text, the network error's message, has no
-				// words in data/Resources/Message yet).
+				// BootState's own error path showed it, with the network error's message (its name in the message table).
 				Assert.IsType<BootState>(player.state);
 				Assert.Same(alert, player.state.panels.Peek());
+				Assert.Equal("NETWORK_ERROR_CONNECTION", alert.transform.Find("Window/Message").GetComponent<TextMesh>().text);
 				// The region call was tried three times, 4 and then 12 seconds apart, before the alert.
 				Assert.True(Time.time >= 16f, "alert at " + Time.time + " s");
 
