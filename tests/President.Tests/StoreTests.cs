@@ -102,7 +102,7 @@ namespace President.Tests
 				ToTheCity(player);
 				((PlayingLoginModel)player.main.currentLoginModel).setting.enableSecurity = true;
 				player.server.users.All().Single().parentalPassword = "1234";
-				Tap(player, "GameUI/Status/GoldButton");
+				Tap(player, "GameUI/Status/Gold/GoldButton");
 				const string list = "PanelManager/BuildPanel/ExchangeContext/ExchangeList/Content/ChargeTab(Clone)";
 				Assert.True(player.RunUntil(() => Text(list + "#2/TabRoot/Gold") == "60"));
 				Assert.Equal("10", Text(list + "#1/TabRoot/Gold"));
@@ -141,7 +141,7 @@ namespace President.Tests
 			{
 				ToTheCity(player);
 				((PlayingLoginModel)player.main.currentLoginModel).setting.enableSecurity = true;
-				Tap(player, "GameUI/Status/GoldButton");
+				Tap(player, "GameUI/Status/Gold/GoldButton");
 				Tap(player, "PanelManager/BuildPanel/ExchangeContext/ExchangeList/Content/ChargeTab(Clone)#1/TabRoot/BuyButton");
 				Tap(player, "PanelManager/BirthDescriptionPanel/NextButton");
 				Tap(player, "PanelManager/BirthPanel/YearInput");
