@@ -50,6 +50,7 @@ namespace UnityEngine
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.frameCount++;
+			Input.Roll();
 
 			foreach (var b in s_behaviours.ToArray())
 				if (!b.m_destroyed && !b.m_started && b.m_awoken && b.isActiveAndEnabled)
@@ -95,6 +96,7 @@ namespace UnityEngine
 			Time.time = Time.deltaTime = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
+			Input.Reset();
 			SceneManager.ResetState();
 		}
 

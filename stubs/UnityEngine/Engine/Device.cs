@@ -30,26 +30,43 @@ namespace UnityEngine
 	}
 
 	// What the device stand-in sets between frames becomes the state of the next frame; GetXDown/Up
-	// compare a frame's state with the frame before it (frames counted by Time.frameCount).
+	// compare a frame's state with the frame before it (frames counted by Time.frameCount). Queued
+	// touches are a finger's frames (press, hold, move, lift): each frame takes the next. As on a phone,
+	// the first touch is also the mouse: button 0 held until its Ended frame, mousePosition its position.
 	public static class Input
 	{
 		private static readonly HashSet<string> s_pendingHeld = new HashSet<string>();
 		private static HashSet<string> s_held = new HashSet<string>();
 		private static HashSet<string> s_prevHeld = new HashSet<string>();
-		private static Touch[] s_pendingTouches = new Touch[0];
+		private static Touch[] s_pendingTouches;
+		private static readonly Queue<Touch[]> s_queuedTouches = new Queue<Touch[]>();
 		private static Touch[] s_touches = new Touch[0];
 		private static int s_frame = -1;
 
-		private static void Roll()
+		// Called by the player loop at the start of each frame, and by the readers.
+		internal static void Roll()
 		{
 			int frame = Time.frameCount;
 			if (frame == s_frame) return;
 			// a frame that nobody looked at held the pending state too
 			s_prevHeld = frame == s_frame + 1 ? s_held : new HashSet<string>(s_pendingHeld);
 			s_held = new HashSet<string>(s_pendingHeld);
-			s_touches = s_pendingTouches;
-			s_pendingTouches = new Touch[0];
+			s_touches = s_pendingTouches ?? (s_queuedTouches.Count > 0 ? s_queuedTouches.Dequeue() : new Touch[0]);
+			s_pendingTouches = null;
+			if (s_touches.Length > 0)
+			{
+				mousePosition = s_touches[0].position;
+				if (s_touches[0].phase != TouchPhase.Ended && s_touches[0].phase != TouchPhase.Canceled) s_held.Add("mouse0");
+			}
 			s_frame = frame;
+		}
+
+		// The player loop starts again (tests): no touch goes on into it.
+		internal static void Reset()
+		{
+			s_pendingTouches = null;
+			s_queuedTouches.Clear();
+			s_frame = -1;
 		}
 
 		private static bool Held(string name) { Roll(); return s_held.Contains(name); }
@@ -62,6 +79,9 @@ namespace UnityEngine
 		public static void SetButton(string buttonName, bool held) { Set("button" + buttonName, held); }
 		// the touches of the next frame only
 		public static void SetTouches(params Touch[] touches) { s_pendingTouches = touches ?? new Touch[0]; }
+		// the touches of the frames after those already queued, one set a frame
+		public static void QueueTouches(params Touch[][] frames) { foreach (var f in frames) s_queuedTouches.Enqueue(f ?? new Touch[0]); }
+		public static int queuedTouchFrames => s_queuedTouches.Count;
 
 		private static void Set(string name, bool held)
 		{
@@ -101,17 +121,32 @@ namespace UnityEngine
 		Default = 0,
 	}
 
-	// Typed text reaches it through the device stand-in (text, done).
+	// Typed text reaches the keyboard last opened through the device stand-in (Type): the text shows while
+	// the keyboard is up for a frame, then the keyboard is done and goes (active false), as a phone's returns it.
 	public class TouchScreenKeyboard
 	{
+		private static TouchScreenKeyboard s_last;
+		private bool m_active, m_done;
+		private int m_doneFrame = int.MaxValue;
+
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "")
 		{
-			return new TouchScreenKeyboard { text = text, active = true };
+			return s_last = new TouchScreenKeyboard { text = text, active = true };
+		}
+
+		// --- set by the device stand-in: false when no keyboard is up ---
+		public static bool Type(string text)
+		{
+			var k = s_last;
+			if (k == null || !k.active) return false;
+			k.text = text;
+			k.m_doneFrame = Time.frameCount + 2;
+			return true;
 		}
 
 		public string text { get; set; }
-		public bool active { get; set; }
-		public bool done { get; set; }
+		public bool active { get { return m_active && !done; } set { m_active = value; } }
+		public bool done { get { return m_done || Time.frameCount >= m_doneFrame; } set { m_done = value; } }
 		public bool wasCanceled { get; set; }
 	}
 }
