@@ -41,12 +41,14 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => Tabs().Contains("Power Station")));
 				Tap(player, Content + "/BuildingTab#2/animation/BuildingTab(Clone)/SelectButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("GameUI/ConstructButtons/Attept") != null));
-				// the field three cells on from the road: the power station moves there
-				var road = player.server.users.All().Single().buildings.Single();
-				TapField(player, Convert.ToInt32(road["x"]) + 3, Convert.ToInt32(road["y"]) + 3);
+				// a touch on a free field (the area's edge line marks its cell 23,20) takes the power station off the road
+				Tap(player, "GridFacade/root/LINE_EFFECT(Clone)#16");
+				player.RunUntil(() => false, 0.5);
 				Tap(player, "GameUI/ConstructButtons/Attept");
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Building_create")) == 2));
-				Assert.Equal(new[] { 1, 5 }, player.server.users.All().Single().buildings.Select(b => Convert.ToInt32(b["buildingId"])).OrderBy(x => x));
+				var built = player.server.users.All().Single().buildings;
+				Assert.Equal(new[] { 1, 5 }, built.Select(b => Convert.ToInt32(b["buildingId"])));
+				Assert.Equal(new[] { 23, 20 }, new[] { Convert.ToInt32(built[1]["x"]), Convert.ToInt32(built[1]["y"]) });
 			}
 		}
 
@@ -165,7 +167,7 @@ namespace President.Tests
 
 		static string Text(string path)
 		{
-			var go = Find(path);
+			var go = UnityPlayer.Program.Find(path);
 			return go != null ? go.GetComponent<tk2dTextMesh>().text : null;
 		}
 
@@ -182,50 +184,18 @@ namespace President.Tests
 			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 		}
 
-		// temporary: the keyboard's text and the screen press, until the player takes them
+		// The open keyboard gets the text, once a keyboard is open (its coroutine opens it on the next frames).
 		static void Type(InProcessPlayer player, string text)
 		{
-			var field = typeof(Keyboard).GetField("m_key", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-			TouchScreenKeyboard key = null;
-			Assert.True(player.RunUntil(() => (key = UnityEngine.Object.FindObjectsOfType<Keyboard>().Select(k => (TouchScreenKeyboard)field.GetValue(k)).FirstOrDefault(k => k != null)) != null));
-			key.text = text;
-			key.done = true;
-			Assert.True(player.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Keyboard>().All(k => field.GetValue(k) == null)));
+			Assert.True(player.RunUntil(() => TouchScreenKeyboard.Type(text)), "no keyboard for " + text);
+			player.RunUntil(() => false, 0.2);
 		}
 
-		static void TapField(InProcessPlayer player, int x, int y)
-		{
-			var screen = President.Grid.GridCamera.Instance.WorldToScreen(President.Grid.GridFacade.GridToWorld(new Vector3(x, y, 0)));
-			Input.SetTouches(new UnityEngine.Touch { position = screen, phase = TouchPhase.Began });
-			PlayerLoop.Frame();
-			Input.SetTouches(new UnityEngine.Touch { position = screen, phase = TouchPhase.Ended });
-			PlayerLoop.Frame();
-			player.RunUntil(() => false, 0.3);
-		}
-
+		// The press where a state waits on the mouse, and the frames its touch takes.
 		static void Press(InProcessPlayer player)
 		{
-			Input.SetMouseButton(0, true);
+			UnityPlayer.Program.Press();
 			player.RunUntil(() => false, 0.2);
-			Input.SetMouseButton(0, false);
-		}
-
-		static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
-
-		static GameObject Find(string path)
-		{
-			if (!path.Contains("#")) return GameObject.Find(path);
-			var segs = path.Split('/');
-			var cur = GameObject.Find(segs[0]);
-			foreach (var seg in segs.Skip(1))
-			{
-				if (cur == null) return null;
-				var parts = seg.Split('#');
-				var n = parts.Length > 1 ? int.Parse(parts[1]) : 1;
-				var parent = cur.transform;
-				cur = Enumerable.Range(0, parent.childCount).Select(k => parent.GetChild(k)).Where(t => t.name == parts[0] && t.gameObject.activeInHierarchy).Skip(n - 1).Select(t => t.gameObject).FirstOrDefault();
-			}
-			return cur;
 		}
 
 		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
@@ -233,15 +203,11 @@ namespace President.Tests
 		{
 			Assert.True(player.RunUntil(() =>
 			{
-				var go = Find(path);
+				var go = UnityPlayer.Program.Find(path);
 				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
 				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
 			}), "no " + path + " in state " + player.state);
-			if (!path.Contains("#")) { UnityPlayer.Program.Tap(path); return; }
-			var target = Find(path);
-			for (var t = target.transform; t != null; t = t.parent) t.name = t.name + "~";
-			UnityPlayer.Program.Tap(Path(target.transform));
-			for (var t = target.transform; t != null; t = t.parent) t.name = t.name.TrimEnd('~');
+			UnityPlayer.Program.Tap(path);
 		}
 	}
 }
