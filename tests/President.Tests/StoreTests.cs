@@ -53,7 +53,8 @@ namespace President.Tests
 		}
 
 		// With no gold the roulette shows the insufficient panel (its OK leads to the exchange); with the login bonus's gold it draws one of its
-		// buildings (charged on the server), the result closes back to the shop and the building is in storage.
+		// buildings (charged on the server), the result closes back to the shop and the building is in storage; the
+		// reset refills the roulette.
 		[Fact]
 		public void RouletteDrawsABuildingIntoStorageOnceTheGoldSuffices()
 		{
@@ -91,6 +92,11 @@ namespace President.Tests
 				Assert.Equal(0, Session.current.self.gold);
 				Assert.Equal(0, player.server.users.All().Single().gold);
 				Assert.True(player.RunUntil(() => Text("PanelManager/BuildPanel/Gacha/gachaResetText") == "2/3"));
+				// the reset puts the drawn ball back
+				Tap(player, "PanelManager/BuildPanel/Gacha/ResetButton");
+				Tap(player, "PanelManager/GeneralConfirmPanel/Window/OkButton");
+				Assert.True(player.RunUntil(() => Text("PanelManager/BuildPanel/Gacha/gachaResetText") == "3/3"));
+				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/box-gacha/reset -> 200"));
 			}
 		}
 
