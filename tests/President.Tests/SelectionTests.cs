@@ -35,13 +35,9 @@ namespace President.Tests
 				Tap(player, House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton");
 				Assert.True(player.RunUntil(() => GameObject.Find(House + "/Collider") != null && GridFacade.Instance.buildings.Single().buildingModel.completed));
 
-				// a finger down and up where the grid camera shows the house
-				var screen = GridCamera.Instance.camera.WorldToScreenPoint(GameObject.Find(House + "/Collider").GetComponent<Collider>().bounds.center);
-				Input.SetTouches(new UnityEngine.Touch { position = screen, phase = TouchPhase.Began });
-				PlayerLoop.Frame();
-				Input.SetTouches(new UnityEngine.Touch { position = screen, phase = TouchPhase.Ended });
-				PlayerLoop.Frame();
-
+				// the device's tap on the house: a finger down and up where the grid camera shows it
+				Tap(player, House);
+				Assert.True(player.RunUntil(() => GridInput.Instance.selectedBuilding != null, 10));
 				Assert.Equal(House, Path(GridInput.Instance.selectedBuilding.transform));
 				// its own finished house: level it up (payable), move it, store it
 				var buttons = new[] { "LevelUp2", "Move", "Storage" };
