@@ -11,7 +11,7 @@ namespace President.Tests
 	// tabs), the roulette (its gold check, the draw, the result back to the shop) and the gold exchange, whose
 	// purchase asks the birthday and the parental password and ends in the server's refusal (billing stays unpaid).
 	[Collection("Player")]
-	public class StoreTests
+	public class StoreTests : IDisposable
 	{
 		const string Menu = "PanelManager/BuildPanel/Menu/m_content/StoreMenuItem(Clone)";
 		const string Content = "PanelManager/BuildPanel/BuildingContext/BuildingList/Content";
@@ -161,6 +161,17 @@ namespace President.Tests
 				Assert.False(Session.current.user.birth.canPurchase);
 				Assert.Null(GameObject.Find("PanelManager/ParentSecurityCheckPanel"));
 				Assert.DoesNotContain(player.serverLog, l => l.Contains("/gold/canpurchase"));
+			}
+		}
+
+		// The shop keeps its last category in statics (PanelBuild.s_menuIndex, s_scroll): a new start of the app has
+		// them at the first category, as the next player here must.
+		public void Dispose()
+		{
+			foreach (var name in new[] { "s_menuIndex", "s_scroll" })
+			{
+				var field = typeof(PanelBuild).GetField(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+				field.SetValue(null, Convert.ChangeType(0, field.FieldType));
 			}
 		}
 
