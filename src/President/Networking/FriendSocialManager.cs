@@ -46,13 +46,15 @@ namespace President.Networking
 
 		/// <summary>
 		/// Creates the visitor of the model: the player's own one becomes the session's myVisitor,
-		/// any other joins the session's visitors. onCreate runs at once; the states wait for the
-		/// visitor's model to load.
+		/// any other joins the session's visitors. onCreate runs once its model is loaded.
 		/// </summary>
 		public void CreateVisitor(VisitorModel model, Action<Visitor> onCreate)
 		{
 			var passportDef = Def<VisitorPassportDef>.Get(model.passportId);
-			var visitor = Visitor.Create(model.filePath, model.clothTexPath, passportDef.skinColors[model.skinVariationNum].color);
+			var visitor = Visitor.Create(model.filePath, model.clothTexPath, passportDef.skinColors[model.skinVariationNum].color, (v, holder, hasError) => {
+				if (!hasError)
+					onCreate(v);
+			});
 			visitor.model = model;
 
 			var session = Session.current;
@@ -64,8 +66,6 @@ namespace President.Networking
 			{
 				session.visitors.Add(visitor);
 			}
-
-			onCreate(visitor);
 		}
 
 		/// <summary>

@@ -58,6 +58,8 @@ namespace UnityEngine
 		{
 			var ctor = type.GetConstructor(Members, null, Type.EmptyTypes, null)
 				?? type.GetConstructors(Members).Where(c => c.GetParameters().All(p => p.ParameterType == typeof(int))).OrderBy(c => c.GetParameters().Length).FirstOrDefault();
+			// A material is made from no shader.
+			if (ctor == null && type == typeof(Material)) return new Material((Shader)null);
 			if (ctor == null) return (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 			return (Object)ctor.Invoke(ctor.GetParameters().Select(p => (object)2).ToArray());
 		}
@@ -75,7 +77,8 @@ namespace UnityEngine
 		internal static Object Scriptable(string name, JsonElement desc)
 		{
 			var type = FindType(desc.GetProperty("type").GetString());
-			var obj = (Object)Activator.CreateInstance(type, true);
+			// An engine asset (a texture) is a blank placeholder, as missing art is.
+			var obj = type.Assembly == typeof(Object).Assembly ? Blank(type) : (Object)Activator.CreateInstance(type, true);
 			obj.name = name;
 			if (desc.TryGetProperty("fields", out var fields)) SetMembers(obj, fields, null);
 			FillSerializable(obj, 0);
