@@ -36,6 +36,11 @@ public class PanelFriend : BasicPanel{
     {
         this.RequestBack();
     }
+
+    void OnSearch()
+    {
+        this.OnSearchFriend();
+    }
 }
 
 namespace President.ViewModels

@@ -65,7 +65,7 @@ namespace GameServer
 
         // ------------------------------------------------------------ presents
 
-        /// <summary>/user-friends/send-item: the item becomes a present for the friend.</summary>
+        /// <summary>/user-friends/send-item: the item, taken from the user's items, becomes a present for the friend.</summary>
         ApiResult PresentItem(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -75,6 +75,9 @@ namespace GameServer
                 return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown user " + r.Raw("userId")) };
             if (m_server.master.Record("item", itemId) == null)
                 return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown item " + itemId) };
+            lock (r.user.actions)
+                if (!AddItem(r.user, itemId, -1))
+                    return new ApiResult { response = null, error = Error("NON_CRITICAL", "no item " + itemId + " to send") };
             lock (target.presents)
             {
                 target.presents.Add(Map(

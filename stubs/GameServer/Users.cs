@@ -41,6 +41,8 @@ namespace GameServer
         public Dictionary<string, object> birth;
         public Dictionary<string, object> passport;
         public List<object> attackerItems = new List<object>();
+        /// <summary>The user's items (ItemModel trees: itemId, count).</summary>
+        public List<object> items = new List<object>();
         public string comment = "";
         /// <summary>The users this user follows, and the ones it blocks.</summary>
         public readonly HashSet<int> follows = new HashSet<int>();
@@ -108,6 +110,8 @@ namespace GameServer
                 user.passport = (Dictionary<string, object>)Json.Copy(template["passport"]);
                 if (template.TryGetValue("attackerItems", out var items) && items is List<object> list)
                     user.attackerItems = (List<object>)Json.Copy(list);
+                if (template.TryGetValue("items", out var own) && own is List<object> ownList)
+                    user.items = (List<object>)Json.Copy(ownList);
                 m_users.Add(user);
                 return user;
             }

@@ -242,7 +242,23 @@ public class FriendSelectState : PlayingState
     PanelFriend panel = panels.Show<PanelFriend>("FriendPanel2" , m_listViewModel);
     panel.OnRequestClose += Back;
     panel.OnRequestBack += Back;
+    panel.OnSearchFriend += ShowInputInviteCodePanel;
     m_basePanel = panel;
+  }
+
+  /// <summary>
+  /// The invite code is typed into a list view model of its own, which shows the users found;
+  /// leaving it builds the friend list again with what was changed there.
+  /// </summary>
+  private void ShowInputInviteCodePanel()
+  {
+    var model = new FriendListViewModel(manager.settingModel);
+    model.OnAsyncOperation += AsyncOperation;
+    model.OnIncompatibleVersion += OnIncompatibleVersion;
+    PanelInputInviteCode panel = panels.Show<PanelInputInviteCode>("InputInviteCodePanel", model);
+    panel.OnSearchFriend += model.Search;
+    panel.OnRequestClose += Forward;
+    panel.OnRequestBack += Forward;
   }
 
   private void AsyncOperation(YieldInstruction action)
