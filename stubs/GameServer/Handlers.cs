@@ -228,7 +228,8 @@ namespace GameServer
                 "birth", Json.Copy(u.birth),
                 "rating", Map("id", u.ratingId, "point", u.ratingPoint),
                 "passport", Json.Copy(u.passport),
-                "attackerItems", Json.Copy(u.attackerItems));
+                "attackerItems", Json.Copy(u.attackerItems),
+                "items", Json.Copy(u.items));
             return user;
         }
 
@@ -289,8 +290,9 @@ namespace GameServer
         }
 
         /// <summary>Takes one present (or all) out of the box: gold and battle points are the server's to
-        /// keep (the reply's currentGold gives the client its gold); coins, items and buildings are
-        /// recorded only (the client keeps those). The AcceptModel: how many were taken, what is left.</summary>
+        /// keep (the reply's currentGold gives the client its gold), items go to the user's items; coins and
+        /// buildings are recorded only (the client keeps those). The AcceptModel: how many were taken, what
+        /// is left, and the user with its items.</summary>
         ApiResult Accept(ApiRequest r, int? id)
         {
             var user = r.user;
@@ -307,17 +309,31 @@ namespace GameServer
                     {
                         case "GOLD": user.gold += amount; break;
                         case "POINT": user.point += amount; break;
+                        case "ITEM": AddItem(user, Convert.ToInt32(Users.Str(item, "value", "0").Split(',')[0]), amount); break;
                     }
                     user.presents.Remove(p);
                 }
                 var result = new ApiResult
                 {
-                    response = Map("acceptCount", taken.Count, "notice", user.presents.Count, "gifts", user.presents.Select(Json.Copy).ToList()),
+                    response = Map("acceptCount", taken.Count, "notice", user.presents.Count, "gifts", user.presents.Select(Json.Copy).ToList(), "user", UserTree(user)),
                     note = taken.Count + " present(s) taken, " + user.presents.Count + " left",
                 };
                 result.currentGold = user.gold;
                 return result;
             }
+        }
+
+        /// <summary>Adds count (or takes, when negative) of the item to the user's items; false when the
+        /// user holds too few to take.</summary>
+        static bool AddItem(User user, int itemId, int count)
+        {
+            var held = user.items.OfType<Dictionary<string, object>>().FirstOrDefault(x => Users.Int(x, "itemId", 0) == itemId);
+            var now = (held == null ? 0 : Users.Int(held, "count", 0)) + count;
+            if (now < 0) return false;
+            if (held == null) user.items.Add(held = Map("itemId", itemId));
+            held["count"] = now;
+            if (now == 0) user.items.Remove(held);
+            return true;
         }
 
         // ------------------------------------------------------------ in the city

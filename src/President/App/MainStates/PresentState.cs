@@ -133,10 +133,16 @@ namespace President.App.MainStates
 		/// <summary>
 		/// After an accept: the accepted present leaves the list (after accept-all the list is
 		/// fetched again), and the player's present count becomes what the server still holds.
-		/// The accepted items themselves reach the user through the reply's actions.
+		/// The accepted items reach the user's items from the reply's user.
 		/// </summary>
 		private void UpdateUser(AcceptModel model, bool all = false)
 		{
+			if (model.user != null)
+			{
+				currentUser.defaultItems = model.user.defaultItems;
+				currentUser.UpdateItems();
+			}
+
 			if (all)
 			{
 				InitViewModel();
