@@ -30,6 +30,7 @@ namespace GameServer
             m_routes["/users/set-comment"] = SetComment;
             m_routes["/social-plays/bind"] = PrepareSocial;
             m_routes["/social-plays/execute"] = ExecuteInRoom;
+            m_routes["/social-plays/request"] = ReloadRoomActions;
 
             m_server.sockets.OnJoin += m =>
             {
@@ -279,6 +280,14 @@ namespace GameServer
             var setting = m_server.sockets.Setting(r.user, room);
             setting["visitors"] = Visitors(room, r.user);
             return new ApiResult { response = setting, note = room };
+        }
+
+        /// <summary>/social-plays/request (a socket's reconnect): the room's actions went out to its socket as
+        /// they came, so there are none to send again.</summary>
+        ApiResult ReloadRoomActions(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            return new ApiResult { note = "from version " + r.Raw("version") + ": none kept to resend" };
         }
 
         /// <summary>/social-plays/execute (and the attack's and the multiplay's): records the actions and

@@ -308,7 +308,7 @@ namespace President.App
 				me.OnIncompatibleAction += HandleIncompatibleAction;
 			}
 
-			GameUI.Instance.Setup(new GameViewModel(s, m.user, isMulti: true, isRival: login2 != null));
+			GameUI.Instance.Setup(new GameViewModel(s, m.user, isFriend: true, isRival: login2 != null));
 
 			yield return 0;
 			

@@ -6,6 +6,7 @@ namespace President.Models
     [PresidentAction(ActionType.Social_sendMessage)]
     [FriendSocialActionAttibute(false)]
     [MultiPlayAction(true)]
+    [NotNeedSenderObject]
     public class SocialSendMessageAction : PresidentAction
     {
         [SerializableField("ownerUserId", "街の所有者ID")]

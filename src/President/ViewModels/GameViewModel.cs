@@ -198,7 +198,7 @@ namespace President.ViewModels
 
         public int goodCount
         {
-            get { return m_user.good; }
+            get { return m_session.self.good; }
         }
 
         public bool isFollowed
@@ -1040,14 +1040,14 @@ namespace President.ViewModels
 
         protected void OnGood()
         {
-            Singleton<HttpManager>.I.Good(m_user.id, m => OnSetGood(m));
+            Singleton<HttpManager>.I.Good(m_session.self.id, m => OnSetGood(m));
         }
 
         private void OnSetGood(UpdateModel m)
         {
-            // Raises the local count by one once the server call completes, without reading a
-            // total from the response.
-            m_user.good += 1;
+            // Raises the city owner's count by one once the server call completes, without
+            // reading a total from the response.
+            m_session.self.good += 1;
             SetDirty();
         }
 
