@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using President.App.MainStates;
+using President.Models;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// The friends' jobs as two players do them on one server: the friend (a player process, started first) and a
+	// new user (the in-process player) who sets its passport, finds the friend by its invite code, follows,
+	// unfollows, blocks and unblocks it, sends it a gift, visits its city, gives a good and chats; the friend
+	// sees the message in its city and accepts the gift into its items.
+	[Collection("Player")]
+	public class SocialTests
+	{
+		const string Row = "PanelManager/InputInviteCodePanel/Searched/Target/User(Clone)/";
+
+		[Fact]
+		public void NewUserFindsTheFriendGivesItAGiftVisitsAndChatsAndTheFriendAcceptsTheGift()
+		{
+			using (var player = new InProcessPlayer())
+			using (var friendPlayer = new PlayerProcess(player.server.port))
+			{
+				Assert.True(player.RunUntil(() => friendPlayer.Saw("state: President.App.MainStates.TitleState"), 120), friendPlayer.Tail());
+				friendPlayer.Send("wait 200", "tap PanelManager/TitlePanel/Title/StartButton", "wait 100", "tap PanelManager/TitlePanel/SkipButton", "wait 200",
+					"tap PanelManager/SelectCompanyWindowPanel/BillButton", "wait 50", "tap PanelManager/SelectCompanyWindowPanel/OkButton");
+				Assert.True(player.RunUntil(() => friendPlayer.Saw("state: President.App.MainStates.LoginBonusState"), 180), friendPlayer.Tail());
+				friendPlayer.Send("wait 300", "tap PanelManager/LoginBonusPanel/CloseButton");
+				Assert.True(player.RunUntil(() => friendPlayer.Saw("state: President.App.MainStates.InGameState"), 120), friendPlayer.Tail());
+				var friend = player.server.users.All().Single();
+
+				ToTheCity(player);
+				var self = player.server.users.All().Single(u => u != friend);
+
+				// the passport: the manual, an avatar, its confirmation
+				Tap(player, "GameUI/FriendButton");
+				Tap(player, "PanelManager/SelectDestinationPanel/MyCompanyButton");
+				Tap(player, "PanelManager/PassportManualPanel/CloseButton");
+				Tap(player, "PanelManager/VisitorSettingPanel/NextButton");
+				Tap(player, "PanelManager/VisitorConfirmPanel/OkButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/FriendPanel2") != null, 60), "state: " + player.state);
+				Assert.True((bool)self.passport["isSetPassport"]);
+
+				// a wrong invite code finds none, the friend's finds it
+				Tap(player, "PanelManager/FriendPanel2/SearchButton");
+				Search(player, "0000000099");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("code 0000000099: 0 found"))));
+				Assert.Null(GameObject.Find(Row + "FollowButton"));
+				Search(player, friend.id.ToString("D10"));
+
+				Tap(player, Row + "FollowButton");
+				Assert.True(player.RunUntil(() => self.follows.Contains(friend.id)));
+				Tap(player, Row + "UnfollowButton");
+				Assert.True(player.RunUntil(() => !self.follows.Contains(friend.id)));
+				Tap(player, Row + "BlockButton");
+				Tap(player, "PanelManager/GeneralConfirmPanel/Window/OkButton");
+				Assert.True(player.RunUntil(() => self.blocks.Contains(friend.id)));
+				Search(player, friend.id.ToString("D10"));
+				Tap(player, Row + "RemoveBlockButton");
+				Assert.True(player.RunUntil(() => !self.blocks.Contains(friend.id)));
+				Tap(player, "PanelManager/GeneralAlertPanel/Window/OkButton");
+				Search(player, friend.id.ToString("D10"));
+				Tap(player, Row + "FollowButton");
+				Assert.True(player.RunUntil(() => self.follows.Contains(friend.id)));
+
+				// the gift: one of the user's flowers becomes the friend's present
+				Tap(player, Row + "GiftButton");
+				Tap(player, "PanelManager/ProductSelectPanel/Items/Target/Item(Clone)");
+				Assert.True(player.RunUntil(() => friend.presents.Any(p => GameServer.Users.Str((Dictionary<string, object>)p["item"], "value", "") == "1,1")));
+				Assert.True(player.RunUntil(() => Session.current.user.items.GetCount(Def<President.Models.Defs.ItemDef>.Get(1)) == 2));
+				Tap(player, "PanelManager/ProductSelectPanel/CloseButton");
+				Tap(player, "PanelManager/InputInviteCodePanel/CloseButton");
+
+				// the visit: a good for the friend, a chat message that the friend sees
+				Tap(player, "PanelManager/FriendPanel2/Follows/Target/User(Clone)/VisitButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isFriendView, 90), "state: " + player.state);
+				Assert.Equal(friend.id, Session.current.self.id);
+				Tap(player, "GameUI/GoodButton");
+				Assert.True(player.RunUntil(() => friend.goods == 1));
+				// the friend, polling, sees the visitor and joins its city's room
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("socket open: user " + friend.id + " in social:" + friend.id)), 60));
+				Tap(player, "GameUI/FriendMessageLog/InputButton");
+				Tap(player, "GameUI/FriendMessageLog/Templates/0");
+				Assert.True(player.RunUntil(() =>
+				{
+					friendPlayer.Send("dump");
+					return player.RunUntil(() => friendPlayer.Saw("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message  tk2dTextMesh=\"/t0\""), 3);
+				}, 60), friendPlayer.Tail() + "\n" + string.Join("\n", player.serverLog.Where(l => !l.Contains("polling")).TakeLast(15)));
+
+				// the friend accepts its presents: the flower joins its items
+				friendPlayer.Send("tap GameUI/PresentButton", "wait 90", "tap PanelManager/PresentPanel/AcceptAllButton", "wait 90", "tap PanelManager/PresentConfirmPanel/CenterOkButton");
+				Assert.True(player.RunUntil(() => friend.presents.Count == 0 && friend.items.OfType<Dictionary<string, object>>().Any(i => GameServer.Users.Int(i, "itemId", 0) == 1 && GameServer.Users.Int(i, "count", 0) == 4), 60), friendPlayer.Tail());
+				Assert.True(player.RunUntil(() => friendPlayer.Saw("tap: PanelManager/PresentConfirmPanel/CenterOkButton"), 30), friendPlayer.Tail());
+			}
+		}
+
+		static void Search(InProcessPlayer player, string code)
+		{
+			Tap(player, "PanelManager/InputInviteCodePanel/CodeButton");
+			Assert.True(player.RunUntil(() => UnityPlayer.Program.Type(code)), "no keyboard");
+			Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/InputInviteCodePanel/Code").GetComponent<tk2dTextMesh>().text == code));
+			Tap(player, "PanelManager/InputInviteCodePanel/SearchButton");
+			if (code != "0000000099")
+				Assert.True(player.RunUntil(() => GameObject.Find(Row + "FollowButton") != null), "no user found by " + code);
+		}
+
+		static void ToTheCity(InProcessPlayer player)
+		{
+			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+			Tap(player, "PanelManager/TitlePanel/SkipButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			const string close = "PanelManager/LoginBonusPanel/CloseButton";
+			Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
+			UnityPlayer.Program.Tap(close);
+			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+		}
+
+		// A touch once the control shows and its panel takes touches.
+		static void Tap(InProcessPlayer player, string path)
+		{
+			Assert.True(player.RunUntil(() =>
+			{
+				var go = GameObject.Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}), "no " + path + " in state " + player.state);
+			UnityPlayer.Program.Tap(path);
+		}
+
+		// A second player: the player stand-in's program in its own process, with its own home, on the same server.
+		sealed class PlayerProcess : IDisposable
+		{
+			readonly Process m_process;
+			readonly List<string> m_lines = new List<string>();
+			readonly string m_home = Path.Combine(Path.GetTempPath(), "president-tests-" + Guid.NewGuid().ToString("N"));
+
+			public PlayerProcess(int port)
+			{
+				var root = new DirectoryInfo(AppContext.BaseDirectory);
+				while (!File.Exists(Path.Combine(root.FullName, "President.sln"))) root = root.Parent;
+				var dll = Directory.GetFiles(Path.Combine(root.FullName, "stubs", "UnityPlayer", "bin"), "UnityPlayer.dll", SearchOption.AllDirectories).First();
+				var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
+				foreach (var a in new[] { dll, "--server", "127.0.0.1:" + port, "--home", m_home, "--data", Path.Combine(root.FullName, "data") })
+					start.ArgumentList.Add(a);
+				m_process = Process.Start(start);
+				m_process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_lines) m_lines.Add(e.Data); };
+				m_process.BeginOutputReadLine();
+			}
+
+			public void Send(params string[] commands)
+			{
+				foreach (var c in commands) m_process.StandardInput.WriteLine(c);
+				m_process.StandardInput.Flush();
+			}
+
+			public bool Saw(string line)
+			{
+				lock (m_lines) return m_lines.Any(l => l.StartsWith(line));
+			}
+
+			public string Tail()
+			{
+				lock (m_lines) return string.Join("\n", m_lines.Where(l => l.StartsWith("state") || l.StartsWith("tap") || l.Contains("Exception") || l.Contains("FriendMessageLog/Log")).TakeLast(40));
+			}
+
+			public void Dispose()
+			{
+				try { Send("quit"); } catch (IOException) { }
+				if (!m_process.WaitForExit(10000)) m_process.Kill(true);
+				try { Directory.Delete(m_home, true); } catch (IOException) { }
+			}
+		}
+	}
+}
