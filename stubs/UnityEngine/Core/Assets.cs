@@ -10,7 +10,8 @@
 // ([x,y,z] or {"x":..}), colors and plain classes ({"field": value}) are given as JSON; byte[] as base64.
 // In a bundle, {"asset": "<name>"} takes another asset of the same bundle (its prefab, or an engine object given as
 // {"asset": {"type": "Mesh", "fields": {"vertices": [...], "triangles": [...], "bounds": {...}}}}).
-// A scriptable object ("<path>.asset.json", or {"asset": {...}} in a bundle): {"type": "TalkEventConfig", "fields": {...}}.
+// A scriptable object ("<path>.asset.json", or {"asset": {...}} in a bundle): {"type": "TalkEventConfig", "fields": {...}};
+// an engine type there ({"type": "UnityEngine.Texture2D"}) is a blank one, as missing art is.
 // A text asset: a raw file "<path>.txt" (.json, .bytes, .xml, .csv...), or {"text": "..."} / {"base64": "..."} in a bundle.
 using System;
 using System.Collections;
