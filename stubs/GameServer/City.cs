@@ -140,9 +140,20 @@ namespace GameServer
             return new ApiResult { response = Map("success", ok ? 1 : 0, "reason", ok ? "" : "wrong password") };
         }
 
+        /// <summary>/user-share/default: a share posted; the first of the day gives the reward (to the
+        /// present box); the answer is the next share's reward.</summary>
         ApiResult ShareScreenShot(ApiRequest r)
         {
-            return new ApiResult { response = Map("shareReward", Map("reward", new List<object>(), "canReceive", false, "lastSwitchDate", r.Raw("lastSwitchDate") as string ?? "")) };
+            if (r.user == null) return NoUser();
+            var rewarded = r.user.lastShareDay != DateTime.UtcNow.Date;
+            lock (r.user.actions)
+            {
+                if (rewarded)
+                    foreach (var reward in ((List<object>)ShareReward(r.user)["reward"]).OfType<Dictionary<string, object>>())
+                        AddPresent(r.user, "Screenshot share", reward);
+                r.user.lastShareDay = DateTime.UtcNow.Date;
+            }
+            return new ApiResult { response = Map("shareReward", ShareReward(r.user)), note = rewarded ? "shared: reward to the present box" : "shared: reward already taken today" };
         }
 
         ApiResult CityLog(ApiRequest r)
@@ -153,10 +164,13 @@ namespace GameServer
         // ------------------------------------------------------------ ranking
 
         /// <summary>/ranking/list: the users (all, the company's, or the user and its follows) by the
-        /// development points their actions reported; the week ends next Monday.</summary>
+        /// development points their actions reported this week (or last week, for lastWeek); the week
+        /// ends next Monday.</summary>
         ApiResult RankingList(ApiRequest r)
         {
             if (r.user == null) return NoUser();
+            CloseWeek();
+            var lastWeek = IntParam(r, "lastWeek") == 1;
             var users = m_server.users.All();
             switch (IntParam(r, "type"))
             {
@@ -164,23 +178,24 @@ namespace GameServer
                 case 3: users = users.Where(u => u == r.user || r.user.follows.Contains(u.id)).ToList(); break;
             }
             var page = IntParam(r, "page");
-            var ranked = page > 1 ? new List<User>() : users.OrderByDescending(u => u.developmentPoint).ToList();
-            var today = DateTime.UtcNow.Date;
-            var days = ((int)DayOfWeek.Monday - (int)today.DayOfWeek + 7) % 7;
-            var endAt = today.AddDays(days == 0 ? 7 : days);
+            var ranked = page > 1 ? new List<User>() : users.OrderByDescending(u => WeekPoint(u, lastWeek)).ToList();
             return new ApiResult
             {
                 response = Map(
-                    "userRankingList", ranked.Select((u, i) => (object)Map("rank", i + 1, "point", u.developmentPoint, "user", Relation(u, r.user))).ToList(),
-                    "endAt", Wire.UnixTime(endAt),
+                    "userRankingList", ranked.Select((u, i) => (object)Map("rank", i + 1, "point", WeekPoint(u, lastWeek), "user", Relation(u, r.user))).ToList(),
+                    "endAt", Wire.UnixTime(weekEndAt),
                     "banner", Map("path", "")),
-                note = ranked.Count + " ranked",
+                note = ranked.Count + " ranked" + (lastWeek ? " (last week)" : ""),
             };
         }
 
+        /// <summary>/ranking/reward: the reward bands of data/ranking-rewards.json.</summary>
         ApiResult RankingReward(ApiRequest r)
         {
-            return new ApiResult { response = Map("individualRewards", new List<object>(), "winTeamRewards", new List<object>(), "loseTeamRewards", new List<object>()) };
+            return new ApiResult { response = Map(
+                "individualRewards", Json.Copy(m_rankingRewards.TryGetValue("individualRewards", out var i) ? i : new List<object>()),
+                "winTeamRewards", Json.Copy(m_rankingRewards.TryGetValue("winTeamRewards", out var w) ? w : new List<object>()),
+                "loseTeamRewards", Json.Copy(m_rankingRewards.TryGetValue("loseTeamRewards", out var l) ? l : new List<object>())) };
         }
     }
 }

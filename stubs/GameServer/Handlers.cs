@@ -86,6 +86,7 @@ namespace GameServer
             AddFriendRoutes();
             AddBattleRoutes();
             AddCityRoutes();
+            AddRankingRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -174,6 +175,9 @@ namespace GameServer
             login["locks"] = new List<object>();
             login["newsId"] = 0;
             login["totalPlayDayCount"] = u.loginCount;
+            login["loginEvents"] = LoginEvents(u);
+            login["shareReward"] = ShareReward(u);
+            login["finishedCaptures"] = BookPageIds();
             return login;
         }
 
@@ -380,6 +384,7 @@ namespace GameServer
                     var mission = field == null ? null : r.user.missions.FirstOrDefault(m => Users.Str(m, "hash", "") == Users.Str(action, "hash", null));
                     if (mission != null) mission[field] = Now;
                     r.user.developmentPoint += Users.Int(action, "diffDevelopmentPoint", 0);
+                    CountCapture(r.user, action);
                 }
             }
             var status = list != null && list.TryGetValue("status", out var s) ? s as Dictionary<string, object> : null;

@@ -62,6 +62,17 @@ namespace GameServer
         /// <summary>The days the user has had a login bonus, and the last of them.</summary>
         public int bonusDays;
         public DateTime lastBonusDay;
+        /// <summary>The week's ranking: the development points the week began with, the points of the
+        /// last week that ended, and whether its result waits to be shown (a login event).</summary>
+        public int weekStartPoint;
+        public int lastWeekPoint;
+        public bool weekResultPending;
+        /// <summary>The book's captures (mob id to count, from the mob rewards the client reports) and
+        /// the rewards taken from each target (target id to count).</summary>
+        public readonly Dictionary<int, int> captures = new Dictionary<int, int>();
+        public readonly Dictionary<int, int> captureRewards = new Dictionary<int, int>();
+        /// <summary>The day the user last shared a screenshot for a reward.</summary>
+        public DateTime lastShareDay;
     }
 
     public class Users

@@ -88,6 +88,12 @@ namespace President.App
 			
 			ResumeSNS();
 
+			// The login's events (the attack log, the week's ranking) wait in the queue until the city shows them.
+			foreach (var loginEvent in login.events)
+			{
+				login.user.Emit(UserModel.EventType.REQUEST_SHOW_LOGIN_EVENT, (int)loginEvent);
+			}
+
 			yield return 0;
 
 			Singleton<LocalNotificationManager>.Instance.SetSetting(login.setting.enablePush, login.setting.enablePushPvp);
