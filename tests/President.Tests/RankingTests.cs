@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using President.App.MainStates;
+using President.Models;
+using President.Models.Defs;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// From the city's HUD: the ranking (its tabs, its next page, last week's list, the reward banner), the week's
+	// result at the login after the week ended, the picture book and a captured target's reward, the screenshot share.
+	[Collection("Player")]
+	public class RankingTests
+	{
+		// A rival of the other company with 50 points ranks first; each tab asks its own list; a scroll to the end
+		// asks the next page, which is empty and ends the list, so a second scroll asks nothing.
+		[Fact]
+		public void RankingListsTheUsersByTheirPointsWithItsTabsPagesAndRewards()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				ProcessStartsAgain();
+				var rival = player.server.users.Create("rival-device", 1, Template());
+				rival.developmentPoint = 50;
+				ToTheCity(player);
+
+				Tap(player, "GameUI/RankingButton");
+				Assert.True(player.RunUntil(() => player.state is PlayerRankingState && Rows("PlayerRankingPanel", "Name").Length == 2));
+				Assert.Equal(new[] { "Rival1", "Mayor2" }, Rows("PlayerRankingPanel", "Name"));
+				Assert.Equal(new[] { "1st", "2nd" }, Rows("PlayerRankingPanel", "Order"));
+				Assert.Equal(new[] { "50", "0" }, Rows("PlayerRankingPanel", "Point"));
+
+				ScrollToTheEnd(player, "PanelManager/PlayerRankingPanel/List");
+				Assert.True(player.RunUntil(() => RankingLists(player).Length == 2));
+				Assert.EndsWith("0 ranked", RankingLists(player)[1]);
+				ScrollToTheEnd(player, "PanelManager/PlayerRankingPanel/List");
+				player.RunUntil(() => false, 1);
+				Assert.Equal(2, RankingLists(player).Length);
+
+				Tap(player, "PanelManager/PlayerRankingPanel/MyCompanyTab");
+				Assert.True(player.RunUntil(() => Rows("PlayerRankingPanel", "Name").SequenceEqual(new[] { "Mayor2" })));
+				Tap(player, "PanelManager/PlayerRankingPanel/EnemyCompanyTab");
+				Assert.True(player.RunUntil(() => Rows("PlayerRankingPanel", "Name").SequenceEqual(new[] { "Rival1" })));
+				Tap(player, "PanelManager/PlayerRankingPanel/AllTab");
+				Assert.True(player.RunUntil(() => RankingLists(player).Length == 5 && Rows("PlayerRankingPanel", "Name").Length == 2));
+				Tap(player, "PanelManager/PlayerRankingPanel/ChangeRankingButton");
+				Assert.True(player.RunUntil(() => RankingLists(player).Last().EndsWith("(last week)")));
+
+				Tap(player, "PanelManager/PlayerRankingPanel/BannerButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/RankingRewardPanel/Rewards/Target") != null
+					&& Rows("RankingRewardPanel", "Coin", "Rewards").Length == 3));
+				Assert.Equal(new[] { "", "1st", "2nd-10th" }, Rows("RankingRewardPanel", "Rank", "Rewards"));
+				Tap(player, "PanelManager/RankingRewardPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState));
+			}
+		}
+
+		// Once the week has ended, the next login's event opens the week's result (rank, points, each company's
+		// points); its reward waits in the present box, and OK opens last week's list.
+		[Fact]
+		public void WeeksResultOpensAtTheLoginAfterTheWeekEnded()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				ProcessStartsAgain();
+				ToTheCity(player);
+				var me = player.server.users.All().Single();
+				me.developmentPoint = 30;
+				player.server.handlers.weekEndAt = DateTime.UtcNow.AddSeconds(-1);
+
+				player.main.Reboot();
+				Assert.True(player.RunUntil(() => player.state is PeriodicPlayerRankingState && Text("PanelManager/PeriodicPlayerRankingPanel/Individual/Rank") == "1st", 90), "state: " + player.state);
+				Assert.Equal("30", Text("PanelManager/PeriodicPlayerRankingPanel/Individual/Dp"));
+				Assert.Equal("30", Text("PanelManager/PeriodicPlayerRankingPanel/BillDp"));
+				Assert.Equal("0", Text("PanelManager/PeriodicPlayerRankingPanel/ZachDp"));
+				Assert.Contains(me.presents, p => (string)p["description"] == "Ranking, rank 1");
+
+				Tap(player, "PanelManager/PeriodicPlayerRankingPanel/OkButton");
+				Assert.True(player.RunUntil(() => player.state is PlayerRankingState && Rows("PlayerRankingPanel", "Point").SequenceEqual(new[] { "30" })));
+				Assert.EndsWith("(last week)", RankingLists(player).Last());
+				Tap(player, "PanelManager/PlayerRankingPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState));
+			}
+		}
+
+		// A mob reward the client reports counts as a capture; the book shows the captured target, its item window
+		// takes the reward the first goal released (to the present box), and the pages turn.
+		[Fact]
+		public void PictureBookTakesACapturedTargetsRewardAndPages()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				ToTheCity(player);
+				Session.current.user.SocialMobTapNotify(Def<MobDef>.Get(22), new List<Reward>());
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/single-plays/execute ") && l.Contains("Social_mobRewardNotify"))));
+
+				Tap(player, "GameUI/UITabButton/PictureBookButton");
+				Assert.True(player.RunUntil(() => player.state is PictureBookState && Rows("PictureBookPanel", "Name").SequenceEqual(new[] { "Penny" })));
+				Assert.Equal("1", Text("PanelManager/PictureBookPanel/Captured"));
+				Assert.Equal("0", Text("PanelManager/PictureBookPanel/Received"));
+
+				Tap(player, "PanelManager/PictureBookPanel/List/Target/Item(Clone)");
+				Assert.True(player.RunUntil(() => Text("PanelManager/PictureBookItemWindowPanel/Progress") == "1/1"));
+				Tap(player, "PanelManager/PictureBookItemWindowPanel/AcceptButton");
+				Assert.True(player.RunUntil(() => Text("PanelManager/PictureBookItemWindowPanel/Progress") == "1/5"));
+				Assert.Equal("1", Text("PanelManager/PictureBookPanel/Received"));
+				Assert.Contains(player.server.users.All().Single().presents, p => (string)p["description"] == "Picture book: Penny");
+				Tap(player, "PanelManager/PictureBookItemWindowPanel/CloseButton");
+
+				Tap(player, "PanelManager/PictureBookPanel/NextButton");
+				Assert.True(player.RunUntil(() => Rows("PictureBookPanel", "Name").SequenceEqual(new[] { "Penny on holiday" })));
+				Tap(player, "PanelManager/PictureBookPanel/PreviousButton");
+				Assert.True(player.RunUntil(() => Rows("PictureBookPanel", "Name").SequenceEqual(new[] { "Penny" })));
+				Tap(player, "PanelManager/PictureBookPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState));
+			}
+		}
+
+		// The camera opens the share with the day's reward; Twitter's post stops at the check for the app, which
+		// this device lacks. A post the phone made (SHARE_SEND) is reported at the next login: its reward goes to
+		// the present box and the answer holds the next share's reward, which the camera opens again.
+		[Fact]
+		public void CameraOpensTheShareAndAPostedShareIsRewardedAtTheNextLogin()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				ToTheCity(player);
+				Tap(player, "GameUI/CameraButton");
+				Assert.True(player.RunUntil(() => player.state is ShareScreenShotState && Text("PanelManager/ShareScreenShotPanel/PresentCount") == "1"));
+				Assert.Equal(DateTime.UtcNow.Date.ToString("yyyy-MM-dd"), PlayerPrefs.GetString(ShareScreenShotState.SHARE_ID_KEY));
+				Tap(player, "PanelManager/ShareScreenShotPanel/TwitterButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/GeneralAlertPanel/Window/OkButton") != null));
+
+				PlayerPrefs.SetString(ShareScreenShotState.SHARE_SNS_SEND_KEY, "true");
+				player.main.Reboot();
+				Assert.True(player.RunUntil(() => player.state is InGameState && PlayerPrefs.GetString(ShareScreenShotState.SHARE_SNS_SEND_KEY) == "false", 90), "state: " + player.state);
+				Assert.Contains(player.server.users.All().Single().presents, p => (string)p["description"] == "Screenshot share");
+				Assert.False(Session.current.shareScreenShotModel.canReceive);
+
+				Tap(player, "GameUI/CameraButton");
+				Assert.True(player.RunUntil(() => player.state is ShareScreenShotState && Text("PanelManager/ShareScreenShotPanel/PresentCount") == "1"));
+			}
+		}
+
+		// The ranking reaches FacebookController, which stays gone for the rest of the process once an earlier
+		// player in this process was torn down (its static flag, as at the app's shutdown): a new app starts without it.
+		static void ProcessStartsAgain()
+		{
+			typeof(FacebookController).GetField("destroyed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		}
+
+		static string[] RankingLists(InProcessPlayer player)
+		{
+			return player.serverLog.Where(l => l.StartsWith("POST /ajax/ranking/list ")).ToArray();
+		}
+
+		// A drag upward on the list past its end, as the panel hands the touch to its scroller.
+		static void ScrollToTheEnd(InProcessPlayer player, string path)
+		{
+			var scroller = GameObject.Find(path).GetComponent<Scroller>();
+			var begin = new Vector2(100, 100);
+			player.RunUntil(() => false, 0.2);
+			scroller.OnScrollStart(begin);
+			scroller.OnScrolling(begin, new Vector2(100, 400));
+			scroller.OnScrollFinish(begin, new Vector2(100, 400));
+			player.RunUntil(() => false, 0.5);
+		}
+
+		static Dictionary<string, object> Template()
+		{
+			return new Dictionary<string, object> {
+				{ "name", "Rival" }, { "coin", 5000 }, { "areaId", 1 },
+				{ "area", new Dictionary<string, object> { { "fromX", 20 }, { "fromY", 20 }, { "toX", 30 }, { "toY", 30 } } },
+				{ "setting", new Dictionary<string, object> { { "inviteCode", "" }, { "enablePush", false }, { "enablePushPvp", false }, { "enableStopper", false },
+					{ "enableSecurity", false }, { "language", "en" }, { "isAdvancedUser", false }, { "accountType", 0 }, { "enableInAppNotification", false } } },
+				{ "birth", new Dictionary<string, object> { { "isSetBirthday", false }, { "isSetConfirmMessage", false }, { "canPurchase", false },
+					{ "canMessage", false }, { "isOnlyTemplate", true } } },
+				{ "passport", new Dictionary<string, object> { { "isSetPassport", false }, { "passportId", 1 }, { "clothVariationNum", 0 }, { "skinVariationNum", 0 } } } };
+		}
+
+		static void ToTheCity(InProcessPlayer player)
+		{
+			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+			Tap(player, "PanelManager/TitlePanel/SkipButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			const string close = "PanelManager/LoginBonusPanel/CloseButton";
+			Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
+			UnityPlayer.Program.Tap(close);
+			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+		}
+
+		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
+		static void Tap(InProcessPlayer player, string path)
+		{
+			Assert.True(player.RunUntil(() =>
+			{
+				var go = GameObject.Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}), "no " + path + " in state " + player.state);
+			UnityPlayer.Program.Tap(path);
+		}
+
+		static string Text(string path)
+		{
+			var go = GameObject.Find(path);
+			return go != null ? go.GetComponent<tk2dTextMesh>().text : null;
+		}
+
+		// The texts of one field of a panel's list rows.
+		static string[] Rows(string panel, string field, string list = "List")
+		{
+			var target = GameObject.Find("PanelManager/" + panel + "/" + list + "/Target");
+			if (target == null) return new string[0];
+			return Enumerable.Range(0, target.transform.childCount).Select(i => target.transform.GetChild(i))
+				.Where(t => t.gameObject.activeInHierarchy)
+				.Select(t => t.Find(field).GetComponent<tk2dTextMesh>().text).ToArray();
+		}
+	}
+}
