@@ -96,7 +96,7 @@ namespace President.Tests
 				Session.current.user.SocialMobTapNotify(Def<MobDef>.Get(22), new List<Reward>());
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/single-plays/execute ") && l.Contains("Social_mobRewardNotify"))));
 
-				Tap(player, "GameUI/UITabButton/PictureBookButton");
+				Tap(player, "GameUI/PictureButton");
 				Assert.True(player.RunUntil(() => player.state is PictureBookState && Rows("PictureBookPanel", "Name").SequenceEqual(new[] { "Penny" })));
 				Assert.Equal("1", Text("PanelManager/PictureBookPanel/Captured"));
 				Assert.Equal("0", Text("PanelManager/PictureBookPanel/Received"));
