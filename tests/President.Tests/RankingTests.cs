@@ -156,15 +156,11 @@ namespace President.Tests
 			return player.serverLog.Where(l => l.StartsWith("POST /ajax/ranking/list ")).ToArray();
 		}
 
-		// A drag upward on the list past its end, as the panel hands the touch to its scroller.
+		// A drag on the list past its end, once its scroller has started.
 		static void ScrollToTheEnd(InProcessPlayer player, string path)
 		{
-			var scroller = GameObject.Find(path).GetComponent<Scroller>();
-			var begin = new Vector2(100, 100);
 			player.RunUntil(() => false, 0.2);
-			scroller.OnScrollStart(begin);
-			scroller.OnScrolling(begin, new Vector2(100, 400));
-			scroller.OnScrollFinish(begin, new Vector2(100, 400));
+			UnityPlayer.Program.Drag(path, 0.5f);
 			player.RunUntil(() => false, 0.5);
 		}
 
