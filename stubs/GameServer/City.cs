@@ -137,7 +137,7 @@ namespace GameServer
         {
             if (r.user == null) return NoUser();
             var ok = r.user.parentalPassword != null && r.user.parentalPassword == r.Raw("password") as string;
-            return new ApiResult { response = Map("success", ok ? 1 : 0, "reason", ok ? "" : "wrong password") };
+            return new ApiResult { response = Map("success", ok ? 1 : 0, "reason", ok ? "" : "ERR_PASSWORD_NOT_SAME") };
         }
 
         ApiResult ShareScreenShot(ApiRequest r)

@@ -86,6 +86,7 @@ namespace GameServer
             AddFriendRoutes();
             AddBattleRoutes();
             AddCityRoutes();
+            AddAccountRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>

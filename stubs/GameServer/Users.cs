@@ -57,6 +57,9 @@ namespace GameServer
         public int birthYear, birthMonth;
         /// <summary>The parental password, when one is set.</summary>
         public string parentalPassword;
+        /// <summary>The account registered for a transfer (mail, password, secret question), when one is.</summary>
+        public string email, accountPassword, secretAnswer;
+        public int secretQuestionType;
         /// <summary>The region the user's city is served from: this server's one region.</summary>
         public string region { get { return "near"; } }
         /// <summary>The days the user has had a login bonus, and the last of them.</summary>
@@ -122,6 +125,12 @@ namespace GameServer
         public User ById(int id)
         {
             lock (m_lock) return m_users.FirstOrDefault(u => u.id == id);
+        }
+
+        public User ByEmail(string email)
+        {
+            if (string.IsNullOrEmpty(email)) return null;
+            lock (m_lock) return m_users.FirstOrDefault(u => u.email == email);
         }
 
         public User ByDevice(string deviceId)

@@ -41,6 +41,24 @@ namespace President.ViewModels
 			}
 		}
 
+		/// <summary>
+		/// The typed fields go into the registration info as typed.
+		/// </summary>
+		public void OnInputEmail(object mail)
+		{
+			m_info.mail = (string)mail;
+		}
+
+		public void OnInputPassword(object password)
+		{
+			m_info.password = (string)password;
+		}
+
+		public void OnInputPasswordConfirm(object password)
+		{
+			m_info.passwordConfirm = (string)password;
+		}
+
 		protected abstract void UpdateAccount(GoogleAccount account);
 	}
 }

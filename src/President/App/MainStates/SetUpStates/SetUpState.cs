@@ -113,6 +113,7 @@ public class SetUpState : Base, IHasStateHolder
 		Logging.Debug("volume", volume.ToString());
 		prefs.BGMVolume = volume;
 		Singleton<SoundManager>.Instance.SetBGMVolume (volume);
+		m_viewModel.SetDirty ();
 		
 		// Music restarts only on the step up from zero. For example, 0 → 0.3 plays again, but 0.3
 		// → 0.5 only changes the volume.
@@ -131,6 +132,7 @@ public class SetUpState : Base, IHasStateHolder
 	{
 		prefs.SEVolume = volume;
 		Singleton<SoundManager>.Instance.SetSEVolume (volume);
+		m_viewModel.SetDirty ();
 	}
 	
 	void OnReleaseSE ()
