@@ -134,7 +134,7 @@ namespace President.Tests
 				Input(player, login + "PasswordButton", "secret2");
 				Tap(player, login + "OkButton");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/registers/auth-bcity -> 200 no user refused"))));
-				Tap(player, AlertOk);
+				Refused(player, "ERR_ACCOUNT_NOT_FOUND");
 				Input(player, login + "PasswordButton", "secret1");
 				Tap(player, login + "OkButton");
 				Tap(player, AlertOk);
@@ -204,6 +204,7 @@ namespace President.Tests
 		static void Refused(InProcessPlayer player, string message)
 		{
 			Assert.True(player.RunUntil(() => GameObject.Find(AlertOk) != null), "no alert for " + message);
+			Assert.Equal(message, Text("PanelManager/GeneralAlertPanel/Window/Message"));
 			Tap(player, AlertOk);
 		}
 
