@@ -264,6 +264,10 @@ namespace GameServer
             city["self"] = UserTree(owner);
             city["visitors"] = Visitors(SocialRoom(owner.id), null);
             city["isFollowed"] = r.user.follows.Contains(owner.id);
+            if (owner != r.user)
+                lock (owner.notifications)
+                    owner.notifications.Add(Map("type", "VISIT", "userId", r.user.id, "region", r.user.region, "name", r.user.name,
+                        "message", r.user.name + " is visiting your city", "passport", Json.Copy(r.user.passport), "at", Now));
             return new ApiResult { response = city, note = "city of user " + owner.id };
         }
 

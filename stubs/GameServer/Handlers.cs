@@ -340,10 +340,17 @@ namespace GameServer
         {
             var here = r.user == null ? new List<User>() : m_server.sockets.Users(SocialRoom(r.user.id));
             var visitor = here.Count > 0 && !here.Contains(r.user);
+            var notifications = new List<object>();
+            if (r.user != null)
+                lock (r.user.notifications)
+                {
+                    notifications.AddRange(r.user.notifications);
+                    r.user.notifications.Clear();
+                }
             return new ApiResult
             {
-                response = Map("visitor", visitor, "pollingInterval", 10, "events", new List<object>(), "users", new List<object>()),
-                note = visitor ? "visitors: " + string.Join(",", here.Select(u => u.id)) : null,
+                response = Map("visitor", visitor, "pollingInterval", 10, "events", new List<object>(), "users", notifications),
+                note = visitor || notifications.Count > 0 ? "visitors: " + string.Join(",", here.Select(u => u.id)) + ", notifications: " + notifications.Count : null,
             };
         }
 

@@ -60,6 +60,9 @@ namespace GameServer
         /// <summary>The account registered for a transfer (mail, password, secret question), when one is.</summary>
         public string email, accountPassword, secretAnswer;
         public int secretQuestionType;
+        /// <summary>The in-app notifications of friends' actions on the user (InAppNotificationModel trees) that its
+        /// next polling takes.</summary>
+        public readonly List<Dictionary<string, object>> notifications = new List<Dictionary<string, object>>();
         /// <summary>The region the user's city is served from: this server's one region.</summary>
         public string region { get { return "near"; } }
         /// <summary>The days the user has had a login bonus, and the last of them.</summary>

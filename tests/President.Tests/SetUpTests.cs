@@ -172,6 +172,33 @@ namespace President.Tests
 			}
 		}
 
+		// With in-app notifications turned on in the settings, a friend's visit that the server keeps for the
+		// user comes with the next polling and slides in on the HUD's banner.
+		[Fact]
+		public void FriendsVisitReachesTheInAppBannerOnceTurnedOn()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				ToTheSettings(player);
+				Tap(player, SetUp + "PushButton");
+				Tap(player, "PanelManager/PushSettingsPanel/InAppButton");
+				Assert.True(player.RunUntil(() => Text("PanelManager/PushSettingsPanel/InAppButton/Value") == "True"));
+				Tap(player, "PanelManager/PushSettingsPanel/CloseButton");
+				Tap(player, SetUp + "CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState));
+
+				var self = player.server.users.All().Single();
+				var friend = player.server.users.Create("friend-device", 1, new System.Collections.Generic.Dictionary<string, object> { { "setting", self.setting }, { "birth", self.birth }, { "passport", self.passport } });
+				lock (self.notifications)
+					self.notifications.Add(new System.Collections.Generic.Dictionary<string, object> { { "type", "VISIT" }, { "userId", friend.id }, { "region", friend.region }, { "name", friend.name }, { "message", friend.name + " is visiting your city" }, { "passport", self.passport } });
+				const string banner = "GameUI/InAppNotificationController/Notification";
+				Assert.True(player.RunUntil(() => Text(banner + "/Message") == friend.name + " is visiting your city"));
+				Assert.True(player.RunUntil(() => GameObject.Find(banner).transform.localPosition.y < 1f), "the banner stays out");
+				// and out again after its stay
+				Assert.True(player.RunUntil(() => GameObject.Find(banner).transform.localPosition.y > 199f), "the banner stays in");
+			}
+		}
+
 		static void ToTheSettings(InProcessPlayer player)
 		{
 			Assert.True(player.RunUntil(() => player.state is TitleState && !DefManager.isLoading));
