@@ -91,10 +91,10 @@ namespace President.Tests
 				bool? confirmed = null;
 				GameUI.Instance.ShowCheckParentPassword(ok => confirmed = ok);
 				const string check = "PanelManager/ParentSecurityCheckPanel/";
-				Input(player, check + "PasswordButton", "4321");
+				Input(player, check + "PasswordInput", "4321");
 				Tap(player, check + "OkButton");
 				Refused(player, "ERR_GOLD_SAFETY_LOCK_PASSWORD_IS_NOT_VALID");
-				Input(player, check + "PasswordButton", "1234");
+				Input(player, check + "PasswordInput", "1234");
 				Tap(player, check + "OkButton");
 				Assert.True(player.RunUntil(() => confirmed != null));
 				Assert.True(confirmed);
