@@ -250,24 +250,19 @@ namespace President.Tests
 			Type(player, text);
 		}
 
+		// The open keyboard gets the text, as the player's `type` gives it, and returns it.
 		static void Type(InProcessPlayer player, string text)
 		{
-			TouchScreenKeyboard key = null;
-			var field = typeof(Keyboard).GetField("m_key", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-			Assert.True(player.RunUntil(() => (key = UnityEngine.Object.FindObjectsOfType<Keyboard>().Select(k => (TouchScreenKeyboard)field.GetValue(k)).FirstOrDefault(k => k != null)) != null), "no keyboard");
-			key.text = text;
-			key.done = true;
-			player.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Keyboard>().All(k => field.GetValue(k) == null), 5);
+			Assert.True(player.RunUntil(() => UnityPlayer.Program.Type(text)), "no keyboard");
+			PlayerLoop.Run(4);
 		}
 
 		static void Drag(InProcessPlayer player, string path, float x)
 		{
 			Assert.True(player.RunUntil(() => GameObject.Find(path) != null));
-			var slider = GameObject.Find(path).GetComponent<HorizontalSlider>();
-			slider.OnPressed(Vector2.zero);
-			slider.OnMove(Vector2.zero, new Vector2((x - slider.value) * 300f, 0));
-			slider.OnRelease(Vector2.zero);
-			player.RunUntil(() => false, 0.2);
+			PlayerLoop.Run(5);
+			UnityPlayer.Program.Drag(path, x);
+			PlayerLoop.Run(2);
 		}
 
 		static void Tap(InProcessPlayer player, string path)
