@@ -4,7 +4,6 @@ using System.Linq;
 using President.App;
 using President.App.MainStates;
 using President.App.MainStates.SetUpStates;
-using President.Models;
 using UnityEngine;
 using Xunit;
 
@@ -221,8 +220,8 @@ namespace President.Tests
 			PlayerLoop.Reset();
 			// a new process: the Facebook controller that the last one's end destroyed is made anew
 			typeof(FacebookController).GetField("destroyed", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
-			var home = Path.Combine(Path.GetTempPath(), "president-tests-" + Guid.NewGuid().ToString("N"));
-			Application.SetFolders(home, null);
+			// a folder in the test's own home, so the test's end takes it away
+			Application.SetFolders(Path.Combine(Path.GetDirectoryName(Application.persistentDataPath), "new-install"), null);
 			UnityPlayer.Scenes.Register("127.0.0.1:" + player.server.port);
 			Application.LoadLevel("main");
 		}
