@@ -45,7 +45,7 @@ namespace UnityEngine
 
 		internal override void DestroyNow()
 		{
-			if (m_destroyed) return;
+			if (m_destroyed || (m_gameObject != null && m_gameObject.m_destroying)) return;
 			if (this is Transform && m_gameObject != null && !m_gameObject.m_destroyed) { m_gameObject.DestroyNow(); return; }
 			PlayerLoop.Destroying(this);
 			m_destroyed = true;

@@ -153,9 +153,25 @@ namespace UnityEngine
 		internal override void DestroyNow()
 		{
 			if (m_destroyed || m_destroying) return;
-			m_destroying = true;
-			foreach (var child in transform.m_children.ToArray()) child.gameObject.DestroyNow();
-			foreach (var c in m_components.ToArray().Reverse()) if (!(c is Transform)) c.DestroyNow();
+			// As the engine does, every script of the tree hears OnDisable and OnDestroy before any component
+			// goes, so an OnDestroy still finds the other components of its object and its children.
+			var tree = new List<GameObject>();
+			Collect(tree);
+			foreach (var go in tree) go.m_destroying = true;
+			foreach (var go in tree)
+				foreach (var c in go.m_components.ToArray().Reverse()) if (!(c is Transform) && !c.m_destroyed) PlayerLoop.Destroying(c, false);
+			foreach (var go in tree) go.Remove();
+		}
+
+		void Collect(List<GameObject> tree)
+		{
+			foreach (var child in transform.m_children.ToArray()) child.gameObject.Collect(tree);
+			tree.Add(this);
+		}
+
+		void Remove()
+		{
+			foreach (var c in m_components.ToArray()) if (!(c is Transform) && !c.m_destroyed) { PlayerLoop.Removing(c); c.m_destroyed = true; }
 			transform.SetParentRaw(null);
 			transform.m_destroyed = true;
 			m_destroyed = true;

@@ -209,7 +209,7 @@ namespace UnityEngine
 			else Disable(b);
 		}
 
-		internal static void Destroying(Component c)
+		internal static void Destroying(Component c, bool remove = true)
 		{
 			Disable(c);
 			if (c is MonoBehaviour mb)
@@ -218,6 +218,11 @@ namespace UnityEngine
 				StopCoroutines(mb, x => true);
 				CancelInvokes(mb, null);
 			}
+			if (remove) Removing(c);
+		}
+
+		internal static void Removing(Component c)
+		{
 			if (!(c is Transform)) c.gameObject?.m_components.Remove(c);
 		}
 
