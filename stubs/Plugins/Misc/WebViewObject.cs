@@ -1,4 +1,5 @@
 // Stands in for unity-webview's WebViewObject: keeps the page, margins, visibility, headers and cookies it is given; no page is shown or loaded.
+// A message of the page (a tap on its link) comes as the phone's web view sends it, through CallFromJS.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,12 +16,22 @@ public class WebViewObject : MonoBehaviour
 	string[] m_activity;
 
 	/// <summary>
-	/// cb hears the messages that the page sends; no page runs here, so it hears none.
+	/// cb hears the messages that the page sends (CallFromJS).
 	/// </summary>
 	public void Init(Action<string> cb = null)
 	{
 		m_callback = cb;
 	}
+
+	/// <summary>
+	/// The page's message, as the native web view sends it to this object.
+	/// </summary>
+	public void CallFromJS(string message)
+	{
+		if (m_callback != null) m_callback(message);
+	}
+
+	public string url { get { return m_url; } }
 
 	public void SetMargins(int left, int top, int right, int bottom)
 	{
