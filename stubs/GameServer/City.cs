@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the answers to the city's panels (shop, missions, presents, ranking,
 // profile, parental password). Each is computed from the request, the stored users and the master
-// data; gold is never sold (no billing), and what the stand-in does not keep (gachas, events, logs)
+// data; gold is never sold (no billing), and what the stand-in does not keep (gachas, events)
 // is answered empty.
 using System;
 using System.Collections.Generic;
@@ -145,9 +145,12 @@ namespace GameServer
             return new ApiResult { response = Map("shareReward", Map("reward", new List<object>(), "canReceive", false, "lastSwitchDate", r.Raw("lastSwitchDate") as string ?? "")) };
         }
 
+        /// <summary>/user-logs/city-log: what others did to the user's city (friends' visits).</summary>
         ApiResult CityLog(ApiRequest r)
         {
-            return new ApiResult { response = Map("logs", new List<object>()) };
+            if (r.user == null) return NoUser();
+            lock (r.user.cityLog)
+                return new ApiResult { response = Map("logs", r.user.cityLog.Select(l => (object)Json.Copy(l)).ToList()), note = r.user.cityLog.Count + " log(s)" };
         }
 
         // ------------------------------------------------------------ ranking

@@ -264,6 +264,14 @@ namespace GameServer
             city["self"] = UserTree(owner);
             city["visitors"] = Visitors(SocialRoom(owner.id), null);
             city["isFollowed"] = r.user.follows.Contains(owner.id);
+            if (owner != r.user)
+                lock (owner.cityLog)
+                    owner.cityLog.Add(Map(
+                        "message", r.user.name + " visited your city",
+                        "actionTime", Now,
+                        "timeColorTag", "#ffffff",
+                        "category", "FRIEND",
+                        "user", Map("userId", r.user.id, "region", r.user.region, "areaId", r.user.areaId)));
             return new ApiResult { response = city, note = "city of user " + owner.id };
         }
 

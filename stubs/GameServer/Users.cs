@@ -54,6 +54,8 @@ namespace GameServer
         public readonly List<Dictionary<string, object>> presents = new List<Dictionary<string, object>>();
         public int lastPresentId;
         public int goods;
+        /// <summary>What others did to the user's city (LogModel trees), oldest first.</summary>
+        public readonly List<Dictionary<string, object>> cityLog = new List<Dictionary<string, object>>();
         public int birthYear, birthMonth;
         /// <summary>The parental password, when one is set.</summary>
         public string parentalPassword;
