@@ -1,0 +1,159 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using President.App.MainStates;
+using President.App.MainStates.SetUpStates;
+using President.Models;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// The web pages from the HUD's setup tab (news, help), their title and close, and the links a page
+	// sends to the game (the open web view's callback, as the player's link gives it): the serial page,
+	// the gold shop, a city's visit; the city log with a friend's visit; a script's exception in a link
+	// that is no URI sent as one crash report; a long pause that reboots into the city.
+	// The friend's phone then shows the visit in its city's log.
+	[Collection("Player")]
+	public class WebPageTests
+	{
+		[Fact]
+		public void NewsAndHelpOpenFromTheHudAndTheirLinksTakeTheGameWhereTheySay()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var friend = Friend(player);
+				ToTheCity(player);
+
+				Tap(player, "GameUI/UITabButton/NewsButton");
+				Assert.True(player.RunUntil(() => Text("PanelManager/WebViewNewsPanel/Title") == "News"));
+				Tap(player, "PanelManager/WebViewNewsPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("PanelManager/WebViewNewsPanel") == null));
+
+				Tap(player, "GameUI/UITabButton/HelpButton");
+				Assert.True(player.RunUntil(() => Text("PanelManager/WebViewHelpPanel/Title") == "Help"));
+				Link(player, "goto:serial:");
+				Assert.True(player.RunUntil(() => Text("PanelManager/WebViewDefaultPanel/Title") == "SERIAL_CODE_TITLE"));
+				Tap(player, "PanelManager/WebViewDefaultPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && player.serverLog.Any(l => l.StartsWith("POST /ajax/user-present/count -> 200"))));
+
+				Tap(player, "GameUI/UITabButton/NewsButton");
+				Link(player, "goto:shop:gold");
+				Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("PanelManager/BuildPanel") != null));
+				Assert.Null(GameObject.Find("PanelManager/WebViewNewsPanel"));
+				player.RunUntil(() => false, 1);
+
+				// a link that is no URI: GoTo's Uri throws, the exception is logged and reported once
+				Tap(player, "GameUI/UITabButton/NewsButton");
+				Link(player, "goto:nowhere");
+				Link(player, "goto:nowhere");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/reports/crash"))));
+				player.RunUntil(() => false, 2);
+				Assert.Equal("POST /ajax/reports/crash -> 200 user " + Session.current.user.id + " crash: UriFormatException: Invalid URI: The format of the URI could not be determined.",
+					Assert.Single(player.serverLog, l => l.StartsWith("POST /ajax/reports/crash")));
+				Assert.IsType<WebViewState>(player.state);
+
+				Link(player, "goto:visit:?id=" + friend.id + "&region=near&official=false");
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isFriendView, 90), "state: " + player.state);
+				Assert.Equal(friend.id, Session.current.self.id);
+
+				// the friend's phone: its city's log lists the visit (/user-logs/city-log)
+				var self = Session.current.user;
+				var prefs = PlayerPrefsModel.Load();
+				prefs.token = friend.token;
+				prefs.Save();
+				player.Restart();
+				Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
+				UnityPlayer.Program.Tap(close);
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.user.id == friend.id, 90), "state: " + player.state);
+				Tap(player, "GameUI/UITabButton/LogButton");
+				const string message = "PanelManager/CityLogPanel/List/Target/Log(Clone)/Message";
+				Assert.True(player.RunUntil(() => player.state is LogState && GameObject.Find(message) != null), "state: " + player.state);
+				Assert.Equal(self.name + " visited your city", Text(message));
+				Tap(player, "PanelManager/CityLogPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState));
+			}
+		}
+
+		// A pause longer than the constants' maximumPauseDuration reboots (RebootManager) into the city; the
+		// reload's teardown logs no exception, so no crash report goes.
+		[Fact]
+		public void LongPauseRebootsIntoTheCity()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				ToTheCity(player);
+				var firstMain = player.main;
+				// 31 minutes in the background: at the resume the phone's clock is that far past the game's time at
+				// the pause (the game's clock set back by as much before it)
+				TimeProvider.authorizedProvider.timeAdd = -31 * 60;
+				PlayerLoop.ApplicationPause(true);
+				PlayerLoop.ApplicationPause(false);
+				Assert.True(player.RunUntil(() => player.main != firstMain && player.state is InGameState, 90), "state: " + player.state);
+				Assert.DoesNotContain(player.serverLog, l => l.StartsWith("POST /ajax/reports/crash"));
+			}
+		}
+
+		const string close = "PanelManager/LoginBonusPanel/CloseButton";
+
+		static GameServer.User Friend(InProcessPlayer player)
+		{
+			var template = (Dictionary<string, object>)Plain(JsonDocument.Parse(File.ReadAllText(Path.Combine(player.server.dataDirectory, "new-user.json"))).RootElement);
+			var friend = player.server.users.Create("friend-device", 1, template);
+			friend.name = "Friend";
+			return friend;
+		}
+
+		static object Plain(JsonElement e)
+		{
+			switch (e.ValueKind)
+			{
+				case JsonValueKind.Object: return e.EnumerateObject().ToDictionary(p => p.Name, p => Plain(p.Value));
+				case JsonValueKind.Array: return e.EnumerateArray().Select(Plain).ToList();
+				case JsonValueKind.String: return e.GetString();
+				case JsonValueKind.Number: return e.TryGetInt64(out var n) ? (object)n : e.GetDouble();
+				case JsonValueKind.True: return true;
+				case JsonValueKind.False: return false;
+				default: return null;
+			}
+		}
+
+		static void ToTheCity(InProcessPlayer player)
+		{
+			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+			Tap(player, "PanelManager/TitlePanel/SkipButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
+			UnityPlayer.Program.Tap(close);
+			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+		}
+
+		static string Text(string path)
+		{
+			var go = GameObject.Find(path);
+			return go != null ? go.GetComponent<tk2dTextMesh>().text : null;
+		}
+
+		// A link of the open page, once its web view is there.
+		static void Link(InProcessPlayer player, string text)
+		{
+			Assert.True(player.RunUntil(() => Object.FindObjectOfType(typeof(WebViewObject)) != null), "no web view in state " + player.state);
+			UnityPlayer.Program.Link(text);
+		}
+
+		// A touch once the control shows and its panel takes touches.
+		static void Tap(InProcessPlayer player, string path)
+		{
+			Assert.True(player.RunUntil(() =>
+			{
+				var go = GameObject.Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}), "no " + path + " in state " + player.state);
+			UnityPlayer.Program.Tap(path);
+		}
+	}
+}
