@@ -76,15 +76,22 @@ namespace President.Tests
 			}
 		}
 
-		// A pause longer than the constants' maximumPauseDuration reboots (RebootManager) into the city; the
-		// reload's teardown logs no exception, so no crash report goes.
+		// A pause locks the HUD (RebootManager); a short one unlocks it at the resume, one longer than the
+		// constants' maximumPauseDuration reboots into the city, whose reload's teardown logs no exception, so no
+		// crash report goes.
 		[Fact]
-		public void LongPauseRebootsIntoTheCity()
+		public void PauseLocksTheHudAndALongOneRebootsIntoTheCity()
 		{
 			using (var player = new InProcessPlayer())
 			{
 				ToTheCity(player);
 				var firstMain = player.main;
+				PlayerLoop.ApplicationPause(true);
+				Assert.True(GameUI.Instance.visibilityLocker.isLocked);
+				PlayerLoop.ApplicationPause(false);
+				Assert.True(player.RunUntil(() => !GameUI.Instance.visibilityLocker.isLocked));
+				Assert.Same(firstMain, player.main);
+
 				// 31 minutes in the background: at the resume the phone's clock is that far past the game's time at
 				// the pause (the game's clock set back by as much before it)
 				TimeProvider.authorizedProvider.timeAdd = -31 * 60;
