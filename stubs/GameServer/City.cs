@@ -21,6 +21,7 @@ namespace GameServer
             m_routes["/user-present/count"] = PresentCount;
             m_routes["/users/good"] = Good;
             m_routes["/users/birthday"] = SetBirthday;
+            m_routes["/users/confirm-message"] = ConfirmMessage;
             m_routes["/users/rename"] = Rename;
             m_routes["/users/move-area"] = MoveArea;
             m_routes["/user-settings/check-password"] = CheckParentalPassword;
@@ -112,6 +113,14 @@ namespace GameServer
             r.user.birthYear = IntParam(r, "year");
             r.user.birthMonth = IntParam(r, "month");
             return new ApiResult { response = Json.Copy(r.user.birth), note = r.user.birthYear + "-" + r.user.birthMonth };
+        }
+
+        /// <summary>/users/confirm-message: the user has read the chat's confirmation; answers its birth record.</summary>
+        ApiResult ConfirmMessage(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            r.user.birth["isSetConfirmMessage"] = true;
+            return new ApiResult { response = Json.Copy(r.user.birth) };
         }
 
         ApiResult Rename(ApiRequest r)
