@@ -86,17 +86,17 @@ namespace President.Tests
 			{
 				ToTheCity(player);
 				var firstMain = player.main;
-				PlayerLoop.ApplicationPause(true);
+				UnityPlayer.Program.Pause();
 				Assert.True(GameUI.Instance.visibilityLocker.isLocked);
-				PlayerLoop.ApplicationPause(false);
+				UnityPlayer.Program.Resume();
 				Assert.True(player.RunUntil(() => !GameUI.Instance.visibilityLocker.isLocked));
 				Assert.Same(firstMain, player.main);
 
 				// 31 minutes in the background: at the resume the phone's clock is that far past the game's time at
 				// the pause (the game's clock set back by as much before it)
 				TimeProvider.authorizedProvider.timeAdd = -31 * 60;
-				PlayerLoop.ApplicationPause(true);
-				PlayerLoop.ApplicationPause(false);
+				UnityPlayer.Program.Pause();
+				UnityPlayer.Program.Resume();
 				Assert.True(player.RunUntil(() => player.main != firstMain && player.state is InGameState, 90), "state: " + player.state);
 				Assert.DoesNotContain(player.serverLog, l => l.StartsWith("POST /ajax/reports/crash"));
 			}
