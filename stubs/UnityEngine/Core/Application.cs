@@ -78,7 +78,8 @@ namespace UnityEngine
 		static LogCallback s_logCallback;
 		public static void RegisterLogCallback(LogCallback handler) { s_logCallback = handler; }
 		[ThreadStatic] static bool s_inCallback;
-		// The callback hears the main thread's messages only, once (not those they write themselves).
+		// The callback hears the main thread's messages only, once (not those they write themselves). Its own
+		// exception is logged, as the engine does, and goes no further than the log.
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)
 		{
 			if (s_inCallback || !PlayerLoop.IsMainThread) return;
@@ -87,6 +88,7 @@ namespace UnityEngine
 			{
 				s_logCallback?.Invoke(condition, stackTrace, type);
 			}
+			catch (Exception e) { Debug.LogException(e); }
 			finally { s_inCallback = false; }
 		}
 	}
