@@ -266,9 +266,18 @@ namespace GameServer
             city["visitors"] = Visitors(SocialRoom(owner.id), null);
             city["isFollowed"] = r.user.follows.Contains(owner.id);
             if (owner != r.user)
+            {
                 lock (owner.notifications)
                     owner.notifications.Add(Map("type", "VISIT", "userId", r.user.id, "region", r.user.region, "name", r.user.name,
                         "message", r.user.name + " is visiting your city", "passport", Json.Copy(r.user.passport), "at", Now));
+                lock (owner.cityLog)
+                    owner.cityLog.Add(Map(
+                        "message", r.user.name + " visited your city",
+                        "actionTime", Now,
+                        "timeColorTag", "#ffffff",
+                        "category", "FRIEND",
+                        "user", Map("userId", r.user.id, "region", r.user.region, "areaId", r.user.areaId)));
+            }
             return new ApiResult { response = city, note = "city of user " + owner.id };
         }
 

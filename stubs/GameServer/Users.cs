@@ -56,6 +56,8 @@ namespace GameServer
         public readonly List<Dictionary<string, object>> presents = new List<Dictionary<string, object>>();
         public int lastPresentId;
         public int goods;
+        /// <summary>What others did to the user's city (LogModel trees), oldest first.</summary>
+        public readonly List<Dictionary<string, object>> cityLog = new List<Dictionary<string, object>>();
         public int birthYear, birthMonth;
         /// <summary>The balls left in the roulettes' sets ("gachaId/setId/buildingId"), where some were drawn.</summary>
         public readonly Dictionary<string, int> gachaBalls = new Dictionary<string, int>();
