@@ -228,7 +228,9 @@ namespace GameServer
                 "birth", Json.Copy(u.birth),
                 "rating", Map("id", u.ratingId, "point", u.ratingPoint),
                 "passport", Json.Copy(u.passport),
-                "attackerItems", Json.Copy(u.attackerItems));
+                "attackerItems", Json.Copy(u.attackerItems),
+                "capacity", Json.Copy(u.capacity));
+            lock (u.actions) user["storages"] = u.storages.Select(Json.Copy).ToList();
             return user;
         }
 
@@ -392,12 +394,14 @@ namespace GameServer
             return new ApiResult { note = actions.Count + " action(s) " + names + problem };
         }
 
-        /// <summary>The city's buildings as the login reads them back: a building started (at the action's
-        /// time, from the store's building) and its completion.</summary>
+        /// <summary>The city's buildings as the login reads them back: what each building action changes
+        /// (a building started from the store's building at the action's time, completed, collected, moved or
+        /// rotated, levelled up, deleted, put in or taken out of storage). No rule of the game is computed.</summary>
         void KeepBuilding(User user, Dictionary<string, object> action)
         {
             var hash = Users.Str(action, "hash", null);
             var time = action.TryGetValue("time", out var t) ? t : Now;
+            var building = user.buildings.FirstOrDefault(x => Users.Str(x, "hash", null) == hash);
             switch (Users.Str(action, "action", null))
             {
                 case "Building_create":
@@ -414,12 +418,68 @@ namespace GameServer
                         "buildStartedAt", time));
                     break;
                 case "Building_complete":
-                    var building = user.buildings.FirstOrDefault(x => Users.Str(x, "hash", null) == hash);
+                case "Building_completeWithGold":
                     if (building == null) return;
                     building["completedAt"] = time;
                     building["collectedAt"] = time;
+                    user.gold -= Users.Int(action, "gold", 0);
+                    break;
+                case "Building_collect":
+                case "Building_collectItem":
+                    if (building != null) building["collectedAt"] = time;
+                    break;
+                case "Building_update":
+                    foreach (var entry in ((action.TryGetValue("updates", out var u) ? u : null) as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())
+                    {
+                        var moved = user.buildings.FirstOrDefault(x => Users.Str(x, "hash", null) == Users.Str(entry, "hash", ""));
+                        if (moved == null) continue;
+                        moved["x"] = Users.Int(entry, "x", 0);
+                        moved["y"] = Users.Int(entry, "y", 0);
+                        moved["rotation"] = entry.TryGetValue("rotation", out var r) && r is bool rb && rb;
+                    }
+                    break;
+                case "Building_createLevelUp":
+                case "Building_createLevelUpWithGold":
+                    if (building != null) building["promotion"] = Map("type", "LEVEL_UP", "startedAt", time);
+                    break;
+                case "Building_completeLevelUp":
+                case "Building_completeLevelUpWithGold":
+                    if (building == null) return;
+                    building.Remove("promotion");
+                    building["level"] = Users.Int(building, "level", 1) + 1;
+                    user.gold -= Users.Int(action, "gold", 0);
+                    break;
+                case "Building_delete":
+                    if (building != null) user.buildings.Remove(building);
+                    break;
+                case "StorageBuilding_add":
+                    if (building == null) return;
+                    user.buildings.Remove(building);
+                    Store(user, Users.Int(building, "buildingId", 0), Users.Int(building, "level", 1), 1);
+                    break;
+                case "StorageBuilding_remove":
+                    Store(user, Users.Int(action, "buildingId", 0), Users.Int(action, "level", 1), -1);
+                    user.buildings.Add(Map(
+                        "hash", hash,
+                        "userId", user.id,
+                        "buildingId", Users.Int(action, "buildingId", 0),
+                        "level", Users.Int(action, "level", 1),
+                        "x", Users.Int(action, "x", 0),
+                        "y", Users.Int(action, "y", 0),
+                        "rotation", action.TryGetValue("rotation", out var sr) && sr is bool sb && sb,
+                        "completedAt", time,
+                        "collectedAt", time));
                     break;
             }
+        }
+
+        /// <summary>Counts a building (by building and level) into or out of the user's storage.</summary>
+        static void Store(User user, int buildingId, int level, int count)
+        {
+            var stored = user.storages.FirstOrDefault(x => Users.Int(x, "buildingId", 0) == buildingId && Users.Int(x, "level", 0) == level);
+            if (stored == null) user.storages.Add(stored = Map("buildingId", buildingId, "level", level, "count", 0));
+            stored["count"] = Users.Int(stored, "count", 0) + count;
+            if (Users.Int(stored, "count", 0) <= 0) user.storages.Remove(stored);
         }
 
         ApiResult CrashReport(ApiRequest r)

@@ -41,6 +41,10 @@ namespace GameServer
         public Dictionary<string, object> birth;
         public Dictionary<string, object> passport;
         public List<object> attackerItems = new List<object>();
+        /// <summary>The buildings in storage (StorageBuildingModel: buildingId, level, count), and the storage
+        /// capacity the login sends (StorageCapacityModel).</summary>
+        public readonly List<Dictionary<string, object>> storages = new List<Dictionary<string, object>>();
+        public Dictionary<string, object> capacity = new Dictionary<string, object>();
         public string comment = "";
         /// <summary>The users this user follows, and the ones it blocks.</summary>
         public readonly HashSet<int> follows = new HashSet<int>();
@@ -108,6 +112,8 @@ namespace GameServer
                 user.passport = (Dictionary<string, object>)Json.Copy(template["passport"]);
                 if (template.TryGetValue("attackerItems", out var items) && items is List<object> list)
                     user.attackerItems = (List<object>)Json.Copy(list);
+                if (template.TryGetValue("capacity", out var capacity) && capacity is Dictionary<string, object> c)
+                    user.capacity = (Dictionary<string, object>)Json.Copy(c);
                 m_users.Add(user);
                 return user;
             }
