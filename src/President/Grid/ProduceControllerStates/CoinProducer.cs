@@ -69,21 +69,18 @@ namespace President.Grid.ProduceControllerStates
 			if(manager.isMineOrTeams) {
 				var preValue = BuildingModel.CollectStatus.NONE;
 
+				// The balloon shows once some coin has gathered (none while the status is NONE, as
+				// Building.HasBalloon reads it), also for a building already full when it starts.
 				while (building.buildingModel.GetCollectStatus() == 0) {
-// safe supping code =>
-					if(facade.IsNormalMode()) {
-// safe supping code <=
-						if(manager.isMineOrTeams) {
-							this.building.balloon.AddBalloon (this.m_coinIconInstance, 10);
-						}
-						preValue = BuildingModel.CollectStatus.NONE;
-// safe supping code =>
-					}
-					else {
-						yield return null;
-					}
-// safe supping code <=
 					yield return new WaitForSeconds (1);
+				}
+// safe supping code =>
+				while (!facade.IsNormalMode()) {
+					yield return null;
+				}
+// safe supping code <=
+				if(manager.isMineOrTeams) {
+					this.building.balloon.AddBalloon (this.m_coinIconInstance, 10);
 				}
 
 				while (building.buildingModel.GetCollectStatus() != BuildingModel.CollectStatus.COMPLETE) {
