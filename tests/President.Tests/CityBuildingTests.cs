@@ -14,6 +14,10 @@ namespace President.Tests
 	[Collection("Player")]
 	public class CityBuildingTests
 	{
+		const string House = "GridFacade/b_Small House_2";
+		// the house held while it moves
+		const string Held = "GridFacade/b_TEMPORARY_2";
+
 		[Fact]
 		public void CoinBalloonOfAPoweredHouseCollectsItsCoin()
 		{
@@ -35,6 +39,46 @@ namespace President.Tests
 				// the server keeps the collect, and the emptied house shows no balloon
 				lock (user.actions) Assert.NotEqual((object)full, house["collectedAt"]);
 				Assert.True(player.RunUntil(() => GameObject.Find(balloon) == null, 5));
+			}
+		}
+
+		[Fact]
+		public void SelectedHouseIsRefusedOnAnOccupiedCellMovesAndRotatesOntoAFreeOneAndTheNextStartShowsItThere()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var user = Start(player);
+				var house = BuildHouse(player, user);
+				Power(user, house);
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+
+				// the house selected, its move button: the held house follows the finger onto the road's cell,
+				// where it is refused and stays held; the move is cancelled
+				Move(player);
+				Hold(player, new Vector2(21, 20));
+				Tap(player, "GameUI/ConstructButtons/Attept");
+				Frames(player, 30);
+				Assert.NotNull(GameObject.Find("GameUI/ConstructButtons/Attept"));
+				Tap(player, "GameUI/ConstructButtons/Cancel");
+				// again, onto a free cell, rotated: the server keeps where it stands
+				Move(player);
+				Hold(player, new Vector2(20, 23));
+				Tap(player, "GameUI/ConstructButtons/Rotation");
+				Tap(player, "GameUI/ConstructButtons/Attept");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_update")), 10));
+				Assert.Single(player.serverLog, l => l.Contains("Building_update"));
+				var placed = GameObject.Find(House).GetComponent<President.Grid.Building>().buildingModel;
+				Assert.NotEqual(new Vector2(20, 20), placed.pos);
+				Assert.True(placed.rotation);
+				lock (user.actions) Assert.Equal(new object[] { (int)placed.pos.x, (int)placed.pos.y, true }, new[] { house["x"], house["y"], house["rotation"] });
+				var at = placed.pos;
+
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find(House) != null, 90), "state: " + player.state);
+				var moved = GameObject.Find(House).GetComponent<President.Grid.Building>().buildingModel;
+				Assert.Equal(at, moved.pos);
+				Assert.True(moved.rotation);
 			}
 		}
 
@@ -90,6 +134,27 @@ namespace President.Tests
 				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
 			}, seconds), "no " + path + " in state " + player.state);
 			UnityPlayer.Program.Tap(path);
+		}
+
+		// The selected house's move button; the camera frames the construct buttons before the house is held.
+		static void Move(InProcessPlayer player)
+		{
+			Tap(player, House);
+			Tap(player, "GameUI/InformationButtons/Move");
+			Assert.True(player.RunUntil(() => GameObject.Find("GameUI/ConstructButtons/Attept") != null && GameObject.Find(Held) != null, 10));
+			Frames(player, 30);
+		}
+
+		// The held house dragged to the cell, until the finger is lifted.
+		static void Hold(InProcessPlayer player, Vector2 cell)
+		{
+			UnityPlayer.Program.Hold(Held, cell);
+			Frames(player, 40);
+		}
+
+		static void Frames(InProcessPlayer player, int n)
+		{
+			player.RunUntil(() => n-- <= 0);
 		}
 
 		static int Coin()

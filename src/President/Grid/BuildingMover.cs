@@ -108,6 +108,9 @@ namespace President.Grid
 			// 初期値で移動しないように
 			m_lastPos = new Vector2(-1f, -1f);
 
+			// A touch on the held building drags it (GridInput's move target, cleared in LeaveImpl).
+			gridInput.moveTarget = m_temporaryBuilding;
+
 			ShowUI();
 
 			UpdateState();
