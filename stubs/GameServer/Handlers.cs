@@ -228,8 +228,9 @@ namespace GameServer
                 "birth", Json.Copy(u.birth),
                 "rating", Map("id", u.ratingId, "point", u.ratingPoint),
                 "passport", Json.Copy(u.passport),
-                "attackerItems", Json.Copy(u.attackerItems),
-                "capacity", Json.Copy(u.capacity));
+                "attackerItems", Json.Copy(u.attackerItems));
+            // a user made from a template without one gets the client's own default capacity
+            if (u.capacity.Count > 0) user["capacity"] = Json.Copy(u.capacity);
             lock (u.actions) user["storages"] = u.storages.Select(Json.Copy).ToList();
             return user;
         }
