@@ -170,7 +170,7 @@ namespace GameServer
             login["notice"] = u.presents.Count;
             login["setting"] = Json.Copy(u.setting);
             login["missions"] = Missions(u);
-            login["scenes"] = new List<object>();
+            lock (u.actions) login["scenes"] = u.scenes.Cast<object>().ToList();
             login["locks"] = new List<object>();
             login["newsId"] = 0;
             login["totalPlayDayCount"] = u.loginCount;
@@ -379,6 +379,8 @@ namespace GameServer
                     var field = Users.Str(action, "action", "") == "Mission_start" ? "startedAt" : Users.Str(action, "action", "") == "Mission_complete" ? "completedAt" : null;
                     var mission = field == null ? null : r.user.missions.FirstOrDefault(m => Users.Str(m, "hash", "") == Users.Str(action, "hash", null));
                     if (mission != null) mission[field] = Now;
+                    // a scene seen: no longer pending
+                    if (Users.Str(action, "action", "") == "Scene_complete") r.user.scenes.Remove(Users.Int(action, "sceneId", 0));
                     r.user.developmentPoint += Users.Int(action, "diffDevelopmentPoint", 0);
                 }
             }

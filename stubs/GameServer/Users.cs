@@ -62,6 +62,8 @@ namespace GameServer
         /// <summary>The days the user has had a login bonus, and the last of them.</summary>
         public int bonusDays;
         public DateTime lastBonusDay;
+        /// <summary>The scenes (tutorial) the user has still to see, by scene id; a Scene_complete takes one out.</summary>
+        public readonly List<int> scenes = new List<int>();
     }
 
     public class Users
@@ -108,6 +110,8 @@ namespace GameServer
                 user.passport = (Dictionary<string, object>)Json.Copy(template["passport"]);
                 if (template.TryGetValue("attackerItems", out var items) && items is List<object> list)
                     user.attackerItems = (List<object>)Json.Copy(list);
+                if (template.TryGetValue("scenes", out var scenes) && scenes is List<object> sceneIds)
+                    user.scenes.AddRange(sceneIds.Select(x => Convert.ToInt32(x)));
                 m_users.Add(user);
                 return user;
             }

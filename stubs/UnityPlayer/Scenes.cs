@@ -59,6 +59,8 @@ namespace UnityPlayer
 			("PresidentDialogManager", new[] { "PresidentDialogManager" }),
 			("TimeProvider", new[] { "TimeProvider" }),
 			("TutorialController", new[] { "TutorialController" }),
+			("TalkCharaManager", new[] { "President.TalkChara.TalkCharaManager" }),
+			("PanelTimeMachine", new[] { "President.Tutorial.PanelTimeMachine" }),
 			("UICamera", new[] { "President.Views.UICamera", "DisplayManager" }),
 			("ActionSender", new[] { "ActionSender" }),
 			("GameUI", new[] { "GameUI" }),

@@ -208,8 +208,8 @@ namespace President.Tutorial
 
 			Prepare(def);
 			
-			// One frame passes after Prepare, and another after each instruction, before the next
-			// one executes.
+			// One frame passes after Prepare, and another after each instruction's wait, before the
+			// next one executes.
 			yield return null;
 			
 			processing = true;
@@ -217,6 +217,7 @@ namespace President.Tutorial
 			foreach(var instruction in def.instructions)
 			{
 				instruction.Execute(this);
+				yield return StartCoroutine(instruction.Wait());
 				
 				yield return null;
 			}
