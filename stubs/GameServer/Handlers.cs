@@ -86,6 +86,7 @@ namespace GameServer
             AddFriendRoutes();
             AddBattleRoutes();
             AddCityRoutes();
+            AddEventRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -172,6 +173,7 @@ namespace GameServer
             login["missions"] = Missions(u);
             lock (u.actions) login["scenes"] = u.scenes.Cast<object>().ToList();
             login["locks"] = new List<object>();
+            login["events"] = RunningEvents();
             login["newsId"] = 0;
             login["totalPlayDayCount"] = u.loginCount;
             return login;

@@ -1,0 +1,70 @@
+using System.Linq;
+using President.App.MainStates;
+using President.Views;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// The HUD's entries beside the city: the running event that the login sends (a shop event, for its days) shows
+	// its time left on the HUD's event button, whose tap opens the event panel; the achievements entry ends at the
+	// platform's game service check, which this player has not.
+	[Collection("Player")]
+	public class EventTests
+	{
+		[Fact]
+		public void RunningEventShowsOnTheHudAndItsPanelOpens()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				ToTheCity(player);
+				Assert.Single(President.Models.Session.current.events.GetCurrentEvents());
+				// about seven days left (6.23:...)
+				Assert.StartsWith("6.23:", GameObject.Find("GameUI/EventButton/Time").GetComponent<tk2dTextMesh>().text);
+				Tap(player, "GameUI/EventButton");
+				Assert.True(player.RunUntil(() => PanelManager.Instance.HasPanel("EventPanel"), 10));
+				Tap(player, "PanelManager/EventPanel/CloseButton");
+				Assert.True(player.RunUntil(() => !PanelManager.Instance.HasPanel("EventPanel"), 10));
+				Assert.True(player.state is InGameState);
+			}
+		}
+
+		[Fact]
+		public void AchievementEntryEndsAtTheServiceCheck()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				ToTheCity(player);
+				Tap(player, "GameUI/UITabButton/AchievementButton");
+				player.RunUntil(() => false, 1);
+				// no service: no sign-in asked for, the HUD not locked, still the city
+				Assert.False(GameUI.Instance.locker.isLocked);
+				Assert.True(player.state is InGameState);
+			}
+		}
+
+		static void ToTheCity(InProcessPlayer player)
+		{
+			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+			Tap(player, "PanelManager/TitlePanel/SkipButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
+			Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
+			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+		}
+
+		// A touch once the control shows and its panel takes touches.
+		static void Tap(InProcessPlayer player, string path)
+		{
+			Assert.True(player.RunUntil(() =>
+			{
+				var go = GameObject.Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}), "no " + path + " in state " + player.state);
+			UnityPlayer.Program.Tap(path);
+		}
+	}
+}
