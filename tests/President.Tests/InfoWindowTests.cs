@@ -1,0 +1,50 @@
+using President.App.MainStates;
+using President.Views;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// A building's info window from the shop: the building tab's info button (its item's OnInfo) shows the info
+	// window panel bound to the building's InfoWindowViewModel (its footprint's grid sign), closed by its own Hide.
+	[Collection("Player")]
+	public class InfoWindowTests
+	{
+		const string Tab = "PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)";
+
+		[Fact]
+		public void ShopTabInfoButtonShowsTheBuildingsInfoWindow()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+				Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+				Tap(player, "PanelManager/TitlePanel/SkipButton");
+				Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+				Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
+				Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+
+				Tap(player, "GameUI/ShopButton");
+				Tap(player, Tab + "/InfoButton");
+				Assert.True(player.RunUntil(() => PanelManager.Instance.HasPanel("InfoWindowPanel"), 10));
+				Assert.Equal("CB_UI_Sign_Grid01_A_001", GameObject.Find("PanelManager/InfoWindowPanel/Grid").GetComponent<tk2dTextMesh>().text);
+				Tap(player, "PanelManager/InfoWindowPanel/CloseButton");
+				Assert.True(player.RunUntil(() => !PanelManager.Instance.HasPanel("InfoWindowPanel"), 10));
+			}
+		}
+
+		// A touch once the control shows and its panel takes touches.
+		static void Tap(InProcessPlayer player, string path)
+		{
+			Assert.True(player.RunUntil(() =>
+			{
+				var go = GameObject.Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}), "no " + path + " in state " + player.state);
+			UnityPlayer.Program.Tap(path);
+		}
+	}
+}
