@@ -19,8 +19,9 @@ namespace President.Tests
 			{
 				ToTheCity(player);
 				Assert.Single(President.Models.Session.current.events.GetCurrentEvents());
-				// about seven days left (6.23:...)
-				Assert.StartsWith("6.23:", GameObject.Find("GameUI/EventButton/Time").GetComponent<tk2dTextMesh>().text);
+				// about seven days left, less the hour it has run
+				var left = System.TimeSpan.Parse(GameObject.Find("GameUI/EventButton/Time").GetComponent<tk2dTextMesh>().text);
+				Assert.InRange(left, System.TimeSpan.FromDays(6), System.TimeSpan.FromDays(7));
 				Tap(player, "GameUI/EventButton");
 				Assert.True(player.RunUntil(() => PanelManager.Instance.HasPanel("EventPanel"), 10));
 				Tap(player, "PanelManager/EventPanel/CloseButton");
