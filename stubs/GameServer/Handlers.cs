@@ -93,6 +93,7 @@ namespace GameServer
             AddBattleRoutes();
             AddCityRoutes();
             AddEventRoutes();
+            AddRankingRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -182,6 +183,9 @@ namespace GameServer
             login["events"] = RunningEvents();
             login["newsId"] = 0;
             login["totalPlayDayCount"] = u.loginCount;
+            login["loginEvents"] = LoginEvents(u);
+            login["shareReward"] = ShareReward(u);
+            login["finishedCaptures"] = BookPageIds();
             return login;
         }
 
@@ -406,6 +410,7 @@ namespace GameServer
                     // a scene seen: no longer pending
                     if (Users.Str(action, "action", "") == "Scene_complete") r.user.scenes.Remove(Users.Int(action, "sceneId", 0));
                     r.user.developmentPoint += Users.Int(action, "diffDevelopmentPoint", 0);
+                    CountCapture(r.user, action);
                 }
             }
             var status = list != null && list.TryGetValue("status", out var s) ? s as Dictionary<string, object> : null;
