@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using President.App.MainStates;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// The city's buildings, through the device's taps: a Small House bought in the shop and completed, powered
+	// (a power station and a road beside it, which the store menu's other category sells), fills with coin and
+	// its coin balloon collects it; the server keeps what each building action changes, so the next start
+	// shows the same city.
+	[Collection("Player")]
+	public class CityBuildingTests
+	{
+		const string House = "GridFacade/b_Small House_2";
+		// the house held while it moves
+		const string Held = "GridFacade/b_TEMPORARY_2";
+
+		[Fact]
+		public void CoinBalloonOfAPoweredHouseCollectsItsCoin()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var user = Start(player);
+				var house = BuildHouse(player, user);
+				Power(user, house);
+				// ten minutes later, the house is full (its 20 coins)
+				var full = DateTimeOffset.UtcNow.AddMinutes(-10).ToUnixTimeSeconds();
+				house["collectedAt"] = full;
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+
+				var balloon = "GridFacade/b_Small House_2/balloonRoot/CoinIcon";
+				Tap(player, balloon);
+				Assert.True(player.RunUntil(() => Coin() == 4900 + 20, 10), "coin " + Coin());
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_collect")), 10));
+				// the server keeps the collect, and the emptied house shows no balloon
+				lock (user.actions) Assert.NotEqual((object)full, house["collectedAt"]);
+				Assert.True(player.RunUntil(() => GameObject.Find(balloon) == null, 5));
+			}
+		}
+
+		[Fact]
+		public void SelectedHouseIsRefusedOnAnOccupiedCellMovesAndRotatesOntoAFreeOneAndTheNextStartShowsItThere()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var user = Start(player);
+				var house = BuildHouse(player, user);
+				Power(user, house);
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+
+				// the house selected, its move button: the held house follows the finger onto the road's cell,
+				// where it is refused and stays held; the move is cancelled
+				Move(player);
+				Hold(player, new Vector2(21, 20));
+				Tap(player, "GameUI/ConstructButtons/Attept");
+				Frames(player, 30);
+				Assert.NotNull(GameObject.Find("GameUI/ConstructButtons/Attept"));
+				Tap(player, "GameUI/ConstructButtons/Cancel");
+				// again, onto a free cell, rotated: the server keeps where it stands
+				Move(player);
+				Hold(player, new Vector2(20, 23));
+				Tap(player, "GameUI/ConstructButtons/Rotation");
+				Tap(player, "GameUI/ConstructButtons/Attept");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_update")), 10));
+				Assert.Single(player.serverLog, l => l.Contains("Building_update"));
+				var placed = GameObject.Find(House).GetComponent<President.Grid.Building>().buildingModel;
+				Assert.NotEqual(new Vector2(20, 20), placed.pos);
+				Assert.True(placed.rotation);
+				lock (user.actions) Assert.Equal(new object[] { (int)placed.pos.x, (int)placed.pos.y, true }, new[] { house["x"], house["y"], house["rotation"] });
+				var at = placed.pos;
+
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find(House) != null, 90), "state: " + player.state);
+				var moved = GameObject.Find(House).GetComponent<President.Grid.Building>().buildingModel;
+				Assert.Equal(at, moved.pos);
+				Assert.True(moved.rotation);
+			}
+		}
+
+		static GameServer.User Start(InProcessPlayer player)
+		{
+			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+			Tap(player, "PanelManager/TitlePanel/SkipButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
+			Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
+			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+			return player.server.users.All().Single();
+		}
+
+		// The shop's Small House, put down where the plotter holds it, and completed once its build time is up.
+		static Dictionary<string, object> BuildHouse(InProcessPlayer player, GameServer.User user)
+		{
+			Tap(player, "GameUI/ShopButton");
+			Tap(player, "PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+			Tap(player, "GameUI/ConstructButtons/Attept");
+			Tap(player, "GridFacade/b_Small House_2/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
+			lock (user.actions) return user.buildings.Single();
+		}
+
+		// A power station and the road that carries its power to the house, as the server keeps them.
+		static void Power(GameServer.User user, Dictionary<string, object> house)
+		{
+			int x = Convert.ToInt32(house["x"]), y = Convert.ToInt32(house["y"]);
+			var done = DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds();
+			lock (user.actions)
+			{
+				user.buildings.Add(Building("road", user, 1, x + 1, y, done));
+				user.buildings.Add(Building("power", user, 5, x + 2, y, done));
+			}
+		}
+
+		static Dictionary<string, object> Building(string hash, GameServer.User user, int buildingId, int x, int y, long at)
+		{
+			return new Dictionary<string, object> { { "hash", hash }, { "userId", user.id }, { "buildingId", buildingId }, { "level", 1 },
+				{ "x", x }, { "y", y }, { "rotation", false }, { "buildStartedAt", at }, { "completedAt", at }, { "collectedAt", at } };
+		}
+
+		// A touch once the object shows and its panel takes touches.
+		static void Tap(InProcessPlayer player, string path, double seconds = 60)
+		{
+			Assert.True(player.RunUntil(() =>
+			{
+				var go = GameObject.Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}, seconds), "no " + path + " in state " + player.state);
+			UnityPlayer.Program.Tap(path);
+		}
+
+		// The selected house's move button; the camera frames the construct buttons before the house is held.
+		static void Move(InProcessPlayer player)
+		{
+			Tap(player, House);
+			Tap(player, "GameUI/InformationButtons/Move");
+			Assert.True(player.RunUntil(() => GameObject.Find("GameUI/ConstructButtons/Attept") != null && GameObject.Find(Held) != null, 10));
+			Frames(player, 30);
+		}
+
+		// The held house dragged to the cell, until the finger is lifted.
+		static void Hold(InProcessPlayer player, Vector2 cell)
+		{
+			UnityPlayer.Program.Hold(Held, cell);
+			Frames(player, 40);
+		}
+
+		static void Frames(InProcessPlayer player, int n)
+		{
+			player.RunUntil(() => n-- <= 0);
+		}
+
+		static int Coin()
+		{
+			return int.Parse(GameObject.Find("GameUI/Status/Coin").GetComponent<tk2dTextMesh>().text);
+		}
+	}
+}
