@@ -134,7 +134,7 @@ namespace President.Tests
 		}
 
 		// A second player: the player stand-in's program in its own process, with its own home, on the same server.
-		sealed class PlayerProcess : IDisposable
+		internal sealed class PlayerProcess : IDisposable
 		{
 			readonly Process m_process;
 			readonly List<string> m_lines = new List<string>();

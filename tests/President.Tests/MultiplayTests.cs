@@ -1,0 +1,66 @@
+using System.Linq;
+using President.App.MainStates;
+using President.Models;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// The matched multiplay from the HUD: two players (B in a player process, A in-process) each tap the battle
+	// control, play the tournament of the list and take the recommended deck for the empty one; the server matches
+	// them into one multiplay area and both enter its city.
+	[Collection("Player")]
+	public class MultiplayTests
+	{
+		const string Enter = "tap GameUI/PvPButton\nwait 200\ntap PanelManager/BattlePanel/List/List/Target/Battle(Clone)/PlayButton\nwait 100\n"
+			+ "tap PanelManager/DeckSelectPanel/CloseButton\nwait 100\ntap PanelManager/GeneralAlertPanel/Window/OkButton";
+
+		[Fact]
+		public void TwoPlayersEnterATournamentFromTheHudAndAreMatchedIntoOneArea()
+		{
+			using (var player = new InProcessPlayer())
+			using (var other = new SocialTests.PlayerProcess(player.server.port))
+			{
+				Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.TitleState"), 120), other.Tail());
+				other.Send("wait 200", "tap PanelManager/TitlePanel/Title/StartButton", "wait 100", "tap PanelManager/TitlePanel/SkipButton", "wait 200",
+					"tap PanelManager/SelectCompanyWindowPanel/BillButton", "wait 50", "tap PanelManager/SelectCompanyWindowPanel/OkButton");
+				Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.LoginBonusState"), 180), other.Tail());
+				other.Send("wait 300", "tap PanelManager/LoginBonusPanel/CloseButton");
+				Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.InGameState"), 120), other.Tail());
+				other.Send(("wait 300\n" + Enter).Split('\n'));
+
+				ToTheCity(player);
+				foreach (var path in Enter.Split('\n').Where(c => c.StartsWith("tap ")).Select(c => c.Substring(4)))
+					Tap(player, path);
+
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMulti, 180), "state: " + player.state + "\n" + other.Tail());
+				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry -> 200") && l.Contains("2 waiting, multiplay area"));
+				Assert.Equal(2, player.serverLog.Count(l => l.StartsWith("POST /ajax/user-multi-areas/show -> 200")));
+			}
+		}
+
+		static void ToTheCity(InProcessPlayer player)
+		{
+			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+			Tap(player, "PanelManager/TitlePanel/SkipButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			const string close = "PanelManager/LoginBonusPanel/CloseButton";
+			Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
+			UnityPlayer.Program.Tap(close);
+			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+		}
+
+		static void Tap(InProcessPlayer player, string path)
+		{
+			Assert.True(player.RunUntil(() =>
+			{
+				var go = GameObject.Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}), "no " + path + " in state " + player.state);
+			UnityPlayer.Program.Tap(path);
+		}
+	}
+}
