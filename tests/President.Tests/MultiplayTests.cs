@@ -35,7 +35,7 @@ namespace President.Tests
 
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMulti, 180), "state: " + player.state + "\n" + other.Tail());
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry -> 200") && l.Contains("2 waiting, multiplay area"));
-				Assert.Equal(2, player.serverLog.Count(l => l.StartsWith("POST /ajax/user-multi-areas/show -> 200")));
+				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/user-multi-areas/show -> 200")) == 2, 90), other.Tail());
 			}
 		}
 
