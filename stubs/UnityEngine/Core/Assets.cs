@@ -239,7 +239,8 @@ namespace UnityEngine
 				foreach (var x in v.EnumerateArray()) list.Add(Value(x, t.GetGenericArguments()[0], root));
 				return list;
 			}
-			object obj = Activator.CreateInstance(t, true);
+			// A class with no parameterless constructor is made without one, as Unity's serializer makes it.
+			object obj = t.IsValueType || t.GetConstructor(Members, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 			if (v.ValueKind == JsonValueKind.Array)
 			{
 				// A struct given as its fields in order: [x, y, z], [r, g, b, a].

@@ -129,9 +129,10 @@ namespace UnityEngine
 				result = copy;
 				return true;
 			}
-			if (vt.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(vt) && vt.GetConstructor(Type.EmptyTypes) != null && !(vt.Namespace ?? "").StartsWith("System"))
+			if (vt.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(vt) && !(vt.Namespace ?? "").StartsWith("System"))
 			{
-				var copy = Activator.CreateInstance(vt);
+				// A class with no parameterless constructor is made without one, as Unity's serializer makes it.
+				var copy = vt.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(vt) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
 				CopyFields(value, copy, map, depth + 1);
 				result = copy;
 				return true;
