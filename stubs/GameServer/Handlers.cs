@@ -80,6 +80,8 @@ namespace GameServer
                 { "/user-missions/index", MissionList },
                 { "/user-present/index", PresentList },
                 { "/user-present/accept", AcceptPresent },
+                { "/mob/message-reward", MobMessageReward },
+                { "/mob-multi/message-reward", MobMessageReward },
                 { "/user-present/accept-all", AcceptAllPresents },
             };
             AddSettingRoutes();
@@ -181,18 +183,39 @@ namespace GameServer
         /// client computes the city; the stand-in keeps the actions and the buildings they start and complete).</summary>
         static Dictionary<string, object> City(User u)
         {
-            List<object> buildings;
-            lock (u.actions) buildings = u.buildings.Select(Json.Copy).ToList();
+            List<object> buildings, reserved;
+            lock (u.actions)
+            {
+                buildings = u.buildings.Select(Json.Copy).ToList();
+                reserved = Reserve(u).Select(Json.Copy).ToList();
+            }
             return Map(
                 "areas", new List<object> { Area(u) },
                 "buildings", buildings,
-                "reservedHappenings", new List<object>(),
+                "reservedHappenings", reserved,
                 "happenings", new List<object>(),
                 "version", 0,
-                "happeningMaxNum", 0,
-                "happeningCoefficient", 0,
+                "happeningMaxNum", 1,
+                "happeningCoefficient", 1,
                 "finishedCaptures", new List<object>());
         }
+
+        /// <summary>The happenings reserved for the user: while none is reserved or burning, a fire (the
+        /// first happening parameter) is reserved to start a while after this login, with its reward.</summary>
+        static List<Dictionary<string, object>> Reserve(User u)
+        {
+            if (u.reservedHappenings.Count == 0 && u.startedHappenings.Count == 0)
+                u.reservedHappenings.Add(Map(
+                    "userHappeningId", ++u.lastHappeningId,
+                    "happeningParamId", 1,
+                    "startedAt", Wire.UnixTime(DateTime.UtcNow.AddSeconds(HappeningDelaySeconds)),
+                    "randSeed", u.lastHappeningId,
+                    "rewards", new List<object> { Map("type", "COIN", "value", 100) }));
+            return u.reservedHappenings;
+        }
+
+        /// <summary>How long after a login a reserved happening starts.</summary>
+        public static int HappeningDelaySeconds = 30;
 
         static Dictionary<string, object> Area(User u)
         {
@@ -278,6 +301,35 @@ namespace GameServer
             int offset = Convert.ToInt32(r.Raw("offset") ?? 0), limit = Convert.ToInt32(r.Raw("limit") ?? 0);
             lock (r.user.actions)
                 return new ApiResult { response = r.user.presents.Skip(offset).Take(limit).Select(Json.Copy).ToList() };
+        }
+
+        /// <summary>/mob/message-reward, /mob-multi/message-reward: the rewards of the mob message
+        /// (`mobMessageId`, from the mob master's mobMessages) given to the stored user, as a
+        /// RewardWithEventModel with no events.</summary>
+        ApiResult MobMessageReward(ApiRequest r)
+        {
+            var user = r.user;
+            if (user == null)
+                return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
+            var id = Convert.ToInt32(r.Raw("mobMessageId") ?? 0);
+            var message = m_server.master.Records("mob-master").OfType<Dictionary<string, object>>()
+                .SelectMany(m => (m.TryGetValue("mobMessages", out var l) ? l as List<object> : null) ?? new List<object>())
+                .OfType<Dictionary<string, object>>().FirstOrDefault(m => Users.Int(m, "id", 0) == id);
+            var rewards = (message != null && message.TryGetValue("rewards", out var rw) ? rw as List<object> : null) ?? new List<object>();
+            lock (user.actions)
+            {
+                foreach (var reward in rewards.OfType<Dictionary<string, object>>())
+                {
+                    var amount = Users.Int(reward, "value", 0);
+                    switch (Users.Str(reward, "type", ""))
+                    {
+                        case "COIN": user.coin += amount; break;
+                        case "GOLD": user.gold += amount; break;
+                        case "POINT": user.point += amount; break;
+                    }
+                }
+            }
+            return new ApiResult { response = Map("reward", Json.Copy(rewards), "events", new List<object>()), note = "mob message " + id + ": " + rewards.Count + " reward(s)" };
         }
 
         ApiResult AcceptPresent(ApiRequest r)
@@ -451,6 +503,27 @@ namespace GameServer
                     break;
                 case "Building_delete":
                     if (building != null) user.buildings.Remove(building);
+                    break;
+                case "Happening_create":
+                case "Happening_cancel":
+                case "Happening_prevention":
+                    var id = Users.Int(action, "userHappeningId", 0);
+                    var reserved = user.reservedHappenings.FirstOrDefault(x => Users.Int(x, "userHappeningId", 0) == id);
+                    if (reserved == null) return;
+                    user.reservedHappenings.Remove(reserved);
+                    if (Users.Str(action, "action", null) == "Happening_create")
+                    {
+                        reserved["buildingHash"] = hash;
+                        user.startedHappenings[id] = reserved;
+                    }
+                    break;
+                case "Happening_complete":
+                case "Happening_failed":
+                    var started = user.startedHappenings.Values.FirstOrDefault(x => Users.Str(x, "buildingHash", null) == hash);
+                    if (started == null) return;
+                    user.startedHappenings.Remove(Users.Int(started, "userHappeningId", 0));
+                    started[Users.Str(action, "action", null) == "Happening_complete" ? "completedAt" : "failedAt"] = time;
+                    user.finishedHappenings.Add(started);
                     break;
                 case "StorageBuilding_add":
                     if (building == null) return;

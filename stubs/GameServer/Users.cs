@@ -66,6 +66,12 @@ namespace GameServer
         /// <summary>The days the user has had a login bonus, and the last of them.</summary>
         public int bonusDays;
         public DateTime lastBonusDay;
+        /// <summary>The happenings reserved for the user (HappeningReservedModel trees) not yet started,
+        /// cancelled or prevented; those started, by id, until completed or failed; and the last id given.</summary>
+        public readonly List<Dictionary<string, object>> reservedHappenings = new List<Dictionary<string, object>>();
+        public readonly Dictionary<int, Dictionary<string, object>> startedHappenings = new Dictionary<int, Dictionary<string, object>>();
+        public int lastHappeningId;
+        public readonly List<Dictionary<string, object>> finishedHappenings = new List<Dictionary<string, object>>();
     }
 
     public class Users

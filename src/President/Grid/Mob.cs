@@ -194,7 +194,7 @@ namespace President.Grid
                     return;
                 }
 
-                var charactorObject = (GameObject)UnityEngine.Object.Instantiate(bundle.assetBundle.Load(def.fileName));
+                var charactorObject = (GameObject)UnityEngine.Object.Instantiate(bundle.asset);
                 var result = InitMob(charactorObject, start, index);
                 this.transform.localScale = Vector3.one;
                 if (onComplete != null) {
@@ -224,7 +224,7 @@ namespace President.Grid
                     return;
                 }
 
-                var charactorObject = (GameObject)UnityEngine.Object.Instantiate(bundle.assetBundle.Load(mobdef.fileName));
+                var charactorObject = (GameObject)UnityEngine.Object.Instantiate(bundle.asset);
                 InitMobForGacha(charactorObject, mobdef);
                 if (onComplete != null) {
                     onComplete(true);
