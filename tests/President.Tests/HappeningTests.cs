@@ -1,0 +1,80 @@
+using System.Linq;
+using President.App.MainStates;
+using President.Grid;
+using President.Models;
+using President.Models.Defs;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// The city's happenings and mobs from the start: the server reserves a fire at the login; once it is due it
+	// breaks out on the house beside the road (TroubleEffectController shows its effect), burns down its hit
+	// points and is put out, its reward going to the user.
+	[Collection("Player")]
+	public class HappeningTests
+	{
+		const string House = "GridFacade/b_Small House_2";
+
+		[Fact]
+		public void ReservedFireBreaksOutOnTheHouseByTheRoadAndIsPutOutForItsReward()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+				Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+				Tap(player, "PanelManager/TitlePanel/SkipButton");
+				Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+				Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
+				Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+
+				// a house and the road beside it, built through the model
+				var user = Session.current.self;
+				var clock = (TimeProvider)TimeProvider.defaultProvider;
+				var reserved = Session.current.reservedHappenings.Single();
+				var road = Build(user, 1, 21, 20);
+				var house = Build(user, 2, 20, 20);
+				clock.timeAdd += 60;
+				user.Execute(new FinishBuildingAction(road));
+				user.Execute(new FinishBuildingAction(house));
+				Assert.True(house.isConnectedToRoad);
+				var coin = user.coin;
+
+				// due, the fire breaks out on the house and shows its effect there
+				Assert.True(player.RunUntil(() => house.hasHappening, 30));
+				Assert.Equal(HappeningType.FIRE, house.happening.type);
+				Assert.Equal(reserved.userHappeningId, house.happening.userHappeningId);
+				Assert.True(player.RunUntil(() => GameObject.Find(House + "/balloonRoot/Fire(Clone)") != null, 10));
+
+				// its hit points burn down at its resolve speed; then it is put out for its reward
+				clock.timeAdd += house.happening.param.hp / house.happening.def.reserveSpeed;
+				Assert.True(player.RunUntil(() => !house.hasHappening, 30));
+				Assert.Null(GameObject.Find(House + "/balloonRoot/Fire(Clone)"));
+				Assert.Equal(coin + 100, user.coin);
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_complete")), 30));
+			}
+		}
+
+		static BuildingModel Build(UserModel user, int store, int x, int y)
+		{
+			var def = Def<StoreBuildingDef>.Get(store);
+			var action = new StartBuildingAction(def.GetPrice(user), def, x, y, false, false);
+			user.Execute(action);
+			return action.model;
+		}
+
+		// A touch once the control shows and its panel takes touches.
+		static void Tap(InProcessPlayer player, string path)
+		{
+			Assert.True(player.RunUntil(() =>
+			{
+				var go = GameObject.Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}), "no " + path + " in state " + player.state);
+			UnityPlayer.Program.Tap(path);
+		}
+	}
+}
