@@ -54,6 +54,17 @@ namespace President.Tests
 				Assert.Null(GameObject.Find(House + "/balloonRoot/Fire(Clone)"));
 				Assert.Equal(coin + 100, user.coin);
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_complete")), 30));
+
+				// a citizen walks the road with a message; a touch on him opens it and its reward comes from the server
+				Mob walker = null;
+				Assert.True(player.RunUntil(() => (walker = MobController.Instance.mobs.FirstOrDefault(m => m.mobMessage != null
+					&& (m.mobMessage.GetComponent<President.Binders.BindingContext>().viewModel as President.ViewModels.MobMessageViewModel)?.isPresent == true)) != null, 30), string.Join(";", MobController.Instance.mobs.Select(m => m.def.id + " " + (m.mobMessage != null))));
+				coin = user.coin;
+				var same = MobController.Instance.transform.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy && t.name == walker.name).ToList();
+				UnityPlayer.Program.Tap("MobController/" + walker.name + "#" + (same.IndexOf(walker.transform) + 1));
+				var vm0 = walker.mobMessage.GetComponent<President.Binders.BindingContext>().viewModel as President.ViewModels.MobMessageViewModel;
+				Assert.True(player.RunUntil(() => user.coin == coin + 10, 30), "coin " + user.coin + " detail " + vm0.showDetail + " feature " + (bool)GridFacade.Instance.features[FeatureType.COLLECT_MOB] + " bounds " + walker.GetComponent<Collider>().bounds + " active " + walker.mobMessage.gameObject.activeInHierarchy + " col " + walker.GetComponent<Collider>().enabled);
+				Assert.Contains(player.serverLog, l => l.Contains("/mob/message-reward"));
 			}
 		}
 
