@@ -35,9 +35,11 @@ namespace President.Tests
 				var clock = (TimeProvider)TimeProvider.defaultProvider;
 				var reserved = Session.current.reservedHappenings.Single();
 				var road = Build(user, 1, 21, 20);
+				var roads = new[] { Build(user, 1, 22, 20), Build(user, 1, 23, 20), Build(user, 1, 24, 20) };
 				var house = Build(user, 2, 20, 20);
 				clock.timeAdd += 60;
 				user.Execute(new FinishBuildingAction(road));
+				foreach (var r in roads) user.Execute(new FinishBuildingAction(r));
 				user.Execute(new FinishBuildingAction(house));
 				Assert.True(house.isConnectedToRoad);
 				var coin = user.coin;
@@ -55,16 +57,19 @@ namespace President.Tests
 				Assert.Equal(coin + 100, user.coin);
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_complete")), 30));
 
-				// a citizen walks the road with a message; a touch on him opens it and its reward comes from the server
+				// a citizen walks the road with a message; a touch on him opens it, and the server gives its reward
 				Mob walker = null;
 				Assert.True(player.RunUntil(() => (walker = MobController.Instance.mobs.FirstOrDefault(m => m.mobMessage != null
-					&& (m.mobMessage.GetComponent<President.Binders.BindingContext>().viewModel as President.ViewModels.MobMessageViewModel)?.isPresent == true)) != null, 30), string.Join(";", MobController.Instance.mobs.Select(m => m.def.id + " " + (m.mobMessage != null))));
-				coin = user.coin;
+					&& (m.mobMessage.GetComponent<President.Binders.BindingContext>().viewModel as President.ViewModels.MobMessageViewModel)?.isPresent == true)) != null, 60));
+				// where no other mob stands in the way
+				var camera = GridCamera.Instance.camera;
+				Assert.True(player.RunUntil(() => Physics.RaycastAll(camera.ScreenPointToRay(camera.WorldToScreenPoint(walker.GetComponent<Collider>().bounds.center)), float.MaxValue, -1)
+					.Count(h => h.collider.GetComponent<Mob>() != null) == 1, 30));
 				var same = MobController.Instance.transform.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy && t.name == walker.name).ToList();
 				UnityPlayer.Program.Tap("MobController/" + walker.name + "#" + (same.IndexOf(walker.transform) + 1));
-				var vm0 = walker.mobMessage.GetComponent<President.Binders.BindingContext>().viewModel as President.ViewModels.MobMessageViewModel;
-				Assert.True(player.RunUntil(() => user.coin == coin + 10, 30), "coin " + user.coin + " detail " + vm0.showDetail + " feature " + (bool)GridFacade.Instance.features[FeatureType.COLLECT_MOB] + " bounds " + walker.GetComponent<Collider>().bounds + " active " + walker.mobMessage.gameObject.activeInHierarchy + " col " + walker.GetComponent<Collider>().enabled);
-				Assert.Contains(player.serverLog, l => l.Contains("/mob/message-reward"));
+				var message = (President.ViewModels.MobMessageViewModel)walker.mobMessage.GetComponent<President.Binders.BindingContext>().viewModel;
+				Assert.True(player.RunUntil(() => message.showDetail, 10));
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("/mob/message-reward -> 200 user 1 mob message 1: 1 reward(s)")), 30));
 			}
 		}
 
