@@ -192,6 +192,25 @@ namespace President.Tests
 			Assert.Equal(1070, user.coin);
 		}
 
+		// a fire nobody puts out (the city left, so no view completes it) fails once its duration is up: no reward,
+		// the building keeps the fire's lasting mark
+		[Fact]
+		public void FireLeftToBurnFailsWhenItsDurationIsUp()
+		{
+			var session = Login(reservedHappenings: L(D("userHappeningId", 5, "happeningParamId", 1, "startedAt", At(10), "randSeed", 1,
+				"rewards", L(D("type", "COIN", "value", 70)))));
+			var user = session.self;
+			var shop = Shop(session);
+			Clock(10);
+			Calculate(session);
+			Assert.True(shop.hasHappening);
+			Clock(10 + 3600);
+			Calculate(session);
+			Assert.False(shop.hasHappening);
+			Assert.Equal(1000, user.coin);
+			Assert.Contains(shop.abilities, a => a is FireBuildingAbilityModel);
+		}
+
 		[Fact]
 		public void MissionIsClearedWhenItsConditionHoldsAndFinishingGivesItsReward()
 		{
