@@ -215,7 +215,7 @@ namespace GameServer
         }
 
         /// <summary>How long after a login a reserved happening starts.</summary>
-        public static int HappeningDelaySeconds = 30;
+        const int HappeningDelaySeconds = 30;
 
         static Dictionary<string, object> Area(User u)
         {
