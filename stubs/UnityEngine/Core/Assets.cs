@@ -10,7 +10,8 @@
 // ([x,y,z] or {"x":..}), colors and plain classes ({"field": value}) are given as JSON; byte[] as base64.
 // In a bundle, {"asset": "<name>"} takes another asset of the same bundle (its prefab, or an engine object given as
 // {"asset": {"type": "Mesh", "fields": {"vertices": [...], "triangles": [...], "bounds": {...}}}}).
-// A scriptable object ("<path>.asset.json", or {"asset": {...}} in a bundle): {"type": "TalkEventConfig", "fields": {...}}.
+// A scriptable object ("<path>.asset.json", or {"asset": {...}} in a bundle): {"type": "TalkEventConfig", "fields": {...}};
+// an engine type there ({"type": "UnityEngine.Texture2D"}) is a blank one, as missing art is.
 // A text asset: a raw file "<path>.txt" (.json, .bytes, .xml, .csv...), or {"text": "..."} / {"base64": "..."} in a bundle.
 using System;
 using System.Collections;
@@ -60,6 +61,8 @@ namespace UnityEngine
 		{
 			var ctor = type.GetConstructor(Members, null, Type.EmptyTypes, null)
 				?? type.GetConstructors(Members).Where(c => c.GetParameters().All(p => p.ParameterType == typeof(int))).OrderBy(c => c.GetParameters().Length).FirstOrDefault();
+			// A material is made from no shader.
+			if (ctor == null && type == typeof(Material)) return new Material((Shader)null);
 			if (ctor == null) return (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 			return (Object)ctor.Invoke(ctor.GetParameters().Select(p => (object)2).ToArray());
 		}
@@ -77,7 +80,8 @@ namespace UnityEngine
 		internal static Object Scriptable(string name, JsonElement desc)
 		{
 			var type = FindType(desc.GetProperty("type").GetString());
-			var obj = (Object)Activator.CreateInstance(type, true);
+			// An engine asset (a texture) is a blank placeholder, as missing art is.
+			var obj = type.Assembly == typeof(Object).Assembly ? Blank(type) : (Object)Activator.CreateInstance(type, true);
 			obj.name = name;
 			if (desc.TryGetProperty("fields", out var fields)) SetMembers(obj, fields, null);
 			FillSerializable(obj, 0);
