@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the answers to the city's panels (shop, missions, presents, ranking,
 // profile, parental password). Each is computed from the request, the stored users and the master
-// data; gold is never sold (no billing), and what the stand-in does not keep (gachas, events, logs)
-// is answered empty.
+// data; gold is never sold (no billing); the roulettes are those of data/gachas.json, their balls left
+// kept per user; what the stand-in does not keep (events, logs) is answered empty.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +15,8 @@ namespace GameServer
             m_routes["/users/gold-num"] = CurrentGold;
             m_routes["/gold/canpurchase"] = CanPurchase;
             m_routes["/box-gacha/list"] = GachaList;
+            m_routes["/box-gacha/exe"] = GachaDraw;
+            m_routes["/box-gacha/reset"] = GachaReset;
             m_routes["/event-information/shop"] = EventStoreItems;
             m_routes["/users/event-items"] = EventItems;
             m_routes["/user-friends/send-item"] = PresentItem;
@@ -38,19 +40,96 @@ namespace GameServer
             return new ApiResult { response = r.user.gold };
         }
 
-        /// <summary>/gold/canpurchase: never (no billing here), so the purchase stays unpaid.</summary>
+        /// <summary>/gold/canpurchase: never (no billing here), so the purchase stays unpaid; the reason is
+        /// one the client knows.</summary>
         ApiResult CanPurchase(ApiRequest r)
         {
             return new ApiResult
             {
-                response = Map("productId", r.Raw("productId") as string ?? "", "result", 0, "reason", "no billing"),
+                response = Map("productId", r.Raw("productId") as string ?? "", "result", 0, "reason", "ERR_GOLD_CHARGE_IS_NOT_ENABLED"),
                 note = "product " + r.Raw("productId") + ": not sold",
             };
         }
 
+        /// <summary>/box-gacha/list: the roulettes of data/gachas.json, each item's rate the user's balls
+        /// left of it.</summary>
         ApiResult GachaList(ApiRequest r)
         {
-            return new ApiResult { response = Map("gachaMasterList", new List<object>(), "gachaAds", new List<object>()) };
+            return new ApiResult { response = Gachas(r.user) };
+        }
+
+        Dictionary<string, object> Gachas(User user)
+        {
+            var list = m_gachas.Select(Json.Copy).OfType<Dictionary<string, object>>().ToList();
+            if (user != null)
+                lock (user.actions)
+                    foreach (var item in list.SelectMany(GachaItems))
+                        item["rate"] = BallsLeft(user, item);
+            return Map("gachaMasterList", list.Cast<object>().ToList(), "gachaAds", new List<object>());
+        }
+
+        static IEnumerable<Dictionary<string, object>> GachaItems(Dictionary<string, object> gacha)
+        {
+            var sets = gacha.TryGetValue("gachaItemSets", out var s) ? s as List<object> : null;
+            return (sets ?? new List<object>()).OfType<Dictionary<string, object>>()
+                .SelectMany(set => ((set.TryGetValue("items", out var i) ? i as List<object> : null) ?? new List<object>()).OfType<Dictionary<string, object>>()
+                    .Select(item => { item["setId"] = set["id"]; return item; }));
+        }
+
+        static string BallKey(Dictionary<string, object> item)
+        {
+            return Users.Int(item, "gachaId", 0) + "/" + Users.Int(item, "setId", 0) + "/" + Users.Int(item, "buildingId", 0);
+        }
+
+        static int BallsLeft(User user, Dictionary<string, object> item)
+        {
+            return user.gachaBalls.TryGetValue(BallKey(item), out var n) ? n : Users.Int(item, "maxRate", 0);
+        }
+
+        /// <summary>/box-gacha/exe: one of the remaining balls of the roulette's sets, drawn at random, for
+        /// its needGold; the building is the client's to keep (isPresent false: into storage).</summary>
+        ApiResult GachaDraw(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            var id = IntParam(r, "id");
+            var gacha = m_gachas.OfType<Dictionary<string, object>>().FirstOrDefault(g => Users.Int(g, "id", 0) == id);
+            if (gacha == null)
+                return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown roulette " + id) };
+            var needGold = Users.Int(gacha, "needGold", 0);
+            lock (r.user.actions)
+            {
+                if (r.user.gold < needGold)
+                    return new ApiResult { response = null, error = Error("NON_CRITICAL", "not enough gold") };
+                var sets = (r.Raw("setId") as List<object> ?? new List<object>()).Select(Convert.ToInt32).ToList();
+                var items = GachaItems((Dictionary<string, object>)Json.Copy(gacha)).Where(i => sets.Count == 0 || sets.Contains(Users.Int(i, "setId", 0))).ToList();
+                var total = Enumerable.Sum(items, i => BallsLeft(r.user, i));
+                var ball = total == 0 ? -1 : Random.Shared.Next(total);
+                var won = ball < 0 ? null : items.First(i => (ball -= BallsLeft(r.user, i)) < 0);
+                if (won == null)
+                    return new ApiResult { response = null, error = Error("NON_CRITICAL", "no balls left") };
+                var key = BallKey(won);
+                won["rate"] = r.user.gachaBalls[key] = BallsLeft(r.user, won) - 1;
+                won.Remove("setId");
+                r.user.gold -= needGold;
+                var result = new ApiResult
+                {
+                    response = Map("buildingGachaItem", new List<object> { won }, "isPresent", false, "list", Gachas(r.user)),
+                    note = "roulette " + id + ": building " + Users.Int(won, "buildingId", 0) + " for " + needGold + " gold",
+                };
+                result.currentGold = r.user.gold;
+                return result;
+            }
+        }
+
+        /// <summary>/box-gacha/reset: every ball of the roulette back in.</summary>
+        ApiResult GachaReset(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            var id = IntParam(r, "gachaId");
+            lock (r.user.actions)
+                foreach (var key in r.user.gachaBalls.Keys.Where(k => k.StartsWith(id + "/")).ToList())
+                    r.user.gachaBalls.Remove(key);
+            return new ApiResult { note = "roulette " + id + " refilled" };
         }
 
         ApiResult EventStoreItems(ApiRequest r)
@@ -107,14 +186,18 @@ namespace GameServer
             return new ApiResult { response = Map("time", Now), note = "user " + target.id + ": " + target.goods + " good(s)" };
         }
 
-        /// <summary>/users/birthday: the birthday is set; what it allows (purchase, messages) stays as it was.</summary>
+        /// <summary>/users/birthday: the birthday is set; an adult (18 or older) may purchase, a child may
+        /// not.</summary>
         ApiResult SetBirthday(ApiRequest r)
         {
             if (r.user == null) return NoUser();
             r.user.birth["isSetBirthday"] = true;
             r.user.birthYear = IntParam(r, "year");
             r.user.birthMonth = IntParam(r, "month");
-            return new ApiResult { response = Json.Copy(r.user.birth), note = r.user.birthYear + "-" + r.user.birthMonth };
+            var today = DateTime.UtcNow;
+            var months = (today.Year - r.user.birthYear) * 12 + today.Month - r.user.birthMonth;
+            r.user.birth["canPurchase"] = months >= 18 * 12;
+            return new ApiResult { response = Json.Copy(r.user.birth), note = r.user.birthYear + "-" + r.user.birthMonth + (months >= 18 * 12 ? ", adult" : ", child") };
         }
 
         ApiResult Rename(ApiRequest r)
@@ -143,9 +226,20 @@ namespace GameServer
             return new ApiResult { response = Map("success", ok ? 1 : 0, "reason", ok ? "" : "wrong password") };
         }
 
+        /// <summary>/user-share/default: a share posted; the first of the day gives the reward (to the
+        /// present box); the answer is the next share's reward.</summary>
         ApiResult ShareScreenShot(ApiRequest r)
         {
-            return new ApiResult { response = Map("shareReward", Map("reward", new List<object>(), "canReceive", false, "lastSwitchDate", r.Raw("lastSwitchDate") as string ?? "")) };
+            if (r.user == null) return NoUser();
+            var rewarded = r.user.lastShareDay != DateTime.UtcNow.Date;
+            lock (r.user.actions)
+            {
+                if (rewarded)
+                    foreach (var reward in ((List<object>)ShareReward(r.user)["reward"]).OfType<Dictionary<string, object>>())
+                        AddPresent(r.user, "Screenshot share", reward);
+                r.user.lastShareDay = DateTime.UtcNow.Date;
+            }
+            return new ApiResult { response = Map("shareReward", ShareReward(r.user)), note = rewarded ? "shared: reward to the present box" : "shared: reward already taken today" };
         }
 
         ApiResult CityLog(ApiRequest r)
@@ -156,10 +250,13 @@ namespace GameServer
         // ------------------------------------------------------------ ranking
 
         /// <summary>/ranking/list: the users (all, the company's, or the user and its follows) by the
-        /// development points their actions reported; the week ends next Monday.</summary>
+        /// development points their actions reported this week (or last week, for lastWeek); the week
+        /// ends next Monday.</summary>
         ApiResult RankingList(ApiRequest r)
         {
             if (r.user == null) return NoUser();
+            CloseWeek();
+            var lastWeek = IntParam(r, "lastWeek") == 1;
             var users = m_server.users.All();
             switch (IntParam(r, "type"))
             {
@@ -167,23 +264,24 @@ namespace GameServer
                 case 3: users = users.Where(u => u == r.user || r.user.follows.Contains(u.id)).ToList(); break;
             }
             var page = IntParam(r, "page");
-            var ranked = page > 1 ? new List<User>() : users.OrderByDescending(u => u.developmentPoint).ToList();
-            var today = DateTime.UtcNow.Date;
-            var days = ((int)DayOfWeek.Monday - (int)today.DayOfWeek + 7) % 7;
-            var endAt = today.AddDays(days == 0 ? 7 : days);
+            var ranked = page > 1 ? new List<User>() : users.OrderByDescending(u => WeekPoint(u, lastWeek)).ToList();
             return new ApiResult
             {
                 response = Map(
-                    "userRankingList", ranked.Select((u, i) => (object)Map("rank", i + 1, "point", u.developmentPoint, "user", Relation(u, r.user))).ToList(),
-                    "endAt", Wire.UnixTime(endAt),
+                    "userRankingList", ranked.Select((u, i) => (object)Map("rank", i + 1, "point", WeekPoint(u, lastWeek), "user", Relation(u, r.user))).ToList(),
+                    "endAt", Wire.UnixTime(weekEndAt),
                     "banner", Map("path", "")),
-                note = ranked.Count + " ranked",
+                note = ranked.Count + " ranked" + (lastWeek ? " (last week)" : ""),
             };
         }
 
+        /// <summary>/ranking/reward: the reward bands of data/ranking-rewards.json.</summary>
         ApiResult RankingReward(ApiRequest r)
         {
-            return new ApiResult { response = Map("individualRewards", new List<object>(), "winTeamRewards", new List<object>(), "loseTeamRewards", new List<object>()) };
+            return new ApiResult { response = Map(
+                "individualRewards", Json.Copy(m_rankingRewards.TryGetValue("individualRewards", out var i) ? i : new List<object>()),
+                "winTeamRewards", Json.Copy(m_rankingRewards.TryGetValue("winTeamRewards", out var w) ? w : new List<object>()),
+                "loseTeamRewards", Json.Copy(m_rankingRewards.TryGetValue("loseTeamRewards", out var l) ? l : new List<object>())) };
         }
     }
 }

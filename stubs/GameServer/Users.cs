@@ -61,6 +61,8 @@ namespace GameServer
         public int lastPresentId;
         public int goods;
         public int birthYear, birthMonth;
+        /// <summary>The balls left in the roulettes' sets ("gachaId/setId/buildingId"), where some were drawn.</summary>
+        public readonly Dictionary<string, int> gachaBalls = new Dictionary<string, int>();
         /// <summary>The parental password, when one is set.</summary>
         public string parentalPassword;
         /// <summary>The region the user's city is served from: this server's one region.</summary>
@@ -74,6 +76,17 @@ namespace GameServer
         public readonly Dictionary<int, Dictionary<string, object>> startedHappenings = new Dictionary<int, Dictionary<string, object>>();
         public int lastHappeningId;
         public readonly List<Dictionary<string, object>> finishedHappenings = new List<Dictionary<string, object>>();
+        /// <summary>The week's ranking: the development points the week began with, the points of the
+        /// last week that ended, and whether its result waits to be shown (a login event).</summary>
+        public int weekStartPoint;
+        public int lastWeekPoint;
+        public bool weekResultPending;
+        /// <summary>The book's captures (mob id to count, from the mob rewards the client reports) and
+        /// the rewards taken from each target (target id to count).</summary>
+        public readonly Dictionary<int, int> captures = new Dictionary<int, int>();
+        public readonly Dictionary<int, int> captureRewards = new Dictionary<int, int>();
+        /// <summary>The day the user last shared a screenshot for a reward.</summary>
+        public DateTime lastShareDay;
     }
 
     public class Users
