@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the answers to the city's panels (shop, missions, presents, ranking,
 // profile, parental password). Each is computed from the request, the stored users and the master
 // data; gold is never sold (no billing); the roulettes are those of data/gachas.json, their balls left
-// kept per user; what the stand-in does not keep (events, logs) is answered empty.
+// kept per user; what the stand-in does not keep (events) is answered empty.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +23,7 @@ namespace GameServer
             m_routes["/user-present/count"] = PresentCount;
             m_routes["/users/good"] = Good;
             m_routes["/users/birthday"] = SetBirthday;
+            m_routes["/users/confirm-message"] = ConfirmMessage;
             m_routes["/users/rename"] = Rename;
             m_routes["/users/move-area"] = MoveArea;
             m_routes["/user-settings/check-password"] = CheckParentalPassword;
@@ -200,6 +201,14 @@ namespace GameServer
             return new ApiResult { response = Json.Copy(r.user.birth), note = r.user.birthYear + "-" + r.user.birthMonth + (months >= 18 * 12 ? ", adult" : ", child") };
         }
 
+        /// <summary>/users/confirm-message: the user has read the chat's confirmation; answers its birth record.</summary>
+        ApiResult ConfirmMessage(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            r.user.birth["isSetConfirmMessage"] = true;
+            return new ApiResult { response = Json.Copy(r.user.birth) };
+        }
+
         ApiResult Rename(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -223,7 +232,7 @@ namespace GameServer
         {
             if (r.user == null) return NoUser();
             var ok = r.user.parentalPassword != null && r.user.parentalPassword == r.Raw("password") as string;
-            return new ApiResult { response = Map("success", ok ? 1 : 0, "reason", ok ? "" : "wrong password") };
+            return new ApiResult { response = Map("success", ok ? 1 : 0, "reason", ok ? "" : "ERR_PASSWORD_NOT_SAME") };
         }
 
         /// <summary>/user-share/default: a share posted; the first of the day gives the reward (to the
@@ -242,9 +251,12 @@ namespace GameServer
             return new ApiResult { response = Map("shareReward", ShareReward(r.user)), note = rewarded ? "shared: reward to the present box" : "shared: reward already taken today" };
         }
 
+        /// <summary>/user-logs/city-log: what others did to the user's city (friends' visits).</summary>
         ApiResult CityLog(ApiRequest r)
         {
-            return new ApiResult { response = Map("logs", new List<object>()) };
+            if (r.user == null) return NoUser();
+            lock (r.user.cityLog)
+                return new ApiResult { response = Map("logs", r.user.cityLog.Select(l => (object)Json.Copy(l)).ToList()), note = r.user.cityLog.Count + " log(s)" };
         }
 
         // ------------------------------------------------------------ ranking

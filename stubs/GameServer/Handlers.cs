@@ -94,6 +94,8 @@ namespace GameServer
             AddFriendRoutes();
             AddBattleRoutes();
             AddCityRoutes();
+            AddAccountRoutes();
+            AddEventRoutes();
             AddRankingRoutes();
         }
 
@@ -179,8 +181,9 @@ namespace GameServer
             login["notice"] = u.presents.Count;
             login["setting"] = Json.Copy(u.setting);
             login["missions"] = Missions(u);
-            login["scenes"] = new List<object>();
+            lock (u.actions) login["scenes"] = u.scenes.Cast<object>().ToList();
             login["locks"] = new List<object>();
+            login["events"] = RunningEvents();
             login["newsId"] = 0;
             login["totalPlayDayCount"] = u.loginCount;
             login["loginEvents"] = LoginEvents(u);
@@ -420,10 +423,17 @@ namespace GameServer
         {
             var here = r.user == null ? new List<User>() : m_server.sockets.Users(SocialRoom(r.user.id));
             var visitor = here.Count > 0 && !here.Contains(r.user);
+            var notifications = new List<object>();
+            if (r.user != null)
+                lock (r.user.notifications)
+                {
+                    notifications.AddRange(r.user.notifications);
+                    r.user.notifications.Clear();
+                }
             return new ApiResult
             {
-                response = Map("visitor", visitor, "pollingInterval", 10, "events", new List<object>(), "users", new List<object>()),
-                note = visitor ? "visitors: " + string.Join(",", here.Select(u => u.id)) : null,
+                response = Map("visitor", visitor, "pollingInterval", 10, "events", new List<object>(), "users", notifications),
+                note = visitor || notifications.Count > 0 ? "visitors: " + string.Join(",", here.Select(u => u.id)) + ", notifications: " + notifications.Count : null,
             };
         }
 
@@ -460,6 +470,8 @@ namespace GameServer
                     var field = Users.Str(action, "action", "") == "Mission_start" ? "startedAt" : Users.Str(action, "action", "") == "Mission_complete" ? "completedAt" : null;
                     var mission = field == null ? null : r.user.missions.FirstOrDefault(m => Users.Str(m, "hash", "") == Users.Str(action, "hash", null));
                     if (mission != null) mission[field] = Now;
+                    // a scene seen: no longer pending
+                    if (Users.Str(action, "action", "") == "Scene_complete") r.user.scenes.Remove(Users.Int(action, "sceneId", 0));
                     r.user.developmentPoint += Users.Int(action, "diffDevelopmentPoint", 0);
                     CountCapture(r.user, action);
                 }

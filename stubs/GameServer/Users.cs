@@ -60,11 +60,19 @@ namespace GameServer
         public readonly List<Dictionary<string, object>> presents = new List<Dictionary<string, object>>();
         public int lastPresentId;
         public int goods;
+        /// <summary>What others did to the user's city (LogModel trees), oldest first.</summary>
+        public readonly List<Dictionary<string, object>> cityLog = new List<Dictionary<string, object>>();
         public int birthYear, birthMonth;
         /// <summary>The balls left in the roulettes' sets ("gachaId/setId/buildingId"), where some were drawn.</summary>
         public readonly Dictionary<string, int> gachaBalls = new Dictionary<string, int>();
         /// <summary>The parental password, when one is set.</summary>
         public string parentalPassword;
+        /// <summary>The account registered for a transfer (mail, password, secret question), when one is.</summary>
+        public string email, accountPassword, secretAnswer;
+        public int secretQuestionType;
+        /// <summary>The in-app notifications of friends' actions on the user (InAppNotificationModel trees) that its
+        /// next polling takes.</summary>
+        public readonly List<Dictionary<string, object>> notifications = new List<Dictionary<string, object>>();
         /// <summary>The region the user's city is served from: this server's one region.</summary>
         public string region { get { return "near"; } }
         /// <summary>The days the user has had a login bonus, and the last of them.</summary>
@@ -76,6 +84,8 @@ namespace GameServer
         public readonly Dictionary<int, Dictionary<string, object>> startedHappenings = new Dictionary<int, Dictionary<string, object>>();
         public int lastHappeningId;
         public readonly List<Dictionary<string, object>> finishedHappenings = new List<Dictionary<string, object>>();
+        /// <summary>The scenes (tutorial) the user has still to see, by scene id; a Scene_complete takes one out.</summary>
+        public readonly List<int> scenes = new List<int>();
         /// <summary>The week's ranking: the development points the week began with, the points of the
         /// last week that ended, and whether its result waits to be shown (a login event).</summary>
         public int weekStartPoint;
@@ -135,6 +145,8 @@ namespace GameServer
                     user.attackerItems = (List<object>)Json.Copy(list);
                 if (template.TryGetValue("capacity", out var capacity) && capacity is Dictionary<string, object> c)
                     user.capacity = (Dictionary<string, object>)Json.Copy(c);
+                if (template.TryGetValue("scenes", out var scenes) && scenes is List<object> sceneIds)
+                    user.scenes.AddRange(sceneIds.Select(x => Convert.ToInt32(x)));
                 if (template.TryGetValue("items", out var own) && own is List<object> ownList)
                     user.items = (List<object>)Json.Copy(ownList);
                 m_users.Add(user);
@@ -151,6 +163,12 @@ namespace GameServer
         public User ById(int id)
         {
             lock (m_lock) return m_users.FirstOrDefault(u => u.id == id);
+        }
+
+        public User ByEmail(string email)
+        {
+            if (string.IsNullOrEmpty(email)) return null;
+            lock (m_lock) return m_users.FirstOrDefault(u => u.email == email);
         }
 
         public User ByDevice(string deviceId)
