@@ -28,6 +28,7 @@ namespace President.Tests
 		public InProcessPlayer(string storedToken = null)
 		{
 			PlayerLoop.Reset();
+			NewProcess();
 			server = new GameServer.Server(m_data) { quiet = true };
 			server.Start(0);
 			PlayerNetwork.ResolveAllHostsTo = IPAddress.Loopback;
@@ -63,8 +64,16 @@ namespace President.Tests
 			RunUntil(() => !DefManager.isLoading, 30);
 			PlayerPrefs.Save();
 			PlayerLoop.Reset();
+			NewProcess();
 			UnityPlayer.Scenes.Register("127.0.0.1:" + server.port);
 			Application.LoadLevel("main");
+		}
+
+		// A new process of the app: the Facebook controller that an earlier player's end destroyed (its static flag, as at
+		// the app's shutdown) is made anew.
+		static void NewProcess()
+		{
+			typeof(FacebookController).GetField("destroyed", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
 		}
 
 		// Runs frames (game time goes on by a frame each; the network answers on its own threads) until the
