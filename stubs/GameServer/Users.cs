@@ -43,6 +43,10 @@ namespace GameServer
         public List<object> attackerItems = new List<object>();
         /// <summary>The user's items (ItemModel trees: itemId, count).</summary>
         public List<object> items = new List<object>();
+        /// <summary>The buildings in storage (StorageBuildingModel: buildingId, level, count), and the storage
+        /// capacity the login sends (StorageCapacityModel).</summary>
+        public readonly List<Dictionary<string, object>> storages = new List<Dictionary<string, object>>();
+        public Dictionary<string, object> capacity = new Dictionary<string, object>();
         public string comment = "";
         /// <summary>The users this user follows, and the ones it blocks.</summary>
         public readonly HashSet<int> follows = new HashSet<int>();
@@ -112,6 +116,8 @@ namespace GameServer
                     user.attackerItems = (List<object>)Json.Copy(list);
                 if (template.TryGetValue("items", out var own) && own is List<object> ownList)
                     user.items = (List<object>)Json.Copy(ownList);
+                if (template.TryGetValue("capacity", out var capacity) && capacity is Dictionary<string, object> c)
+                    user.capacity = (Dictionary<string, object>)Json.Copy(c);
                 m_users.Add(user);
                 return user;
             }
