@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using System.Linq;
+using President.App.MainStates;
+using President.Grid;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// A city building's own actions, from the selected building's buttons: its level-up (refused without the
+	// coin), finishing a build at once with gold, the item it produces, its promotion and the storage's expansion.
+	[Collection("Player")]
+	public class BuildingActionTests
+	{
+		const string House = "GridFacade/b_Small House_2";
+
+		[Fact]
+		public void SelectedHouseLevelsUpOnceItHasTheCoinAndShowsItsNewLevelAfterItsTime()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var user = Start(player);
+				var house = BuildHouse(player, user);
+				var model = GridFacade.Instance.buildings.Single().buildingModel;
+
+				// 150 coin, the level-up costs 200: its button opens the panel all the same, which stays and sends nothing
+				GridFacade.Instance.currentUser.coin = 150;
+				OpenLevelUp(player, "LevelUp");
+				Assert.Equal("200", Text("PanelManager/BuildingLevelUpPanel/NeedCoin"));
+				Assert.Equal("2", Text("PanelManager/BuildingLevelUpPanel/AfterLevel"));
+				Tap(player, "PanelManager/BuildingLevelUpPanel/UpgradeButton");
+				Frames(player, 30);
+				Assert.IsType<BuildingLevelUpState>(player.state);
+				Assert.DoesNotContain(player.serverLog, l => l.Contains("Building_createLevelUp"));
+				Tap(player, "PanelManager/BuildingLevelUpPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState, 10), "state: " + player.state);
+
+				GridFacade.Instance.currentUser.coin = 4900;
+				OpenLevelUp(player, "LevelUp2");
+				Tap(player, "PanelManager/BuildingLevelUpPanel/UpgradeButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && player.serverLog.Any(l => l.Contains("Building_createLevelUp")), 10));
+				Assert.Equal(4700, GridFacade.Instance.currentUser.coin);
+				// after its level-up time (20 s) its complete button
+				Tap(player, House + "/balloonRoot/PromotionCompleteButton(Clone)", 40);
+				Assert.True(player.RunUntil(() => model.level == 2 && player.serverLog.Any(l => l.Contains("Building_completeLevelUp")), 10), "level " + model.level);
+				lock (user.actions) Assert.Equal(2, GameServer.Users.Int(house, "level", 0));
+			}
+		}
+
+		// The selected house's level-up button: LevelUp without the coin, LevelUp2 with it.
+		static void OpenLevelUp(InProcessPlayer player, string button)
+		{
+			Tap(player, House);
+			Tap(player, "GameUI/InformationButtons/" + button, 10);
+			Assert.True(player.RunUntil(() => player.state is BuildingLevelUpState, 10), "state: " + player.state);
+		}
+
+		static GameServer.User Start(InProcessPlayer player)
+		{
+			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+			Tap(player, "PanelManager/TitlePanel/SkipButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
+			Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
+			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+			return player.server.users.All().Single();
+		}
+
+		// The shop's Small House, put down where the plotter holds it, and completed once its build time is up.
+		static Dictionary<string, object> BuildHouse(InProcessPlayer player, GameServer.User user)
+		{
+			Tap(player, "GameUI/ShopButton");
+			Tap(player, "PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+			Tap(player, "GameUI/ConstructButtons/Attept");
+			Tap(player, House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
+			lock (user.actions) return user.buildings.Single();
+		}
+
+		// A touch once the object shows and its panel takes touches.
+		static void Tap(InProcessPlayer player, string path, double seconds = 60)
+		{
+			Assert.True(player.RunUntil(() =>
+			{
+				var go = GameObject.Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}, seconds), "no " + path + " in state " + player.state);
+			UnityPlayer.Program.Tap(path);
+		}
+
+		static void Frames(InProcessPlayer player, int n)
+		{
+			player.RunUntil(() => n-- <= 0);
+		}
+
+		static string Text(string path)
+		{
+			return GameObject.Find(path).GetComponent<tk2dTextMesh>().text;
+		}
+	}
+}
