@@ -380,6 +380,7 @@ namespace GameServer
             var list = r.Raw("data") as Dictionary<string, object>;
             var actions = (list != null && list.TryGetValue("actions", out var a) ? a as List<object> : null) ?? new List<object>();
             string problem = null;
+            int gold = r.user.gold;
             var actionType = Game.Type("President.Models.PresidentAction");
             // A PresidentAction takes its time from the program's TimeProvider as it is made.
             if (actionType != null && Game.canDeserialize && President.TimeProvider.defaultProvider != null)
@@ -413,7 +414,8 @@ namespace GameServer
                 r.user.people = Users.Int(status, "people", r.user.people);
             }
             var names = string.Join(",", actions.OfType<Dictionary<string, object>>().Select(x => Users.Str(x, "action", "?")));
-            return new ApiResult { note = actions.Count + " action(s) " + names + problem };
+            // an action paid in gold: the reply's currentGold gives the client what is left
+            return new ApiResult { note = actions.Count + " action(s) " + names + problem, currentGold = r.user.gold != gold ? r.user.gold : -1 };
         }
 
         /// <summary>The city's buildings as the login reads them back: what each building action changes

@@ -47,6 +47,32 @@ namespace President.Tests
 			}
 		}
 
+		[Fact]
+		public void BuildFinishedAtOnceWithGoldTakesTheGold()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var user = Start(player);
+				// the login bonus's gold
+				Tap(player, "GameUI/PresentButton");
+				Tap(player, "PanelManager/PresentPanel/List/Target/Present(Clone)/AcceptButton");
+				Assert.True(player.RunUntil(() => GridFacade.Instance.currentUser.gold == 1));
+				Tap(player, "PanelManager/PresentPanel/CloseButton");
+
+				// a Small House placed, its build (10 s) finished at once from its complete button
+				Tap(player, "GameUI/ShopButton");
+				Tap(player, "PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+				Tap(player, "GameUI/ConstructButtons/Attept");
+				Assert.True(player.RunUntil(() => GameObject.Find(House + "/Collider") != null, 5));
+				Tap(player, House);
+				Tap(player, "GameUI/InformationButtons/Complete", 5);
+				Tap(player, "PanelManager/ConfirmBoostBuildingPanel/Window/OkButton", 5);
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_completeWithGold")), 10));
+				Assert.True(GridFacade.Instance.buildings.Single().buildingModel.completed);
+				Assert.True(player.RunUntil(() => user.gold == 0 && GridFacade.Instance.currentUser.gold == 0, 5), "gold " + user.gold + ", " + GridFacade.Instance.currentUser.gold);
+			}
+		}
+
 		// The selected house's level-up button: LevelUp without the coin, LevelUp2 with it.
 		static void OpenLevelUp(InProcessPlayer player, string button)
 		{
@@ -95,6 +121,8 @@ namespace President.Tests
 		{
 			player.RunUntil(() => n-- <= 0);
 		}
+
+		static IEnumerable<string> All(Transform t, string p) { yield return p + (t.gameObject.activeInHierarchy ? "" : " (inactive)") + " " + string.Join(",", t.GetComponents<Component>().Select(c => c.GetType().Name)); for (int i = 0; i < t.childCount; i++) foreach (var x in All(t.GetChild(i), p + "/" + t.GetChild(i).name)) yield return x; }
 
 		static string Text(string path)
 		{
