@@ -92,6 +92,8 @@ namespace GameServer
             AddFriendRoutes();
             AddBattleRoutes();
             AddCityRoutes();
+            AddAccountRoutes();
+            AddRankingRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -180,6 +182,9 @@ namespace GameServer
             login["locks"] = new List<object>();
             login["newsId"] = 0;
             login["totalPlayDayCount"] = u.loginCount;
+            login["loginEvents"] = LoginEvents(u);
+            login["shareReward"] = ShareReward(u);
+            login["finishedCaptures"] = BookPageIds();
             return login;
         }
 
@@ -363,10 +368,17 @@ namespace GameServer
         {
             var here = r.user == null ? new List<User>() : m_server.sockets.Users(SocialRoom(r.user.id));
             var visitor = here.Count > 0 && !here.Contains(r.user);
+            var notifications = new List<object>();
+            if (r.user != null)
+                lock (r.user.notifications)
+                {
+                    notifications.AddRange(r.user.notifications);
+                    r.user.notifications.Clear();
+                }
             return new ApiResult
             {
-                response = Map("visitor", visitor, "pollingInterval", 10, "events", new List<object>(), "users", new List<object>()),
-                note = visitor ? "visitors: " + string.Join(",", here.Select(u => u.id)) : null,
+                response = Map("visitor", visitor, "pollingInterval", 10, "events", new List<object>(), "users", notifications),
+                note = visitor || notifications.Count > 0 ? "visitors: " + string.Join(",", here.Select(u => u.id)) + ", notifications: " + notifications.Count : null,
             };
         }
 
@@ -405,6 +417,7 @@ namespace GameServer
                     var mission = field == null ? null : r.user.missions.FirstOrDefault(m => Users.Str(m, "hash", "") == Users.Str(action, "hash", null));
                     if (mission != null) mission[field] = Now;
                     r.user.developmentPoint += Users.Int(action, "diffDevelopmentPoint", 0);
+                    CountCapture(r.user, action);
                 }
             }
             var status = list != null && list.TryGetValue("status", out var s) ? s as Dictionary<string, object> : null;

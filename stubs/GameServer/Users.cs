@@ -65,11 +65,28 @@ namespace GameServer
         public readonly Dictionary<string, int> gachaBalls = new Dictionary<string, int>();
         /// <summary>The parental password, when one is set.</summary>
         public string parentalPassword;
+        /// <summary>The account registered for a transfer (mail, password, secret question), when one is.</summary>
+        public string email, accountPassword, secretAnswer;
+        public int secretQuestionType;
+        /// <summary>The in-app notifications of friends' actions on the user (InAppNotificationModel trees) that its
+        /// next polling takes.</summary>
+        public readonly List<Dictionary<string, object>> notifications = new List<Dictionary<string, object>>();
         /// <summary>The region the user's city is served from: this server's one region.</summary>
         public string region { get { return "near"; } }
         /// <summary>The days the user has had a login bonus, and the last of them.</summary>
         public int bonusDays;
         public DateTime lastBonusDay;
+        /// <summary>The week's ranking: the development points the week began with, the points of the
+        /// last week that ended, and whether its result waits to be shown (a login event).</summary>
+        public int weekStartPoint;
+        public int lastWeekPoint;
+        public bool weekResultPending;
+        /// <summary>The book's captures (mob id to count, from the mob rewards the client reports) and
+        /// the rewards taken from each target (target id to count).</summary>
+        public readonly Dictionary<int, int> captures = new Dictionary<int, int>();
+        public readonly Dictionary<int, int> captureRewards = new Dictionary<int, int>();
+        /// <summary>The day the user last shared a screenshot for a reward.</summary>
+        public DateTime lastShareDay;
     }
 
     public class Users
@@ -134,6 +151,12 @@ namespace GameServer
         public User ById(int id)
         {
             lock (m_lock) return m_users.FirstOrDefault(u => u.id == id);
+        }
+
+        public User ByEmail(string email)
+        {
+            if (string.IsNullOrEmpty(email)) return null;
+            lock (m_lock) return m_users.FirstOrDefault(u => u.email == email);
         }
 
         public User ByDevice(string deviceId)

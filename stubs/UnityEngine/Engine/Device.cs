@@ -131,7 +131,8 @@ namespace UnityEngine
 
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "")
 		{
-			return s_last = new TouchScreenKeyboard { text = text, active = true };
+			// a phone's keyboard holds an empty text when given none
+			return s_last = new TouchScreenKeyboard { text = text ?? "", active = true };
 		}
 
 		// --- set by the device stand-in: false when no keyboard is up ---
