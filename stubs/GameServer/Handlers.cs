@@ -240,8 +240,9 @@ namespace GameServer
                 "rating", Map("id", u.ratingId, "point", u.ratingPoint),
                 "passport", Json.Copy(u.passport),
                 "attackerItems", Json.Copy(u.attackerItems),
-                "items", Json.Copy(u.items),
-                "capacity", Json.Copy(u.capacity));
+                "items", Json.Copy(u.items));
+            // a user made from a template without one gets the client's own default capacity
+            if (u.capacity.Count > 0) user["capacity"] = Json.Copy(u.capacity);
             lock (u.actions) user["storages"] = u.storages.Select(Json.Copy).ToList();
             return user;
         }

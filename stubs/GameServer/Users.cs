@@ -41,12 +41,12 @@ namespace GameServer
         public Dictionary<string, object> birth;
         public Dictionary<string, object> passport;
         public List<object> attackerItems = new List<object>();
-        /// <summary>The user's items (ItemModel trees: itemId, count).</summary>
-        public List<object> items = new List<object>();
         /// <summary>The buildings in storage (StorageBuildingModel: buildingId, level, count), and the storage
         /// capacity the login sends (StorageCapacityModel).</summary>
         public readonly List<Dictionary<string, object>> storages = new List<Dictionary<string, object>>();
         public Dictionary<string, object> capacity = new Dictionary<string, object>();
+        /// <summary>The user's items (ItemModel trees: itemId, count).</summary>
+        public List<object> items = new List<object>();
         public string comment = "";
         /// <summary>The users this user follows, and the ones it blocks.</summary>
         public readonly HashSet<int> follows = new HashSet<int>();
@@ -133,10 +133,10 @@ namespace GameServer
                 user.passport = (Dictionary<string, object>)Json.Copy(template["passport"]);
                 if (template.TryGetValue("attackerItems", out var items) && items is List<object> list)
                     user.attackerItems = (List<object>)Json.Copy(list);
-                if (template.TryGetValue("items", out var own) && own is List<object> ownList)
-                    user.items = (List<object>)Json.Copy(ownList);
                 if (template.TryGetValue("capacity", out var capacity) && capacity is Dictionary<string, object> c)
                     user.capacity = (Dictionary<string, object>)Json.Copy(c);
+                if (template.TryGetValue("items", out var own) && own is List<object> ownList)
+                    user.items = (List<object>)Json.Copy(ownList);
                 m_users.Add(user);
                 return user;
             }
