@@ -93,6 +93,7 @@ namespace GameServer
             AddBattleRoutes();
             AddCityRoutes();
             AddAccountRoutes();
+            AddEventRoutes();
             AddRankingRoutes();
         }
 
@@ -178,8 +179,9 @@ namespace GameServer
             login["notice"] = u.presents.Count;
             login["setting"] = Json.Copy(u.setting);
             login["missions"] = Missions(u);
-            login["scenes"] = new List<object>();
+            lock (u.actions) login["scenes"] = u.scenes.Cast<object>().ToList();
             login["locks"] = new List<object>();
+            login["events"] = RunningEvents();
             login["newsId"] = 0;
             login["totalPlayDayCount"] = u.loginCount;
             login["loginEvents"] = LoginEvents(u);
@@ -417,6 +419,8 @@ namespace GameServer
                     var field = Users.Str(action, "action", "") == "Mission_start" ? "startedAt" : Users.Str(action, "action", "") == "Mission_complete" ? "completedAt" : null;
                     var mission = field == null ? null : r.user.missions.FirstOrDefault(m => Users.Str(m, "hash", "") == Users.Str(action, "hash", null));
                     if (mission != null) mission[field] = Now;
+                    // a scene seen: no longer pending
+                    if (Users.Str(action, "action", "") == "Scene_complete") r.user.scenes.Remove(Users.Int(action, "sceneId", 0));
                     r.user.developmentPoint += Users.Int(action, "diffDevelopmentPoint", 0);
                     CountCapture(r.user, action);
                 }

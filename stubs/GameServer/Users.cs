@@ -60,6 +60,8 @@ namespace GameServer
         public readonly List<Dictionary<string, object>> presents = new List<Dictionary<string, object>>();
         public int lastPresentId;
         public int goods;
+        /// <summary>What others did to the user's city (LogModel trees), oldest first.</summary>
+        public readonly List<Dictionary<string, object>> cityLog = new List<Dictionary<string, object>>();
         public int birthYear, birthMonth;
         /// <summary>The balls left in the roulettes' sets ("gachaId/setId/buildingId"), where some were drawn.</summary>
         public readonly Dictionary<string, int> gachaBalls = new Dictionary<string, int>();
@@ -76,6 +78,8 @@ namespace GameServer
         /// <summary>The days the user has had a login bonus, and the last of them.</summary>
         public int bonusDays;
         public DateTime lastBonusDay;
+        /// <summary>The scenes (tutorial) the user has still to see, by scene id; a Scene_complete takes one out.</summary>
+        public readonly List<int> scenes = new List<int>();
         /// <summary>The week's ranking: the development points the week began with, the points of the
         /// last week that ended, and whether its result waits to be shown (a login event).</summary>
         public int weekStartPoint;
@@ -135,6 +139,8 @@ namespace GameServer
                     user.attackerItems = (List<object>)Json.Copy(list);
                 if (template.TryGetValue("capacity", out var capacity) && capacity is Dictionary<string, object> c)
                     user.capacity = (Dictionary<string, object>)Json.Copy(c);
+                if (template.TryGetValue("scenes", out var scenes) && scenes is List<object> sceneIds)
+                    user.scenes.AddRange(sceneIds.Select(x => Convert.ToInt32(x)));
                 if (template.TryGetValue("items", out var own) && own is List<object> ownList)
                     user.items = (List<object>)Json.Copy(ownList);
                 m_users.Add(user);
