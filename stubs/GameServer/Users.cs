@@ -78,6 +78,12 @@ namespace GameServer
         /// <summary>The days the user has had a login bonus, and the last of them.</summary>
         public int bonusDays;
         public DateTime lastBonusDay;
+        /// <summary>The happenings reserved for the user (HappeningReservedModel trees) not yet started,
+        /// cancelled or prevented; those started, by id, until completed or failed; and the last id given.</summary>
+        public readonly List<Dictionary<string, object>> reservedHappenings = new List<Dictionary<string, object>>();
+        public readonly Dictionary<int, Dictionary<string, object>> startedHappenings = new Dictionary<int, Dictionary<string, object>>();
+        public int lastHappeningId;
+        public readonly List<Dictionary<string, object>> finishedHappenings = new List<Dictionary<string, object>>();
         /// <summary>The scenes (tutorial) the user has still to see, by scene id; a Scene_complete takes one out.</summary>
         public readonly List<int> scenes = new List<int>();
         /// <summary>The week's ranking: the development points the week began with, the points of the
