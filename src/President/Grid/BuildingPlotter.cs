@@ -173,6 +173,11 @@ namespace President.Grid
 			return GetPlacablePosition();
 		}
 
+		protected override CheckPlacableResult isPlacable
+		{
+			get { return facade.IsPlacable(Core.BuildingGeometryExtensions.GetArea(m_model), new[] { sourceModel ?? m_model }, true); }
+		}
+
 		protected override void __OnAttept()
 		{
 			var placable = isPlacable;

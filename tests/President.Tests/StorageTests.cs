@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using President.App.MainStates;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// The building storage, through the device's taps: a completed Small House stored from its selection (its
+	// confirm), taken out of the HUD's storage panel and put down again; with the storage full, a second building
+	// is refused with the confirm and, the storage at its limit, the alert.
+	[Collection("Player")]
+	public class StorageTests
+	{
+		const string House = "GridFacade/b_Small House_2";
+		const string Confirm = "PanelManager/GeneralConfirmPanel/Window/";
+
+		[Fact]
+		public void HouseIsStoredTakenOutAndAFullStorageRefusesTheNext()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var user = Start(player);
+				BuildHouse(player, user);
+				// a storage of one building, full (a power station) and at its limit
+				lock (user.actions)
+				{
+					user.capacity["building"] = 1;
+					user.capacity["buildingMax"] = 1;
+					user.storages.Add(new Dictionary<string, object> { { "buildingId", 5 }, { "level", 1 }, { "count", 1 } });
+				}
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+
+				// full: the confirm offers to expand, and at the limit the alert says so
+				Tap(player, House);
+				Tap(player, "GameUI/InformationButtons/Storage");
+				Assert.True(player.RunUntil(() => Text(Confirm + "Message") == "STORAGE_ALERT_LIMIT", 10));
+				Tap(player, Confirm + "OkButton");
+				Assert.True(player.RunUntil(() => Text("PanelManager/GeneralAlertPanel/Window/Message") == "CONFIRM_EXPAND_LIMIT", 10));
+				Tap(player, "PanelManager/GeneralAlertPanel/Window/OkButton");
+
+				// the storage panel: the power station taken out and put down; then the house goes in and comes out
+				TakeOut(player, "1/1", 5, "GridFacade/root/LINE_EFFECT(Clone)#16");
+				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("StorageBuilding_remove")) == 1, 10));
+				Tap(player, House);
+				Tap(player, "GameUI/InformationButtons/Storage");
+				Tap(player, Confirm + "OkButton");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("StorageBuilding_add")), 10));
+				Assert.Equal(0, Houses());
+				TakeOut(player, "1/1", 2, null);
+				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("StorageBuilding_remove")) == 2, 10));
+				Assert.True(player.RunUntil(() => player.state is InGameState && Houses() == 1, 10));
+				lock (user.actions) Assert.Empty(user.storages);
+			}
+		}
+
+		static GameServer.User Start(InProcessPlayer player)
+		{
+			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
+			Tap(player, "PanelManager/TitlePanel/SkipButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
+			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
+			Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
+			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+			return player.server.users.All().Single();
+		}
+
+		static void BuildHouse(InProcessPlayer player, GameServer.User user)
+		{
+			Tap(player, "GameUI/ShopButton");
+			Tap(player, "PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+			Tap(player, "GameUI/ConstructButtons/Attept");
+			Tap(player, House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
+		}
+
+		// The HUD's storage button, the only building stored selected, taken out, moved by a touch on the field (the area's edge line at cell 23,20) or where it shows, and put down.
+		static void TakeOut(InProcessPlayer player, string capacity, int id, string field)
+		{
+			Tap(player, "GameUI/ItemButton");
+			Assert.True(player.RunUntil(() => Text("PanelManager/StoragePanel/Capacity") == capacity, 10));
+			Tap(player, "PanelManager/StoragePanel/List/Target/Row(Clone)/Contents/Target/Content(Clone)/SelectButton");
+			Tap(player, "PanelManager/StoragePanel/TakeButton");
+			Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("GridFacade/b_TEMPORARY_" + id) != null, 10));
+			if (field != null) { player.RunUntil(() => false, 0.5); UnityPlayer.Program.Tap(field); }
+			player.RunUntil(() => false, 1);
+			Tap(player, "GameUI/ConstructButtons/Attept");
+		}
+
+		static int Houses()
+		{
+			return President.Grid.GridFacade.Instance.currentUser.buildings.Count(x => x.def.id == 2);
+		}
+
+		static string Text(string path)
+		{
+			var go = GameObject.Find(path);
+			return go == null ? null : (go.GetComponent<TextMesh>()?.text ?? go.GetComponent<tk2dTextMesh>()?.text);
+		}
+
+		// A touch once the object shows and its panel takes touches.
+		static void Tap(InProcessPlayer player, string path, double seconds = 60)
+		{
+			Assert.True(player.RunUntil(() =>
+			{
+				var go = GameObject.Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}, seconds), "no " + path + " in state " + player.state);
+			UnityPlayer.Program.Tap(path);
+		}
+	}
+}
