@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the answers to the city's panels (shop, missions, presents, ranking,
 // profile, parental password). Each is computed from the request, the stored users and the master
 // data; gold is never sold (no billing); the roulettes are those of data/gachas.json, their balls left
-// kept per user; what the stand-in does not keep (events, logs) is answered empty.
+// kept per user; what the stand-in does not keep (events) is answered empty.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +23,7 @@ namespace GameServer
             m_routes["/user-present/count"] = PresentCount;
             m_routes["/users/good"] = Good;
             m_routes["/users/birthday"] = SetBirthday;
+            m_routes["/users/confirm-message"] = ConfirmMessage;
             m_routes["/users/rename"] = Rename;
             m_routes["/users/move-area"] = MoveArea;
             m_routes["/user-settings/check-password"] = CheckParentalPassword;
@@ -200,6 +201,14 @@ namespace GameServer
             return new ApiResult { response = Json.Copy(r.user.birth), note = r.user.birthYear + "-" + r.user.birthMonth + (months >= 18 * 12 ? ", adult" : ", child") };
         }
 
+        /// <summary>/users/confirm-message: the user has read the chat's confirmation; answers its birth record.</summary>
+        ApiResult ConfirmMessage(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            r.user.birth["isSetConfirmMessage"] = true;
+            return new ApiResult { response = Json.Copy(r.user.birth) };
+        }
+
         ApiResult Rename(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -223,26 +232,43 @@ namespace GameServer
         {
             if (r.user == null) return NoUser();
             var ok = r.user.parentalPassword != null && r.user.parentalPassword == r.Raw("password") as string;
-            return new ApiResult { response = Map("success", ok ? 1 : 0, "reason", ok ? "" : "wrong password") };
+            return new ApiResult { response = Map("success", ok ? 1 : 0, "reason", ok ? "" : "ERR_PASSWORD_NOT_SAME") };
         }
 
+        /// <summary>/user-share/default: a share posted; the first of the day gives the reward (to the
+        /// present box); the answer is the next share's reward.</summary>
         ApiResult ShareScreenShot(ApiRequest r)
         {
-            return new ApiResult { response = Map("shareReward", Map("reward", new List<object>(), "canReceive", false, "lastSwitchDate", r.Raw("lastSwitchDate") as string ?? "")) };
+            if (r.user == null) return NoUser();
+            var rewarded = r.user.lastShareDay != DateTime.UtcNow.Date;
+            lock (r.user.actions)
+            {
+                if (rewarded)
+                    foreach (var reward in ((List<object>)ShareReward(r.user)["reward"]).OfType<Dictionary<string, object>>())
+                        AddPresent(r.user, "Screenshot share", reward);
+                r.user.lastShareDay = DateTime.UtcNow.Date;
+            }
+            return new ApiResult { response = Map("shareReward", ShareReward(r.user)), note = rewarded ? "shared: reward to the present box" : "shared: reward already taken today" };
         }
 
+        /// <summary>/user-logs/city-log: what others did to the user's city (friends' visits).</summary>
         ApiResult CityLog(ApiRequest r)
         {
-            return new ApiResult { response = Map("logs", new List<object>()) };
+            if (r.user == null) return NoUser();
+            lock (r.user.cityLog)
+                return new ApiResult { response = Map("logs", r.user.cityLog.Select(l => (object)Json.Copy(l)).ToList()), note = r.user.cityLog.Count + " log(s)" };
         }
 
         // ------------------------------------------------------------ ranking
 
         /// <summary>/ranking/list: the users (all, the company's, or the user and its follows) by the
-        /// development points their actions reported; the week ends next Monday.</summary>
+        /// development points their actions reported this week (or last week, for lastWeek); the week
+        /// ends next Monday.</summary>
         ApiResult RankingList(ApiRequest r)
         {
             if (r.user == null) return NoUser();
+            CloseWeek();
+            var lastWeek = IntParam(r, "lastWeek") == 1;
             var users = m_server.users.All();
             switch (IntParam(r, "type"))
             {
@@ -250,23 +276,24 @@ namespace GameServer
                 case 3: users = users.Where(u => u == r.user || r.user.follows.Contains(u.id)).ToList(); break;
             }
             var page = IntParam(r, "page");
-            var ranked = page > 1 ? new List<User>() : users.OrderByDescending(u => u.developmentPoint).ToList();
-            var today = DateTime.UtcNow.Date;
-            var days = ((int)DayOfWeek.Monday - (int)today.DayOfWeek + 7) % 7;
-            var endAt = today.AddDays(days == 0 ? 7 : days);
+            var ranked = page > 1 ? new List<User>() : users.OrderByDescending(u => WeekPoint(u, lastWeek)).ToList();
             return new ApiResult
             {
                 response = Map(
-                    "userRankingList", ranked.Select((u, i) => (object)Map("rank", i + 1, "point", u.developmentPoint, "user", Relation(u, r.user))).ToList(),
-                    "endAt", Wire.UnixTime(endAt),
+                    "userRankingList", ranked.Select((u, i) => (object)Map("rank", i + 1, "point", WeekPoint(u, lastWeek), "user", Relation(u, r.user))).ToList(),
+                    "endAt", Wire.UnixTime(weekEndAt),
                     "banner", Map("path", "")),
-                note = ranked.Count + " ranked",
+                note = ranked.Count + " ranked" + (lastWeek ? " (last week)" : ""),
             };
         }
 
+        /// <summary>/ranking/reward: the reward bands of data/ranking-rewards.json.</summary>
         ApiResult RankingReward(ApiRequest r)
         {
-            return new ApiResult { response = Map("individualRewards", new List<object>(), "winTeamRewards", new List<object>(), "loseTeamRewards", new List<object>()) };
+            return new ApiResult { response = Map(
+                "individualRewards", Json.Copy(m_rankingRewards.TryGetValue("individualRewards", out var i) ? i : new List<object>()),
+                "winTeamRewards", Json.Copy(m_rankingRewards.TryGetValue("winTeamRewards", out var w) ? w : new List<object>()),
+                "loseTeamRewards", Json.Copy(m_rankingRewards.TryGetValue("loseTeamRewards", out var l) ? l : new List<object>())) };
         }
     }
 }
