@@ -71,7 +71,7 @@ namespace President.Tests
 
 		// A new process of the app: the Facebook controller that an earlier player's end destroyed (its static flag, as at
 		// the app's shutdown) is made anew.
-		static void NewProcess()
+		internal static void NewProcess()
 		{
 			typeof(FacebookController).GetField("destroyed", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
 		}
@@ -88,6 +88,32 @@ namespace President.Tests
 				Thread.Sleep(2);
 			}
 			return false;
+		}
+
+		// The title's start as a new user takes it: start, skip, a company, the login bonus closed, the city.
+		public void ToTheCity()
+		{
+			Assert.True(RunUntil(() => state is TitleState && !DefManager.isLoading));
+			Tap("PanelManager/TitlePanel/Title/StartButton");
+			Tap("PanelManager/TitlePanel/SkipButton");
+			Tap("PanelManager/SelectCompanyWindowPanel/BillButton");
+			Tap("PanelManager/SelectCompanyWindowPanel/OkButton");
+			const string close = "PanelManager/LoginBonusPanel/CloseButton";
+			Assert.True(RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + state);
+			UnityPlayer.Program.Tap(close);
+			Assert.True(RunUntil(() => state is InGameState, 90), "state: " + state);
+		}
+
+		// A finger's tap once the control shows and no panel's lock holds it.
+		public void Tap(string path, double seconds = 60)
+		{
+			Assert.True(RunUntil(() =>
+			{
+				var go = UnityPlayer.Program.Find(path);
+				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
+				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
+			}, seconds), "no " + path + " in state " + state);
+			UnityPlayer.Program.Tap(path);
 		}
 
 		public void Dispose()

@@ -28,20 +28,20 @@ namespace President.Tests
 				OpenLevelUp(player, "LevelUp");
 				Assert.Equal("200", Text("PanelManager/BuildingLevelUpPanel/NeedCoin"));
 				Assert.Equal("2", Text("PanelManager/BuildingLevelUpPanel/AfterLevel"));
-				Tap(player, "PanelManager/BuildingLevelUpPanel/UpgradeButton");
+				player.Tap("PanelManager/BuildingLevelUpPanel/UpgradeButton");
 				Frames(player, 30);
 				Assert.IsType<BuildingLevelUpState>(player.state);
 				Assert.DoesNotContain(player.serverLog, l => l.Contains("Building_createLevelUp"));
-				Tap(player, "PanelManager/BuildingLevelUpPanel/CloseButton");
+				player.Tap("PanelManager/BuildingLevelUpPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState, 10), "state: " + player.state);
 
 				GridFacade.Instance.currentUser.coin = 4900;
 				OpenLevelUp(player, "LevelUp2");
-				Tap(player, "PanelManager/BuildingLevelUpPanel/UpgradeButton");
+				player.Tap("PanelManager/BuildingLevelUpPanel/UpgradeButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && player.serverLog.Any(l => l.Contains("Building_createLevelUp")), 10));
 				Assert.Equal(4700, GridFacade.Instance.currentUser.coin);
 				// after its level-up time (20 s) its complete button
-				Tap(player, House + "/balloonRoot/PromotionCompleteButton(Clone)", 40);
+				player.Tap(House + "/balloonRoot/PromotionCompleteButton(Clone)", 40);
 				Assert.True(player.RunUntil(() => model.level == 2 && player.serverLog.Any(l => l.Contains("Building_completeLevelUp")), 10), "level " + model.level);
 				lock (user.actions) Assert.Equal(2, GameServer.Users.Int(house, "level", 0));
 			}
@@ -54,19 +54,19 @@ namespace President.Tests
 			{
 				var user = Start(player);
 				// the login bonus's gold
-				Tap(player, "GameUI/PresentButton");
-				Tap(player, "PanelManager/PresentPanel/List/Target/Present(Clone)/AcceptButton");
+				player.Tap("GameUI/PresentButton");
+				player.Tap("PanelManager/PresentPanel/List/Target/Present(Clone)/AcceptButton");
 				Assert.True(player.RunUntil(() => GridFacade.Instance.currentUser.gold == 1));
-				Tap(player, "PanelManager/PresentPanel/CloseButton");
+				player.Tap("PanelManager/PresentPanel/CloseButton");
 
 				// a Small House placed, its build (10 s) finished at once from its complete button
-				Tap(player, "GameUI/ShopButton");
-				Tap(player, "PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
-				Tap(player, "GameUI/ConstructButtons/Attept");
+				player.Tap("GameUI/ShopButton");
+				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+				player.Tap("GameUI/ConstructButtons/Attept");
 				Assert.True(player.RunUntil(() => GameObject.Find(House + "/Collider") != null, 5));
-				Tap(player, House);
-				Tap(player, "GameUI/InformationButtons/Complete", 5);
-				Tap(player, "PanelManager/ConfirmBoostBuildingPanel/Window/OkButton", 5);
+				player.Tap(House);
+				player.Tap("GameUI/InformationButtons/Complete", 5);
+				player.Tap("PanelManager/ConfirmBoostBuildingPanel/Window/OkButton", 5);
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_completeWithGold")), 10));
 				Assert.True(GridFacade.Instance.buildings.Single().buildingModel.completed);
 				Assert.True(player.RunUntil(() => user.gold == 0 && GridFacade.Instance.currentUser.gold == 0, 5), "gold " + user.gold + ", " + GridFacade.Instance.currentUser.gold);
@@ -76,20 +76,20 @@ namespace President.Tests
 		// The selected house's level-up button: LevelUp without the coin, LevelUp2 with it.
 		static void OpenLevelUp(InProcessPlayer player, string button)
 		{
-			Tap(player, House);
-			Tap(player, "GameUI/InformationButtons/" + button, 10);
+			player.Tap(House);
+			player.Tap("GameUI/InformationButtons/" + button, 10);
 			Assert.True(player.RunUntil(() => player.state is BuildingLevelUpState, 10), "state: " + player.state);
 		}
 
 		static GameServer.User Start(InProcessPlayer player)
 		{
 			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-			Tap(player, "PanelManager/TitlePanel/SkipButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			player.Tap("PanelManager/TitlePanel/Title/StartButton");
+			player.Tap("PanelManager/TitlePanel/SkipButton");
+			player.Tap("PanelManager/SelectCompanyWindowPanel/BillButton");
+			player.Tap("PanelManager/SelectCompanyWindowPanel/OkButton");
 			Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
-			Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
+			player.Tap("PanelManager/LoginBonusPanel/CloseButton");
 			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 			return player.server.users.All().Single();
 		}
@@ -97,26 +97,15 @@ namespace President.Tests
 		// The shop's Small House, put down where the plotter holds it, and completed once its build time is up.
 		static Dictionary<string, object> BuildHouse(InProcessPlayer player, GameServer.User user)
 		{
-			Tap(player, "GameUI/ShopButton");
-			Tap(player, "PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
-			Tap(player, "GameUI/ConstructButtons/Attept");
-			Tap(player, House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+			player.Tap("GameUI/ShopButton");
+			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+			player.Tap("GameUI/ConstructButtons/Attept");
+			player.Tap(House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
 			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
 			lock (user.actions) return user.buildings.Single();
 		}
 
 		// A touch once the object shows and its panel takes touches.
-		static void Tap(InProcessPlayer player, string path, double seconds = 60)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = GameObject.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}, seconds), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
-		}
-
 		static void Frames(InProcessPlayer player, int n)
 		{
 			player.RunUntil(() => n-- <= 0);

@@ -33,7 +33,7 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 
 				var balloon = "GridFacade/b_Small House_2/balloonRoot/CoinIcon";
-				Tap(player, balloon);
+				player.Tap(balloon);
 				Assert.True(player.RunUntil(() => Coin() == 4900 + 20, 10), "coin " + Coin());
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_collect")), 10));
 				// the server keeps the collect, and the emptied house shows no balloon
@@ -57,15 +57,15 @@ namespace President.Tests
 				// where it is refused and stays held; the move is cancelled
 				Move(player);
 				Hold(player, new Vector2(21, 20));
-				Tap(player, "GameUI/ConstructButtons/Attept");
+				player.Tap("GameUI/ConstructButtons/Attept");
 				Frames(player, 30);
 				Assert.NotNull(GameObject.Find("GameUI/ConstructButtons/Attept"));
-				Tap(player, "GameUI/ConstructButtons/Cancel");
+				player.Tap("GameUI/ConstructButtons/Cancel");
 				// again, onto a free cell, rotated: the server keeps where it stands
 				Move(player);
 				Hold(player, new Vector2(20, 23));
-				Tap(player, "GameUI/ConstructButtons/Rotation");
-				Tap(player, "GameUI/ConstructButtons/Attept");
+				player.Tap("GameUI/ConstructButtons/Rotation");
+				player.Tap("GameUI/ConstructButtons/Attept");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_update")), 10));
 				Assert.Single(player.serverLog, l => l.Contains("Building_update"));
 				var placed = GameObject.Find(House).GetComponent<President.Grid.Building>().buildingModel;
@@ -85,12 +85,12 @@ namespace President.Tests
 		static GameServer.User Start(InProcessPlayer player)
 		{
 			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-			Tap(player, "PanelManager/TitlePanel/SkipButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			player.Tap("PanelManager/TitlePanel/Title/StartButton");
+			player.Tap("PanelManager/TitlePanel/SkipButton");
+			player.Tap("PanelManager/SelectCompanyWindowPanel/BillButton");
+			player.Tap("PanelManager/SelectCompanyWindowPanel/OkButton");
 			Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
-			Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
+			player.Tap("PanelManager/LoginBonusPanel/CloseButton");
 			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 			return player.server.users.All().Single();
 		}
@@ -98,10 +98,10 @@ namespace President.Tests
 		// The shop's Small House, put down where the plotter holds it, and completed once its build time is up.
 		static Dictionary<string, object> BuildHouse(InProcessPlayer player, GameServer.User user)
 		{
-			Tap(player, "GameUI/ShopButton");
-			Tap(player, "PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
-			Tap(player, "GameUI/ConstructButtons/Attept");
-			Tap(player, "GridFacade/b_Small House_2/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+			player.Tap("GameUI/ShopButton");
+			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+			player.Tap("GameUI/ConstructButtons/Attept");
+			player.Tap("GridFacade/b_Small House_2/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
 			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
 			lock (user.actions) return user.buildings.Single();
 		}
@@ -125,22 +125,11 @@ namespace President.Tests
 		}
 
 		// A touch once the object shows and its panel takes touches.
-		static void Tap(InProcessPlayer player, string path, double seconds = 60)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = GameObject.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}, seconds), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
-		}
-
 		// The selected house's move button; the camera frames the construct buttons before the house is held.
 		static void Move(InProcessPlayer player)
 		{
-			Tap(player, House);
-			Tap(player, "GameUI/InformationButtons/Move");
+			player.Tap(House);
+			player.Tap("GameUI/InformationButtons/Move");
 			Assert.True(player.RunUntil(() => GameObject.Find("GameUI/ConstructButtons/Attept") != null && GameObject.Find(Held) != null, 10));
 			Frames(player, 30);
 		}

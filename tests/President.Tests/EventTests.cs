@@ -17,14 +17,14 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				ToTheCity(player);
+				player.ToTheCity();
 				Assert.Single(President.Models.Session.current.events.GetCurrentEvents());
 				// about seven days left, less the hour it has run
 				var left = System.TimeSpan.Parse(GameObject.Find("GameUI/EventButton/Time").GetComponent<tk2dTextMesh>().text);
 				Assert.InRange(left, System.TimeSpan.FromDays(6), System.TimeSpan.FromDays(7));
-				Tap(player, "GameUI/EventButton");
+				player.Tap("GameUI/EventButton");
 				Assert.True(player.RunUntil(() => PanelManager.Instance.HasPanel("EventPanel"), 10));
-				Tap(player, "PanelManager/EventPanel/CloseButton");
+				player.Tap("PanelManager/EventPanel/CloseButton");
 				Assert.True(player.RunUntil(() => !PanelManager.Instance.HasPanel("EventPanel"), 10));
 				Assert.True(player.state is InGameState);
 			}
@@ -35,8 +35,8 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				ToTheCity(player);
-				Tap(player, "GameUI/UITabButton/AchievementButton");
+				player.ToTheCity();
+				player.Tap("GameUI/UITabButton/AchievementButton");
 				player.RunUntil(() => false, 1);
 				// no service: no sign-in asked for, the HUD not locked, still the city
 				Assert.False(GameUI.Instance.locker.isLocked);
@@ -44,28 +44,6 @@ namespace President.Tests
 			}
 		}
 
-		static void ToTheCity(InProcessPlayer player)
-		{
-			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-			Tap(player, "PanelManager/TitlePanel/SkipButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
-			Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
-			Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
-			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
-		}
-
 		// A touch once the control shows and its panel takes touches.
-		static void Tap(InProcessPlayer player, string path)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = GameObject.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
-		}
 	}
 }

@@ -26,7 +26,7 @@ namespace President.Tests
 				friend.passport["isSetPassport"] = true;
 
 				// the player: a new user who follows the friend and has set its passport, logged in again
-				ToTheCity(player);
+				player.ToTheCity();
 				var self = player.server.users.All().Single(u => u.id != friend.id);
 				self.follows.Add(friend.id);
 				self.passport["isSetPassport"] = true;
@@ -34,10 +34,10 @@ namespace President.Tests
 				player.main.Reboot();
 				Assert.True(player.RunUntil(() => player.state is InGameState && player.main.currentLoginModel != firstLogin, 90), "state: " + player.state);
 
-				Tap(player, "GameUI/FriendButton");
-				Tap(player, "PanelManager/SelectDestinationPanel/MyCompanyButton");
+				player.Tap("GameUI/FriendButton");
+				player.Tap("PanelManager/SelectDestinationPanel/MyCompanyButton");
 				Assert.True(player.RunUntil(() => player.state is FriendSelectState));
-				Tap(player, "PanelManager/FriendPanel2/Follows/Target/User(Clone)/VisitButton");
+				player.Tap("PanelManager/FriendPanel2/Follows/Target/User(Clone)/VisitButton");
 
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isFriendView, 90), "state: " + player.state + "\n" + string.Join("\n", player.serverLog.Where(l => !l.Contains("polling")).TakeLast(30)));
 				// the city is the friend's (its owner, the session's self), seen by the player (its user)
@@ -64,29 +64,6 @@ namespace President.Tests
 			}
 		}
 
-		static void ToTheCity(InProcessPlayer player)
-		{
-			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-			Tap(player, "PanelManager/TitlePanel/SkipButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
-			const string close = "PanelManager/LoginBonusPanel/CloseButton";
-			Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
-			UnityPlayer.Program.Tap(close);
-			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
-		}
-
 		// A touch once the control shows and its panel takes touches.
-		static void Tap(InProcessPlayer player, string path)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = GameObject.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
-		}
 	}
 }

@@ -18,33 +18,23 @@ namespace President.Tests
 			using (var player = new InProcessPlayer())
 			{
 				Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-				Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-				Tap(player, "PanelManager/TitlePanel/SkipButton");
-				Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-				Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+				player.Tap("PanelManager/TitlePanel/Title/StartButton");
+				player.Tap("PanelManager/TitlePanel/SkipButton");
+				player.Tap("PanelManager/SelectCompanyWindowPanel/BillButton");
+				player.Tap("PanelManager/SelectCompanyWindowPanel/OkButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
-				Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
+				player.Tap("PanelManager/LoginBonusPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 
-				Tap(player, "GameUI/ShopButton");
-				Tap(player, Tab + "/InfoButton");
+				player.Tap("GameUI/ShopButton");
+				player.Tap(Tab + "/InfoButton");
 				Assert.True(player.RunUntil(() => PanelManager.Instance.HasPanel("InfoWindowPanel"), 10));
 				Assert.Equal("CB_UI_Sign_Grid01_A_001", GameObject.Find("PanelManager/InfoWindowPanel/Grid").GetComponent<tk2dTextMesh>().text);
-				Tap(player, "PanelManager/InfoWindowPanel/CloseButton");
+				player.Tap("PanelManager/InfoWindowPanel/CloseButton");
 				Assert.True(player.RunUntil(() => !PanelManager.Instance.HasPanel("InfoWindowPanel"), 10));
 			}
 		}
 
 		// A touch once the control shows and its panel takes touches.
-		static void Tap(InProcessPlayer player, string path)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = GameObject.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
-		}
 	}
 }

@@ -19,18 +19,18 @@ namespace President.Tests
 			using (var player = new InProcessPlayer())
 			{
 				ToTheCity(player);
-				Tap(player, "GameUI/MissionButton");
+				player.Tap("GameUI/MissionButton");
 				Assert.True(player.RunUntil(() => player.state is MissionState));
-				Tap(player, "PanelManager/MissionPanel/List/Target/Mission(Clone)");
+				player.Tap("PanelManager/MissionPanel/List/Target/Mission(Clone)");
 				Assert.True(player.RunUntil(() => Text("PanelManager/MissionPanel/Detail/Name") == "First Savings"));
 
-				Tap(player, "PanelManager/MissionPanel/Detail/ReceiveButton");
+				player.Tap("PanelManager/MissionPanel/Detail/ReceiveButton");
 				Assert.True(player.RunUntil(() => Text("GameUI/Status/Coin") == "5500"));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/single-plays/execute ") && l.Contains("Mission_complete"))));
 				Assert.Equal(new[] { "A Fortune" }, Rows("MissionPanel", "Name"));
 
 				// the mission not met shows no reward button
-				Tap(player, "PanelManager/MissionPanel/List/Target/Mission(Clone)");
+				player.Tap("PanelManager/MissionPanel/List/Target/Mission(Clone)");
 				Assert.True(player.RunUntil(() => Text("PanelManager/MissionPanel/Detail/Name") == "A Fortune"));
 				Assert.Null(GameObject.Find("PanelManager/MissionPanel/Detail/ReceiveButton"));
 			}
@@ -67,12 +67,12 @@ namespace President.Tests
 			{
 				ToTheCity(player);
 				Assert.Equal("0", Text("GameUI/Status/Gold"));
-				Tap(player, "GameUI/PresentButton");
+				player.Tap("GameUI/PresentButton");
 				Assert.True(player.RunUntil(() => player.state is PresentState));
 				Assert.True(player.RunUntil(() => Rows("PresentPanel", "Description").Length == 1));
 				Assert.Equal("Login bonus, day 1", Rows("PresentPanel", "Description").Single());
 
-				Tap(player, "PanelManager/PresentPanel/List/Target/Present(Clone)/AcceptButton");
+				player.Tap("PanelManager/PresentPanel/List/Target/Present(Clone)/AcceptButton");
 				Assert.True(player.RunUntil(() => Text("GameUI/Status/Gold") == "1"));
 				Assert.Empty(Rows("PresentPanel", "Description"));
 				Assert.Empty(player.server.users.All().Single().presents);
@@ -82,10 +82,10 @@ namespace President.Tests
 		static void ToTheCompany(InProcessPlayer player)
 		{
 			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-			Tap(player, "PanelManager/TitlePanel/SkipButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			player.Tap("PanelManager/TitlePanel/Title/StartButton");
+			player.Tap("PanelManager/TitlePanel/SkipButton");
+			player.Tap("PanelManager/SelectCompanyWindowPanel/BillButton");
+			player.Tap("PanelManager/SelectCompanyWindowPanel/OkButton");
 		}
 
 		static void ToTheCity(InProcessPlayer player)
@@ -104,17 +104,6 @@ namespace President.Tests
 		}
 
 		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
-		static void Tap(InProcessPlayer player, string path)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = GameObject.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
-		}
-
 		static string Text(string path)
 		{
 			var go = GameObject.Find(path);

@@ -29,38 +29,14 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.InGameState"), 120), other.Tail());
 				other.Send(("wait 300\n" + Enter).Split('\n'));
 
-				ToTheCity(player);
+				player.ToTheCity();
 				foreach (var path in Enter.Split('\n').Where(c => c.StartsWith("tap ")).Select(c => c.Substring(4)))
-					Tap(player, path);
+					player.Tap(path);
 
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMulti, 180), "state: " + player.state + "\n" + other.Tail());
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry -> 200") && l.Contains("2 waiting, multiplay area"));
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/user-multi-areas/show -> 200")) == 2, 90), other.Tail());
 			}
-		}
-
-		static void ToTheCity(InProcessPlayer player)
-		{
-			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-			Tap(player, "PanelManager/TitlePanel/SkipButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
-			const string close = "PanelManager/LoginBonusPanel/CloseButton";
-			Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
-			UnityPlayer.Program.Tap(close);
-			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
-		}
-
-		static void Tap(InProcessPlayer player, string path)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = GameObject.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
 		}
 	}
 }

@@ -28,51 +28,28 @@ namespace President.Tests
 						{ "canMessage", false }, { "isOnlyTemplate", true } } },
 					{ "passport", new Dictionary<string, object> { { "isSetPassport", false }, { "passportId", 1 }, { "clothVariationNum", 0 }, { "skinVariationNum", 0 } } } };
 				var rival = player.server.users.Create("rival-device", 1, template);
-				ToTheCity(player);
+				player.ToTheCity();
 
-				Tap(player, "GameUI/FriendButton");
-				Tap(player, "PanelManager/SelectDestinationPanel/EnemyCompanyButton");
+				player.Tap("GameUI/FriendButton");
+				player.Tap("PanelManager/SelectDestinationPanel/EnemyCompanyButton");
 				Assert.True(player.RunUntil(() => player.state is ConfirmGoToRivalCityState));
-				Tap(player, "PanelManager/ConfirmGoToRivalCityPanel/OkButton");
+				player.Tap("PanelManager/ConfirmGoToRivalCityPanel/OkButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isRivalCity, 90), "state: " + player.state + string.Join("\n", player.serverLog.Where(l => l.Contains("attack"))));
 				Assert.Equal(rival.id, Session.current.self.id);
 				foreach (var route in new[] { "/attack/entry", "/attack/bind", "/attack/join", "/attack/show" })
 					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax" + route + " -> 200"));
 
 				Assert.True(player.RunUntil(() => Session.current.isPrepareAttackFinished, 90));
-				Tap(player, "GameUI/HomeButton");
-				Tap(player, "PanelManager/GeneralConfirmPanel/Window/OkButton");
+				player.Tap("GameUI/HomeButton");
+				player.Tap("PanelManager/GeneralConfirmPanel/Window/OkButton");
 				Assert.True(player.RunUntil(() => player.state is AttackResultState && GameObject.Find("PanelManager/AttackResultPanel") != null, 60), "state: " + player.state);
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/attack/result -> 200"));
 
-				Tap(player, "PanelManager/AttackResultPanel/OkButton");
+				player.Tap("PanelManager/AttackResultPanel/OkButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
 			}
 		}
 
-		static void ToTheCity(InProcessPlayer player)
-		{
-			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-			Tap(player, "PanelManager/TitlePanel/SkipButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
-			const string close = "PanelManager/LoginBonusPanel/CloseButton";
-			Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
-			UnityPlayer.Program.Tap(close);
-			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
-		}
-
 		// A touch once the control shows and its panel takes touches.
-		static void Tap(InProcessPlayer player, string path)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = GameObject.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
-		}
 	}
 }

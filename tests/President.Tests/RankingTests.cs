@@ -21,12 +21,11 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				ProcessStartsAgain();
 				var rival = player.server.users.Create("rival-device", 1, Template());
 				rival.developmentPoint = 50;
-				ToTheCity(player);
+				player.ToTheCity();
 
-				Tap(player, "GameUI/RankingButton");
+				player.Tap("GameUI/RankingButton");
 				Assert.True(player.RunUntil(() => player.state is PlayerRankingState && Rows("PlayerRankingPanel", "Name").Length == 2));
 				Assert.Equal(new[] { "Rival1", "Mayor2" }, Rows("PlayerRankingPanel", "Name"));
 				Assert.Equal(new[] { "1st", "2nd" }, Rows("PlayerRankingPanel", "Order"));
@@ -39,20 +38,20 @@ namespace President.Tests
 				player.RunUntil(() => false, 1);
 				Assert.Equal(2, RankingLists(player).Length);
 
-				Tap(player, "PanelManager/PlayerRankingPanel/MyCompanyTab");
+				player.Tap("PanelManager/PlayerRankingPanel/MyCompanyTab");
 				Assert.True(player.RunUntil(() => Rows("PlayerRankingPanel", "Name").SequenceEqual(new[] { "Mayor2" })));
-				Tap(player, "PanelManager/PlayerRankingPanel/EnemyCompanyTab");
+				player.Tap("PanelManager/PlayerRankingPanel/EnemyCompanyTab");
 				Assert.True(player.RunUntil(() => Rows("PlayerRankingPanel", "Name").SequenceEqual(new[] { "Rival1" })));
-				Tap(player, "PanelManager/PlayerRankingPanel/AllTab");
+				player.Tap("PanelManager/PlayerRankingPanel/AllTab");
 				Assert.True(player.RunUntil(() => RankingLists(player).Length == 5 && Rows("PlayerRankingPanel", "Name").Length == 2));
-				Tap(player, "PanelManager/PlayerRankingPanel/ChangeRankingButton");
+				player.Tap("PanelManager/PlayerRankingPanel/ChangeRankingButton");
 				Assert.True(player.RunUntil(() => RankingLists(player).Last().EndsWith("(last week)")));
 
-				Tap(player, "PanelManager/PlayerRankingPanel/BannerButton");
+				player.Tap("PanelManager/PlayerRankingPanel/BannerButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/RankingRewardPanel/Rewards/Target") != null
 					&& Rows("RankingRewardPanel", "Coin", "Rewards").Length == 3));
 				Assert.Equal(new[] { "", "1st", "2nd-10th" }, Rows("RankingRewardPanel", "Rank", "Rewards"));
-				Tap(player, "PanelManager/RankingRewardPanel/CloseButton");
+				player.Tap("PanelManager/RankingRewardPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState));
 			}
 		}
@@ -64,8 +63,7 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				ProcessStartsAgain();
-				ToTheCity(player);
+				player.ToTheCity();
 				var me = player.server.users.All().Single();
 				me.developmentPoint = 30;
 				player.server.handlers.weekEndAt = DateTime.UtcNow.AddSeconds(-1);
@@ -77,10 +75,10 @@ namespace President.Tests
 				Assert.Equal("0", Text("PanelManager/PeriodicPlayerRankingPanel/ZachDp"));
 				Assert.Contains(me.presents, p => (string)p["description"] == "Ranking, rank 1");
 
-				Tap(player, "PanelManager/PeriodicPlayerRankingPanel/OkButton");
+				player.Tap("PanelManager/PeriodicPlayerRankingPanel/OkButton");
 				Assert.True(player.RunUntil(() => player.state is PlayerRankingState && Rows("PlayerRankingPanel", "Point").SequenceEqual(new[] { "30" })));
 				Assert.EndsWith("(last week)", RankingLists(player).Last());
-				Tap(player, "PanelManager/PlayerRankingPanel/CloseButton");
+				player.Tap("PanelManager/PlayerRankingPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState));
 			}
 		}
@@ -92,28 +90,28 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				ToTheCity(player);
+				player.ToTheCity();
 				Session.current.user.SocialMobTapNotify(Def<MobDef>.Get(22), new List<Reward>());
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/single-plays/execute ") && l.Contains("Social_mobRewardNotify"))));
 
-				Tap(player, "GameUI/PictureButton");
+				player.Tap("GameUI/PictureButton");
 				Assert.True(player.RunUntil(() => player.state is PictureBookState && Rows("PictureBookPanel", "Name").SequenceEqual(new[] { "Penny" })));
 				Assert.Equal("1", Text("PanelManager/PictureBookPanel/Captured"));
 				Assert.Equal("0", Text("PanelManager/PictureBookPanel/Received"));
 
-				Tap(player, "PanelManager/PictureBookPanel/List/Target/Item(Clone)");
+				player.Tap("PanelManager/PictureBookPanel/List/Target/Item(Clone)");
 				Assert.True(player.RunUntil(() => Text("PanelManager/PictureBookItemWindowPanel/Progress") == "1/1"));
-				Tap(player, "PanelManager/PictureBookItemWindowPanel/AcceptButton");
+				player.Tap("PanelManager/PictureBookItemWindowPanel/AcceptButton");
 				Assert.True(player.RunUntil(() => Text("PanelManager/PictureBookItemWindowPanel/Progress") == "1/5"));
 				Assert.Equal("1", Text("PanelManager/PictureBookPanel/Received"));
 				Assert.Contains(player.server.users.All().Single().presents, p => (string)p["description"] == "Picture book: Penny");
-				Tap(player, "PanelManager/PictureBookItemWindowPanel/CloseButton");
+				player.Tap("PanelManager/PictureBookItemWindowPanel/CloseButton");
 
-				Tap(player, "PanelManager/PictureBookPanel/NextButton");
+				player.Tap("PanelManager/PictureBookPanel/NextButton");
 				Assert.True(player.RunUntil(() => Rows("PictureBookPanel", "Name").SequenceEqual(new[] { "Penny on holiday" })));
-				Tap(player, "PanelManager/PictureBookPanel/PreviousButton");
+				player.Tap("PanelManager/PictureBookPanel/PreviousButton");
 				Assert.True(player.RunUntil(() => Rows("PictureBookPanel", "Name").SequenceEqual(new[] { "Penny" })));
-				Tap(player, "PanelManager/PictureBookPanel/CloseButton");
+				player.Tap("PanelManager/PictureBookPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState));
 			}
 		}
@@ -126,11 +124,11 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				ToTheCity(player);
-				Tap(player, "GameUI/CameraButton");
+				player.ToTheCity();
+				player.Tap("GameUI/CameraButton");
 				Assert.True(player.RunUntil(() => player.state is ShareScreenShotState && Text("PanelManager/ShareScreenShotPanel/PresentCount") == "1"));
 				Assert.Equal(DateTime.UtcNow.Date.ToString("yyyy-MM-dd"), PlayerPrefs.GetString(ShareScreenShotState.SHARE_ID_KEY));
-				Tap(player, "PanelManager/ShareScreenShotPanel/TwitterButton");
+				player.Tap("PanelManager/ShareScreenShotPanel/TwitterButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/GeneralAlertPanel/Window/OkButton") != null));
 
 				PlayerPrefs.SetString(ShareScreenShotState.SHARE_SNS_SEND_KEY, "true");
@@ -139,16 +137,9 @@ namespace President.Tests
 				Assert.Contains(player.server.users.All().Single().presents, p => (string)p["description"] == "Screenshot share");
 				Assert.False(Session.current.shareScreenShotModel.canReceive);
 
-				Tap(player, "GameUI/CameraButton");
+				player.Tap("GameUI/CameraButton");
 				Assert.True(player.RunUntil(() => player.state is ShareScreenShotState && Text("PanelManager/ShareScreenShotPanel/PresentCount") == "1"));
 			}
-		}
-
-		// The ranking reaches FacebookController, which stays gone for the rest of the process once an earlier
-		// player in this process was torn down (its static flag, as at the app's shutdown): a new app starts without it.
-		static void ProcessStartsAgain()
-		{
-			typeof(FacebookController).GetField("destroyed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		}
 
 		static string[] RankingLists(InProcessPlayer player)
@@ -176,31 +167,7 @@ namespace President.Tests
 				{ "passport", new Dictionary<string, object> { { "isSetPassport", false }, { "passportId", 1 }, { "clothVariationNum", 0 }, { "skinVariationNum", 0 } } } };
 		}
 
-		static void ToTheCity(InProcessPlayer player)
-		{
-			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-			Tap(player, "PanelManager/TitlePanel/SkipButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
-			const string close = "PanelManager/LoginBonusPanel/CloseButton";
-			Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
-			UnityPlayer.Program.Tap(close);
-			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
-		}
-
 		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
-		static void Tap(InProcessPlayer player, string path)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = GameObject.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
-		}
-
 		static string Text(string path)
 		{
 			var go = GameObject.Find(path);

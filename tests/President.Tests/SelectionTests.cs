@@ -20,23 +20,23 @@ namespace President.Tests
 			using (var player = new InProcessPlayer())
 			{
 				Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-				Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-				Tap(player, "PanelManager/TitlePanel/SkipButton");
-				Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-				Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+				player.Tap("PanelManager/TitlePanel/Title/StartButton");
+				player.Tap("PanelManager/TitlePanel/SkipButton");
+				player.Tap("PanelManager/SelectCompanyWindowPanel/BillButton");
+				player.Tap("PanelManager/SelectCompanyWindowPanel/OkButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
-				Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
+				player.Tap("PanelManager/LoginBonusPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 
 				// a Small House from the shop, placed and finished once its build time is up
-				Tap(player, "GameUI/ShopButton");
-				Tap(player, "PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
-				Tap(player, "GameUI/ConstructButtons/Attept");
-				Tap(player, House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton");
+				player.Tap("GameUI/ShopButton");
+				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+				player.Tap("GameUI/ConstructButtons/Attept");
+				player.Tap(House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton");
 				Assert.True(player.RunUntil(() => GameObject.Find(House + "/Collider") != null && GridFacade.Instance.buildings.Single().buildingModel.completed));
 
 				// the device's tap on the house: a finger down and up where the grid camera shows it
-				Tap(player, House);
+				player.Tap(House);
 				Assert.True(player.RunUntil(() => GridInput.Instance.selectedBuilding != null, 10));
 				Assert.Equal(House, Path(GridInput.Instance.selectedBuilding.transform));
 				// its own finished house: level it up (payable), move it, store it
@@ -54,15 +54,5 @@ namespace President.Tests
 		static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 
 		// A touch once the control shows and its panel takes touches.
-		static void Tap(InProcessPlayer player, string path)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = GameObject.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
-		}
 	}
 }

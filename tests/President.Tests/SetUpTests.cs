@@ -218,8 +218,7 @@ namespace President.Tests
 		{
 			player.RunUntil(() => !DefManager.isLoading, 30);
 			PlayerLoop.Reset();
-			// a new process: the Facebook controller that the last one's end destroyed is made anew
-			typeof(FacebookController).GetField("destroyed", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+			InProcessPlayer.NewProcess();
 			// a folder in the test's own home, so the test's end takes it away
 			Application.SetFolders(Path.Combine(Path.GetDirectoryName(Application.persistentDataPath), "new-install"), null);
 			UnityPlayer.Scenes.Register("127.0.0.1:" + player.server.port);

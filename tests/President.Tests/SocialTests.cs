@@ -33,58 +33,58 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => friendPlayer.Saw("state: President.App.MainStates.InGameState"), 120), friendPlayer.Tail());
 				var friend = player.server.users.All().Single();
 
-				ToTheCity(player);
+				player.ToTheCity();
 				var self = player.server.users.All().Single(u => u != friend);
 
 				// the passport: the manual, an avatar, its confirmation
-				Tap(player, "GameUI/FriendButton");
-				Tap(player, "PanelManager/SelectDestinationPanel/MyCompanyButton");
-				Tap(player, "PanelManager/PassportManualPanel/CloseButton");
-				Tap(player, "PanelManager/VisitorSettingPanel/NextButton");
-				Tap(player, "PanelManager/VisitorConfirmPanel/OkButton");
+				player.Tap("GameUI/FriendButton");
+				player.Tap("PanelManager/SelectDestinationPanel/MyCompanyButton");
+				player.Tap("PanelManager/PassportManualPanel/CloseButton");
+				player.Tap("PanelManager/VisitorSettingPanel/NextButton");
+				player.Tap("PanelManager/VisitorConfirmPanel/OkButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/FriendPanel2") != null, 60), "state: " + player.state);
 				Assert.True((bool)self.passport["isSetPassport"]);
 
 				// a wrong invite code finds none, the friend's finds it
-				Tap(player, "PanelManager/FriendPanel2/SearchButton");
+				player.Tap("PanelManager/FriendPanel2/SearchButton");
 				Search(player, "0000000099");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("code 0000000099: 0 found"))));
 				Assert.Null(GameObject.Find(Row + "FollowButton"));
 				Search(player, friend.id.ToString("D10"));
 
-				Tap(player, Row + "FollowButton");
+				player.Tap(Row + "FollowButton");
 				Assert.True(player.RunUntil(() => self.follows.Contains(friend.id)));
-				Tap(player, Row + "UnfollowButton");
+				player.Tap(Row + "UnfollowButton");
 				Assert.True(player.RunUntil(() => !self.follows.Contains(friend.id)));
-				Tap(player, Row + "BlockButton");
-				Tap(player, "PanelManager/GeneralConfirmPanel/Window/OkButton");
+				player.Tap(Row + "BlockButton");
+				player.Tap("PanelManager/GeneralConfirmPanel/Window/OkButton");
 				Assert.True(player.RunUntil(() => self.blocks.Contains(friend.id)));
 				Search(player, friend.id.ToString("D10"));
-				Tap(player, Row + "RemoveBlockButton");
+				player.Tap(Row + "RemoveBlockButton");
 				Assert.True(player.RunUntil(() => !self.blocks.Contains(friend.id)));
-				Tap(player, "PanelManager/GeneralAlertPanel/Window/OkButton");
+				player.Tap("PanelManager/GeneralAlertPanel/Window/OkButton");
 				Search(player, friend.id.ToString("D10"));
-				Tap(player, Row + "FollowButton");
+				player.Tap(Row + "FollowButton");
 				Assert.True(player.RunUntil(() => self.follows.Contains(friend.id)));
 
 				// the gift: one of the user's flowers becomes the friend's present
-				Tap(player, Row + "GiftButton");
-				Tap(player, "PanelManager/ProductSelectPanel/Items/Target/Item(Clone)");
+				player.Tap(Row + "GiftButton");
+				player.Tap("PanelManager/ProductSelectPanel/Items/Target/Item(Clone)");
 				Assert.True(player.RunUntil(() => friend.presents.Any(p => GameServer.Users.Str((Dictionary<string, object>)p["item"], "value", "") == "1,1")));
 				Assert.True(player.RunUntil(() => Session.current.user.items.GetCount(Def<President.Models.Defs.ItemDef>.Get(1)) == 2));
-				Tap(player, "PanelManager/ProductSelectPanel/CloseButton");
-				Tap(player, "PanelManager/InputInviteCodePanel/CloseButton");
+				player.Tap("PanelManager/ProductSelectPanel/CloseButton");
+				player.Tap("PanelManager/InputInviteCodePanel/CloseButton");
 
 				// the visit: a good for the friend, a chat message that the friend sees
-				Tap(player, "PanelManager/FriendPanel2/Follows/Target/User(Clone)/VisitButton");
+				player.Tap("PanelManager/FriendPanel2/Follows/Target/User(Clone)/VisitButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isFriendView, 90), "state: " + player.state);
 				Assert.Equal(friend.id, Session.current.self.id);
-				Tap(player, "GameUI/GoodButton");
+				player.Tap("GameUI/GoodButton");
 				Assert.True(player.RunUntil(() => friend.goods == 1));
 				// the friend, polling, sees the visitor and joins its city's room
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("socket open: user " + friend.id + " in social:" + friend.id)), 60));
-				Tap(player, "GameUI/FriendMessageLog/InputButton");
-				Tap(player, "GameUI/FriendMessageLog/Templates/0");
+				player.Tap("GameUI/FriendMessageLog/InputButton");
+				player.Tap("GameUI/FriendMessageLog/Templates/0");
 				Assert.True(player.RunUntil(() =>
 				{
 					friendPlayer.Send("dump");
@@ -100,39 +100,15 @@ namespace President.Tests
 
 		static void Search(InProcessPlayer player, string code)
 		{
-			Tap(player, "PanelManager/InputInviteCodePanel/CodeButton");
+			player.Tap("PanelManager/InputInviteCodePanel/CodeButton");
 			Assert.True(player.RunUntil(() => UnityPlayer.Program.Type(code)), "no keyboard");
 			Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/InputInviteCodePanel/Code").GetComponent<tk2dTextMesh>().text == code));
-			Tap(player, "PanelManager/InputInviteCodePanel/SearchButton");
+			player.Tap("PanelManager/InputInviteCodePanel/SearchButton");
 			if (code != "0000000099")
 				Assert.True(player.RunUntil(() => GameObject.Find(Row + "FollowButton") != null), "no user found by " + code);
 		}
 
-		static void ToTheCity(InProcessPlayer player)
-		{
-			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-			Tap(player, "PanelManager/TitlePanel/SkipButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
-			const string close = "PanelManager/LoginBonusPanel/CloseButton";
-			Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
-			UnityPlayer.Program.Tap(close);
-			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
-		}
-
 		// A touch once the control shows and its panel takes touches.
-		static void Tap(InProcessPlayer player, string path)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = GameObject.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
-		}
-
 		// A second player: the player stand-in's program in its own process, with its own home, on the same server.
 		internal sealed class PlayerProcess : IDisposable
 		{

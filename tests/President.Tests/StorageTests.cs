@@ -34,19 +34,19 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 
 				// full: the confirm offers to expand, and at the limit the alert says so
-				Tap(player, House);
-				Tap(player, "GameUI/InformationButtons/Storage");
+				player.Tap(House);
+				player.Tap("GameUI/InformationButtons/Storage");
 				Assert.True(player.RunUntil(() => Text(Confirm + "Message") == "STORAGE_ALERT_LIMIT", 10));
-				Tap(player, Confirm + "OkButton");
+				player.Tap(Confirm + "OkButton");
 				Assert.True(player.RunUntil(() => Text("PanelManager/GeneralAlertPanel/Window/Message") == "CONFIRM_EXPAND_LIMIT", 10));
-				Tap(player, "PanelManager/GeneralAlertPanel/Window/OkButton");
+				player.Tap("PanelManager/GeneralAlertPanel/Window/OkButton");
 
 				// the storage panel: the power station taken out and put down; then the house goes in and comes out
 				TakeOut(player, "1/1", 5, "GridFacade/root/LINE_EFFECT(Clone)#16");
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("StorageBuilding_remove")) == 1, 10));
-				Tap(player, House);
-				Tap(player, "GameUI/InformationButtons/Storage");
-				Tap(player, Confirm + "OkButton");
+				player.Tap(House);
+				player.Tap("GameUI/InformationButtons/Storage");
+				player.Tap(Confirm + "OkButton");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("StorageBuilding_add")), 10));
 				Assert.Equal(0, Houses());
 				TakeOut(player, "1/1", 2, null);
@@ -59,36 +59,36 @@ namespace President.Tests
 		static GameServer.User Start(InProcessPlayer player)
 		{
 			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-			Tap(player, "PanelManager/TitlePanel/SkipButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
+			player.Tap("PanelManager/TitlePanel/Title/StartButton");
+			player.Tap("PanelManager/TitlePanel/SkipButton");
+			player.Tap("PanelManager/SelectCompanyWindowPanel/BillButton");
+			player.Tap("PanelManager/SelectCompanyWindowPanel/OkButton");
 			Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
-			Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
+			player.Tap("PanelManager/LoginBonusPanel/CloseButton");
 			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 			return player.server.users.All().Single();
 		}
 
 		static void BuildHouse(InProcessPlayer player, GameServer.User user)
 		{
-			Tap(player, "GameUI/ShopButton");
-			Tap(player, "PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
-			Tap(player, "GameUI/ConstructButtons/Attept");
-			Tap(player, House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+			player.Tap("GameUI/ShopButton");
+			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+			player.Tap("GameUI/ConstructButtons/Attept");
+			player.Tap(House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
 			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
 		}
 
 		// The HUD's storage button, the only building stored selected, taken out, moved by a touch on the field (the area's edge line at cell 23,20) or where it shows, and put down.
 		static void TakeOut(InProcessPlayer player, string capacity, int id, string field)
 		{
-			Tap(player, "GameUI/ItemButton");
+			player.Tap("GameUI/ItemButton");
 			Assert.True(player.RunUntil(() => Text("PanelManager/StoragePanel/Capacity") == capacity, 10));
-			Tap(player, "PanelManager/StoragePanel/List/Target/Row(Clone)/Contents/Target/Content(Clone)/SelectButton");
-			Tap(player, "PanelManager/StoragePanel/TakeButton");
+			player.Tap("PanelManager/StoragePanel/List/Target/Row(Clone)/Contents/Target/Content(Clone)/SelectButton");
+			player.Tap("PanelManager/StoragePanel/TakeButton");
 			Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("GridFacade/b_TEMPORARY_" + id) != null, 10));
 			if (field != null) { player.RunUntil(() => false, 0.5); UnityPlayer.Program.Tap(field); }
 			player.RunUntil(() => false, 1);
-			Tap(player, "GameUI/ConstructButtons/Attept");
+			player.Tap("GameUI/ConstructButtons/Attept");
 		}
 
 		static int Houses()
@@ -103,15 +103,5 @@ namespace President.Tests
 		}
 
 		// A touch once the object shows and its panel takes touches.
-		static void Tap(InProcessPlayer player, string path, double seconds = 60)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = GameObject.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}, seconds), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
-		}
 	}
 }

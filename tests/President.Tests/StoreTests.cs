@@ -22,29 +22,29 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				ToTheCity(player);
-				Tap(player, "GameUI/ShopButton");
+				player.ToTheCity();
+				player.Tap("GameUI/ShopButton");
 				Assert.True(player.RunUntil(() => player.state is ShopState));
 				Assert.True(player.RunUntil(() => Tabs().SequenceEqual(new[] { "Small House", "Apartment", "Corner Shop" })), string.Join(",", Tabs()));
 				Assert.Equal(new[] { "UI/Buildings", "UI/Infrastructure", "UI/Roulette" }, Enumerable.Range(1, 3).Select(i => Text(Menu + "#" + i + "/title")));
 
-				Tap(player, Menu + "#2");
+				player.Tap(Menu + "#2");
 				Assert.True(player.RunUntil(() => Tabs().SequenceEqual(new[] { "Road", "Power Station" })), string.Join(",", Tabs()));
-				Tap(player, Content + "/BuildingTab#1/animation/BuildingTab(Clone)/SelectButton");
-				Tap(player, "GameUI/ConstructButtons/Attept");
+				player.Tap(Content + "/BuildingTab#1/animation/BuildingTab(Clone)/SelectButton");
+				player.Tap("GameUI/ConstructButtons/Attept");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_create"))));
-				Tap(player, "GameUI/ConstructButtons/Cancel");
+				player.Tap("GameUI/ConstructButtons/Cancel");
 				Assert.True(player.RunUntil(() => player.state is InGameState));
 
-				Tap(player, "GameUI/ShopButton");
-				Tap(player, Menu + "#2");
+				player.Tap("GameUI/ShopButton");
+				player.Tap(Menu + "#2");
 				Assert.True(player.RunUntil(() => Tabs().Contains("Power Station")));
-				Tap(player, Content + "/BuildingTab#2/animation/BuildingTab(Clone)/SelectButton");
+				player.Tap(Content + "/BuildingTab#2/animation/BuildingTab(Clone)/SelectButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("GameUI/ConstructButtons/Attept") != null));
 				// a touch on a free field (the area's edge line marks its cell 23,20) takes the power station off the road
-				Tap(player, "GridFacade/root/LINE_EFFECT(Clone)#16");
+				player.Tap("GridFacade/root/LINE_EFFECT(Clone)#16");
 				player.RunUntil(() => false, 0.5);
-				Tap(player, "GameUI/ConstructButtons/Attept");
+				player.Tap("GameUI/ConstructButtons/Attept");
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Building_create")) == 2));
 				var built = player.server.users.All().Single().buildings;
 				Assert.Equal(new[] { 1, 5 }, built.Select(b => Convert.ToInt32(b["buildingId"])));
@@ -60,41 +60,41 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				ToTheCity(player);
-				Tap(player, "GameUI/ShopButton");
-				Tap(player, Menu + "#3");
+				player.ToTheCity();
+				player.Tap("GameUI/ShopButton");
+				player.Tap(Menu + "#3");
 				Assert.True(player.RunUntil(() => Text("PanelManager/BuildPanel/Gacha/gachaResetText") == "3/3"));
-				Tap(player, "PanelManager/BuildPanel/Gacha/GachaButton");
+				player.Tap("PanelManager/BuildPanel/Gacha/GachaButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/InsufficientPanel") != null));
 				Assert.Null(GameObject.Find("PanelManager/InsufficientPanel/CloseButton"));
 				// its OK goes on to the gold exchange
-				Tap(player, "PanelManager/InsufficientPanel/OkButton");
+				player.Tap("PanelManager/InsufficientPanel/OkButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/InsufficientPanel") == null && GameObject.Find("PanelManager/BuildPanel/ExchangeContext") != null));
 				Assert.DoesNotContain(player.serverLog, l => l.Contains("/box-gacha/exe"));
-				Tap(player, "PanelManager/BuildPanel/CloseButton");
+				player.Tap("PanelManager/BuildPanel/CloseButton");
 
-				Tap(player, "GameUI/PresentButton");
-				Tap(player, "PanelManager/PresentPanel/List/Target/Present(Clone)/AcceptButton");
+				player.Tap("GameUI/PresentButton");
+				player.Tap("PanelManager/PresentPanel/List/Target/Present(Clone)/AcceptButton");
 				Assert.True(player.RunUntil(() => Session.current.self.gold == 1));
-				Tap(player, "PanelManager/PresentPanel/CloseButton");
+				player.Tap("PanelManager/PresentPanel/CloseButton");
 
-				Tap(player, "GameUI/ShopButton");
-				Tap(player, Menu + "#3");
-				Tap(player, "PanelManager/BuildPanel/Gacha/GachaButton");
-				Tap(player, "PanelManager/GeneralConfirmPanel/Window/OkButton");
+				player.Tap("GameUI/ShopButton");
+				player.Tap(Menu + "#3");
+				player.Tap("PanelManager/BuildPanel/Gacha/GachaButton");
+				player.Tap("PanelManager/GeneralConfirmPanel/Window/OkButton");
 				Assert.True(player.RunUntil(() => player.state is GachaState));
 				Assert.True(player.RunUntil(() => GachaManager.Instance != null && GachaManager.Instance.IsComplete()));
 				Press(player);
 				Assert.True(player.RunUntil(() => player.state is GachaResultState));
-				Tap(player, "PanelManager/GachaResultPanel/CloseButton");
+				player.Tap("PanelManager/GachaResultPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is ShopState && GameObject.Find("PanelManager/BuildPanel") != null));
 				Assert.Equal(1, Session.current.self.storageBuildings.GetCount());
 				Assert.Equal(0, Session.current.self.gold);
 				Assert.Equal(0, player.server.users.All().Single().gold);
 				Assert.True(player.RunUntil(() => Text("PanelManager/BuildPanel/Gacha/gachaResetText") == "2/3"));
 				// the reset puts the drawn ball back
-				Tap(player, "PanelManager/BuildPanel/Gacha/ResetButton");
-				Tap(player, "PanelManager/GeneralConfirmPanel/Window/OkButton");
+				player.Tap("PanelManager/BuildPanel/Gacha/ResetButton");
+				player.Tap("PanelManager/GeneralConfirmPanel/Window/OkButton");
 				Assert.True(player.RunUntil(() => Text("PanelManager/BuildPanel/Gacha/gachaResetText") == "3/3"));
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/box-gacha/reset -> 200"));
 			}
@@ -107,34 +107,34 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				ToTheCity(player);
+				player.ToTheCity();
 				((PlayingLoginModel)player.main.currentLoginModel).setting.enableSecurity = true;
 				player.server.users.All().Single().parentalPassword = "1234";
-				Tap(player, "GameUI/Status/Gold/GoldButton");
+				player.Tap("GameUI/Status/Gold/GoldButton");
 				const string list = "PanelManager/BuildPanel/ExchangeContext/ExchangeList/Content/ChargeTab(Clone)";
 				Assert.True(player.RunUntil(() => Text(list + "#2/TabRoot/Gold") == "60"));
 				Assert.Equal("10", Text(list + "#1/TabRoot/Gold"));
 
-				Tap(player, list + "#1/TabRoot/BuyButton");
-				Tap(player, "PanelManager/BirthDescriptionPanel/NextButton");
-				Tap(player, "PanelManager/BirthPanel/YearInput");
+				player.Tap(list + "#1/TabRoot/BuyButton");
+				player.Tap("PanelManager/BirthDescriptionPanel/NextButton");
+				player.Tap("PanelManager/BirthPanel/YearInput");
 				Type(player, "1990");
-				Tap(player, "PanelManager/BirthPanel/MonthInput");
+				player.Tap("PanelManager/BirthPanel/MonthInput");
 				Type(player, "13");
-				Tap(player, "PanelManager/BirthPanel/NextButton");
-				Tap(player, "PanelManager/GeneralAlertPanel/Window/OkButton");
+				player.Tap("PanelManager/BirthPanel/NextButton");
+				player.Tap("PanelManager/GeneralAlertPanel/Window/OkButton");
 				Assert.Null(GameObject.Find("PanelManager/BirthConfirmPanel"));
-				Tap(player, "PanelManager/BirthPanel/MonthInput");
+				player.Tap("PanelManager/BirthPanel/MonthInput");
 				Type(player, "5");
-				Tap(player, "PanelManager/BirthPanel/NextButton");
-				Tap(player, "PanelManager/BirthConfirmPanel/NextButton");
+				player.Tap("PanelManager/BirthPanel/NextButton");
+				player.Tap("PanelManager/BirthConfirmPanel/NextButton");
 				Assert.True(player.RunUntil(() => Session.current.user.birth.canPurchase));
 
-				Tap(player, "PanelManager/ParentSecurityCheckPanel/PasswordInput");
+				player.Tap("PanelManager/ParentSecurityCheckPanel/PasswordInput");
 				Type(player, "1234");
-				Tap(player, "PanelManager/ParentSecurityCheckPanel/OkButton");
+				player.Tap("PanelManager/ParentSecurityCheckPanel/OkButton");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/gold/canpurchase -> 200"))));
-				Tap(player, "PanelManager/GeneralAlertPanel/Window/OkButton");
+				player.Tap("PanelManager/GeneralAlertPanel/Window/OkButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/BuildPanel") == null));
 				Assert.Equal(0, Session.current.self.gold);
 				Assert.Equal(0, player.server.users.All().Single().gold);
@@ -147,16 +147,16 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				ToTheCity(player);
+				player.ToTheCity();
 				((PlayingLoginModel)player.main.currentLoginModel).setting.enableSecurity = true;
-				Tap(player, "GameUI/Status/Gold/GoldButton");
-				Tap(player, "PanelManager/BuildPanel/ExchangeContext/ExchangeList/Content/ChargeTab(Clone)#1/TabRoot/BuyButton");
-				Tap(player, "PanelManager/BirthDescriptionPanel/NextButton");
-				Tap(player, "PanelManager/BirthPanel/YearInput");
+				player.Tap("GameUI/Status/Gold/GoldButton");
+				player.Tap("PanelManager/BuildPanel/ExchangeContext/ExchangeList/Content/ChargeTab(Clone)#1/TabRoot/BuyButton");
+				player.Tap("PanelManager/BirthDescriptionPanel/NextButton");
+				player.Tap("PanelManager/BirthPanel/YearInput");
 				Type(player, (DateTime.UtcNow.Year - 10).ToString());
-				Tap(player, "PanelManager/BirthPanel/NextButton");
-				Tap(player, "PanelManager/BirthConfirmPanel/NextButton");
-				Tap(player, "PanelManager/GeneralAlertPanel/Window/OkButton");
+				player.Tap("PanelManager/BirthPanel/NextButton");
+				player.Tap("PanelManager/BirthConfirmPanel/NextButton");
+				player.Tap("PanelManager/GeneralAlertPanel/Window/OkButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/BuildPanel") == null));
 				Assert.False(Session.current.user.birth.canPurchase);
 				Assert.Null(GameObject.Find("PanelManager/ParentSecurityCheckPanel"));
@@ -188,19 +188,6 @@ namespace President.Tests
 			return go != null ? go.GetComponent<tk2dTextMesh>().text : null;
 		}
 
-		static void ToTheCity(InProcessPlayer player)
-		{
-			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-			Tap(player, "PanelManager/TitlePanel/SkipButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
-			const string close = "PanelManager/LoginBonusPanel/CloseButton";
-			Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
-			UnityPlayer.Program.Tap(close);
-			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
-		}
-
 		// The open keyboard gets the text, once a keyboard is open (its coroutine opens it on the next frames).
 		static void Type(InProcessPlayer player, string text)
 		{
@@ -216,15 +203,5 @@ namespace President.Tests
 		}
 
 		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
-		static void Tap(InProcessPlayer player, string path)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = UnityPlayer.Program.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
-		}
 	}
 }

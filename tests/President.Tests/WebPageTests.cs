@@ -24,28 +24,28 @@ namespace President.Tests
 			using (var player = new InProcessPlayer())
 			{
 				var friend = Friend(player);
-				ToTheCity(player);
+				player.ToTheCity();
 
-				Tap(player, "GameUI/UITabButton/NewsButton");
+				player.Tap("GameUI/UITabButton/NewsButton");
 				Assert.True(player.RunUntil(() => Text("PanelManager/WebViewNewsPanel/Title") == "News"));
-				Tap(player, "PanelManager/WebViewNewsPanel/CloseButton");
+				player.Tap("PanelManager/WebViewNewsPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("PanelManager/WebViewNewsPanel") == null));
 
-				Tap(player, "GameUI/UITabButton/HelpButton");
+				player.Tap("GameUI/UITabButton/HelpButton");
 				Assert.True(player.RunUntil(() => Text("PanelManager/WebViewHelpPanel/Title") == "Help"));
 				Link(player, "goto:serial:");
 				Assert.True(player.RunUntil(() => Text("PanelManager/WebViewDefaultPanel/Title") == "SERIAL_CODE_TITLE"));
-				Tap(player, "PanelManager/WebViewDefaultPanel/CloseButton");
+				player.Tap("PanelManager/WebViewDefaultPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && player.serverLog.Any(l => l.StartsWith("POST /ajax/user-present/count -> 200"))));
 
-				Tap(player, "GameUI/UITabButton/NewsButton");
+				player.Tap("GameUI/UITabButton/NewsButton");
 				Link(player, "goto:shop:gold");
 				Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("PanelManager/BuildPanel") != null));
 				Assert.Null(GameObject.Find("PanelManager/WebViewNewsPanel"));
 				player.RunUntil(() => false, 1);
 
 				// a link that is no URI: GoTo's Uri throws, the exception is logged and reported once
-				Tap(player, "GameUI/UITabButton/NewsButton");
+				player.Tap("GameUI/UITabButton/NewsButton");
 				Link(player, "goto:nowhere");
 				Link(player, "goto:nowhere");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/reports/crash"))));
@@ -67,11 +67,11 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
 				UnityPlayer.Program.Tap(close);
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.user.id == friend.id, 90), "state: " + player.state);
-				Tap(player, "GameUI/UITabButton/LogButton");
+				player.Tap("GameUI/UITabButton/LogButton");
 				const string message = "PanelManager/CityLogPanel/List/Target/Log(Clone)/Message";
 				Assert.True(player.RunUntil(() => player.state is LogState && GameObject.Find(message) != null), "state: " + player.state);
 				Assert.Equal(self.name + " visited your city", Text(message));
-				Tap(player, "PanelManager/CityLogPanel/CloseButton");
+				player.Tap("PanelManager/CityLogPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState));
 			}
 		}
@@ -84,7 +84,7 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				ToTheCity(player);
+				player.ToTheCity();
 				var firstMain = player.main;
 				UnityPlayer.Program.Pause();
 				Assert.True(GameUI.Instance.visibilityLocker.isLocked);
@@ -126,18 +126,6 @@ namespace President.Tests
 			}
 		}
 
-		static void ToTheCity(InProcessPlayer player)
-		{
-			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-			Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-			Tap(player, "PanelManager/TitlePanel/SkipButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-			Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
-			Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
-			UnityPlayer.Program.Tap(close);
-			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
-		}
-
 		static string Text(string path)
 		{
 			var go = GameObject.Find(path);
@@ -152,15 +140,5 @@ namespace President.Tests
 		}
 
 		// A touch once the control shows and its panel takes touches.
-		static void Tap(InProcessPlayer player, string path)
-		{
-			Assert.True(player.RunUntil(() =>
-			{
-				var go = GameObject.Find(path);
-				var panel = go != null ? go.GetComponentInParent<PanelBase>() : null;
-				return go != null && !PanelBase.GlobalLock.isLocked && (panel == null || !panel.locker.isLocked);
-			}), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
-		}
 	}
 }
