@@ -8,7 +8,8 @@ namespace President.Tests
 {
 	// The matched multiplay from the HUD: two players (B in a player process, A in-process) each tap the battle
 	// control, play the tournament of the list and take the recommended deck for the empty one; the server matches
-	// them into one multiplay area and both enter its city.
+	// them into one multiplay area and both enter its city; at the match's end (the tournament's time cut to 45 s)
+	// A sees the podium, its reward and the ranking, whose OK goes back to the own city.
 	[Collection("Player")]
 	public class MultiplayTests
 	{
@@ -16,11 +17,14 @@ namespace President.Tests
 			+ "tap PanelManager/DeckSelectPanel/CloseButton\nwait 100\ntap PanelManager/GeneralAlertPanel/Window/OkButton";
 
 		[Fact]
-		public void TwoPlayersEnterATournamentFromTheHudAndAreMatchedIntoOneArea()
+		public void TwoPlayersAreMatchedFromTheHudPlayTheMatchToItsResultAndGoBackToTheCity()
 		{
 			using (var player = new InProcessPlayer())
 			using (var other = new SocialTests.PlayerProcess(player.server.port))
 			{
+				var tournaments = (System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>)typeof(GameServer.Handlers)
+					.GetField("m_tournaments", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(player.server.handlers);
+				tournaments[0]["time"] = 45;
 				Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.TitleState"), 120), other.Tail());
 				other.Send("wait 200", "tap PanelManager/TitlePanel/Title/StartButton", "wait 100", "tap PanelManager/TitlePanel/SkipButton", "wait 200",
 					"tap PanelManager/SelectCompanyWindowPanel/BillButton", "wait 50", "tap PanelManager/SelectCompanyWindowPanel/OkButton");
@@ -32,10 +36,17 @@ namespace President.Tests
 				player.ToTheCity();
 				foreach (var path in Enter.Split('\n').Where(c => c.StartsWith("tap ")).Select(c => c.Substring(4)))
 					player.Tap(path);
-
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMulti, 180), "state: " + player.state + "\n" + other.Tail());
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry -> 200") && l.Contains("2 waiting, multiplay area"));
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/user-multi-areas/show -> 200")) == 2, 90), other.Tail());
+
+				Assert.True(player.RunUntil(() => player.state is ResultState, 120), "state: " + player.state);
+				player.Tap("PanelManager/PvPResultPodiumPanel/OkButton");
+				// The reward shows, and a touch on the screen goes on to the ranking.
+				Assert.True(player.RunUntil(() => { UnityPlayer.Program.Press(); player.RunUntil(() => false, 0.5); return GameObject.Find("PanelManager/PvPResultRankingPanel") != null; }, 60), "state: " + player.state);
+				player.Tap("PanelManager/PvPResultRankingPanel/OkButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && !Session.current.isMulti, 120), "state: " + player.state);
+				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/reward -> 200") && l.Contains("of 2"));
 			}
 		}
 	}

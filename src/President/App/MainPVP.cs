@@ -32,8 +32,8 @@ namespace President.App
         {
             {
                 targetBuildings.Clear();
-                // Buildings are snapshotted into a list so the same set is restored after Setup
-                // rebuilds the grid.
+                // Buildings are snapshotted into a list so the same set is restored after the
+                // effect.
                 foreach (var pair in SingletonBehaviour<Grid.GridFacade>.Instance.buildingDictionary)
                 {
                     targetBuildings.Add(pair.Value);
@@ -46,7 +46,7 @@ namespace President.App
 						foreach(var s in target.spriteSegments){
 						
 							// Fades building sprites to white, and the completion handler fades
-							// them back once Setup has finished.
+							// them back once the effect has finished.
 							s.SetColor(Color.white, new Grid.ColorEffect(0.0f, 1.0f));
 							
 						}
@@ -55,7 +55,7 @@ namespace President.App
 
 				// The coroutine ends immediately; completion is driven by InvokeAfterCoroutine, so
 				// callers cannot wait on this enumerator.
-				UnityUtils.InvokeAfterCoroutine(this, StartCoroutine(Setup(() => {
+				UnityUtils.InvokeAfterCoroutine(this, StartCoroutine(StartPvPEffect(() => {
 
 				})), () => {
 					

@@ -129,6 +129,9 @@ namespace President.App.MainStates {
 
 				m_podiumPanel.ScaleUpStandVisitors();
 			}
+
+			yield return StartCoroutine(_ResultReward());
+			OnPodiumFinish();
 		}
 
 		private IEnumerator _ResultReward() {
