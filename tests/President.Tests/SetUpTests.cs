@@ -144,6 +144,41 @@ namespace President.Tests
 			}
 		}
 
+		// Google is a sign-in service that never signs in: an account picked from the device's list (without one
+		// the request could not be made) is sent, and the refusal is shown, at the title's login and at the
+		// account menu's registration.
+		[Fact]
+		public void GoogleAccountPickedFromTheDevicesListIsSentAndRefused()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				Assert.True(player.RunUntil(() => player.state is TitleState && !DefManager.isLoading));
+				Tap(player, "PanelManager/TitlePanel/Title/AdvancedLoginButton");
+				Tap(player, "PanelManager/AdvancedLoginSelectPanel/GoogleButton");
+				const string login = "PanelManager/AdvancedLoginPanel/";
+				Tap(player, login + "Accounts/Target/Account(Clone)");
+				Input(player, login + "PasswordButton", "secret1");
+				Tap(player, login + "OkButton");
+				Refused(player, "ERR_SIGN_IN_SERVICE_UNAVAILABLE");
+				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/registers/auth-google -> 200 no user refused"));
+				Tap(player, login + "CloseButton");
+				Tap(player, "PanelManager/AdvancedLoginSelectPanel/CloseButton");
+
+				player.ToTheCity();
+				Tap(player, "GameUI/UITabButton/SetUpButton");
+				Tap(player, SetUp + "AccountButton");
+				Tap(player, "PanelManager/AccountMenuPanel/RegisterGoogleButton");
+				const string register = "PanelManager/RegisterGoogleAccount/";
+				Tap(player, register + "Accounts/Target/Account(Clone)");
+				Input(player, register + "PasswordButton", "secret1");
+				Input(player, register + "PasswordConfirmButton", "secret1");
+				Tap(player, register + "OkButton");
+				Refused(player, "ERR_SIGN_IN_SERVICE_UNAVAILABLE");
+				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/registers/create-google-account -> 200") && l.Contains("refused"));
+				Assert.Null(player.server.users.All().Single().email);
+			}
+		}
+
 		[Fact]
 		public void NameAndCommentChangedFromTheProfileShowAfterARestart()
 		{
