@@ -18,8 +18,6 @@ namespace President.App
 		{
 			President.Grid.GridFacade.Instance.StartPvPStartEffect();
 			
-			GridInput.Instance.Lock();
-			
 			Building targetBuilding = null;
 			foreach(Building building in President.Grid.GridFacade.Instance.buildings)
 			{
@@ -31,13 +29,15 @@ namespace President.App
 			}
 			
 			// Without a head building there is nothing to focus on, so onComplete is called right
-			// away and no shader or lock state is touched after the input lock.
+			// away and neither the input nor a shader is touched.
 			if (targetBuilding == null)
 			{
 				if (onComplete != null)
 					onComplete();
 				yield break;
 			}
+			
+			GridInput.Instance.Lock();
 			
 			targetBuilding.sprite.EachSegment((ss) => ss.SetColor(Color.white, new ColorEffect(0f, 1f)));
 			
