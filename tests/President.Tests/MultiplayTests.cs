@@ -51,5 +51,24 @@ namespace President.Tests
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/reward -> 200") && l.Contains("of 2"));
 			}
 		}
+
+		// The deck's edit from the battle list: the deck panel (/user-matchings/stock-capacity), its recommended deck
+		// taken and accepted, and back at the battle list.
+		[Fact]
+		public void TheDeckIsEditedFromTheBattleListAndAcceptedBackToIt()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				player.Tap("GameUI/PvPButton");
+				player.Tap("PanelManager/BattlePanel/List/DeckEditButton");
+				Assert.True(player.RunUntil(() => player.state is DeckState, 30), "state: " + player.state);
+				player.Tap("PanelManager/DeckPanel/RecommendButton");
+				player.Tap("PanelManager/DeckPanel/AcceptButton");
+				Assert.True(player.RunUntil(() => player.state is MatchingState && GameObject.Find("PanelManager/DeckPanel") == null, 30), "state: " + player.state);
+				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/stock-capacity -> 200"));
+				player.Tap("PanelManager/BattlePanel/List/List/Target/Battle(Clone)/PlayButton");
+			}
+		}
 	}
 }
