@@ -53,9 +53,9 @@ namespace President.Tests
 		}
 
 		// The deck's edit from the battle list: the deck panel (/user-matchings/stock-capacity), its recommended deck
-		// taken and accepted, and back at the battle list.
+		// taken and accepted, and back at the battle list; then a row's reward info and its forward to the deck check.
 		[Fact]
-		public void TheDeckIsEditedFromTheBattleListAndAcceptedBackToIt()
+		public void TheBattleListEditsTheDeckAndShowsATournamentsRewardInfo()
 		{
 			using (var player = new InProcessPlayer())
 			{
@@ -67,7 +67,13 @@ namespace President.Tests
 				player.Tap("PanelManager/DeckPanel/AcceptButton");
 				Assert.True(player.RunUntil(() => player.state is MatchingState && GameObject.Find("PanelManager/DeckPanel") == null, 30), "state: " + player.state);
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/stock-capacity -> 200"));
-				player.Tap("PanelManager/BattlePanel/List/List/Target/Battle(Clone)/PlayButton");
+
+				// The row's info: the tournament's reward window, whose forward plays it as the row's Play does.
+				player.Tap("PanelManager/BattlePanel/List/List/Target/Battle(Clone)/InfoButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/BattleRewardInfoWIndowPanel/Name") != null
+					&& GameObject.Find("PanelManager/BattleRewardInfoWIndowPanel/Name").GetComponent<tk2dTextMesh>().text == "1 on 1", 30));
+				player.Tap("PanelManager/BattleRewardInfoWIndowPanel/ForwardButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/DeckSelectPanel/CloseButton") != null, 30), "state: " + player.state);
 			}
 		}
 	}
