@@ -56,7 +56,16 @@ namespace President.Models {
 
 		public RescueHappeningAction(){}
 
-		public RescueHappeningAction(BuildingModel target) : base(target) { }
+		/// <summary>
+		/// Each happening the building's skill can rescue takes the skill's value at once and its
+		/// areaAttackValue more each second.
+		/// </summary>
+		public RescueHappeningAction(BuildingModel target) : base(target) {
+			var skill = target.def.activeSkill as Skills.HappeningBuildingActiveSkill;
+			foreach (var building in target.GetRescueBuildings()) {
+				m_userHappenings.Add(SetSpeedInfo(building.happening, skill.skillParam.areaAttackValue, (int)skill.skillParam.value));
+			}
+		}
 
 		public System.Collections.Generic.List<HappeningResuceSendData> userHappenings {
 			get { return this.m_userHappenings; }
