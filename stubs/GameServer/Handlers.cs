@@ -97,6 +97,7 @@ namespace GameServer
             AddAccountRoutes();
             AddEventRoutes();
             AddRankingRoutes();
+            AddShippingRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -566,6 +567,9 @@ namespace GameServer
                     user.startedHappenings.Remove(Users.Int(started, "userHappeningId", 0));
                     started[Users.Str(action, "action", null) == "Happening_complete" ? "completedAt" : "failedAt"] = time;
                     user.finishedHappenings.Add(started);
+                    break;
+                case "User_sellItem":
+                    AddItem(user, Users.Int(action, "itemId", 0), -Users.Int(action, "sellCount", 0));
                     break;
                 case "StorageBuilding_add":
                     if (building == null) return;

@@ -5,8 +5,8 @@ using President.Models.Defs;
 namespace President.Grid
 {
     /// <summary>
-    /// Parks one delivery truck beside buildings with the shipping skill. Buildings without the
-    /// skill report themselves as invalidated.
+    /// Parks one delivery truck beside buildings with the shipping skill, whose tap opens the
+    /// shipping orders. Buildings without the skill report themselves as invalidated.
     /// </summary>
     public class ShippingController : BuildingHandler
     {
@@ -55,6 +55,14 @@ namespace President.Grid
                     }
                 );
             }
+        }
+
+        /// <summary>
+        /// A tap on the building opens its shipping orders.
+        /// </summary>
+        public override void OnTap()
+        {
+            GameUI.Instance.ShowShipping(buildingModel);
         }
 
         protected override void OnReleaseImpl()

@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.Linq;
+using President.App.MainStates;
+using President.Grid;
+using President.Models;
+using President.Models.Defs;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// Shipping and the market from the city: a tap on the depot (its SHIPPING skill) opens its orders; the order's
+	// flower shipped, the server takes it and pays the order's coins. A tap on the market (its MARKET skill) lists
+	// the user's items; one sold brings its sale coin.
+	[Collection("Player")]
+	public class ShippingTests
+	{
+		[Fact]
+		public void DepotShipsTheOrdersFlowerForItsCoins()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				InTheCityWith(player, 7);
+				// the depot's truck and its orders come with the next start
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				var depot = Session.current.self.buildings.First(b => b.def.id == 7);
+				var server = player.server.users.All().Single();
+				int coin;
+				lock (server.actions) coin = server.coin;
+
+				Touch(player, depot, "GridFacade/b_Depot_7");
+				Assert.True(player.RunUntil(() => player.state is ShippingState, 10), "state: " + player.state);
+				const string Order = "PanelManager/ShippingPanel/List/Target/Shipping(Clone)/";
+				Assert.True(player.RunUntil(() => GameObject.Find(Order + "Title")?.GetComponent<tk2dTextMesh>().text == "A bunch of flowers, please", 10));
+				player.Tap(Order + "ShipButton");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("/user-building-shipping-containers/complete -> 200")), 10));
+				Assert.True(player.RunUntil(() => player.state is InGameState, 10), "state: " + player.state);
+				lock (server.actions)
+				{
+					Assert.Equal(coin + 100, server.coin);
+					Assert.Equal(2, Flowers(server));
+				}
+				// the next order waits
+				Assert.True(player.RunUntil(() => depot.shippings.Any() && depot.shippings.All(s => s.startedAt > TimeProvider.time), 10));
+			}
+		}
+
+		[Fact]
+		public void MarketSellsAFlowerForItsSaleCoin()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var market = InTheCityWith(player, 8);
+				var user = Session.current.self;
+				var coin = user.coin;
+				var flowers = user.items.Get(Def<ItemDef>.Get(1)).count;
+
+				Touch(player, market, "GridFacade/b_Market_8");
+				Assert.True(player.RunUntil(() => player.state is MarketSellState, 10), "state: " + player.state);
+				const string Row = "PanelManager/MarketPanel/List/Target/Item(Clone)/";
+				Assert.True(player.RunUntil(() => GameObject.Find(Row + "Name")?.GetComponent<tk2dTextMesh>().text == "Flower", 10));
+				Assert.Equal("10", GameObject.Find(Row + "Price").GetComponent<tk2dTextMesh>().text);
+				player.Tap(Row + "SellButton");
+				Assert.True(player.RunUntil(() => user.coin == coin + 10, 10));
+				Assert.True(player.RunUntil(() => GameObject.Find(Row + "Num")?.GetComponent<tk2dTextMesh>().text == (flowers - 1).ToString(), 10));
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("User_sellItem")), 10));
+				var server = player.server.users.All().Single();
+				lock (server.actions) Assert.Equal(flowers - 1, Flowers(server));
+				player.Tap("PanelManager/MarketPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState, 10), "state: " + player.state);
+			}
+		}
+
+		// The city with the store's building, built through the model (a new user holds three flowers).
+		static BuildingModel InTheCityWith(InProcessPlayer player, int store)
+		{
+			player.ToTheCity();
+			var user = Session.current.self;
+			var def = Def<StoreBuildingDef>.Get(store);
+			var action = new StartBuildingAction(def.GetPrice(user), def, 18, 21, false, false);
+			user.Execute(action);
+			((TimeProvider)TimeProvider.defaultProvider).timeAdd += 60;
+			user.Execute(new FinishBuildingAction(action.model));
+			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
+			return action.model;
+		}
+
+		// The building in view, as the player scrolls to it, and touched.
+		static void Touch(InProcessPlayer player, BuildingModel building, string path)
+		{
+			Assert.True(player.RunUntil(() => GridFacade.Instance.Retrieve(building) != null, 10));
+			GridCamera.Instance.MoveTo((Vector2)GridFacade.Instance.Retrieve(building).transform.position);
+			player.RunUntil(() => false, 0.5);
+			player.Tap(path);
+		}
+
+		static int Flowers(GameServer.User server)
+		{
+			return server.items.OfType<Dictionary<string, object>>().Where(x => GameServer.Users.Int(x, "itemId", 0) == 1).Select(x => GameServer.Users.Int(x, "count", 0)).FirstOrDefault();
+		}
+	}
+}
