@@ -1,5 +1,6 @@
 using System.Linq;
 using President.App.MainStates;
+using President.Grid;
 using President.Models;
 using President.Models.Defs;
 using UnityEngine;
@@ -9,7 +10,7 @@ namespace President.Tests
 {
 	// A building's active skill from the city: a tap on the fire station, while a house of the city burns, opens
 	// the skill's window; its use sends the firefighters (the staff's cut-in plays), the fire is fought and the
-	// city goes on.
+	// city goes on. The warehouse's skill asks the server for a random item, which joins the user's items.
 	[Collection("Player")]
 	public class ActiveSkillTests
 	{
@@ -34,11 +35,11 @@ namespace President.Tests
 				// the station's skill: its window, then its use
 				Assert.True(player.RunUntil(() => GameObject.Find("GridFacade/b_Small House_2/balloonRoot/Fire(Clone)") != null && station.CanInvokeActiveSkill(), 10));
 				// the station in view, as the player scrolls to it
-				President.Grid.GridCamera.Instance.MoveTo((Vector2)President.Grid.GridFacade.Instance.Retrieve(station).transform.position);
+				GridCamera.Instance.MoveTo((Vector2)GridFacade.Instance.Retrieve(station).transform.position);
 				player.RunUntil(() => false, 0.5);
 				player.Tap(Station);
 				Assert.True(player.RunUntil(() => GameObject.Find("GameUI/ActiveSkillWindow/Title").GetComponent<tk2dTextMesh>().text == "Fire Chief", 10),
-					"selected: " + President.Grid.GridInput.Instance.lastSelectedBuilding?.name);
+					"selected: " + GridInput.Instance.lastSelectedBuilding?.name);
 				var hp = house.happening.hp;
 				player.Tap("GameUI/ActiveSkillWindow/UseButton");
 				Assert.True(player.RunUntil(() => player.state is StaffInvokeEffectState, 10), "state: " + player.state);
@@ -51,6 +52,33 @@ namespace President.Tests
 				Assert.False(station.CanInvokeActiveSkill());
 				clock.timeAdd += house.happening.hp;
 				Assert.True(player.RunUntil(() => !house.hasHappening, 30));
+			}
+		}
+
+		[Fact]
+		public void WarehousesSkillFindsARandomItem()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				var user = Session.current.self;
+				var warehouse = Build(user, 9, 18, 21);
+				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 60;
+				user.Execute(new FinishBuildingAction(warehouse));
+				var flower = Def<ItemDef>.Get(1);
+				var flowers = user.items.Get(flower).count;
+
+				Assert.True(player.RunUntil(() => warehouse.CanInvokeActiveSkill(), 10));
+				GridCamera.Instance.MoveTo((Vector2)GridFacade.Instance.Retrieve(warehouse).transform.position);
+				player.RunUntil(() => false, 0.5);
+				player.Tap("GridFacade/b_Warehouse_9");
+				Assert.True(player.RunUntil(() => GameObject.Find("GameUI/ActiveSkillWindow/Description").GetComponent<tk2dTextMesh>().text == "Finds 1 item in the warehouse", 10));
+				player.Tap("GameUI/ActiveSkillWindow/UseButton");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("/active-skill/get-random-item -> 200")), 10));
+				Assert.True(player.RunUntil(() => player.state is StaffInvokeEffectState, 10), "state: " + player.state);
+				Assert.True(player.RunUntil(() => player.state is InGameState, 30), "state: " + player.state);
+				Assert.Equal(flowers + 1, user.items.Get(flower).count);
+				Assert.False(warehouse.CanInvokeActiveSkill());
 			}
 		}
 
