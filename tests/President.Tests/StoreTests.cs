@@ -29,7 +29,7 @@ namespace President.Tests
 				Assert.Equal(new[] { "UI/Buildings", "UI/Infrastructure", "UI/Roulette" }, Enumerable.Range(1, 3).Select(i => Text(Menu + "#" + i + "/title")));
 
 				player.Tap(Menu + "#2");
-				Assert.True(player.RunUntil(() => Tabs().SequenceEqual(new[] { "Road", "Power Station" })), string.Join(",", Tabs()));
+				Assert.True(player.RunUntil(() => Tabs().SequenceEqual(new[] { "Road", "Power Station", "Fire Station", "Depot", "Market", "Warehouse" })), string.Join(",", Tabs()));
 				player.Tap(Content + "/BuildingTab#1/animation/BuildingTab(Clone)/SelectButton");
 				player.Tap("GameUI/ConstructButtons/Attept");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_create"))));

@@ -50,6 +50,8 @@ namespace President.Grid
                         Vector3 start = (route1.GetPosition() + route2.GetPosition()) / 2;
                         start.z -= 100;
 
+                        // Parked: with no start building it has no road to drive.
+                        m_truck.ChangeState<IdolMobState>();
                         m_truck.Roate(270);
                         m_truck.transform.position = start + GridLayer.BUILDING.ToVector();
                     }

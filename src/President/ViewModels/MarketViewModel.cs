@@ -27,7 +27,7 @@ namespace President.ViewModels
 		}
 
 		private void ResetItems() {
-			m_items = m_user.items.GetAll().Where( x => x.Count > 0 ).Select( x => {
+			m_items = m_user.items.GetDefaults().Where( x => x.Count > 0 ).Select( x => {
 				var row = new StorageItemViewModel( this, x );
 				row.OnClickItem = () => Sell( x );
 				return (ViewModel)row;
