@@ -1,16 +1,19 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using President.App.MainStates;
 using President.Models;
-using President.Models.Defs;
 using UnityEngine;
 using Xunit;
 
 namespace President.Tests
 {
-	// A new user reaches level 2 (the level-up action, as the city's population calculator runs it at 50 people): the
-	// level-up panel shows the new level and closes back to the city; then the user's first scene, pending since the
-	// user was made and triggered by level 2, runs its steps: the secretary's talk waits for a touch, the next talk asks
-	// for the shop, the shop opened ends it, and its Scene_complete reaches the server, which no longer sends the scene.
+	// A new user reaches level 2 from play: with 45 people in a powered city by a road (as the server keeps it), the
+	// Small House bought in the shop and completed brings the 50 people of level 2, and the population calculator
+	// levels the user up: the level-up panel shows the new level and closes back to the city; then the user's first
+	// scene, pending since the user was made and triggered by level 2, runs its steps: the secretary's talk waits for
+	// a touch, the next talk asks for the shop, the shop opened ends it, and its Scene_complete reaches the server,
+	// which no longer sends the scene.
 	[Collection("Player")]
 	public class TutorialTests
 	{
@@ -21,28 +24,45 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-				Tap(player, "PanelManager/TitlePanel/Title/StartButton");
-				Tap(player, "PanelManager/TitlePanel/SkipButton");
-				Tap(player, "PanelManager/SelectCompanyWindowPanel/BillButton");
-				Tap(player, "PanelManager/SelectCompanyWindowPanel/OkButton");
-				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
-				Tap(player, "PanelManager/LoginBonusPanel/CloseButton");
-				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				player.ToTheCity();
 				var user = player.server.users.All().Single();
 				Assert.Equal(new[] { 1 }, user.scenes);
+				// five houses and two apartments by a road, beside a power station: 45 people; the cell 20,20 left free
+				var done = DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds();
+				lock (user.actions)
+				{
+					for (int y = 20; y <= 25; y++)
+					{
+						if (y != 20) user.buildings.Add(Building("h" + y, user, 2, 20, y, done));
+						user.buildings.Add(Building("r" + y, user, 1, 21, y, done));
+					}
+					user.buildings.Add(Building("a1", user, 3, 22, 20, done));
+					user.buildings.Add(Building("p", user, 5, 22, 22, done));
+					user.buildings.Add(Building("a2", user, 3, 22, 24, done));
+				}
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.user.population.currentPeople == 45, 90), "state: " + player.state);
 
-				UserActionExecutions.Execute(Session.current.user, new LevelUpAction(Def<LevelDef>.Get(2)));
+				player.Tap("GameUI/ShopButton");
+				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("GameUI/ConstructButtons/Attept") != null && GameObject.Find("GridFacade/b_TEMPORARY_2") != null, 10));
+				player.RunUntil(() => false, 1);
+				UnityPlayer.Program.Hold("GridFacade/b_TEMPORARY_2", new Vector2(20, 20));
+				player.RunUntil(() => false, 1);
+				player.Tap("GameUI/ConstructButtons/Attept");
+				// the sixth house's complete button, once its build time is up
+				player.Tap("GridFacade/b_Small House_2#6/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
 				Assert.True(player.RunUntil(() => player.state is LevelUpState, 10), "state: " + player.state);
 				Assert.Equal("2", Text("PanelManager/PlayerLevelupPanel/Title/Level"));
-				Tap(player, "PanelManager/PlayerLevelupPanel/UIRoot/CloseButton");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete,User_levelup")), 10));
+				player.Tap("PanelManager/PlayerLevelupPanel/UIRoot/CloseButton");
 
 				// the scene: its talk waits for a touch; the shop button is locked meanwhile
 				Assert.True(player.RunUntil(() => Text(Talk) == "Welcome to your city, Mayor! Tap to go on.", 10), "state: " + player.state);
 				Assert.True(player.state is InGameState);
 				UnityPlayer.Program.Press();
 				Assert.True(player.RunUntil(() => Text(Talk) == "Open the shop to build your next house.", 10));
-				Tap(player, "GameUI/ShopButton");
+				player.Tap("GameUI/ShopButton");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Scene_complete")), 20));
 				Assert.Empty(user.scenes);
 				Assert.Null(GameObject.Find(Talk));
@@ -57,10 +77,10 @@ namespace President.Tests
 			return tk != null ? tk.text : go.GetComponent<TextMesh>().text;
 		}
 
-		static void Tap(InProcessPlayer player, string path)
+		static Dictionary<string, object> Building(string hash, GameServer.User user, int buildingId, int x, int y, long at)
 		{
-			Assert.True(player.RunUntil(() => GameObject.Find(path) != null), "no " + path + " in state " + player.state);
-			UnityPlayer.Program.Tap(path);
+			return new Dictionary<string, object> { { "hash", hash }, { "userId", user.id }, { "buildingId", buildingId }, { "level", 1 },
+				{ "x", x }, { "y", y }, { "rotation", false }, { "buildStartedAt", at }, { "completedAt", at }, { "collectedAt", at } };
 		}
 	}
 }
