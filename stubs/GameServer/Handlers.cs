@@ -97,6 +97,7 @@ namespace GameServer
             AddAccountRoutes();
             AddEventRoutes();
             AddRankingRoutes();
+            AddSurpriseRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -159,6 +160,8 @@ namespace GameServer
             user.loginCount++;
             var login = LoginModel(user);
             login["uh"] = user.key;
+            // the first run's instructions (the new user's template names them)
+            if (m_newUser.TryGetValue("instructions", out var instructions)) login["instructions"] = instructions;
             var result = new ApiResult { response = login, note = "created, company " + companyId };
             result.headers["X-BRAROVIK-BCITY-TOKEN"] = user.token;
             return result;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using President.App.MainStates;
 using President.Models;
+using President.Tutorial;
 using UnityEngine;
 using Xunit;
 
@@ -66,6 +67,42 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Scene_complete")), 20));
 				Assert.Empty(user.scenes);
 				Assert.Null(GameObject.Find(Talk));
+			}
+		}
+
+		// The new user's first run: the create's answer names the first-run instructions, which StartingState runs beside
+		// the login bonus; their talk shows and goes without a touch, and their hunt step asks the server for its hunt.
+		[Fact]
+		public void FirstRunInstructionsRunBesideTheLoginBonus()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				// the answer read as the client's HuntingModel (the server flags one it cannot read)
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.EndsWith("/hunt/create -> 200 user 1 hunts 1")), 10));
+				Assert.True(player.RunUntil(() => GameObject.Find(Talk) == null, 10));
+				Assert.False(TutorialController.Instance.processing);
+			}
+		}
+
+		// Until the attack-unlock scene is done, the rival city's button runs the attack tutorial instead of an attack:
+		// its talk waits for a touch, and no attack is asked for.
+		[Fact]
+		public void RivalCityButtonRunsTheAttackTutorialUntilItsSceneIsDone()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				var user = player.server.users.All().Single();
+				lock (user.actions) user.scenes.Add(2);
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				player.Tap("GameUI/FriendButton");
+				player.Tap("PanelManager/SelectDestinationPanel/EnemyCompanyButton");
+				Assert.True(player.RunUntil(() => Text(Talk) == "Attacks on rival cities open later, Mayor. Tap to go on.", 10), "state: " + player.state);
+				UnityPlayer.Program.Press();
+				Assert.True(player.RunUntil(() => GameObject.Find(Talk) == null, 10));
+				Assert.DoesNotContain(player.serverLog, l => l.Contains("/attack/entry"));
 			}
 		}
 
