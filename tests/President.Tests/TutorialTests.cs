@@ -77,11 +77,16 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				player.ToTheCity();
+				Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
+				player.Tap("PanelManager/TitlePanel/Title/StartButton");
+				player.Tap("PanelManager/TitlePanel/SkipButton");
+				player.Tap("PanelManager/SelectCompanyWindowPanel/BillButton");
+				player.Tap("PanelManager/SelectCompanyWindowPanel/OkButton");
+				Assert.True(player.RunUntil(() => GameObject.Find(Talk) != null, 90), "state: " + player.state);
+				Assert.True(player.state is LoginBonusState);
 				// the answer read as the client's HuntingModel (the server flags one it cannot read)
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.EndsWith("/hunt/create -> 200 user 1 hunts 1")), 10));
-				Assert.True(player.RunUntil(() => GameObject.Find(Talk) == null, 10));
-				Assert.False(TutorialController.Instance.processing);
+				Assert.True(player.RunUntil(() => GameObject.Find(Talk) == null && !TutorialController.Instance.processing, 10));
 			}
 		}
 
