@@ -98,6 +98,7 @@ namespace GameServer
             AddEventRoutes();
             AddRankingRoutes();
             AddShippingRoutes();
+            AddSurpriseRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -160,6 +161,8 @@ namespace GameServer
             user.loginCount++;
             var login = LoginModel(user);
             login["uh"] = user.key;
+            // the first run's instructions (the new user's template names them)
+            if (m_newUser.TryGetValue("instructions", out var instructions)) login["instructions"] = instructions;
             var result = new ApiResult { response = login, note = "created, company " + companyId };
             result.headers["X-BRAROVIK-BCITY-TOKEN"] = user.token;
             return result;
