@@ -490,7 +490,7 @@ namespace GameServer
 
         /// <summary>The city's buildings as the login reads them back: what each building action changes
         /// (a building started from the store's building at the action's time, completed, collected, moved or
-        /// rotated, levelled up, deleted, put in or taken out of storage). No rule of the game is computed.</summary>
+        /// rotated, levelled up, deleted, put in or taken out of storage, converted from storage). No rule of the game is computed.</summary>
         void KeepBuilding(User user, Dictionary<string, object> action)
         {
             var hash = Users.Str(action, "hash", null);
@@ -571,6 +571,9 @@ namespace GameServer
                     if (building == null) return;
                     user.buildings.Remove(building);
                     Store(user, Users.Int(building, "buildingId", 0), Users.Int(building, "level", 1), 1);
+                    break;
+                case "StorageBuilding_convert":
+                    Store(user, Users.Int(action, "buildingId", 0), Users.Int(action, "level", 1), -Users.Int(action, "count", 0));
                     break;
                 case "StorageBuilding_remove":
                     Store(user, Users.Int(action, "buildingId", 0), Users.Int(action, "level", 1), -1);

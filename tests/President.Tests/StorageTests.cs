@@ -56,6 +56,40 @@ namespace President.Tests
 			}
 		}
 
+		// This version's delete: a stored building is converted (its confirm) into what its level's convertItems pay, the house's 50 coins.
+		[Fact]
+		public void StoredHouseIsConvertedIntoItsCoin()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var user = Start(player);
+				BuildHouse(player, user);
+				player.Tap(House);
+				player.Tap("GameUI/InformationButtons/Storage");
+				player.Tap(Confirm + "OkButton");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("StorageBuilding_add")), 10));
+				var coin = President.Grid.GridFacade.Instance.currentUser.coin;
+
+				player.Tap("GameUI/ItemButton");
+				player.Tap("PanelManager/StoragePanel/List/Target/Row(Clone)/Contents/Target/Content(Clone)/SelectButton");
+				player.Tap("PanelManager/StoragePanel/ConvertButton");
+				Assert.True(player.RunUntil(() => Text("PanelManager/BuildingConvertPanel/Items/Target/Item(Clone)/Count") == "50", 10));
+				player.Tap("PanelManager/BuildingConvertPanel/ConvertButton");
+				Assert.True(player.RunUntil(() => Text(Confirm + "Message") == "CONFIRM_CONVERT_BUILDING", 10));
+				player.Tap(Confirm + "OkButton");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("StorageBuilding_convert")), 10));
+				Assert.Equal(coin + 50, President.Grid.GridFacade.Instance.currentUser.coin);
+				Assert.True(player.RunUntil(() => Text("PanelManager/StoragePanel/Capacity")?.StartsWith("0/") == true, 10));
+				lock (user.actions) Assert.Empty(user.storages);
+
+				// the next start: the coin as it was left, the storage empty
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				Assert.Equal(coin + 50, President.Grid.GridFacade.Instance.currentUser.coin);
+				Assert.Equal(0, President.Grid.GridFacade.Instance.currentUser.storageBuildings.GetCount());
+			}
+		}
+
 		static GameServer.User Start(InProcessPlayer player)
 		{
 			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
