@@ -519,8 +519,12 @@ namespace GameServer
                     user.gold -= Users.Int(action, "gold", 0);
                     break;
                 case "Building_collect":
-                case "Building_collectItem":
                     if (building != null) building["collectedAt"] = time;
+                    break;
+                case "Building_collectItem":
+                    if (building == null) return;
+                    building["collectedAt"] = action.TryGetValue("collectedAt", out var c) ? c : time;
+                    AddItem(user, Users.Int(action, "itemId", 0), Users.Int(action, "count", 0));
                     break;
                 case "Building_update":
                     foreach (var entry in ((action.TryGetValue("updates", out var u) ? u : null) as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())

@@ -42,6 +42,31 @@ namespace President.Tests
 			}
 		}
 
+		// A power station generates an item (data/defs/building-generate-item.json): its balloon, full after a login,
+		// collects it into the user's items; the server keeps both, so the next start holds it too.
+		[Fact]
+		public void ItemBalloonOfAPowerStationCollectsItsItem()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var user = Start(player);
+				var power = Building("power", user, 5, 22, 22, DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds());
+				lock (user.actions) user.buildings.Add(power);
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				Func<int> items = () => President.Grid.GridFacade.Instance.currentUser.items.GetCount();
+				Assert.Equal(3, items());
+
+				player.Tap("GridFacade/b_Power Station_5/balloonRoot/ItemIcon");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_collectItem")), 10));
+				Assert.Equal(4, items());
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				Assert.Equal(4, items());
+				Assert.False(GameObject.Find("GridFacade/b_Power Station_5").GetComponent<President.Grid.Building>().buildingModel.isCollectable);
+			}
+		}
+
 		[Fact]
 		public void SelectedHouseIsRefusedOnAnOccupiedCellMovesAndRotatesOntoAFreeOneAndTheNextStartShowsItThere()
 		{

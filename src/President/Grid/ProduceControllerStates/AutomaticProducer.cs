@@ -63,6 +63,13 @@ namespace President.Grid.ProduceControllerStates
 // safe supping code <=
 					yield return new WaitForSeconds(1);
 				}
+				// A building that has gathered items when it starts (after a login) shows it too.
+				while (!facade.IsNormalMode()) {
+					yield return null;
+				}
+				if(manager.isMineOrTeams) {
+					this.building.balloon.AddBalloon(this.itemIconInstance, 10);
+				}
 
 				while (building.buildingModel.GetCollectStatus() != BuildingModel.CollectStatus.COMPLETE) {
 					// Waits frame by frame while the sprite forbids animation, so the store
