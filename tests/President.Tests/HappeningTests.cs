@@ -70,6 +70,31 @@ namespace President.Tests
 				var message = (President.ViewModels.MobMessageViewModel)walker.mobMessage.GetComponent<President.Binders.BindingContext>().viewModel;
 				Assert.True(player.RunUntil(() => message.showDetail, 10));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("/mob/message-reward -> 200 user 1 mob message 1: 1 reward(s)")), 30));
+				var before = user.coin;
+				Assert.True(player.RunUntil(() => user.coin == before + 10, 10), "coin " + user.coin + " was " + before);
+			}
+		}
+
+		// Penny comes with the cleared mission once a house stands; a tap on her balloon opens her message, whose tap
+		// closes it and leads to the mission's acceptance (the mission panel on that mission).
+		[Fact]
+		public void PennysBalloonLeadsToTheMissionsAcceptance()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				var user = Session.current.self;
+				var house = Build(user, 2, 20, 20);
+				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 60;
+				user.Execute(new FinishBuildingAction(house));
+
+				Mob penny = null;
+				Assert.True(player.RunUntil(() => (penny = MobController.Instance.mobs.FirstOrDefault(m => m.mission != null && m.mobMessage != null)) != null, 60));
+				var same = MobController.Instance.transform.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy && t.name == penny.name).ToList();
+				UnityPlayer.Program.Tap("MobController/" + penny.name + "#" + (same.IndexOf(penny.transform) + 1));
+				Assert.True(player.RunUntil(() => player.state is MissionMobMessageState && penny.mission.showDetail, 10), "state: " + player.state);
+				player.Tap("GameUI/MessageBox");
+				Assert.True(player.RunUntil(() => player.state is MissionAcceptState && GameObject.Find("PanelManager/MissionPanel/Detail/Name") != null, 10), "state: " + player.state);
 			}
 		}
 

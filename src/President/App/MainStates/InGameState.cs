@@ -471,6 +471,7 @@ namespace President.App.MainStates
 		{
 			switch (e.type)
 			{
+			case MobController.MobEvent.Type.OPEN_BALLOON:
 			case MobController.MobEvent.Type.TAP:
 				// The hunt-help mob path needs version 108 compatibility and a configured
 				// huntHelpMob. Otherwise a mob with a mission opens the travel or mission message,
