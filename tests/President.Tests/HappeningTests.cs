@@ -66,11 +66,11 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => Physics.RaycastAll(camera.ScreenPointToRay(camera.WorldToScreenPoint(walker.GetComponent<Collider>().bounds.center)), float.MaxValue, -1)
 					.Count(h => h.collider.GetComponent<Mob>() != null) == 1, 30));
 				var same = MobController.Instance.transform.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy && t.name == walker.name).ToList();
+				var before = user.coin;
 				UnityPlayer.Program.Tap("MobController/" + walker.name + "#" + (same.IndexOf(walker.transform) + 1));
 				var message = (President.ViewModels.MobMessageViewModel)walker.mobMessage.GetComponent<President.Binders.BindingContext>().viewModel;
 				Assert.True(player.RunUntil(() => message.showDetail, 10));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("/mob/message-reward -> 200 user 1 mob message 1: 1 reward(s)")), 30));
-				var before = user.coin;
 				Assert.True(player.RunUntil(() => user.coin == before + 10, 10), "coin " + user.coin + " was " + before);
 			}
 		}

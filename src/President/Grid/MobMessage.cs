@@ -159,6 +159,9 @@ namespace President.Grid
             if (messageViewModel != null)
                 messageViewModel.OnClose();
 
+            // The box moved under the GameUI goes with it when the scene ends before this message.
+            if (m_messageBox == null)
+                return;
             m_messageBox.parent = transform;
             m_messageBox.collider.enabled = false;
             m_messageBox.GetComponent<Button>().enabled = false;

@@ -22,6 +22,7 @@ namespace President.Models {
         public override bool ExecuteImpl(UserModel user) {
             BuildingModel value = base.GetValue(user.buildings);
             if ((value != null) && value.hasHappening) {
+                HappeningModel happening = value.happening;
                 user.Emit(UserModel.EventType.TROUBLE_END, value);
                 // Completion runs inside the collection's modify scope, and the TROUBLE_END event
                 // is sent before it.
@@ -29,6 +30,10 @@ namespace President.Models {
                     value.CompleteHappening();
                 }
                 base.currentSession.SetDirty();
+                // A happening that a staff supported ends with the rescuer's reward (HappeningCompleteState).
+                if (happening.supportStaff != null) {
+                    user.Emit(UserModel.EventType.TROUBLE_REWARD, happening);
+                }
             }
             return true;
         }
