@@ -76,7 +76,7 @@ namespace President.Tests
 		}
 
 		// Penny comes with the cleared mission once a house stands; a tap on her balloon opens her message, whose tap
-		// closes it and leads to the mission's acceptance (the mission panel on that mission).
+		// closes it and leads to the mission's acceptance (the mission panel on that mission), whose close leads back.
 		[Fact]
 		public void PennysBalloonLeadsToTheMissionsAcceptance()
 		{
@@ -95,6 +95,9 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is MissionMobMessageState && penny.mission.showDetail, 10), "state: " + player.state);
 				player.Tap("GameUI/MessageBox");
 				Assert.True(player.RunUntil(() => player.state is MissionAcceptState && GameObject.Find("PanelManager/MissionPanel/Detail/Name") != null, 10), "state: " + player.state);
+				// its close flies the panel into the HUD's mission button and leads back to the city
+				player.Tap("PanelManager/MissionPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("PanelManager/MissionPanel") == null, 10), "state: " + player.state);
 			}
 		}
 
