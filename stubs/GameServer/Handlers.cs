@@ -97,6 +97,8 @@ namespace GameServer
             AddAccountRoutes();
             AddEventRoutes();
             AddRankingRoutes();
+            AddShippingRoutes();
+            AddSurpriseRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -159,6 +161,8 @@ namespace GameServer
             user.loginCount++;
             var login = LoginModel(user);
             login["uh"] = user.key;
+            // the first run's instructions (the new user's template names them)
+            if (m_newUser.TryGetValue("instructions", out var instructions)) login["instructions"] = instructions;
             var result = new ApiResult { response = login, note = "created, company " + companyId };
             result.headers["X-BRAROVIK-BCITY-TOKEN"] = user.token;
             return result;
@@ -566,6 +570,9 @@ namespace GameServer
                     user.startedHappenings.Remove(Users.Int(started, "userHappeningId", 0));
                     started[Users.Str(action, "action", null) == "Happening_complete" ? "completedAt" : "failedAt"] = time;
                     user.finishedHappenings.Add(started);
+                    break;
+                case "User_sellItem":
+                    AddItem(user, Users.Int(action, "itemId", 0), -Users.Int(action, "sellCount", 0));
                     break;
                 case "StorageBuilding_add":
                     if (building == null) return;
