@@ -97,6 +97,8 @@ namespace GameServer
             AddAccountRoutes();
             AddEventRoutes();
             AddRankingRoutes();
+            AddShippingRoutes();
+            AddSurpriseRoutes();
         }
 
         /// <summary>The paths answered with more than an empty response.</summary>
@@ -159,6 +161,8 @@ namespace GameServer
             user.loginCount++;
             var login = LoginModel(user);
             login["uh"] = user.key;
+            // the first run's instructions (the new user's template names them)
+            if (m_newUser.TryGetValue("instructions", out var instructions)) login["instructions"] = instructions;
             var result = new ApiResult { response = login, note = "created, company " + companyId };
             result.headers["X-BRAROVIK-BCITY-TOKEN"] = user.token;
             return result;
@@ -490,7 +494,7 @@ namespace GameServer
 
         /// <summary>The city's buildings as the login reads them back: what each building action changes
         /// (a building started from the store's building at the action's time, completed, collected, moved or
-        /// rotated, levelled up, deleted, put in or taken out of storage). No rule of the game is computed.</summary>
+        /// rotated, levelled up, deleted, put in or taken out of storage, converted from storage). No rule of the game is computed.</summary>
         void KeepBuilding(User user, Dictionary<string, object> action)
         {
             var hash = Users.Str(action, "hash", null);
@@ -519,8 +523,12 @@ namespace GameServer
                     user.gold -= Users.Int(action, "gold", 0);
                     break;
                 case "Building_collect":
-                case "Building_collectItem":
                     if (building != null) building["collectedAt"] = time;
+                    break;
+                case "Building_collectItem":
+                    if (building == null) return;
+                    building["collectedAt"] = action.TryGetValue("collectedAt", out var c) ? c : time;
+                    AddItem(user, Users.Int(action, "itemId", 0), Users.Int(action, "count", 0));
                     break;
                 case "Building_update":
                     foreach (var entry in ((action.TryGetValue("updates", out var u) ? u : null) as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())
@@ -567,10 +575,16 @@ namespace GameServer
                     started[Users.Str(action, "action", null) == "Happening_complete" ? "completedAt" : "failedAt"] = time;
                     user.finishedHappenings.Add(started);
                     break;
+                case "User_sellItem":
+                    AddItem(user, Users.Int(action, "itemId", 0), -Users.Int(action, "sellCount", 0));
+                    break;
                 case "StorageBuilding_add":
                     if (building == null) return;
                     user.buildings.Remove(building);
                     Store(user, Users.Int(building, "buildingId", 0), Users.Int(building, "level", 1), 1);
+                    break;
+                case "StorageBuilding_convert":
+                    Store(user, Users.Int(action, "buildingId", 0), Users.Int(action, "level", 1), -Users.Int(action, "count", 0));
                     break;
                 case "StorageBuilding_remove":
                     Store(user, Users.Int(action, "buildingId", 0), Users.Int(action, "level", 1), -1);
