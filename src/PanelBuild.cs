@@ -486,7 +486,8 @@ public class PanelBuild : Panel
 				building = cache;
 			}
 
-			list = storeBuildings;
+			// the land on sale stands in its category (ConstantsDef.landCategory) beside the buildings
+			list = storeBuildings.Concat<IStoreDef>(StoreLandDef.GetAll(user));
 		}
 
 		// m_itemNum counts the stores whose category group is the selected one. A count of 0 makes

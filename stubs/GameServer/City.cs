@@ -219,12 +219,70 @@ namespace GameServer
             return new ApiResult { note = "name " + name };
         }
 
-        /// <summary>/users/move-area: the user has the one area the stand-in keeps.</summary>
+        /// <summary>/users/move-area: to an area the user has released (its buildings come with it; the one left
+        /// keeps its own); an area not released is refused.</summary>
         ApiResult MoveArea(ApiRequest r)
         {
             if (r.user == null) return NoUser();
-            var ok = IntParam(r, "areaId") == r.user.areaId;
-            return new ApiResult { response = Map("success", ok ? 1 : 0, "reason", ok ? "" : "no such area") };
+            var id = IntParam(r, "areaId");
+            lock (r.user.actions)
+            {
+                var next = r.user.otherAreas.FirstOrDefault(x => Users.Int(x, "areaId", 0) == id);
+                if (next == null && id != r.user.areaId)
+                    return new ApiResult { response = Map("success", 0, "reason", "ERR_AREA_NOT_RELEASED"), note = "area " + id + ": not released" };
+                if (next != null)
+                {
+                    var here = Area(r.user);
+                    here["buildings"] = r.user.buildings.Cast<object>().ToList();
+                    r.user.otherAreas.Remove(next);
+                    r.user.otherAreas.Add(here);
+                    SetArea(r.user, next);
+                    r.user.buildings.Clear();
+                    r.user.buildings.AddRange(((List<object>)next["buildings"]).OfType<Dictionary<string, object>>());
+                }
+            }
+            return new ApiResult { response = Map("success", 1, "reason", ""), note = "area " + id };
+        }
+
+        /// <summary>The area actions kept: a released area (the area's initial size, no buildings, its purchase
+        /// limits added to the user's), the current area's range extended; each takes the points it cost.</summary>
+        void KeepArea(User user, Dictionary<string, object> action)
+        {
+            user.point -= Users.Int(action, "point", 0);
+            if (Users.Str(action, "action", null) == "Area_extend")
+            {
+                SetArea(user, action);
+                return;
+            }
+            var id = Users.Int(action, "areaId", 0);
+            var def = m_server.master.Record("area", id);
+            if (def == null || id == user.areaId || user.otherAreas.Any(x => Users.Int(x, "areaId", 0) == id)) return;
+            var size = (Dictionary<string, object>)def["initialSize"];
+            int x = Users.Int(size, "x", 0), y = Users.Int(size, "y", 0);
+            user.otherAreas.Add(Map(
+                "hash", "area-" + user.id + "-" + id, "areaId", id, "userId", user.id, "people", 0, "lastPeople", 0,
+                "operatedAt", Now, "lastHappenedAt", Now,
+                "fromX", x, "fromY", y, "toX", x + Users.Int(size, "width", 1) - 1, "toY", y + Users.Int(size, "height", 1) - 1,
+                "buildings", new List<object>()));
+            foreach (var limit in ((def.TryGetValue("buyableLimitGroups", out var l) ? l : null) as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())
+            {
+                var kept = user.otherAreaBuilding.FirstOrDefault(o => Users.Int(o, "groupId", 0) == Users.Int(limit, "groupId", 0));
+                if (kept == null) user.otherAreaBuilding.Add(Map("groupId", Users.Int(limit, "groupId", 0), "cost", Users.Int(limit, "cost", 0)));
+                else kept["cost"] = Users.Int(kept, "cost", 0) + Users.Int(limit, "cost", 0);
+            }
+        }
+
+        /// <summary>The user's current area from an area record (or an extension's range).</summary>
+        static void SetArea(User user, Dictionary<string, object> area)
+        {
+            user.fromX = Users.Int(area, "fromX", user.fromX);
+            user.fromY = Users.Int(area, "fromY", user.fromY);
+            user.toX = Users.Int(area, "toX", user.toX);
+            user.toY = Users.Int(area, "toY", user.toY);
+            if (!area.ContainsKey("hash")) return;
+            user.areaId = Users.Int(area, "areaId", user.areaId);
+            user.areaHash = Users.Str(area, "hash", user.areaHash);
+            user.people = Users.Int(area, "people", 0);
         }
 
         /// <summary>/user-settings/check-password: the parental password must match the one set.</summary>

@@ -203,7 +203,7 @@ namespace GameServer
                 reserved = Reserve(u).Select(Json.Copy).ToList();
             }
             return Map(
-                "areas", new List<object> { Area(u) },
+                "areas", new List<object> { Area(u) }.Concat(u.otherAreas.Select(x => Json.Copy(x.Where(e => e.Key != "buildings").ToDictionary(e => e.Key, e => e.Value)))).ToList(),
                 "buildings", buildings,
                 "reservedHappenings", reserved,
                 "happenings", new List<object>(),
@@ -269,6 +269,7 @@ namespace GameServer
             // a user made from a template without one gets the client's own default capacity
             if (u.capacity.Count > 0) user["capacity"] = Json.Copy(u.capacity);
             lock (u.actions) user["storages"] = u.storages.Select(Json.Copy).ToList();
+            lock (u.actions) user["otherAreaBuilding"] = u.otherAreaBuilding.Select(Json.Copy).ToList();
             return user;
         }
 
@@ -566,6 +567,10 @@ namespace GameServer
                     user.startedHappenings.Remove(Users.Int(started, "userHappeningId", 0));
                     started[Users.Str(action, "action", null) == "Happening_complete" ? "completedAt" : "failedAt"] = time;
                     user.finishedHappenings.Add(started);
+                    break;
+                case "Area_release":
+                case "Area_extend":
+                    KeepArea(user, action);
                     break;
                 case "StorageBuilding_add":
                     if (building == null) return;

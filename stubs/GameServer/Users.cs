@@ -45,6 +45,10 @@ namespace GameServer
         /// capacity the login sends (StorageCapacityModel).</summary>
         public readonly List<Dictionary<string, object>> storages = new List<Dictionary<string, object>>();
         public Dictionary<string, object> capacity = new Dictionary<string, object>();
+        /// <summary>The released areas the user is not in (their area records, each with its "buildings"), and the
+        /// building groups' purchase limits the released areas add (OtherAreaBuildingModel: groupId, cost).</summary>
+        public readonly List<Dictionary<string, object>> otherAreas = new List<Dictionary<string, object>>();
+        public readonly List<Dictionary<string, object>> otherAreaBuilding = new List<Dictionary<string, object>>();
         /// <summary>The user's items (ItemModel trees: itemId, count).</summary>
         public List<object> items = new List<object>();
         public string comment = "";

@@ -5,7 +5,7 @@ namespace President.App.MainStates
 {
 	/// <summary>
 	/// Moves the player's own city to another of their areas: the server is told the new area,
-	/// then the player logs in again and the new area is built.
+	/// then the player logs in again and the new area is built; a move the server refuses is told.
 	/// </summary>
 	public class ChangeAreaState : PlayingState
 	{
@@ -19,6 +19,11 @@ namespace President.App.MainStates
 		protected override void EnterImpl()
 		{
 			ProcessApi(new AreaMove(m_nextAreaId), (SuccessModel result) => {
+				if (!result.success) {
+					// a refused move (an area not released) stays in the city and says why
+					gameUI.ShowAlertDialog(result.reason, () => Enter<InGameState>());
+					return;
+				}
 				manager.SinglePlayStart(null);
 			});
 		}
