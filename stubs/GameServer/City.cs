@@ -26,6 +26,8 @@ namespace GameServer
             m_routes["/users/confirm-message"] = ConfirmMessage;
             m_routes["/users/rename"] = Rename;
             m_routes["/users/move-area"] = MoveArea;
+            m_routes["/user-layout/start"] = LayoutStart;
+            m_routes["/user-layout/update"] = LayoutUpdate;
             m_routes["/user-settings/check-password"] = CheckParentalPassword;
             m_routes["/user-share/default"] = ShareScreenShot;
             m_routes["/user-logs/city-log"] = CityLog;
@@ -283,6 +285,57 @@ namespace GameServer
             user.areaId = Users.Int(area, "areaId", user.areaId);
             user.areaHash = Users.Str(area, "hash", user.areaHash);
             user.people = Users.Int(area, "people", 0);
+        }
+
+        /// <summary>/user-layout/start: the client applies a layout of totalCount buildings, sent in batches of
+        /// sendCount, delayTime seconds apart.</summary>
+        ApiResult LayoutStart(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            lock (r.user.actions)
+            {
+                r.user.layout = new List<Dictionary<string, object>>();
+                r.user.layoutTotal = IntParam(r, "totalCount");
+            }
+            return new ApiResult { response = Map("sendCount", 20, "delayTime", 0), note = "layout of " + IntParam(r, "totalCount") };
+        }
+
+        /// <summary>/user-layout/update: a batch of the layout; with the last, the city is the layout: a building
+        /// kept takes its place, one from storage leaves it, one the layout has not goes to storage.</summary>
+        ApiResult LayoutUpdate(ApiRequest r)
+        {
+            if (r.user == null) return NoUser();
+            var u = r.user;
+            lock (u.actions)
+            {
+                if (u.layout == null)
+                    return new ApiResult { response = null, error = Error("NON_CRITICAL", "no layout started") };
+                u.layout.AddRange((r.Raw("buildingList") as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>());
+                u.people = IntParam(r, "people");
+                if (u.layout.Count < u.layoutTotal)
+                    return new ApiResult { response = Map("command", 0), note = "layout " + u.layout.Count + "/" + u.layoutTotal };
+                var placed = new List<Dictionary<string, object>>();
+                foreach (var entry in u.layout)
+                {
+                    var building = u.buildings.FirstOrDefault(x => Users.Str(x, "hash", null) == Users.Str(entry, "hash", ""));
+                    if (building == null)
+                    {
+                        Store(u, Users.Int(entry, "buildingId", 0), Users.Int(entry, "level", 1), -1);
+                        building = Map("hash", Users.Str(entry, "hash", ""), "userId", u.id, "buildingId", Users.Int(entry, "buildingId", 0),
+                            "level", Users.Int(entry, "level", 1), "completedAt", Now, "collectedAt", Now);
+                    }
+                    building["x"] = Users.Int(entry, "x", 0);
+                    building["y"] = Users.Int(entry, "y", 0);
+                    building["rotation"] = entry.TryGetValue("rotation", out var rot) && rot is bool b && b;
+                    placed.Add(building);
+                }
+                foreach (var stored in u.buildings.Except(placed))
+                    Store(u, Users.Int(stored, "buildingId", 0), Users.Int(stored, "level", 1), 1);
+                u.buildings.Clear();
+                u.buildings.AddRange(placed);
+                u.layout = null;
+            }
+            return new ApiResult { response = Map("command", 0), note = "layout applied" };
         }
 
         /// <summary>/user-settings/check-password: the parental password must match the one set.</summary>

@@ -49,6 +49,9 @@ namespace GameServer
         /// building groups' purchase limits the released areas add (OtherAreaBuildingModel: groupId, cost).</summary>
         public readonly List<Dictionary<string, object>> otherAreas = new List<Dictionary<string, object>>();
         public readonly List<Dictionary<string, object>> otherAreaBuilding = new List<Dictionary<string, object>>();
+        /// <summary>A layout the client applies, as its batches come (LayoutBuildingModel trees), and how many it has.</summary>
+        public List<Dictionary<string, object>> layout;
+        public int layoutTotal;
         /// <summary>The user's items (ItemModel trees: itemId, count).</summary>
         public List<object> items = new List<object>();
         public string comment = "";

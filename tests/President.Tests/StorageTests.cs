@@ -69,7 +69,7 @@ namespace President.Tests
 			return player.server.users.All().Single();
 		}
 
-		static void BuildHouse(InProcessPlayer player, GameServer.User user)
+		internal static void BuildHouse(InProcessPlayer player, GameServer.User user)
 		{
 			player.Tap("GameUI/ShopButton");
 			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");

@@ -242,8 +242,8 @@ namespace President.App.MainStates
                     var shape = model.GetShape(s.rotate);
                     var area = new RectArea(s.x, s.y, (int)shape.x, (int)shape.y);
                     // The spot is blocked, so the taken building goes back to the pool and will be
-                    // stored.
-                    if (!facade.IsPlacable(area, new List<IBuildingModel>() { model }))
+                    // stored. One not on the field comes from storage, past the purchase limit.
+                    if (!facade.IsPlacable(area, new List<IBuildingModel>() { model }, fromStorage: any == null))
                     {
                         currentUser.temporaryBuildings.Restore(taken);
                     }
