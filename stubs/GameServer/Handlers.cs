@@ -577,6 +577,9 @@ namespace GameServer
                     user.buildings.Remove(building);
                     Store(user, Users.Int(building, "buildingId", 0), Users.Int(building, "level", 1), 1);
                     break;
+                case "StorageBuilding_convert":
+                    ConvertStored(user, action);
+                    break;
                 case "StorageBuilding_remove":
                     Store(user, Users.Int(action, "buildingId", 0), Users.Int(action, "level", 1), -1);
                     user.buildings.Add(Map(
@@ -591,6 +594,18 @@ namespace GameServer
                         "collectedAt", time));
                     break;
             }
+        }
+
+        /// <summary>StorageBuilding_convert: the stored buildings converted leave the storage for the items of their
+        /// parameter's convertItems.</summary>
+        void ConvertStored(User user, Dictionary<string, object> action)
+        {
+            int buildingId = Users.Int(action, "buildingId", 0), level = Users.Int(action, "level", 1), count = Users.Int(action, "count", 0);
+            Store(user, buildingId, level, -count);
+            var param = m_server.master.Records("building-param").OfType<Dictionary<string, object>>()
+                .FirstOrDefault(p => Users.Int(p, "buildingId", 0) == buildingId && Users.Int(p, "level", 0) == level);
+            foreach (var item in ((param != null && param.TryGetValue("convertItems", out var c) ? c : null) as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())
+                if (Users.Str(item, "type", null) == "ITEM") AddItem(user, Users.Int(item, "id", 0), Users.Int(item, "value", 0) * count);
         }
 
         /// <summary>Counts a building (by building and level) into or out of the user's storage.</summary>

@@ -56,6 +56,43 @@ namespace President.Tests
 			}
 		}
 
+		// The storage panel's range store takes the house under the range (at the camera's centre, where the house was
+		// built), and the convert turns the stored house into its items (the flower).
+		[Fact]
+		public void HouseIsStoredByRangeAndConverted()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				var user = player.server.users.All().Single();
+				BuildHouse(player, user);
+				// the city panned (a finger's drag) until the house is at its centre, where the range starts
+				var cam = President.Grid.GridCamera.Instance;
+				for (int i = 0; i < 3; i++)
+					cam.MoveToGrid((Vector2)President.Grid.GridFacade.WorldToGrid(cam.transform.position) + new Vector2(20, 20) - cam.centerPos);
+				player.Tap("GameUI/ItemButton");
+				player.Tap("PanelManager/StoragePanel/RectStoreButton");
+				Assert.True(player.RunUntil(() => player.state is RectStoreSelectState, 10), "state: " + player.state);
+				player.Tap("GameUI/ConstructButtons/Attept");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("StorageBuilding_add")) && Houses() == 0, 10));
+				player.Tap("PanelManager/RectStoreSelectPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState, 10), "state: " + player.state);
+
+				player.Tap("GameUI/ItemButton");
+				player.Tap("PanelManager/StoragePanel/List/Target/Row(Clone)/Contents/Target/Content(Clone)/SelectButton");
+				player.Tap("PanelManager/StoragePanel/ConvertButton");
+				Assert.True(player.RunUntil(() => Text("PanelManager/BuildingConvertPanel/Items/Target/Item(Clone)/Count") == "1", 10));
+				player.Tap("PanelManager/BuildingConvertPanel/ConvertButton");
+				player.Tap(Confirm + "OkButton");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("StorageBuilding_convert")), 10));
+				lock (user.actions)
+				{
+					Assert.Empty(user.storages);
+					Assert.Contains(user.items.OfType<Dictionary<string, object>>(), i => Convert.ToInt32(i["itemId"]) == 1 && Convert.ToInt32(i["count"]) >= 1);
+				}
+			}
+		}
+
 		static GameServer.User Start(InProcessPlayer player)
 		{
 			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
