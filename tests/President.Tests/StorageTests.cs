@@ -117,14 +117,7 @@ namespace President.Tests
 
 		static GameServer.User Start(InProcessPlayer player)
 		{
-			Assert.True(player.RunUntil(() => player.state is TitleState && !President.App.DefManager.isLoading));
-			player.Tap("PanelManager/TitlePanel/Title/StartButton");
-			player.Tap("PanelManager/TitlePanel/SkipButton");
-			player.Tap("PanelManager/SelectCompanyWindowPanel/BillButton");
-			player.Tap("PanelManager/SelectCompanyWindowPanel/OkButton");
-			Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/LoginBonusPanel/CloseButton")?.transform.localScale.x > 0, 90));
-			player.Tap("PanelManager/LoginBonusPanel/CloseButton");
-			Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+			player.ToTheCity();
 			return player.server.users.All().Single();
 		}
 
