@@ -32,7 +32,12 @@ namespace GameServer
             public DateTime startAt;
             public DateTime endAt;
             public readonly HashSet<int> finished = new HashSet<int>();
+            /// <summary>The buildings the match adds to the players' cities: each player's head office.</summary>
+            public readonly List<Dictionary<string, object>> buildings = new List<Dictionary<string, object>>();
         }
+
+        /// <summary>The head office's building (its type isHead) each player of a match holds.</summary>
+        const int HeadOfficeBuildingId = 10;
 
         readonly List<Attack> m_attacks = new List<Attack>();
         readonly List<Dictionary<string, object>> m_tournaments = new List<Dictionary<string, object>>();
@@ -288,6 +293,19 @@ namespace GameServer
                         startAt = now,
                         endAt = now.AddSeconds(Users.Int(tournament, "time", 300)),
                     };
+                    // each player's head office, at the far corner of its area (apart from the others')
+                    foreach (var u in area.users)
+                        area.buildings.Add(Map(
+                            "hash", "head-" + area.id + "-" + u.id,
+                            "userId", u.id,
+                            "buildingId", HeadOfficeBuildingId,
+                            "level", 1,
+                            "x", u.toX - 2 - 3 * area.users.IndexOf(u),
+                            "y", u.toY - 2,
+                            "rotation", false,
+                            "buildStartedAt", Wire.UnixTime(now),
+                            "completedAt", Wire.UnixTime(now),
+                            "collectedAt", Wire.UnixTime(now)));
                     m_multiAreas.Add(area);
                     queue.Clear();
                 }
@@ -395,6 +413,7 @@ namespace GameServer
             login["notice"] = 0;
             login["setting"] = Json.Copy(r.user.setting);
             login["multiAreaId"] = area.id;
+            login["buildings"] = ((List<object>)login["buildings"]).Concat(area.buildings.Select(Json.Copy)).ToList();
             login["others"] = area.users.Where(u => u != r.user).Select(u => (object)player(u)).ToList();
             login["areaSetting"] = Map(
                 "startAt", Wire.UnixTime(area.startAt),
