@@ -413,6 +413,9 @@ namespace GameServer
             login["notice"] = 0;
             login["setting"] = Json.Copy(r.user.setting);
             login["multiAreaId"] = area.id;
+            // the part each player holds: a rival's building inside it may be bought out
+            login["inviolableAreas"] = area.users.Select(u => (object)Map(
+                "userId", u.id, "x", u.fromX, "y", u.fromY, "width", u.toX - u.fromX + 1, "height", u.toY - u.fromY + 1)).ToList();
             login["buildings"] = ((List<object>)login["buildings"]).Concat(area.buildings.Select(Json.Copy)).ToList();
             login["others"] = area.users.Where(u => u != r.user).Select(u => (object)player(u)).ToList();
             login["areaSetting"] = Map(

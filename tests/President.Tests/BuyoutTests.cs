@@ -45,6 +45,19 @@ namespace President.Tests
 				Assert.Contains(heads, b => b.SearchOwnerUserModel() != null && b.SearchOwnerUserModel().id == rival.id);
 				// the start effect shows the head offices, then opens the grid
 				Assert.True(player.RunUntil(() => !Grid.GridInput.Instance.locker.isLocked, 60), "the match's grid stays locked");
+
+				// the rival's head office: its buyout button opens the buyout view, a touch on it the buyout window
+				var target = heads.Single(b => b.SearchOwnerUserModel().id == rival.id);
+				const string Head = "GridFacade/b_Head Office_10";
+				player.Tap(Head);
+				Assert.True(player.RunUntil(() => Grid.GridInput.Instance.selectedBuilding == target, 10), "selected: " + Grid.GridInput.Instance.selectedBuilding);
+				player.Tap("GameUI/InformationButtons/Buyout");
+				Assert.True(player.RunUntil(() => Grid.GridFacade.Instance.GetComponent<Grid.BuyoutViewer>() != null, 10));
+				player.Tap(Head);
+				Assert.True(player.RunUntil(() => GameObject.Find("GameUI/BuyoutWindow").GetComponent<Binders.BindingContext>().viewModel is ViewModels.BuyoutWindowViewModel, 10));
+				player.Tap("GameUI/BuyoutWindow/YesButton");
+				Assert.True(player.RunUntil(() => target.buildingModel.IsTargeting(), 10));
+				System.IO.File.WriteAllLines("/tmp/job17_log.txt", player.serverLog);
 			}
 		}
 	}
