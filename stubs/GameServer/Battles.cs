@@ -21,6 +21,8 @@ namespace GameServer
             public User target;
             public DateTime at;
             public bool finished;
+            /// <summary>The attacked user's login has shown it in the attack log.</summary>
+            public bool shown;
             public readonly List<object> actions = new List<object>();
         }
 
@@ -172,6 +174,8 @@ namespace GameServer
             if (r.user == null) return NoUser();
             List<Attack> attacks;
             lock (m_battleLock) attacks = m_attacks.Where(a => a.target == r.user && a.finished).OrderByDescending(a => a.at).ToList();
+            if (Convert.ToBoolean(r.Raw("login") ?? false))
+                foreach (var a in attacks) a.shown = true;
             var logs = attacks.Select(a => (object)Map(
                 "user", Relation(a.attacker, r.user),
                 "userAttackId", a.id,
@@ -180,6 +184,12 @@ namespace GameServer
                 "coin", 0,
                 "items", new List<object>())).ToList();
             return new ApiResult { response = logs, note = logs.Count + " attack(s)" };
+        }
+
+        /// <summary>The user's city was attacked since its attack log was last shown at a login.</summary>
+        bool AttackedSinceLogin(User u)
+        {
+            lock (m_battleLock) return m_attacks.Any(a => a.target == u && a.finished && !a.shown);
         }
 
         /// <summary>/attack/replay: the attacked city and the attack's recorded actions.</summary>

@@ -57,11 +57,15 @@ namespace GameServer
             }
         }
 
-        /// <summary>The login's loginEvents: 2 (the ranking's result) while the user's last week waits.</summary>
+        /// <summary>The login's loginEvents: 1 (the attack log) when the city was attacked since the log was
+        /// last shown, 2 (the ranking's result) while the user's last week waits.</summary>
         List<object> LoginEvents(User u)
         {
             CloseWeek();
-            return u.weekResultPending ? new List<object> { 2 } : new List<object>();
+            var events = new List<object>();
+            if (AttackedSinceLogin(u)) events.Add(1);
+            if (u.weekResultPending) events.Add(2);
+            return events;
         }
 
         static int WeekPoint(User u, bool lastWeek)

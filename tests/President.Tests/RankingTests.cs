@@ -155,7 +155,7 @@ namespace President.Tests
 			player.RunUntil(() => false, 0.5);
 		}
 
-		static Dictionary<string, object> Template()
+		internal static Dictionary<string, object> Template()
 		{
 			return new Dictionary<string, object> {
 				{ "name", "Rival" }, { "coin", 5000 }, { "areaId", 1 },
