@@ -192,6 +192,17 @@ namespace GameServer
             lock (m_battleLock) return m_attacks.Any(a => a.target == u && a.finished && !a.shown);
         }
 
+        /// <summary>The attacked user's login while an attack on its city runs: the attack's room hears
+        /// Attacker_ownerLogin (the owner's return ends the attack).</summary>
+        void TellOwnerLogin(User u)
+        {
+            List<Attack> running;
+            lock (m_battleLock) running = m_attacks.Where(a => a.target == u && !a.finished).ToList();
+            foreach (var a in running)
+                m_server.sockets.Send(AttackRoom(a.attacker), Sockets.Msg(Sockets.ACTION, "am",
+                    new List<object> { Map("action", "Attacker_ownerLogin", "userId", u.id, "time", Now) }));
+        }
+
         /// <summary>/attack/replay: the attacked city and the attack's recorded actions.</summary>
         ApiResult ShowReplay(ApiRequest r)
         {

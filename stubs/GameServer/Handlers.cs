@@ -174,6 +174,7 @@ namespace GameServer
             if (user == null)
                 return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
             user.loginCount++;
+            TellOwnerLogin(user);
             return new ApiResult { response = LoginModel(user), note = "login " + user.loginCount };
         }
 
