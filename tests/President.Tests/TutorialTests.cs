@@ -111,6 +111,25 @@ namespace President.Tests
 			}
 		}
 
+		// The battle list's tutorial button, once its confirm is taken, runs the PvP tutorial: its talk waits for a touch,
+		// and its last step logs back in to the own city.
+		[Fact]
+		public void BattleListTutorialButtonRunsThePvpTutorialAndGoesBackToTheCity()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				player.Tap("GameUI/PvPButton");
+				player.Tap("PanelManager/BattlePanel/List/TutorialButton");
+				player.Tap("PanelManager/GeneralConfirmPanel/Window/OkButton");
+				Assert.True(player.RunUntil(() => Text(Talk) == "In a battle, rival mayors build side by side; the biggest city wins. Tap to go on.", 20), "state: " + player.state);
+				Assert.True(player.state is MatchingState);
+				UnityPlayer.Program.Press();
+				Assert.True(player.RunUntil(() => GameObject.Find(Talk) == null && player.state is InGameState && !TutorialController.Instance.processing, 90), "state: " + player.state);
+				Assert.Null(GameObject.Find("PanelManager/BattlePanel"));
+			}
+		}
+
 		static string Text(string path)
 		{
 			var go = GameObject.Find(path);
