@@ -45,6 +45,7 @@ namespace GameServer
         public Dictionary<string, object> error;
         public List<object> assetVersion;
         public int currentGold = -1;
+        public List<object> actions;
         public readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         public string note;
     }
@@ -448,6 +449,7 @@ namespace GameServer
             var actions = (list != null && list.TryGetValue("actions", out var a) ? a as List<object> : null) ?? new List<object>();
             string problem = null;
             int gold = r.user.gold;
+            var answers = new List<object>();
             var actionType = Game.Type("President.Models.PresidentAction");
             // A PresidentAction takes its time from the program's TimeProvider as it is made.
             if (actionType != null && Game.canDeserialize && President.TimeProvider.defaultProvider != null)
@@ -466,7 +468,7 @@ namespace GameServer
                 foreach (var action in actions.OfType<Dictionary<string, object>>())
                 {
                     r.user.actions.Add(action);
-                    KeepBuilding(r.user, action);
+                    KeepBuilding(r.user, action, answers);
                     // a mission started or finished: its record takes the time
                     var field = Users.Str(action, "action", "") == "Mission_start" ? "startedAt" : Users.Str(action, "action", "") == "Mission_complete" ? "completedAt" : null;
                     var mission = field == null ? null : r.user.missions.FirstOrDefault(m => Users.Str(m, "hash", "") == Users.Str(action, "hash", null));
@@ -485,13 +487,14 @@ namespace GameServer
             }
             var names = string.Join(",", actions.OfType<Dictionary<string, object>>().Select(x => Users.Str(x, "action", "?")));
             // an action paid in gold: the reply's currentGold gives the client what is left
-            return new ApiResult { note = actions.Count + " action(s) " + names + problem, currentGold = r.user.gold != gold ? r.user.gold : -1 };
+            return new ApiResult { note = actions.Count + " action(s) " + names + problem, currentGold = r.user.gold != gold ? r.user.gold : -1, actions = answers.Count > 0 ? answers : null };
         }
 
         /// <summary>The city's buildings as the login reads them back: what each building action changes
         /// (a building started from the store's building at the action's time, completed, collected, moved or
-        /// rotated, levelled up, deleted, put in or taken out of storage). No rule of the game is computed.</summary>
-        void KeepBuilding(User user, Dictionary<string, object> action)
+        /// rotated, levelled up, deleted, put in or taken out of storage, an item's production started and collected;
+        /// a production started is answered with its made items, Product_upgrade, in answers). No rule of the game is computed.</summary>
+        void KeepBuilding(User user, Dictionary<string, object> action, List<object> answers = null)
         {
             var hash = Users.Str(action, "hash", null);
             var time = action.TryGetValue("time", out var t) ? t : Now;
@@ -545,6 +548,30 @@ namespace GameServer
                     break;
                 case "Building_delete":
                     if (building != null) user.buildings.Remove(building);
+                    break;
+                case "Product_create":
+                    var product = m_server.master.Record("building-product-item", Users.Int(action, "buildingProductItemId", 0));
+                    if (building == null || product == null) return;
+                    var made = Map("productItemId", Users.Int(product, "id", 0), "upgradeItems", new List<object> { Map("itemId", Users.Int(product, "itemId", 0), "count", Users.Int(product, "productCount", 1)) });
+                    if (!(building.TryGetValue("productItem", out var queued) && queued is Dictionary<string, object> queue))
+                        building["productItem"] = queue = Map("time", time, "productItems", new List<object>());
+                    ((List<object>)queue["productItems"]).Add(made);
+                    var upgrade = (Dictionary<string, object>)Json.Copy(action);
+                    upgrade["action"] = "Product_upgrade";
+                    upgrade.Remove("buildingProductItemId");
+                    upgrade["productItems"] = Json.Copy(queue["productItems"]);
+                    answers?.Add(upgrade);
+                    break;
+                case "Product_collect":
+                    if (building == null || !(building.TryGetValue("productItem", out var held) && held is Dictionary<string, object> products)) return;
+                    var items = (List<object>)products["productItems"];
+                    foreach (var done in items.Take(Users.Int(action, "count", 0)).OfType<Dictionary<string, object>>().ToList())
+                    {
+                        foreach (var item in ((List<object>)done["upgradeItems"]).OfType<Dictionary<string, object>>())
+                            AddItem(user, Users.Int(item, "itemId", 0), Users.Int(item, "count", 0));
+                        items.Remove(done);
+                    }
+                    if (items.Count == 0) building.Remove("productItem");
                     break;
                 case "Happening_create":
                 case "Happening_cancel":

@@ -189,6 +189,7 @@ namespace GameServer
             if (result.error != null) envelope["error"] = result.error;
             if (result.assetVersion != null) envelope["assetVersion"] = result.assetVersion;
             if (result.currentGold >= 0) envelope["currentGold"] = result.currentGold;
+            if (result.actions != null) envelope["actions"] = result.actions;
 
             var packed = Wire.Pack(envelope);
             var unreadable = Check(apiType, packed);

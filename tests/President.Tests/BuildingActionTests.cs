@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using President.App.MainStates;
+using President.Models;
 using President.Grid;
 using UnityEngine;
 using Xunit;
@@ -70,6 +71,40 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_completeWithGold")), 10));
 				Assert.True(GridFacade.Instance.buildings.Single().buildingModel.completed);
 				Assert.True(player.RunUntil(() => user.gold == 0 && GridFacade.Instance.currentUser.gold == 0, 5), "gold " + user.gold + ", " + GridFacade.Instance.currentUser.gold);
+			}
+		}
+
+		[Fact]
+		public void WorkshopProducesAFlowerThatIsCollectedIntoTheItems()
+		{
+			const string workshop = "GridFacade/b_Workshop_6";
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				var user = player.server.users.All().Single();
+				var flower = Def<President.Models.Defs.ItemDef>.Get(1);
+				Assert.Equal(3, Session.current.user.items.GetCount(flower));
+
+				// the store's Workshop (the fourth building) built and completed
+				player.Tap("GameUI/ShopButton");
+				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab#4/animation/BuildingTab(Clone)/SelectButton");
+				player.Tap("GameUI/ConstructButtons/Attept");
+				player.Tap(workshop + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+				// its info balloon opens the items it makes; the flower's tab starts it (its 10 coin)
+				player.Tap(workshop + "/balloonRoot/InfoIcon(Clone)", 10);
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/ProducePanel/ProductList/Target/ProductTab(Clone)/Name") != null, 10));
+				Assert.Equal("Flower", Text("PanelManager/ProducePanel/ProductList/Target/ProductTab(Clone)/Name"));
+				var coin = GridFacade.Instance.currentUser.coin;
+				player.Tap("PanelManager/ProducePanel/ProductList/Target/ProductTab(Clone)");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Product_create")), 10));
+				Assert.Equal(coin - 10, GridFacade.Instance.currentUser.coin);
+
+				// after its time (30 s) the item's balloon collects it into the user's items, on the server too
+				player.Tap(workshop + "/balloonRoot/ItemIcon", 60);
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Product_collect")) && Session.current.user.items.GetCount(flower) == 4, 10));
+				lock (user.actions) Assert.Contains(user.items.OfType<Dictionary<string, object>>(), i => GameServer.Users.Int(i, "itemId", 0) == 1 && GameServer.Users.Int(i, "count", 0) == 4);
+				// the workshop may make the next one
+				Assert.True(player.RunUntil(() => GameObject.Find(workshop + "/balloonRoot/InfoIcon(Clone)") != null, 10));
 			}
 		}
 

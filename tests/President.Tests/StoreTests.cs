@@ -25,7 +25,7 @@ namespace President.Tests
 				player.ToTheCity();
 				player.Tap("GameUI/ShopButton");
 				Assert.True(player.RunUntil(() => player.state is ShopState));
-				Assert.True(player.RunUntil(() => Tabs().SequenceEqual(new[] { "Small House", "Apartment", "Corner Shop" })), string.Join(",", Tabs()));
+				Assert.True(player.RunUntil(() => Tabs().SequenceEqual(new[] { "Small House", "Apartment", "Corner Shop", "Workshop" })), string.Join(",", Tabs()));
 				Assert.Equal(new[] { "UI/Buildings", "UI/Infrastructure", "UI/Roulette" }, Enumerable.Range(1, 3).Select(i => Text(Menu + "#" + i + "/title")));
 
 				player.Tap(Menu + "#2");

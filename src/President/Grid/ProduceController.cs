@@ -205,6 +205,7 @@ namespace President.Grid
 		private void ShowStartDialog()
 		{
 			SingletonBehaviour<GridInput>.Instance.SelectBuilding(building);
+			GameUI.Instance.ShowProducePanel();
 		}
 
 		private void StartButton()
