@@ -491,8 +491,8 @@ namespace GameServer
         }
 
         /// <summary>The city's buildings as the login reads them back: what each building action changes
-        /// (a building started from the store's building at the action's time, completed, collected, moved or
-        /// rotated, levelled up, deleted, put in or taken out of storage, an item's production started and collected;
+        /// (a building started from the store's building at the action's time, completed, its build shortened by tickets
+        /// (they are taken), collected, moved or rotated, levelled up, deleted, put in or taken out of storage, an item's production started and collected;
         /// a production started is answered with its made items, Product_upgrade, in answers). No rule of the game is computed.</summary>
         void KeepBuilding(User user, Dictionary<string, object> action, List<object> answers = null)
         {
@@ -520,6 +520,12 @@ namespace GameServer
                     building["completedAt"] = time;
                     building["collectedAt"] = time;
                     user.gold -= Users.Int(action, "gold", 0);
+                    break;
+                case "Building_fasterCompleteWithTicket":
+                    if (building == null) return;
+                    foreach (var ticket in ((action.TryGetValue("items", out var used) ? used : null) as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())
+                        AddItem(user, Users.Int(ticket, "itemId", 0), -Users.Int(ticket, "count", 0));
+                    building["buildStartedAt"] = action.TryGetValue("fastedStartedAt", out var fasted) ? fasted : time;
                     break;
                 case "Building_collect":
                 case "Building_collectItem":

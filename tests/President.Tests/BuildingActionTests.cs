@@ -75,6 +75,41 @@ namespace President.Tests
 		}
 
 		[Fact]
+		public void BuildWithoutGoldShowsTheInsufficientPanelAndATicketFinishesIt()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				var user = player.server.users.All().Single();
+				var ticket = Def<President.Models.Defs.ItemDef>.Get(3001);
+				player.Tap("GameUI/ShopButton");
+				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+				player.Tap("GameUI/ConstructButtons/Attept");
+				Assert.True(player.RunUntil(() => GameObject.Find(House + "/Collider") != null, 5));
+				var model = GridFacade.Instance.buildings.Single().buildingModel;
+
+				// no gold: the gold's OK shows the insufficient panel, whose No closes it and sends nothing
+				player.Tap(House);
+				player.Tap("GameUI/InformationButtons/Complete", 5);
+				player.Tap("PanelManager/ConfirmBoostBuildingPanel/Window/OkButton", 5);
+				player.Tap("PanelManager/InsufficientPanel/NoButton", 5);
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/InsufficientPanel") == null, 5));
+				Assert.DoesNotContain(player.serverLog, l => l.Contains("Building_completeWithGold"));
+
+				// one of the new user's two tickets (15 min) finishes the build (10 s) at once
+				player.Tap(House);
+				player.Tap("GameUI/InformationButtons/Complete", 5);
+				player.Tap("PanelManager/ConfirmBoostBuildingPanel/Window/TicketButton", 5);
+				player.Tap("PanelManager/UseTicketPanel/Tickets/Target/Ticket(Clone)", 5);
+				player.Tap("PanelManager/UseTicketPanel/OkButton", 5);
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_fasterCompleteWithTicket")), 10));
+				Assert.True(model.completed);
+				Assert.Equal(1, Session.current.user.items.GetCount(ticket));
+				lock (user.actions) Assert.Contains(user.items.OfType<Dictionary<string, object>>(), i => GameServer.Users.Int(i, "itemId", 0) == 3001 && GameServer.Users.Int(i, "count", 0) == 1);
+			}
+		}
+
+		[Fact]
 		public void WorkshopProducesAFlowerThatIsCollectedIntoTheItems()
 		{
 			const string workshop = "GridFacade/b_Workshop_6";
