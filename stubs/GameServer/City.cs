@@ -13,6 +13,9 @@ namespace GameServer
         void AddCityRoutes()
         {
             m_routes["/users/gold-num"] = CurrentGold;
+            m_routes["/users/add-building-storage-capacity"] = r => AddStorageCapacity(r, "building");
+            m_routes["/users/add-item-storage-capacity"] = r => AddStorageCapacity(r, "item");
+            m_routes["/users/add-attacker-storage-capacity"] = r => AddStorageCapacity(r, "attacker");
             m_routes["/gold/canpurchase"] = CanPurchase;
             m_routes["/box-gacha/list"] = GachaList;
             m_routes["/box-gacha/exe"] = GachaDraw;
@@ -39,6 +42,24 @@ namespace GameServer
         {
             if (r.user == null) return NoUser();
             return new ApiResult { response = r.user.gold };
+        }
+
+        /// <summary>/users/add-*-storage-capacity: the storage (building, item or attacker) grows by its extend, up to
+        /// its max, for its cost in gold (refused without it); the capacity and the gold left.</summary>
+        ApiResult AddStorageCapacity(ApiRequest r, string storage)
+        {
+            if (r.user == null) return NoUser();
+            lock (r.user.actions)
+            {
+                var capacity = r.user.capacity;
+                var cost = Users.Int(capacity, storage + "Cost", 0);
+                if (r.user.gold < cost)
+                    return new ApiResult { response = null, error = Error("NON_CRITICAL", "not enough gold") };
+                var size = Users.Int(capacity, storage, 0);
+                capacity[storage] = Math.Min(size + Users.Int(capacity, storage + "Extend", 0), Users.Int(capacity, storage + "Max", size));
+                r.user.gold -= cost;
+                return new ApiResult { response = Map("capacity", Json.Copy(capacity)), currentGold = r.user.gold, note = storage + " storage " + capacity[storage] + " for " + cost + " gold" };
+            }
         }
 
         /// <summary>/gold/canpurchase: never (no billing here), so the purchase stays unpaid; the reason is
