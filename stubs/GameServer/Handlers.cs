@@ -58,6 +58,8 @@ namespace GameServer
         readonly List<object> m_loginBonus;
         readonly List<object> m_goldProducts;
         readonly List<object> m_gachas;
+        // the building parameter each promoting building (by hash) becomes once its promotion completes
+        readonly Dictionary<string, int> m_promoting = new Dictionary<string, int>();
 
         public Handlers(Server server)
         {
@@ -492,7 +494,7 @@ namespace GameServer
 
         /// <summary>The city's buildings as the login reads them back: what each building action changes
         /// (a building started from the store's building at the action's time, completed, its build shortened by tickets
-        /// (they are taken), collected, moved or rotated, levelled up, deleted, put in or taken out of storage, an item's production started and collected;
+        /// (they are taken), collected, moved or rotated, levelled up, promoted (the promotion's building once completed), deleted, put in or taken out of storage, an item's production started and collected;
         /// a production started is answered with its made items, Product_upgrade, in answers). No rule of the game is computed.</summary>
         void KeepBuilding(User user, Dictionary<string, object> action, List<object> answers = null)
         {
@@ -550,6 +552,22 @@ namespace GameServer
                     if (building == null) return;
                     building.Remove("promotion");
                     building["level"] = Users.Int(building, "level", 1) + 1;
+                    user.gold -= Users.Int(action, "gold", 0);
+                    break;
+                case "Building_createPromote":
+                case "Building_createPromoteWithGold":
+                    var promotion = m_server.master.Record("building-promotion", Users.Int(action, "buildingPromotionId", 0));
+                    if (building == null || promotion == null) return;
+                    user.gold -= Users.Int(action, "gold", 0);
+                    lock (m_promoting) m_promoting[hash] = Users.Int(promotion, "buildingParamId", 0);
+                    break;
+                case "Building_completePromote":
+                case "Building_completePromoteWithGold":
+                    int paramId;
+                    lock (m_promoting) if (building == null || !m_promoting.Remove(hash, out paramId)) return;
+                    var param = m_server.master.Record("building-param", paramId);
+                    building["buildingId"] = Users.Int(param, "buildingId", 0);
+                    building["level"] = Users.Int(param, "level", 1);
                     user.gold -= Users.Int(action, "gold", 0);
                     break;
                 case "Building_delete":

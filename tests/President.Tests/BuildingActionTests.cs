@@ -143,6 +143,60 @@ namespace President.Tests
 			}
 		}
 
+		[Fact]
+		public void WorkshopIsPromotedToACornerShopAfterItsTime()
+		{
+			const string workshop = "GridFacade/b_Workshop_6";
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				var user = player.server.users.All().Single();
+				player.Tap("GameUI/ShopButton");
+				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab#4/animation/BuildingTab(Clone)/SelectButton");
+				player.Tap("GameUI/ConstructButtons/Attept");
+				player.Tap(workshop + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+				var model = GridFacade.Instance.buildings.Single().buildingModel;
+
+				// a touch on it opens its products while it makes none: a flower started first
+				player.Tap(workshop + "/balloonRoot/InfoIcon(Clone)", 10);
+				player.Tap("PanelManager/ProducePanel/ProductList/Target/ProductTab(Clone)", 10);
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/ProducePanel") == null, 10));
+
+				// its promotion (200 coin, 10 s) from its upgrade button
+				player.Tap(workshop);
+				player.Tap("GameUI/InformationButtons/Upgrade2", 10);
+				Assert.True(player.RunUntil(() => player.state is BuildingUpgradeState, 10), "state: " + player.state);
+				Assert.Equal("Corner Shop", Text("PanelManager/RankUpPanel/AfterName"));
+				var coin = GridFacade.Instance.currentUser.coin;
+				player.Tap("PanelManager/RankUpPanel/UpgradeButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && player.serverLog.Any(l => l.Contains("Building_createPromote")), 10));
+				Assert.Equal(coin - 200, GridFacade.Instance.currentUser.coin);
+				player.Tap(workshop + "/balloonRoot/PromotionCompleteButton(Clone)", 40);
+				Assert.True(player.RunUntil(() => model.def.id == 4 && player.serverLog.Any(l => l.Contains("Building_completePromote")), 10), "building " + model.def.id);
+				lock (user.actions) Assert.Equal(4, GameServer.Users.Int(user.buildings.Single(), "buildingId", 0));
+			}
+		}
+
+		[Fact]
+		public void ItemButtonsStorageIsExpandedForItsGold()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				var user = player.server.users.All().Single();
+				// 10 gold, the building storage's cost
+				lock (user.actions) user.gold = 10;
+				Session.current.user.SetGold(10);
+				player.Tap("GameUI/ItemButton");
+				player.Tap("PanelManager/StoragePanel/ExpandButton");
+				player.Tap("PanelManager/ConfirmExpandStoragePanel/OkButton");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("add-building-storage-capacity")) && Session.current.user.storageBuildings.capacity == 25, 10));
+				Assert.True(player.RunUntil(() => Session.current.user.gold == 0, 5));
+				lock (user.actions) Assert.Equal(25, GameServer.Users.Int(user.capacity, "building", 0));
+				Assert.Equal(0, user.gold);
+			}
+		}
+
 		// The selected house's level-up button: LevelUp without the coin, LevelUp2 with it.
 		static void OpenLevelUp(InProcessPlayer player, string button)
 		{
