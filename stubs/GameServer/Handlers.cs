@@ -100,6 +100,7 @@ namespace GameServer
             AddAccountRoutes();
             AddEventRoutes();
             AddRankingRoutes();
+            AddShippingRoutes();
             AddSurpriseRoutes();
         }
 
@@ -497,7 +498,8 @@ namespace GameServer
 
         /// <summary>The city's buildings as the login reads them back: what each building action changes
         /// (a building started from the store's building at the action's time, completed, its build shortened by tickets
-        /// (they are taken), collected, moved or rotated, levelled up, promoted (the promotion's building once completed), deleted, put in or taken out of storage, an item's production started and collected;
+        /// (they are taken), collected, moved or rotated, levelled up, promoted (the promotion's building once completed), deleted,
+        /// put in or taken out of storage, converted from storage, an item's production started and collected;
         /// a production started is answered with its made items, Product_upgrade, in answers). No rule of the game is computed.</summary>
         void KeepBuilding(User user, Dictionary<string, object> action, List<object> answers = null)
         {
@@ -533,8 +535,12 @@ namespace GameServer
                     building["buildStartedAt"] = action.TryGetValue("fastedStartedAt", out var fasted) ? fasted : time;
                     break;
                 case "Building_collect":
-                case "Building_collectItem":
                     if (building != null) building["collectedAt"] = time;
+                    break;
+                case "Building_collectItem":
+                    if (building == null) return;
+                    building["collectedAt"] = action.TryGetValue("collectedAt", out var c) ? c : time;
+                    AddItem(user, Users.Int(action, "itemId", 0), Users.Int(action, "count", 0));
                     break;
                 case "Building_update":
                     foreach (var entry in ((action.TryGetValue("updates", out var u) ? u : null) as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())
@@ -621,10 +627,16 @@ namespace GameServer
                     started[Users.Str(action, "action", null) == "Happening_complete" ? "completedAt" : "failedAt"] = time;
                     user.finishedHappenings.Add(started);
                     break;
+                case "User_sellItem":
+                    AddItem(user, Users.Int(action, "itemId", 0), -Users.Int(action, "sellCount", 0));
+                    break;
                 case "StorageBuilding_add":
                     if (building == null) return;
                     user.buildings.Remove(building);
                     Store(user, Users.Int(building, "buildingId", 0), Users.Int(building, "level", 1), 1);
+                    break;
+                case "StorageBuilding_convert":
+                    Store(user, Users.Int(action, "buildingId", 0), Users.Int(action, "level", 1), -Users.Int(action, "count", 0));
                     break;
                 case "StorageBuilding_remove":
                     Store(user, Users.Int(action, "buildingId", 0), Users.Int(action, "level", 1), -1);

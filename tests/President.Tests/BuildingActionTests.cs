@@ -112,7 +112,7 @@ namespace President.Tests
 		[Fact]
 		public void WorkshopProducesAFlowerThatIsCollectedIntoTheItems()
 		{
-			const string workshop = "GridFacade/b_Workshop_6";
+			const string workshop = "GridFacade/b_Workshop_10";
 			using (var player = new InProcessPlayer())
 			{
 				player.ToTheCity();
@@ -146,7 +146,7 @@ namespace President.Tests
 		[Fact]
 		public void WorkshopIsPromotedToACornerShopAfterItsTime()
 		{
-			const string workshop = "GridFacade/b_Workshop_6";
+			const string workshop = "GridFacade/b_Workshop_10";
 			using (var player = new InProcessPlayer())
 			{
 				player.ToTheCity();

@@ -66,10 +66,73 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => Physics.RaycastAll(camera.ScreenPointToRay(camera.WorldToScreenPoint(walker.GetComponent<Collider>().bounds.center)), float.MaxValue, -1)
 					.Count(h => h.collider.GetComponent<Mob>() != null) == 1, 30));
 				var same = MobController.Instance.transform.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy && t.name == walker.name).ToList();
+				var before = user.coin;
 				UnityPlayer.Program.Tap("MobController/" + walker.name + "#" + (same.IndexOf(walker.transform) + 1));
 				var message = (President.ViewModels.MobMessageViewModel)walker.mobMessage.GetComponent<President.Binders.BindingContext>().viewModel;
 				Assert.True(player.RunUntil(() => message.showDetail, 10));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("/mob/message-reward -> 200 user 1 mob message 1: 1 reward(s)")), 30));
+				Assert.True(player.RunUntil(() => user.coin == before + 10, 10), "coin " + user.coin + " was " + before);
+			}
+		}
+
+		// Penny comes with the cleared mission once a house stands; a tap on her balloon opens her message, whose tap
+		// closes it and leads to the mission's acceptance (the mission panel on that mission), whose close leads back.
+		[Fact]
+		public void PennysBalloonLeadsToTheMissionsAcceptance()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				var user = Session.current.self;
+				var house = Build(user, 2, 20, 20);
+				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 60;
+				user.Execute(new FinishBuildingAction(house));
+
+				Mob penny = null;
+				Assert.True(player.RunUntil(() => (penny = MobController.Instance.mobs.FirstOrDefault(m => m.mission != null && m.mobMessage != null)) != null, 60));
+				var same = MobController.Instance.transform.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy && t.name == penny.name).ToList();
+				UnityPlayer.Program.Tap("MobController/" + penny.name + "#" + (same.IndexOf(penny.transform) + 1));
+				Assert.True(player.RunUntil(() => player.state is MissionMobMessageState && penny.mission.showDetail, 10), "state: " + player.state);
+				player.Tap("GameUI/MessageBox");
+				Assert.True(player.RunUntil(() => player.state is MissionAcceptState && GameObject.Find("PanelManager/MissionPanel/Detail/Name") != null, 10), "state: " + player.state);
+				// its close flies the panel into the HUD's mission button and leads back to the city
+				player.Tap("PanelManager/MissionPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("PanelManager/MissionPanel") == null, 10), "state: " + player.state);
+			}
+		}
+
+		// A fire that the fire station's skill fought ends with the rescuer's reward: HappeningCompleteState shows the
+		// fire's reward on the HappeningCompletePanel, whose close leads back to the city.
+		[Fact]
+		public void FireTheStationFoughtEndsWithTheRescuersRewardPanel()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				var user = Session.current.self;
+				var clock = (TimeProvider)TimeProvider.defaultProvider;
+				var built = new[] { Build(user, 1, 21, 20), Build(user, 1, 22, 20), Build(user, 1, 23, 20), Build(user, 2, 20, 20), Build(user, 6, 18, 21) };
+				clock.timeAdd += 60;
+				foreach (var b in built) user.Execute(new FinishBuildingAction(b));
+				var house = built[3];
+				var station = built[4];
+				Assert.True(player.RunUntil(() => house.hasHappening && station.CanInvokeActiveSkill(), 30));
+
+				GridCamera.Instance.MoveTo((Vector2)GridFacade.Instance.Retrieve(station).transform.position);
+				player.RunUntil(() => false, 0.5);
+				player.Tap("GridFacade/b_Fire Station_6");
+				Assert.True(player.RunUntil(() => GameObject.Find("GameUI/ActiveSkillWindow/Title").GetComponent<tk2dTextMesh>().text == "Fire Chief", 10));
+				player.Tap("GameUI/ActiveSkillWindow/UseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && house.happening.supported, 30), "state: " + player.state);
+
+				var coin = user.coin;
+				clock.timeAdd += house.happening.hp;
+				const string row = "PanelManager/HappeningCompletePanel/Rewards/Reward(Clone)/Count";
+				Assert.True(player.RunUntil(() => player.state is HappeningCompleteState && GameObject.Find(row) != null, 30), "state: " + player.state);
+				Assert.Equal("x100", GameObject.Find(row).GetComponent<TextMesh>().text);
+				Assert.Equal(coin + 100, user.coin);
+				player.Tap("PanelManager/HappeningCompletePanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("PanelManager/HappeningCompletePanel") == null, 10), "state: " + player.state);
 			}
 		}
 

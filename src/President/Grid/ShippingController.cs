@@ -5,8 +5,8 @@ using President.Models.Defs;
 namespace President.Grid
 {
     /// <summary>
-    /// Parks one delivery truck beside buildings with the shipping skill. Buildings without the
-    /// skill report themselves as invalidated.
+    /// Parks one delivery truck beside buildings with the shipping skill, whose tap opens the
+    /// shipping orders. Buildings without the skill report themselves as invalidated.
     /// </summary>
     public class ShippingController : BuildingHandler
     {
@@ -50,11 +50,21 @@ namespace President.Grid
                         Vector3 start = (route1.GetPosition() + route2.GetPosition()) / 2;
                         start.z -= 100;
 
+                        // Parked: with no start building it has no road to drive.
+                        m_truck.ChangeState<IdolMobState>();
                         m_truck.Roate(270);
                         m_truck.transform.position = start + GridLayer.BUILDING.ToVector();
                     }
                 );
             }
+        }
+
+        /// <summary>
+        /// A tap on the building opens its shipping orders.
+        /// </summary>
+        public override void OnTap()
+        {
+            GameUI.Instance.ShowShipping(buildingModel);
         }
 
         protected override void OnReleaseImpl()
