@@ -54,7 +54,8 @@ namespace President.Tests
 				lock (user.actions) user.buildings.Add(power);
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
-				Func<int> items = () => President.Grid.GridFacade.Instance.currentUser.items.GetCount();
+				// the power station's item, the flower (the new user holds three)
+				Func<int> items = () => President.Grid.GridFacade.Instance.currentUser.items.GetCount(President.Def<President.Models.Defs.ItemDef>.Get(1));
 				Assert.Equal(3, items());
 
 				player.Tap("GridFacade/b_Power Station_5/balloonRoot/ItemIcon");
