@@ -210,7 +210,7 @@ namespace GameServer
                 reserved = Reserve(u).Select(Json.Copy).ToList();
             }
             return Map(
-                "areas", new List<object> { Area(u) },
+                "areas", new List<object> { Area(u) }.Concat(u.otherAreas.Select(x => Json.Copy(x.Where(e => e.Key != "buildings").ToDictionary(e => e.Key, e => e.Value)))).ToList(),
                 "buildings", buildings,
                 "reservedHappenings", reserved,
                 "happenings", new List<object>(),
@@ -276,6 +276,7 @@ namespace GameServer
             // a user made from a template without one gets the client's own default capacity
             if (u.capacity.Count > 0) user["capacity"] = Json.Copy(u.capacity);
             lock (u.actions) user["storages"] = u.storages.Select(Json.Copy).ToList();
+            lock (u.actions) user["otherAreaBuilding"] = u.otherAreaBuilding.Select(Json.Copy).ToList();
             return user;
         }
 
@@ -630,13 +631,17 @@ namespace GameServer
                 case "User_sellItem":
                     AddItem(user, Users.Int(action, "itemId", 0), -Users.Int(action, "sellCount", 0));
                     break;
+                case "Area_release":
+                case "Area_extend":
+                    KeepArea(user, action);
+                    break;
                 case "StorageBuilding_add":
                     if (building == null) return;
                     user.buildings.Remove(building);
                     Store(user, Users.Int(building, "buildingId", 0), Users.Int(building, "level", 1), 1);
                     break;
                 case "StorageBuilding_convert":
-                    Store(user, Users.Int(action, "buildingId", 0), Users.Int(action, "level", 1), -Users.Int(action, "count", 0));
+                    ConvertStored(user, action);
                     break;
                 case "StorageBuilding_remove":
                     Store(user, Users.Int(action, "buildingId", 0), Users.Int(action, "level", 1), -1);
@@ -652,6 +657,18 @@ namespace GameServer
                         "collectedAt", time));
                     break;
             }
+        }
+
+        /// <summary>StorageBuilding_convert: the stored buildings converted leave the storage for the items of their
+        /// parameter's convertItems.</summary>
+        void ConvertStored(User user, Dictionary<string, object> action)
+        {
+            int buildingId = Users.Int(action, "buildingId", 0), level = Users.Int(action, "level", 1), count = Users.Int(action, "count", 0);
+            Store(user, buildingId, level, -count);
+            var param = m_server.master.Records("building-param").OfType<Dictionary<string, object>>()
+                .FirstOrDefault(p => Users.Int(p, "buildingId", 0) == buildingId && Users.Int(p, "level", 0) == level);
+            foreach (var item in ((param != null && param.TryGetValue("convertItems", out var c) ? c : null) as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())
+                if (Users.Str(item, "type", null) == "ITEM") AddItem(user, Users.Int(item, "id", 0), Users.Int(item, "value", 0) * count);
         }
 
         /// <summary>Counts a building (by building and level) into or out of the user's storage.</summary>

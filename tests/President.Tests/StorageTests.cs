@@ -56,6 +56,31 @@ namespace President.Tests
 			}
 		}
 
+		// The storage panel's range store takes the house under the range (at the camera's centre, where the house was
+		// built) into the storage.
+		[Fact]
+		public void HouseIsStoredByRange()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				var user = player.server.users.All().Single();
+				BuildHouse(player, user);
+				// the city panned (a finger's drag) until the house is at its centre, where the range starts
+				var cam = President.Grid.GridCamera.Instance;
+				for (int i = 0; i < 3; i++)
+					cam.MoveToGrid((Vector2)President.Grid.GridFacade.WorldToGrid(cam.transform.position) + new Vector2(20, 20) - cam.centerPos);
+				player.Tap("GameUI/ItemButton");
+				player.Tap("PanelManager/StoragePanel/RectStoreButton");
+				Assert.True(player.RunUntil(() => player.state is RectStoreSelectState, 10), "state: " + player.state);
+				player.Tap("GameUI/ConstructButtons/Attept");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("StorageBuilding_add")) && Houses() == 0, 10));
+				player.Tap("PanelManager/RectStoreSelectPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState, 10), "state: " + player.state);
+				lock (user.actions) Assert.Single(user.storages);
+			}
+		}
+
 		// This version's delete: a stored building is converted (its confirm) into what its level's convertItems pay, the house's 50 coins.
 		[Fact]
 		public void StoredHouseIsConvertedIntoItsCoin()
@@ -103,7 +128,7 @@ namespace President.Tests
 			return player.server.users.All().Single();
 		}
 
-		static void BuildHouse(InProcessPlayer player, GameServer.User user)
+		internal static void BuildHouse(InProcessPlayer player, GameServer.User user)
 		{
 			player.Tap("GameUI/ShopButton");
 			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
