@@ -9,14 +9,15 @@ using Xunit;
 namespace President.Tests
 {
 	// The attacked user's side of an attack: the login after it shows the attack log (the attacker's row), whose
-	// revenge attacks the attacker's city back; its login during the attack reaches the attacker.
+	// revenge attacks the attacker's city back; the attacker's login during that attack reaches the player, whose
+	// attack ends in its result.
 	[Collection("Player")]
 	public class AttackLogTests
 	{
 		const string Row = "PanelManager/AttackLogPanel/List/Target/Log(Clone)/";
 
 		[Fact]
-		public void LoginAfterAnAttackShowsTheLogAndItsRevengeAttacksBack()
+		public void LoginAfterAnAttackShowsTheLogAndItsRevengeAttacksBackUntilTheOwnersLogin()
 		{
 			using (var player = new InProcessPlayer())
 			{
@@ -36,23 +37,8 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isRivalCity, 90), "state: " + player.state);
 				Assert.Equal(rival.id, Session.current.self.id);
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/attack/entry -> 200") && l.EndsWith("rival " + rival.id));
-			}
-		}
 
-		// The attacked user's login during the attack reaches the attacker: the owner's return shows, and the attack
-		// ends in its result, whose OK goes back to the own city.
-		[Fact]
-		public void OwnersLoginDuringTheAttackEndsItInTheResult()
-		{
-			using (var player = new InProcessPlayer())
-			{
-				var rival = player.server.users.Create("rival-device", 1, RankingTests.Template());
-				player.ToTheCity();
-				player.Tap("GameUI/FriendButton");
-				player.Tap("PanelManager/SelectDestinationPanel/EnemyCompanyButton");
-				player.Tap("PanelManager/ConfirmGoToRivalCityPanel/OkButton");
-				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isRivalCity, 90), "state: " + player.state);
-
+				// the rival's login during the revenge reaches the player: the owner's return, then the attack's result
 				Ask(player, rival, "/users/login");
 				Assert.True(player.RunUntil(() => player.state is AtackOwnerLoginState && GameObject.Find("PanelManager/AttackOwnerLoginPanel/Message") != null, 30), "state: " + player.state);
 				Assert.True(player.RunUntil(() => player.state is AttackResultState && GameObject.Find("PanelManager/AttackResultPanel") != null, 60), "state: " + player.state);
