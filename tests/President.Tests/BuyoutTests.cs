@@ -8,12 +8,13 @@ using Xunit;
 namespace President.Tests
 {
 	// The buyout in a match: the player enters the tournament from the HUD and is matched with a rival waiting on the
-	// server; in the match each holds a head office, which the start effect shows before the grid opens.
+	// server; in the match each holds a head office, which the start effect shows before the grid opens; the rival's
+	// head office, in the player's part of the area, is bought out from its buyout button, the buyout view and window.
 	[Collection("Player")]
 	public class BuyoutTests
 	{
 		[Fact]
-		public void TheMatchHoldsEachPlayersHeadOffice()
+		public void AHeadOfficeStartsTheBuyoutOfTheRivalsHeadOfficeInAMatch()
 		{
 			using (var player = new InProcessPlayer())
 			{
@@ -48,7 +49,7 @@ namespace President.Tests
 
 				// the rival's head office: its buyout button opens the buyout view, a touch on it the buyout window
 				var target = heads.Single(b => b.SearchOwnerUserModel().id == rival.id);
-				const string Head = "GridFacade/b_Head Office_10";
+				const string Head = "GridFacade/b_Head Office_11";
 				player.Tap(Head);
 				Assert.True(player.RunUntil(() => Grid.GridInput.Instance.selectedBuilding == target, 10), "selected: " + Grid.GridInput.Instance.selectedBuilding);
 				player.Tap("GameUI/InformationButtons/Buyout");
@@ -57,7 +58,7 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => GameObject.Find("GameUI/BuyoutWindow").GetComponent<Binders.BindingContext>().viewModel is ViewModels.BuyoutWindowViewModel, 10));
 				player.Tap("GameUI/BuyoutWindow/YesButton");
 				Assert.True(player.RunUntil(() => target.buildingModel.IsTargeting(), 10));
-				System.IO.File.WriteAllLines("/tmp/job17_log.txt", player.serverLog);
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/multi-plays/execute -> 200") && l.Contains("Buyout_create")), 20));
 			}
 		}
 	}
