@@ -40,7 +40,7 @@ namespace President.Tests
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry -> 200") && l.Contains("2 waiting, multiplay area"));
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/user-multi-areas/show -> 200")) == 2, 90), other.Tail());
 
-				// The start effect of a city without a head office leaves the match's grid open to touches.
+				// The start effect shows the head offices and leaves the match's grid open to touches.
 				Assert.True(player.RunUntil(() => !President.Grid.GridInput.Instance.locker.isLocked, 20), "the match's grid stays locked");
 				Assert.True(player.RunUntil(() => player.state is ResultState, 120), "state: " + player.state);
 				player.Tap("PanelManager/PvPResultPodiumPanel/OkButton");
