@@ -116,6 +116,13 @@ namespace President.Tests
 			UnityPlayer.Program.Tap(path);
 		}
 
+		// The text a control shows (tk2d's or the engine's text mesh), or null while the control is not there.
+		public static string Text(string path)
+		{
+			var go = UnityPlayer.Program.Find(path);
+			return go == null ? null : (go.GetComponent<TextMesh>()?.text ?? go.GetComponent<tk2dTextMesh>()?.text);
+		}
+
 		public void Dispose()
 		{
 			// The master data loading that the boot started ends first: its flag is static, and a load cut off

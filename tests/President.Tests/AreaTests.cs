@@ -4,6 +4,7 @@ using President.App.MainStates;
 using President.Models;
 using UnityEngine;
 using Xunit;
+using static President.Tests.InProcessPlayer;
 
 namespace President.Tests
 {
@@ -54,12 +55,6 @@ namespace President.Tests
 				player.Tap("PanelManager/GeneralAlertPanel/Window/OkButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.user.area.def.id == 3, 10), "state: " + player.state);
 			}
-		}
-
-		static string Text(string path)
-		{
-			var go = GameObject.Find(path);
-			return go == null ? null : (go.GetComponent<TextMesh>()?.text ?? go.GetComponent<tk2dTextMesh>()?.text);
 		}
 	}
 }

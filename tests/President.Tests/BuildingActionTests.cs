@@ -5,6 +5,7 @@ using President.Models;
 using President.Grid;
 using UnityEngine;
 using Xunit;
+using static President.Tests.InProcessPlayer;
 
 namespace President.Tests
 {
@@ -20,8 +21,8 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				var user = Start(player);
-				var house = BuildHouse(player, user);
+				var user = CityBuildingTests.Start(player);
+				var house = CityBuildingTests.BuildHouse(player, user);
 				var model = GridFacade.Instance.buildings.Single().buildingModel;
 
 				// 150 coin, the level-up costs 200: its button opens the panel all the same, which stays and sends nothing
@@ -53,7 +54,7 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				var user = Start(player);
+				var user = CityBuildingTests.Start(player);
 				// the login bonus's gold
 				player.Tap("GameUI/PresentButton");
 				player.Tap("PanelManager/PresentPanel/List/Target/Present(Clone)/AcceptButton");
@@ -205,23 +206,6 @@ namespace President.Tests
 			Assert.True(player.RunUntil(() => player.state is BuildingLevelUpState, 10), "state: " + player.state);
 		}
 
-		static GameServer.User Start(InProcessPlayer player)
-		{
-			player.ToTheCity();
-			return player.server.users.All().Single();
-		}
-
-		// The shop's Small House, put down where the plotter holds it, and completed once its build time is up.
-		static Dictionary<string, object> BuildHouse(InProcessPlayer player, GameServer.User user)
-		{
-			player.Tap("GameUI/ShopButton");
-			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
-			player.Tap("GameUI/ConstructButtons/Attept");
-			player.Tap(House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
-			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
-			lock (user.actions) return user.buildings.Single();
-		}
-
 		// A touch once the object shows and its panel takes touches.
 		static void Frames(InProcessPlayer player, int n)
 		{
@@ -229,10 +213,5 @@ namespace President.Tests
 		}
 
 		static IEnumerable<string> All(Transform t, string p) { yield return p + (t.gameObject.activeInHierarchy ? "" : " (inactive)") + " " + string.Join(",", t.GetComponents<Component>().Select(c => c.GetType().Name)); for (int i = 0; i < t.childCount; i++) foreach (var x in All(t.GetChild(i), p + "/" + t.GetChild(i).name)) yield return x; }
-
-		static string Text(string path)
-		{
-			return GameObject.Find(path).GetComponent<tk2dTextMesh>().text;
-		}
 	}
 }

@@ -108,19 +108,19 @@ namespace President.Tests
 			}
 		}
 
-		static GameServer.User Start(InProcessPlayer player)
+		internal static GameServer.User Start(InProcessPlayer player)
 		{
 			player.ToTheCity();
 			return player.server.users.All().Single();
 		}
 
 		// The shop's Small House, put down where the plotter holds it, and completed once its build time is up.
-		static Dictionary<string, object> BuildHouse(InProcessPlayer player, GameServer.User user)
+		internal static Dictionary<string, object> BuildHouse(InProcessPlayer player, GameServer.User user)
 		{
 			player.Tap("GameUI/ShopButton");
 			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
 			player.Tap("GameUI/ConstructButtons/Attept");
-			player.Tap("GridFacade/b_Small House_2/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+			player.Tap(House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
 			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
 			lock (user.actions) return user.buildings.Single();
 		}

@@ -3,6 +3,7 @@ using System.Linq;
 using President.App.MainStates;
 using UnityEngine;
 using Xunit;
+using static President.Tests.InProcessPlayer;
 
 namespace President.Tests
 {
@@ -23,7 +24,7 @@ namespace President.Tests
 			{
 				player.ToTheCity();
 				var user = player.server.users.All().Single();
-				StorageTests.BuildHouse(player, user);
+				CityBuildingTests.BuildHouse(player, user);
 				var place = Place(user);
 
 				// the slot edited: the city copied into it, saved
@@ -66,12 +67,6 @@ namespace President.Tests
 		static int Houses()
 		{
 			return President.Grid.GridFacade.Instance.currentUser.buildings.Count(x => x.def.id == 2);
-		}
-
-		static string Text(string path)
-		{
-			var go = GameObject.Find(path);
-			return go == null ? null : (go.GetComponent<TextMesh>()?.text ?? go.GetComponent<tk2dTextMesh>()?.text);
 		}
 	}
 }

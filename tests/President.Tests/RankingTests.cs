@@ -6,6 +6,7 @@ using President.Models;
 using President.Models.Defs;
 using UnityEngine;
 using Xunit;
+using static President.Tests.InProcessPlayer;
 
 namespace President.Tests
 {
@@ -168,11 +169,6 @@ namespace President.Tests
 		}
 
 		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
-		static string Text(string path)
-		{
-			var go = GameObject.Find(path);
-			return go != null ? go.GetComponent<tk2dTextMesh>().text : null;
-		}
 
 		// The texts of one field of a panel's list rows.
 		static string[] Rows(string panel, string field, string list = "List")

@@ -6,6 +6,7 @@ using President.App.MainStates;
 using President.App.MainStates.SetUpStates;
 using UnityEngine;
 using Xunit;
+using static President.Tests.InProcessPlayer;
 
 namespace President.Tests
 {
@@ -268,13 +269,6 @@ namespace President.Tests
 			Tap(player, AlertOk);
 		}
 
-		static string Text(string path)
-		{
-			var go = GameObject.Find(path);
-			if (go == null) return null;
-			var mesh = go.GetComponent<tk2dTextMesh>();
-			return mesh != null ? mesh.text : go.GetComponent<TextMesh>().text;
-		}
 
 		// A field's keyboard opened by its tap, and the text typed on it.
 		static void Input(InProcessPlayer player, string path, string text)

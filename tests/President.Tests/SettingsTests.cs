@@ -5,6 +5,7 @@ using President.App.MainStates.SetUpStates;
 using President.Models;
 using UnityEngine;
 using Xunit;
+using static President.Tests.InProcessPlayer;
 
 namespace President.Tests
 {
@@ -57,11 +58,6 @@ namespace President.Tests
 			return ((PlayingLoginModel)player.main.currentLoginModel).setting;
 		}
 
-		static string Text(string path)
-		{
-			var go = GameObject.Find(path);
-			return go != null ? go.GetComponent<tk2dTextMesh>().text : null;
-		}
 
 		// A touch on the control at that path once it shows, as the player stand-in gives it: clicked with
 		// its panel as sender.

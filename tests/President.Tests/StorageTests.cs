@@ -4,6 +4,7 @@ using System.Linq;
 using President.App.MainStates;
 using UnityEngine;
 using Xunit;
+using static President.Tests.InProcessPlayer;
 
 namespace President.Tests
 {
@@ -21,8 +22,8 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				var user = Start(player);
-				BuildHouse(player, user);
+				var user = CityBuildingTests.Start(player);
+				CityBuildingTests.BuildHouse(player, user);
 				// a storage of one building, full (a power station) and at its limit
 				lock (user.actions)
 				{
@@ -65,7 +66,7 @@ namespace President.Tests
 			{
 				player.ToTheCity();
 				var user = player.server.users.All().Single();
-				BuildHouse(player, user);
+				CityBuildingTests.BuildHouse(player, user);
 				// the city panned (a finger's drag) until the house is at its centre, where the range starts
 				var cam = President.Grid.GridCamera.Instance;
 				for (int i = 0; i < 3; i++)
@@ -87,8 +88,8 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				var user = Start(player);
-				BuildHouse(player, user);
+				var user = CityBuildingTests.Start(player);
+				CityBuildingTests.BuildHouse(player, user);
 				player.Tap(House);
 				player.Tap("GameUI/InformationButtons/Storage");
 				player.Tap(Confirm + "OkButton");
@@ -115,21 +116,6 @@ namespace President.Tests
 			}
 		}
 
-		static GameServer.User Start(InProcessPlayer player)
-		{
-			player.ToTheCity();
-			return player.server.users.All().Single();
-		}
-
-		internal static void BuildHouse(InProcessPlayer player, GameServer.User user)
-		{
-			player.Tap("GameUI/ShopButton");
-			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
-			player.Tap("GameUI/ConstructButtons/Attept");
-			player.Tap(House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
-			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
-		}
-
 		// The HUD's storage button, the only building stored selected, taken out, moved by a touch on the field (the area's edge line at cell 23,20) or where it shows, and put down.
 		static void TakeOut(InProcessPlayer player, string capacity, int id, string field)
 		{
@@ -148,11 +134,6 @@ namespace President.Tests
 			return President.Grid.GridFacade.Instance.currentUser.buildings.Count(x => x.def.id == 2);
 		}
 
-		static string Text(string path)
-		{
-			var go = GameObject.Find(path);
-			return go == null ? null : (go.GetComponent<TextMesh>()?.text ?? go.GetComponent<tk2dTextMesh>()?.text);
-		}
 
 		// A touch once the object shows and its panel takes touches.
 	}

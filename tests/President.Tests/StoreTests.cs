@@ -4,6 +4,7 @@ using President.App.MainStates;
 using President.Models;
 using UnityEngine;
 using Xunit;
+using static President.Tests.InProcessPlayer;
 
 namespace President.Tests
 {
@@ -182,11 +183,6 @@ namespace President.Tests
 			return content.GetComponentsInChildren<BuildingTab>().Select(t => t.transform.Find("Name").GetComponent<TextMesh>().text).ToArray();
 		}
 
-		static string Text(string path)
-		{
-			var go = UnityPlayer.Program.Find(path);
-			return go != null ? go.GetComponent<tk2dTextMesh>().text : null;
-		}
 
 		// The open keyboard gets the text, once a keyboard is open (its coroutine opens it on the next frames).
 		static void Type(InProcessPlayer player, string text)

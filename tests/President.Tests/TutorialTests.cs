@@ -6,6 +6,7 @@ using President.Models;
 using President.Tutorial;
 using UnityEngine;
 using Xunit;
+using static President.Tests.InProcessPlayer;
 
 namespace President.Tests
 {
@@ -130,13 +131,6 @@ namespace President.Tests
 			}
 		}
 
-		static string Text(string path)
-		{
-			var go = GameObject.Find(path);
-			if (go == null) return null;
-			var tk = go.GetComponent<tk2dTextMesh>();
-			return tk != null ? tk.text : go.GetComponent<TextMesh>().text;
-		}
 
 		static Dictionary<string, object> Building(string hash, GameServer.User user, int buildingId, int x, int y, long at)
 		{

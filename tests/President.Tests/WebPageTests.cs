@@ -7,6 +7,7 @@ using President.App.MainStates.SetUpStates;
 using President.Models;
 using UnityEngine;
 using Xunit;
+using static President.Tests.InProcessPlayer;
 
 namespace President.Tests
 {
@@ -126,11 +127,6 @@ namespace President.Tests
 			}
 		}
 
-		static string Text(string path)
-		{
-			var go = GameObject.Find(path);
-			return go != null ? go.GetComponent<tk2dTextMesh>().text : null;
-		}
 
 		// A link of the open page, once its web view is there.
 		static void Link(InProcessPlayer player, string text)
