@@ -23,8 +23,7 @@ namespace President.ViewModels
 		public BuyoutWindowViewModel(BuildingModel target, UserModel user)
 		{
 			targetBuilding = target;
-			m_branches = user.buildings
-				.Where(x => x.def.isBuyoutSupplier)
+			m_branches = user.buildings.buyoutSuppliers[user]
 				.OrderBy(x => (x.pos - target.pos).sqrMagnitude)
 				.ToList();
 		}
