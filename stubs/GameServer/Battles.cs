@@ -314,15 +314,16 @@ namespace GameServer
                         startAt = now,
                         endAt = now.AddSeconds(Users.Int(tournament, "time", 300)),
                     };
-                    // each player's head office, at the far corner of its area (apart from the others')
+                    // each player's head office, at the far corner of its area (apart from the others', along y, where
+                    // the match's camera reaches)
                     foreach (var u in area.users)
                         area.buildings.Add(Map(
                             "hash", "head-" + area.id + "-" + u.id,
                             "userId", u.id,
                             "buildingId", HeadOfficeBuildingId,
                             "level", 1,
-                            "x", u.toX - 2 - 3 * area.users.IndexOf(u),
-                            "y", u.toY - 2,
+                            "x", u.toX - 2,
+                            "y", u.toY - 2 - 3 * area.users.IndexOf(u),
                             "rotation", false,
                             "buildStartedAt", Wire.UnixTime(now),
                             "completedAt", Wire.UnixTime(now),
