@@ -31,6 +31,8 @@ namespace GameServer
             public int id;
             public Dictionary<string, object> tournament;
             public List<User> users;
+            /// <summary>A team match's (the tournament's isTeam): the first half of its users is one team.</summary>
+            public bool isTeam;
             public DateTime startAt;
             public DateTime endAt;
             public readonly HashSet<int> finished = new HashSet<int>();
@@ -75,6 +77,7 @@ namespace GameServer
             m_routes["/multi-plays/execute"] = ExecuteInRoom;
             m_routes["/multi-areas/city-log"] = MultiLog;
             m_routes["/user-multi-areas/reward"] = MultiFinish;
+            AddTeamRoutes();
         }
 
         // ------------------------------------------------------------ attack
@@ -268,7 +271,7 @@ namespace GameServer
         Dictionary<string, object> MatchMaking(Dictionary<string, object> tournament, List<User> users)
         {
             var capacity = Users.Int(tournament, "capacity", 2);
-            var slots = users.Select(u => (object)Map(
+            var slots = users.Select(u => u == null ? null : (object)Map(
                 "id", u.id,
                 "name", u.name,
                 "passport", Json.Copy(u.passport),
@@ -301,7 +304,7 @@ namespace GameServer
             {
                 foreach (var q in m_matching.Values) q.Remove(r.user);
                 var queue = Queue(tournamentId);
-                queue.Add(r.user);
+                queue.AddRange(Entering(r.user, queue));
                 waiting = queue.ToList();
                 if (queue.Count >= Users.Int(tournament, "capacity", 2))
                 {
@@ -310,7 +313,8 @@ namespace GameServer
                     {
                         id = m_multiAreas.Count + 1,
                         tournament = tournament,
-                        users = queue.ToList(),
+                        users = Matched(tournament, queue),
+                        isTeam = Convert.ToBoolean(tournament.GetValueOrDefault("isTeam") ?? false),
                         startAt = now,
                         endAt = now.AddSeconds(Users.Int(tournament, "time", 300)),
                     };
@@ -328,7 +332,7 @@ namespace GameServer
                             "completedAt", Wire.UnixTime(now),
                             "collectedAt", Wire.UnixTime(now)));
                     m_multiAreas.Add(area);
-                    queue.Clear();
+                    queue.RemoveAll(area.users.Contains);
                 }
             }
             var result = new ApiResult { response = MatchMaking(tournament, waiting), note = "tournament " + tournamentId + ": " + waiting.Count + " waiting" };
@@ -347,6 +351,8 @@ namespace GameServer
         ApiResult MatchingRefresh(ApiRequest r)
         {
             if (r.user == null) return NoUser();
+            var party = PartyOf(r.user);
+            if (party != null) return new ApiResult { response = PartyMatching(party) };
             lock (m_battleLock)
             {
                 foreach (var kv in m_matching)
@@ -361,6 +367,7 @@ namespace GameServer
             lock (m_battleLock)
             {
                 foreach (var q in m_matching.Values) q.Remove(r.user);
+                foreach (var p in m_parties) p.users.Remove(r.user);
             }
             return new ApiResult { response = Map("time", Now) };
         }
@@ -442,7 +449,9 @@ namespace GameServer
             login["areaSetting"] = Map(
                 "startAt", Wire.UnixTime(area.startAt),
                 "timeScale", Users.Int(area.tournament, "timeScale", 1),
-                "endAt", Wire.UnixTime(area.endAt));
+                "endAt", Wire.UnixTime(area.endAt),
+                "teamBattle", area.isTeam);
+            if (area.isTeam) login["teams"] = Teams(area);
             return new ApiResult { response = login, note = "multiplay area " + area.id };
         }
 
