@@ -7,16 +7,17 @@ using Xunit;
 namespace President.Tests
 {
 	// The team tournament from the HUD: four players (three in player processes, one in-process) tap the battle
-	// control, play the 2 on 2 of the list, take the tournament (not a room) and the recommended deck for the empty
-	// one; the server matches them into two teams of one multiplay area and all enter its city as a team match; at
-	// the match's end (the tournament's time cut to 45 s) the in-process player sees the teams' result, whose OK
+	// control and play the 2 on 2 of the list. The in-process player creates a room, whose number its friend types
+	// in to join it; the two others take the tournament. The deck is the recommended one (the empty deck's alert).
+	// The server matches the room's team against the other two in one multiplay area, all enter its city as a team
+	// match; at its end (the tournament's time cut to 45 s) the in-process player sees the teams' result, whose OK
 	// goes back to the own city.
 	[Collection("Player")]
 	public class TeamMultiplayTests
 	{
-		const string Enter = "tap GameUI/PvPButton\nwait 200\ntap PanelManager/BattlePanel/List/List/Target/Battle(Clone)#2/PlayButton\nwait 100\n"
-			+ "tap PanelManager/BattlePanel/Select/TournamentButton\nwait 100\n"
-			+ "tap PanelManager/DeckSelectPanel/CloseButton\nwait 100\ntap PanelManager/GeneralAlertPanel/Window/OkButton";
+		const string Play = "tap GameUI/PvPButton\nwait 200\ntap PanelManager/BattlePanel/List/List/Target/Battle(Clone)#2/PlayButton\nwait 100\n";
+		const string Deck = "tap PanelManager/DeckSelectPanel/CloseButton\nwait 100\ntap PanelManager/GeneralAlertPanel/Window/OkButton";
+		static readonly string[] Digits = { "Zero", "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
 
 		[Fact]
 		public void FourPlayersAreMatchedIntoTeamsFromTheHudPlayTheMatchAndSeeTheTeamResult()
@@ -41,18 +42,30 @@ namespace President.Tests
 						other.Send("wait 300", "tap PanelManager/LoginBonusPanel/CloseButton");
 					}
 					foreach (var other in others)
-					{
 						Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.InGameState"), 120), other.Tail());
-						other.Send(("wait 300\n" + Enter).Split('\n'));
-					}
+					foreach (var other in others.Skip(1))
+						other.Send(("wait 300\n" + Play + "tap PanelManager/BattlePanel/Select/TournamentButton\nwait 100\n" + Deck).Split('\n'));
 
 					player.ToTheCity();
-					foreach (var path in Enter.Split('\n').Where(c => c.StartsWith("tap ")).Select(c => c.Substring(4)))
+					foreach (var path in (Play + "tap PanelManager/BattlePanel/Select/Private/CreateButton\n" + Deck).Split('\n').Where(c => c.StartsWith("tap ")).Select(c => c.Substring(4)))
 						player.Tap(path);
+					// The room shows its number.
+					Assert.True(player.RunUntil(() => System.Text.RegularExpressions.Regex.IsMatch(InProcessPlayer.Text("PanelManager/BattlePanel/RoomFor2on2/Display/Number") ?? "", "^[0-9]{5}$"), 60), "state: " + player.state);
+					var number = InProcessPlayer.Text("PanelManager/BattlePanel/RoomFor2on2/Display/Number");
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/create-team -> 200") && l.EndsWith("room " + number));
+					others[0].Send(("wait 100\n" + Play + "tap PanelManager/BattlePanel/Select/Private/JoinButton\nwait 100\n" + Deck + "\nwait 100").Split('\n'));
+					others[0].Send(number.Select(d => "tap PanelManager/BattlePanel/Input/Buttons/" + Digits[d - '0'] + "Button").Concat(new[] { "tap PanelManager/BattlePanel/Input/Buttons/ForwardButton" }).ToArray());
+
 					Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMulti, 240), "state: " + player.state + "\n" + others[0].Tail());
-					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry -> 200") && l.Contains("4 waiting, multiplay area"));
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/input-team -> 200") && l.Contains("2 in"));
+					// The room's team entered the matching (/entry-team) beside the two of the tournament (/entry).
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry-team -> 200 user " + Session.current.user.id + " "));
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry") && l.Contains("4 waiting, multiplay area"));
 					Assert.True(Session.current.isTeamMulti);
+					// The room's two are one team; the two who took the tournament the other.
 					Assert.Equal(2, Session.current.teams.Count());
+					Assert.Contains(Session.current.teams.Get(Session.current.user).users, u => u.id != Session.current.user.id
+						&& player.serverLog.Any(l => l.StartsWith("POST /ajax/user-matchings/input-team -> 200 user " + u.id + " ")));
 					Assert.Equal(2, Session.current.teams.Get(Session.current.user).users.Count);
 
 					Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/PvPResultTeamMultiPanel/OkButton") != null, 180), "state: " + player.state);
