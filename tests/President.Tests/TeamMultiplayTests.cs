@@ -67,6 +67,13 @@ namespace President.Tests
 					Assert.Contains(Session.current.teams.Get(Session.current.user).users, u => u.id != Session.current.user.id
 						&& player.serverLog.Any(l => l.StartsWith("POST /ajax/user-matchings/input-team -> 200 user " + u.id + " ")));
 					Assert.Equal(2, Session.current.teams.Get(Session.current.user).users.Count);
+					// The HUD's progress shows the two teams so far; its close goes back to the match.
+					player.Tap("GameUI/TeamProgressButton");
+					Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/PvPProgressTeamMultiPanel/Teams/Target") != null
+						&& GameObject.Find("PanelManager/PvPProgressTeamMultiPanel/Teams/Target").transform.childCount == 2, 30), "state: " + player.state);
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/progress-team -> 200"));
+					player.Tap("PanelManager/PvPProgressTeamMultiPanel/CloseButton");
+					Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("PanelManager/PvPProgressTeamMultiPanel") == null, 30), "state: " + player.state);
 
 					Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/PvPResultTeamMultiPanel/OkButton") != null, 180), "state: " + player.state);
 					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/reward-team -> 200"));
