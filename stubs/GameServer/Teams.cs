@@ -19,6 +19,8 @@ namespace GameServer
         }
 
         readonly List<Party> m_parties = new List<Party>();
+        /// <summary>The rooms made so far: the next room's number follows.</summary>
+        int m_partiesMade;
 
         void AddTeamRoutes()
         {
@@ -78,7 +80,7 @@ namespace GameServer
             lock (m_battleLock)
             {
                 foreach (var p in m_parties) p.users.Remove(r.user);
-                party = new Party { number = (10000 + m_parties.Count + m_multiAreas.Count + 1).ToString(), tournamentId = tournamentId };
+                party = new Party { number = (10000 + ++m_partiesMade).ToString(), tournamentId = tournamentId };
                 party.users.Add(r.user);
                 m_parties.Add(party);
             }
