@@ -446,6 +446,19 @@ namespace GameServer
             return new ApiResult { response = login, note = "multiplay area " + area.id };
         }
 
+        /// <summary>The match's rating points (the winner gains, the others lose, down to 0); the rating goes up
+        /// at its upPoint and down below the one under it's downPoint (at 0 where that is 0), as the result shows it.</summary>
+        void Rate(User u, int points)
+        {
+            u.ratingPoint = Math.Max(0, u.ratingPoint + points);
+            var ratings = m_server.master.Records("rating").OfType<Dictionary<string, object>>().ToDictionary(x => Users.Int(x, "id", 0));
+            while (ratings.TryGetValue(u.ratingId + 1, out _) && ratings.TryGetValue(u.ratingId, out var now) && u.ratingPoint >= Users.Int(now, "upPoint", 0))
+                u.ratingId++;
+            while (ratings.TryGetValue(u.ratingId - 1, out var prev)
+                && (u.ratingPoint < Users.Int(prev, "downPoint", 0) || (u.ratingPoint == 0 && Users.Int(prev, "downPoint", 0) == 0)))
+                u.ratingId--;
+        }
+
         ApiResult MultiLog(ApiRequest r)
         {
             return new ApiResult { response = Map("logs", new List<object>()) };
@@ -475,9 +488,12 @@ namespace GameServer
                 "rank", i + 1)).ToList();
             lock (m_battleLock) area.finished.Add(r.user.id);
             var rank = ranked.IndexOf(r.user) + 1;
+            var beforeRate = Map("id", r.user.ratingId, "point", r.user.ratingPoint);
+            Rate(r.user, rank == 1 ? 20 : -10);
             return new ApiResult
             {
-                response = Map("ranks", ranks, "rank", rank, "rewards", new List<object>()),
+                response = Map("ranks", ranks, "rank", rank, "rewards", new List<object>(),
+                    "beforeRate", beforeRate, "afterRate", Map("id", r.user.ratingId, "point", r.user.ratingPoint)),
                 note = "multiplay area " + area.id + ": rank " + rank + " of " + ranked.Count,
             };
         }

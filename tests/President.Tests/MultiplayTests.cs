@@ -9,7 +9,7 @@ namespace President.Tests
 	// The matched multiplay from the HUD: two players (B in a player process, A in-process) each tap the battle
 	// control, play the tournament of the list and take the recommended deck for the empty one; the server matches
 	// them into one multiplay area and both enter its city; at the match's end (the tournament's time cut to 45 s)
-	// A sees the podium, its reward and the ranking, whose OK goes back to the own city.
+	// A sees the podium, its reward, its rating and the ranking, whose OK goes back to the own city.
 	[Collection("Player")]
 	public class MultiplayTests
 	{
@@ -44,11 +44,19 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => !President.Grid.GridInput.Instance.locker.isLocked, 20), "the match's grid stays locked");
 				Assert.True(player.RunUntil(() => player.state is ResultState, 120), "state: " + player.state);
 				player.Tap("PanelManager/PvPResultPodiumPanel/OkButton");
-				// The reward shows, and a touch on the screen goes on to the ranking.
+				// The reward, then the rating: the winner gains 20 points, the other (a new user at 0) keeps 0.
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/user-multi-areas/reward -> 200")), 30));
+				var won = player.serverLog.Any(l => l.StartsWith("POST /ajax/user-multi-areas/reward -> 200") && l.Contains("rank 1 of 2"));
+				Assert.True(player.RunUntil(() => InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/NowBP") == (won ? "20" : "0"), 30),
+					"rate: " + InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/NowBP"));
+				Assert.Equal(won ? "+20" : "0", InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/GetBP"));
+				Assert.Equal("Newcomer", InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/Title"));
+				// A touch on the screen goes on to the ranking.
 				Assert.True(player.RunUntil(() => { UnityPlayer.Program.Press(); player.RunUntil(() => false, 0.5); return GameObject.Find("PanelManager/PvPResultRankingPanel") != null; }, 60), "state: " + player.state);
 				player.Tap("PanelManager/PvPResultRankingPanel/OkButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && !Session.current.isMulti, 120), "state: " + player.state);
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/reward -> 200") && l.Contains("of 2"));
+				Assert.Equal(won ? 20 : 0, Session.current.user.rating.point);
 			}
 		}
 

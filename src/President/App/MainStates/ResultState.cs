@@ -111,6 +111,14 @@ namespace President.App.MainStates {
 				yield break;
 			}
 
+			// The podium's figures rise with their names and people, the rank, the rewards and the rating.
+			m_podiumPanel.SetModels(m_finish, visitorList.ToArray());
+			bool appeared = false;
+			m_podiumPanel.Appear(() => appeared = true);
+			while (appeared == false) {
+				yield return null;
+			}
+
 			float start = Time.time;
 			const float duration = 0.7f;
 			// A win with a positive score waits for OK before scaling. Otherwise scaling runs
@@ -131,6 +139,7 @@ namespace President.App.MainStates {
 			}
 
 			yield return StartCoroutine(_ResultReward());
+			yield return StartCoroutine(_ResultRate());
 			OnPodiumFinish();
 		}
 
