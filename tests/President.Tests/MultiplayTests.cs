@@ -53,6 +53,12 @@ namespace President.Tests
 				Assert.Equal("Newcomer", InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/Title"));
 				// A touch on the screen goes on to the ranking.
 				Assert.True(player.RunUntil(() => { UnityPlayer.Program.Press(); player.RunUntil(() => false, 0.5); return GameObject.Find("PanelManager/PvPResultRankingPanel") != null; }, 60), "state: " + player.state);
+				// The ranking's rows: both players, the player's own name in yellow at its rank.
+				var rows = GameObject.Find("PanelManager/PvPResultRankingPanel/Table").GetComponent<Table>().List;
+				Assert.Equal(2, rows.Count);
+				var mine = rows.Select(r => r.transform.Find("Name").GetComponent<TextMesh>()).Single(t => t.color == Color.yellow);
+				Assert.Equal(rows[won ? 0 : 1].transform.Find("Name").GetComponent<TextMesh>(), mine);
+				Assert.Equal(Session.current.user.name, mine.text);
 				player.Tap("PanelManager/PvPResultRankingPanel/OkButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && !Session.current.isMulti, 120), "state: " + player.state);
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/reward -> 200") && l.Contains("of 2"));
