@@ -45,8 +45,8 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is ResultState, 120), "state: " + player.state);
 				player.Tap("PanelManager/PvPResultPodiumPanel/OkButton");
 				// The reward, then the rating: the winner gains 20 points, the other (a new user at 0) keeps 0.
-				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/user-multi-areas/reward -> 200")), 30));
-				var won = player.serverLog.Any(l => l.StartsWith("POST /ajax/user-multi-areas/reward -> 200") && l.Contains("rank 1 of 2"));
+				var reward = "POST /ajax/user-multi-areas/reward -> 200 user " + Session.current.user.id + " ";
+				var won = player.serverLog.Single(l => l.StartsWith(reward)).EndsWith("rank 1 of 2");
 				Assert.True(player.RunUntil(() => InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/NowBP") == (won ? "20" : "0"), 30),
 					"rate: " + InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/NowBP"));
 				Assert.Equal(won ? "+20" : "0", InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/GetBP"));
