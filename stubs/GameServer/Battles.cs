@@ -31,6 +31,8 @@ namespace GameServer
             public int id;
             public Dictionary<string, object> tournament;
             public List<User> users;
+            /// <summary>A team match's (the tournament's isTeam): the first half of its users is one team.</summary>
+            public bool isTeam;
             public DateTime startAt;
             public DateTime endAt;
             public readonly HashSet<int> finished = new HashSet<int>();
@@ -75,6 +77,7 @@ namespace GameServer
             m_routes["/multi-plays/execute"] = ExecuteInRoom;
             m_routes["/multi-areas/city-log"] = MultiLog;
             m_routes["/user-multi-areas/reward"] = MultiFinish;
+            AddTeamRoutes();
         }
 
         // ------------------------------------------------------------ attack
@@ -268,7 +271,7 @@ namespace GameServer
         Dictionary<string, object> MatchMaking(Dictionary<string, object> tournament, List<User> users)
         {
             var capacity = Users.Int(tournament, "capacity", 2);
-            var slots = users.Select(u => (object)Map(
+            var slots = users.Select(u => u == null ? null : (object)Map(
                 "id", u.id,
                 "name", u.name,
                 "passport", Json.Copy(u.passport),
@@ -301,7 +304,7 @@ namespace GameServer
             {
                 foreach (var q in m_matching.Values) q.Remove(r.user);
                 var queue = Queue(tournamentId);
-                queue.Add(r.user);
+                queue.AddRange(Entering(r.user, queue));
                 waiting = queue.ToList();
                 if (queue.Count >= Users.Int(tournament, "capacity", 2))
                 {
@@ -310,7 +313,8 @@ namespace GameServer
                     {
                         id = m_multiAreas.Count + 1,
                         tournament = tournament,
-                        users = queue.ToList(),
+                        users = Matched(tournament, queue),
+                        isTeam = Convert.ToBoolean(tournament.GetValueOrDefault("isTeam") ?? false),
                         startAt = now,
                         endAt = now.AddSeconds(Users.Int(tournament, "time", 300)),
                     };
@@ -329,7 +333,7 @@ namespace GameServer
                             "completedAt", Wire.UnixTime(now),
                             "collectedAt", Wire.UnixTime(now)));
                     m_multiAreas.Add(area);
-                    queue.Clear();
+                    queue.RemoveAll(area.users.Contains);
                 }
             }
             var result = new ApiResult { response = MatchMaking(tournament, waiting), note = "tournament " + tournamentId + ": " + waiting.Count + " waiting" };
@@ -348,6 +352,8 @@ namespace GameServer
         ApiResult MatchingRefresh(ApiRequest r)
         {
             if (r.user == null) return NoUser();
+            var party = PartyOf(r.user);
+            if (party != null) return new ApiResult { response = PartyMatching(party) };
             lock (m_battleLock)
             {
                 foreach (var kv in m_matching)
@@ -362,6 +368,7 @@ namespace GameServer
             lock (m_battleLock)
             {
                 foreach (var q in m_matching.Values) q.Remove(r.user);
+                foreach (var p in m_parties) p.users.Remove(r.user);
             }
             return new ApiResult { response = Map("time", Now) };
         }
@@ -443,8 +450,23 @@ namespace GameServer
             login["areaSetting"] = Map(
                 "startAt", Wire.UnixTime(area.startAt),
                 "timeScale", Users.Int(area.tournament, "timeScale", 1),
-                "endAt", Wire.UnixTime(area.endAt));
+                "endAt", Wire.UnixTime(area.endAt),
+                "teamBattle", area.isTeam);
+            if (area.isTeam) login["teams"] = Teams(area);
             return new ApiResult { response = login, note = "multiplay area " + area.id };
+        }
+
+        /// <summary>The match's rating points (the winner gains, the others lose, down to 0); the rating goes up
+        /// at its upPoint and down below the one under it's downPoint (at 0 where that is 0), as the result shows it.</summary>
+        void Rate(User u, int points)
+        {
+            u.ratingPoint = Math.Max(0, u.ratingPoint + points);
+            var ratings = m_server.master.Records("rating").OfType<Dictionary<string, object>>().ToDictionary(x => Users.Int(x, "id", 0));
+            while (ratings.TryGetValue(u.ratingId + 1, out _) && ratings.TryGetValue(u.ratingId, out var now) && u.ratingPoint >= Users.Int(now, "upPoint", 0))
+                u.ratingId++;
+            while (ratings.TryGetValue(u.ratingId - 1, out var prev)
+                && (u.ratingPoint < Users.Int(prev, "downPoint", 0) || (u.ratingPoint == 0 && Users.Int(prev, "downPoint", 0) == 0)))
+                u.ratingId--;
         }
 
         ApiResult MultiLog(ApiRequest r)
@@ -476,9 +498,12 @@ namespace GameServer
                 "rank", i + 1)).ToList();
             lock (m_battleLock) area.finished.Add(r.user.id);
             var rank = ranked.IndexOf(r.user) + 1;
+            var beforeRate = Map("id", r.user.ratingId, "point", r.user.ratingPoint);
+            Rate(r.user, rank == 1 ? 20 : -10);
             return new ApiResult
             {
-                response = Map("ranks", ranks, "rank", rank, "rewards", new List<object>()),
+                response = Map("ranks", ranks, "rank", rank, "rewards", new List<object>(),
+                    "beforeRate", beforeRate, "afterRate", Map("id", r.user.ratingId, "point", r.user.ratingPoint)),
                 note = "multiplay area " + area.id + ": rank " + rank + " of " + ranked.Count,
             };
         }
