@@ -61,6 +61,20 @@ public class AttackerController : Singleton<AttackerController> {
     #region Public Methods
 
     /// <summary>
+    /// The grid's touches place attackers: a tap places the selector's chosen one, and an attacker held from
+    /// the selector follows the finger and is placed where it is lifted.
+    /// </summary>
+    void Start() {
+        var input = GridInput.Instance;
+        input.OnTap += (screenPos, building) => {
+            if (GameUI.Instance.AttackerSelector.GetSelectedAttacker() != null)
+                Create(Session.current.user, GridFacade.WorldToGrid(SingletonBehaviour<GridCamera>.Instance.ScreenToWorld(screenPos)));
+        };
+        input.OnMoveHoldAttacker += MoveHoldingAttacker;
+        input.OnReleaseAttacker += gridPos => Create(Session.current.user, gridPos);
+    }
+
+    /// <summary>
     /// CleanUp runs first so leftover attackers and shader swaps from a previous attack never carry
     /// over, and it leaves placement disabled until the end of this method.
     /// </summary>

@@ -142,15 +142,20 @@ namespace GameServer
             lock (m_battleLock) return m_attacks.LastOrDefault(a => a.attacker == attacker && !a.finished);
         }
 
-        /// <summary>/attack-plays/execute: recorded for the attack's replay and sent back over the socket.</summary>
+        /// <summary>/attack-plays/execute: recorded for the attack's replay and sent back over the socket, each
+        /// with its sequence in the attack (the client skips its own by hash once they come in order).</summary>
         ApiResult ExecuteAttack(ApiRequest r)
         {
-            var result = ExecuteInRoom(r);
             var attack = r.user == null ? null : CurrentAttack(r.user);
             var actions = (r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>;
             if (attack != null && actions != null)
-                lock (attack.actions) attack.actions.AddRange(actions);
-            return result;
+                lock (attack.actions)
+                    foreach (var action in actions.OfType<Dictionary<string, object>>())
+                    {
+                        action["sequence"] = attack.actions.Count + 1;
+                        attack.actions.Add(action);
+                    }
+            return ExecuteInRoom(r);
         }
 
         /// <summary>/attack/result: the buildings the attacker reports destroyed, of the attackable ones;

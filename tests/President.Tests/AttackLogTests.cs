@@ -47,6 +47,54 @@ namespace President.Tests
 			}
 		}
 
+		// The player attacks the rival's city from the HUD: the attacker chosen in the selector and a tap on the city
+		// beside its road place an attacker (Attacker_put, kept by the server); the attack ends at home. The rival's
+		// login (this device signed in as the rival) shows the attack log, whose replay plays the attack and returns
+		// to the rival's city.
+		[Fact]
+		public void AttackersPlacedByTouchAreReplayedFromTheAttackedUsersLog()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var rival = player.server.users.Create("rival-device", 1, RankingTests.Template());
+				var done = System.DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds();
+				lock (rival.actions)
+					foreach (var b in new[] { ("road", 1, 24), ("house", 2, 25) })
+						rival.buildings.Add(new Dictionary<string, object> { { "hash", b.Item1 }, { "userId", rival.id }, { "buildingId", b.Item2 }, { "level", 1 },
+							{ "x", b.Item3 }, { "y", 25 }, { "rotation", false }, { "buildStartedAt", done }, { "completedAt", done }, { "collectedAt", done } });
+				player.ToTheCity();
+
+				player.Tap("GameUI/FriendButton");
+				player.Tap("PanelManager/SelectDestinationPanel/EnemyCompanyButton");
+				player.Tap("PanelManager/ConfirmGoToRivalCityPanel/OkButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isRivalCity, 90), "state: " + player.state);
+				player.Tap("GameUI/AttackerSelector/List/Target/Attacker(Clone)");
+				Assert.True(player.RunUntil(() => !President.Grid.GridInput.Instance.locker.isLocked, 30), "the rival city's grid stays locked");
+				player.Tap("GridFacade/b_Road_1");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/attack-plays/execute -> 200") && l.Contains("Attacker_put")), 30),
+					string.Join("\n", player.serverLog.Where(l => l.Contains("attack"))));
+				Assert.Single(Singleton<AttackerController>.I.activeAttackers);
+				player.Tap("GameUI/HomeButton");
+				player.Tap("PanelManager/GeneralConfirmPanel/Window/OkButton");
+				player.Tap("PanelManager/AttackResultPanel/OkButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
+
+				var prefs = Models.PlayerPrefsModel.Load();
+				prefs.token = rival.token;
+				prefs.Save();
+				player.Restart();
+				const string close = "PanelManager/LoginBonusPanel/CloseButton";
+				Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
+				UnityPlayer.Program.Tap(close);
+				Assert.True(player.RunUntil(() => player.state is AttackLogState && GameObject.Find(Row + "ReplayButton") != null, 90), "state: " + player.state);
+				player.Tap(Row + "ReplayButton");
+				Assert.True(player.RunUntil(() => player.state is ReplayState, 60), "state: " + player.state);
+				Assert.True(player.RunUntil(() => Singleton<AttackerController>.I.activeAttackers.Count == 1, 30), "the replay places no attacker");
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
+				Assert.Equal(rival.id, Session.current.self.id);
+			}
+		}
+
 		static ApiResult Ask(InProcessPlayer player, User user, string path, params object[] fields)
 		{
 			var map = new Dictionary<string, object>();
