@@ -142,20 +142,16 @@ namespace GameServer
             lock (m_battleLock) return m_attacks.LastOrDefault(a => a.attacker == attacker && !a.finished);
         }
 
-        /// <summary>/attack-plays/execute: recorded for the attack's replay and sent back over the socket, each
-        /// with its sequence in the attack (the client skips its own by hash once they come in order).</summary>
+        /// <summary>/attack-plays/execute: recorded for the attack's replay. The attack's room holds the attacker
+        /// alone, who ran them already: none goes back (the client ran its put again).</summary>
         ApiResult ExecuteAttack(ApiRequest r)
         {
+            var result = Execute(r);
             var attack = r.user == null ? null : CurrentAttack(r.user);
             var actions = (r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>;
             if (attack != null && actions != null)
-                lock (attack.actions)
-                    foreach (var action in actions.OfType<Dictionary<string, object>>())
-                    {
-                        action["sequence"] = attack.actions.Count + 1;
-                        attack.actions.Add(action);
-                    }
-            return ExecuteInRoom(r);
+                lock (attack.actions) attack.actions.AddRange(actions);
+            return result;
         }
 
         /// <summary>/attack/result: the buildings the attacker reports destroyed, of the attackable ones;

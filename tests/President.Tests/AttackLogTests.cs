@@ -73,9 +73,9 @@ namespace President.Tests
 				player.Tap("GridFacade/b_Road_1");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/attack-plays/execute -> 200") && l.Contains("Attacker_put")), 30),
 					string.Join("\n", player.serverLog.Where(l => l.Contains("attack"))));
-				Assert.Single(Singleton<AttackerController>.I.activeAttackers);
-				player.Tap("GameUI/HomeButton");
-				player.Tap("PanelManager/GeneralConfirmPanel/Window/OkButton");
+				// the attacker breaks the house, the rival's only building, and the attack ends in its result by itself
+				Assert.True(player.RunUntil(() => player.state is AttackResultState && GameObject.Find("PanelManager/AttackResultPanel") != null, 60), "state: " + player.state);
+				Assert.Equal(4, Session.current.user.items.GetAttackerCount());
 				player.Tap("PanelManager/AttackResultPanel/OkButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
 
