@@ -48,9 +48,10 @@ namespace President.Tests
 		}
 
 		// The player attacks the rival's city from the HUD: the attacker chosen in the selector and a tap on the city
-		// beside its road place an attacker (Attacker_put, kept by the server); the attack ends at home. The rival's
-		// login (this device signed in as the rival) shows the attack log, whose replay plays the attack and returns
-		// to the rival's city.
+		// beside its road place an attacker (Attacker_put, kept by the server), an attacker dragged from the selector
+		// and held on the road another; once they broke the rival's houses the attack ends in its result, each
+		// attacker item used once. The rival's login (this device signed in as the rival) shows the attack log, whose
+		// replay places both attackers again and returns to the rival's city.
 		[Fact]
 		public void AttackersPlacedByTouchAreReplayedFromTheAttackedUsersLog()
 		{
@@ -59,7 +60,7 @@ namespace President.Tests
 				var rival = player.server.users.Create("rival-device", 1, RankingTests.Template());
 				var done = System.DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds();
 				lock (rival.actions)
-					foreach (var b in new[] { ("road", 1, 24), ("house", 2, 25) })
+					foreach (var b in new[] { ("road", 1, 24), ("house", 2, 25), ("house2", 2, 23) })
 						rival.buildings.Add(new Dictionary<string, object> { { "hash", b.Item1 }, { "userId", rival.id }, { "buildingId", b.Item2 }, { "level", 1 },
 							{ "x", b.Item3 }, { "y", 25 }, { "rotation", false }, { "buildStartedAt", done }, { "completedAt", done }, { "collectedAt", done } });
 				player.ToTheCity();
@@ -73,9 +74,16 @@ namespace President.Tests
 				player.Tap("GridFacade/b_Road_1");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/attack-plays/execute -> 200") && l.Contains("Attacker_put")), 30),
 					string.Join("\n", player.serverLog.Where(l => l.Contains("attack"))));
-				// the attacker breaks the house, the rival's only building, and the attack ends in its result by itself
+				// an attacker dragged up from the selector (its knob on) is held by the finger on the grid and placed where it is lifted
+				var button = GameObject.Find("GameUI/AttackerSelector/List/Target/Attacker(Clone)").GetComponent<President.Game.AttackerButton>();
+				button.m_knob.Toggle = true;
+				button.transform.localPosition = new Vector3(0f, 60f, 0f);
+				UnityPlayer.Program.Hold("GridFacade/b_Road_1");
+				button.OnRelease(Vector2.zero);
+				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/attack-plays/execute -> 200") && l.Contains("Attacker_put")) == 2, 30));
+				// the attackers break the houses, the rival's buildings, and the attack ends in its result by itself
 				Assert.True(player.RunUntil(() => player.state is AttackResultState && GameObject.Find("PanelManager/AttackResultPanel") != null, 60), "state: " + player.state);
-				Assert.Equal(4, Session.current.user.items.GetAttackerCount());
+				Assert.Equal(3, Session.current.user.items.GetAttackerCount());
 				player.Tap("PanelManager/AttackResultPanel/OkButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
 
@@ -89,8 +97,10 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is AttackLogState && GameObject.Find(Row + "ReplayButton") != null, 90), "state: " + player.state);
 				player.Tap(Row + "ReplayButton");
 				Assert.True(player.RunUntil(() => player.state is ReplayState, 60), "state: " + player.state);
-				Assert.True(player.RunUntil(() => Singleton<AttackerController>.I.activeAttackers.Count == 1, 30), "the replay places no attacker");
+				var placed = 0;
+				Session.current.attackers.OnEvent += e => placed++;
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
+				Assert.Equal(2, placed);
 				Assert.Equal(rival.id, Session.current.self.id);
 			}
 		}
