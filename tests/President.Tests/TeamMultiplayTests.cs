@@ -1,0 +1,93 @@
+using System.Linq;
+using President.App.MainStates;
+using President.Models;
+using UnityEngine;
+using Xunit;
+
+namespace President.Tests
+{
+	// The team tournament from the HUD: four players (three in player processes, one in-process) tap the battle
+	// control and play the 2 on 2 of the list. The in-process player creates a room, whose number its friend types
+	// in to join it; the two others take the tournament. The deck is the recommended one (the empty deck's alert).
+	// The server matches the room's team against the other two in one multiplay area, all enter its city as a team
+	// match; at its end (the tournament's time cut to 45 s) the in-process player sees the teams' result, whose OK
+	// goes back to the own city.
+	[Collection("Player")]
+	public class TeamMultiplayTests
+	{
+		const string Play = "tap GameUI/PvPButton\nwait 200\ntap PanelManager/BattlePanel/List/List/Target/Battle(Clone)#2/PlayButton\nwait 100\n";
+		const string Deck = "tap PanelManager/DeckSelectPanel/CloseButton\nwait 100\ntap PanelManager/GeneralAlertPanel/Window/OkButton";
+		static readonly string[] Digits = { "Zero", "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
+
+		[Fact]
+		public void FourPlayersAreMatchedIntoTeamsFromTheHudPlayTheMatchAndSeeTheTeamResult()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var others = Enumerable.Range(0, 3).Select(_ => new SocialTests.PlayerProcess(player.server.port)).ToList();
+				try
+				{
+					var tournaments = (System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>)typeof(GameServer.Handlers)
+						.GetField("m_tournaments", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(player.server.handlers);
+					tournaments[1]["time"] = 45;
+					foreach (var other in others)
+					{
+						Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.TitleState"), 120), other.Tail());
+						other.Send("wait 200", "tap PanelManager/TitlePanel/Title/StartButton", "wait 100", "tap PanelManager/TitlePanel/SkipButton", "wait 200",
+							"tap PanelManager/SelectCompanyWindowPanel/BillButton", "wait 50", "tap PanelManager/SelectCompanyWindowPanel/OkButton");
+					}
+					foreach (var other in others)
+					{
+						Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.LoginBonusState"), 180), other.Tail());
+						other.Send("wait 300", "tap PanelManager/LoginBonusPanel/CloseButton");
+					}
+					foreach (var other in others)
+						Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.InGameState"), 120), other.Tail());
+					foreach (var other in others.Skip(1))
+						other.Send(("wait 300\n" + Play + "tap PanelManager/BattlePanel/Select/TournamentButton\nwait 100\n" + Deck).Split('\n'));
+
+					player.ToTheCity();
+					foreach (var path in (Play + "tap PanelManager/BattlePanel/Select/Private/CreateButton\n" + Deck).Split('\n').Where(c => c.StartsWith("tap ")).Select(c => c.Substring(4)))
+						player.Tap(path);
+					// The room shows its number.
+					Assert.True(player.RunUntil(() => System.Text.RegularExpressions.Regex.IsMatch(InProcessPlayer.Text("PanelManager/BattlePanel/RoomFor2on2/Display/Number") ?? "", "^[0-9]{5}$"), 60), "state: " + player.state);
+					var number = InProcessPlayer.Text("PanelManager/BattlePanel/RoomFor2on2/Display/Number");
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/create-team -> 200") && l.EndsWith("room " + number));
+					others[0].Send(("wait 100\n" + Play + "tap PanelManager/BattlePanel/Select/Private/JoinButton\nwait 100\n" + Deck + "\nwait 100").Split('\n'));
+					others[0].Send(number.Select(d => "tap PanelManager/BattlePanel/Input/Buttons/" + Digits[d - '0'] + "Button").Concat(new[] { "tap PanelManager/BattlePanel/Input/Buttons/ForwardButton" }).ToArray());
+
+					Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMulti, 240), "state: " + player.state + "\n" + others[0].Tail());
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/input-team -> 200") && l.Contains("2 in"));
+					// The room's team entered the matching (/entry-team) beside the two of the tournament (/entry).
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry-team -> 200 user " + Session.current.user.id + " "));
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry") && l.Contains("4 waiting, multiplay area"));
+					Assert.True(Session.current.isTeamMulti);
+					// The room's two are one team; the two who took the tournament the other.
+					Assert.Equal(2, Session.current.teams.Count());
+					Assert.Contains(Session.current.teams.Get(Session.current.user).users, u => u.id != Session.current.user.id
+						&& player.serverLog.Any(l => l.StartsWith("POST /ajax/user-matchings/input-team -> 200 user " + u.id + " ")));
+					Assert.Equal(2, Session.current.teams.Get(Session.current.user).users.Count);
+					// The HUD's progress shows the two teams so far; its close goes back to the match.
+					player.Tap("GameUI/TeamProgressButton");
+					Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/PvPProgressTeamMultiPanel/Teams/Target") != null
+						&& GameObject.Find("PanelManager/PvPProgressTeamMultiPanel/Teams/Target").transform.childCount == 2, 30), "state: " + player.state);
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/progress-team -> 200"));
+					player.Tap("PanelManager/PvPProgressTeamMultiPanel/CloseButton");
+					Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("PanelManager/PvPProgressTeamMultiPanel") == null, 30), "state: " + player.state);
+
+					Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/PvPResultTeamMultiPanel/OkButton") != null, 180), "state: " + player.state);
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/reward-team -> 200"));
+					// A touch on the screen goes on from the teams' points to the reward and the OK.
+					Assert.True(player.RunUntil(() => { UnityPlayer.Program.Press(); player.RunUntil(() => false, 0.5); return GameObject.Find("PanelManager/PvPResultTeamMultiPanel/OkButton").transform.localScale.x > 0.9f; }, 60), "state: " + player.state);
+					player.Tap("PanelManager/PvPResultTeamMultiPanel/OkButton");
+					player.Tap("GameUI/ResultBackButton");
+					Assert.True(player.RunUntil(() => player.state is InGameState && !Session.current.isMulti, 120), "state: " + player.state);
+				}
+				finally
+				{
+					foreach (var other in others) other.Dispose();
+				}
+			}
+		}
+	}
+}
