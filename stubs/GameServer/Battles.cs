@@ -145,10 +145,11 @@ namespace GameServer
             lock (m_battleLock) return m_attacks.LastOrDefault(a => a.attacker == attacker && !a.finished);
         }
 
-        /// <summary>/attack-plays/execute: recorded for the attack's replay and sent back over the socket.</summary>
+        /// <summary>/attack-plays/execute: recorded for the attack's replay. The attack's room holds the attacker
+        /// alone, who ran them already: none goes back (the client ran its put again).</summary>
         ApiResult ExecuteAttack(ApiRequest r)
         {
-            var result = ExecuteInRoom(r);
+            var result = Execute(r);
             var attack = r.user == null ? null : CurrentAttack(r.user);
             var actions = (r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>;
             if (attack != null && actions != null)
