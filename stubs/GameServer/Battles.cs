@@ -319,8 +319,8 @@ namespace GameServer
                         startAt = now,
                         endAt = now.AddSeconds(Users.Int(tournament, "time", 300)),
                     };
-                    // each player's head office, at the far corner of its area (apart from the others', along y, where
-                    // the match's camera reaches)
+                    // each player's head office, at the far corner of its area (beside the others along y, where the match's
+                    // camera reaches; 2 by 2, so that a team match's four fit in its area)
                     foreach (var u in area.users)
                         area.buildings.Add(Map(
                             "hash", "head-" + area.id + "-" + u.id,
@@ -328,7 +328,7 @@ namespace GameServer
                             "buildingId", HeadOfficeBuildingId,
                             "level", 1,
                             "x", u.toX - 2,
-                            "y", u.toY - 2 - 3 * area.users.IndexOf(u),
+                            "y", u.toY - 2 - 2 * area.users.IndexOf(u),
                             "rotation", false,
                             "buildStartedAt", Wire.UnixTime(now),
                             "completedAt", Wire.UnixTime(now),
