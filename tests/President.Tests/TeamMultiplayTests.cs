@@ -77,11 +77,16 @@ namespace President.Tests
 
 					Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/PvPResultTeamMultiPanel/OkButton") != null, 180), "state: " + player.state);
 					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/reward-team -> 200"));
-					// A touch on the screen goes on from the teams' points to the reward and the OK.
+					// A touch on the screen goes on from the teams' points to the reward, the rating and the OK.
 					Assert.True(player.RunUntil(() => { UnityPlayer.Program.Press(); player.RunUntil(() => false, 0.5); return GameObject.Find("PanelManager/PvPResultTeamMultiPanel/OkButton").transform.localScale.x > 0.9f; }, 60), "state: " + player.state);
+					// The rating: the winning team's players gain 20 points, the others (new users at 0) keep 0.
+					var won = player.serverLog.Single(l => l.StartsWith("POST /ajax/user-multi-areas/reward-team -> 200 user " + Session.current.user.id + " ")).EndsWith("team rank 1 of 2");
+					Assert.Equal(won ? "20" : "0", InProcessPlayer.Text("PanelManager/PvPResultTeamMultiPanel/Window/Rate/NowBP"));
+					Assert.Equal(won ? "+20" : "0", InProcessPlayer.Text("PanelManager/PvPResultTeamMultiPanel/Window/Rate/GetBP"));
 					player.Tap("PanelManager/PvPResultTeamMultiPanel/OkButton");
 					player.Tap("GameUI/ResultBackButton");
 					Assert.True(player.RunUntil(() => player.state is InGameState && !Session.current.isMulti, 120), "state: " + player.state);
+					Assert.Equal(won ? 20 : 0, Session.current.user.rating.point);
 				}
 				finally
 				{

@@ -119,7 +119,7 @@ namespace President.App.MainStates
 		}
 
 		/// <summary>
-		/// Each step waits for the previous one: title, models, outcome, reward, then buttons.
+		/// Each step waits for the previous one: title, models, outcome, reward, rating, then buttons.
 		/// </summary>
 		private IEnumerator ShowResult() {
 			var reward = new ResultTeamMultiViewModel(m_finishModel);
@@ -131,7 +131,7 @@ namespace President.App.MainStates
 			yield return StartCoroutine(ShowVisitor());
 			yield return StartCoroutine(ShowResultAnim());
 			yield return StartCoroutine(ResultReward());
-			m_rewardPanel.AppearButtons();
+			yield return StartCoroutine(ResultRate());
 		}
 
 		/// <summary>
