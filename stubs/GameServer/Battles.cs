@@ -319,16 +319,16 @@ namespace GameServer
                         startAt = now,
                         endAt = now.AddSeconds(Users.Int(tournament, "time", 300)),
                     };
-                    // each player's head office, at the far corner of its area (beside the others along y, where the match's
-                    // camera reaches; 2 by 2, so that a team match's four fit in its area)
+                    // each player's head office, at the far corner of its area (apart from the others, two along y, where the
+                    // match's camera reaches, and a team match's other two beside them along x)
                     foreach (var u in area.users)
                         area.buildings.Add(Map(
                             "hash", "head-" + area.id + "-" + u.id,
                             "userId", u.id,
                             "buildingId", HeadOfficeBuildingId,
                             "level", 1,
-                            "x", u.toX - 2,
-                            "y", u.toY - 2 - 2 * area.users.IndexOf(u),
+                            "x", u.toX - 2 - 3 * (area.users.IndexOf(u) / 2),
+                            "y", u.toY - 2 - 3 * (area.users.IndexOf(u) % 2),
                             "rotation", false,
                             "buildStartedAt", Wire.UnixTime(now),
                             "completedAt", Wire.UnixTime(now),
