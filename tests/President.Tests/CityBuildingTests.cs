@@ -14,7 +14,7 @@ namespace President.Tests
 	[Collection("Player")]
 	public class CityBuildingTests
 	{
-		const string House = "GridFacade/b_Small House_2";
+		internal const string House = "GridFacade/b_Small House_2";
 		// the house held while it moves
 		const string Held = "GridFacade/b_TEMPORARY_2";
 

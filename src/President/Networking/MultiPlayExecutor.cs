@@ -82,6 +82,8 @@ namespace President.Networking
 					pendingAction.Success ();
 					action = pendingAction;
 				}
+			} else if (isAlreadyDoneAction (action)) {
+				return;
 			}
 
 			if (action != pendingAction) {
