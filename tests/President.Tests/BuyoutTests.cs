@@ -14,28 +14,19 @@ namespace President.Tests
 	[Collection("Player")]
 	public class BuyoutTests
 	{
-		const string Enter = "tap GameUI/PvPButton\nwait 200\ntap PanelManager/BattlePanel/List/List/Target/Battle(Clone)/PlayButton\nwait 100\n"
-			+ "tap PanelManager/DeckSelectPanel/CloseButton\nwait 100\ntap PanelManager/GeneralAlertPanel/Window/OkButton";
-
 		[Fact]
 		public void AHeadOfficeBuysOutTheRivalsHeadOfficeInAMatch()
 		{
 			using (var player = new InProcessPlayer())
 			using (var other = new SocialTests.PlayerProcess(player.server.port))
 			{
-				var tournaments = (System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>)typeof(GameServer.Handlers)
-					.GetField("m_tournaments", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(player.server.handlers);
+				var tournaments = MultiplayTests.Tournaments(player);
 				tournaments[0]["time"] = 150;
-				Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.TitleState"), 120), other.Tail());
-				other.Send("wait 200", "tap PanelManager/TitlePanel/Title/StartButton", "wait 100", "tap PanelManager/TitlePanel/SkipButton", "wait 200",
-					"tap PanelManager/SelectCompanyWindowPanel/BillButton", "wait 50", "tap PanelManager/SelectCompanyWindowPanel/OkButton");
-				Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.LoginBonusState"), 180), other.Tail());
-				other.Send("wait 300", "tap PanelManager/LoginBonusPanel/CloseButton");
-				Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.InGameState"), 120), other.Tail());
-				other.Send(("wait 300\n" + Enter).Split('\n'));
+				other.ToTheCity(player);
+				other.Send(("wait 300\n" + MultiplayTests.Enter).Split('\n'));
 
 				player.ToTheCity();
-				foreach (var path in Enter.Split('\n').Where(c => c.StartsWith("tap ")).Select(c => c.Substring(4)))
+				foreach (var path in MultiplayTests.Enter.Split('\n').Where(c => c.StartsWith("tap ")).Select(c => c.Substring(4)))
 					player.Tap(path);
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMulti, 180), "state: " + player.state + "\n" + other.Tail());
 				// the rival in the match too, its socket open to hear the buyout

@@ -13,8 +13,15 @@ namespace President.Tests
 	[Collection("Player")]
 	public class MultiplayTests
 	{
-		const string Enter = "tap GameUI/PvPButton\nwait 200\ntap PanelManager/BattlePanel/List/List/Target/Battle(Clone)/PlayButton\nwait 100\n"
+		internal const string Enter = "tap GameUI/PvPButton\nwait 200\ntap PanelManager/BattlePanel/List/List/Target/Battle(Clone)/PlayButton\nwait 100\n"
 			+ "tap PanelManager/DeckSelectPanel/CloseButton\nwait 100\ntap PanelManager/GeneralAlertPanel/Window/OkButton";
+
+		// The stand-in server's tournaments, whose time a test cuts.
+		internal static System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> Tournaments(InProcessPlayer player)
+		{
+			return (System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>)typeof(GameServer.Handlers)
+				.GetField("m_tournaments", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(player.server.handlers);
+		}
 
 		[Fact]
 		public void TwoPlayersAreMatchedFromTheHudPlayTheMatchToItsResultAndGoBackToTheCity()
@@ -22,15 +29,9 @@ namespace President.Tests
 			using (var player = new InProcessPlayer())
 			using (var other = new SocialTests.PlayerProcess(player.server.port))
 			{
-				var tournaments = (System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>)typeof(GameServer.Handlers)
-					.GetField("m_tournaments", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(player.server.handlers);
+				var tournaments = Tournaments(player);
 				tournaments[0]["time"] = 45;
-				Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.TitleState"), 120), other.Tail());
-				other.Send("wait 200", "tap PanelManager/TitlePanel/Title/StartButton", "wait 100", "tap PanelManager/TitlePanel/SkipButton", "wait 200",
-					"tap PanelManager/SelectCompanyWindowPanel/BillButton", "wait 50", "tap PanelManager/SelectCompanyWindowPanel/OkButton");
-				Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.LoginBonusState"), 180), other.Tail());
-				other.Send("wait 300", "tap PanelManager/LoginBonusPanel/CloseButton");
-				Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.InGameState"), 120), other.Tail());
+				other.ToTheCity(player);
 				other.Send(("wait 300\n" + Enter).Split('\n'));
 
 				player.ToTheCity();

@@ -18,12 +18,7 @@ namespace President.Tests
 			using (var player = new InProcessPlayer())
 			using (var visitor = new SocialTests.PlayerProcess(player.server.port))
 			{
-				Assert.True(player.RunUntil(() => visitor.Saw("state: President.App.MainStates.TitleState"), 120), visitor.Tail());
-				visitor.Send("wait 200", "tap PanelManager/TitlePanel/Title/StartButton", "wait 100", "tap PanelManager/TitlePanel/SkipButton", "wait 200",
-					"tap PanelManager/SelectCompanyWindowPanel/BillButton", "wait 50", "tap PanelManager/SelectCompanyWindowPanel/OkButton");
-				Assert.True(player.RunUntil(() => visitor.Saw("state: President.App.MainStates.LoginBonusState"), 180), visitor.Tail());
-				visitor.Send("wait 300", "tap PanelManager/LoginBonusPanel/CloseButton");
-				Assert.True(player.RunUntil(() => visitor.Saw("state: President.App.MainStates.InGameState"), 120), visitor.Tail());
+				visitor.ToTheCity(player);
 				var guest = player.server.users.All().Single();
 
 				player.ToTheCity();

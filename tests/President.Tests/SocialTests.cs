@@ -25,12 +25,7 @@ namespace President.Tests
 			using (var player = new InProcessPlayer())
 			using (var friendPlayer = new PlayerProcess(player.server.port))
 			{
-				Assert.True(player.RunUntil(() => friendPlayer.Saw("state: President.App.MainStates.TitleState"), 120), friendPlayer.Tail());
-				friendPlayer.Send("wait 200", "tap PanelManager/TitlePanel/Title/StartButton", "wait 100", "tap PanelManager/TitlePanel/SkipButton", "wait 200",
-					"tap PanelManager/SelectCompanyWindowPanel/BillButton", "wait 50", "tap PanelManager/SelectCompanyWindowPanel/OkButton");
-				Assert.True(player.RunUntil(() => friendPlayer.Saw("state: President.App.MainStates.LoginBonusState"), 180), friendPlayer.Tail());
-				friendPlayer.Send("wait 300", "tap PanelManager/LoginBonusPanel/CloseButton");
-				Assert.True(player.RunUntil(() => friendPlayer.Saw("state: President.App.MainStates.InGameState"), 120), friendPlayer.Tail());
+				friendPlayer.ToTheCity(player);
 				var friend = player.server.users.All().Single();
 
 				player.ToTheCity();
@@ -108,7 +103,6 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => GameObject.Find(Row + "FollowButton") != null), "no user found by " + code);
 		}
 
-		// A touch once the control shows and its panel takes touches.
 		// A second player: the player stand-in's program in its own process, with its own home, on the same server.
 		internal sealed class PlayerProcess : IDisposable
 		{
@@ -133,6 +127,18 @@ namespace President.Tests
 			{
 				foreach (var c in commands) m_process.StandardInput.WriteLine(c);
 				m_process.StandardInput.Flush();
+			}
+
+			// From the title to its city as a new user (the title, the company's choice, the login bonus), the in-process
+			// player's loop running meanwhile.
+			public void ToTheCity(InProcessPlayer player)
+			{
+				Assert.True(player.RunUntil(() => Saw("state: President.App.MainStates.TitleState"), 120), Tail());
+				Send("wait 200", "tap PanelManager/TitlePanel/Title/StartButton", "wait 100", "tap PanelManager/TitlePanel/SkipButton", "wait 200",
+					"tap PanelManager/SelectCompanyWindowPanel/BillButton", "wait 50", "tap PanelManager/SelectCompanyWindowPanel/OkButton");
+				Assert.True(player.RunUntil(() => Saw("state: President.App.MainStates.LoginBonusState"), 180), Tail());
+				Send("wait 300", "tap PanelManager/LoginBonusPanel/CloseButton");
+				Assert.True(player.RunUntil(() => Saw("state: President.App.MainStates.InGameState"), 120), Tail());
 			}
 
 			public bool Saw(string line)

@@ -27,8 +27,7 @@ namespace President.Tests
 				var others = Enumerable.Range(0, 3).Select(_ => new SocialTests.PlayerProcess(player.server.port)).ToList();
 				try
 				{
-					var tournaments = (System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>)typeof(GameServer.Handlers)
-						.GetField("m_tournaments", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(player.server.handlers);
+					var tournaments = MultiplayTests.Tournaments(player);
 					tournaments[1]["time"] = 45;
 					foreach (var other in others)
 					{
