@@ -457,11 +457,11 @@ namespace GameServer
             return new ApiResult { response = login, note = "multiplay area " + area.id };
         }
 
-        /// <summary>The match's rating points (the winner gains, the others lose, down to 0); the rating goes up
+        /// <summary>The match's rating points (the winner gains 20, the others lose 10, down to 0); the rating goes up
         /// at its upPoint and down below the one under it's downPoint (at 0 where that is 0), as the result shows it.</summary>
-        void Rate(User u, int points)
+        void Rate(User u, bool won)
         {
-            u.ratingPoint = Math.Max(0, u.ratingPoint + points);
+            u.ratingPoint = Math.Max(0, u.ratingPoint + (won ? 20 : -10));
             var ratings = m_server.master.Records("rating").OfType<Dictionary<string, object>>().ToDictionary(x => Users.Int(x, "id", 0));
             while (ratings.TryGetValue(u.ratingId + 1, out _) && ratings.TryGetValue(u.ratingId, out var now) && u.ratingPoint >= Users.Int(now, "upPoint", 0))
                 u.ratingId++;
@@ -500,7 +500,7 @@ namespace GameServer
             lock (m_battleLock) area.finished.Add(r.user.id);
             var rank = ranked.IndexOf(r.user) + 1;
             var beforeRate = Map("id", r.user.ratingId, "point", r.user.ratingPoint);
-            Rate(r.user, rank == 1 ? 20 : -10);
+            Rate(r.user, rank == 1);
             return new ApiResult
             {
                 response = Map("ranks", ranks, "rank", rank, "rewards", new List<object>(),

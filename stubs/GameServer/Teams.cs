@@ -151,7 +151,7 @@ namespace GameServer
             if (area == null)
                 return new ApiResult { response = null, error = Error("NON_CRITICAL", "no multiplay area") };
             var result = TeamResult(r, area);
-            Rate(r.user, (int)result["overallRank"] == 1 ? 20 : -10);
+            Rate(r.user, (int)result["overallRank"] == 1);
             result["afterRate"] = Map("id", r.user.ratingId, "point", r.user.ratingPoint);
             lock (m_battleLock) area.finished.Add(r.user.id);
             return new ApiResult { response = result, note = "multiplay area " + area.id + ": team rank " + result["overallRank"] + " of 2" };
