@@ -75,11 +75,8 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/attack-plays/execute -> 200") && l.Contains("Attacker_put")), 30),
 					string.Join("\n", player.serverLog.Where(l => l.Contains("attack"))));
 				// an attacker dragged up from the selector (its knob on) is held by the finger on the grid and placed where it is lifted
-				var button = GameObject.Find("GameUI/AttackerSelector/List/Target/Attacker(Clone)").GetComponent<President.Game.AttackerButton>();
-				button.m_knob.Toggle = true;
-				button.transform.localPosition = new Vector3(0f, 60f, 0f);
-				UnityPlayer.Program.Hold("GridFacade/b_Road_1");
-				button.OnRelease(Vector2.zero);
+				player.Tap("GameUI/AttackerSelector/List/Target/Attacker(Clone)/Knob");
+				UnityPlayer.Program.Hold("GameUI/AttackerSelector/List/Target/Attacker(Clone)", new Vector2(24, 24));
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/attack-plays/execute -> 200") && l.Contains("Attacker_put")) == 2, 30));
 				// the attackers break the houses, the rival's buildings, and the attack ends in its result by itself
 				Assert.True(player.RunUntil(() => player.state is AttackResultState && GameObject.Find("PanelManager/AttackResultPanel") != null, 60), "state: " + player.state);

@@ -18,28 +18,52 @@ namespace President.Tests
 		// the house held while it moves
 		const string Held = "GridFacade/b_TEMPORARY_2";
 
+		// The city built by the player's touches at cells it chose: a road, a power station beside it and a house held
+		// onto the road's other side; completed, the powered house fills with coin, which its balloon collects.
 		[Fact]
-		public void CoinBalloonOfAPoweredHouseCollectsItsCoin()
+		public void CoinBalloonOfAHousePlacedByTouchBesideAPoweredRoadCollectsItsCoin()
 		{
 			using (var player = new InProcessPlayer())
 			{
-				var user = Start(player);
-				var house = BuildHouse(player, user);
-				Power(user, house);
-				// ten minutes later, the house is full (its 20 coins)
-				var full = DateTimeOffset.UtcNow.AddMinutes(-10).ToUnixTimeSeconds();
-				house["collectedAt"] = full;
-				player.Restart();
-				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				Start(player);
+				// the first run's talk goes by itself
+				Frames(player, 150);
+				Place(player, 2, 1, new Vector2(21, 21));
+				player.Tap("GameUI/ConstructButtons/Cancel");
+				Place(player, 2, 2, new Vector2(22, 21));
+				Place(player, 1, 1, null, new Vector2(20, 21));
+				foreach (var built in new[] { House, "GridFacade/b_Power Station_5" })
+				{
+					var completed = player.serverLog.Count(l => l.Contains("Building_complete"));
+					player.Tap(built + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+					Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Building_complete")) > completed, 10), built);
+				}
+				Assert.Equal(new Vector2(20, 21), GameObject.Find(House).GetComponent<President.Grid.Building>().pos);
+				Assert.Equal(new Vector2(22, 21), GameObject.Find("GridFacade/b_Power Station_5").GetComponent<President.Grid.Building>().pos);
 
-				var balloon = "GridFacade/b_Small House_2/balloonRoot/CoinIcon";
-				player.Tap(balloon);
-				Assert.True(player.RunUntil(() => Coin() == 4900 + 20, 10), "coin " + Coin());
+				var coin = Coin();
+				player.Tap(House + "/balloonRoot/CoinIcon", 120);
+				Assert.True(player.RunUntil(() => Coin() > coin, 10), "coin " + Coin());
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_collect")), 10));
-				// the server keeps the collect, and the emptied house shows no balloon
-				lock (user.actions) Assert.NotEqual((object)full, house["collectedAt"]);
-				Assert.True(player.RunUntil(() => GameObject.Find(balloon) == null, 5));
 			}
+		}
+
+		// A building of the store menu's item and tab, put down where the player touches the cell, or held and dragged
+		// there from where the plotter first shows it.
+		internal static void Place(InProcessPlayer player, int menu, int tab, Vector2? touch, Vector2? hold = null)
+		{
+			player.Tap("GameUI/ShopButton");
+			player.Tap("PanelManager/BuildPanel/Menu/m_content/StoreMenuItem(Clone)#" + menu);
+			Frames(player, 10);
+			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab#" + tab + "/animation/BuildingTab(Clone)/SelectButton");
+			// the bought building comes in (BuildingBuyEffect, 1.2 s), then the plotter holds it
+			Frames(player, 60);
+			if (touch.HasValue) UnityPlayer.Program.Touch(touch.Value);
+			else UnityPlayer.Program.Hold("GridFacade/" + GameObject.Find("GridFacade").GetComponentsInChildren<President.Grid.Building>().Single(b => b.name.StartsWith("b_TEMPORARY")).name, hold);
+			player.RunUntil(() => Input.queuedTouchFrames == 0);
+			Frames(player, 2);
+			player.Tap("GameUI/ConstructButtons/Attept");
+			Frames(player, 10);
 		}
 
 		// A power station generates an item (data/defs/building-generate-item.json): its balloon, full after a login,

@@ -121,7 +121,7 @@ namespace President.Tests
 			facade.AddBuilding(building);
 			var art = ScriptableObject.CreateInstance<BuildingBaseAsset>();
 			art.prefab = Root("model").transform;
-			art.baseMesh = new Mesh { vertices = new[] { new Vector3(-50, 0, -10), new Vector3(0, 25, -10), new Vector3(50, 0, 10), new Vector3(0, -25, 10) } };
+			art.baseMesh = new Mesh { vertices = new[] { new Vector3(-50, 0, -10), new Vector3(0, 25, -10), new Vector3(50, 0, 10), new Vector3(0, -25, 10) }, triangles = new[] { 0, 1, 2, 0, 2, 3 } };
 			art.baseMesh.RecalculateBounds();
 			building.sprite.Present(new Loaded(art), new Loaded(null));
 

@@ -29,6 +29,7 @@ namespace President.Grid
 		protected override void LeaveImpl()
 		{
 			UnlockEvent();
+			gridInput.moveTarget = null;
 			base.LeaveImpl();
 		}
 
@@ -52,6 +53,8 @@ namespace President.Grid
 			m_model.pos = ClampPosition(GridFacade.WorldToGrid(gridCamera.centerPos));
 			m_temporaryBuilding = facade.CreateBuilding(m_model, BuildingConfig.Mover);
 			m_temporaryGround = facade.CreateBuildingGround(m_model, null);
+			// A touch on the held building drags it (GridInput's move target).
+			gridInput.moveTarget = m_temporaryBuilding;
 		}
 
 		/// <summary>

@@ -26,6 +26,7 @@ namespace President.Grid
 			m_model = model;
 			m_temporaryBuilding = tempBuilding;
 			m_temporaryGround = tempGround;
+			gridInput.moveTarget = tempBuilding;
 			if (grabbing && gridInput.lastTouches != null && gridInput.lastTouches.Length > 0)
 			{
 				HandleGrab(tempBuilding, gridInput.lastTouches[0].position);

@@ -140,9 +140,51 @@ namespace President.Grid
 			m_isPlacable = isPlacable;
 		}
 
+		private bool m_dragging;
+		private Vector2 m_grabOffset;
+
 		protected override void SetupInputMode()
 		{
 			gridInput.SetMode(false, false, true, true, true);
+			gridInput.OnSelectRange += OnSelectRange;
+			gridInput.OnMove += OnMove;
+			gridInput.OnRelease += OnRelease;
+		}
+
+		/// <summary>
+		/// A touch on the range grabs it: it then follows the finger cell by cell, the grabbed cell under it.
+		/// </summary>
+		void OnSelectRange(FieldRange selected, Vector2 screenPos)
+		{
+			m_dragging = selected == range;
+			if (m_dragging)
+			{
+				m_grabOffset = range.pos - ScreenToGrid(screenPos);
+			}
+		}
+
+		void OnMove(Vector2 delta)
+		{
+			if (!m_dragging || gridInput.lastTouches == null || gridInput.lastTouches.Length == 0)
+			{
+				return;
+			}
+			var pos = ScreenToGrid(gridInput.lastTouches[0].position) + m_grabOffset;
+			pos = new Vector2(Mathf.Round(pos.x), Mathf.Round(pos.y));
+			if (pos != range.pos)
+			{
+				range.SetPosition(pos);
+			}
+		}
+
+		void OnRelease()
+		{
+			m_dragging = false;
+		}
+
+		Vector2 ScreenToGrid(Vector2 screenPos)
+		{
+			return GridFacade.WorldToGrid(gridCamera.ScreenToWorld(screenPos));
 		}
 
 		public void UpdateState()
@@ -161,6 +203,9 @@ namespace President.Grid
 
 		protected override void LeaveImpl()
 		{
+			gridInput.OnSelectRange -= OnSelectRange;
+			gridInput.OnMove -= OnMove;
+			gridInput.OnRelease -= OnRelease;
 			if (range != null)
 			{
 				Destroy(range.gameObject);

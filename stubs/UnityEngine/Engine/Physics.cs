@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (physics): colliders and Physics ray casts, computed against each collider's world bounds.
+// Stand-in for the Unity engine (physics): colliders and Physics ray casts, computed against each collider's world bounds
+// (a mesh collider's ray, against its triangles).
 using System;
 using System.Collections.Generic;
 
@@ -36,6 +37,29 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh { get; set; }
 		public override Bounds bounds => sharedMesh != null ? WorldBounds(sharedMesh.bounds) : base.bounds;
+
+		// The nearest of the mesh's triangles, in world space, that the ray meets (Moller-Trumbore).
+		internal bool IntersectRay(Ray ray, out float distance)
+		{
+			distance = float.PositiveInfinity;
+			Vector3[] v = sharedMesh.vertices;
+			for (int i = 0; i < v.Length; i++) v[i] = transform.TransformPoint(v[i]);
+			int[] t = sharedMesh.triangles;
+			for (int i = 0; i + 2 < t.Length; i += 3)
+			{
+				Vector3 e1 = v[t[i + 1]] - v[t[i]], e2 = v[t[i + 2]] - v[t[i]];
+				Vector3 p = Vector3.Cross(ray.direction, e2);
+				float det = Vector3.Dot(e1, p);
+				if (Mathf.Abs(det) < 1e-8f) continue;
+				Vector3 s = ray.origin - v[t[i]];
+				float u = Vector3.Dot(s, p) / det;
+				Vector3 q = Vector3.Cross(s, e1);
+				float w = Vector3.Dot(ray.direction, q) / det;
+				float d = Vector3.Dot(e2, q) / det;
+				if (u >= 0f && w >= 0f && u + w <= 1f && d >= 0f && d < distance) distance = d;
+			}
+			return distance < float.PositiveInfinity;
+		}
 	}
 
 	public struct RaycastHit
@@ -63,7 +87,7 @@ namespace UnityEngine
 
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => SphereCastAll(ray, 0f, maxDistance, layerMask);
 
-		// The sphere cast widens each collider's box by the radius.
+		// The sphere cast widens each collider's box by the radius; a thin ray meets a mesh collider's triangles.
 		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance, int layerMask)
 		{
 			var hits = new List<RaycastHit>();
@@ -74,7 +98,9 @@ namespace UnityEngine
 				Bounds b = c.bounds;
 				if (radius > 0f) b.extents += Vector3.one * radius;
 				float d;
-				if (b.IntersectRay(ray, out d) && d <= maxDistance)
+				var mesh = c as MeshCollider;
+				bool met = radius == 0f && mesh?.sharedMesh != null ? mesh.IntersectRay(ray, out d) : b.IntersectRay(ray, out d);
+				if (met && d <= maxDistance)
 					hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
 			}
 			return hits.ToArray();
