@@ -57,8 +57,8 @@ namespace President.Models
 		public static bool IsCompleteFriendTeam( this MatchMakingModel model )
 		{
 			if ( model == null ) return false;
-			// Half of maxPlayers is one team's size; with 6 players, 3 non-null users are enough.
-			return model.users.NotNull().Count() >= model.tournament.maxPlayers / 2;
+			// The first half of the slots is the friend team; with 6 players, 3 non-null users there are enough.
+			return model.users.Take( model.tournament.maxPlayers / 2 ).NotNull().Count() >= model.tournament.maxPlayers / 2;
 		}
 
 		public static bool IsCompleteBothTeam( this MatchMakingModel model )
