@@ -38,6 +38,10 @@ namespace GameServer
             public readonly HashSet<int> finished = new HashSet<int>();
             /// <summary>The buildings the match adds to the players' cities: each player's head office.</summary>
             public readonly List<Dictionary<string, object>> buildings = new List<Dictionary<string, object>>();
+            /// <summary>The buyouts completed (each Buyout_complete's buyoutHash): every client sends one, the first counts.</summary>
+            public readonly HashSet<string> buyoutsCompleted = new HashSet<string>();
+            /// <summary>The team that bought every head office (a Team_finish's buyout), 0 for none.</summary>
+            public int buyoutTeamId;
         }
 
         /// <summary>The head office's building (its type isHead) each player of a match holds.</summary>
@@ -74,7 +78,7 @@ namespace GameServer
             m_routes["/multi-areas/show"] = GetMultiArea;
             m_routes["/multi-plays/bind"] = PrepareMulti;
             m_routes["/user-multi-areas/show"] = MultiLogin;
-            m_routes["/multi-plays/execute"] = ExecuteInRoom;
+            m_routes["/multi-plays/execute"] = ExecuteInMatch;
             m_routes["/multi-areas/city-log"] = MultiLog;
             m_routes["/user-multi-areas/reward"] = MultiFinish;
             AddTeamRoutes();
@@ -254,7 +258,7 @@ namespace GameServer
             if (r.user == null) return NoUser();
             if (Tournament(IntParam(r, "multiId")) == null)
                 return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown tournament " + r.Raw("multiId")) };
-            return new ApiResult { response = IntParam(r, "multiId").ToString() };
+            return new ApiResult { response = IntParam(r, "multiId").ToString(), note = "deck of " + ((r.Raw("deck") as List<object>)?.Count ?? 0) };
         }
 
         static string MatchingRoom(User u)
@@ -454,7 +458,39 @@ namespace GameServer
                 "endAt", Wire.UnixTime(area.endAt),
                 "teamBattle", area.isTeam);
             if (area.isTeam) login["teams"] = Teams(area);
+            // no progress kept yet: the team progress counts from the match's start
+            if (area.isTeam) login["lastProgressAt"] = Wire.UnixTime(area.startAt);
             return new ApiResult { response = login, note = "multiplay area " + area.id };
+        }
+
+        /// <summary>/multi-plays/execute: as /social-plays/execute, but a buyout completes once: every client completes
+        /// each buyout (its calculators run every player's), and a completion already made goes back to its sender alone
+        /// as an ErrorAction (IGNORE) of its actionHash, not to the room. A Team_finish keeps the team that bought every
+        /// head office.</summary>
+        ApiResult ExecuteInMatch(ApiRequest r)
+        {
+            var area = r.user == null ? null : CurrentMultiArea(r.user);
+            var actions = ((r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>) ?? new List<object>();
+            var repeated = new List<object>();
+            if (area != null)
+                lock (m_battleLock)
+                    foreach (var action in actions.OfType<Dictionary<string, object>>().ToList())
+                    {
+                        var type = Users.Str(action, "action", "");
+                        if (type == "Team_finish" && action.GetValueOrDefault("buyout") is Dictionary<string, object> buyout && Users.Int(buyout, "teamId", 0) != 0)
+                            area.buyoutTeamId = Users.Int(buyout, "teamId", 0);
+                        if ((type == "Buyout_complete" || type == "Buyout_completeByUser") && !area.buyoutsCompleted.Add(Users.Str(action, "buyoutHash", "")))
+                        {
+                            actions.Remove(action);
+                            repeated.Add(Map("action", "Error", "actionHash", action.GetValueOrDefault("actionHash"), "userId", action.GetValueOrDefault("userId"),
+                                "time", action.GetValueOrDefault("time"), "status", 1, "message", "the buyout was completed already"));
+                        }
+                    }
+            if (repeated.Count == 0) return ExecuteInRoom(r);
+            m_server.sockets.SendTo(r.user, MultiRoom(area), Sockets.Msg(Sockets.ACTION, "am", repeated));
+            var result = actions.Count > 0 ? ExecuteInRoom(r) : new ApiResult { note = "0 action(s)" };
+            result.note += ", " + repeated.Count + " buyout(s) completed already: an ErrorAction back";
+            return result;
         }
 
         /// <summary>The match's rating points (the winner gains 20, the others lose 10, down to 0); the rating goes up

@@ -28,7 +28,9 @@ namespace GameServer
             m_routes["/user-matchings/create-team"] = CreateParty;
             m_routes["/user-matchings/input"] = JoinParty;
             m_routes["/user-matchings/input-team"] = JoinParty;
-            m_routes["/user-matchings/entry-team"] = r => { var result = MatchingEntry(r); result.response = Map(); return result; };
+            // each member's client enters the full room's team: once the first has brought it into a match, the next is in it
+            m_routes["/user-matchings/entry-team"] = r => { var area = r.user == null ? null : CurrentMultiArea(r.user);
+                var result = area != null ? new ApiResult { note = "in multiplay area " + area.id + " with its team" } : MatchingEntry(r); result.response = Map(); return result; };
             m_routes["/user-multi-areas/reward-team"] = TeamFinish;
             m_routes["/user-multi-areas/progress-team"] = TeamProgress;
         }
@@ -118,32 +120,38 @@ namespace GameServer
         }
 
         /// <summary>The FinishTeamMultiModel of a team match from the people the client reports for each
-        /// player: the requester's team first, each team's people its points; the ranks the requester's
-        /// team takes.</summary>
+        /// player: the requester's team first, each team's people its points; the team that bought every head
+        /// office (a Team_finish's buyout) its buyUpHeadOffice and 100 buyout points for each office it took. The
+        /// ranks are the requester's grades (0 F to 5 A): its people against the most any player has
+        /// (population, overall), against its team's (teamwork); no coin, area or flag is kept (0).</summary>
         Dictionary<string, object> TeamResult(ApiRequest r, MultiArea area)
         {
             var people = new Dictionary<int, int>();
             foreach (var a in (r.Raw("result") as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())
                 people[Users.Int(a, "userId", 0)] = Users.Int(a, "people", 0);
             var teams = Teams(area).Cast<Dictionary<string, object>>()
-                .Select(t => ((List<object>)t["userIds"]).Select(id => area.users.First(u => u.id == (int)id)).ToList())
-                .OrderBy(t => t.Contains(r.user) ? 0 : 1).ToList();
-            var totals = teams.Select(t => Enumerable.Sum(t, u => people.GetValueOrDefault(u.id))).ToList();
-            var rank = totals[0] >= totals[1] ? 1 : 2;
+                .Select(t => (id: (int)t["teamId"], users: ((List<object>)t["userIds"]).Select(id => area.users.First(u => u.id == (int)id)).ToList()))
+                .OrderBy(t => t.users.Contains(r.user) ? 0 : 1).ToList();
+            var totals = teams.Select(t => Enumerable.Sum(t.users, u => people.GetValueOrDefault(u.id))).ToList();
+            var buyoutPoints = teams.Select(t => t.id == area.buyoutTeamId ? 100 * (area.users.Count - t.users.Count) : 0).ToList();
+            Func<int, int, int> grade = (n, of) => of == 0 ? 0 : 5 * n / of;
+            var mine = people.GetValueOrDefault(r.user.id);
+            var rank = grade(mine, people.Values.DefaultIfEmpty(0).Max());
             return Map(
                 "teams", teams.Select((t, i) => (object)Map(
-                    "players", t.Select(u => (object)Map("id", u.id, "name", u.name, "people", people.GetValueOrDefault(u.id), "coin", 0, "areaId", u.areaId,
+                    "players", t.users.Select(u => (object)Map("id", u.id, "name", u.name, "people", people.GetValueOrDefault(u.id), "coin", 0, "areaId", u.areaId,
                         "passport", Json.Copy(u.passport), "follow", r.user.follows.Contains(u.id), "follower", u.follows.Contains(r.user.id))).ToList(),
-                    "population", totals[i], "coin", 0, "flag", 0, "buyUpHeadOffice", false, "area", 0,
-                    "populationPoint", totals[i], "coinPoint", 0, "flagPoint", 0, "buyUpHeadOfficePoint", 0, "areaPoint", 0)).ToList(),
-                "populationRank", rank, "coinRank", rank, "areaRank", rank, "flagRank", rank, "contributionRankRank", rank, "overallRank", rank,
+                    "population", totals[i], "coin", 0, "flag", 0, "buyUpHeadOffice", t.id == area.buyoutTeamId, "area", 0,
+                    "populationPoint", totals[i], "coinPoint", 0, "flagPoint", 0, "buyUpHeadOfficePoint", buyoutPoints[i], "areaPoint", 0)).ToList(),
+                "populationRank", rank, "coinRank", 0, "areaRank", 0, "flagRank", 0, "contributionRankRank", grade(mine, totals[0]), "overallRank", rank,
                 "offlineUserIds", new List<object>(),
                 "rewards", new List<object>(),
                 "beforeRate", Map("id", r.user.ratingId, "point", r.user.ratingPoint),
                 "afterRate", Map("id", r.user.ratingId, "point", r.user.ratingPoint));
         }
 
-        /// <summary>/user-multi-areas/reward-team: the team match's result; the requester has finished it.</summary>
+        /// <summary>/user-multi-areas/reward-team: the team match's result; the requester has finished it. Its team
+        /// won with more points than the other's (totalPoint, as the result panel judges), at a tie neither.</summary>
         ApiResult TeamFinish(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -151,10 +159,13 @@ namespace GameServer
             if (area == null)
                 return new ApiResult { response = null, error = Error("NON_CRITICAL", "no multiplay area") };
             var result = TeamResult(r, area);
-            Rate(r.user, (int)result["overallRank"] == 1);
+            var points = ((List<object>)result["teams"]).Cast<Dictionary<string, object>>().Select(t => (int)t["populationPoint"] + (int)t["buyUpHeadOfficePoint"]).ToList();
+            Rate(r.user, points[0] > points[1]);
             result["afterRate"] = Map("id", r.user.ratingId, "point", r.user.ratingPoint);
             lock (m_battleLock) area.finished.Add(r.user.id);
-            return new ApiResult { response = result, note = "multiplay area " + area.id + ": team rank " + result["overallRank"] + " of 2" };
+            return new ApiResult { response = result, note = "multiplay area " + area.id + ": "
+                + (area.buyoutTeamId != 0 ? "every head office bought by team " + area.buyoutTeamId + ", " : "")
+                + (points[0] == points[1] ? "a draw" : "team rank " + (points[0] > points[1] ? 1 : 2) + " of 2") };
         }
 
         /// <summary>/user-multi-areas/progress-team: the running team match's result so far.</summary>
