@@ -68,17 +68,26 @@ namespace President.Tests
 		}
 
 		// The deck's edit from the battle list: the deck panel (/user-matchings/stock-capacity), its recommended deck
-		// taken and accepted, and back at the battle list; then a row's reward info and its forward to the deck check.
+		// (the Small House built and completed) shown, taken and accepted, and back at the battle list; then a row's
+		// reward info and its forward to the deck check, whose close enters the tournament with that deck.
 		[Fact]
 		public void TheBattleListEditsTheDeckAndShowsATournamentsRewardInfo()
 		{
 			using (var player = new InProcessPlayer())
 			{
 				player.ToTheCity();
+				player.Tap("GameUI/ShopButton");
+				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+				player.Tap("GameUI/ConstructButtons/Attept");
+				player.Tap("GridFacade/b_Small House_2/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
 				player.Tap("GameUI/PvPButton");
 				player.Tap("PanelManager/BattlePanel/List/DeckEditButton");
 				Assert.True(player.RunUntil(() => player.state is DeckState, 30), "state: " + player.state);
 				player.Tap("PanelManager/DeckPanel/RecommendButton");
+				const string deck = "PanelManager/DeckPanel/Decks/Target/Deck(Clone)#1/";
+				Assert.True(player.RunUntil(() => InProcessPlayer.Text(deck + "Buildings/Target/Building(Clone)/Name") == "Small House", 10));
+				Assert.Equal("10", InProcessPlayer.Text(deck + "Cost"));
 				player.Tap("PanelManager/DeckPanel/AcceptButton");
 				Assert.True(player.RunUntil(() => player.state is MatchingState && GameObject.Find("PanelManager/DeckPanel") == null, 30), "state: " + player.state);
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/stock-capacity -> 200"));
@@ -88,7 +97,9 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/BattleRewardInfoWIndowPanel/Name") != null
 					&& GameObject.Find("PanelManager/BattleRewardInfoWIndowPanel/Name").GetComponent<tk2dTextMesh>().text == "1 on 1", 30));
 				player.Tap("PanelManager/BattleRewardInfoWIndowPanel/ForwardButton");
-				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/DeckSelectPanel/CloseButton") != null, 30), "state: " + player.state);
+				player.Tap("PanelManager/DeckSelectPanel/CloseButton", 30);
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/user-matchings/entry -> 200")), 30), "state: " + player.state);
+				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/setup -> 200") && l.EndsWith("deck of 1"));
 			}
 		}
 	}

@@ -9,9 +9,10 @@ namespace President.Tests
 	// The team tournament from the HUD: four players (three in player processes, one in-process) tap the battle
 	// control and play the 2 on 2 of the list. The in-process player creates a room, whose number its friend types
 	// in to join it; the two others take the tournament. The deck is the recommended one (the empty deck's alert).
-	// The server matches the room's team against the other two in one multiplay area, all enter its city as a team
-	// match; at its end (the tournament's time cut to 45 s) the in-process player sees the teams' result, whose OK
-	// goes back to the own city.
+	// The server matches the room's team, entered once its friend joined, against the other two in one multiplay area,
+	// all enter its city as a team match; the room's two buy out the rivals' head offices (the in-process player the
+	// fourth, its friend the third), which finishes the match early: the teams' result shows the room's buyout and win,
+	// whose OK goes back to the own city.
 	[Collection("Player")]
 	public class TeamMultiplayTests
 	{
@@ -28,7 +29,7 @@ namespace President.Tests
 				try
 				{
 					var tournaments = MultiplayTests.Tournaments(player);
-					tournaments[1]["time"] = 45;
+					tournaments[1]["time"] = 240;
 					foreach (var other in others)
 					{
 						Assert.True(player.RunUntil(() => other.Saw("state: President.App.MainStates.TitleState"), 120), other.Tail());
@@ -57,9 +58,11 @@ namespace President.Tests
 
 					Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMulti, 240), "state: " + player.state + "\n" + others[0].Tail());
 					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/input-team -> 200") && l.Contains("2 in"));
-					// The room's team entered the matching (/entry-team) beside the two of the tournament (/entry).
+					// The room's team entered the matching (/entry-team) once its friend had joined, beside the two of the tournament (/entry).
 					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry-team -> 200 user " + Session.current.user.id + " "));
 					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry") && l.Contains("4 waiting, multiplay area"));
+					var log = player.serverLog.ToList();
+					Assert.True(log.FindIndex(l => l.StartsWith("POST /ajax/user-matchings/input-team -> 200")) < log.FindIndex(l => l.StartsWith("POST /ajax/user-matchings/entry-team -> 200")));
 					Assert.True(Session.current.isTeamMulti);
 					// The room's two are one team; the two who took the tournament the other.
 					Assert.Equal(2, Session.current.teams.Count());
@@ -71,21 +74,35 @@ namespace President.Tests
 					Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/PvPProgressTeamMultiPanel/Teams/Target") != null
 						&& GameObject.Find("PanelManager/PvPProgressTeamMultiPanel/Teams/Target").transform.childCount == 2, 30), "state: " + player.state);
 					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/progress-team -> 200"));
+					Assert.DoesNotContain("時間", InProcessPlayer.Text("PanelManager/PvPProgressTeamMultiPanel/LastProgressAt"));
 					player.Tap("PanelManager/PvPProgressTeamMultiPanel/CloseButton");
 					Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("PanelManager/PvPProgressTeamMultiPanel") == null, 30), "state: " + player.state);
 
-					Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/PvPResultTeamMultiPanel/OkButton") != null, 180), "state: " + player.state);
-					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/reward-team -> 200"));
+					const string Office = "GridFacade/b_Head Office_11#";
+					Assert.True(player.RunUntil(() => !Grid.GridInput.Instance.locker.isLocked, 60), "the match's grid stays locked");
+					others[0].Send("wait 150", "tap " + Office + "3", "wait 30", "tap GameUI/InformationButtons/Buyout", "wait 30", "tap " + Office + "3", "wait 30", "tap GameUI/BuyoutWindow/YesButton");
+					player.Tap(Office + "4");
+					player.Tap("GameUI/InformationButtons/Buyout", 10);
+					Assert.True(player.RunUntil(() => Grid.GridFacade.Instance.GetComponent<Grid.BuyoutViewer>() != null, 10));
+					player.Tap(Office + "4");
+					Assert.True(player.RunUntil(() => GameObject.Find("GameUI/BuyoutWindow").GetComponent<Binders.BindingContext>().viewModel is ViewModels.BuyoutWindowViewModel, 10));
+					player.Tap("GameUI/BuyoutWindow/YesButton");
+					Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/multi-plays/execute -> 200 user " + Session.current.user.id + " ") && l.Contains("Buyout_create")), 20));
+
+					Assert.True(player.RunUntil(() => player.state is TeamFinishEffectState, 180), "state: " + player.state + "\n" + string.Join("\n", player.serverLog.Where(l => l.Contains("multi-plays/execute"))) + "\n" + others[0].Tail());
+					Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/PvPResultTeamMultiPanel/OkButton") != null, 60), "state: " + player.state);
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/reward-team -> 200 user " + Session.current.user.id + " ")
+						&& l.EndsWith("every head office bought by team 1, team rank 1 of 2"));
 					// A touch on the screen goes on from the teams' points to the reward, the rating and the OK.
 					Assert.True(player.RunUntil(() => { UnityPlayer.Program.Press(); player.RunUntil(() => false, 0.5); return GameObject.Find("PanelManager/PvPResultTeamMultiPanel/OkButton").transform.localScale.x > 0.9f; }, 60), "state: " + player.state);
-					// The rating: the winning team's players gain 20 points, the others (new users at 0) keep 0.
-					var won = player.serverLog.Single(l => l.StartsWith("POST /ajax/user-multi-areas/reward-team -> 200 user " + Session.current.user.id + " ")).EndsWith("team rank 1 of 2");
-					Assert.Equal(won ? "20" : "0", InProcessPlayer.Text("PanelManager/PvPResultTeamMultiPanel/Window/Rate/NowBP"));
-					Assert.Equal(won ? "+20" : "0", InProcessPlayer.Text("PanelManager/PvPResultTeamMultiPanel/Window/Rate/GetBP"));
+					// The room's buyout and, as the winning team's player, its rating's 20 points.
+					Assert.Equal("PVP_TEAM_RESULT_BUYOUT", InProcessPlayer.Text("PanelManager/PvPResultTeamMultiPanel/Window/Result/Left/Buyout/Score"));
+					Assert.Equal("20", InProcessPlayer.Text("PanelManager/PvPResultTeamMultiPanel/Window/Rate/NowBP"));
+					Assert.Equal("+20", InProcessPlayer.Text("PanelManager/PvPResultTeamMultiPanel/Window/Rate/GetBP"));
 					player.Tap("PanelManager/PvPResultTeamMultiPanel/OkButton");
 					player.Tap("GameUI/ResultBackButton");
 					Assert.True(player.RunUntil(() => player.state is InGameState && !Session.current.isMulti, 120), "state: " + player.state);
-					Assert.Equal(won ? 20 : 0, Session.current.user.rating.point);
+					Assert.Equal(20, Session.current.user.rating.point);
 				}
 				finally
 				{
