@@ -47,6 +47,8 @@ namespace President.Tests
 						other.Send(("wait 300\n" + Play + "tap PanelManager/BattlePanel/Select/TournamentButton\nwait 100\n" + Deck).Split('\n'));
 
 					player.ToTheCity();
+					// the two of the tournament wait before the room is made
+					Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/user-matchings/entry -> 200")) == 2, 120));
 					foreach (var path in (Play + "tap PanelManager/BattlePanel/Select/Private/CreateButton\n" + Deck).Split('\n').Where(c => c.StartsWith("tap ")).Select(c => c.Substring(4)))
 						player.Tap(path);
 					// The room shows its number.
