@@ -74,7 +74,7 @@ namespace GameServer
             m_routes["/multi-areas/show"] = GetMultiArea;
             m_routes["/multi-plays/bind"] = PrepareMulti;
             m_routes["/user-multi-areas/show"] = MultiLogin;
-            m_routes["/multi-plays/execute"] = ExecuteInRoom;
+            m_routes["/multi-plays/execute"] = r => ExecuteInRoom(r, false);
             m_routes["/multi-areas/city-log"] = MultiLog;
             m_routes["/user-multi-areas/reward"] = MultiFinish;
             AddTeamRoutes();
@@ -154,11 +154,19 @@ namespace GameServer
             var actions = (r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>;
             if (attack != null && actions != null)
                 lock (attack.actions) attack.actions.AddRange(actions);
+            // each attacker put is one of the user's attacker items used up
+            if (r.user != null && actions != null)
+                lock (r.user.actions)
+                    foreach (var put in actions.OfType<Dictionary<string, object>>().Where(a => Users.Str(a, "action", "") == "Attacker_put"))
+                    {
+                        var item = r.user.attackerItems.OfType<Dictionary<string, object>>().FirstOrDefault(i => Users.Int(i, "itemId", 0) == Users.Int(put, "itemId", -1));
+                        if (item != null) item["count"] = Math.Max(0, Users.Int(item, "count", 0) - 1);
+                    }
             return result;
         }
 
         /// <summary>/attack/result: the buildings the attacker reports destroyed, of the attackable ones;
-        /// a star for each third of them.</summary>
+        /// a star for each third of them; the coin its attackers collected (Attacker_collectCoin).</summary>
         ApiResult AttackFinish(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -170,10 +178,13 @@ namespace GameServer
             var max = Math.Max(1, IntParam(r, "maxBuildingNum"));
             var destroyed = Math.Min(max, IntParam(r, "attackBuildingNum"));
             var stars = 3 * destroyed / max;
+            int coin;
+            lock (attack.actions)
+                coin = Enumerable.Sum(attack.actions.OfType<Dictionary<string, object>>().Where(a => Users.Str(a, "action", "") == "Attacker_collectCoin"), a => Users.Int(a, "collectedCoin", 0));
             return new ApiResult
             {
-                response = Map("rank", stars, "buildingsAttackedCount", destroyed, "itemsAcquired", new List<object>(), "star", stars),
-                note = "attack " + attack.id + ": " + destroyed + "/" + max + ", " + stars + " star(s)",
+                response = Map("rank", stars, "buildingsAttackedCount", destroyed, "itemsAcquired", new List<object> { Map("type", "COIN", "value", coin) }, "star", stars),
+                note = "attack " + attack.id + ": " + destroyed + "/" + max + ", " + stars + " star(s), " + coin + " coin",
             };
         }
 
@@ -470,13 +481,29 @@ namespace GameServer
                 u.ratingId--;
         }
 
+        /// <summary>The tournament's rewards for the rank (BattleRewardModels), paid to the user: its battle points
+        /// (POINT) and coin kept.</summary>
+        List<object> PayRewards(User u, Dictionary<string, object> tournament, int rank)
+        {
+            var rewards = ((tournament.GetValueOrDefault("rewards") as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>()
+                .Where(x => Users.Int(x, "rank", 0) == rank).ToList();
+            lock (u.actions)
+                foreach (var reward in rewards.Select(x => x.GetValueOrDefault("reward") as Dictionary<string, object>).Where(x => x != null))
+                    switch (Users.Str(reward, "type", ""))
+                    {
+                        case "POINT": u.point += Users.Int(reward, "value", 0); break;
+                        case "COIN": u.coin += Users.Int(reward, "value", 0); break;
+                    }
+            return rewards.Select(x => (object)Json.Copy(x)).ToList();
+        }
+
         ApiResult MultiLog(ApiRequest r)
         {
             return new ApiResult { response = Map("logs", new List<object>()) };
         }
 
         /// <summary>/user-multi-areas/reward: the players ranked by the people the client reports for
-        /// each one's area (the "result").</summary>
+        /// each one's area (the "result"); the tournament's rewards for the user's rank.</summary>
         ApiResult MultiFinish(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -503,7 +530,7 @@ namespace GameServer
             Rate(r.user, rank == 1);
             return new ApiResult
             {
-                response = Map("ranks", ranks, "rank", rank, "rewards", new List<object>(),
+                response = Map("ranks", ranks, "rank", rank, "rewards", PayRewards(r.user, area.tournament, rank),
                     "beforeRate", beforeRate, "afterRate", Map("id", r.user.ratingId, "point", r.user.ratingPoint)),
                 note = "multiplay area " + area.id + ": rank " + rank + " of " + ranked.Count,
             };
