@@ -29,7 +29,7 @@ namespace GameServer
             m_routes["/users/visitor-set-old"] = VisitorSetOld;
             m_routes["/users/set-comment"] = SetComment;
             m_routes["/social-plays/bind"] = PrepareSocial;
-            m_routes["/social-plays/execute"] = ExecuteInRoom;
+            m_routes["/social-plays/execute"] = r => ExecuteInRoom(r);
             m_routes["/social-plays/request"] = ReloadRoomActions;
 
             m_server.sockets.OnJoin += m =>
@@ -304,10 +304,11 @@ namespace GameServer
         }
 
         /// <summary>/social-plays/execute (and the attack's and the multiplay's): records the actions and
-        /// sends them to everyone in the user's room, the sender too (its executor waits for them).</summary>
-        ApiResult ExecuteInRoom(ApiRequest r)
+        /// sends them to everyone in the user's room, the sender too (its executor waits for them). A match's
+        /// status (its coin and people) stays in the match: keepStatus false.</summary>
+        ApiResult ExecuteInRoom(ApiRequest r, bool keepStatus = true)
         {
-            var result = Execute(r);
+            var result = Execute(r, keepStatus);
             if (r.user == null || result.error != null) return result;
             var room = m_server.sockets.RoomOf(r.user);
             var actions = ((r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>) ?? new List<object>();

@@ -83,7 +83,7 @@ namespace GameServer
                 { "/multi-plays/show", MultiPlayStatus },
                 { "/gold/purchaseitemlist", PurchaseItemList },
                 { "/user-friends/polling", Polling },
-                { "/single-plays/execute", Execute },
+                { "/single-plays/execute", r => Execute(r) },
                 { "/reports/crash", CrashReport },
                 { "/achievement/update", Achievement },
                 { "/user-missions/index", MissionList },
@@ -449,7 +449,7 @@ namespace GameServer
         /// <summary>/single-plays/execute: reads the ActionListModel with the program's own class, records
         /// each action for the user, keeps the buildings it starts and completes, and the coins and people
         /// the client reports.</summary>
-        ApiResult Execute(ApiRequest r)
+        ApiResult Execute(ApiRequest r, bool keepStatus = true)
         {
             if (r.user == null)
                 return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
@@ -488,7 +488,7 @@ namespace GameServer
                 }
             }
             var status = list != null && list.TryGetValue("status", out var s) ? s as Dictionary<string, object> : null;
-            if (status != null)
+            if (status != null && keepStatus)
             {
                 r.user.coin = Users.Int(status, "coin", r.user.coin);
                 r.user.people = Users.Int(status, "people", r.user.people);

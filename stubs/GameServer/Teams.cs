@@ -153,6 +153,7 @@ namespace GameServer
             var result = TeamResult(r, area);
             Rate(r.user, (int)result["overallRank"] == 1);
             result["afterRate"] = Map("id", r.user.ratingId, "point", r.user.ratingPoint);
+            result["rewards"] = PayRewards(r.user, area.tournament, (int)result["overallRank"]);
             lock (m_battleLock) area.finished.Add(r.user.id);
             return new ApiResult { response = result, note = "multiplay area " + area.id + ": team rank " + result["overallRank"] + " of 2" };
         }

@@ -153,13 +153,13 @@ namespace President.Models
             if (canInvokeEventPanelsAutomatically) {
                 if (!SingletonBehaviour<EventPanelEffectController>.Instance.isPlaying) {
                     if (VersionContext.IsCompatibleWith(2)) {
-                        if (m_eventPanels.ChooseByEveryRate() != null) {
+                        if (eventPanels.ChooseByEveryRate() != null) {
                             if (HasValidEventPanel()) {
                                 yield return new EventPanelStart();
                             }
                         }
                     } else {
-                        if (m_eventPanels.ChooseByRates() != null) {
+                        if (eventPanels.ChooseByRates() != null) {
                             if (HasValidEventPanel()) {
                                 yield return new EventPanelStart();
                             }
