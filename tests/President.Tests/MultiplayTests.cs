@@ -8,8 +8,9 @@ namespace President.Tests
 {
 	// The matched multiplay from the HUD: two players (B in a player process, A in-process) each tap the battle
 	// control, play the tournament of the list and take the recommended deck for the empty one; the server matches
-	// them into one multiplay area and both enter its city; at the match's end (the tournament's time cut to 45 s)
-	// A sees the podium, its reward, its rating and the ranking, whose OK goes back to the own city.
+	// them into one multiplay area and both enter its city, where A builds and completes a house (sent once); at the
+	// match's end (the tournament's time cut to 60 s) A sees the podium, its reward, its rating and the ranking, whose
+	// OK goes back to the own city, with its own coin and the rank's battle points.
 	[Collection("Player")]
 	public class MultiplayTests
 	{
@@ -30,7 +31,7 @@ namespace President.Tests
 			using (var other = new SocialTests.PlayerProcess(player.server.port))
 			{
 				var tournaments = Tournaments(player);
-				tournaments[0]["time"] = 45;
+				tournaments[0]["time"] = 60;
 				other.ToTheCity(player);
 				other.Send(("wait 300\n" + Enter).Split('\n'));
 
@@ -43,7 +44,13 @@ namespace President.Tests
 
 				// The start effect shows the head offices and leaves the match's grid open to touches.
 				Assert.True(player.RunUntil(() => !President.Grid.GridInput.Instance.locker.isLocked, 20), "the match's grid stays locked");
+				// A house built and completed in the match: its completion goes out once.
+				player.Tap("GameUI/ShopButton");
+				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+				player.Tap("GameUI/ConstructButtons/Attept");
+				player.Tap("GridFacade/b_Small House_2/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
 				Assert.True(player.RunUntil(() => player.state is ResultState, 120), "state: " + player.state);
+				Assert.Single(player.serverLog, l => l.StartsWith("POST /ajax/multi-plays/execute -> 200 user " + Session.current.user.id + " ") && l.Contains("Building_complete"));
 				player.Tap("PanelManager/PvPResultPodiumPanel/OkButton");
 				// The reward, then the rating: the winner gains 20 points, the other (a new user at 0) keeps 0.
 				var reward = "POST /ajax/user-multi-areas/reward -> 200 user " + Session.current.user.id + " ";
@@ -64,6 +71,9 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is InGameState && !Session.current.isMulti, 120), "state: " + player.state);
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/reward -> 200") && l.Contains("of 2"));
 				Assert.Equal(won ? 20 : 0, Session.current.user.rating.point);
+				// The own city keeps its own coin; the rank's battle points (the tournament's rewards) are the user's.
+				Assert.Equal(5000, Session.current.user.coin);
+				Assert.Equal(won ? 150 : 50, Session.current.user.battlePoint);
 			}
 		}
 
