@@ -146,7 +146,8 @@ namespace GameServer
         }
 
         /// <summary>/attack-plays/execute: recorded for the attack's replay. The attack's room holds the attacker
-        /// alone, who ran them already: none goes back (the client ran its put again).</summary>
+        /// alone, who ran them already: none goes back (the client ran its put again). Each Attacker_put uses up one of
+        /// the user's attacker items.</summary>
         ApiResult ExecuteAttack(ApiRequest r)
         {
             var result = Execute(r);
@@ -154,7 +155,6 @@ namespace GameServer
             var actions = (r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>;
             if (attack != null && actions != null)
                 lock (attack.actions) attack.actions.AddRange(actions);
-            // each attacker put is one of the user's attacker items used up
             if (r.user != null && actions != null)
                 lock (r.user.actions)
                     foreach (var put in actions.OfType<Dictionary<string, object>>().Where(a => Users.Str(a, "action", "") == "Attacker_put"))
