@@ -150,7 +150,8 @@ namespace GameServer
         }
 
         /// <summary>/attack-plays/execute: recorded for the attack's replay. The attack's room holds the attacker
-        /// alone, who ran them already: none goes back (the client ran its put again).</summary>
+        /// alone, who ran them already: none goes back (the client ran its put again). Each Attacker_put uses up one of
+        /// the user's attacker items.</summary>
         ApiResult ExecuteAttack(ApiRequest r)
         {
             var result = Execute(r);
@@ -158,11 +159,18 @@ namespace GameServer
             var actions = (r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>;
             if (attack != null && actions != null)
                 lock (attack.actions) attack.actions.AddRange(actions);
+            if (r.user != null && actions != null)
+                lock (r.user.actions)
+                    foreach (var put in actions.OfType<Dictionary<string, object>>().Where(a => Users.Str(a, "action", "") == "Attacker_put"))
+                    {
+                        var item = r.user.attackerItems.OfType<Dictionary<string, object>>().FirstOrDefault(i => Users.Int(i, "itemId", 0) == Users.Int(put, "itemId", -1));
+                        if (item != null) item["count"] = Math.Max(0, Users.Int(item, "count", 0) - 1);
+                    }
             return result;
         }
 
         /// <summary>/attack/result: the buildings the attacker reports destroyed, of the attackable ones;
-        /// a star for each third of them.</summary>
+        /// a star for each third of them; the coin its attackers collected (Attacker_collectCoin).</summary>
         ApiResult AttackFinish(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -174,10 +182,13 @@ namespace GameServer
             var max = Math.Max(1, IntParam(r, "maxBuildingNum"));
             var destroyed = Math.Min(max, IntParam(r, "attackBuildingNum"));
             var stars = 3 * destroyed / max;
+            int coin;
+            lock (attack.actions)
+                coin = Enumerable.Sum(attack.actions.OfType<Dictionary<string, object>>().Where(a => Users.Str(a, "action", "") == "Attacker_collectCoin"), a => Users.Int(a, "collectedCoin", 0));
             return new ApiResult
             {
-                response = Map("rank", stars, "buildingsAttackedCount", destroyed, "itemsAcquired", new List<object>(), "star", stars),
-                note = "attack " + attack.id + ": " + destroyed + "/" + max + ", " + stars + " star(s)",
+                response = Map("rank", stars, "buildingsAttackedCount", destroyed, "itemsAcquired", new List<object> { Map("type", "COIN", "value", coin) }, "star", stars),
+                note = "attack " + attack.id + ": " + destroyed + "/" + max + ", " + stars + " star(s), " + coin + " coin",
             };
         }
 
@@ -486,9 +497,9 @@ namespace GameServer
                                 "time", action.GetValueOrDefault("time"), "status", 1, "message", "the buyout was completed already"));
                         }
                     }
-            if (repeated.Count == 0) return ExecuteInRoom(r);
+            if (repeated.Count == 0) return ExecuteInRoom(r, false);
             m_server.sockets.SendTo(r.user, MultiRoom(area), Sockets.Msg(Sockets.ACTION, "am", repeated));
-            var result = actions.Count > 0 ? ExecuteInRoom(r) : new ApiResult { note = "0 action(s)" };
+            var result = actions.Count > 0 ? ExecuteInRoom(r, false) : new ApiResult { note = "0 action(s)" };
             result.note += ", " + repeated.Count + " buyout(s) completed already: an ErrorAction back";
             return result;
         }
@@ -506,13 +517,29 @@ namespace GameServer
                 u.ratingId--;
         }
 
+        /// <summary>The tournament's rewards for the rank (BattleRewardModels), paid to the user: its battle points
+        /// (POINT) and coin kept.</summary>
+        List<object> PayRewards(User u, Dictionary<string, object> tournament, int rank)
+        {
+            var rewards = ((tournament.GetValueOrDefault("rewards") as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>()
+                .Where(x => Users.Int(x, "rank", 0) == rank).ToList();
+            lock (u.actions)
+                foreach (var reward in rewards.Select(x => x.GetValueOrDefault("reward") as Dictionary<string, object>).Where(x => x != null))
+                    switch (Users.Str(reward, "type", ""))
+                    {
+                        case "POINT": u.point += Users.Int(reward, "value", 0); break;
+                        case "COIN": u.coin += Users.Int(reward, "value", 0); break;
+                    }
+            return rewards.Select(x => (object)Json.Copy(x)).ToList();
+        }
+
         ApiResult MultiLog(ApiRequest r)
         {
             return new ApiResult { response = Map("logs", new List<object>()) };
         }
 
         /// <summary>/user-multi-areas/reward: the players ranked by the people the client reports for
-        /// each one's area (the "result").</summary>
+        /// each one's area (the "result"); the tournament's rewards for the user's rank.</summary>
         ApiResult MultiFinish(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -539,7 +566,7 @@ namespace GameServer
             Rate(r.user, rank == 1);
             return new ApiResult
             {
-                response = Map("ranks", ranks, "rank", rank, "rewards", new List<object>(),
+                response = Map("ranks", ranks, "rank", rank, "rewards", PayRewards(r.user, area.tournament, rank),
                     "beforeRate", beforeRate, "afterRate", Map("id", r.user.ratingId, "point", r.user.ratingPoint)),
                 note = "multiplay area " + area.id + ": rank " + rank + " of " + ranked.Count,
             };

@@ -162,6 +162,7 @@ namespace GameServer
             var points = ((List<object>)result["teams"]).Cast<Dictionary<string, object>>().Select(t => (int)t["populationPoint"] + (int)t["buyUpHeadOfficePoint"]).ToList();
             Rate(r.user, points[0] > points[1]);
             result["afterRate"] = Map("id", r.user.ratingId, "point", r.user.ratingPoint);
+            result["rewards"] = PayRewards(r.user, area.tournament, points[0] > points[1] ? 1 : 2);
             lock (m_battleLock) area.finished.Add(r.user.id);
             return new ApiResult { response = result, note = "multiplay area " + area.id + ": "
                 + (area.buyoutTeamId != 0 ? "every head office bought by team " + area.buyoutTeamId + ", " : "")
