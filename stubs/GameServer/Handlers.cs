@@ -202,7 +202,7 @@ namespace GameServer
 
         /// <summary>The LoginModel part of a stored user's city: its one area and the buildings kept (the
         /// client computes the city; the stand-in keeps the actions and the buildings they start and complete).</summary>
-        static Dictionary<string, object> City(User u)
+        Dictionary<string, object> City(User u)
         {
             List<object> buildings, reserved;
             lock (u.actions)
@@ -221,14 +221,16 @@ namespace GameServer
                 "finishedCaptures", new List<object>());
         }
 
-        /// <summary>The happenings reserved for the user: while none is reserved or burning, a fire (the
-        /// first happening parameter) is reserved to start a while after this login, with its reward.</summary>
-        static List<Dictionary<string, object>> Reserve(User u)
+        /// <summary>The happenings reserved for the user: while none is reserved or under way, the next of the
+        /// master data's happening parameters in turn (a fire, a crime, a monster) is reserved to start a while
+        /// after this login, with its reward.</summary>
+        List<Dictionary<string, object>> Reserve(User u)
         {
-            if (u.reservedHappenings.Count == 0 && u.startedHappenings.Count == 0)
+            var parameters = m_server.master.Records("happening-params");
+            if (u.reservedHappenings.Count == 0 && u.startedHappenings.Count == 0 && parameters.Count > 0)
                 u.reservedHappenings.Add(Map(
                     "userHappeningId", ++u.lastHappeningId,
-                    "happeningParamId", 1,
+                    "happeningParamId", Users.Int((Dictionary<string, object>)parameters[(u.lastHappeningId - 1) % parameters.Count], "id", 1),
                     "startedAt", Wire.UnixTime(DateTime.UtcNow.AddSeconds(HappeningDelaySeconds)),
                     "randSeed", u.lastHappeningId,
                     "rewards", new List<object> { Map("type", "COIN", "value", 100) }));
@@ -609,6 +611,7 @@ namespace GameServer
                     if (items.Count == 0) building.Remove("productItem");
                     break;
                 case "Happening_create":
+                case "Happening_movableCreate":
                 case "Happening_cancel":
                 case "Happening_prevention":
                     var id = Users.Int(action, "userHappeningId", 0);
@@ -616,17 +619,41 @@ namespace GameServer
                     if (reserved == null) return;
                     user.reservedHappenings.Remove(reserved);
                     if (Users.Str(action, "action", null) == "Happening_create")
-                    {
                         reserved["buildingHash"] = hash;
-                        user.startedHappenings[id] = reserved;
-                    }
+                    else if (Users.Str(action, "action", null) == "Happening_movableCreate")
+                        foreach (var key in new[] { "x", "y", "targetX", "targetY" }) reserved[key] = Users.Int(action, key, 0);
+                    else break;
+                    user.startedHappenings[id] = reserved;
+                    break;
+                case "Happening_movableMoved":
+                    // the monster's cell; once it has walked to the target its creation named, it has left the city
+                    // unbeaten: kept as failed
+                    if (!user.startedHappenings.TryGetValue(Users.Int(action, "userHappeningId", 0), out var moving)) return;
+                    moving["x"] = Users.Int(action, "x", 0);
+                    moving["y"] = Users.Int(action, "y", 0);
+                    if (Users.Int(moving, "x", 0) > Users.Int(moving, "targetX", 0)) return;
+                    user.startedHappenings.Remove(Users.Int(moving, "userHappeningId", 0));
+                    moving["failedAt"] = time;
+                    user.finishedHappenings.Add(moving);
+                    break;
+                case "Happening_movableDestroyStart":
+                case "Happening_movableDestroyEnd":
+                case "Happening_movableMoveDestroyed":
+                    // the buildings the monster broke or passed through, by their hashes
+                    if (!user.startedHappenings.TryGetValue(Users.Int(action, "userHappeningId", 0), out var monster)) return;
+                    if (!(monster.TryGetValue("buildingHashes", out var hit) && hit is List<object> hits)) monster["buildingHashes"] = hits = new List<object>();
+                    if (hash != null && !hits.Contains(hash)) hits.Add(hash);
                     break;
                 case "Happening_complete":
                 case "Happening_failed":
-                    var started = user.startedHappenings.Values.FirstOrDefault(x => Users.Str(x, "buildingHash", null) == hash);
+                case "Happening_movableComplete":
+                case "Happening_movableFailed":
+                    var started = Users.Str(action, "action", "").StartsWith("Happening_movable")
+                        ? user.startedHappenings.GetValueOrDefault(Users.Int(action, "userHappeningId", 0))
+                        : user.startedHappenings.Values.FirstOrDefault(x => Users.Str(x, "buildingHash", null) == hash);
                     if (started == null) return;
                     user.startedHappenings.Remove(Users.Int(started, "userHappeningId", 0));
-                    started[Users.Str(action, "action", null) == "Happening_complete" ? "completedAt" : "failedAt"] = time;
+                    started[Users.Str(action, "action", "").EndsWith("omplete") ? "completedAt" : "failedAt"] = time;
                     user.finishedHappenings.Add(started);
                     break;
                 case "User_sellItem":

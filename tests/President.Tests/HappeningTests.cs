@@ -129,6 +129,57 @@ namespace President.Tests
 			}
 		}
 
+		// Each login reserves the next kind of the master data's happenings: a fire, a crime, then a monster. The monster
+		// comes in from the city's right, walks its row to the left and leaves: the server keeps it as failed once it
+		// has walked to the target its creation named, and the next login reserves a fire again.
+		[Fact]
+		public void EachLoginReservesTheNextKindAndTheMonsterWalksThroughTheCityToItsEnd()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				var kinds = new[] { HappeningType.FIRE, HappeningType.CRIME };
+				for (int i = 0; i < kinds.Length; i++)
+				{
+					Assert.Equal(kinds[i], Session.current.reservedHappenings.Single().happening.happeningDef.type);
+					// nothing in the city for it to strike: the client cancels it
+					Later(31);
+					Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Happening_cancel")) == i + 1, 30));
+					player.Restart();
+					Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				}
+				var reserved = Session.current.reservedHappenings.Single();
+				Assert.Equal(HappeningType.MONSTER, reserved.happening.happeningDef.type);
+
+				Later(31);
+				Assert.True(player.RunUntil(() => GameObject.Find("GridFacade/m_3_MONSTER") != null, 30));
+				var monster = Session.current.happenings.moveHappenings[reserved.userHappeningId];
+				var animator = GameObject.Find("GridFacade/m_3_MONSTER").GetComponent<Animator>();
+				var area = Session.current.user.area.GenerateBuildableArea();
+				Assert.Equal(area.maxX + 20, (int)monster.pos.x);
+
+				// it walks a cell at a time, to the left
+				Assert.True(player.RunUntil(() => (int)monster.pos.x < area.maxX + 18, 10));
+				Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("walk_slow"));
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_movableMoved")), 30));
+
+				// past the city to the target on its left: the server keeps it as failed, and the next login brings a fire
+				Later((area.maxX + 20 - (area.x - 10)) * monster.param.moveCost.TotalSeconds);
+				Assert.True(player.RunUntil(() => monster.pos.x <= area.x - 10, 30), "at " + monster.pos.x + " area " + area.x + " " + area.maxX + " t " + (TimeProvider.time - monster.startedAt));
+				var user = player.server.users.All().Single();
+				Assert.True(player.RunUntil(() => { lock (user.actions) return user.finishedHappenings.Any(h => h.ContainsKey("failedAt") && (int)h["happeningParamId"] == 3); }, 30));
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				Assert.Equal(HappeningType.FIRE, Session.current.reservedHappenings.Single().happening.happeningDef.type);
+			}
+		}
+
+		// The device's clock moves on (each start of the app has its own time provider).
+		static void Later(double seconds)
+		{
+			((TimeProvider)TimeProvider.defaultProvider).timeAdd += seconds;
+		}
+
 		static BuildingModel Build(UserModel user, int store, int x, int y)
 		{
 			var def = Def<StoreBuildingDef>.Get(store);
