@@ -178,7 +178,9 @@ namespace GameServer
                 return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
             user.loginCount++;
             TellOwnerLogin(user);
-            return new ApiResult { response = LoginModel(user), note = "login " + user.loginCount };
+            var login = LoginModel(user);
+            lock (user.actions)
+                return new ApiResult { response = login, note = "login " + user.loginCount + string.Concat(user.reservedHappenings.Select(h => ", reserved happening parameter " + Users.Int(h, "happeningParamId", 0))) };
         }
 
         /// <summary>The SingleLoginModel of a stored user: the user, the one area, and the buildings kept.</summary>
