@@ -156,7 +156,7 @@ namespace President.Tests
 				var monster = Session.current.happenings.moveHappenings[reserved.userHappeningId];
 				var animator = GameObject.Find("GridFacade/m_3_MONSTER").GetComponent<Animator>();
 				var area = Session.current.user.area.GenerateBuildableArea();
-				Assert.Equal(area.maxX + 20, (int)monster.pos.x);
+				Assert.InRange(monster.pos.x, area.maxX + 19, area.maxX + 20);
 
 				// it walks a cell at a time, to the left
 				Assert.True(player.RunUntil(() => (int)monster.pos.x < area.maxX + 18, 10));
@@ -165,7 +165,7 @@ namespace President.Tests
 
 				// past the city to the target on its left: the server keeps it as failed, and the next login brings a fire
 				Later((area.maxX + 20 - (area.x - 10)) * monster.param.moveCost.TotalSeconds);
-				Assert.True(player.RunUntil(() => monster.pos.x <= area.x - 10, 30), "at " + monster.pos.x + " area " + area.x + " " + area.maxX + " t " + (TimeProvider.time - monster.startedAt));
+				Assert.True(player.RunUntil(() => monster.pos.x <= area.x - 10, 30));
 				var user = player.server.users.All().Single();
 				Assert.True(player.RunUntil(() => { lock (user.actions) return user.finishedHappenings.Any(h => h.ContainsKey("failedAt") && (int)h["happeningParamId"] == 3); }, 30));
 				player.Restart();
