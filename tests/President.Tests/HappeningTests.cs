@@ -138,6 +138,12 @@ namespace President.Tests
 			using (var player = new InProcessPlayer())
 			{
 				player.ToTheCity();
+				// a house at the area's edge, cell 20,22, in the row the monster will walk
+				player.Tap("GameUI/ShopButton");
+				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+				player.Tap("GridFacade/root/LINE_EFFECT(Clone)#3");
+				player.Tap("GameUI/ConstructButtons/Attept");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_create")), 10));
 				var kinds = new[] { HappeningType.FIRE, HappeningType.CRIME };
 				for (int i = 0; i < kinds.Length; i++)
 				{
@@ -163,10 +169,14 @@ namespace President.Tests
 				Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("walk_slow"));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_movableMoved")), 30));
 
-				// past the city to the target on its left: the server keeps it as failed, and the next login brings a fire
+				// through the city, where it breaks the house it passes, to the target on its left: the server keeps it as
+				// failed, and the next login brings a fire
+				var house = Session.current.buildings.Single();
+				Assert.Equal((20, 22, 22), ((int)house.x, (int)house.y, (int)monster.pos.y));
 				Later((area.maxX + 20 - (area.x - 10)) * monster.param.moveCost.TotalSeconds);
-				Assert.True(player.RunUntil(() => monster.pos.x <= area.x - 10, 30));
+				Assert.True(player.RunUntil(() => monster.pos.x <= area.x - 10 && house.IsBrokenRestore(), 30));
 				var user = player.server.users.All().Single();
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_movableMoveDestroyed")), 30));
 				Assert.True(player.RunUntil(() => { lock (user.actions) return user.finishedHappenings.Any(h => h.ContainsKey("failedAt") && (int)h["happeningParamId"] == 3); }, 30));
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
