@@ -129,6 +129,67 @@ namespace President.Tests
 			}
 		}
 
+		// Each login reserves the next kind of the master data's happenings: a fire, a crime, then a monster. The monster
+		// comes in from the city's right, walks its row to the left and leaves: the server keeps it as failed once it
+		// has walked to the target its creation named, and the next login reserves a fire again.
+		[Fact]
+		public void EachLoginReservesTheNextKindAndTheMonsterWalksThroughTheCityToItsEnd()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				// a house at the area's edge, cell 20,22, in the row the monster will walk
+				player.Tap("GameUI/ShopButton");
+				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+				player.Tap("GridFacade/root/LINE_EFFECT(Clone)#3");
+				player.Tap("GameUI/ConstructButtons/Attept");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_create")), 10));
+				var kinds = new[] { HappeningType.FIRE, HappeningType.CRIME };
+				for (int i = 0; i < kinds.Length; i++)
+				{
+					Assert.Equal(kinds[i], Session.current.reservedHappenings.Single().happening.happeningDef.type);
+					// nothing in the city for it to strike: the client cancels it
+					Later(31);
+					Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Happening_cancel")) == i + 1, 30));
+					player.Restart();
+					Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				}
+				var reserved = Session.current.reservedHappenings.Single();
+				Assert.Equal(HappeningType.MONSTER, reserved.happening.happeningDef.type);
+
+				Later(31);
+				Assert.True(player.RunUntil(() => GameObject.Find("GridFacade/m_3_MONSTER") != null, 30));
+				var monster = Session.current.happenings.moveHappenings[reserved.userHappeningId];
+				var animator = GameObject.Find("GridFacade/m_3_MONSTER").GetComponent<Animator>();
+				var area = Session.current.user.area.GenerateBuildableArea();
+				Assert.InRange(monster.pos.x, area.maxX + 19, area.maxX + 20);
+
+				// it walks a cell at a time, to the left
+				Assert.True(player.RunUntil(() => (int)monster.pos.x < area.maxX + 18, 10));
+				Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("walk_slow"));
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_movableMoved")), 30));
+
+				// through the city, where it breaks the house it passes, to the target on its left: the server keeps it as
+				// failed, and the next login brings a fire
+				var house = Session.current.buildings.Single();
+				Assert.Equal((20, 22, 22), ((int)house.x, (int)house.y, (int)monster.pos.y));
+				Later((area.maxX + 20 - (area.x - 10)) * monster.param.moveCost.TotalSeconds);
+				Assert.True(player.RunUntil(() => monster.pos.x <= area.x - 10 && house.IsBrokenRestore(), 30));
+				var user = player.server.users.All().Single();
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_movableMoveDestroyed")), 30));
+				Assert.True(player.RunUntil(() => { lock (user.actions) return user.finishedHappenings.Any(h => h.ContainsKey("failedAt") && (int)h["happeningParamId"] == 3); }, 30));
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				Assert.Equal(HappeningType.FIRE, Session.current.reservedHappenings.Single().happening.happeningDef.type);
+			}
+		}
+
+		// The device's clock moves on (each start of the app has its own time provider).
+		static void Later(double seconds)
+		{
+			((TimeProvider)TimeProvider.defaultProvider).timeAdd += seconds;
+		}
+
 		static BuildingModel Build(UserModel user, int store, int x, int y)
 		{
 			var def = Def<StoreBuildingDef>.Get(store);
