@@ -168,7 +168,8 @@ namespace GameServer
 
         // ------------------------------------------------------------ presents
 
-        /// <summary>/user-friends/send-item: the item, taken from the user's items, becomes a present for the friend.</summary>
+        /// <summary>/user-friends/send-item: the item, taken from the user's items (an attacker from its attackerItems),
+        /// becomes a present for the friend.</summary>
         ApiResult PresentItem(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -179,7 +180,7 @@ namespace GameServer
             if (m_server.master.Record("item", itemId) == null)
                 return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown item " + itemId) };
             lock (r.user.actions)
-                if (!AddItem(r.user, itemId, -1))
+                if (!AddItem(r.user, itemId, -1) && !AddItem(r.user.attackerItems, itemId, -1))
                     return new ApiResult { response = null, error = Error("NON_CRITICAL", "no item " + itemId + " to send") };
             lock (target.presents)
             {

@@ -404,12 +404,19 @@ namespace GameServer
         /// user holds too few to take.</summary>
         static bool AddItem(User user, int itemId, int count)
         {
-            var held = user.items.OfType<Dictionary<string, object>>().FirstOrDefault(x => Users.Int(x, "itemId", 0) == itemId);
+            return AddItem(user.items, itemId, count);
+        }
+
+        /// <summary>The count of the item in that list (the user's items or its attackerItems) moved by count;
+        /// false when it would fall below 0.</summary>
+        static bool AddItem(List<object> items, int itemId, int count)
+        {
+            var held = items.OfType<Dictionary<string, object>>().FirstOrDefault(x => Users.Int(x, "itemId", 0) == itemId);
             var now = (held == null ? 0 : Users.Int(held, "count", 0)) + count;
             if (now < 0) return false;
-            if (held == null) user.items.Add(held = Map("itemId", itemId));
+            if (held == null) items.Add(held = Map("itemId", itemId));
             held["count"] = now;
-            if (now == 0) user.items.Remove(held);
+            if (now == 0) items.Remove(held);
             return true;
         }
 

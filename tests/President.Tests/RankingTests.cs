@@ -171,7 +171,7 @@ namespace President.Tests
 		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
 
 		// The texts of one field of a panel's list rows.
-		static string[] Rows(string panel, string field, string list = "List")
+		internal static string[] Rows(string panel, string field, string list = "List")
 		{
 			var target = GameObject.Find("PanelManager/" + panel + "/" + list + "/Target");
 			if (target == null) return new string[0];

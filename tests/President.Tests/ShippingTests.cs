@@ -28,6 +28,7 @@ namespace President.Tests
 				var server = player.server.users.All().Single();
 				int coin;
 				lock (server.actions) coin = server.coin;
+				var hud = Session.current.self.coin;
 
 				Touch(player, depot, "GridFacade/b_Depot_7");
 				Assert.True(player.RunUntil(() => player.state is ShippingState, 10), "state: " + player.state);
@@ -41,8 +42,35 @@ namespace President.Tests
 					Assert.Equal(coin + 100, server.coin);
 					Assert.Equal(2, Flowers(server));
 				}
+				// the client as well: the flower taken, the coins on the HUD
+				Assert.True(player.RunUntil(() => InProcessPlayer.Text("GameUI/Status/Coin") == (hud + 100).ToString(), 10), InProcessPlayer.Text("GameUI/Status/Coin"));
+				Assert.Equal(2, Session.current.self.items.GetCount(Def<ItemDef>.Get(1)));
 				// the next order waits
 				Assert.True(player.RunUntil(() => depot.shippings.Any() && depot.shippings.All(s => s.startedAt > TimeProvider.time), 10));
+			}
+		}
+
+		// An order whose flower the user lacks offers it for gold (ConfirmUsedGoldForItemPanel); without gold its OK
+		// shows the insufficient panel and nothing is shipped.
+		[Fact]
+		public void DepotOffersTheMissingFlowerForGoldAndRefusesWithoutGold()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var depot = InTheCityWith(player, 7);
+				var server = player.server.users.All().Single();
+				lock (server.actions) server.items.RemoveAll(x => GameServer.Users.Int((Dictionary<string, object>)x, "itemId", 0) == 1);
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				depot = Session.current.self.buildings.First(b => b.def.id == 7);
+
+				Touch(player, depot, "GridFacade/b_Depot_7");
+				player.Tap("PanelManager/ShippingPanel/List/Target/Shipping(Clone)/ShipButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/ConfirmUsedGoldForItemPanel/Window/OkButton") != null, 10));
+				Assert.Equal("Flower", InProcessPlayer.Text("PanelManager/ConfirmUsedGoldForItemPanel/Window/Items/Target/Item(Clone)/Name"));
+				player.Tap("PanelManager/ConfirmUsedGoldForItemPanel/Window/OkButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/InsufficientPanel") != null, 10));
+				Assert.DoesNotContain(player.serverLog, l => l.Contains("/user-building-shipping-containers/complete"));
 			}
 		}
 

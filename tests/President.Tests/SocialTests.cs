@@ -67,6 +67,9 @@ namespace President.Tests
 				player.Tap("PanelManager/ProductSelectPanel/Items/Target/Item(Clone)");
 				Assert.True(player.RunUntil(() => friend.presents.Any(p => GameServer.Users.Str((Dictionary<string, object>)p["item"], "value", "") == "1,1")));
 				Assert.True(player.RunUntil(() => Session.current.user.items.GetCount(Def<President.Models.Defs.ItemDef>.Get(1)) == 2));
+				// and one of the user's attackers, which the server takes from its attackerItems
+				player.Tap("PanelManager/ProductSelectPanel/Items/Target/Item(Clone)#" + (Array.IndexOf(RankingTests.Rows("ProductSelectPanel", "Name", "Items"), "Agent") + 1));
+				Assert.True(player.RunUntil(() => friend.presents.Any(p => GameServer.Users.Str((Dictionary<string, object>)p["item"], "value", "") == "1001,1")), string.Join("\n", player.serverLog.Where(l => l.Contains("send-item"))));
 				player.Tap("PanelManager/ProductSelectPanel/CloseButton");
 				player.Tap("PanelManager/InputInviteCodePanel/CloseButton");
 

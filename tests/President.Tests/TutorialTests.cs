@@ -92,7 +92,7 @@ namespace President.Tests
 		}
 
 		// Until the attack-unlock scene is done, the rival city's button runs the attack tutorial instead of an attack:
-		// its talk waits for a touch, and no attack is asked for.
+		// its talk waits for a touch, no attack is asked for, and its end goes back to the city.
 		[Fact]
 		public void RivalCityButtonRunsTheAttackTutorialUntilItsSceneIsDone()
 		{
@@ -106,9 +106,14 @@ namespace President.Tests
 				player.Tap("GameUI/FriendButton");
 				player.Tap("PanelManager/SelectDestinationPanel/EnemyCompanyButton");
 				Assert.True(player.RunUntil(() => Text(Talk) == "Attacks on rival cities open later, Mayor. Tap to go on.", 10), "state: " + player.state);
+				var logins = player.serverLog.Count(l => l.StartsWith("POST /ajax/users/login "));
 				UnityPlayer.Program.Press();
 				Assert.True(player.RunUntil(() => GameObject.Find(Talk) == null, 10));
 				Assert.DoesNotContain(player.serverLog, l => l.Contains("/attack/entry"));
+				// its last step logs back in to the own city, whose HUD answers again
+				Assert.True(player.RunUntil(() => player.state is InGameState && player.serverLog.Count(l => l.StartsWith("POST /ajax/users/login ")) == logins + 1, 60), "state: " + player.state);
+				player.Tap("GameUI/ShopButton");
+				Assert.True(player.RunUntil(() => player.state is ShopState, 10), "state: " + player.state);
 			}
 		}
 

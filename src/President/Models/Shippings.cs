@@ -41,12 +41,12 @@ namespace President.Models
 
         public void Ship(UserModel user, ShippingModel ship, Action callback)
         {
-            Send(new Ship(m_building, ship), ship, callback);
+            Send(new Ship(m_building, ship), ship, callback, user, ship.price);
         }
 
         public void ShipWithGold(UserModel user, ShippingModel ship, PriceModel price, Action callback)
         {
-            Send(new ShipWithGold(m_building, ship, price.gold), ship, callback);
+            Send(new ShipWithGold(m_building, ship, price.gold), ship, callback, user, price);
         }
 
         public void Cancel(ShippingModel ship, Action callback)
@@ -64,11 +64,18 @@ namespace President.Models
             Send(new BoostWaitTimeWithTickets(m_building, ship, price.items), ship, callback);
         }
 
-        private void Send(Api<ShippingModel> api, ShippingModel ship, Action callback)
+        // A shipped order (user given) costs the user its price (gold comes back as the answer's currentGold)
+        // and pays its rewards.
+        private void Send(Api<ShippingModel> api, ShippingModel ship, Action callback, UserModel user = null, PriceModel price = null)
         {
             api.Request((Error e, ShippingModel result) =>
             {
                 if (e != null && e.hasError) return;
+                if (user != null)
+                {
+                    user.Pay(price);
+                    foreach (var reward in ship.rewards) reward.Apply(user);
+                }
                 Remove(ship);
                 if (result != null) Add(result);
                 Updated(callback);

@@ -46,6 +46,9 @@ namespace UnityEngine
 		{
 			s_mainThreadId = Environment.CurrentManagedThreadId;
 			while (s_posted.TryDequeue(out var action)) Guard(action);
+			// What a typed tap or a reply destroyed between frames goes now, as at the end of the frame that took it
+			// in Unity (it hears no Update after).
+			DestroyDue();
 
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -72,16 +75,21 @@ namespace UnityEngine
 			Resume(Phase.EndOfFrame);
 			s_phase = Phase.None;
 
+			DestroyDue();
+			SceneManager.RunPending();
+
+			s_behaviours.RemoveAll(b => b.m_destroyed);
+			s_coroutines.RemoveAll(c => c.m_done);
+		}
+
+		static void DestroyDue()
+		{
 			foreach (var d in s_destroys.ToArray())
 				if (d.due <= Time.time)
 				{
 					s_destroys.Remove(d);
 					if (!d.obj.m_destroyed) d.obj.DestroyNow();
 				}
-			SceneManager.RunPending();
-
-			s_behaviours.RemoveAll(b => b.m_destroyed);
-			s_coroutines.RemoveAll(c => c.m_done);
 		}
 
 		// Sends the application's pause (true when it goes to the background) to every active script.
