@@ -49,22 +49,6 @@ namespace President.Tests
 				Assert.Null(GameObject.Find(House + "/balloonRoot/Fire(Clone)"));
 				Assert.Equal(coin + 100, user.coin);
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_complete")), 30));
-
-				// a citizen walks the road with a message; a touch on him opens it, and the server gives its reward
-				Mob walker = null;
-				Assert.True(player.RunUntil(() => (walker = MobController.Instance.mobs.FirstOrDefault(m => m.mobMessage != null
-					&& (m.mobMessage.GetComponent<President.Binders.BindingContext>().viewModel as President.ViewModels.MobMessageViewModel)?.isPresent == true)) != null, 60));
-				// where no other mob stands in the way
-				var camera = GridCamera.Instance.camera;
-				Assert.True(player.RunUntil(() => Physics.RaycastAll(camera.ScreenPointToRay(camera.WorldToScreenPoint(walker.GetComponent<Collider>().bounds.center)), float.MaxValue, -1)
-					.Count(h => h.collider.GetComponent<Mob>() != null) == 1, 30));
-				var same = MobController.Instance.transform.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy && t.name == walker.name).ToList();
-				var before = user.coin;
-				UnityPlayer.Program.Tap("MobController/" + walker.name + "#" + (same.IndexOf(walker.transform) + 1));
-				var message = (President.ViewModels.MobMessageViewModel)walker.mobMessage.GetComponent<President.Binders.BindingContext>().viewModel;
-				Assert.True(player.RunUntil(() => message.showDetail, 10));
-				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("/mob/message-reward -> 200 user 1 mob message 1: 1 reward(s)")), 30));
-				Assert.True(player.RunUntil(() => user.coin == before + 10, 10), "coin " + user.coin + " was " + before);
 			}
 		}
 

@@ -84,19 +84,35 @@ namespace President.Tests
 			}
 		}
 
-		// A mob reward the client reports counts as a capture; the book shows the captured target, its item window
-		// takes the reward the first goal released (to the present box), and the pages turn.
+		// A house and a road beside it from the shop: citizens walk the road; a tap on one with a message pays its coin
+		// (/mob/message-reward) and counts as a capture; the book shows the captured target, its item window takes the
+		// reward the first goal released (to the present box), and the pages turn.
 		[Fact]
 		public void PictureBookTakesACapturedTargetsRewardAndPages()
 		{
 			using (var player = new InProcessPlayer())
 			{
 				player.ToTheCity();
-				Session.current.user.SocialMobTapNotify(Def<MobDef>.Get(22), new List<Reward>());
+				Place(player, 1, "GridFacade/root/LINE_EFFECT(Clone)#16");
+				Place(player, 2, "GridFacade/root/LINE_EFFECT(Clone)#14");
+				player.Tap("GameUI/ConstructButtons/Cancel");
+				player.Tap("GridFacade/b_Small House_2/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+
+				President.Grid.Mob citizen = null;
+				Assert.True(player.RunUntil(() => (citizen = MobController.Instance.mobs.FirstOrDefault(m => m.mobMessage != null
+					&& (m.mobMessage.GetComponent<President.Binders.BindingContext>().viewModel as President.ViewModels.MobMessageViewModel)?.isPresent == true)) != null, 60));
+				// where no other mob stands in the way
+				var camera = President.Grid.GridCamera.Instance.camera;
+				Assert.True(player.RunUntil(() => Physics.RaycastAll(camera.ScreenPointToRay(camera.WorldToScreenPoint(citizen.GetComponent<Collider>().bounds.center)), float.MaxValue, -1)
+					.Count(h => h.collider.GetComponent<President.Grid.Mob>() != null) == 1, 30));
+				var same = MobController.Instance.transform.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy && t.name == citizen.name).ToList();
+				var coin = Session.current.user.coin;
+				player.Tap("MobController/" + citizen.name + "#" + (same.IndexOf(citizen.transform) + 1));
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("/mob/message-reward -> 200")) && Session.current.user.coin == coin + 10, 30));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/single-plays/execute ") && l.Contains("Social_mobRewardNotify"))));
 
 				player.Tap("GameUI/PictureButton");
-				Assert.True(player.RunUntil(() => player.state is PictureBookState && Rows("PictureBookPanel", "Name").SequenceEqual(new[] { "Penny" })));
+				Assert.True(player.RunUntil(() => player.state is PictureBookState && Rows("PictureBookPanel", "Name").SequenceEqual(new[] { "Citizen" })));
 				Assert.Equal("1", Text("PanelManager/PictureBookPanel/Captured"));
 				Assert.Equal("0", Text("PanelManager/PictureBookPanel/Received"));
 
@@ -105,13 +121,13 @@ namespace President.Tests
 				player.Tap("PanelManager/PictureBookItemWindowPanel/AcceptButton");
 				Assert.True(player.RunUntil(() => Text("PanelManager/PictureBookItemWindowPanel/Progress") == "1/5"));
 				Assert.Equal("1", Text("PanelManager/PictureBookPanel/Received"));
-				Assert.Contains(player.server.users.All().Single().presents, p => (string)p["description"] == "Picture book: Penny");
+				Assert.Contains(player.server.users.All().Single().presents, p => (string)p["description"] == "Picture book: Citizen");
 				player.Tap("PanelManager/PictureBookItemWindowPanel/CloseButton");
 
 				player.Tap("PanelManager/PictureBookPanel/NextButton");
-				Assert.True(player.RunUntil(() => Rows("PictureBookPanel", "Name").SequenceEqual(new[] { "Penny on holiday" })));
+				Assert.True(player.RunUntil(() => Rows("PictureBookPanel", "Name").SequenceEqual(new[] { "Citizen on holiday" })));
 				player.Tap("PanelManager/PictureBookPanel/PreviousButton");
-				Assert.True(player.RunUntil(() => Rows("PictureBookPanel", "Name").SequenceEqual(new[] { "Penny" })));
+				Assert.True(player.RunUntil(() => Rows("PictureBookPanel", "Name").SequenceEqual(new[] { "Citizen" })));
 				player.Tap("PanelManager/PictureBookPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState));
 			}
@@ -169,6 +185,20 @@ namespace President.Tests
 		}
 
 		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
+
+		// The first building of the shop's menu item (a house, a road) placed by a touch on the field there and built.
+		static void Place(InProcessPlayer player, int menu, string field)
+		{
+			player.Tap("GameUI/ShopButton");
+			player.Tap("PanelManager/BuildPanel/Menu/m_content/StoreMenuItem(Clone)#" + menu);
+			player.RunUntil(() => false, 1);
+			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab#1/animation/BuildingTab(Clone)/SelectButton");
+			player.RunUntil(() => false, 1);
+			player.Tap(field);
+			player.RunUntil(() => false, 1);
+			player.Tap("GameUI/ConstructButtons/Attept");
+			Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Building_create")) == menu));
+		}
 
 		// The texts of one field of a panel's list rows.
 		internal static string[] Rows(string panel, string field, string list = "List")
