@@ -20,7 +20,7 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				InTheCityWith(player, 7);
+				InTheCityWith(player, 4, "GridFacade/b_Depot_7");
 				// the depot's truck and its orders come with the next start
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
@@ -57,7 +57,7 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				var depot = InTheCityWith(player, 7);
+				var depot = InTheCityWith(player, 4, "GridFacade/b_Depot_7");
 				var server = player.server.users.All().Single();
 				lock (server.actions) server.items.RemoveAll(x => GameServer.Users.Int((Dictionary<string, object>)x, "itemId", 0) == 1);
 				player.Restart();
@@ -79,7 +79,7 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				var market = InTheCityWith(player, 8);
+				var market = InTheCityWith(player, 5, "GridFacade/b_Market_8");
 				var user = Session.current.self;
 				var coin = user.coin;
 				var flowers = user.items.Get(Def<ItemDef>.Get(1)).count;
@@ -100,18 +100,23 @@ namespace President.Tests
 			}
 		}
 
-		// The city with the store's building, built through the model (a new user holds three flowers).
-		static BuildingModel InTheCityWith(InProcessPlayer player, int store)
+		// The city with the building of the shop's second menu item (its tab N: the Depot 4, the Market 5) bought, placed
+		// by a touch on the field (cell 23,20) and completed once its time is up (a new user holds three flowers).
+		static BuildingModel InTheCityWith(InProcessPlayer player, int tab, string path)
 		{
 			player.ToTheCity();
-			var user = Session.current.self;
-			var def = Def<StoreBuildingDef>.Get(store);
-			var action = new StartBuildingAction(def.GetPrice(user), def, 18, 21, false, false);
-			user.Execute(action);
+			player.Tap("GameUI/ShopButton");
+			player.Tap("PanelManager/BuildPanel/Menu/m_content/StoreMenuItem(Clone)#2");
+			player.RunUntil(() => false, 1);
+			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab#" + tab + "/animation/BuildingTab(Clone)/SelectButton");
+			player.RunUntil(() => false, 1);
+			player.Tap("GridFacade/root/LINE_EFFECT(Clone)#16");
+			player.RunUntil(() => false, 1);
+			player.Tap("GameUI/ConstructButtons/Attept");
 			((TimeProvider)TimeProvider.defaultProvider).timeAdd += 60;
-			user.Execute(new FinishBuildingAction(action.model));
+			player.Tap(path + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
 			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
-			return action.model;
+			return Session.current.self.buildings.Single(b => b.def.id == tab + 3);
 		}
 
 		// The building in view, as the player scrolls to it, and touched.
