@@ -20,7 +20,7 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				InTheCityWith(player, 7);
+				InTheCityWith(player, 4, "GridFacade/b_Depot_7");
 				// the depot's truck and its orders come with the next start
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
@@ -28,6 +28,7 @@ namespace President.Tests
 				var server = player.server.users.All().Single();
 				int coin;
 				lock (server.actions) coin = server.coin;
+				var hud = Session.current.self.coin;
 
 				Touch(player, depot, "GridFacade/b_Depot_7");
 				Assert.True(player.RunUntil(() => player.state is ShippingState, 10), "state: " + player.state);
@@ -41,8 +42,35 @@ namespace President.Tests
 					Assert.Equal(coin + 100, server.coin);
 					Assert.Equal(2, Flowers(server));
 				}
+				// the client as well: the flower taken, the coins on the HUD
+				Assert.True(player.RunUntil(() => InProcessPlayer.Text("GameUI/Status/Coin") == (hud + 100).ToString(), 10), InProcessPlayer.Text("GameUI/Status/Coin"));
+				Assert.Equal(2, Session.current.self.items.GetCount(Def<ItemDef>.Get(1)));
 				// the next order waits
 				Assert.True(player.RunUntil(() => depot.shippings.Any() && depot.shippings.All(s => s.startedAt > TimeProvider.time), 10));
+			}
+		}
+
+		// An order whose flower the user lacks offers it for gold (ConfirmUsedGoldForItemPanel); without gold its OK
+		// shows the insufficient panel and nothing is shipped.
+		[Fact]
+		public void DepotOffersTheMissingFlowerForGoldAndRefusesWithoutGold()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var depot = InTheCityWith(player, 4, "GridFacade/b_Depot_7");
+				var server = player.server.users.All().Single();
+				lock (server.actions) server.items.RemoveAll(x => GameServer.Users.Int((Dictionary<string, object>)x, "itemId", 0) == 1);
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				depot = Session.current.self.buildings.First(b => b.def.id == 7);
+
+				Touch(player, depot, "GridFacade/b_Depot_7");
+				player.Tap("PanelManager/ShippingPanel/List/Target/Shipping(Clone)/ShipButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/ConfirmUsedGoldForItemPanel/Window/OkButton") != null, 10));
+				Assert.Equal("Flower", InProcessPlayer.Text("PanelManager/ConfirmUsedGoldForItemPanel/Window/Items/Target/Item(Clone)/Name"));
+				player.Tap("PanelManager/ConfirmUsedGoldForItemPanel/Window/OkButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/InsufficientPanel") != null, 10));
+				Assert.DoesNotContain(player.serverLog, l => l.Contains("/user-building-shipping-containers/complete"));
 			}
 		}
 
@@ -51,7 +79,7 @@ namespace President.Tests
 		{
 			using (var player = new InProcessPlayer())
 			{
-				var market = InTheCityWith(player, 8);
+				var market = InTheCityWith(player, 5, "GridFacade/b_Market_8");
 				var user = Session.current.self;
 				var coin = user.coin;
 				var flowers = user.items.Get(Def<ItemDef>.Get(1)).count;
@@ -72,18 +100,23 @@ namespace President.Tests
 			}
 		}
 
-		// The city with the store's building, built through the model (a new user holds three flowers).
-		static BuildingModel InTheCityWith(InProcessPlayer player, int store)
+		// The city with the building of the shop's second menu item (its tab N: the Depot 4, the Market 5) bought, placed
+		// by a touch on the field (cell 23,20) and completed once its time is up (a new user holds three flowers).
+		static BuildingModel InTheCityWith(InProcessPlayer player, int tab, string path)
 		{
 			player.ToTheCity();
-			var user = Session.current.self;
-			var def = Def<StoreBuildingDef>.Get(store);
-			var action = new StartBuildingAction(def.GetPrice(user), def, 18, 21, false, false);
-			user.Execute(action);
+			player.Tap("GameUI/ShopButton");
+			player.Tap("PanelManager/BuildPanel/Menu/m_content/StoreMenuItem(Clone)#2");
+			player.RunUntil(() => false, 1);
+			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab#" + tab + "/animation/BuildingTab(Clone)/SelectButton");
+			player.RunUntil(() => false, 1);
+			player.Tap("GridFacade/root/LINE_EFFECT(Clone)#16");
+			player.RunUntil(() => false, 1);
+			player.Tap("GameUI/ConstructButtons/Attept");
 			((TimeProvider)TimeProvider.defaultProvider).timeAdd += 60;
-			user.Execute(new FinishBuildingAction(action.model));
+			player.Tap(path + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
 			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
-			return action.model;
+			return Session.current.self.buildings.Single(b => b.def.id == tab + 3);
 		}
 
 		// The building in view, as the player scrolls to it, and touched.
