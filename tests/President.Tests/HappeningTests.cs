@@ -125,7 +125,7 @@ namespace President.Tests
 				// a house at the area's edge, cell 20,22, in the row the monster will walk
 				player.Tap("GameUI/ShopButton");
 				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
-				player.Tap("GridFacade/root/LINE_EFFECT(Clone)#3");
+				UnityPlayer.Program.Touch(new Vector2(20, 22));
 				player.Tap("GameUI/ConstructButtons/Attept");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_create")), 10));
 				var kinds = new[] { HappeningType.FIRE, HappeningType.CRIME };

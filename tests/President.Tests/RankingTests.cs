@@ -93,8 +93,8 @@ namespace President.Tests
 			using (var player = new InProcessPlayer())
 			{
 				player.ToTheCity();
-				Place(player, 1, "GridFacade/root/LINE_EFFECT(Clone)#16");
-				Place(player, 2, "GridFacade/root/LINE_EFFECT(Clone)#14");
+				Place(player, 1, new Vector2(23, 20));
+				Place(player, 2, new Vector2(22, 20));
 				player.Tap("GameUI/ConstructButtons/Cancel");
 				player.Tap("GridFacade/b_Small House_2/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
 
@@ -187,14 +187,14 @@ namespace President.Tests
 		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
 
 		// The first building of the shop's menu item (a house, a road) placed by a touch on the field there and built.
-		static void Place(InProcessPlayer player, int menu, string field)
+		static void Place(InProcessPlayer player, int menu, Vector2 cell)
 		{
 			player.Tap("GameUI/ShopButton");
 			player.Tap("PanelManager/BuildPanel/Menu/m_content/StoreMenuItem(Clone)#" + menu);
 			player.RunUntil(() => false, 1);
 			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab#1/animation/BuildingTab(Clone)/SelectButton");
 			player.RunUntil(() => false, 1);
-			player.Tap(field);
+			UnityPlayer.Program.Touch(cell);
 			player.RunUntil(() => false, 1);
 			player.Tap("GameUI/ConstructButtons/Attept");
 			Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Building_create")) == menu));

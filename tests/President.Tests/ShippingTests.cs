@@ -110,7 +110,7 @@ namespace President.Tests
 			player.RunUntil(() => false, 1);
 			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab#" + tab + "/animation/BuildingTab(Clone)/SelectButton");
 			player.RunUntil(() => false, 1);
-			player.Tap("GridFacade/root/LINE_EFFECT(Clone)#16");
+			UnityPlayer.Program.Touch(new Vector2(23, 20));
 			player.RunUntil(() => false, 1);
 			player.Tap("GameUI/ConstructButtons/Attept");
 			((TimeProvider)TimeProvider.defaultProvider).timeAdd += 60;

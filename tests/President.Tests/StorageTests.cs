@@ -43,7 +43,7 @@ namespace President.Tests
 				player.Tap("PanelManager/GeneralAlertPanel/Window/OkButton");
 
 				// the storage panel: the power station taken out and put down; then the house goes in and comes out
-				TakeOut(player, "1/1", 5, "GridFacade/root/LINE_EFFECT(Clone)#16");
+				TakeOut(player, "1/1", 5, new Vector2(23, 20));
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("StorageBuilding_remove")) == 1, 10));
 				player.Tap(House);
 				player.Tap("GameUI/InformationButtons/Storage");
@@ -117,14 +117,14 @@ namespace President.Tests
 		}
 
 		// The HUD's storage button, the only building stored selected, taken out, moved by a touch on the field (the area's edge line at cell 23,20) or where it shows, and put down.
-		static void TakeOut(InProcessPlayer player, string capacity, int id, string field)
+		static void TakeOut(InProcessPlayer player, string capacity, int id, Vector2? field)
 		{
 			player.Tap("GameUI/ItemButton");
 			Assert.True(player.RunUntil(() => Text("PanelManager/StoragePanel/Capacity") == capacity, 10));
 			player.Tap("PanelManager/StoragePanel/List/Target/Row(Clone)/Contents/Target/Content(Clone)/SelectButton");
 			player.Tap("PanelManager/StoragePanel/TakeButton");
 			Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("GridFacade/b_TEMPORARY_" + id) != null, 10));
-			if (field != null) { player.RunUntil(() => false, 0.5); UnityPlayer.Program.Tap(field); }
+			if (field != null) { player.RunUntil(() => false, 0.5); UnityPlayer.Program.Touch(field.Value); }
 			player.RunUntil(() => false, 1);
 			player.Tap("GameUI/ConstructButtons/Attept");
 		}

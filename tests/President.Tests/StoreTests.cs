@@ -42,8 +42,8 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => Tabs().Contains("Power Station")));
 				player.Tap(Content + "/BuildingTab#2/animation/BuildingTab(Clone)/SelectButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("GameUI/ConstructButtons/Attept") != null));
-				// a touch on a free field (the area's edge line marks its cell 23,20) takes the power station off the road
-				player.Tap("GridFacade/root/LINE_EFFECT(Clone)#16");
+				// a touch on a free cell (23,20) takes the power station off the road
+				UnityPlayer.Program.Touch(new Vector2(23, 20));
 				player.RunUntil(() => false, 0.5);
 				player.Tap("GameUI/ConstructButtons/Attept");
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Building_create")) == 2));
