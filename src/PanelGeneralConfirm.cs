@@ -101,7 +101,10 @@ public class PanelGeneralConfirm : Panel
     {
         if (!dontHideAutomatically)
         {
-            this.PanelHided += () => { act(); };
+            // Runs once: an action that leaves the state hides the panel again, whose PanelHided must not run it again.
+            Action once = null;
+            once = () => { this.PanelHided -= once; act(); };
+            this.PanelHided += once;
             this.Hide();
         }
         else

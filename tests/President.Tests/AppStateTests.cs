@@ -116,6 +116,17 @@ namespace President.Tests
 			UnityPlayer.Program.Tap(path);
 		}
 
+		// What the player printed while the steps ran (an exception it logged reads "Exception: ...").
+		public static string Printed(Action steps)
+		{
+			var console = Console.Out;
+			var output = new StringWriter();
+			Console.SetOut(output);
+			try { steps(); }
+			finally { Console.SetOut(console); }
+			return output.ToString();
+		}
+
 		// The text a control shows (tk2d's or the engine's text mesh), or null while the control is not there.
 		public static string Text(string path)
 		{

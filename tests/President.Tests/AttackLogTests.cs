@@ -67,25 +67,32 @@ namespace President.Tests
 
 				player.Tap("GameUI/FriendButton");
 				player.Tap("PanelManager/SelectDestinationPanel/EnemyCompanyButton");
-				player.Tap("PanelManager/ConfirmGoToRivalCityPanel/OkButton");
-				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isRivalCity, 90), "state: " + player.state);
-				player.Tap("GameUI/AttackerSelector/List/Target/Attacker(Clone)");
-				Assert.True(player.RunUntil(() => !President.Grid.GridInput.Instance.locker.isLocked, 30), "the rival city's grid stays locked");
-				player.Tap("GridFacade/b_Road_1");
-				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/attack-plays/execute -> 200") && l.Contains("Attacker_put")), 30),
-					string.Join("\n", player.serverLog.Where(l => l.Contains("attack"))));
-				// an attacker dragged up from the selector (its knob on) is held by the finger on the grid and placed where it is lifted
-				var button = GameObject.Find("GameUI/AttackerSelector/List/Target/Attacker(Clone)").GetComponent<President.Game.AttackerButton>();
-				button.m_knob.Toggle = true;
-				button.transform.localPosition = new Vector3(0f, 60f, 0f);
-				UnityPlayer.Program.Hold("GridFacade/b_Road_1");
-				button.OnRelease(Vector2.zero);
-				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/attack-plays/execute -> 200") && l.Contains("Attacker_put")) == 2, 30));
-				// the attackers break the houses, the rival's buildings, and the attack ends in its result by itself
-				Assert.True(player.RunUntil(() => player.state is AttackResultState && GameObject.Find("PanelManager/AttackResultPanel") != null, 60), "state: " + player.state);
-				Assert.Equal(3, Session.current.user.items.GetAttackerCount());
-				player.Tap("PanelManager/AttackResultPanel/OkButton");
-				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
+				Assert.DoesNotContain("Exception", InProcessPlayer.Printed(() =>
+				{
+					player.Tap("PanelManager/ConfirmGoToRivalCityPanel/OkButton");
+					Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isRivalCity, 90), "state: " + player.state);
+					player.Tap("GameUI/AttackerSelector/List/Target/Attacker(Clone)");
+					Assert.True(player.RunUntil(() => !President.Grid.GridInput.Instance.locker.isLocked, 30), "the rival city's grid stays locked");
+					player.Tap("GridFacade/b_Road_1");
+					Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/attack-plays/execute -> 200") && l.Contains("Attacker_put")), 30),
+						string.Join("\n", player.serverLog.Where(l => l.Contains("attack"))));
+					// an attacker dragged up from the selector (its knob on) is held by the finger on the grid and placed where it is lifted
+					var button = GameObject.Find("GameUI/AttackerSelector/List/Target/Attacker(Clone)").GetComponent<President.Game.AttackerButton>();
+					button.m_knob.Toggle = true;
+					button.transform.localPosition = new Vector3(0f, 60f, 0f);
+					UnityPlayer.Program.Hold("GridFacade/b_Road_1");
+					button.OnRelease(Vector2.zero);
+					Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/attack-plays/execute -> 200") && l.Contains("Attacker_put")) == 2, 30));
+					// each attacker's model loaded with the animator it plays
+					Assert.All(Object.FindObjectsOfType<President.Grid.Attacker>(), a => Assert.NotNull(a.animator));
+					// the attackers break the houses, the rival's buildings, and the attack ends in its result by itself
+					Assert.True(player.RunUntil(() => player.state is AttackResultState && GameObject.Find("PanelManager/AttackResultPanel") != null, 60), "state: " + player.state);
+					Assert.Equal(3, Session.current.user.items.GetAttackerCount());
+					player.Tap("PanelManager/AttackResultPanel/OkButton");
+					Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
+				}));
+				// the own city holds only its own buildings, none of the rival's left on the grid
+				Assert.All(President.Grid.GridFacade.Instance.buildings, b => Assert.Equal(Session.current.self.id, b.buildingModel.user.id));
 
 				var prefs = Models.PlayerPrefsModel.Load();
 				prefs.token = rival.token;

@@ -51,6 +51,11 @@ namespace President.Tests
 				ToTheSettings(player);
 				var cached = Path.Combine(Application.temporaryCachePath, "cached.bin");
 				File.WriteAllText(cached, "x");
+				// the confirm's cancel closes it: the settings stay open, the cache untouched
+				Tap(player, SetUp + "ClearCacheButton");
+				Tap(player, "PanelManager/GeneralConfirmPanel/Window/CancelButton");
+				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/GeneralConfirmPanel") == null));
+				Assert.True(File.Exists(cached));
 				Tap(player, SetUp + "ClearCacheButton");
 				var before = player.main;
 				Tap(player, "PanelManager/GeneralConfirmPanel/Window/OkButton");

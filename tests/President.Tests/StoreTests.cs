@@ -82,9 +82,12 @@ namespace President.Tests
 				player.Tap("GameUI/ShopButton");
 				player.Tap(Menu + "#3");
 				player.Tap("PanelManager/BuildPanel/Gacha/GachaButton");
-				player.Tap("PanelManager/GeneralConfirmPanel/Window/OkButton");
-				Assert.True(player.RunUntil(() => player.state is GachaState));
-				Assert.True(player.RunUntil(() => GachaManager.Instance != null && GachaManager.Instance.IsComplete()));
+				Assert.DoesNotContain("Exception", InProcessPlayer.Printed(() =>
+				{
+					player.Tap("PanelManager/GeneralConfirmPanel/Window/OkButton");
+					Assert.True(player.RunUntil(() => player.state is GachaState));
+					Assert.True(player.RunUntil(() => GachaManager.Instance != null && GachaManager.Instance.IsComplete()));
+				}));
 				Press(player);
 				Assert.True(player.RunUntil(() => player.state is GachaResultState));
 				player.Tap("PanelManager/GachaResultPanel/CloseButton");

@@ -78,8 +78,8 @@ namespace President.Tests
 		}
 
 		// A pause locks the HUD (RebootManager); a short one unlocks it at the resume, one longer than the
-		// constants' maximumPauseDuration reboots into the city, whose reload's teardown logs no exception, so no
-		// crash report goes.
+		// constants' maximumPauseDuration reboots into the city, whose reload's teardown logs no exception (the crash
+		// report of one would fail in that teardown, so the log is read, not the server's).
 		[Fact]
 		public void PauseLocksTheHudAndALongOneRebootsIntoTheCity()
 		{
@@ -96,9 +96,13 @@ namespace President.Tests
 				// 31 minutes in the background: at the resume the phone's clock is that far past the game's time at
 				// the pause (the game's clock set back by as much before it)
 				TimeProvider.authorizedProvider.timeAdd = -31 * 60;
-				UnityPlayer.Program.Pause();
-				UnityPlayer.Program.Resume();
-				Assert.True(player.RunUntil(() => player.main != firstMain && player.state is InGameState, 90), "state: " + player.state);
+				var printed = InProcessPlayer.Printed(() =>
+				{
+					UnityPlayer.Program.Pause();
+					UnityPlayer.Program.Resume();
+					Assert.True(player.RunUntil(() => player.main != firstMain && player.state is InGameState, 90), "state: " + player.state);
+				});
+				Assert.DoesNotContain("Exception", printed);
 				Assert.DoesNotContain(player.serverLog, l => l.StartsWith("POST /ajax/reports/crash"));
 			}
 		}

@@ -197,7 +197,11 @@ namespace President.Grid
 
         public void Cleanup()
         {
-            // The buildings list itself is left untouched.
+            foreach (var building in buildings)
+            {
+                DestroyBuilding(building);
+            }
+            buildings.Clear();
             modelToBuilding.Clear();
             virtualBuildings.Clear();
         }
@@ -554,6 +558,7 @@ namespace President.Grid
             temp.ForcedHighGraphics();
             var building = CreateBuilding(temp, BuildingConfig.External);
             if (building == null) return null;
+            building.ProcessEvents();
             Destroy(building.GetComponent<FloatingPowerSupplyPresenter>());
             Destroy(building.GetComponent<AreaEffectController>());
             Destroy(building.GetComponent<AreaEffectDisplayController>());

@@ -94,9 +94,8 @@ namespace President.Networking
 		{
 			socket.OnOpen -= OnOpen;
 			socket.OnBinary -= OnBinary;
-			if (Credentials.Instance.dontEncrypt) {
-				socket.OnMessage -= OnMessage;
-			}
+			// Unsubscribed whether or not it was subscribed: a scene's teardown closes the stream after Credentials is gone.
+			socket.OnMessage -= OnMessage;
 			socket.OnClosed -= HandleClosed;
 			socket.OnError -= HandleError;
 		}

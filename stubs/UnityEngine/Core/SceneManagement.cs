@@ -52,8 +52,10 @@ namespace UnityEngine.SceneManagement
 				}
 				if (!additive)
 				{
-					foreach (var go in GameObject.s_all.ToArray())
-						if (!go.m_destroyed && go.transform.parent == null && !go.m_dontDestroyOnLoad) go.DestroyNow();
+					// As the engine unloads a scene, every script of it hears OnDisable before any hears OnDestroy.
+					var roots = GameObject.s_all.Where(go => !go.m_destroyed && go.transform.parent == null && !go.m_dontDestroyOnLoad).ToArray();
+					foreach (var go in roots) PlayerLoop.ActiveChanged(go, false);
+					foreach (var go in roots) go.DestroyNow();
 				}
 				var scene = new Scene { m_handle = ++s_nextHandle, m_name = key };
 				if (!additive || !s_active.IsValid()) s_active = scene;
