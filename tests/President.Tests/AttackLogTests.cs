@@ -109,6 +109,8 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
 				Assert.Equal(2, placed);
 				Assert.Equal(rival.id, Session.current.self.id);
+				// the city after the replay: one building on the grid for each of its own, none left from the replay
+				Assert.Equal(Session.current.buildings.Count(), President.Grid.GridFacade.Instance.buildings.Count);
 			}
 		}
 
