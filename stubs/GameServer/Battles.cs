@@ -38,6 +38,10 @@ namespace GameServer
             public readonly HashSet<int> finished = new HashSet<int>();
             /// <summary>The buildings the match adds to the players' cities: each player's head office.</summary>
             public readonly List<Dictionary<string, object>> buildings = new List<Dictionary<string, object>>();
+            /// <summary>The buyouts completed (each Buyout_complete's buyoutHash): every client sends one, the first counts.</summary>
+            public readonly HashSet<string> buyoutsCompleted = new HashSet<string>();
+            /// <summary>The team that bought every head office (a Team_finish's buyout), 0 for none.</summary>
+            public int buyoutTeamId;
         }
 
         /// <summary>The head office's building (its type isHead) each player of a match holds.</summary>
@@ -74,7 +78,7 @@ namespace GameServer
             m_routes["/multi-areas/show"] = GetMultiArea;
             m_routes["/multi-plays/bind"] = PrepareMulti;
             m_routes["/user-multi-areas/show"] = MultiLogin;
-            m_routes["/multi-plays/execute"] = ExecuteInRoom;
+            m_routes["/multi-plays/execute"] = ExecuteInMatch;
             m_routes["/multi-areas/city-log"] = MultiLog;
             m_routes["/user-multi-areas/reward"] = MultiFinish;
             AddTeamRoutes();
@@ -146,7 +150,8 @@ namespace GameServer
         }
 
         /// <summary>/attack-plays/execute: recorded for the attack's replay. The attack's room holds the attacker
-        /// alone, who ran them already: none goes back (the client ran its put again).</summary>
+        /// alone, who ran them already: none goes back (the client ran its put again). Each Attacker_put uses up one of
+        /// the user's attacker items.</summary>
         ApiResult ExecuteAttack(ApiRequest r)
         {
             var result = Execute(r);
@@ -154,11 +159,18 @@ namespace GameServer
             var actions = (r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>;
             if (attack != null && actions != null)
                 lock (attack.actions) attack.actions.AddRange(actions);
+            if (r.user != null && actions != null)
+                lock (r.user.actions)
+                    foreach (var put in actions.OfType<Dictionary<string, object>>().Where(a => Users.Str(a, "action", "") == "Attacker_put"))
+                    {
+                        var item = r.user.attackerItems.OfType<Dictionary<string, object>>().FirstOrDefault(i => Users.Int(i, "itemId", 0) == Users.Int(put, "itemId", -1));
+                        if (item != null) item["count"] = Math.Max(0, Users.Int(item, "count", 0) - 1);
+                    }
             return result;
         }
 
         /// <summary>/attack/result: the buildings the attacker reports destroyed, of the attackable ones;
-        /// a star for each third of them.</summary>
+        /// a star for each third of them; the coin its attackers collected (Attacker_collectCoin).</summary>
         ApiResult AttackFinish(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -170,10 +182,13 @@ namespace GameServer
             var max = Math.Max(1, IntParam(r, "maxBuildingNum"));
             var destroyed = Math.Min(max, IntParam(r, "attackBuildingNum"));
             var stars = 3 * destroyed / max;
+            int coin;
+            lock (attack.actions)
+                coin = Enumerable.Sum(attack.actions.OfType<Dictionary<string, object>>().Where(a => Users.Str(a, "action", "") == "Attacker_collectCoin"), a => Users.Int(a, "collectedCoin", 0));
             return new ApiResult
             {
-                response = Map("rank", stars, "buildingsAttackedCount", destroyed, "itemsAcquired", new List<object>(), "star", stars),
-                note = "attack " + attack.id + ": " + destroyed + "/" + max + ", " + stars + " star(s)",
+                response = Map("rank", stars, "buildingsAttackedCount", destroyed, "itemsAcquired", new List<object> { Map("type", "COIN", "value", coin) }, "star", stars),
+                note = "attack " + attack.id + ": " + destroyed + "/" + max + ", " + stars + " star(s), " + coin + " coin",
             };
         }
 
@@ -254,7 +269,7 @@ namespace GameServer
             if (r.user == null) return NoUser();
             if (Tournament(IntParam(r, "multiId")) == null)
                 return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown tournament " + r.Raw("multiId")) };
-            return new ApiResult { response = IntParam(r, "multiId").ToString() };
+            return new ApiResult { response = IntParam(r, "multiId").ToString(), note = "deck of " + ((r.Raw("deck") as List<object>)?.Count ?? 0) };
         }
 
         static string MatchingRoom(User u)
@@ -454,7 +469,39 @@ namespace GameServer
                 "endAt", Wire.UnixTime(area.endAt),
                 "teamBattle", area.isTeam);
             if (area.isTeam) login["teams"] = Teams(area);
+            // no progress kept yet: the team progress counts from the match's start
+            if (area.isTeam) login["lastProgressAt"] = Wire.UnixTime(area.startAt);
             return new ApiResult { response = login, note = "multiplay area " + area.id };
+        }
+
+        /// <summary>/multi-plays/execute: as /social-plays/execute, but a buyout completes once: every client completes
+        /// each buyout (its calculators run every player's), and a completion already made goes back to its sender alone
+        /// as an ErrorAction (IGNORE) of its actionHash, not to the room. A Team_finish keeps the team that bought every
+        /// head office.</summary>
+        ApiResult ExecuteInMatch(ApiRequest r)
+        {
+            var area = r.user == null ? null : CurrentMultiArea(r.user);
+            var actions = ((r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>) ?? new List<object>();
+            var repeated = new List<object>();
+            if (area != null)
+                lock (m_battleLock)
+                    foreach (var action in actions.OfType<Dictionary<string, object>>().ToList())
+                    {
+                        var type = Users.Str(action, "action", "");
+                        if (type == "Team_finish" && action.GetValueOrDefault("buyout") is Dictionary<string, object> buyout && Users.Int(buyout, "teamId", 0) != 0)
+                            area.buyoutTeamId = Users.Int(buyout, "teamId", 0);
+                        if ((type == "Buyout_complete" || type == "Buyout_completeByUser") && !area.buyoutsCompleted.Add(Users.Str(action, "buyoutHash", "")))
+                        {
+                            actions.Remove(action);
+                            repeated.Add(Map("action", "Error", "actionHash", action.GetValueOrDefault("actionHash"), "userId", action.GetValueOrDefault("userId"),
+                                "time", action.GetValueOrDefault("time"), "status", 1, "message", "the buyout was completed already"));
+                        }
+                    }
+            if (repeated.Count == 0) return ExecuteInRoom(r, false);
+            m_server.sockets.SendTo(r.user, MultiRoom(area), Sockets.Msg(Sockets.ACTION, "am", repeated));
+            var result = actions.Count > 0 ? ExecuteInRoom(r, false) : new ApiResult { note = "0 action(s)" };
+            result.note += ", " + repeated.Count + " buyout(s) completed already: an ErrorAction back";
+            return result;
         }
 
         /// <summary>The match's rating points (the winner gains 20, the others lose 10, down to 0); the rating goes up
@@ -470,13 +517,29 @@ namespace GameServer
                 u.ratingId--;
         }
 
+        /// <summary>The tournament's rewards for the rank (BattleRewardModels), paid to the user: its battle points
+        /// (POINT) and coin kept.</summary>
+        List<object> PayRewards(User u, Dictionary<string, object> tournament, int rank)
+        {
+            var rewards = ((tournament.GetValueOrDefault("rewards") as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>()
+                .Where(x => Users.Int(x, "rank", 0) == rank).ToList();
+            lock (u.actions)
+                foreach (var reward in rewards.Select(x => x.GetValueOrDefault("reward") as Dictionary<string, object>).Where(x => x != null))
+                    switch (Users.Str(reward, "type", ""))
+                    {
+                        case "POINT": u.point += Users.Int(reward, "value", 0); break;
+                        case "COIN": u.coin += Users.Int(reward, "value", 0); break;
+                    }
+            return rewards.Select(x => (object)Json.Copy(x)).ToList();
+        }
+
         ApiResult MultiLog(ApiRequest r)
         {
             return new ApiResult { response = Map("logs", new List<object>()) };
         }
 
         /// <summary>/user-multi-areas/reward: the players ranked by the people the client reports for
-        /// each one's area (the "result").</summary>
+        /// each one's area (the "result"); the tournament's rewards for the user's rank.</summary>
         ApiResult MultiFinish(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -503,7 +566,7 @@ namespace GameServer
             Rate(r.user, rank == 1);
             return new ApiResult
             {
-                response = Map("ranks", ranks, "rank", rank, "rewards", new List<object>(),
+                response = Map("ranks", ranks, "rank", rank, "rewards", PayRewards(r.user, area.tournament, rank),
                     "beforeRate", beforeRate, "afterRate", Map("id", r.user.ratingId, "point", r.user.ratingPoint)),
                 note = "multiplay area " + area.id + ": rank " + rank + " of " + ranked.Count,
             };

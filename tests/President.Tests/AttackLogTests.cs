@@ -49,9 +49,10 @@ namespace President.Tests
 
 		// The player attacks the rival's city from the HUD: the attacker chosen in the selector and a tap on the city
 		// beside its road place an attacker (Attacker_put, kept by the server), an attacker dragged from the selector
-		// and held on the road another; once they broke the rival's houses the attack ends in its result, each
-		// attacker item used once. The rival's login (this device signed in as the rival) shows the attack log, whose
-		// replay places both attackers again and returns to the rival's city.
+		// and held on the road another; once they broke the rival's houses the attack ends in its result (both
+		// destroyed: 3 stars, the coin collected), each attacker item used once, as the next login holds. The rival's
+		// login (this device signed in as the rival) shows the attack log, whose replay places both attackers again
+		// and returns to the rival's city.
 		[Fact]
 		public void AttackersPlacedByTouchAreReplayedFromTheAttackedUsersLog()
 		{
@@ -77,19 +78,19 @@ namespace President.Tests
 					Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/attack-plays/execute -> 200") && l.Contains("Attacker_put")), 30),
 						string.Join("\n", player.serverLog.Where(l => l.Contains("attack"))));
 					// an attacker dragged up from the selector (its knob on) is held by the finger on the grid and placed where it is lifted
-					var button = GameObject.Find("GameUI/AttackerSelector/List/Target/Attacker(Clone)").GetComponent<President.Game.AttackerButton>();
-					button.m_knob.Toggle = true;
-					button.transform.localPosition = new Vector3(0f, 60f, 0f);
-					UnityPlayer.Program.Hold("GridFacade/b_Road_1");
-					button.OnRelease(Vector2.zero);
+					player.Tap("GameUI/AttackerSelector/List/Target/Attacker(Clone)/Knob");
+					UnityPlayer.Program.Hold("GameUI/AttackerSelector/List/Target/Attacker(Clone)", new Vector2(24, 24));
 					Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/attack-plays/execute -> 200") && l.Contains("Attacker_put")) == 2, 30));
 					// each attacker's model loaded with the animator it plays
 					Assert.All(Object.FindObjectsOfType<President.Grid.Attacker>(), a => Assert.NotNull(a.animator));
 					// the attackers break the houses, the rival's buildings, and the attack ends in its result by itself
 					Assert.True(player.RunUntil(() => player.state is AttackResultState && GameObject.Find("PanelManager/AttackResultPanel") != null, 60), "state: " + player.state);
-					Assert.Equal(3, Session.current.user.items.GetAttackerCount());
+					// both houses reported destroyed, with the stars and the coin the attackers collected
+					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/attack/result -> 200") && l.Contains("100/100, 3 star(s)"));
+					Assert.NotEqual("0", InProcessPlayer.Text("PanelManager/AttackResultPanel/Coin"));
 					player.Tap("PanelManager/AttackResultPanel/OkButton");
 					Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
+					Assert.Equal(3, Session.current.user.items.GetAttackerCount());
 				}));
 				// the own city holds only its own buildings, none of the rival's left on the grid
 				Assert.All(President.Grid.GridFacade.Instance.buildings, b => Assert.Equal(Session.current.self.id, b.buildingModel.user.id));

@@ -8,8 +8,9 @@ namespace President.Tests
 {
 	// The matched multiplay from the HUD: two players (B in a player process, A in-process) each tap the battle
 	// control, play the tournament of the list and take the recommended deck for the empty one; the server matches
-	// them into one multiplay area and both enter its city; at the match's end (the tournament's time cut to 45 s)
-	// A sees the podium, its reward, its rating and the ranking, whose OK goes back to the own city.
+	// them into one multiplay area and both enter its city, where A builds and completes a house (sent once); at the
+	// match's end (the tournament's time cut to 60 s) A sees the podium, its reward, its rating and the ranking, whose
+	// OK goes back to the own city, with its own coin and the rank's battle points.
 	[Collection("Player")]
 	public class MultiplayTests
 	{
@@ -30,7 +31,7 @@ namespace President.Tests
 			using (var other = new SocialTests.PlayerProcess(player.server.port))
 			{
 				var tournaments = Tournaments(player);
-				tournaments[0]["time"] = 45;
+				tournaments[0]["time"] = 60;
 				other.ToTheCity(player);
 				other.Send(("wait 300\n" + Enter).Split('\n'));
 
@@ -43,7 +44,13 @@ namespace President.Tests
 
 				// The start effect shows the head offices and leaves the match's grid open to touches.
 				Assert.True(player.RunUntil(() => !President.Grid.GridInput.Instance.locker.isLocked, 20), "the match's grid stays locked");
+				// A house built and completed in the match: its completion goes out once.
+				player.Tap("GameUI/ShopButton");
+				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+				player.Tap("GameUI/ConstructButtons/Attept");
+				player.Tap("GridFacade/b_Small House_2/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
 				Assert.True(player.RunUntil(() => player.state is ResultState, 120), "state: " + player.state);
+				Assert.Single(player.serverLog, l => l.StartsWith("POST /ajax/multi-plays/execute -> 200 user " + Session.current.user.id + " ") && l.Contains("Building_complete"));
 				player.Tap("PanelManager/PvPResultPodiumPanel/OkButton");
 				// The reward, then the rating: the winner gains 20 points, the other (a new user at 0) keeps 0.
 				var reward = "POST /ajax/user-multi-areas/reward -> 200 user " + Session.current.user.id + " ";
@@ -64,21 +71,33 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is InGameState && !Session.current.isMulti, 120), "state: " + player.state);
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/reward -> 200") && l.Contains("of 2"));
 				Assert.Equal(won ? 20 : 0, Session.current.user.rating.point);
+				// The own city keeps its own coin; the rank's battle points (the tournament's rewards) are the user's.
+				Assert.Equal(5000, Session.current.user.coin);
+				Assert.Equal(won ? 150 : 50, Session.current.user.battlePoint);
 			}
 		}
 
 		// The deck's edit from the battle list: the deck panel (/user-matchings/stock-capacity), its recommended deck
-		// taken and accepted, and back at the battle list; then a row's reward info and its forward to the deck check.
+		// (the Small House built and completed) shown, taken and accepted, and back at the battle list; then a row's
+		// reward info and its forward to the deck check, whose close enters the tournament with that deck.
 		[Fact]
 		public void TheBattleListEditsTheDeckAndShowsATournamentsRewardInfo()
 		{
 			using (var player = new InProcessPlayer())
 			{
 				player.ToTheCity();
+				player.Tap("GameUI/ShopButton");
+				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
+				player.Tap("GameUI/ConstructButtons/Attept");
+				player.Tap("GridFacade/b_Small House_2/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
 				player.Tap("GameUI/PvPButton");
 				player.Tap("PanelManager/BattlePanel/List/DeckEditButton");
 				Assert.True(player.RunUntil(() => player.state is DeckState, 30), "state: " + player.state);
 				player.Tap("PanelManager/DeckPanel/RecommendButton");
+				const string deck = "PanelManager/DeckPanel/Decks/Target/Deck(Clone)#1/";
+				Assert.True(player.RunUntil(() => InProcessPlayer.Text(deck + "Buildings/Target/Building(Clone)/Name") == "Small House", 10));
+				Assert.Equal("10", InProcessPlayer.Text(deck + "Cost"));
 				player.Tap("PanelManager/DeckPanel/AcceptButton");
 				Assert.True(player.RunUntil(() => player.state is MatchingState && GameObject.Find("PanelManager/DeckPanel") == null, 30), "state: " + player.state);
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/stock-capacity -> 200"));
@@ -88,7 +107,9 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/BattleRewardInfoWIndowPanel/Name") != null
 					&& GameObject.Find("PanelManager/BattleRewardInfoWIndowPanel/Name").GetComponent<tk2dTextMesh>().text == "1 on 1", 30));
 				player.Tap("PanelManager/BattleRewardInfoWIndowPanel/ForwardButton");
-				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/DeckSelectPanel/CloseButton") != null, 30), "state: " + player.state);
+				player.Tap("PanelManager/DeckSelectPanel/CloseButton", 30);
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/user-matchings/entry -> 200")), 30), "state: " + player.state);
+				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/setup -> 200") && l.EndsWith("deck of 1"));
 			}
 		}
 	}
