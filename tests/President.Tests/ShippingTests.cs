@@ -30,7 +30,7 @@ namespace President.Tests
 				lock (server.actions) coin = server.coin;
 				var hud = Session.current.self.coin;
 
-				Touch(player, depot, "GridFacade/b_Depot_7");
+				Touch(player, depot);
 				Assert.True(player.RunUntil(() => player.state is ShippingState, 10), "state: " + player.state);
 				const string Order = "PanelManager/ShippingPanel/List/Target/Shipping(Clone)/";
 				Assert.True(player.RunUntil(() => GameObject.Find(Order + "Title")?.GetComponent<tk2dTextMesh>().text == "A bunch of flowers, please", 10));
@@ -64,7 +64,7 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 				depot = Session.current.self.buildings.First(b => b.def.id == 7);
 
-				Touch(player, depot, "GridFacade/b_Depot_7");
+				Touch(player, depot);
 				player.Tap("PanelManager/ShippingPanel/List/Target/Shipping(Clone)/ShipButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/ConfirmUsedGoldForItemPanel/Window/OkButton") != null, 10));
 				Assert.Equal("Flower", InProcessPlayer.Text("PanelManager/ConfirmUsedGoldForItemPanel/Window/Items/Target/Item(Clone)/Name"));
@@ -84,7 +84,7 @@ namespace President.Tests
 				var coin = user.coin;
 				var flowers = user.items.Get(Def<ItemDef>.Get(1)).count;
 
-				Touch(player, market, "GridFacade/b_Market_8");
+				Touch(player, market);
 				Assert.True(player.RunUntil(() => player.state is MarketSellState, 10), "state: " + player.state);
 				const string Row = "PanelManager/MarketPanel/List/Target/Item(Clone)/";
 				Assert.True(player.RunUntil(() => GameObject.Find(Row + "Name")?.GetComponent<tk2dTextMesh>().text == "Flower", 10));
@@ -120,12 +120,12 @@ namespace President.Tests
 		}
 
 		// The building in view, as the player scrolls to it, and touched.
-		static void Touch(InProcessPlayer player, BuildingModel building, string path)
+		// A finger on the building's own cell (its truck stands at the footprint's centre).
+		static void Touch(InProcessPlayer player, BuildingModel building)
 		{
 			Assert.True(player.RunUntil(() => GridFacade.Instance.Retrieve(building) != null, 10));
-			GridCamera.Instance.MoveTo((Vector2)GridFacade.Instance.Retrieve(building).transform.position);
 			player.RunUntil(() => false, 0.5);
-			player.Tap(path);
+			UnityPlayer.Program.Touch(building.pos);
 		}
 
 		static int Flowers(GameServer.User server)
