@@ -32,12 +32,7 @@ namespace President.Tests
 				player.Tap("GameUI/ConstructButtons/Cancel");
 				Place(player, 2, 2, new Vector2(22, 21));
 				Place(player, 1, 1, null, new Vector2(20, 21));
-				foreach (var built in new[] { House, "GridFacade/b_Power Station_5" })
-				{
-					var completed = player.serverLog.Count(l => l.Contains("Building_complete"));
-					player.Tap(built + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
-					Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Building_complete")) > completed, 10), built);
-				}
+				Complete(player, House, "GridFacade/b_Power Station_5");
 				Assert.Equal(new Vector2(20, 21), GameObject.Find(House).GetComponent<President.Grid.Building>().pos);
 				Assert.Equal(new Vector2(22, 21), GameObject.Find("GridFacade/b_Power Station_5").GetComponent<President.Grid.Building>().pos);
 
@@ -45,6 +40,17 @@ namespace President.Tests
 				player.Tap(House + "/balloonRoot/CoinIcon", 120);
 				Assert.True(player.RunUntil(() => Coin() > coin, 10), "coin " + Coin());
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_collect")), 10));
+			}
+		}
+
+		// Each building's complete button, tapped once its build time is up.
+		internal static void Complete(InProcessPlayer player, params string[] buildings)
+		{
+			foreach (var built in buildings)
+			{
+				var completed = player.serverLog.Count(l => l.Contains("Building_complete"));
+				player.Tap(built + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Building_complete")) > completed, 10), built);
 			}
 		}
 

@@ -23,17 +23,17 @@ namespace President.Tests
 			{
 				player.ToTheCity();
 
-				// a house and the road beside it, built through the model
+				// a road and a house beside it, placed by the player's touches and completed
 				var user = Session.current.self;
 				var clock = (TimeProvider)TimeProvider.defaultProvider;
 				var reserved = Session.current.reservedHappenings.Single();
-				var road = Build(user, 1, 21, 20);
-				var roads = new[] { Build(user, 1, 22, 20), Build(user, 1, 23, 20), Build(user, 1, 24, 20) };
-				var house = Build(user, 2, 20, 20);
-				clock.timeAdd += 60;
-				user.Execute(new FinishBuildingAction(road));
-				foreach (var r in roads) user.Execute(new FinishBuildingAction(r));
-				user.Execute(new FinishBuildingAction(house));
+				// the first run's talk goes by itself
+				player.RunUntil(() => false, 1);
+				CityBuildingTests.Place(player, 2, 1, new Vector2(21, 21));
+				player.Tap("GameUI/ConstructButtons/Cancel");
+				CityBuildingTests.Place(player, 1, 1, new Vector2(20, 21));
+				CityBuildingTests.Complete(player, House, "GridFacade/b_Road_1");
+				var house = user.buildings.Single(b => b.def.id == 2);
 				Assert.True(house.isConnectedToRoad);
 				var coin = user.coin;
 
