@@ -70,10 +70,11 @@ namespace President.Tests
 		}
 
 		// A new process of the app: the Facebook controller that an earlier player's end destroyed (its static flag, as at
-		// the app's shutdown) is made anew.
+		// the app's shutdown) is made anew, and no time provider of an earlier player is left on TimeProvider's stack.
 		internal static void NewProcess()
 		{
 			typeof(FacebookController).GetField("destroyed", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+			((System.Collections.Generic.Stack<ITimeProvider>)typeof(TimeProvider).GetField("s_timeProviders", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
 		}
 
 		// Runs frames (game time goes on by a frame each; the network answers on its own threads) until the
