@@ -70,11 +70,15 @@ namespace President.Tests
 		}
 
 		// A new process of the app: the Facebook controller that an earlier player's end destroyed (its static flag, as at
-		// the app's shutdown) is made anew, and no time provider of an earlier player is left on TimeProvider's stack.
+		// the app's shutdown) is made anew, no time provider of an earlier player is left on TimeProvider's stack, and the
+		// shop opens on its first category again (PanelBuild keeps the last category and scroll in statics).
 		internal static void NewProcess()
 		{
-			typeof(FacebookController).GetField("destroyed", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
-			((System.Collections.Generic.Stack<ITimeProvider>)typeof(TimeProvider).GetField("s_timeProviders", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
+			const System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+			typeof(FacebookController).GetField("destroyed", statics).SetValue(null, false);
+			((System.Collections.Generic.Stack<ITimeProvider>)typeof(TimeProvider).GetField("s_timeProviders", statics).GetValue(null)).Clear();
+			foreach (var name in new[] { "s_menuIndex", "s_scroll", "s_scrollSize" })
+				typeof(PanelBuild).GetField(name, statics).SetValue(null, name == "s_menuIndex" ? (object)0 : 0f);
 		}
 
 		// Runs frames (game time goes on by a frame each; the network answers on its own threads) until the
