@@ -150,8 +150,7 @@ namespace President.Tests
 			player.Tap("GameUI/ShopButton");
 			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
 			player.Tap("GameUI/ConstructButtons/Attept");
-			player.Tap(House + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
-			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
+			Complete(player, House);
 			lock (user.actions) return user.buildings.Single();
 		}
 

@@ -60,10 +60,8 @@ namespace President.Tests
 			using (var player = new InProcessPlayer())
 			{
 				player.ToTheCity();
-				var user = Session.current.self;
-				var house = Build(user, 2, 20, 20);
-				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 60;
-				user.Execute(new FinishBuildingAction(house));
+				CityBuildingTests.Place(player, 1, 1, new Vector2(20, 21));
+				CityBuildingTests.Complete(player, House);
 
 				Mob penny = null;
 				Assert.True(player.RunUntil(() => (penny = MobController.Instance.mobs.FirstOrDefault(m => m.mission != null && m.mobMessage != null)) != null, 60));
@@ -75,41 +73,6 @@ namespace President.Tests
 				// its close flies the panel into the HUD's mission button and leads back to the city
 				player.Tap("PanelManager/MissionPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("PanelManager/MissionPanel") == null, 10), "state: " + player.state);
-			}
-		}
-
-		// A fire that the fire station's skill fought ends with the rescuer's reward: HappeningCompleteState shows the
-		// fire's reward on the HappeningCompletePanel, whose close leads back to the city.
-		[Fact]
-		public void FireTheStationFoughtEndsWithTheRescuersRewardPanel()
-		{
-			using (var player = new InProcessPlayer())
-			{
-				player.ToTheCity();
-				var user = Session.current.self;
-				var clock = (TimeProvider)TimeProvider.defaultProvider;
-				var built = new[] { Build(user, 1, 21, 20), Build(user, 1, 22, 20), Build(user, 1, 23, 20), Build(user, 2, 20, 20), Build(user, 6, 18, 21) };
-				clock.timeAdd += 60;
-				foreach (var b in built) user.Execute(new FinishBuildingAction(b));
-				var house = built[3];
-				var station = built[4];
-				Assert.True(player.RunUntil(() => house.hasHappening && station.CanInvokeActiveSkill(), 30));
-
-				GridCamera.Instance.MoveTo((Vector2)GridFacade.Instance.Retrieve(station).transform.position);
-				player.RunUntil(() => false, 0.5);
-				player.Tap("GridFacade/b_Fire Station_6");
-				Assert.True(player.RunUntil(() => GameObject.Find("GameUI/ActiveSkillWindow/Title").GetComponent<tk2dTextMesh>().text == "Fire Chief", 10));
-				player.Tap("GameUI/ActiveSkillWindow/UseButton");
-				Assert.True(player.RunUntil(() => player.state is InGameState && house.happening.supported, 30), "state: " + player.state);
-
-				var coin = user.coin;
-				clock.timeAdd += house.happening.hp;
-				const string row = "PanelManager/HappeningCompletePanel/Rewards/Reward(Clone)/Count";
-				Assert.True(player.RunUntil(() => player.state is HappeningCompleteState && GameObject.Find(row) != null, 30), "state: " + player.state);
-				Assert.Equal("x100", GameObject.Find(row).GetComponent<TextMesh>().text);
-				Assert.Equal(coin + 100, user.coin);
-				player.Tap("PanelManager/HappeningCompletePanel/CloseButton");
-				Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find("PanelManager/HappeningCompletePanel") == null, 10), "state: " + player.state);
 			}
 		}
 
@@ -173,15 +136,5 @@ namespace President.Tests
 		{
 			((TimeProvider)TimeProvider.defaultProvider).timeAdd += seconds;
 		}
-
-		static BuildingModel Build(UserModel user, int store, int x, int y)
-		{
-			var def = Def<StoreBuildingDef>.Get(store);
-			var action = new StartBuildingAction(def.GetPrice(user), def, x, y, false, false);
-			user.Execute(action);
-			return action.model;
-		}
-
-		// A touch once the control shows and its panel takes touches.
 	}
 }

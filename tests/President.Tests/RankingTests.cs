@@ -93,10 +93,10 @@ namespace President.Tests
 			using (var player = new InProcessPlayer())
 			{
 				player.ToTheCity();
-				Place(player, 1, new Vector2(23, 20));
-				Place(player, 2, new Vector2(22, 20));
+				CityBuildingTests.Place(player, 1, 1, new Vector2(23, 20));
+				CityBuildingTests.Place(player, 2, 1, new Vector2(22, 20));
 				player.Tap("GameUI/ConstructButtons/Cancel");
-				player.Tap("GridFacade/b_Small House_2/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+				CityBuildingTests.Complete(player, "GridFacade/b_Small House_2");
 
 				President.Grid.Mob citizen = null;
 				Assert.True(player.RunUntil(() => (citizen = MobController.Instance.mobs.FirstOrDefault(m => m.mobMessage != null
@@ -187,19 +187,6 @@ namespace President.Tests
 		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
 
 		// The first building of the shop's menu item (a house, a road) placed by a touch on the field there and built.
-		static void Place(InProcessPlayer player, int menu, Vector2 cell)
-		{
-			player.Tap("GameUI/ShopButton");
-			player.Tap("PanelManager/BuildPanel/Menu/m_content/StoreMenuItem(Clone)#" + menu);
-			player.RunUntil(() => false, 1);
-			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab#1/animation/BuildingTab(Clone)/SelectButton");
-			player.RunUntil(() => false, 1);
-			UnityPlayer.Program.Touch(cell);
-			player.RunUntil(() => false, 1);
-			player.Tap("GameUI/ConstructButtons/Attept");
-			Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Building_create")) == menu));
-		}
-
 		// The texts of one field of a panel's list rows.
 		internal static string[] Rows(string panel, string field, string list = "List")
 		{

@@ -105,17 +105,9 @@ namespace President.Tests
 		static BuildingModel InTheCityWith(InProcessPlayer player, int tab, string path)
 		{
 			player.ToTheCity();
-			player.Tap("GameUI/ShopButton");
-			player.Tap("PanelManager/BuildPanel/Menu/m_content/StoreMenuItem(Clone)#2");
-			player.RunUntil(() => false, 1);
-			player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab#" + tab + "/animation/BuildingTab(Clone)/SelectButton");
-			player.RunUntil(() => false, 1);
-			UnityPlayer.Program.Touch(new Vector2(23, 20));
-			player.RunUntil(() => false, 1);
-			player.Tap("GameUI/ConstructButtons/Attept");
+			CityBuildingTests.Place(player, 2, tab, new Vector2(23, 20));
 			((TimeProvider)TimeProvider.defaultProvider).timeAdd += 60;
-			player.Tap(path + "/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
-			Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete")), 10));
+			CityBuildingTests.Complete(player, path);
 			return Session.current.self.buildings.Single(b => b.def.id == tab + 3);
 		}
 
