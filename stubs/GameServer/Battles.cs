@@ -36,7 +36,7 @@ namespace GameServer
             public DateTime startAt;
             public DateTime endAt;
             public readonly HashSet<int> finished = new HashSet<int>();
-            /// <summary>The buildings the match adds to the players' cities: each player's head office.</summary>
+            /// <summary>The match's buildings: each player's head office and what the players build in the match.</summary>
             public readonly List<Dictionary<string, object>> buildings = new List<Dictionary<string, object>>();
             /// <summary>The buyouts completed (each Buyout_complete's buyoutHash): every client sends one, the first counts.</summary>
             public readonly HashSet<string> buyoutsCompleted = new HashSet<string>();
@@ -461,7 +461,7 @@ namespace GameServer
             // the part each player holds: a rival's building inside it may be bought out
             login["inviolableAreas"] = area.users.Select(u => (object)Map(
                 "userId", u.id, "x", u.fromX, "y", u.fromY, "width", u.toX - u.fromX + 1, "height", u.toY - u.fromY + 1)).ToList();
-            login["buildings"] = ((List<object>)login["buildings"]).Concat(area.buildings.Select(Json.Copy)).ToList();
+            lock (area.buildings) login["buildings"] = ((List<object>)login["buildings"]).Concat(area.buildings.Select(Json.Copy)).ToList();
             login["others"] = area.users.Where(u => u != r.user).Select(u => (object)player(u)).ToList();
             login["areaSetting"] = Map(
                 "startAt", Wire.UnixTime(area.startAt),
@@ -477,7 +477,7 @@ namespace GameServer
         /// <summary>/multi-plays/execute: as /social-plays/execute, but a buyout completes once: every client completes
         /// each buyout (its calculators run every player's), and a completion already made goes back to its sender alone
         /// as an ErrorAction (IGNORE) of its actionHash, not to the room. A Team_finish keeps the team that bought every
-        /// head office.</summary>
+        /// head office. The buildings the actions start and complete are the match's (its next show), not the user's city's.</summary>
         ApiResult ExecuteInMatch(ApiRequest r)
         {
             var area = r.user == null ? null : CurrentMultiArea(r.user);
@@ -497,9 +497,10 @@ namespace GameServer
                                 "time", action.GetValueOrDefault("time"), "status", 1, "message", "the buyout was completed already"));
                         }
                     }
-            if (repeated.Count == 0) return ExecuteInRoom(r, false);
+            var match = area?.buildings ?? new List<Dictionary<string, object>>();
+            if (repeated.Count == 0) return ExecuteInRoom(r, match);
             m_server.sockets.SendTo(r.user, MultiRoom(area), Sockets.Msg(Sockets.ACTION, "am", repeated));
-            var result = actions.Count > 0 ? ExecuteInRoom(r, false) : new ApiResult { note = "0 action(s)" };
+            var result = actions.Count > 0 ? ExecuteInRoom(r, match) : new ApiResult { note = "0 action(s)" };
             result.note += ", " + repeated.Count + " buyout(s) completed already: an ErrorAction back";
             return result;
         }

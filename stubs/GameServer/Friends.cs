@@ -305,10 +305,10 @@ namespace GameServer
 
         /// <summary>/social-plays/execute (and the attack's and the multiplay's): records the actions and
         /// sends them to everyone in the user's room, the sender too (its executor waits for them). A match's
-        /// status (its coin and people) stays in the match: keepStatus false.</summary>
-        ApiResult ExecuteInRoom(ApiRequest r, bool keepStatus = true)
+        /// buildings and status (its coin and people) stay in the match: its buildings given as match.</summary>
+        ApiResult ExecuteInRoom(ApiRequest r, List<Dictionary<string, object>> match = null)
         {
-            var result = Execute(r, keepStatus);
+            var result = Execute(r, match);
             if (r.user == null || result.error != null) return result;
             var room = m_server.sockets.RoomOf(r.user);
             var actions = ((r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>) ?? new List<object>();

@@ -459,8 +459,8 @@ namespace GameServer
 
         /// <summary>/single-plays/execute: reads the ActionListModel with the program's own class, records
         /// each action for the user, keeps the buildings it starts and completes, and the coins and people
-        /// the client reports.</summary>
-        ApiResult Execute(ApiRequest r, bool keepStatus = true)
+        /// the client reports. A match's actions keep their buildings in the match's list, not its status.</summary>
+        ApiResult Execute(ApiRequest r, List<Dictionary<string, object>> match = null)
         {
             if (r.user == null)
                 return new ApiResult { response = null, error = Error("CRITICAL", "unknown user") };
@@ -487,7 +487,7 @@ namespace GameServer
                 foreach (var action in actions.OfType<Dictionary<string, object>>())
                 {
                     r.user.actions.Add(action);
-                    KeepBuilding(r.user, action, answers);
+                    lock ((object)match ?? r.user.actions) KeepBuilding(r.user, action, answers, match);
                     // a mission started or finished: its record takes the time
                     var field = Users.Str(action, "action", "") == "Mission_start" ? "startedAt" : Users.Str(action, "action", "") == "Mission_complete" ? "completedAt" : null;
                     var mission = field == null ? null : r.user.missions.FirstOrDefault(m => Users.Str(m, "hash", "") == Users.Str(action, "hash", null));
@@ -499,7 +499,7 @@ namespace GameServer
                 }
             }
             var status = list != null && list.TryGetValue("status", out var s) ? s as Dictionary<string, object> : null;
-            if (status != null && keepStatus)
+            if (status != null && match == null)
             {
                 r.user.coin = Users.Int(status, "coin", r.user.coin);
                 r.user.people = Users.Int(status, "people", r.user.people);
@@ -514,17 +514,18 @@ namespace GameServer
         /// (they are taken), collected, moved or rotated, levelled up, promoted (the promotion's building once completed), deleted,
         /// put in or taken out of storage, converted from storage, an item's production started and collected;
         /// a production started is answered with its made items, Product_upgrade, in answers). No rule of the game is computed.</summary>
-        void KeepBuilding(User user, Dictionary<string, object> action, List<object> answers = null)
+        void KeepBuilding(User user, Dictionary<string, object> action, List<object> answers = null, List<Dictionary<string, object>> buildings = null)
         {
+            buildings = buildings ?? user.buildings;
             var hash = Users.Str(action, "hash", null);
             var time = action.TryGetValue("time", out var t) ? t : Now;
-            var building = user.buildings.FirstOrDefault(x => Users.Str(x, "hash", null) == hash);
+            var building = buildings.FirstOrDefault(x => Users.Str(x, "hash", null) == hash);
             switch (Users.Str(action, "action", null))
             {
                 case "Building_create":
                     var store = m_server.master.Record("store-building", Users.Int(action, "storeBuildingId", 0));
                     if (store == null || hash == null) return;
-                    user.buildings.Add(Map(
+                    buildings.Add(Map(
                         "hash", hash,
                         "userId", user.id,
                         "buildingId", Users.Int(store, "buildingId", 0),
@@ -558,7 +559,7 @@ namespace GameServer
                 case "Building_update":
                     foreach (var entry in ((action.TryGetValue("updates", out var u) ? u : null) as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())
                     {
-                        var moved = user.buildings.FirstOrDefault(x => Users.Str(x, "hash", null) == Users.Str(entry, "hash", ""));
+                        var moved = buildings.FirstOrDefault(x => Users.Str(x, "hash", null) == Users.Str(entry, "hash", ""));
                         if (moved == null) continue;
                         moved["x"] = Users.Int(entry, "x", 0);
                         moved["y"] = Users.Int(entry, "y", 0);
@@ -593,7 +594,7 @@ namespace GameServer
                     user.gold -= Users.Int(action, "gold", 0);
                     break;
                 case "Building_delete":
-                    if (building != null) user.buildings.Remove(building);
+                    if (building != null) buildings.Remove(building);
                     break;
                 case "Product_create":
                     var product = m_server.master.Record("building-product-item", Users.Int(action, "buildingProductItemId", 0));
@@ -674,7 +675,7 @@ namespace GameServer
                     break;
                 case "StorageBuilding_add":
                     if (building == null) return;
-                    user.buildings.Remove(building);
+                    buildings.Remove(building);
                     Store(user, Users.Int(building, "buildingId", 0), Users.Int(building, "level", 1), 1);
                     break;
                 case "StorageBuilding_convert":
@@ -682,7 +683,7 @@ namespace GameServer
                     break;
                 case "StorageBuilding_remove":
                     Store(user, Users.Int(action, "buildingId", 0), Users.Int(action, "level", 1), -1);
-                    user.buildings.Add(Map(
+                    buildings.Add(Map(
                         "hash", hash,
                         "userId", user.id,
                         "buildingId", Users.Int(action, "buildingId", 0),

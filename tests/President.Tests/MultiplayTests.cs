@@ -8,9 +8,10 @@ namespace President.Tests
 {
 	// The matched multiplay from the HUD: two players (B in a player process, A in-process) each tap the battle
 	// control, play the tournament of the list and take the recommended deck for the empty one; the server matches
-	// them into one multiplay area and both enter its city, where A builds and completes a house (sent once); at the
-	// match's end (the tournament's time cut to 60 s) A sees the podium, its reward, its rating and the ranking, whose
-	// OK goes back to the own city, with its own coin and the rank's battle points.
+	// them into one multiplay area and both enter its city, where A builds a road, a power station and a house and
+	// completes them (each sent once): the powered house counts its people; at the match's end (the tournament's
+	// time cut to 90 s) A, with more people, sees the podium, its reward, its rating and the ranking, whose OK goes
+	// back to the own city, with its own coin, none of the match's buildings and the winner's battle points.
 	[Collection("Player")]
 	public class MultiplayTests
 	{
@@ -31,7 +32,7 @@ namespace President.Tests
 			using (var other = new SocialTests.PlayerProcess(player.server.port))
 			{
 				var tournaments = Tournaments(player);
-				tournaments[0]["time"] = 60;
+				tournaments[0]["time"] = 90;
 				other.ToTheCity(player);
 				other.Send(("wait 300\n" + Enter).Split('\n'));
 
@@ -44,20 +45,23 @@ namespace President.Tests
 
 				// The start effect shows the head offices and leaves the match's grid open to touches.
 				Assert.True(player.RunUntil(() => !President.Grid.GridInput.Instance.locker.isLocked, 20), "the match's grid stays locked");
-				// A house built and completed in the match: its completion goes out once.
-				player.Tap("GameUI/ShopButton");
-				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
-				player.Tap("GameUI/ConstructButtons/Attept");
-				player.Tap("GridFacade/b_Small House_2/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
+				// A road, a power station beside it and a house on its other side, built and completed in the match (where
+				// the match's camera shows them): each completion goes out once, and the powered house counts its people.
+				CityBuildingTests.Place(player, 2, 1, new Vector2(25, 22));
+				player.Tap("GameUI/ConstructButtons/Cancel");
+				CityBuildingTests.Place(player, 2, 2, new Vector2(26, 22));
+				CityBuildingTests.Place(player, 1, 1, new Vector2(24, 22));
+				CityBuildingTests.Complete(player, "GridFacade/b_Small House_2", "GridFacade/b_Power Station_5");
+				Assert.True(player.RunUntil(() => Session.current.user.population.currentPeople == 5, 10), "people: " + Session.current.user.population.currentPeople);
 				Assert.True(player.RunUntil(() => player.state is ResultState, 120), "state: " + player.state);
-				Assert.Single(player.serverLog, l => l.StartsWith("POST /ajax/multi-plays/execute -> 200 user " + Session.current.user.id + " ") && l.Contains("Building_complete"));
+				Assert.Equal(2, player.serverLog.Count(l => l.StartsWith("POST /ajax/multi-plays/execute -> 200 user " + Session.current.user.id + " ") && l.Contains("Building_complete")));
 				player.Tap("PanelManager/PvPResultPodiumPanel/OkButton");
-				// The reward, then the rating: the winner gains 20 points, the other (a new user at 0) keeps 0.
+				// The reward, then the rating: the winner (A, with more people) gains 20 points.
 				var reward = "POST /ajax/user-multi-areas/reward -> 200 user " + Session.current.user.id + " ";
-				var won = player.serverLog.Single(l => l.StartsWith(reward)).EndsWith("rank 1 of 2");
-				Assert.True(player.RunUntil(() => InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/NowBP") == (won ? "20" : "0"), 30),
+				Assert.EndsWith("rank 1 of 2", player.serverLog.Single(l => l.StartsWith(reward)));
+				Assert.True(player.RunUntil(() => InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/NowBP") == "20", 30),
 					"rate: " + InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/NowBP"));
-				Assert.Equal(won ? "+20" : "0", InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/GetBP"));
+				Assert.Equal("+20", InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/GetBP"));
 				Assert.Equal("Newcomer", InProcessPlayer.Text("PanelManager/PvPResultPodiumPanel/Rate/Title"));
 				// A touch on the screen goes on to the ranking.
 				Assert.True(player.RunUntil(() => { UnityPlayer.Program.Press(); player.RunUntil(() => false, 0.5); return GameObject.Find("PanelManager/PvPResultRankingPanel") != null; }, 60), "state: " + player.state);
@@ -65,15 +69,17 @@ namespace President.Tests
 				var rows = GameObject.Find("PanelManager/PvPResultRankingPanel/Table").GetComponent<Table>().List;
 				Assert.Equal(2, rows.Count);
 				var mine = rows.Select(r => r.transform.Find("Name").GetComponent<TextMesh>()).Single(t => t.color == Color.yellow);
-				Assert.Equal(rows[won ? 0 : 1].transform.Find("Name").GetComponent<TextMesh>(), mine);
+				Assert.Equal(rows[0].transform.Find("Name").GetComponent<TextMesh>(), mine);
 				Assert.Equal(Session.current.user.name, mine.text);
 				player.Tap("PanelManager/PvPResultRankingPanel/OkButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && !Session.current.isMulti, 120), "state: " + player.state);
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/reward -> 200") && l.Contains("of 2"));
-				Assert.Equal(won ? 20 : 0, Session.current.user.rating.point);
-				// The own city keeps its own coin; the rank's battle points (the tournament's rewards) are the user's.
+				Assert.Equal(20, Session.current.user.rating.point);
+				// The own city keeps its own coin and buildings (none of the match's); the rank's battle points (the
+				// tournament's rewards) are the user's.
 				Assert.Equal(5000, Session.current.user.coin);
-				Assert.Equal(won ? 150 : 50, Session.current.user.battlePoint);
+				Assert.Empty(Session.current.buildings);
+				Assert.Equal(150, Session.current.user.battlePoint);
 			}
 		}
 
