@@ -9,7 +9,7 @@ using Xunit;
 namespace President.Tests
 {
 	// The attacked user's side of an attack: the login after it shows the attack log (the attacker's row), whose
-	// revenge attacks the attacker's city back; the attacker's login during that attack reaches the player, whose
+	// replay of an attack that put no attacker ends in the own city, and whose revenge attacks the attacker's city back; the attacker's login during that attack reaches the player, whose
 	// attack ends in its result.
 	[Collection("Player")]
 	public class AttackLogTests
@@ -25,13 +25,21 @@ namespace President.Tests
 				player.ToTheCity();
 				var me = player.server.users.All().Single(u => u != rival);
 
-				// the rival attacks the player's city, as its client asks the server
-				var city = (Dictionary<string, object>)Ask(player, rival, "/attack/show", "userId", me.id).response;
-				Ask(player, rival, "/attack/result", "userAttackId", city["userAttackId"], "attackBuildingNum", 0);
-
-				player.main.Reboot();
-				Assert.True(player.RunUntil(() => player.state is AttackLogState && GameObject.Find(Row + "Name") != null, 90), "state: " + player.state);
+				// the rival attacks the player's city, as its client asks the server, putting no attacker
+				System.Action attacked = () =>
+				{
+					var city = (Dictionary<string, object>)Ask(player, rival, "/attack/show", "userId", me.id).response;
+					Ask(player, rival, "/attack/result", "userAttackId", city["userAttackId"], "attackBuildingNum", 0);
+					player.main.Reboot();
+					Assert.True(player.RunUntil(() => player.state is AttackLogState && GameObject.Find(Row + "Name") != null, 90), "state: " + player.state);
+				};
+				attacked();
 				Assert.Equal(rival.name, GameObject.Find(Row + "Name").GetComponent<tk2dTextMesh>().text);
+				// the replay of an attack with no actions ends in the own city
+				player.Tap(Row + "ReplayButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
+
+				attacked();
 
 				player.Tap(Row + "RevengeButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isRivalCity, 90), "state: " + player.state);

@@ -34,10 +34,10 @@ namespace President.App.MainStates
       }
       else
       {
-        // Single play spans first to last action plus five seconds of tail; an empty list makes
-        // First() throw.
-        startAt = actions.First().time;
-        endAt = actions.Last().time + TimeSpan.FromSeconds(5);
+        // Single play spans first to last action plus five seconds of tail; with no actions it
+        // starts now.
+        startAt = actions.Count > 0 ? actions.First().time : TimeProvider.time;
+        endAt = (actions.Count > 0 ? actions.Last().time : startAt) + TimeSpan.FromSeconds(5);
       }
       current = startAt;
 
