@@ -113,31 +113,40 @@ namespace President.Tests
 			}
 		}
 
-		// Each login reserves the next kind of the master data's happenings: a fire, a crime, then a monster. The monster
-		// comes in from the city's right, walks its row to the left and leaves: the server keeps it as failed once it
-		// has walked to the target its creation named, and the next login reserves a fire again.
+		// Each login reserves the next kind of the master data's happenings: a fire, a crime, then a monster. The fire
+		// finds no finished building and is cancelled; the crime breaks out on the shop beside the road and its hit
+		// points run down. The monster comes in from the city's right and walks its row to the left, passes the road,
+		// stops at the shop and breaks it, and leaves: the server keeps it as failed once it has walked to the target
+		// its creation named, and the next login reserves a fire again.
 		[Fact]
 		public void EachLoginReservesTheNextKindAndTheMonsterWalksThroughTheCityToItsEnd()
 		{
 			using (var player = new InProcessPlayer())
 			{
 				player.ToTheCity();
-				// a house at the area's edge, cell 20,22, in the row the monster will walk
-				player.Tap("GameUI/ShopButton");
-				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
-				UnityPlayer.Program.Touch(new Vector2(20, 22));
-				player.Tap("GameUI/ConstructButtons/Attept");
-				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_create")), 10));
-				var kinds = new[] { HappeningType.FIRE, HappeningType.CRIME };
-				for (int i = 0; i < kinds.Length; i++)
-				{
-					Assert.Equal(kinds[i], Session.current.reservedHappenings.Single().happening.happeningDef.type);
-					// nothing in the city for it to strike: the client cancels it
-					Later(31);
-					Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Happening_cancel")) == i + 1, 30));
-					player.Restart();
-					Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
-				}
+				// a Corner Shop (the shop's third tab) at the area's edge, cell 20,22, in the row the monster will walk,
+				// and a road beside it
+				const string Shop = "GridFacade/b_Corner Shop_4";
+				player.RunUntil(() => false, 1);
+				CityBuildingTests.Place(player, 1, 3, new Vector2(20, 22));
+				CityBuildingTests.Place(player, 2, 1, new Vector2(21, 22));
+				player.Tap("GameUI/ConstructButtons/Cancel");
+				Assert.Equal(HappeningType.FIRE, Session.current.reservedHappenings.Single().happening.happeningDef.type);
+				// nothing finished for it to strike: the client cancels it
+				Later(31);
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_cancel")), 30));
+				CityBuildingTests.Complete(player, Shop, "GridFacade/b_Road_1");
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+
+				// the crime breaks out on the shop and ends as a fire does
+				Assert.Equal(HappeningType.CRIME, Session.current.reservedHappenings.Single().happening.happeningDef.type);
+				Later(31);
+				Assert.True(player.RunUntil(() => GameObject.Find(Shop + "/balloonRoot/Crime(Clone)") != null, 30));
+				Later(60);
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_complete")), 30));
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 				var reserved = Session.current.reservedHappenings.Single();
 				Assert.Equal(HappeningType.MONSTER, reserved.happening.happeningDef.type);
 
@@ -153,14 +162,20 @@ namespace President.Tests
 				Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("walk_slow"));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_movableMoved")), 30));
 
-				// through the city, where it breaks the house it passes, to the target on its left: the server keeps it as
-				// failed, and the next login brings a fire
-				var house = Session.current.buildings.Single();
-				Assert.Equal((20, 22, 22), ((int)house.x, (int)house.y, (int)monster.pos.y));
-				Later((area.maxX + 20 - (area.x - 10)) * monster.param.moveCost.TotalSeconds);
-				Assert.True(player.RunUntil(() => monster.pos.x <= area.x - 10 && house.IsBrokenRestore(), 30));
-				var user = player.server.users.All().Single();
+				// through the road, which it breaks as it passes, to the shop, which it stops at and breaks
+				var shop = Session.current.buildings.Single(b => b.def.id == 4);
+				Assert.Equal(22, (int)monster.pos.y);
+				Later((area.maxX + 20 - 20) * monster.param.moveCost.TotalSeconds);
+				Assert.True(player.RunUntil(() => monster.isAttack && monster.building == shop, 30));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_movableMoveDestroyed")), 30));
+				Later(monster.param.duration.TotalSeconds);
+				Assert.True(player.RunUntil(() => !monster.isAttack && shop.IsBrokenRestore(), 30));
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_movableDestroyEnd")), 30));
+
+				// on to the target on its left: the server keeps it as failed, and the next login brings a fire
+				Later((20 - (area.x - 10)) * monster.param.moveCost.TotalSeconds);
+				Assert.True(player.RunUntil(() => monster.pos.x <= area.x - 10, 30));
+				var user = player.server.users.All().Single();
 				Assert.True(player.RunUntil(() => { lock (user.actions) return user.finishedHappenings.Any(h => h.ContainsKey("failedAt") && (int)h["happeningParamId"] == 3); }, 30));
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
