@@ -206,17 +206,18 @@ namespace GameServer
         /// client computes the city; the stand-in keeps the actions and the buildings they start and complete).</summary>
         Dictionary<string, object> City(User u)
         {
-            List<object> buildings, reserved;
+            List<object> buildings, reserved, happenings;
             lock (u.actions)
             {
                 buildings = u.buildings.Select(Json.Copy).ToList();
                 reserved = Reserve(u).Select(Json.Copy).ToList();
+                happenings = u.startedHappenings.Values.Select(Happening).ToList();
             }
             return Map(
                 "areas", new List<object> { Area(u) }.Concat(u.otherAreas.Select(x => Json.Copy(x.Where(e => e.Key != "buildings").ToDictionary(e => e.Key, e => e.Value)))).ToList(),
                 "buildings", buildings,
                 "reservedHappenings", reserved,
-                "happenings", new List<object>(),
+                "happenings", happenings,
                 "version", 0,
                 "happeningMaxNum", 1,
                 "happeningCoefficient", 1,
@@ -237,6 +238,20 @@ namespace GameServer
                     "randSeed", u.lastHappeningId,
                     "rewards", new List<object> { Map("type", "COIN", "value", 100) }));
             return u.reservedHappenings;
+        }
+
+        /// <summary>A happening under way as the client's HappeningModel reads it: on a building (its hash) or a monster
+        /// (its cell, target, last move and the building it breaks), at its parameter's full hit points.</summary>
+        object Happening(Dictionary<string, object> h)
+        {
+            var status = Map("hitPoint", Users.Int(m_server.master.Record("happening-params", Users.Int(h, "happeningParamId", 0)), "hitPoint", 0));
+            foreach (var key in new[] { "buildingHash", "x", "y", "targetX", "targetY", "actBuildingHash" })
+                if (h.TryGetValue(key, out var value)) status[key] = value;
+            if (h.ContainsKey("x"))
+                foreach (var key in new[] { "lastMovedAt", "lastAttackedAt" }) status[key] = h.GetValueOrDefault(key) ?? h["startedAt"];
+            return Map("happeningType", h.ContainsKey("x") ? "MOVABLE" : "BUILDING",
+                "userHappeningId", h["userHappeningId"], "happeningParamId", h["happeningParamId"], "randSeed", h["randSeed"],
+                "rewards", Json.Copy(h["rewards"]), "startedAt", h["startedAt"], "attackValue", 0, "happeningStatus", status);
         }
 
         /// <summary>How long after a login a reserved happening starts.</summary>
@@ -632,6 +647,7 @@ namespace GameServer
                     else if (Users.Str(action, "action", null) == "Happening_movableCreate")
                         foreach (var key in new[] { "x", "y", "targetX", "targetY" }) reserved[key] = Users.Int(action, key, 0);
                     else break;
+                    reserved["startedAt"] = time;
                     user.startedHappenings[id] = reserved;
                     break;
                 case "Happening_movableMoved":
@@ -640,6 +656,7 @@ namespace GameServer
                     if (!user.startedHappenings.TryGetValue(Users.Int(action, "userHappeningId", 0), out var moving)) return;
                     moving["x"] = Users.Int(action, "x", 0);
                     moving["y"] = Users.Int(action, "y", 0);
+                    moving["lastMovedAt"] = time;
                     if (Users.Int(moving, "x", 0) > Users.Int(moving, "targetX", 0)) return;
                     user.startedHappenings.Remove(Users.Int(moving, "userHappeningId", 0));
                     moving["failedAt"] = time;
@@ -652,6 +669,9 @@ namespace GameServer
                     if (!user.startedHappenings.TryGetValue(Users.Int(action, "userHappeningId", 0), out var monster)) return;
                     if (!(monster.TryGetValue("buildingHashes", out var hit) && hit is List<object> hits)) monster["buildingHashes"] = hits = new List<object>();
                     if (hash != null && !hits.Contains(hash)) hits.Add(hash);
+                    // the building it stops at until it has broken it, and its move restarted then
+                    if (Users.Str(action, "action", null) == "Happening_movableDestroyStart") { monster["actBuildingHash"] = hash; monster["lastAttackedAt"] = time; }
+                    else if (Users.Str(action, "action", null) == "Happening_movableDestroyEnd") { monster.Remove("actBuildingHash"); monster["lastMovedAt"] = time; }
                     break;
                 case "Happening_complete":
                 case "Happening_failed":

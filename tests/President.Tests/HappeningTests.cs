@@ -114,8 +114,8 @@ namespace President.Tests
 		}
 
 		// Each login reserves the next kind of the master data's happenings: a fire, a crime, then a monster. The fire
-		// finds no finished building and is cancelled; the crime breaks out on the shop beside the road and its hit
-		// points run down. The monster comes in from the city's right and walks its row to the left, passes the road,
+		// finds no finished building and is cancelled; the crime breaks out on the shop beside the road, comes back
+		// with the next login (the server sends the happenings under way) and its hit points run down. The monster comes in from the city's right and walks its row to the left, passes the road,
 		// stops at the shop and breaks it, and leaves: the server keeps it as failed once it has walked to the target
 		// its creation named, and the next login reserves a fire again.
 		[Fact]
@@ -139,11 +139,16 @@ namespace President.Tests
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 
-				// the crime breaks out on the shop and ends as a fire does
+				// the crime breaks out on the shop, is there again after a restart, and ends as a fire does
 				Assert.Equal(HappeningType.CRIME, Session.current.reservedHappenings.Single().happening.happeningDef.type);
 				Later(31);
 				Assert.True(player.RunUntil(() => GameObject.Find(Shop + "/balloonRoot/Crime(Clone)") != null, 30));
-				Later(60);
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_create")), 30));
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				Assert.True(player.RunUntil(() => GameObject.Find(Shop + "/balloonRoot/Crime(Clone)") != null, 30));
+				// (the new start's clock has not gone on by the 31 s of the last one)
+				Later(31 + 60);
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_complete")), 30));
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
