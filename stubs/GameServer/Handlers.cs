@@ -187,6 +187,7 @@ namespace GameServer
         Dictionary<string, object> LoginModel(User u)
         {
             var login = City(u);
+            lock (u.actions) login["happenings"] = u.startedHappenings.Values.Select(Happening).ToList();
             login["user"] = UserTree(u);
             login["notice"] = u.presents.Count;
             login["setting"] = Json.Copy(u.setting);
@@ -206,18 +207,17 @@ namespace GameServer
         /// client computes the city; the stand-in keeps the actions and the buildings they start and complete).</summary>
         Dictionary<string, object> City(User u)
         {
-            List<object> buildings, reserved, happenings;
+            List<object> buildings, reserved;
             lock (u.actions)
             {
                 buildings = u.buildings.Select(Json.Copy).ToList();
                 reserved = Reserve(u).Select(Json.Copy).ToList();
-                happenings = u.startedHappenings.Values.Select(Happening).ToList();
             }
             return Map(
                 "areas", new List<object> { Area(u) }.Concat(u.otherAreas.Select(x => Json.Copy(x.Where(e => e.Key != "buildings").ToDictionary(e => e.Key, e => e.Value)))).ToList(),
                 "buildings", buildings,
                 "reservedHappenings", reserved,
-                "happenings", happenings,
+                "happenings", new List<object>(),
                 "version", 0,
                 "happeningMaxNum", 1,
                 "happeningCoefficient", 1,
