@@ -10,9 +10,9 @@ namespace President.Tests
 	// control and play the 2 on 2 of the list. The in-process player creates a room, whose number its friend types
 	// in to join it; the two others take the tournament. The deck is the recommended one (the empty deck's alert).
 	// The server matches the room's team, entered once its friend joined, against the other two in one multiplay area,
-	// all enter its city as a team match; the room's two buy out the rivals' head offices (the in-process player the
-	// fourth, its friend the third), which finishes the match early: the teams' result shows the room's buyout and win,
-	// whose OK goes back to the own city.
+	// all enter its city as a team match, where the player taps each head office in turn; the room's two buy out the
+	// rivals' head offices (the in-process player the fourth, its friend the third), which finishes the match early:
+	// the teams' result shows the room's buyout and win, whose OK goes back to the own city.
 	[Collection("Player")]
 	public class TeamMultiplayTests
 	{
@@ -82,6 +82,12 @@ namespace President.Tests
 
 					const string Office = "GridFacade/b_Head Office_11#";
 					Assert.True(player.RunUntil(() => !Grid.GridInput.Instance.locker.isLocked, 60), "the match's grid stays locked");
+					// Each of the four head offices takes a tap, one after another (the camera pans to each within the match's bounds).
+					foreach (var n in new[] { 1, 2, 3, 4, 2, 1, 4, 3 })
+					{
+						player.Tap(Office + n);
+						Assert.True(player.RunUntil(() => Grid.GridInput.Instance.selectedBuilding?.gameObject == UnityPlayer.Program.Find(Office + n), 10), "not selected: " + Office + n);
+					}
 					others[0].Send("wait 150", "tap " + Office + "3", "wait 30", "tap GameUI/InformationButtons/Buyout", "wait 30", "tap " + Office + "3", "wait 30", "tap GameUI/BuyoutWindow/YesButton");
 					player.Tap(Office + "4");
 					player.Tap("GameUI/InformationButtons/Buyout", 10);
