@@ -152,15 +152,20 @@ namespace UnityEngine
 		}
 		internal override void DestroyNow()
 		{
-			if (m_destroyed || m_destroying) return;
-			// As the engine does, every script of the tree hears OnDisable and OnDestroy before any component
-			// goes, so an OnDestroy still finds the other components of its object and its children.
+			foreach (var go in Destroying()) go.Remove();
+		}
+
+		// As the engine does, every script of the tree hears OnDisable and OnDestroy before any component
+		// goes, so an OnDestroy still finds the other components of its object and its children; the tree to remove.
+		internal List<GameObject> Destroying()
+		{
 			var tree = new List<GameObject>();
+			if (m_destroyed || m_destroying) return tree;
 			Collect(tree);
 			foreach (var go in tree) go.m_destroying = true;
 			foreach (var go in tree)
 				foreach (var c in go.m_components.ToArray().Reverse()) if (!(c is Transform) && !c.m_destroyed) PlayerLoop.Destroying(c, false);
-			foreach (var go in tree) go.Remove();
+			return tree;
 		}
 
 		void Collect(List<GameObject> tree)
@@ -169,7 +174,7 @@ namespace UnityEngine
 			tree.Add(this);
 		}
 
-		void Remove()
+		internal void Remove()
 		{
 			foreach (var c in m_components.ToArray()) if (!(c is Transform) && !c.m_destroyed) { PlayerLoop.Removing(c); c.m_destroyed = true; }
 			transform.SetParentRaw(null);

@@ -52,10 +52,11 @@ namespace UnityEngine.SceneManagement
 				}
 				if (!additive)
 				{
-					// As the engine unloads a scene, every script of it hears OnDisable before any hears OnDestroy.
+					// As the engine unloads a scene, every script of it hears OnDisable before any hears OnDestroy, and
+					// OnDestroy before any object goes (a building's OnDestroy still finds the main scene's SlabPacker).
 					var roots = GameObject.s_all.Where(go => !go.m_destroyed && go.transform.parent == null && !go.m_dontDestroyOnLoad).ToArray();
 					foreach (var go in roots) PlayerLoop.ActiveChanged(go, false);
-					foreach (var go in roots) go.DestroyNow();
+					foreach (var go in roots.SelectMany(go => go.Destroying()).ToList()) go.Remove();
 				}
 				var scene = new Scene { m_handle = ++s_nextHandle, m_name = key };
 				if (!additive || !s_active.IsValid()) s_active = scene;
