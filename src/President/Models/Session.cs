@@ -856,6 +856,7 @@ namespace President.Models
                     }
                     yield return new PrepareCalculator(this);
                     yield return new MultiStorageCalculator(this);
+                    yield return new UpdatePeopleCalculator(m_user);
                     yield return new MultiInsufficientsCalculator(this);
                 } else {
                     if (isRivalCity) {
