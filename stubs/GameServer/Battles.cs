@@ -263,12 +263,24 @@ namespace GameServer
         }
 
         /// <summary>/user-matchings/setup: the matching's "info" the client hands to the entry: here the
-        /// tournament's id.</summary>
+        /// tournament's id. The deck (its city buildings by hash, its stored ones by parameter and count) becomes
+        /// the storage the match holds.</summary>
         ApiResult MatchingSetup(ApiRequest r)
         {
             if (r.user == null) return NoUser();
             if (Tournament(IntParam(r, "multiId")) == null)
                 return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown tournament " + r.Raw("multiId")) };
+            lock (r.user.actions)
+            {
+                r.user.matchStorages.Clear();
+                foreach (var entry in ((r.Raw("deck") as List<object>) ?? new List<object>()).OfType<Dictionary<string, object>>())
+                {
+                    var building = entry.ContainsKey("hash") ? r.user.buildings.FirstOrDefault(x => Users.Str(x, "hash", null) == Users.Str(entry, "hash", ""))
+                        : m_server.master.Record("building-param", Users.Int(entry, "buildingParamId", 0));
+                    if (building != null)
+                        Store(r.user, Users.Int(building, "buildingId", 0), Users.Int(building, "level", 1), Users.Int(entry, "count", 1), r.user.matchStorages);
+                }
+            }
             return new ApiResult { response = IntParam(r, "multiId").ToString(), note = "deck of " + ((r.Raw("deck") as List<object>)?.Count ?? 0) };
         }
 
@@ -438,7 +450,7 @@ namespace GameServer
         }
 
         /// <summary>/user-multi-areas/show: the multiplay area: each player with its own city, the others,
-        /// the tournament's coin to play with, and the area's times.</summary>
+        /// the tournament's coin to play with, its deck as its storage, and the area's times.</summary>
         ApiResult MultiLogin(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -450,6 +462,7 @@ namespace GameServer
             {
                 var tree = UserTree(u);
                 tree["coin"] = coin;
+                lock (u.actions) tree["storages"] = u.matchStorages.Select(Json.Copy).ToList();
                 return tree;
             };
             var login = City(r.user);

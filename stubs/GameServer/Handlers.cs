@@ -516,6 +516,7 @@ namespace GameServer
         /// a production started is answered with its made items, Product_upgrade, in answers). No rule of the game is computed.</summary>
         void KeepBuilding(User user, Dictionary<string, object> action, List<object> answers = null, List<Dictionary<string, object>> buildings = null)
         {
+            var storages = buildings == null ? null : user.matchStorages;
             buildings = buildings ?? user.buildings;
             var hash = Users.Str(action, "hash", null);
             var time = action.TryGetValue("time", out var t) ? t : Now;
@@ -676,13 +677,13 @@ namespace GameServer
                 case "StorageBuilding_add":
                     if (building == null) return;
                     buildings.Remove(building);
-                    Store(user, Users.Int(building, "buildingId", 0), Users.Int(building, "level", 1), 1);
+                    Store(user, Users.Int(building, "buildingId", 0), Users.Int(building, "level", 1), 1, storages);
                     break;
                 case "StorageBuilding_convert":
                     ConvertStored(user, action);
                     break;
                 case "StorageBuilding_remove":
-                    Store(user, Users.Int(action, "buildingId", 0), Users.Int(action, "level", 1), -1);
+                    Store(user, Users.Int(action, "buildingId", 0), Users.Int(action, "level", 1), -1, storages);
                     buildings.Add(Map(
                         "hash", hash,
                         "userId", user.id,
@@ -709,13 +710,14 @@ namespace GameServer
                 if (Users.Str(item, "type", null) == "ITEM") AddItem(user, Users.Int(item, "id", 0), Users.Int(item, "value", 0) * count);
         }
 
-        /// <summary>Counts a building (by building and level) into or out of the user's storage.</summary>
-        static void Store(User user, int buildingId, int level, int count)
+        /// <summary>Counts a building (by building and level) into or out of the user's storage (or the match's).</summary>
+        static void Store(User user, int buildingId, int level, int count, List<Dictionary<string, object>> storages = null)
         {
-            var stored = user.storages.FirstOrDefault(x => Users.Int(x, "buildingId", 0) == buildingId && Users.Int(x, "level", 0) == level);
-            if (stored == null) user.storages.Add(stored = Map("buildingId", buildingId, "level", level, "count", 0));
+            storages = storages ?? user.storages;
+            var stored = storages.FirstOrDefault(x => Users.Int(x, "buildingId", 0) == buildingId && Users.Int(x, "level", 0) == level);
+            if (stored == null) storages.Add(stored = Map("buildingId", buildingId, "level", level, "count", 0));
             stored["count"] = Users.Int(stored, "count", 0) + count;
-            if (Users.Int(stored, "count", 0) <= 0) user.storages.Remove(stored);
+            if (Users.Int(stored, "count", 0) <= 0) storages.Remove(stored);
         }
 
         ApiResult CrashReport(ApiRequest r)

@@ -45,6 +45,9 @@ namespace GameServer
         /// capacity the login sends (StorageCapacityModel).</summary>
         public readonly List<Dictionary<string, object>> storages = new List<Dictionary<string, object>>();
         public Dictionary<string, object> capacity = new Dictionary<string, object>();
+        /// <summary>The storage the user's next (or current) match holds: the deck /user-matchings/setup sent, as
+        /// StorageBuildingModel trees, less what it took out in the match.</summary>
+        public readonly List<Dictionary<string, object>> matchStorages = new List<Dictionary<string, object>>();
         /// <summary>The released areas the user is not in (their area records, each with its "buildings"), and the
         /// building groups' purchase limits the released areas add (OtherAreaBuildingModel: groupId, cost).</summary>
         public readonly List<Dictionary<string, object>> otherAreas = new List<Dictionary<string, object>>();

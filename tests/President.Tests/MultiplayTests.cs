@@ -7,11 +7,12 @@ using Xunit;
 namespace President.Tests
 {
 	// The matched multiplay from the HUD: two players (B in a player process, A in-process) each tap the battle
-	// control, play the tournament of the list and take the recommended deck for the empty one; the server matches
-	// them into one multiplay area and both enter its city, where A builds a road, a power station and a house and
-	// completes them (each sent once): the powered house counts its people; at the match's end (the tournament's
-	// time cut to 90 s) A, with more people, sees the podium, its reward, its rating and the ranking, whose OK goes
-	// back to the own city, with its own coin, none of the match's buildings and the winner's battle points.
+	// control and play the tournament of the list, B taking the recommended deck for the empty one, A with the deck
+	// it saved (its city's Small House); the server matches them into one multiplay area and both enter its city,
+	// where A builds a road and a power station (its completion sent once) and puts the deck's house down from the
+	// match's storage: the powered house counts its people, shown in the HUD's rank list; at the match's end (the
+	// tournament's time cut to 90 s) A, with more people, sees the podium, its reward, its rating and the ranking,
+	// whose OK goes back to the own city, with its own coin and house, none of the match's and the winner's battle points.
 	[Collection("Player")]
 	public class MultiplayTests
 	{
@@ -37,24 +38,33 @@ namespace President.Tests
 				other.Send(("wait 300\n" + Enter).Split('\n'));
 
 				player.ToTheCity();
-				foreach (var path in Enter.Split('\n').Where(c => c.StartsWith("tap ")).Select(c => c.Substring(4)))
-					player.Tap(path);
+				CityBuildingTests.BuildHouse(player, player.server.users.ById(Session.current.user.id));
+				var coin = Session.current.user.coin;
+				player.Tap("GameUI/PvPButton");
+				player.Tap("PanelManager/BattlePanel/List/DeckEditButton");
+				player.Tap("PanelManager/DeckPanel/RecommendButton", 30);
+				player.Tap("PanelManager/DeckPanel/AcceptButton");
+				Assert.True(player.RunUntil(() => player.state is MatchingState && GameObject.Find("PanelManager/DeckPanel") == null, 30), "state: " + player.state);
+				player.Tap("PanelManager/BattlePanel/List/List/Target/Battle(Clone)/PlayButton");
+				player.Tap("PanelManager/DeckSelectPanel/CloseButton", 30);
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMulti, 180), "state: " + player.state + "\n" + other.Tail());
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry -> 200") && l.Contains("2 waiting, multiplay area"));
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/user-multi-areas/show -> 200")) == 2, 90), other.Tail());
 
 				// The start effect shows the head offices and leaves the match's grid open to touches.
 				Assert.True(player.RunUntil(() => !President.Grid.GridInput.Instance.locker.isLocked, 20), "the match's grid stays locked");
-				// A road, a power station beside it and a house on its other side, built and completed in the match (where
-				// the match's camera shows them): each completion goes out once, and the powered house counts its people.
+				// A road and a power station beside it, built and completed in the match (where the match's camera shows
+				// them; the completion goes out once), and the deck's house from the match's storage on the road's other
+				// side: the powered house counts its people, and the HUD's rank list shows them.
 				CityBuildingTests.Place(player, 2, 1, new Vector2(25, 22));
 				player.Tap("GameUI/ConstructButtons/Cancel");
 				CityBuildingTests.Place(player, 2, 2, new Vector2(26, 22));
-				CityBuildingTests.Place(player, 1, 1, new Vector2(24, 22));
-				CityBuildingTests.Complete(player, "GridFacade/b_Small House_2", "GridFacade/b_Power Station_5");
+				CityBuildingTests.Complete(player, "GridFacade/b_Power Station_5");
+				StorageTests.TakeOut(player, "1/20", 2, new Vector2(24, 22));
 				Assert.True(player.RunUntil(() => Session.current.user.population.currentPeople == 5, 10), "people: " + Session.current.user.population.currentPeople);
+				Assert.True(player.RunUntil(() => InProcessPlayer.Text("GameUI/MultiUI/PvPRankList/PlayerTab(Clone)/People") == "5", 10));
 				Assert.True(player.RunUntil(() => player.state is ResultState, 120), "state: " + player.state);
-				Assert.Equal(2, player.serverLog.Count(l => l.StartsWith("POST /ajax/multi-plays/execute -> 200 user " + Session.current.user.id + " ") && l.Contains("Building_complete")));
+				Assert.Equal(1, player.serverLog.Count(l => l.StartsWith("POST /ajax/multi-plays/execute -> 200 user " + Session.current.user.id + " ") && l.Contains("Building_complete")));
 				player.Tap("PanelManager/PvPResultPodiumPanel/OkButton");
 				// The reward, then the rating: the winner (A, with more people) gains 20 points.
 				var reward = "POST /ajax/user-multi-areas/reward -> 200 user " + Session.current.user.id + " ";
@@ -75,10 +85,10 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is InGameState && !Session.current.isMulti, 120), "state: " + player.state);
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-multi-areas/reward -> 200") && l.Contains("of 2"));
 				Assert.Equal(20, Session.current.user.rating.point);
-				// The own city keeps its own coin and buildings (none of the match's); the rank's battle points (the
-				// tournament's rewards) are the user's.
-				Assert.Equal(5000, Session.current.user.coin);
-				Assert.Empty(Session.current.buildings);
+				// The own city keeps its own coin and buildings (its house, none of the match's); the rank's battle points
+				// (the tournament's rewards) are the user's.
+				Assert.Equal(coin, Session.current.user.coin);
+				Assert.Equal("Small House", Session.current.buildings.Single().def.name);
 				Assert.Equal(150, Session.current.user.battlePoint);
 			}
 		}

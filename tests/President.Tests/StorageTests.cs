@@ -117,7 +117,7 @@ namespace President.Tests
 		}
 
 		// The HUD's storage button, the only building stored selected, taken out, moved by a touch on the field (the area's edge line at cell 23,20) or where it shows, and put down.
-		static void TakeOut(InProcessPlayer player, string capacity, int id, Vector2? field)
+		internal static void TakeOut(InProcessPlayer player, string capacity, int id, Vector2? field)
 		{
 			player.Tap("GameUI/ItemButton");
 			Assert.True(player.RunUntil(() => Text("PanelManager/StoragePanel/Capacity") == capacity, 10));
