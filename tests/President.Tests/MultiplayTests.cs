@@ -11,7 +11,9 @@ namespace President.Tests
 	// them into one multiplay area and both enter its city, where A builds a road, a power station and a house and
 	// completes them (each sent once): the powered house counts its people; at the match's end (the tournament's
 	// time cut to 90 s) A, with more people, sees the podium, its reward, its rating and the ranking, whose OK goes
-	// back to the own city, with its own coin, none of the match's buildings and the winner's battle points.
+	// back to the own city, with its own coin, none of the match's buildings and the winner's battle points. A comes
+	// with its own city's monster walking (its third login): the monster stays in the own city, none of its moves
+	// goes out once the match's login begins.
 	[Collection("Player")]
 	public class MultiplayTests
 	{
@@ -34,11 +36,28 @@ namespace President.Tests
 				var tournaments = Tournaments(player);
 				tournaments[0]["time"] = 90;
 				other.ToTheCity(player);
-				other.Send(("wait 300\n" + Enter).Split('\n'));
 
+				// A's third login brings the own city's monster (a fire, then a crime, each cancelled with nothing to strike)
 				player.ToTheCity();
+				for (int login = 1; login <= 3; login++)
+				{
+					if (login > 1)
+					{
+						player.Restart();
+						Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+					}
+					player.RunUntil(() => false, 1);
+					((TimeProvider)TimeProvider.defaultProvider).timeAdd += 31;
+					if (login < 3) Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Happening_cancel")) >= login, 30));
+				}
+				Assert.True(player.RunUntil(() => GameObject.Find("GridFacade/m_3_MONSTER") != null, 30));
+				other.Send(("wait 300\n" + Enter).Split('\n'));
 				foreach (var path in Enter.Split('\n').Where(c => c.StartsWith("tap ")).Select(c => c.Substring(4)))
 					player.Tap(path);
+				// the city's monster stops walking once the match's login begins: none of its moves goes out from then on
+				Assert.True(player.RunUntil(() => player.state is MultiLoginState, 180), "state: " + player.state + "\n" + other.Tail());
+				var moves = player.serverLog.Count(l => l.Contains("Happening_movableMoved"));
+				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 10;
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMulti, 180), "state: " + player.state + "\n" + other.Tail());
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry -> 200") && l.Contains("2 waiting, multiplay area"));
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/user-multi-areas/show -> 200")) == 2, 90), other.Tail());
@@ -54,6 +73,7 @@ namespace President.Tests
 				CityBuildingTests.Complete(player, "GridFacade/b_Small House_2", "GridFacade/b_Power Station_5");
 				Assert.True(player.RunUntil(() => Session.current.user.population.currentPeople == 5, 10), "people: " + Session.current.user.population.currentPeople);
 				Assert.True(player.RunUntil(() => player.state is ResultState, 120), "state: " + player.state);
+				Assert.Equal(moves, player.serverLog.Count(l => l.Contains("Happening_movableMoved")));
 				Assert.Equal(2, player.serverLog.Count(l => l.StartsWith("POST /ajax/multi-plays/execute -> 200 user " + Session.current.user.id + " ") && l.Contains("Building_complete")));
 				player.Tap("PanelManager/PvPResultPodiumPanel/OkButton");
 				// The reward, then the rating: the winner (A, with more people) gains 20 points.

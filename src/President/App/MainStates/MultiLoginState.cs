@@ -24,9 +24,10 @@ namespace President.App.MainStates
 
         protected override void EnterImpl()
         {
-            // Pending actions are discarded before joining the room so none are sent into the new
-            // session.
+            // Pending actions are discarded and the city's calculators stopped before joining the
+            // room, so none are sent into the new session.
             ActionSender.Instance.DiscardAll();
+            Session.current.ClearCalculators();
             StartCoroutine (Process ());
         }
 
