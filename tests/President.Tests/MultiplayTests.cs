@@ -12,7 +12,9 @@ namespace President.Tests
 	// where A builds a road and a power station (its completion sent once) and puts the deck's house down from the
 	// match's storage: the powered house counts its people, shown in the HUD's rank list; at the match's end (the
 	// tournament's time cut to 90 s) A, with more people, sees the podium, its reward, its rating and the ranking,
-	// whose OK goes back to the own city, with its own coin and house, none of the match's and the winner's battle points.
+	// whose OK goes back to the own city, with its own coin and house, none of the match's and the winner's battle points. A comes
+	// with its own city's monster walking (its third login): the monster stays in the own city, none of its moves
+	// goes out once the match's login begins.
 	[Collection("Player")]
 	public class MultiplayTests
 	{
@@ -35,9 +37,22 @@ namespace President.Tests
 				var tournaments = Tournaments(player);
 				tournaments[0]["time"] = 90;
 				other.ToTheCity(player);
-				other.Send(("wait 300\n" + Enter).Split('\n'));
 
+				// A's third login brings the own city's monster (a fire, then a crime, each cancelled with nothing to strike)
 				player.ToTheCity();
+				for (int login = 1; login <= 3; login++)
+				{
+					if (login > 1)
+					{
+						player.Restart();
+						Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+					}
+					player.RunUntil(() => false, 1);
+					((TimeProvider)TimeProvider.defaultProvider).timeAdd += 31;
+					if (login < 3) Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Happening_cancel")) >= login, 30));
+				}
+				Assert.True(player.RunUntil(() => GameObject.Find("GridFacade/m_3_MONSTER") != null, 30));
+				other.Send(("wait 300\n" + Enter).Split('\n'));
 				CityBuildingTests.BuildHouse(player, player.server.users.ById(Session.current.user.id));
 				var coin = Session.current.user.coin;
 				player.Tap("GameUI/PvPButton");
@@ -47,6 +62,10 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is MatchingState && GameObject.Find("PanelManager/DeckPanel") == null, 30), "state: " + player.state);
 				player.Tap("PanelManager/BattlePanel/List/List/Target/Battle(Clone)/PlayButton");
 				player.Tap("PanelManager/DeckSelectPanel/CloseButton", 30);
+				// the city's monster stops walking once the match's login begins: none of its moves goes out from then on
+				Assert.True(player.RunUntil(() => player.state is MultiLoginState, 180), "state: " + player.state + "\n" + other.Tail());
+				var moves = player.serverLog.Count(l => l.Contains("Happening_movableMoved"));
+				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 10;
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMulti, 180), "state: " + player.state + "\n" + other.Tail());
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry -> 200") && l.Contains("2 waiting, multiplay area"));
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/user-multi-areas/show -> 200")) == 2, 90), other.Tail());
@@ -64,6 +83,7 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => Session.current.user.population.currentPeople == 5, 10), "people: " + Session.current.user.population.currentPeople);
 				Assert.True(player.RunUntil(() => InProcessPlayer.Text("GameUI/MultiUI/PvPRankList/PlayerTab(Clone)/People") == "5", 10));
 				Assert.True(player.RunUntil(() => player.state is ResultState, 120), "state: " + player.state);
+				Assert.Equal(moves, player.serverLog.Count(l => l.Contains("Happening_movableMoved")));
 				Assert.Equal(1, player.serverLog.Count(l => l.StartsWith("POST /ajax/multi-plays/execute -> 200 user " + Session.current.user.id + " ") && l.Contains("Building_complete")));
 				player.Tap("PanelManager/PvPResultPodiumPanel/OkButton");
 				// The reward, then the rating: the winner (A, with more people) gains 20 points.
