@@ -15,11 +15,12 @@ namespace President.Tests
 	// levels the user up: the level-up panel shows the new level and closes back to the city; then the user's first
 	// scene, pending since the user was made and triggered by level 2, runs its steps: the secretary's talk waits for
 	// a touch, the next talk asks for the shop, the shop opened ends it, and its Scene_complete reaches the server,
-	// which no longer sends the scene.
+	// which no longer sends the scene. The HUD's people and level follow the city.
 	[Collection("Player")]
 	public class TutorialTests
 	{
 		const string Talk = "UICamera/m_overlayCamera/TutorialMessagePanel(Clone)/Anchor/SpeechBox/Text";
+		const string People = "GameUI/PeopleBar/People";
 
 		[Fact]
 		public void LevelUpShowsItsPanelAndTheFirstSceneRunsStepByStep()
@@ -44,6 +45,8 @@ namespace President.Tests
 				}
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.user.population.currentPeople == 45, 90), "state: " + player.state);
+				// the HUD counts up to the city's people as each building shows its people
+				Assert.True(player.RunUntil(() => Text(People) == "45", 10), "HUD people " + Text(People));
 
 				player.Tap("GameUI/ShopButton");
 				player.Tap("PanelManager/BuildPanel/BuildingContext/BuildingList/Content/BuildingTab/animation/BuildingTab(Clone)/SelectButton");
@@ -56,6 +59,7 @@ namespace President.Tests
 				player.Tap("GridFacade/b_Small House_2#6/balloonRoot/BuildingBar(Clone)/CompleteIcon/CompleteButton", 30);
 				Assert.True(player.RunUntil(() => player.state is LevelUpState, 10), "state: " + player.state);
 				Assert.Equal("2", Text("PanelManager/PlayerLevelupPanel/Title/Level"));
+				Assert.True(player.RunUntil(() => Text(People) == "50" && Text("GameUI/PeopleBar/Level") == "2", 10), "HUD people " + Text(People));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_complete,User_levelup")), 10));
 				player.Tap("PanelManager/PlayerLevelupPanel/UIRoot/CloseButton");
 

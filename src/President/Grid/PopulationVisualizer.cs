@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using President.Models;
 
 namespace President.Grid
 {
@@ -22,6 +23,21 @@ namespace President.Grid
 		public int context { get; set; }
 
 		public bool isComplete { get; private set; }
+
+		public override bool IsCapableFor(IBuildingModel model)
+		{
+			return model is BuildingModel;
+		}
+
+		/// <summary>
+		/// The people stored for the UI against the building's people now: a change is shown.
+		/// </summary>
+		public override void OnUpdateBuilding(BuildingModel.Event evt)
+		{
+			var from = buildingModel.last.currentPeople;
+			buildingModel.Store();
+			SingletonBehaviour<PopulationVisualizationController>.Instance.RequestVisualize(this, from, buildingModel.last.currentPeople);
+		}
 
 		public void Shot(int count)
 		{
