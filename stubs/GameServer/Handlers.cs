@@ -509,6 +509,8 @@ namespace GameServer
                     if (mission != null) mission[field] = Now;
                     // a scene seen: no longer pending
                     if (Users.Str(action, "action", "") == "Scene_complete") r.user.scenes.Remove(Users.Int(action, "sceneId", 0));
+                    // the level the client reached: the next login sends it
+                    if (Users.Str(action, "action", "") == "User_levelup") r.user.levelId = Users.Int(action, "levelId", r.user.levelId);
                     r.user.developmentPoint += Users.Int(action, "diffDevelopmentPoint", 0);
                     CountCapture(r.user, action);
                 }

@@ -15,7 +15,7 @@ namespace President.Tests
 	// levels the user up: the level-up panel shows the new level and closes back to the city; then the user's first
 	// scene, pending since the user was made and triggered by level 2, runs its steps: the secretary's talk waits for
 	// a touch, the next talk asks for the shop, the shop opened ends it, and its Scene_complete reaches the server,
-	// which no longer sends the scene. The HUD's people and level follow the city.
+	// which no longer sends the scene. The HUD's people and level follow the city, and the next login keeps level 2.
 	[Collection("Player")]
 	public class TutorialTests
 	{
@@ -72,6 +72,13 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Scene_complete")), 20));
 				Assert.Empty(user.scenes);
 				Assert.Null(GameObject.Find(Talk));
+
+				// the level reached is kept: the next login brings level 2 and no second level-up
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState && Text(People) == "50" && Text("GameUI/PeopleBar/Level") == "2", 90), "state: " + player.state);
+				player.RunUntil(() => false, 2);
+				Assert.True(player.state is InGameState, "state: " + player.state);
+				Assert.Single(player.serverLog, l => l.Contains("User_levelup"));
 			}
 		}
 
