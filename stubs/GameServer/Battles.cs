@@ -192,7 +192,9 @@ namespace GameServer
             };
         }
 
-        /// <summary>/attack/log: the attacks on the user's city, newest first.</summary>
+        /// <summary>/attack/log: the attacks on the user's city, newest first, each with what it took from the city (a
+        /// loss, negative): the coin its attackers collected (Attacker_collectCoin), the development points its actions
+        /// gained.</summary>
         ApiResult AttackLog(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -204,10 +206,17 @@ namespace GameServer
                 "user", Relation(a.attacker, r.user),
                 "userAttackId", a.id,
                 "attackTime", Wire.UnixTime(a.at),
-                "developPoint", 0,
-                "coin", 0,
+                "developPoint", -Taken(a, "", "diffDevelopmentPoint"),
+                "coin", -Taken(a, "Attacker_collectCoin", "collectedCoin"),
                 "items", new List<object>())).ToList();
             return new ApiResult { response = logs, note = logs.Count + " attack(s)" };
+        }
+
+        /// <summary>The sum of that field over the attack's actions (those of that name, or all for "").</summary>
+        static int Taken(Attack attack, string action, string field)
+        {
+            lock (attack.actions)
+                return Enumerable.Sum(attack.actions.OfType<Dictionary<string, object>>().Where(a => action == "" || Users.Str(a, "action", "") == action), a => Users.Int(a, field, 0));
         }
 
         /// <summary>The user's city was attacked since its attack log was last shown at a login.</summary>

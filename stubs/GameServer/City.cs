@@ -111,7 +111,8 @@ namespace GameServer
         }
 
         /// <summary>/box-gacha/exe: one of the remaining balls of the roulette's sets, drawn at random, for
-        /// its needGold; the building is the client's to keep (isPresent false: into storage).</summary>
+        /// its needGold; the building goes into the user's storage at its first level (isPresent false: the client
+        /// adds it to its storage too).</summary>
         ApiResult GachaDraw(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -135,6 +136,10 @@ namespace GameServer
                 won["rate"] = r.user.gachaBalls[key] = BallsLeft(r.user, won) - 1;
                 won.Remove("setId");
                 r.user.gold -= needGold;
+                var buildingId = Users.Int(won, "buildingId", 0);
+                var level = m_server.master.Records("building-param").OfType<Dictionary<string, object>>()
+                    .Where(p => Users.Int(p, "buildingId", 0) == buildingId).Select(p => Users.Int(p, "level", 1)).DefaultIfEmpty(1).Min();
+                Store(r.user, buildingId, level, Users.Int(won, "count", 1));
                 var result = new ApiResult
                 {
                     response = Map("buildingGachaItem", new List<object> { won }, "isPresent", false, "list", Gachas(r.user)),

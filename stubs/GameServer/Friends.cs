@@ -305,17 +305,30 @@ namespace GameServer
 
         /// <summary>/social-plays/execute (and the attack's and the multiplay's): records the actions and
         /// sends them to everyone in the user's room, the sender too (its executor waits for them). A match's
-        /// buildings and status (its coin and people) stay in the match: its buildings given as match.</summary>
+        /// buildings and status (its coin and people) stay in the match: its buildings given as match. A template
+        /// chat ("/t" and the template's number) goes out as the template's phrase.</summary>
         ApiResult ExecuteInRoom(ApiRequest r, List<Dictionary<string, object>> match = null)
         {
+            var actions = ((r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>) ?? new List<object>();
+            foreach (var said in actions.OfType<Dictionary<string, object>>().Where(a => Users.Str(a, "action", "") == "Social_sendMessage"))
+                said["message"] = ChatTemplate(Users.Str(said, "message", ""), match == null ? 1 : 2);
             var result = Execute(r, match);
             if (r.user == null || result.error != null) return result;
             var room = m_server.sockets.RoomOf(r.user);
-            var actions = ((r.Raw("data") as Dictionary<string, object>)?.GetValueOrDefault("actions") as List<object>) ?? new List<object>();
             if (room != null && actions.Count > 0)
                 m_server.sockets.Send(room, Sockets.Msg(Sockets.ACTION, "am", actions));
             result.note += room != null ? " -> " + room : " (no room)";
             return result;
+        }
+
+        /// <summary>The phrase of a template chat ("/t" and its number) of the chat master's set (1 the city's, 2 the
+        /// match's, as ChatDef.social and multi), in English (the language the stand-in's users read); another
+        /// message as it is.</summary>
+        string ChatTemplate(string message, int chatId)
+        {
+            if (!message.StartsWith("/t") || !int.TryParse(message.Substring(2), out var n)) return message;
+            var templates = m_server.master.Record("chat", chatId)?.GetValueOrDefault("templates") as List<object>;
+            return templates != null && n >= 0 && n < templates.Count ? Users.Str(templates[n] as Dictionary<string, object>, "en", message) : message;
         }
     }
 }

@@ -385,10 +385,10 @@ namespace GameServer
             return Accept(r, null);
         }
 
-        /// <summary>Takes one present (or all) out of the box: gold and battle points are the server's to
-        /// keep (the reply's currentGold gives the client its gold), items go to the user's items; coins and
-        /// buildings are recorded only (the client keeps those). The AcceptModel: how many were taken, what
-        /// is left, and the user with its items.</summary>
+        /// <summary>Takes one present (or all) out of the box: gold, battle points and coins are the server's to
+        /// keep (the reply's currentGold gives the client its gold, its user the coin), items go to the user's items
+        /// (an attacker, type SPECIALIST, to its attackerItems); buildings are recorded only (the client keeps those).
+        /// The AcceptModel: how many were taken, what is left, and the user with its coin and items.</summary>
         ApiResult Accept(ApiRequest r, int? id)
         {
             var user = r.user;
@@ -405,7 +405,11 @@ namespace GameServer
                     {
                         case "GOLD": user.gold += amount; break;
                         case "POINT": user.point += amount; break;
-                        case "ITEM": AddItem(user, Convert.ToInt32(Users.Str(item, "value", "0").Split(',')[0]), amount); break;
+                        case "COIN": user.coin += amount; break;
+                        case "ITEM":
+                            var itemId = Convert.ToInt32(Users.Str(item, "value", "0").Split(',')[0]);
+                            AddItem(Users.Str(m_server.master.Record("item", itemId), "type", "") == "SPECIALIST" ? user.attackerItems : user.items, itemId, amount);
+                            break;
                     }
                     user.presents.Remove(p);
                 }
@@ -528,7 +532,8 @@ namespace GameServer
         /// (a building started from the store's building at the action's time, completed, its build shortened by tickets
         /// (they are taken), collected, moved or rotated, levelled up, promoted (the promotion's building once completed), deleted,
         /// put in or taken out of storage, converted from storage, an item's production started and collected;
-        /// a production started is answered with its made items, Product_upgrade, in answers). No rule of the game is computed.</summary>
+        /// a production started is answered with its made items, Product_upgrade, in answers), also inside a Combined action.
+        /// No rule of the game is computed.</summary>
         void KeepBuilding(User user, Dictionary<string, object> action, List<object> answers = null, List<Dictionary<string, object>> buildings = null)
         {
             var storages = buildings == null ? null : user.matchStorages;
@@ -538,6 +543,11 @@ namespace GameServer
             var building = buildings.FirstOrDefault(x => Users.Str(x, "hash", null) == hash);
             switch (Users.Str(action, "action", null))
             {
+                case "Combined":
+                    // the actions the client sent as one (its collects together): each kept as if sent alone
+                    foreach (var inner in ((action.TryGetValue("actions", out var all) ? all : null) as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())
+                        KeepBuilding(user, inner, answers, storages == null ? null : buildings);
+                    break;
                 case "Building_create":
                     var store = m_server.master.Record("store-building", Users.Int(action, "storeBuildingId", 0));
                     if (store == null || hash == null) return;

@@ -50,7 +50,7 @@ namespace GameServer
         }
 
         /// <summary>complete: the order's items are taken (or its gold, for those missing) and its rewards
-        /// given; the building's next order comes after the wait.</summary>
+        /// given; the building's next order comes after the wait. An order not due yet is refused.</summary>
         ApiResult Ship(ApiRequest r, int gold)
         {
             if (r.user == null) return NoUser();
@@ -59,6 +59,8 @@ namespace GameServer
                 var order = Shipping(r.user, r.Raw("hash") as string, 0);
                 if (Users.Str(order, "hash", null) != r.Raw("shippingHash") as string)
                     return new ApiResult { response = null, error = Error("WARNING", "no such order") };
+                if (Convert.ToInt64(order["startedAt"]) > Now)
+                    return new ApiResult { response = null, error = Error("WARNING", "the order is not due yet") };
                 foreach (var item in ((List<object>)order["items"]).OfType<Dictionary<string, object>>())
                     if (gold == 0 && !AddItem(r.user, Users.Int(item, "itemId", 0), -Users.Int(item, "count", 0)))
                         return new ApiResult { response = null, error = Error("WARNING", "the items are not held") };

@@ -59,7 +59,7 @@ namespace President.Tests
 		// beside its road place an attacker (Attacker_put, kept by the server), an attacker dragged from the selector
 		// and held on the road another; once they broke the rival's houses the attack ends in its result (both
 		// destroyed: 3 stars, the coin collected), each attacker item used once, as the next login holds. The rival's
-		// login (this device signed in as the rival) shows the attack log, whose replay places both attackers again
+		// login (this device signed in as the rival) shows the attack log (the coin taken), whose replay places both attackers again
 		// and returns to the rival's city.
 		[Fact]
 		public void AttackersPlacedByTouchAreReplayedFromTheAttackedUsersLog()
@@ -73,6 +73,7 @@ namespace President.Tests
 						rival.buildings.Add(new Dictionary<string, object> { { "hash", b.Item1 }, { "userId", rival.id }, { "buildingId", b.Item2 }, { "level", 1 },
 							{ "x", b.Item3 }, { "y", 25 }, { "rotation", false }, { "buildStartedAt", done }, { "completedAt", done }, { "collectedAt", done } });
 				player.ToTheCity();
+				string taken = null;
 
 				player.Tap("GameUI/FriendButton");
 				player.Tap("PanelManager/SelectDestinationPanel/EnemyCompanyButton");
@@ -95,7 +96,7 @@ namespace President.Tests
 					Assert.True(player.RunUntil(() => player.state is AttackResultState && GameObject.Find("PanelManager/AttackResultPanel") != null, 60), "state: " + player.state);
 					// both houses reported destroyed, with the stars and the coin the attackers collected
 					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/attack/result -> 200") && l.Contains("100/100, 3 star(s)"));
-					Assert.NotEqual("0", InProcessPlayer.Text("PanelManager/AttackResultPanel/Coin"));
+					Assert.NotEqual("0", taken = InProcessPlayer.Text("PanelManager/AttackResultPanel/Coin"));
 					player.Tap("PanelManager/AttackResultPanel/OkButton");
 					Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
 					Assert.Equal(3, Session.current.user.items.GetAttackerCount());
@@ -111,6 +112,7 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => GameObject.Find(close) != null && GameObject.Find(close).transform.localScale.x > 0, 90), "state: " + player.state);
 				UnityPlayer.Program.Tap(close);
 				Assert.True(player.RunUntil(() => player.state is AttackLogState && GameObject.Find(Row + "ReplayButton") != null, 90), "state: " + player.state);
+				Assert.Equal("-" + taken, InProcessPlayer.Text("PanelManager/AttackLogPanel/Coin"));
 				player.Tap(Row + "ReplayButton");
 				Assert.True(player.RunUntil(() => player.state is ReplayState, 60), "state: " + player.state);
 				var placed = 0;

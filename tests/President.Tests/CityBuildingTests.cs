@@ -73,15 +73,18 @@ namespace President.Tests
 		}
 
 		// A power station generates an item (data/defs/building-generate-item.json): its balloon, full after a login,
-		// collects it into the user's items; the server keeps both, so the next start holds it too.
+		// collects it into the user's items; the server keeps both, so the next start holds it too. Collected at once with
+		// the coin of the two houses it powers, the three go out as one Combined action, whose collects the server keeps.
 		[Fact]
 		public void ItemBalloonOfAPowerStationCollectsItsItem()
 		{
 			using (var player = new InProcessPlayer())
 			{
 				var user = Start(player);
-				var power = Building("power", user, 5, 22, 22, DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds());
-				lock (user.actions) user.buildings.Add(power);
+				var done = DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds();
+				var houses = new[] { Building("house", user, 2, 20, 22, done), Building("house2", user, 2, 21, 23, done) };
+				lock (user.actions) user.buildings.AddRange(houses);
+				Power(user, houses[0]);
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 				// the power station's item, the flower (the new user holds three)
@@ -89,8 +92,11 @@ namespace President.Tests
 				Assert.Equal(3, items());
 
 				player.Tap("GridFacade/b_Power Station_5/balloonRoot/ItemIcon");
-				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_collectItem")), 10));
+				player.Tap(House + "#1/balloonRoot/CoinIcon");
+				player.Tap(House + "#2/balloonRoot/CoinIcon");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Combined")), 10));
 				Assert.Equal(4, items());
+				lock (user.actions) Assert.All(houses, h => Assert.NotEqual(done, h["collectedAt"]));
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 				Assert.Equal(4, items());

@@ -58,7 +58,7 @@ namespace President.Tests
 		}
 
 		// Once the week has ended, the next login's event opens the week's result (rank, points, each company's
-		// points); its reward waits in the present box, and OK opens last week's list.
+		// points); its reward waits in the present box, and OK opens last week's list. The reward accepted raises the coin.
 		[Fact]
 		public void WeeksResultOpensAtTheLoginAfterTheWeekEnded()
 		{
@@ -81,6 +81,13 @@ namespace President.Tests
 				Assert.EndsWith("(last week)", RankingLists(player).Last());
 				player.Tap("PanelManager/PlayerRankingPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState));
+				// the reward's coin, accepted, is the user's on both sides, also at the next login
+				var coin = Session.current.user.coin;
+				player.Tap("GameUI/PresentButton");
+				player.Tap("PanelManager/PresentPanel/AcceptAllButton");
+				Assert.True(player.RunUntil(() => Session.current.user.coin == coin + 3000 && me.coin == coin + 3000));
+				player.main.Reboot();
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.user.coin == coin + 3000, 90), "state: " + player.state);
 			}
 		}
 

@@ -45,8 +45,11 @@ namespace President.Tests
 				// the client as well: the flower taken, the coins on the HUD
 				Assert.True(player.RunUntil(() => InProcessPlayer.Text("GameUI/Status/Coin") == (hud + 100).ToString(), 10), InProcessPlayer.Text("GameUI/Status/Coin"));
 				Assert.Equal(2, Session.current.self.items.GetCount(Def<ItemDef>.Get(1)));
-				// the next order waits
+				// the next order waits: its row offers the boost, not the ship
 				Assert.True(player.RunUntil(() => depot.shippings.Any() && depot.shippings.All(s => s.startedAt > TimeProvider.time), 10));
+				Touch(player, depot);
+				Assert.True(player.RunUntil(() => player.state is ShippingState && GameObject.Find(Order + "BoostButton") != null, 10), "state: " + player.state);
+				Assert.Null(GameObject.Find(Order + "ShipButton"));
 			}
 		}
 

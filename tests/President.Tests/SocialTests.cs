@@ -12,8 +12,8 @@ namespace President.Tests
 {
 	// The friends' jobs as two players do them on one server: the friend (a player process, started first) and a
 	// new user (the in-process player) who sets its passport, finds the friend by its invite code, follows,
-	// unfollows, blocks and unblocks it, sends it a gift, visits its city, gives a good and chats; the friend
-	// sees the message in its city and accepts the gift into its items.
+	// unfollows, blocks and unblocks it, sends it a gift, visits its city, gives a good and chats a template; both
+	// see its phrase, and the friend accepts the gifts into its items and attackers.
 	[Collection("Player")]
 	public class SocialTests
 	{
@@ -86,12 +86,14 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() =>
 				{
 					friendPlayer.Send("dump");
-					return player.RunUntil(() => friendPlayer.Saw("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message  tk2dTextMesh=\"/t0\""), 3);
+					return player.RunUntil(() => friendPlayer.Saw("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message  tk2dTextMesh=\"Hello!\""), 3);
 				}, 60), friendPlayer.Tail() + "\n" + string.Join("\n", player.serverLog.Where(l => !l.Contains("polling")).TakeLast(15)));
+				Assert.Equal("Hello!", InProcessPlayer.Text("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message"));
 
-				// the friend accepts its presents: the flower joins its items
+				// the friend accepts its presents: the flower joins its items, the Agent its attackers
 				friendPlayer.Send("tap GameUI/PresentButton", "wait 90", "tap PanelManager/PresentPanel/AcceptAllButton", "wait 90", "tap PanelManager/PresentConfirmPanel/CenterOkButton");
-				Assert.True(player.RunUntil(() => friend.presents.Count == 0 && friend.items.OfType<Dictionary<string, object>>().Any(i => GameServer.Users.Int(i, "itemId", 0) == 1 && GameServer.Users.Int(i, "count", 0) == 4), 60), friendPlayer.Tail());
+				Assert.True(player.RunUntil(() => friend.presents.Count == 0 && friend.items.OfType<Dictionary<string, object>>().Any(i => GameServer.Users.Int(i, "itemId", 0) == 1 && GameServer.Users.Int(i, "count", 0) == 4)
+					&& friend.attackerItems.OfType<Dictionary<string, object>>().Any(i => GameServer.Users.Int(i, "itemId", 0) == 1001 && GameServer.Users.Int(i, "count", 0) == 6), 60), friendPlayer.Tail());
 				Assert.True(player.RunUntil(() => friendPlayer.Saw("tap: PanelManager/PresentConfirmPanel/CenterOkButton"), 30), friendPlayer.Tail());
 			}
 		}

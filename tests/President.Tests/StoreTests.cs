@@ -54,8 +54,8 @@ namespace President.Tests
 		}
 
 		// With no gold the roulette shows the insufficient panel (its OK leads to the exchange); with the login bonus's gold it draws one of its
-		// buildings (charged on the server), the result closes back to the shop and the building is in storage; the
-		// reset refills the roulette.
+		// buildings (charged on the server), the result closes back to the shop and the building is in storage (the
+		// next start's too); the reset refills the roulette.
 		[Fact]
 		public void RouletteDrawsABuildingIntoStorageOnceTheGoldSuffices()
 		{
@@ -101,6 +101,9 @@ namespace President.Tests
 				player.Tap("PanelManager/GeneralConfirmPanel/Window/OkButton");
 				Assert.True(player.RunUntil(() => Text("PanelManager/BuildPanel/Gacha/gachaResetText") == "3/3"));
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/box-gacha/reset -> 200"));
+				// the drawn building is still in storage at the next start
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.self.storageBuildings.GetCount() == 1, 90), "state: " + player.state);
 			}
 		}
 

@@ -133,13 +133,15 @@ namespace President.App.MainStates
 		/// <summary>
 		/// After an accept: the accepted present leaves the list (after accept-all the list is
 		/// fetched again), and the player's present count becomes what the server still holds.
-		/// The accepted items reach the user's items from the reply's user.
+		/// The accepted items, attackers and coin reach the user from the reply's user.
 		/// </summary>
 		private void UpdateUser(AcceptModel model, bool all = false)
 		{
 			if (model.user != null)
 			{
+				currentUser.coin = model.user.coin;
 				currentUser.defaultItems = model.user.defaultItems;
+				currentUser.attackerItems = model.user.attackerItems;
 				currentUser.UpdateItems();
 			}
 
