@@ -653,16 +653,11 @@ namespace GameServer
                     user.startedHappenings[id] = reserved;
                     break;
                 case "Happening_movableMoved":
-                    // the monster's cell; once it has walked to the target its creation named, it has left the city
-                    // unbeaten: kept as failed
+                    // the monster's cell (the client ends it with Happening_movableFailed once it has walked to its target)
                     if (!user.startedHappenings.TryGetValue(Users.Int(action, "userHappeningId", 0), out var moving)) return;
                     moving["x"] = Users.Int(action, "x", 0);
                     moving["y"] = Users.Int(action, "y", 0);
                     moving["lastMovedAt"] = time;
-                    if (Users.Int(moving, "x", 0) > Users.Int(moving, "targetX", 0)) return;
-                    user.startedHappenings.Remove(Users.Int(moving, "userHappeningId", 0));
-                    moving["failedAt"] = time;
-                    user.finishedHappenings.Add(moving);
                     break;
                 case "Happening_movableDestroyStart":
                 case "Happening_movableDestroyEnd":

@@ -79,8 +79,8 @@ namespace President.Tests
 		// Each login reserves the next kind of the master data's happenings: a fire, a crime, then a monster. The fire
 		// finds no finished building and is cancelled; the crime breaks out on the shop beside the road, comes back
 		// with the next login (the server sends the happenings under way) and its hit points run down. The monster comes in from the city's right and walks its row to the left, passes the road,
-		// stops at the shop and breaks it, and leaves: the server keeps it as failed once it has walked to the target
-		// its creation named, and the next login reserves a fire again.
+		// stops at the shop and breaks it, and once it has walked to the target its creation named it fails and leaves
+		// the city, no move going out after that; the next login reserves a fire again.
 		[Fact]
 		public void EachLoginReservesTheNextKindAndTheMonsterWalksThroughTheCityToItsEnd()
 		{
@@ -140,11 +140,16 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => !monster.isAttack && shop.IsBrokenRestore(), 30));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_movableDestroyEnd")), 30));
 
-				// on to the target on its left: the server keeps it as failed, and the next login brings a fire
+				// on to the target on its left, where it fails and leaves the city (Happening_movableFailed): no move
+				// goes out after it, the server keeps it as failed, and the next login brings a fire
 				Later((20 - (area.x - 10)) * monster.param.moveCost.TotalSeconds);
-				Assert.True(player.RunUntil(() => monster.pos.x <= area.x - 10, 30));
+				Assert.True(player.RunUntil(() => GameObject.Find("GridFacade/m_3_MONSTER") == null && Session.current.happenings.moveHappenings.Count == 0, 30));
 				var user = player.server.users.All().Single();
 				Assert.True(player.RunUntil(() => { lock (user.actions) return user.finishedHappenings.Any(h => h.ContainsKey("failedAt") && (int)h["happeningParamId"] == 3); }, 30));
+				Later(10 * monster.param.moveCost.TotalSeconds);
+				player.RunUntil(() => false, 2);
+				var log = string.Join("\n", player.serverLog);
+				Assert.DoesNotContain("Happening_movableMoved", log.Substring(log.IndexOf("Happening_movableFailed")));
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 				Assert.Equal(HappeningType.FIRE, Session.current.reservedHappenings.Single().happening.happeningDef.type);

@@ -5,8 +5,7 @@ namespace President.Models
     public class MoveHappeningFailedAction : PresidentAction
     {
         /// <summary>
-        /// Carries only the user happening id; this class overrides neither PrepareImpl nor
-        /// ExecuteImpl.
+        /// Carries only the user happening id.
         /// </summary>
         [SerializableField("userHappeningId")]
         protected int m_userHappeningId;
@@ -18,6 +17,17 @@ namespace President.Models
         public MoveHappeningFailedAction(HappeningModel happening)
         {
             m_userHappeningId = happening.userHappeningId;
+        }
+
+        public override bool ExecuteImpl(UserModel user)
+        {
+            if (!currentSession.happenings.moveHappenings.ContainsKey(m_userHappeningId)) { return false; }
+            var monster = currentSession.happenings.moveHappenings[m_userHappeningId];
+            // The unbeaten monster leaves the city, and its removal takes it off the grid.
+            monster.Left();
+            currentSession.happenings.Remove(monster);
+            currentSession.SetDirty();
+            return true;
         }
     }
     

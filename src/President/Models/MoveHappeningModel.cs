@@ -360,6 +360,11 @@ namespace President.Models
             // pass it triggers.
             OnEvent(new Event(this, EventType.MOVE));
             MoveCollide(area);
+            // Once it has walked to the target its creation named, it has failed and leaves.
+            if (m_happeningStatus.x <= m_happeningStatus.targetX)
+            {
+                Session.current.user.MonsterFail(this);
+            }
         }
 
         public void Attack(BuildingModel building, DateTime time)
