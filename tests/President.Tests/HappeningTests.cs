@@ -139,6 +139,23 @@ namespace President.Tests
 				Later(monster.param.duration.TotalSeconds);
 				Assert.True(player.RunUntil(() => !monster.isAttack && shop.IsBrokenRestore(), 30));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Happening_movableDestroyEnd")), 30));
+				// a layout slot takes the broken shop and road into its pool: the city copied into it, its DeleteAll takes
+				// the shop out again, and the slot left, the city is back
+				const string Confirm = "PanelManager/GeneralConfirmPanel/Window/OkButton";
+				player.Tap("GameUI/UITabButton/LayoutButton");
+				player.Tap("PanelManager/EditPanel/List/Target/SaveData(Clone)/EditButton");
+				Assert.True(player.RunUntil(() => player.state is EditSaveDataState, 10), "state: " + player.state);
+				player.Tap("GameUI/EditButton/CopyButton");
+				player.Tap(Confirm);
+				Assert.True(player.RunUntil(() => Session.current.buildings.Count(b => b.def.id == 4) == 1, 10));
+				player.Tap("GameUI/EditButton/DeleteAllButton");
+				player.Tap(Confirm);
+				Assert.True(player.RunUntil(() => Session.current.buildings.Count(b => b.def.id == 4) == 0, 10));
+				player.Tap("GameUI/EditButton/CancelButton");
+				player.Tap(Confirm);
+				player.Tap("PanelManager/EditPanel/CloseButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.buildings.Contains(shop), 10), "state: " + player.state);
+				Assert.DoesNotContain(player.serverLog, l => l.Contains("/reports/crash"));
 
 				// on to the target on its left, where it fails and leaves the city (Happening_movableFailed): no move
 				// goes out after it, the server keeps it as failed, and the next login brings a fire

@@ -37,7 +37,11 @@ namespace President.Models
             if (!currentSession.happenings.moveHappenings.ContainsKey(m_userHappeningId)) { return false; }
             var monster = currentSession.happenings.moveHappenings[m_userHappeningId];
             
-            monster.Destruction(m_abilityHash);
+            // The broken building takes its ability while it is unmanaged, so the indexers see it.
+            using (user.buildings.Modify(monster.building, true))
+            {
+                monster.Destruction(m_abilityHash);
+            }
             return true;
         }
     }

@@ -30,8 +30,12 @@ namespace President.Models
             var monster = currentSession.happenings.moveHappenings[m_userHappeningId];
             var building = GetValue(user.buildings);
             
-            // The building passed through is the target held by this BuildingAction.
-            monster.Pass(building, m_abilityHash);
+            // The building passed through is the target held by this BuildingAction. It takes its
+            // broken ability while it is unmanaged, so the indexers see it.
+            using (user.buildings.Modify(building, true))
+            {
+                monster.Pass(building, m_abilityHash);
+            }
             currentSession.SetDirty();
             return true;
         }
