@@ -125,7 +125,7 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_update")), 10));
 				Assert.Single(player.serverLog, l => l.Contains("Building_update"));
 				var placed = GameObject.Find(House).GetComponent<President.Grid.Building>().buildingModel;
-				Assert.NotEqual(new Vector2(20, 20), placed.pos);
+				Assert.Equal(new Vector2(20, 23), placed.pos);
 				Assert.True(placed.rotation);
 				lock (user.actions) Assert.Equal(new object[] { (int)placed.pos.x, (int)placed.pos.y, true }, new[] { house["x"], house["y"], house["rotation"] });
 				var at = placed.pos;
@@ -186,7 +186,8 @@ namespace President.Tests
 		static void Hold(InProcessPlayer player, Vector2 cell)
 		{
 			UnityPlayer.Program.Hold(Held, cell);
-			Frames(player, 40);
+			player.RunUntil(() => Input.queuedTouchFrames == 0);
+			Frames(player, 2);
 		}
 
 		static void Frames(InProcessPlayer player, int n)

@@ -57,8 +57,8 @@ namespace President.Tests
 			}
 		}
 
-		// The storage panel's range store takes the house under the range (at the camera's centre, where the house was
-		// built) into the storage.
+		// The storage panel's range store takes the house under the range (held from the camera's centre onto the house's
+		// cell, where it lands) into the storage.
 		[Fact]
 		public void HouseIsStoredByRange()
 		{
@@ -66,14 +66,15 @@ namespace President.Tests
 			{
 				player.ToTheCity();
 				var user = player.server.users.All().Single();
-				CityBuildingTests.BuildHouse(player, user);
-				// the city panned (a finger's drag) until the house is at its centre, where the range starts
-				var cam = President.Grid.GridCamera.Instance;
-				for (int i = 0; i < 3; i++)
-					cam.MoveToGrid((Vector2)President.Grid.GridFacade.WorldToGrid(cam.transform.position) + new Vector2(20, 20) - cam.centerPos);
+				var house = CityBuildingTests.BuildHouse(player, user);
+				var cell = new Vector2(Convert.ToInt32(house["x"]), Convert.ToInt32(house["y"]));
 				player.Tap("GameUI/ItemButton");
 				player.Tap("PanelManager/StoragePanel/RectStoreButton");
 				Assert.True(player.RunUntil(() => player.state is RectStoreSelectState, 10), "state: " + player.state);
+				player.RunUntil(() => false, 0.5);
+				UnityPlayer.Program.Hold("GridFacade/FieldRegion(Clone)/Range", cell);
+				player.RunUntil(() => Input.queuedTouchFrames == 0);
+				Assert.Equal(cell, GameObject.Find("GridFacade/FieldRegion(Clone)").GetComponent<President.Grid.FieldRange>().pos);
 				player.Tap("GameUI/ConstructButtons/Attept");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("StorageBuilding_add")) && Houses() == 0, 10));
 				player.Tap("PanelManager/RectStoreSelectPanel/CloseButton");

@@ -31,7 +31,8 @@ namespace UnityEngine
 
 	// What the device stand-in sets between frames becomes the state of the next frame; GetXDown/Up
 	// compare a frame's state with the frame before it (frames counted by Time.frameCount). Queued
-	// touches are a finger's frames (press, hold, move, lift): each frame takes the next. As on a phone,
+	// touches are a finger's frames (press, hold, move, lift): each frame takes the next, and a finger
+	// that follows what the screen shows gives each of its frames as that frame comes. As on a phone,
 	// the first touch is also the mouse: button 0 held until its Ended frame, mousePosition its position.
 	public static class Input
 	{
@@ -39,7 +40,8 @@ namespace UnityEngine
 		private static HashSet<string> s_held = new HashSet<string>();
 		private static HashSet<string> s_prevHeld = new HashSet<string>();
 		private static Touch[] s_pendingTouches;
-		private static readonly Queue<Touch[]> s_queuedTouches = new Queue<Touch[]>();
+		// a frame's touches, or a finger's frames given as they come
+		private static readonly Queue<object> s_queuedTouches = new Queue<object>();
 		private static Touch[] s_touches = new Touch[0];
 		private static int s_frame = -1;
 
@@ -51,7 +53,7 @@ namespace UnityEngine
 			// a frame that nobody looked at held the pending state too
 			s_prevHeld = frame == s_frame + 1 ? s_held : new HashSet<string>(s_pendingHeld);
 			s_held = new HashSet<string>(s_pendingHeld);
-			s_touches = s_pendingTouches ?? (s_queuedTouches.Count > 0 ? s_queuedTouches.Dequeue() : new Touch[0]);
+			s_touches = s_pendingTouches ?? NextQueued();
 			s_pendingTouches = null;
 			if (s_touches.Length > 0)
 			{
@@ -69,6 +71,20 @@ namespace UnityEngine
 			s_frame = -1;
 		}
 
+		private static Touch[] NextQueued()
+		{
+			while (s_queuedTouches.Count > 0)
+			{
+				if (s_queuedTouches.Peek() is IEnumerator<Touch[]> finger)
+				{
+					if (finger.MoveNext()) return finger.Current ?? new Touch[0];
+					s_queuedTouches.Dequeue();
+				}
+				else return (Touch[])s_queuedTouches.Dequeue();
+			}
+			return new Touch[0];
+		}
+
 		private static bool Held(string name) { Roll(); return s_held.Contains(name); }
 		private static bool Down(string name) { Roll(); return s_held.Contains(name) && !s_prevHeld.Contains(name); }
 		private static bool Up(string name) { Roll(); return !s_held.Contains(name) && s_prevHeld.Contains(name); }
@@ -81,6 +97,9 @@ namespace UnityEngine
 		public static void SetTouches(params Touch[] touches) { s_pendingTouches = touches ?? new Touch[0]; }
 		// the touches of the frames after those already queued, one set a frame
 		public static void QueueTouches(params Touch[][] frames) { foreach (var f in frames) s_queuedTouches.Enqueue(f ?? new Touch[0]); }
+		// then the frames of a finger that moves as it sees the screen, each taken when its frame comes
+		public static void QueueTouches(IEnumerable<Touch[]> frames) { s_queuedTouches.Enqueue(frames.GetEnumerator()); }
+		// a finger that moves as it sees the screen counts one until it is lifted
 		public static int queuedTouchFrames => s_queuedTouches.Count;
 
 		private static void Set(string name, bool held)
