@@ -18,8 +18,10 @@ namespace President.Tests
 		// the house held while it moves
 		const string Held = "GridFacade/b_TEMPORARY_2";
 
-		// The city built by the player's touches at cells it chose: a road, a power station beside it and a house held
-		// onto the road's other side; completed, the powered house fills with coin, which its balloon collects.
+		// The city built by the player's touches at cells it chose: a road, a power station held beside it and three houses
+		// held onto the road's other sides, each landing on its cell. Completed and a minute on, each balloon takes its own
+		// building's tap: the last house's complete button beside the station (not the station's item), the coin of the
+		// house behind the first (not the first's coin), then the first house's coin reaches the HUD.
 		[Fact]
 		public void CoinBalloonOfAHousePlacedByTouchBesideAPoweredRoadCollectsItsCoin()
 		{
@@ -30,17 +32,39 @@ namespace President.Tests
 				Frames(player, 150);
 				Place(player, 2, 1, new Vector2(21, 21));
 				player.Tap("GameUI/ConstructButtons/Cancel");
-				Place(player, 2, 2, new Vector2(22, 21));
+				const string Power = "GridFacade/b_Power Station_5";
+				Place(player, 2, 2, null, new Vector2(22, 21));
 				Place(player, 1, 1, null, new Vector2(20, 21));
-				Complete(player, House, "GridFacade/b_Power Station_5");
-				Assert.Equal(new Vector2(20, 21), GameObject.Find(House).GetComponent<President.Grid.Building>().pos);
-				Assert.Equal(new Vector2(22, 21), GameObject.Find("GridFacade/b_Power Station_5").GetComponent<President.Grid.Building>().pos);
+				Place(player, 1, 1, null, new Vector2(21, 20));
+				Place(player, 1, 1, null, new Vector2(21, 22));
+				Assert.Equal(new Vector2(22, 21), GameObject.Find(Power).GetComponent<President.Grid.Building>().pos);
+				Vector2 first = new Vector2(20, 21), behind = new Vector2(21, 20), beside = new Vector2(21, 22);
+				Complete(player, At(first));
+				Complete(player, Power);
+				Complete(player, At(behind));
+				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 60;
+				Assert.True(player.RunUntil(() => GameObject.Find(Power + "/balloonRoot/ItemIcon") != null, 10));
+				Complete(player, At(beside));
 
-				var coin = Coin();
-				player.Tap(House + "/balloonRoot/CoinIcon", 120);
-				Assert.True(player.RunUntil(() => Coin() > coin, 10), "coin " + Coin());
+				// both coins up (a fire of the first login's happening burns a minute on a house meanwhile)
+				Func<Vector2, bool> coined = cell => UnityPlayer.Program.Find(At(cell) + "/balloonRoot/CoinIcon") != null;
+				Assert.True(player.RunUntil(() => coined(first) && coined(behind), 120));
+				player.Tap(At(behind) + "/balloonRoot/CoinIcon", 10);
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_collect")), 10));
+				Frames(player, 30);
+				Assert.Single(player.serverLog, l => l.Contains("Building_collect"));
+				var coin = Coin();
+				player.Tap(At(first) + "/balloonRoot/CoinIcon", 10);
+				Assert.True(player.RunUntil(() => Coin() > coin, 10), "coin " + Coin());
 			}
+		}
+
+		// The path of the house standing at the cell now (Name#N, as the player finds it).
+		static string At(Vector2 cell)
+		{
+			var houses = GameObject.Find("GridFacade").GetComponentsInChildren<President.Grid.Building>().Where(b => b.enabled && b.name == "b_Small House_2").ToList();
+			Assert.Contains(houses, b => b.pos == cell);
+			return House + "#" + (houses.FindIndex(b => b.pos == cell) + 1);
 		}
 
 		// Each building's complete button, tapped once its build time is up.
