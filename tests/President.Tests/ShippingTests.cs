@@ -30,7 +30,9 @@ namespace President.Tests
 				lock (server.actions) coin = server.coin;
 				var hud = Session.current.self.coin;
 
-				Touch(player, depot);
+				// the depot tapped, not the truck parked on it
+				player.RunUntil(() => false, 0.5);
+				player.Tap("GridFacade/b_Depot_7");
 				Assert.True(player.RunUntil(() => player.state is ShippingState, 10), "state: " + player.state);
 				const string Order = "PanelManager/ShippingPanel/List/Target/Shipping(Clone)/";
 				Assert.True(player.RunUntil(() => GameObject.Find(Order + "Title")?.GetComponent<tk2dTextMesh>().text == "A bunch of flowers, please", 10));
