@@ -449,8 +449,9 @@ namespace GameServer
             return new ApiResult { response = m_server.sockets.Setting(r.user, MultiRoom(area)), note = MultiRoom(area) };
         }
 
-        /// <summary>/user-multi-areas/show: the multiplay area: each player with its own city, the others,
-        /// the tournament's coin to play with, its deck as its storage, and the area's times.</summary>
+        /// <summary>/user-multi-areas/show: the multiplay area: each player's area, the head offices and the match's buildings
+        /// (none of a city's, no happening reserved), the others, the tournament's coin to play with, its deck as its storage,
+        /// and the area's times.</summary>
         ApiResult MultiLogin(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -474,7 +475,7 @@ namespace GameServer
             // the part each player holds: a rival's building inside it may be bought out
             login["inviolableAreas"] = area.users.Select(u => (object)Map(
                 "userId", u.id, "x", u.fromX, "y", u.fromY, "width", u.toX - u.fromX + 1, "height", u.toY - u.fromY + 1)).ToList();
-            lock (area.buildings) login["buildings"] = ((List<object>)login["buildings"]).Concat(area.buildings.Select(Json.Copy)).ToList();
+            lock (area.buildings) login["buildings"] = area.buildings.Select(Json.Copy).ToList();
             login["others"] = area.users.Where(u => u != r.user).Select(u => (object)player(u)).ToList();
             login["areaSetting"] = Map(
                 "startAt", Wire.UnixTime(area.startAt),

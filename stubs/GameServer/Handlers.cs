@@ -188,6 +188,7 @@ namespace GameServer
         {
             var login = City(u);
             lock (u.actions) login["happenings"] = u.startedHappenings.Values.Select(Happening).ToList();
+            lock (u.actions) login["reservedHappenings"] = Reserve(u).Select(Json.Copy).ToList();
             login["user"] = UserTree(u);
             login["notice"] = u.presents.Count;
             login["setting"] = Json.Copy(u.setting);
@@ -204,19 +205,16 @@ namespace GameServer
         }
 
         /// <summary>The LoginModel part of a stored user's city: its one area and the buildings kept (the
-        /// client computes the city; the stand-in keeps the actions and the buildings they start and complete).</summary>
+        /// client computes the city; the stand-in keeps the actions and the buildings they start and complete).
+        /// No happening is reserved here: only the user's own login reserves one (a visit, an attack or a match is not its city).</summary>
         Dictionary<string, object> City(User u)
         {
-            List<object> buildings, reserved;
-            lock (u.actions)
-            {
-                buildings = u.buildings.Select(Json.Copy).ToList();
-                reserved = Reserve(u).Select(Json.Copy).ToList();
-            }
+            List<object> buildings;
+            lock (u.actions) buildings = u.buildings.Select(Json.Copy).ToList();
             return Map(
                 "areas", new List<object> { Area(u) }.Concat(u.otherAreas.Select(x => Json.Copy(x.Where(e => e.Key != "buildings").ToDictionary(e => e.Key, e => e.Value)))).ToList(),
                 "buildings", buildings,
-                "reservedHappenings", reserved,
+                "reservedHappenings", new List<object>(),
                 "happenings", new List<object>(),
                 "version", 0,
                 "happeningMaxNum", 1,

@@ -14,7 +14,7 @@ namespace President.Tests
 	// tournament's time cut to 90 s) A, with more people, sees the podium, its reward, its rating and the ranking,
 	// whose OK goes back to the own city, with its own coin and house, none of the match's and the winner's battle points. A comes
 	// with its own city's monster walking (its third login): the monster stays in the own city, none of its moves
-	// goes out once the match's login begins.
+	// goes out once the match's login begins; the match holds none of a city's buildings or happenings.
 	[Collection("Player")]
 	public class MultiplayTests
 	{
@@ -28,6 +28,23 @@ namespace President.Tests
 				.GetField("m_tournaments", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(player.server.handlers);
 		}
 
+		// The player's third login brings the own city's monster (a fire, then a crime, each cancelled with nothing to strike).
+		internal static void MonsterWalks(InProcessPlayer player)
+		{
+			for (int login = 1; login <= 3; login++)
+			{
+				if (login > 1)
+				{
+					player.Restart();
+					Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				}
+				player.RunUntil(() => false, 1);
+				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 31;
+				if (login < 3) Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Happening_cancel")) >= login, 30));
+			}
+			Assert.True(player.RunUntil(() => GameObject.Find("GridFacade/m_3_MONSTER") != null, 30));
+		}
+
 		[Fact]
 		public void TwoPlayersAreMatchedFromTheHudPlayTheMatchToItsResultAndGoBackToTheCity()
 		{
@@ -38,20 +55,8 @@ namespace President.Tests
 				tournaments[0]["time"] = 90;
 				other.ToTheCity(player);
 
-				// A's third login brings the own city's monster (a fire, then a crime, each cancelled with nothing to strike)
 				player.ToTheCity();
-				for (int login = 1; login <= 3; login++)
-				{
-					if (login > 1)
-					{
-						player.Restart();
-						Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
-					}
-					player.RunUntil(() => false, 1);
-					((TimeProvider)TimeProvider.defaultProvider).timeAdd += 31;
-					if (login < 3) Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.Contains("Happening_cancel")) >= login, 30));
-				}
-				Assert.True(player.RunUntil(() => GameObject.Find("GridFacade/m_3_MONSTER") != null, 30));
+				MonsterWalks(player);
 				other.Send(("wait 300\n" + Enter).Split('\n'));
 				CityBuildingTests.BuildHouse(player, player.server.users.ById(Session.current.user.id));
 				var coin = Session.current.user.coin;
@@ -67,6 +72,8 @@ namespace President.Tests
 				var moves = player.serverLog.Count(l => l.Contains("Happening_movableMoved"));
 				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 10;
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMulti, 180), "state: " + player.state + "\n" + other.Tail());
+				// the match holds none of A's city's buildings (its house waits in the match's storage)
+				Assert.DoesNotContain(Session.current.buildings, b => b.def.name == "Small House");
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry -> 200") && l.Contains("2 waiting, multiplay area"));
 				Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/user-multi-areas/show -> 200")) == 2, 90), other.Tail());
 
@@ -84,6 +91,8 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => InProcessPlayer.Text("GameUI/MultiUI/PvPRankList/PlayerTab(Clone)/People") == "5", 10));
 				Assert.True(player.RunUntil(() => player.state is ResultState, 120), "state: " + player.state);
 				Assert.Equal(moves, player.serverLog.Count(l => l.Contains("Happening_movableMoved")));
+				// no city happening was reserved for the match (B's would have come due in it)
+				Assert.DoesNotContain(player.serverLog, l => l.StartsWith("POST /ajax/multi-plays/execute") && l.Contains("Happening_"));
 				Assert.Equal(1, player.serverLog.Count(l => l.StartsWith("POST /ajax/multi-plays/execute -> 200 user " + Session.current.user.id + " ") && l.Contains("Building_complete")));
 				player.Tap("PanelManager/PvPResultPodiumPanel/OkButton");
 				// The reward, then the rating: the winner (A, with more people) gains 20 points.

@@ -12,8 +12,8 @@ namespace President.Tests
 {
 	// The friends' jobs as two players do them on one server: the friend (a player process, started first) and a
 	// new user (the in-process player) who sets its passport, finds the friend by its invite code, follows,
-	// unfollows, blocks and unblocks it, sends it a gift, visits its city, gives a good and chats; the friend
-	// sees the message in its city and accepts the gift into its items.
+	// unfollows, blocks and unblocks it, sends it a gift, visits its city, gives a good and chats (no happening of
+	// either city comes due in the visit); the friend sees the message in its city and accepts the gift into its items.
 	[Collection("Player")]
 	public class SocialTests
 	{
@@ -77,6 +77,8 @@ namespace President.Tests
 				player.Tap("PanelManager/FriendPanel2/Follows/Target/User(Clone)/VisitButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isFriendView, 90), "state: " + player.state);
 				Assert.Equal(friend.id, Session.current.self.id);
+				// a while in the friend's city: neither the friend's happening nor the player's own comes due here
+				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 31;
 				player.Tap("GameUI/GoodButton");
 				Assert.True(player.RunUntil(() => friend.goods == 1));
 				// the friend, polling, sees the visitor and joins its city's room
@@ -88,6 +90,7 @@ namespace President.Tests
 					friendPlayer.Send("dump");
 					return player.RunUntil(() => friendPlayer.Saw("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message  tk2dTextMesh=\"/t0\""), 3);
 				}, 60), friendPlayer.Tail() + "\n" + string.Join("\n", player.serverLog.Where(l => !l.Contains("polling")).TakeLast(15)));
+				Assert.DoesNotContain(player.serverLog, l => l.StartsWith("POST /ajax/social-plays/execute -> 200 user " + self.id + " ") && l.Contains("Happening_"));
 
 				// the friend accepts its presents: the flower joins its items
 				friendPlayer.Send("tap GameUI/PresentButton", "wait 90", "tap PanelManager/PresentPanel/AcceptAllButton", "wait 90", "tap PanelManager/PresentConfirmPanel/CenterOkButton");
