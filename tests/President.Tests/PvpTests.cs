@@ -9,7 +9,8 @@ namespace President.Tests
 {
 	// PvP on a rival city as the HUD offers it: the friend button, the rival company, the confirmation; the attack
 	// entry picks the other user, the attack's socket is bound and joined, the rival's city is shown in the attack
-	// state; going home after the preparation ends in the result, whose OK goes back to the own city.
+	// state; going home after the preparation ends in the result, whose OK goes back to the own city. The player's own
+	// monster walks as it sets out: none of its moves goes into the attack's record.
 	[Collection("Player")]
 	public class PvpTests
 	{
@@ -29,11 +30,15 @@ namespace President.Tests
 					{ "passport", new Dictionary<string, object> { { "isSetPassport", false }, { "passportId", 1 }, { "clothVariationNum", 0 }, { "skinVariationNum", 0 } } } };
 				var rival = player.server.users.Create("rival-device", 1, template);
 				player.ToTheCity();
+				MultiplayTests.MonsterWalks(player);
 
 				player.Tap("GameUI/FriendButton");
 				player.Tap("PanelManager/SelectDestinationPanel/EnemyCompanyButton");
 				Assert.True(player.RunUntil(() => player.state is ConfirmGoToRivalCityState));
 				player.Tap("PanelManager/ConfirmGoToRivalCityPanel/OkButton");
+				// the own city's monster walks on while the rival's city loads: none of its moves goes into the attack
+				Assert.True(player.RunUntil(() => player.state is ShowLoginState, 90), "state: " + player.state);
+				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 10;
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isRivalCity, 90), "state: " + player.state + string.Join("\n", player.serverLog.Where(l => l.Contains("attack"))));
 				Assert.Equal(rival.id, Session.current.self.id);
 				foreach (var route in new[] { "/attack/entry", "/attack/bind", "/attack/join", "/attack/show" })
@@ -44,6 +49,7 @@ namespace President.Tests
 				player.Tap("PanelManager/GeneralConfirmPanel/Window/OkButton");
 				Assert.True(player.RunUntil(() => player.state is AttackResultState && GameObject.Find("PanelManager/AttackResultPanel") != null, 60), "state: " + player.state);
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/attack/result -> 200"));
+				Assert.DoesNotContain(player.serverLog, l => l.StartsWith("POST /ajax/attack-plays/execute") && l.Contains("Happening_"));
 
 				player.Tap("PanelManager/AttackResultPanel/OkButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);

@@ -69,6 +69,10 @@ namespace President.App.MainStates
 
 		protected override void Forward()
 		{
+			// As MultiLoginState: the own city's pending actions are discarded and its calculators stopped, so none
+			// goes out into the visited or attacked city.
+			ActionSender.Instance.DiscardAll();
+			Session.current.ClearCalculators();
 			StartingState.LoginType loginType = (!this.m_isRival) ? StartingState.LoginType.ShowUser : StartingState.LoginType.RivalCity;
 			this.manager.State<Main>().Enter<StartingState>(delegate(StartingState s)
 			{
