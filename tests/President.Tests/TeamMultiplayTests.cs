@@ -12,7 +12,7 @@ namespace President.Tests
 	// The server matches the room's team, entered once its friend joined, against the other two in one multiplay area,
 	// all enter its city as a team match, where the player taps each head office in turn; the room's two buy out the
 	// rivals' head offices (the in-process player the fourth, its friend the third), which finishes the match early:
-	// the teams' result shows the room's buyout and win, whose OK goes back to the own city.
+	// the teams' result shows the room's buyout and win, whose OK goes back to the own city, no panel of the match left.
 	[Collection("Player")]
 	public class TeamMultiplayTests
 	{
@@ -111,6 +111,8 @@ namespace President.Tests
 					player.Tap("GameUI/ResultBackButton");
 					Assert.True(player.RunUntil(() => player.state is InGameState && !Session.current.isMulti, 120), "state: " + player.state);
 					Assert.Equal(20, Session.current.user.rating.point);
+					// the buyout's result panel closed with the match
+					Assert.Null(GameObject.Find("PanelManager/BuyoutResultPanel"));
 				}
 				finally
 				{

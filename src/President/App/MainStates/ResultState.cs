@@ -200,6 +200,8 @@ namespace President.App.MainStates {
 		/// Pops the sound state and releases multiplayer before returning to single-player mode.
 		/// </summary>
 		public void OnOk() {
+			// The match's panels left open (a buyout's result) close with it: none stays over the own city.
+			while (Views.PanelManager.Instance.HideShowingPanel(null)) {}
 			Singleton<SoundManager>.Current.Pop();
 			MultiPlayManager.Instance.Release();
 			manager.SinglePlayStart();

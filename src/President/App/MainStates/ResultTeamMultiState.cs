@@ -194,6 +194,8 @@ namespace President.App.MainStates
 		private void OnFinishResult()
 		{
 			gameUI.Lock();
+			// The match's panels left open (a buyout's result) close with it: none stays over the own city.
+			while (Views.PanelManager.Instance.HideShowingPanel(null)) {}
 
 			Singleton<SoundManager>.Current.Pop();
 
