@@ -116,8 +116,9 @@ namespace President.Tests
 			const string workshop = "GridFacade/b_Workshop_10";
 			using (var player = new InProcessPlayer())
 			{
+				var rival = player.server.users.Create("rival-device", 1, RankingTests.Template());
 				player.ToTheCity();
-				var user = player.server.users.All().Single();
+				var user = player.server.users.All().Single(u => u != rival);
 				var flower = Def<President.Models.Defs.ItemDef>.Get(1);
 				Assert.Equal(3, Session.current.user.items.GetCount(flower));
 
@@ -141,6 +142,11 @@ namespace President.Tests
 				lock (user.actions) Assert.Contains(user.items.OfType<Dictionary<string, object>>(), i => GameServer.Users.Int(i, "itemId", 0) == 1 && GameServer.Users.Int(i, "count", 0) == 4);
 				// the workshop may make the next one
 				Assert.True(player.RunUntil(() => GameObject.Find(workshop + "/balloonRoot/InfoIcon(Clone)") != null, 10));
+				// the product's development points (its dp) rank the player above the rival, who made none
+				player.Tap("GameUI/RankingButton");
+				Assert.True(player.RunUntil(() => player.state is PlayerRankingState && RankingTests.Rows("PlayerRankingPanel", "Name").Length == 2));
+				Assert.Equal(new[] { "Mayor2", "Rival1" }, RankingTests.Rows("PlayerRankingPanel", "Name"));
+				Assert.Equal(new[] { "10", "0" }, RankingTests.Rows("PlayerRankingPanel", "Point"));
 			}
 		}
 

@@ -73,7 +73,7 @@ namespace President.Tests
 		}
 
 		// A power station generates an item (data/defs/building-generate-item.json): its balloon, full after a login,
-		// collects it into the user's items; the server keeps both, so the next start holds it too.
+		// collects it into the user's items and its points; the server keeps both, so the next start holds it too.
 		[Fact]
 		public void ItemBalloonOfAPowerStationCollectsItsItem()
 		{
@@ -91,6 +91,8 @@ namespace President.Tests
 				player.Tap("GridFacade/b_Power Station_5/balloonRoot/ItemIcon");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Building_collectItem")), 10));
 				Assert.Equal(4, items());
+				// the item's development points (its maxDp), which the ranking counts
+				Assert.Equal(5, user.developmentPoint);
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 				Assert.Equal(4, items());
