@@ -86,7 +86,7 @@ namespace President.Tests
 
 		// A house and a road beside it from the shop: citizens walk the road; a tap on one with a message pays its coin
 		// (/mob/message-reward) and counts as a capture; the book shows the captured target, its item window takes the
-		// reward the first goal released (to the present box), and the pages turn.
+		// reward the first goal released (to the present box) and then offers no Accept, and the pages turn.
 		[Fact]
 		public void PictureBookTakesACapturedTargetsRewardAndPages()
 		{
@@ -120,6 +120,8 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => Text("PanelManager/PictureBookItemWindowPanel/Progress") == "1/1"));
 				player.Tap("PanelManager/PictureBookItemWindowPanel/AcceptButton");
 				Assert.True(player.RunUntil(() => Text("PanelManager/PictureBookItemWindowPanel/Progress") == "1/5"));
+				// the reward taken, no Accept is offered until the next goal
+				Assert.Null(GameObject.Find("PanelManager/PictureBookItemWindowPanel/AcceptButton"));
 				Assert.Equal("1", Text("PanelManager/PictureBookPanel/Received"));
 				Assert.Contains(player.server.users.All().Single().presents, p => (string)p["description"] == "Picture book: Citizen");
 				player.Tap("PanelManager/PictureBookItemWindowPanel/CloseButton");
