@@ -58,7 +58,7 @@ namespace President.Tests
 		// The player attacks the rival's city from the HUD: the attacker chosen in the selector and a tap on the city
 		// beside its road place an attacker (Attacker_put, kept by the server), an attacker dragged from the selector
 		// and held on the road another; once they broke the rival's houses the attack ends in its result (both
-		// destroyed: 3 stars, the coin collected), each attacker item used once, as the next login holds. The rival's
+		// destroyed: 3 stars, the damage shown, the coin collected), each attacker item used once, as the next login holds. The rival's
 		// login (this device signed in as the rival) shows the attack log, whose replay places both attackers again
 		// and returns to the rival's city.
 		[Fact]
@@ -95,6 +95,7 @@ namespace President.Tests
 					Assert.True(player.RunUntil(() => player.state is AttackResultState && GameObject.Find("PanelManager/AttackResultPanel") != null, 60), "state: " + player.state);
 					// both houses reported destroyed, with the stars and the coin the attackers collected
 					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/attack/result -> 200") && l.Contains("100/100, 3 star(s)"));
+					Assert.Equal("100", InProcessPlayer.Text("PanelManager/AttackResultPanel/Damage"));
 					Assert.NotEqual("0", InProcessPlayer.Text("PanelManager/AttackResultPanel/Coin"));
 					player.Tap("PanelManager/AttackResultPanel/OkButton");
 					Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
