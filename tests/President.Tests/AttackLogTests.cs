@@ -55,7 +55,7 @@ namespace President.Tests
 			}
 		}
 
-		// The player attacks the rival's city from the HUD: the attacker chosen in the selector and a tap on the city
+		// The player attacks the rival's city from the HUD (after the attack tutorial): the attacker chosen in the selector and a tap on the city
 		// beside its road place an attacker (Attacker_put, kept by the server), an attacker dragged from the selector
 		// and held on the road another; once they broke the rival's houses the attack ends in its result (both
 		// destroyed: 3 stars, the damage shown, the coin collected), each attacker item used once, as the next login holds. The rival's
@@ -73,6 +73,7 @@ namespace President.Tests
 						rival.buildings.Add(new Dictionary<string, object> { { "hash", b.Item1 }, { "userId", rival.id }, { "buildingId", b.Item2 }, { "level", 1 },
 							{ "x", b.Item3 }, { "y", 25 }, { "rotation", false }, { "buildStartedAt", done }, { "completedAt", done }, { "collectedAt", done } });
 				player.ToTheCity();
+				TutorialTests.PracticeAttack(player);
 
 				player.Tap("GameUI/FriendButton");
 				player.Tap("PanelManager/SelectDestinationPanel/EnemyCompanyButton");

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace President.Tests
 {
-	// PvP on a rival city as the HUD offers it: the friend button, the rival company, the confirmation; the attack
+	// PvP on a rival city as the HUD offers it, once the attack tutorial is done: the friend button, the rival company, the confirmation; the attack
 	// entry picks the other user, the attack's socket is bound and joined, the rival's city is shown in the attack
 	// state; going home after the preparation ends in the result, whose OK goes back to the own city.
 	[Collection("Player")]
@@ -29,6 +29,7 @@ namespace President.Tests
 					{ "passport", new Dictionary<string, object> { { "isSetPassport", false }, { "passportId", 1 }, { "clothVariationNum", 0 }, { "skinVariationNum", 0 } } } };
 				var rival = player.server.users.Create("rival-device", 1, template);
 				player.ToTheCity();
+				TutorialTests.PracticeAttack(player);
 
 				player.Tap("GameUI/FriendButton");
 				player.Tap("PanelManager/SelectDestinationPanel/EnemyCompanyButton");

@@ -28,7 +28,7 @@ namespace President.Tests
 			{
 				player.ToTheCity();
 				var user = player.server.users.All().Single();
-				Assert.Equal(new[] { 1 }, user.scenes);
+				Assert.Equal(new[] { 1, 2 }, user.scenes);
 				// five houses and two apartments by a road, beside a power station: 45 people; the cell 20,20 left free
 				var done = DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds();
 				lock (user.actions)
@@ -66,7 +66,7 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => Text(Talk) == "Open the shop to build your next house.", 10));
 				player.Tap("GameUI/ShopButton");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Scene_complete")), 20));
-				Assert.Empty(user.scenes);
+				Assert.Equal(new[] { 2 }, user.scenes);
 				Assert.Null(GameObject.Find(Talk));
 			}
 		}
@@ -91,30 +91,47 @@ namespace President.Tests
 			}
 		}
 
-		// Until the attack-unlock scene is done, the rival city's button runs the attack tutorial instead of an attack:
-		// its talk waits for a touch, no attack is asked for, and its end goes back to the city.
+		// A new user's rival-city button runs the attack tutorial while the attack-unlock scene (2) is pending: its talk
+		// waits for a touch, then a practice attack on a made-up city (no /attack/entry) whose agent, put beside its road,
+		// breaks its house; the result sends Scene_complete and its OK goes home; the button's next tap attacks.
 		[Fact]
-		public void RivalCityButtonRunsTheAttackTutorialUntilItsSceneIsDone()
+		public void RivalCityButtonRunsThePracticeAttackOnceAndThenAttacks()
 		{
 			using (var player = new InProcessPlayer())
 			{
 				player.ToTheCity();
 				var user = player.server.users.All().Single();
-				lock (user.actions) user.scenes.Add(2);
-				player.Restart();
-				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				Assert.Equal(new[] { 1, 2 }, user.scenes);
+				// the talk answered while an action of the own city waits to be sent (the login's fire, cancelled once due)
+				PracticeAttack(player, () =>
+				{
+					((TimeProvider)TimeProvider.defaultProvider).timeAdd += 31;
+					Assert.True(player.RunUntil(() => President.ActionSender.Instance.isWorking, 10));
+				});
+				Assert.DoesNotContain(player.serverLog, l => l.Contains("/attack/entry"));
+				Assert.Contains(player.serverLog, l => l.Contains("Scene_complete"));
+				Assert.Equal(new[] { 1 }, user.scenes);
 				player.Tap("GameUI/FriendButton");
 				player.Tap("PanelManager/SelectDestinationPanel/EnemyCompanyButton");
-				Assert.True(player.RunUntil(() => Text(Talk) == "Attacks on rival cities open later, Mayor. Tap to go on.", 10), "state: " + player.state);
-				var logins = player.serverLog.Count(l => l.StartsWith("POST /ajax/users/login "));
-				UnityPlayer.Program.Press();
-				Assert.True(player.RunUntil(() => GameObject.Find(Talk) == null, 10));
-				Assert.DoesNotContain(player.serverLog, l => l.Contains("/attack/entry"));
-				// its last step logs back in to the own city, whose HUD answers again
-				Assert.True(player.RunUntil(() => player.state is InGameState && player.serverLog.Count(l => l.StartsWith("POST /ajax/users/login ")) == logins + 1, 60), "state: " + player.state);
-				player.Tap("GameUI/ShopButton");
-				Assert.True(player.RunUntil(() => player.state is ShopState, 10), "state: " + player.state);
+				Assert.True(player.RunUntil(() => player.state is ConfirmGoToRivalCityState, 10), "state: " + player.state);
 			}
+		}
+
+		// The attack tutorial as a new user meets it at the rival-city button, to its end back in the own city.
+		internal static void PracticeAttack(InProcessPlayer player, Action duringTalk = null)
+		{
+			player.Tap("GameUI/FriendButton");
+			player.Tap("PanelManager/SelectDestinationPanel/EnemyCompanyButton");
+			Assert.True(player.RunUntil(() => Text(Talk) == "First a practice attack, Mayor: choose your agent and tap beside the rival's road. Tap to go on.", 10), "state: " + player.state);
+			duringTalk?.Invoke();
+			UnityPlayer.Program.Press();
+			Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isPseudo, 90), "state: " + player.state);
+			player.Tap("GameUI/AttackerSelector/List/Target/Attacker(Clone)");
+			Assert.True(player.RunUntil(() => !President.Grid.GridInput.Instance.locker.isLocked, 30));
+			player.Tap("GridFacade/b_Road_1");
+			Assert.True(player.RunUntil(() => player.state is AttackResultState && GameObject.Find("PanelManager/AttackResultPanel") != null, 60), "state: " + player.state);
+			player.Tap("PanelManager/AttackResultPanel/OkButton");
+			Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
 		}
 
 		// The battle list's tutorial button, once its confirm is taken, runs the PvP tutorial: its talk waits for a touch,

@@ -37,6 +37,9 @@ namespace President.Tutorial.Defs
 
         public override void Execute(TutorialController controller)
         {
+            // The own city's calculators stop before the made-up city's session takes over, so no
+            // action of the own city is made and sent into it.
+            Session.current.ClearCalculators();
             var original = Session.current.user;
             var login = new PseudoAttackLoginModel(m_user.Create(original),
                 new Buildings(m_buildings.Select(x => x.Create())), m_nextInstructions, original,
