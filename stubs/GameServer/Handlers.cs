@@ -501,20 +501,25 @@ namespace GameServer
             }
             lock (r.user.actions)
             {
-                foreach (var action in actions.OfType<Dictionary<string, object>>())
+                foreach (var sent in actions.OfType<Dictionary<string, object>>())
                 {
-                    r.user.actions.Add(action);
-                    lock ((object)match ?? r.user.actions) KeepBuilding(r.user, action, answers, match);
-                    // a mission started or finished: its record takes the time
-                    var field = Users.Str(action, "action", "") == "Mission_start" ? "startedAt" : Users.Str(action, "action", "") == "Mission_complete" ? "completedAt" : null;
-                    var mission = field == null ? null : r.user.missions.FirstOrDefault(m => Users.Str(m, "hash", "") == Users.Str(action, "hash", null));
-                    if (mission != null) mission[field] = Now;
-                    // a scene seen: no longer pending
-                    if (Users.Str(action, "action", "") == "Scene_complete") r.user.scenes.Remove(Users.Int(action, "sceneId", 0));
-                    // the level the client reached: the next login sends it
-                    if (Users.Str(action, "action", "") == "User_levelup") r.user.levelId = Users.Int(action, "levelId", r.user.levelId);
-                    r.user.developmentPoint += Users.Int(action, "diffDevelopmentPoint", 0);
-                    CountCapture(r.user, action);
+                    r.user.actions.Add(sent);
+                    lock ((object)match ?? r.user.actions) KeepBuilding(r.user, sent, answers, match);
+                    // a Combined action's own (collects sent together) count each as if sent alone
+                    var inner = Users.Str(sent, "action", "") == "Combined" && sent.TryGetValue("actions", out var all) ? all as List<object> : null;
+                    foreach (var action in inner?.OfType<Dictionary<string, object>>() ?? new[] { sent })
+                    {
+                        // a mission started or finished: its record takes the time
+                        var field = Users.Str(action, "action", "") == "Mission_start" ? "startedAt" : Users.Str(action, "action", "") == "Mission_complete" ? "completedAt" : null;
+                        var mission = field == null ? null : r.user.missions.FirstOrDefault(m => Users.Str(m, "hash", "") == Users.Str(action, "hash", null));
+                        if (mission != null) mission[field] = Now;
+                        // a scene seen: no longer pending
+                        if (Users.Str(action, "action", "") == "Scene_complete") r.user.scenes.Remove(Users.Int(action, "sceneId", 0));
+                        // the level the client reached: the next login sends it
+                        if (Users.Str(action, "action", "") == "User_levelup") r.user.levelId = Users.Int(action, "levelId", r.user.levelId);
+                        r.user.developmentPoint += Users.Int(action, "diffDevelopmentPoint", 0);
+                        CountCapture(r.user, action);
+                    }
                 }
             }
             var status = list != null && list.TryGetValue("status", out var s) ? s as Dictionary<string, object> : null;

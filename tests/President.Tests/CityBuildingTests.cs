@@ -97,7 +97,7 @@ namespace President.Tests
 		}
 
 		// A power station generates an item (data/defs/building-generate-item.json): its balloon, full after a login,
-		// collects it into the user's items; the server keeps both, so the next start holds it too. Collected at once with
+		// collects it into the user's items and its points; the server keeps both, so the next start holds it too. Collected at once with
 		// the coin of the two houses it powers, the three go out as one Combined action, whose collects the server keeps.
 		[Fact]
 		public void ItemBalloonOfAPowerStationCollectsItsItem()
@@ -121,6 +121,8 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("Combined")), 10));
 				Assert.Equal(4, items());
 				lock (user.actions) Assert.All(houses, h => Assert.NotEqual(done, h["collectedAt"]));
+				// the item's development points (its maxDp), which the ranking counts
+				Assert.Equal(5, user.developmentPoint);
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 				Assert.Equal(4, items());

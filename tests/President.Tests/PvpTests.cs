@@ -7,7 +7,7 @@ using Xunit;
 
 namespace President.Tests
 {
-	// PvP on a rival city as the HUD offers it: the friend button, the rival company, the confirmation; the attack
+	// PvP on a rival city as the HUD offers it, once the attack tutorial is done: the friend button, the rival company, the confirmation; the attack
 	// entry picks the other user, the attack's socket is bound and joined, the rival's city is shown in the attack
 	// state; going home after the preparation ends in the result, whose OK goes back to the own city. The player's own
 	// monster walks as it sets out: none of its moves goes into the attack's record.
@@ -31,6 +31,7 @@ namespace President.Tests
 				var rival = player.server.users.Create("rival-device", 1, template);
 				player.ToTheCity();
 				MultiplayTests.MonsterWalks(player);
+				TutorialTests.PracticeAttack(player);
 
 				player.Tap("GameUI/FriendButton");
 				player.Tap("PanelManager/SelectDestinationPanel/EnemyCompanyButton");
