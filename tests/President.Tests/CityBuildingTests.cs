@@ -17,6 +17,7 @@ namespace President.Tests
 		internal const string House = "GridFacade/b_Small House_2";
 		// the house held while it moves
 		const string Held = "GridFacade/b_TEMPORARY_2";
+		const string People = "GameUI/PeopleBar/People";
 
 		// The city built by the player's touches at cells it chose: a road, a power station held beside it and three houses
 		// held onto the road's other sides, each landing on its cell. Completed and a minute on, each balloon takes its own
@@ -139,7 +140,7 @@ namespace President.Tests
 				var house = BuildHouse(player, user);
 				Power(user, house);
 				player.Restart();
-				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				Assert.True(player.RunUntil(() => player.state is InGameState && InProcessPlayer.Text(People) == "5", 90), "state: " + player.state);
 
 				// the house selected, its move button: the held house follows the finger onto the road's cell,
 				// where it is refused and stays held; the move is cancelled
@@ -161,12 +162,15 @@ namespace President.Tests
 				Assert.True(placed.rotation);
 				lock (user.actions) Assert.Equal(new object[] { (int)placed.pos.x, (int)placed.pos.y, true }, new[] { house["x"], house["y"], house["rotation"] });
 				var at = placed.pos;
+				// away from the road its people leave: the HUD counts down, its -5 shown by UI/UI_NumberEffect
+				Assert.True(player.RunUntil(() => InProcessPlayer.Text(People) == "0", 10), "HUD people " + InProcessPlayer.Text(People));
 
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find(House) != null, 90), "state: " + player.state);
 				var moved = GameObject.Find(House).GetComponent<President.Grid.Building>().buildingModel;
 				Assert.Equal(at, moved.pos);
 				Assert.True(moved.rotation);
+				Assert.DoesNotContain(player.serverLog, l => l.Contains("/reports/crash"));
 			}
 		}
 
