@@ -108,13 +108,13 @@ namespace President.Tests
 				President.Grid.Mob citizen = null;
 				Assert.True(player.RunUntil(() => (citizen = MobController.Instance.mobs.FirstOrDefault(m => m.mobMessage != null
 					&& (m.mobMessage.GetComponent<President.Binders.BindingContext>().viewModel as President.ViewModels.MobMessageViewModel)?.isPresent == true)) != null, 60));
-				// where no other mob stands in the way
+				// where no other mob stands in the way, tapped in that frame (the mobs' order, and so its path, change as they come and go)
 				var camera = President.Grid.GridCamera.Instance.camera;
 				Assert.True(player.RunUntil(() => Physics.RaycastAll(camera.ScreenPointToRay(camera.WorldToScreenPoint(citizen.GetComponent<Collider>().bounds.center)), float.MaxValue, -1)
 					.Count(h => h.collider.GetComponent<President.Grid.Mob>() != null) == 1, 30));
 				var same = MobController.Instance.transform.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy && t.name == citizen.name).ToList();
 				var coin = Session.current.user.coin;
-				player.Tap("MobController/" + citizen.name + "#" + (same.IndexOf(citizen.transform) + 1));
+				UnityPlayer.Program.Tap("MobController/" + citizen.name + "#" + (same.IndexOf(citizen.transform) + 1));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("/mob/message-reward -> 200")) && Session.current.user.coin == coin + 10, 30));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/single-plays/execute ") && l.Contains("Social_mobRewardNotify"))));
 
