@@ -254,7 +254,7 @@ namespace GameServer
 
         // ------------------------------------------------------------ the visit
 
-        /// <summary>/user-friends/show: the friend's city, the friend as its owner, and the visitors in it.</summary>
+        /// <summary>/user-friends/show: the friend's city with its happenings under way (none reserved), the friend as its owner, and the visitors in it.</summary>
         ApiResult ShowFriend(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -262,6 +262,8 @@ namespace GameServer
             if (owner == null)
                 return new ApiResult { response = null, error = Error("NON_CRITICAL", "unknown user " + r.Raw("userId")) };
             var city = City(owner);
+            // the owner's happenings under way, as its own login sends them (the friend view shows and rescues them)
+            lock (owner.actions) city["happenings"] = owner.startedHappenings.Values.Select(Happening).ToList();
             city["self"] = UserTree(owner);
             city["visitors"] = Visitors(SocialRoom(owner.id), null);
             city["isFollowed"] = r.user.follows.Contains(owner.id);

@@ -13,7 +13,9 @@ namespace President.Tests
 	// The friends' jobs as two players do them on one server: the friend (a player process, started first) and a
 	// new user (the in-process player) who sets its passport, finds the friend by its invite code, follows,
 	// unfollows, blocks and unblocks it, sends it a gift, visits its city, gives a good and chats a template (no happening
-	// of either city comes due in the visit); both see its phrase, and the friend accepts the gifts into its items and attackers.
+	// of the player's own city goes into the friend's room); both see its phrase, and the friend accepts the gifts into its items and attackers.
+	// The friend logs in twice more meanwhile (its settings' cache cleared), so the visit finds its monster walking:
+	// the friend's login shows it, and its moves relayed through the friend's room move it there.
 	[Collection("Player")]
 	public class SocialTests
 	{
@@ -30,6 +32,7 @@ namespace President.Tests
 
 				player.ToTheCity();
 				var self = player.server.users.All().Single(u => u != friend);
+				Relogin(player, friendPlayer, friend, 1);
 
 				// the passport: the manual, an avatar, its confirmation
 				player.Tap("GameUI/FriendButton");
@@ -62,6 +65,8 @@ namespace President.Tests
 				player.Tap(Row + "FollowButton");
 				Assert.True(player.RunUntil(() => self.follows.Contains(friend.id)));
 
+				Relogin(player, friendPlayer, friend, 2);
+
 				// the gift: one of the user's flowers becomes the friend's present
 				player.Tap(Row + "GiftButton");
 				player.Tap("PanelManager/ProductSelectPanel/Items/Target/Item(Clone)");
@@ -73,11 +78,17 @@ namespace President.Tests
 				player.Tap("PanelManager/ProductSelectPanel/CloseButton");
 				player.Tap("PanelManager/InputInviteCodePanel/CloseButton");
 
-				// the visit: a good for the friend, a chat message that the friend sees
+				// the visit, once the friend's monster walks: it walks in the friend's city as the player sees it
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/single-plays/execute -> 200 user " + friend.id + " ") && l.Contains("Happening_movableCreate")), 90));
 				player.Tap("PanelManager/FriendPanel2/Follows/Target/User(Clone)/VisitButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isFriendView, 90), "state: " + player.state);
 				Assert.Equal(friend.id, Session.current.self.id);
-				// a while in the friend's city: neither the friend's happening nor the player's own comes due here
+				Assert.True(player.RunUntil(() => GameObject.Find("GridFacade/m_3_MONSTER") != null, 30));
+				var monster = Session.current.happenings.moveHappenings.Values.Single();
+				Func<DateTime> lastMoved = () => TimeProvider.time - monster.moveElapsedTime;
+				var moved = lastMoved();
+				// a good for the friend, a chat message that the friend sees; a while in the friend's city: neither the
+				// friend's reservation nor the player's own comes due here
 				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 31;
 				player.Tap("GameUI/GoodButton");
 				Assert.True(player.RunUntil(() => friend.goods == 1));
@@ -91,14 +102,28 @@ namespace President.Tests
 					return player.RunUntil(() => friendPlayer.Saw("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message  tk2dTextMesh=\"Hello!\""), 3);
 				}, 60), friendPlayer.Tail() + "\n" + string.Join("\n", player.serverLog.Where(l => !l.Contains("polling")).TakeLast(15)));
 				Assert.Equal("Hello!", InProcessPlayer.Text("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message"));
-				Assert.DoesNotContain(player.serverLog, l => l.StartsWith("POST /ajax/social-plays/execute -> 200 user " + self.id + " ") && l.Contains("Happening_"));
+				// none of the player's own happenings (the friend's monster's end, which each client that moves it raises, is the friend's)
+				Assert.DoesNotContain(player.serverLog, l => l.StartsWith("POST /ajax/social-plays/execute -> 200 user " + self.id + " ") && l.Contains("Happening_") && !l.Contains("Happening_movable"));
 
 				// the friend accepts its presents: the flower joins its items, the Agent its attackers
 				friendPlayer.Send("tap GameUI/PresentButton", "wait 90", "tap PanelManager/PresentPanel/AcceptAllButton", "wait 90", "tap PanelManager/PresentConfirmPanel/CenterOkButton");
 				Assert.True(player.RunUntil(() => friend.presents.Count == 0 && friend.items.OfType<Dictionary<string, object>>().Any(i => GameServer.Users.Int(i, "itemId", 0) == 1 && GameServer.Users.Int(i, "count", 0) == 4)
 					&& friend.attackerItems.OfType<Dictionary<string, object>>().Any(i => GameServer.Users.Int(i, "itemId", 0) == 1001 && GameServer.Users.Int(i, "count", 0) == 6), 60), friendPlayer.Tail());
 				Assert.True(player.RunUntil(() => friendPlayer.Saw("tap: PanelManager/PresentConfirmPanel/CenterOkButton"), 30), friendPlayer.Tail());
+				// the friend's moves of its monster, relayed through its room, have moved it here (or it has left)
+				Assert.True(player.RunUntil(() => !Session.current.happenings.moveHappenings.ContainsValue(monster) || lastMoved() > moved.AddSeconds(1), 60),
+					string.Join("\n", player.serverLog.Where(l => l.Contains("social-plays/execute")).TakeLast(10)));
+				Assert.True(player.state is InGameState && Session.current.isFriendView, "state: " + player.state);
 			}
+		}
+
+		// The friend's next login, its settings' cache cleared (the boot, then its login), once its last happening came
+		// due with nothing built to strike: each login reserves the next kind, the third a monster.
+		static void Relogin(InProcessPlayer player, PlayerProcess friendPlayer, GameServer.User friend, int login)
+		{
+			Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/single-plays/execute -> 200 user " + friend.id + " ") && l.Contains("Happening_cancel")) == login, 90), friendPlayer.Tail());
+			friendPlayer.Send("tap GameUI/UITabButton/SetUpButton", "wait 60", "tap PanelManager/SetUpPanel/ClearCacheButton", "wait 30", "tap PanelManager/GeneralConfirmPanel/Window/OkButton");
+			Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/users/login -> 200 user " + friend.id + " ")) == login, 90), friendPlayer.Tail());
 		}
 
 		static void Search(InProcessPlayer player, string code)
