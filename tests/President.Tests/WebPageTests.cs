@@ -45,7 +45,9 @@ namespace President.Tests
 				Assert.Null(GameObject.Find("PanelManager/WebViewNewsPanel"));
 				player.RunUntil(() => false, 1);
 
-				// a link that is no URI: GoTo's Uri throws, the exception is logged and reported once
+				// a link that is no URI: GoTo's Uri throws, the exception is logged and reported once (the game
+				// reports nothing in its first 5 seconds, Main.ReportError)
+				Assert.True(player.RunUntil(() => Time.realtimeSinceStartup > 5.5f));
 				player.Tap("GameUI/UITabButton/NewsButton");
 				Link(player, "goto:nowhere");
 				Link(player, "goto:nowhere");
