@@ -1885,6 +1885,8 @@ public partial class GameUI : Panel, IHasStateHolder {
 			m_pvpEventInfoHeader.Initialize( vm.pvpEventInfo );
 		}
 		// 他の側とも共用のコンテルツは個別に初期化タイミングを調整する
+		// The multiplay UI shows only in a match: none of its tabs stays over the own city.
+		multiUI.gameObject.SetActive( vm.isMultiPlay );
 		if( vm.isMultiPlay ) {
 			// The multiplay UI is initialized only for multiplay sessions.
 			multiUI.Initialize();

@@ -10,9 +10,10 @@ namespace President.Tests
 	// control and play the tournament of the list, B taking the recommended deck for the empty one, A with the deck
 	// it saved (its city's Small House); the server matches them into one multiplay area and both enter its city,
 	// where A builds a road and a power station (its completion sent once) and puts the deck's house down from the
-	// match's storage: the powered house counts its people, shown in the HUD's rank list; at the match's end (the
-	// tournament's time cut to 90 s) A, with more people, sees the podium, its reward, its rating and the ranking,
-	// whose OK goes back to the own city, with its own coin and house, none of the match's and the winner's battle points. A comes
+	// match's storage: the powered house counts its people, shown in the HUD's rank list (a row per player); at the
+	// match's end (the tournament's time cut to 90 s) A, with more people, sees the podium, its reward, its rating and
+	// the ranking, whose OK goes back to the own city, with its own coin and house, none of the match's (nor its rank
+	// tabs) and the winner's battle points. A comes
 	// with its own city's monster walking (its third login): the monster stays in the own city, none of its moves
 	// goes out once the match's login begins; the match holds none of a city's buildings or happenings.
 	[Collection("Player")]
@@ -89,6 +90,9 @@ namespace President.Tests
 				StorageTests.TakeOut(player, "1/20", 2, new Vector2(24, 22));
 				Assert.True(player.RunUntil(() => Session.current.user.population.currentPeople == 5, 10), "people: " + Session.current.user.population.currentPeople);
 				Assert.True(player.RunUntil(() => InProcessPlayer.Text("GameUI/MultiUI/PvPRankList/PlayerTab(Clone)/People") == "5", 10));
+				// one row per player, each with its people
+				Assert.Equal(new[] { "PlayerTab(Clone) 5", "OtherTab(Clone) 0" }, GameObject.Find("GameUI/MultiUI/PvPRankList").transform.Cast<Transform>()
+					.Select(t => t.name + " " + InProcessPlayer.Text("GameUI/MultiUI/PvPRankList/" + t.name + "/People")));
 				Assert.True(player.RunUntil(() => player.state is ResultState, 120), "state: " + player.state);
 				Assert.Equal(moves, player.serverLog.Count(l => l.Contains("Happening_movableMoved")));
 				// no city happening was reserved for the match (B's would have come due in it)
@@ -119,6 +123,8 @@ namespace President.Tests
 				Assert.Equal(coin, Session.current.user.coin);
 				Assert.Equal("Small House", Session.current.buildings.Single().def.name);
 				Assert.Equal(150, Session.current.user.battlePoint);
+				// the own city's HUD shows none of the match's rank tabs
+				Assert.Null(GameObject.Find("GameUI/MultiUI/PvPRankList/PlayerTab(Clone)"));
 			}
 		}
 

@@ -704,15 +704,14 @@ namespace President.Models
         public FriendSocialModel social { get { return m_socialModel; } set { m_socialModel = value; } }
 
         /// <summary>
-        /// When viewing your own city, m_user and m_self can be the same object, and both are
-        /// yielded, so callers may see a user twice. Visitor models come last.
+        /// Each user once: m_self only where it is not m_user (a friend's city), and the visitors
+        /// of m_otherVisitors are made from m_otherUsers, so they add none.
         /// </summary>
         public IEnumerable<UserModel> allUsers {
             get {
                 yield return m_user;
                 foreach (var u in m_otherUsers) yield return u;
-                if (m_self != null) yield return m_self;
-                foreach (var v in m_otherVisitors) yield return m_otherUsers.FirstOrDefault(u => u.id == v.model.id);
+                if (m_self != null && m_self != m_user) yield return m_self;
             }
         }
 
@@ -720,8 +719,6 @@ namespace President.Models
             get {
                 var result = new Dictionary<int, UserModel>();
                 foreach (var user in allUsers) {
-                    // On a duplicate id the later entry overwrites the earlier one, so a visitor
-                    // model replaces a user with the same id.
                     result[user.id] = user;
                 }
                 return result;
