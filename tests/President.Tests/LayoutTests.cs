@@ -9,7 +9,7 @@ namespace President.Tests
 {
 	// The layout edit, through the device's taps: the menu's layout button opens the slots, a slot edited takes a copy
 	// of the city and is saved; once the house is stored, the slot applied takes it out of storage to its saved place
-	// (the layout sent to the server, which keeps it).
+	// (the layout sent to the server, which keeps it). The empty slot reads EDIT_NO_DATA, the saved one not (also after a restart).
 	[Collection("Player")]
 	public class LayoutTests
 	{
@@ -29,6 +29,7 @@ namespace President.Tests
 
 				// the slot edited: the city copied into it, saved
 				player.Tap("GameUI/UITabButton/LayoutButton");
+				Assert.True(player.RunUntil(() => Text(Slot + "NoData") == "EDIT_NO_DATA", 10));
 				player.Tap(Slot + "EditButton");
 				Assert.True(player.RunUntil(() => player.state is EditSaveDataState && Houses() == 0, 10), "state: " + player.state);
 				player.Tap("GameUI/EditButton/CopyButton");
@@ -37,6 +38,7 @@ namespace President.Tests
 				player.Tap("GameUI/EditButton/SaveButton");
 				Assert.True(player.RunUntil(() => Text("PanelManager/GeneralAlertPanel/Window/Message") == "EDIT_ALERT_SAVE", 10));
 				player.Tap("PanelManager/GeneralAlertPanel/Window/OkButton");
+				Assert.True(player.RunUntil(() => Text(Slot + "Name") != null && Text(Slot + "NoData") == null, 10));
 				player.Tap("PanelManager/EditPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState && Houses() == 1, 10), "state: " + player.state);
 
@@ -56,6 +58,11 @@ namespace President.Tests
 					Assert.Empty(user.storages);
 					Assert.Equal(place, Place(user));
 				}
+				// the saved slot, after a restart, reads no EDIT_NO_DATA
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
+				player.Tap("GameUI/UITabButton/LayoutButton");
+				Assert.True(player.RunUntil(() => Text(Slot + "Name") != null && Text(Slot + "NoData") == null, 10));
 			}
 		}
 

@@ -79,6 +79,8 @@ namespace President.Tests
 
 				// The start effect shows the head offices and leaves the match's grid open to touches.
 				Assert.True(player.RunUntil(() => !President.Grid.GridInput.Instance.locker.isLocked, 20), "the match's grid stays locked");
+				// the match's chat set: its two templates' buttons alone
+				Assert.True(player.RunUntil(() => InProcessPlayer.Text("GameUI/FriendMessageLog/Templates/1") == "Thank you!" && GameObject.Find("GameUI/FriendMessageLog/Templates/2") == null, 10));
 				// A road and a power station beside it, built and completed in the match (where the match's camera shows
 				// them; the completion goes out once), and the deck's house from the match's storage on the road's other
 				// side: the powered house counts its people, and the HUD's rank list shows them.

@@ -12,7 +12,7 @@ namespace President.Tests
 {
 	// The friends' jobs as two players do them on one server: the friend (a player process, started first) and a
 	// new user (the in-process player) who sets its passport, finds the friend by its invite code, follows,
-	// unfollows, blocks and unblocks it, sends it a gift, visits its city, gives a good and chats a template (no happening
+	// unfollows, blocks and unblocks it, sends it a gift, visits its city, gives a good and chats each template (no happening
 	// of the player's own city goes into the friend's room); both see its phrase, and the friend accepts the gifts into its items and attackers.
 	// The friend logs in twice more meanwhile (its settings' cache cleared), so the visit finds its monster walking:
 	// the friend's login shows it, and its moves relayed through the friend's room move it there.
@@ -94,14 +94,20 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => friend.goods == 1));
 				// the friend, polling, sees the visitor and joins its city's room
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("socket open: user " + friend.id + " in social:" + friend.id)), 60));
-				player.Tap("GameUI/FriendMessageLog/InputButton");
-				player.Tap("GameUI/FriendMessageLog/Templates/0");
+				// each of the visit's templates on its button (no fourth), tapped: both read its phrase
+				var phrases = new[] { "Hello!", "Nice city!", "Thank you!" };
+				for (int i = 0; i < phrases.Length; i++)
+				{
+					player.Tap("GameUI/FriendMessageLog/InputButton");
+					Assert.True(player.RunUntil(() => InProcessPlayer.Text("GameUI/FriendMessageLog/Templates/" + i) == phrases[i] && GameObject.Find("GameUI/FriendMessageLog/Templates/3") == null, 10));
+					player.Tap("GameUI/FriendMessageLog/Templates/" + i);
+					Assert.True(player.RunUntil(() => Enumerable.Range(1, 9).Any(k => InProcessPlayer.Text("GameUI/FriendMessageLog/Log/Target/Message(Clone)#" + k + "/Message") == phrases[i]), 30));
+				}
 				Assert.True(player.RunUntil(() =>
 				{
 					friendPlayer.Send("dump");
-					return player.RunUntil(() => friendPlayer.Saw("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message  tk2dTextMesh=\"Hello!\""), 3);
+					return player.RunUntil(() => phrases.All(p => friendPlayer.Saw("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message  tk2dTextMesh=\"" + p + "\"")), 3);
 				}, 60), friendPlayer.Tail() + "\n" + string.Join("\n", player.serverLog.Where(l => !l.Contains("polling")).TakeLast(15)));
-				Assert.Equal("Hello!", InProcessPlayer.Text("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message"));
 				// none of the player's own happenings (the friend's monster's end, which each client that moves it raises, is the friend's)
 				Assert.DoesNotContain(player.serverLog, l => l.StartsWith("POST /ajax/social-plays/execute -> 200 user " + self.id + " ") && l.Contains("Happening_") && !l.Contains("Happening_movable"));
 
