@@ -216,8 +216,8 @@ namespace GameServer
             return new ApiResult { response = Map("time", Now), note = "user " + target.id + ": " + target.goods + " good(s)" };
         }
 
-        /// <summary>/users/birthday: the birthday is set; an adult (18 or older) may purchase, a child may
-        /// not.</summary>
+        /// <summary>/users/birthday: the birthday is set; an adult (18 or older) may purchase and type its chat,
+        /// a child may not (its chat only the templates).</summary>
         ApiResult SetBirthday(ApiRequest r)
         {
             if (r.user == null) return NoUser();
@@ -227,6 +227,9 @@ namespace GameServer
             var today = DateTime.UtcNow;
             var months = (today.Year - r.user.birthYear) * 12 + today.Month - r.user.birthMonth;
             r.user.birth["canPurchase"] = months >= 18 * 12;
+            // the chat as the purchase: an adult types its messages, a child has only the templates
+            r.user.birth["canMessage"] = months >= 18 * 12;
+            r.user.birth["isOnlyTemplate"] = months < 18 * 12;
             return new ApiResult { response = Json.Copy(r.user.birth), note = r.user.birthYear + "-" + r.user.birthMonth + (months >= 18 * 12 ? ", adult" : ", child") };
         }
 

@@ -535,7 +535,7 @@ namespace GameServer
 
         /// <summary>The city's buildings as the login reads them back: what each building action changes
         /// (a building started from the store's building at the action's time, completed, its build shortened by tickets
-        /// (they are taken), collected, moved or rotated, levelled up, promoted (the promotion's building once completed), deleted,
+        /// (they are taken; completed when they cover the time left), collected, moved or rotated, levelled up, promoted (the promotion's building once completed), deleted,
         /// put in or taken out of storage, converted from storage, an item's production started and collected;
         /// a production started is answered with its made items, Product_upgrade, in answers), also inside a Combined action.
         /// No rule of the game is computed.</summary>
@@ -578,6 +578,12 @@ namespace GameServer
                     foreach (var ticket in ((action.TryGetValue("items", out var used) ? used : null) as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())
                         AddItem(user, Users.Int(ticket, "itemId", 0), -Users.Int(ticket, "count", 0));
                     building["buildStartedAt"] = action.TryGetValue("fastedStartedAt", out var fasted) ? fasted : time;
+                    // tickets that cover the time left complete the building in this action (the client sends no
+                    // Building_complete): its start moved back plus its param's build time (levelUpTime) is past
+                    var built = m_server.master.Records("building-param").OfType<Dictionary<string, object>>().FirstOrDefault(p =>
+                        Users.Int(p, "buildingId", 0) == Users.Int(building, "buildingId", 0) && Users.Int(p, "level", 1) == Users.Int(building, "level", 1));
+                    if (built != null && Convert.ToInt64(building["buildStartedAt"]) + Users.Int(built, "levelUpTime", 0) <= Convert.ToInt64(time))
+                        building["completedAt"] = building["collectedAt"] = time;
                     break;
                 case "Building_collect":
                     if (building != null) building["collectedAt"] = time;

@@ -107,6 +107,10 @@ namespace President.Tests
 				Assert.True(model.completed);
 				Assert.Equal(1, Session.current.user.items.GetCount(ticket));
 				lock (user.actions) Assert.Contains(user.items.OfType<Dictionary<string, object>>(), i => GameServer.Users.Int(i, "itemId", 0) == 3001 && GameServer.Users.Int(i, "count", 0) == 1);
+				// the ticket's action completed it (no Building_complete follows): the next start shows it finished
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState && GameObject.Find(House + "/Collider") != null, 90), "state: " + player.state);
+				Assert.True(GridFacade.Instance.buildings.Single().buildingModel.completed);
 			}
 		}
 

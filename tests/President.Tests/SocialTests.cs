@@ -13,7 +13,8 @@ namespace President.Tests
 	// The friends' jobs as two players do them on one server: the friend (a player process, started first) and a
 	// new user (the in-process player) who sets its passport, finds the friend by its invite code, follows,
 	// unfollows, blocks and unblocks it, sends it a gift, visits its city, gives a good and chats a template (no happening
-	// of the player's own city goes into the friend's room); both see its phrase, and the friend accepts the gifts into its items and attackers.
+	// of the player's own city goes into the friend's room); both see its phrase, and the friend, who set an adult's birthday,
+	// types its answer, which both see; the friend accepts the gifts into its items and attackers.
 	// The friend logs in twice more meanwhile (its settings' cache cleared), so the visit finds its monster walking:
 	// the friend's login shows it, and its moves relayed through the friend's room move it there.
 	[Collection("Player")]
@@ -29,6 +30,13 @@ namespace President.Tests
 			{
 				friendPlayer.ToTheCity(player);
 				var friend = player.server.users.All().Single();
+				// the friend sets an adult's birthday (asked by the gold exchange, whose purchase is refused): it types its chat
+				friendPlayer.Send("wait 100", "tap GameUI/Status/Gold/GoldButton");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/gold/purchaseitemlist -> 200 user " + friend.id)), 60), friendPlayer.Tail());
+				friendPlayer.Send("wait 60", "tap PanelManager/BuildPanel/ExchangeContext/ExchangeList/Content/ChargeTab(Clone)#1/TabRoot/BuyButton", "wait 60", "tap PanelManager/BirthDescriptionPanel/NextButton",
+					"wait 60", "tap PanelManager/BirthPanel/YearInput", "wait 20", "type 1990", "wait 20", "tap PanelManager/BirthPanel/NextButton", "wait 60", "tap PanelManager/BirthConfirmPanel/NextButton");
+				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("POST /ajax/gold/canpurchase -> 200 user " + friend.id + " ")), 90), friendPlayer.Tail());
+				friendPlayer.Send("wait 30", "tap PanelManager/GeneralAlertPanel/Window/OkButton");
 
 				player.ToTheCity();
 				var self = player.server.users.All().Single(u => u != friend);
@@ -102,6 +110,14 @@ namespace President.Tests
 					return player.RunUntil(() => friendPlayer.Saw("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message  tk2dTextMesh=\"Hello!\""), 3);
 				}, 60), friendPlayer.Tail() + "\n" + string.Join("\n", player.serverLog.Where(l => !l.Contains("polling")).TakeLast(15)));
 				Assert.Equal("Hello!", InProcessPlayer.Text("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message"));
+				// the friend, an adult, types its answer on the keyboard: both read it
+				friendPlayer.Send("tap GameUI/FriendMessageLog/InputButton", "wait 30", "type Hi there");
+				Assert.True(player.RunUntil(() => InProcessPlayer.Text("GameUI/FriendMessageLog/Log/Target/Message(Clone)#2/Message") == "Hi there", 60), friendPlayer.Tail());
+				Assert.True(player.RunUntil(() =>
+				{
+					friendPlayer.Send("dump");
+					return player.RunUntil(() => friendPlayer.Saw("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message  tk2dTextMesh=\"Hi there\""), 3);
+				}, 60), friendPlayer.Tail());
 				// none of the player's own happenings (the friend's monster's end, which each client that moves it raises, is the friend's)
 				Assert.DoesNotContain(player.serverLog, l => l.StartsWith("POST /ajax/social-plays/execute -> 200 user " + self.id + " ") && l.Contains("Happening_") && !l.Contains("Happening_movable"));
 

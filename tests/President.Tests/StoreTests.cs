@@ -166,6 +166,8 @@ namespace President.Tests
 				player.Tap("PanelManager/GeneralAlertPanel/Window/OkButton");
 				Assert.True(player.RunUntil(() => GameObject.Find("PanelManager/BuildPanel") == null));
 				Assert.False(Session.current.user.birth.canPurchase);
+				// nor types its chat: its input opens the templates
+				Assert.True(Session.current.user.birth.isOnlyTemplate);
 				Assert.Null(GameObject.Find("PanelManager/ParentSecurityCheckPanel"));
 				Assert.DoesNotContain(player.serverLog, l => l.Contains("/gold/canpurchase"));
 			}
