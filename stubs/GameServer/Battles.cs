@@ -476,7 +476,9 @@ namespace GameServer
                 return tree;
             };
             var login = City(r.user);
-            login["areas"] = area.users.Select(u => (object)Area(u)).ToList();
+            // each player's area in the match starts with none of its city's people (nor their lastPeople, which holds
+            // back the client's User_updateLastPeople, and with it the rank tabs, until the people pass it)
+            login["areas"] = area.users.Select(u => { var a = Area(u); a["people"] = 0; a["lastPeople"] = 0; return (object)a; }).ToList();
             login["user"] = player(r.user);
             login["notice"] = 0;
             login["setting"] = Json.Copy(r.user.setting);

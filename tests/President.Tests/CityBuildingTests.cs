@@ -191,7 +191,7 @@ namespace President.Tests
 		}
 
 		// A power station and the road that carries its power to the house, as the server keeps them.
-		static void Power(GameServer.User user, Dictionary<string, object> house)
+		internal static void Power(GameServer.User user, Dictionary<string, object> house)
 		{
 			int x = Convert.ToInt32(house["x"]), y = Convert.ToInt32(house["y"]);
 			var done = DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds();

@@ -9,8 +9,8 @@ namespace President.Tests
 	// The matched multiplay from the HUD: two players (B in a player process, A in-process) each tap the battle
 	// control and play the tournament of the list, B taking the recommended deck for the empty one, A with the deck
 	// it saved (its city's Small House); the server matches them into one multiplay area and both enter its city,
-	// where A builds a road and a power station (its completion sent once) and puts the deck's house down from the
-	// match's storage: the powered house counts its people, shown in the HUD's rank list; at the match's end (the
+	// where A builds a road (its completion sent once) and puts the deck's power station and house (its city's, of 5 people)
+	// down from the match's storage: the powered house counts its people, shown in the HUD's rank list; at the match's end (the
 	// tournament's time cut to 90 s) A, with more people, sees the podium, its reward, its rating and the ranking,
 	// whose OK goes back to the own city, with its own coin and house, none of the match's and the winner's battle points. A comes
 	// with its own city's monster walking (its third login): the monster stays in the own city, none of its moves
@@ -58,7 +58,13 @@ namespace President.Tests
 				player.ToTheCity();
 				MonsterWalks(player);
 				other.Send(("wait 300\n" + Enter).Split('\n'));
-				CityBuildingTests.BuildHouse(player, player.server.users.ById(Session.current.user.id));
+				// A's city counts its powered house's 5 people (its area's lastPeople), its deck the house and the power station
+				CityBuildingTests.Power(player.server.users.ById(Session.current.user.id), CityBuildingTests.BuildHouse(player, player.server.users.ById(Session.current.user.id)));
+				player.Restart();
+				Assert.True(player.RunUntil(() => player.state is InGameState && InProcessPlayer.Text("GameUI/PeopleBar/People") == "5", 90), "state: " + player.state);
+				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 31;
+				player.Tap("GridFacade/b_Small House_2/balloonRoot/CoinIcon", 30);
+				Assert.True(player.RunUntil(() => player.server.users.ById(Session.current.user.id).people == 5, 30), "the city's people kept");
 				var coin = Session.current.user.coin;
 				player.Tap("GameUI/PvPButton");
 				player.Tap("PanelManager/BattlePanel/List/DeckEditButton");
@@ -79,13 +85,13 @@ namespace President.Tests
 
 				// The start effect shows the head offices and leaves the match's grid open to touches.
 				Assert.True(player.RunUntil(() => !President.Grid.GridInput.Instance.locker.isLocked, 20), "the match's grid stays locked");
-				// A road and a power station beside it, built and completed in the match (where the match's camera shows
-				// them; the completion goes out once), and the deck's house from the match's storage on the road's other
-				// side: the powered house counts its people, and the HUD's rank list shows them.
+				// A road built and completed in the match (where the match's camera shows it; the completion goes out once),
+				// the deck's power station and house from the match's storage on its sides: the powered house counts its
+				// people, and the HUD's rank list shows them (the match's area starts with none of the city's people).
 				CityBuildingTests.Place(player, 2, 1, new Vector2(25, 22));
 				player.Tap("GameUI/ConstructButtons/Cancel");
-				CityBuildingTests.Place(player, 2, 2, new Vector2(26, 22));
-				CityBuildingTests.Complete(player, "GridFacade/b_Power Station_5");
+				CityBuildingTests.Complete(player, "GridFacade/b_Road_1");
+				StorageTests.TakeOut(player, "2/20", 5, new Vector2(26, 22));
 				StorageTests.TakeOut(player, "1/20", 2, new Vector2(24, 22));
 				Assert.True(player.RunUntil(() => Session.current.user.population.currentPeople == 5, 10), "people: " + Session.current.user.population.currentPeople);
 				Assert.True(player.RunUntil(() => InProcessPlayer.Text("GameUI/MultiUI/PvPRankList/PlayerTab(Clone)/People") == "5", 10));
@@ -117,7 +123,7 @@ namespace President.Tests
 				// The own city keeps its own coin and buildings (its house, none of the match's); the rank's battle points
 				// (the tournament's rewards) are the user's.
 				Assert.Equal(coin, Session.current.user.coin);
-				Assert.Equal("Small House", Session.current.buildings.Single().def.name);
+				Assert.Equal(3, Session.current.buildings.Count());
 				Assert.Equal(150, Session.current.user.battlePoint);
 			}
 		}
