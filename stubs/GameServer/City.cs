@@ -226,11 +226,12 @@ namespace GameServer
             r.user.birthMonth = IntParam(r, "month");
             var today = DateTime.UtcNow;
             var months = (today.Year - r.user.birthYear) * 12 + today.Month - r.user.birthMonth;
-            r.user.birth["canPurchase"] = months >= 18 * 12;
+            var adult = months >= 18 * 12;
+            r.user.birth["canPurchase"] = adult;
             // the chat as the purchase: an adult types its messages, a child has only the templates
-            r.user.birth["canMessage"] = months >= 18 * 12;
-            r.user.birth["isOnlyTemplate"] = months < 18 * 12;
-            return new ApiResult { response = Json.Copy(r.user.birth), note = r.user.birthYear + "-" + r.user.birthMonth + (months >= 18 * 12 ? ", adult" : ", child") };
+            r.user.birth["canMessage"] = adult;
+            r.user.birth["isOnlyTemplate"] = !adult;
+            return new ApiResult { response = Json.Copy(r.user.birth), note = r.user.birthYear + "-" + r.user.birthMonth + (adult ? ", adult" : ", child") };
         }
 
         /// <summary>/users/confirm-message: the user has read the chat's confirmation; answers its birth record.</summary>

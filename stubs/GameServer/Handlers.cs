@@ -580,8 +580,7 @@ namespace GameServer
                     building["buildStartedAt"] = action.TryGetValue("fastedStartedAt", out var fasted) ? fasted : time;
                     // tickets that cover the time left complete the building in this action (the client sends no
                     // Building_complete): its start moved back plus its param's build time (levelUpTime) is past
-                    var built = m_server.master.Records("building-param").OfType<Dictionary<string, object>>().FirstOrDefault(p =>
-                        Users.Int(p, "buildingId", 0) == Users.Int(building, "buildingId", 0) && Users.Int(p, "level", 1) == Users.Int(building, "level", 1));
+                    var built = BuildingParam(Users.Int(building, "buildingId", 0), Users.Int(building, "level", 1));
                     if (built != null && Convert.ToInt64(building["buildStartedAt"]) + Users.Int(built, "levelUpTime", 0) <= Convert.ToInt64(time))
                         building["completedAt"] = building["collectedAt"] = time;
                     break;
@@ -740,10 +739,16 @@ namespace GameServer
         {
             int buildingId = Users.Int(action, "buildingId", 0), level = Users.Int(action, "level", 1), count = Users.Int(action, "count", 0);
             Store(user, buildingId, level, -count);
-            var param = m_server.master.Records("building-param").OfType<Dictionary<string, object>>()
-                .FirstOrDefault(p => Users.Int(p, "buildingId", 0) == buildingId && Users.Int(p, "level", 0) == level);
+            var param = BuildingParam(buildingId, level);
             foreach (var item in ((param != null && param.TryGetValue("convertItems", out var c) ? c : null) as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>())
                 if (Users.Str(item, "type", null) == "ITEM") AddItem(user, Users.Int(item, "id", 0), Users.Int(item, "value", 0) * count);
+        }
+
+        /// <summary>The master data's building-param of a building at a level, or null.</summary>
+        Dictionary<string, object> BuildingParam(int buildingId, int level)
+        {
+            return m_server.master.Records("building-param").OfType<Dictionary<string, object>>()
+                .FirstOrDefault(p => Users.Int(p, "buildingId", 0) == buildingId && Users.Int(p, "level", 0) == level);
         }
 
         /// <summary>Counts a building (by building and level) into or out of the user's storage (or the match's).</summary>

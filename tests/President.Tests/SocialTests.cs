@@ -104,26 +104,26 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.StartsWith("socket open: user " + friend.id + " in social:" + friend.id)), 60));
 				// each of the visit's templates on its button (no fourth), tapped: both read its phrase
 				var phrases = new[] { "Hello!", "Nice city!", "Thank you!" };
+				const string Log = "GameUI/FriendMessageLog/Log/Target/Message(Clone)";
+				bool PlayerReads(string text, int seconds) => player.RunUntil(() => Enumerable.Range(1, 9).Any(k => InProcessPlayer.Text(Log + "#" + k + "/Message") == text), seconds);
+				// the friend's dump (asked again each 3 s) shows each text in its log
+				bool FriendReads(params string[] texts) => player.RunUntil(() =>
+				{
+					friendPlayer.Send("dump");
+					return player.RunUntil(() => texts.All(t => friendPlayer.Saw(Log + "/Message  tk2dTextMesh=\"" + t + "\"")), 3);
+				}, 60);
 				for (int i = 0; i < phrases.Length; i++)
 				{
 					player.Tap("GameUI/FriendMessageLog/InputButton");
 					Assert.True(player.RunUntil(() => InProcessPlayer.Text("GameUI/FriendMessageLog/Templates/" + i) == phrases[i] && GameObject.Find("GameUI/FriendMessageLog/Templates/3") == null, 10));
 					player.Tap("GameUI/FriendMessageLog/Templates/" + i);
-					Assert.True(player.RunUntil(() => Enumerable.Range(1, 9).Any(k => InProcessPlayer.Text("GameUI/FriendMessageLog/Log/Target/Message(Clone)#" + k + "/Message") == phrases[i]), 30));
+					Assert.True(PlayerReads(phrases[i], 30));
 				}
-				Assert.True(player.RunUntil(() =>
-				{
-					friendPlayer.Send("dump");
-					return player.RunUntil(() => phrases.All(p => friendPlayer.Saw("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message  tk2dTextMesh=\"" + p + "\"")), 3);
-				}, 60), friendPlayer.Tail() + "\n" + string.Join("\n", player.serverLog.Where(l => !l.Contains("polling")).TakeLast(15)));
+				Assert.True(FriendReads(phrases), friendPlayer.Tail() + "\n" + string.Join("\n", player.serverLog.Where(l => !l.Contains("polling")).TakeLast(15)));
 				// the friend, an adult, types its answer on the keyboard: both read it
 				friendPlayer.Send("tap GameUI/FriendMessageLog/InputButton", "wait 30", "type Hi there");
-				Assert.True(player.RunUntil(() => Enumerable.Range(1, 9).Any(k => InProcessPlayer.Text("GameUI/FriendMessageLog/Log/Target/Message(Clone)#" + k + "/Message") == "Hi there"), 60), friendPlayer.Tail());
-				Assert.True(player.RunUntil(() =>
-				{
-					friendPlayer.Send("dump");
-					return player.RunUntil(() => friendPlayer.Saw("GameUI/FriendMessageLog/Log/Target/Message(Clone)/Message  tk2dTextMesh=\"Hi there\""), 3);
-				}, 60), friendPlayer.Tail());
+				Assert.True(PlayerReads("Hi there", 60), friendPlayer.Tail());
+				Assert.True(FriendReads("Hi there"), friendPlayer.Tail());
 				// none of the player's own happenings (the friend's monster's end, which each client that moves it raises, is the friend's)
 				Assert.DoesNotContain(player.serverLog, l => l.StartsWith("POST /ajax/social-plays/execute -> 200 user " + self.id + " ") && l.Contains("Happening_") && !l.Contains("Happening_movable"));
 
