@@ -65,7 +65,10 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is InGameState && InProcessPlayer.Text("GameUI/PeopleBar/People") == "5", 90), "state: " + player.state);
 				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 31;
 				player.Tap("GridFacade/b_Small House_2/balloonRoot/CoinIcon", 30);
-				Assert.True(player.RunUntil(() => player.server.users.ById(Session.current.user.id).people == 5, 30), "the city's people kept");
+				// the collect itself reaches the server before the coin is read (any action's status carries the people,
+				// and the match's login drops what is still queued)
+				Assert.True(player.RunUntil(() => player.server.users.ById(Session.current.user.id).people == 5
+					&& player.serverLog.Any(l => l.Contains("Building_collect")), 30), "the city's people and its collect kept");
 				var coin = Session.current.user.coin;
 				player.Tap("GameUI/PvPButton");
 				player.Tap("PanelManager/BattlePanel/List/DeckEditButton");
