@@ -103,7 +103,8 @@ namespace President.Tests
 				CityBuildingTests.Place(player, 1, 1, new Vector2(23, 20));
 				CityBuildingTests.Place(player, 2, 1, new Vector2(22, 20));
 				player.Tap("GameUI/ConstructButtons/Cancel");
-				CityBuildingTests.Complete(player, "GridFacade/b_Small House_2");
+				// both completed: the road's complete button, within a touch's reach of a walker, would take its tap first
+				CityBuildingTests.Complete(player, "GridFacade/b_Small House_2", "GridFacade/b_Road_1");
 
 				President.Grid.Mob citizen = null;
 				Assert.True(player.RunUntil(() => (citizen = MobController.Instance.mobs.FirstOrDefault(m => m.mobMessage != null
