@@ -140,11 +140,12 @@ namespace President.Tests
 		}
 
 		// The friend's next login, its settings' cache cleared (the boot, then its login), once its last happening came
-		// due with nothing built to strike: each login reserves the next kind, the third a monster.
+		// due with nothing built to strike: each login reserves the next kind, the third a monster. The friend first waits
+		// out its last panel's closing (a tap while a panel hides goes nowhere).
 		static void Relogin(InProcessPlayer player, PlayerProcess friendPlayer, GameServer.User friend, int login)
 		{
 			Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/single-plays/execute -> 200 user " + friend.id + " ") && l.Contains("Happening_cancel")) == login, 90), friendPlayer.Tail());
-			friendPlayer.Send("tap GameUI/UITabButton/SetUpButton", "wait 60", "tap PanelManager/SetUpPanel/ClearCacheButton", "wait 30", "tap PanelManager/GeneralConfirmPanel/Window/OkButton");
+			friendPlayer.Send("wait 30", "tap GameUI/UITabButton/SetUpButton", "wait 60", "tap PanelManager/SetUpPanel/ClearCacheButton", "wait 30", "tap PanelManager/GeneralConfirmPanel/Window/OkButton");
 			Assert.True(player.RunUntil(() => player.serverLog.Count(l => l.StartsWith("POST /ajax/users/login -> 200 user " + friend.id + " ")) == login, 90), friendPlayer.Tail());
 		}
 
