@@ -62,7 +62,13 @@ public class AES
 		byte[] rawResponse = new byte[toDecryptRow.Length];
 		MemoryStream scrambleInputStream = new MemoryStream(toDecryptRow);
 		CryptoStream encryptor = new CryptoStream(scrambleInputStream, decryptor, CryptoStreamMode.Read);
-		encryptor.Read(rawResponse, 0, rawResponse.Length);
+		int total = 0;
+		int read;
+		while ((read = encryptor.Read(rawResponse, total, rawResponse.Length - total)) > 0)
+		{
+			total += read;
+		}
+		System.Array.Resize(ref rawResponse, total);
 
 		if (withGzDecompress)
 		{
