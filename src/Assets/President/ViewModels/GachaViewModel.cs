@@ -52,15 +52,15 @@ namespace Assets.President.ViewModels
 			// items are used instead.
 			if (m_featureOrder.Count == 0) {
 				// Each access to weeklySet or monthlySet builds a new set view model.
-				if( weeklySet != null && weeklySet.items.Count > 0 ) {
+				if( weeklySet != null && weeklySet.items.Count > 0 && weeklySet.items[ 0 ].model != null ) {
 					m_featureOrder.Add( weeklySet.items[ 0 ].model );
 				}
 
-				if( monthlySet != null && monthlySet.items.Count > 0 ) {
+				if( monthlySet != null && monthlySet.items.Count > 0 && monthlySet.items[ 0 ].model != null ) {
 					m_featureOrder.Add( monthlySet.items[ 0 ].model );
 				}
 
-				if( monthlySet != null && monthlySet.items.Count > 1 ) {
+				if( monthlySet != null && monthlySet.items.Count > 1 && monthlySet.items[ 1 ].model != null ) {
 					m_featureOrder.Add( monthlySet.items[ 1 ].model );
 				}
 			}
