@@ -29,9 +29,9 @@ namespace President . ViewModels
             var attacker = Session.current.user.GetAttackerLevel(def.attacker.Reference);
             m_name = def.name;
             m_image = def.attacker.sprite;
-            // Damage per second with whole-second division: 90 damage every 2.5 s becomes 90 / 2 =
-            // 45. An interval under one second truncates to zero and the division throws.
-            m_damage = attacker.attackDamage / (int)attacker.attackInterval.TotalSeconds;
+            // Damage per second using the exact interval: 90 damage every 2.5 s becomes 90 / 2.5 =
+            // 36.
+            m_damage = (int)(attacker.attackDamage / attacker.attackInterval.TotalSeconds);
             m_hp = attacker.hp;
             m_description = def.attacker.description;
 
