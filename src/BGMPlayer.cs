@@ -50,6 +50,9 @@ public class BGMPlayer : AudioPlayer
         var location = AssetLocation.BGMBundle(directory, path, LoadingPriority.IMMEDIATE);
         // The holder and onComplete run before isLoading is cleared. Fade waits on that flag.
         SingletonBehaviour<AssetLoader>.Instance.LoadAsset(location, holder => {
+            if (bgmHolder != null) {
+                bgmHolder.Release("default");
+            }
             bgmHolder = holder;
             if (onComplete != null) {
                 onComplete(holder);
