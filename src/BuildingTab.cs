@@ -101,6 +101,7 @@ public class BuildingTab : Scroller.ScrollObject
 		Images[0].color = new Color(1, 1, 1, 1);
 		
 		canBuild = true;
+		TextBuyableCount.gameObject.SetActive(false);
 		
 		var collider = GetComponentsInChildren<BoxCollider>();
 		foreach (var col in collider)
