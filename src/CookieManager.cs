@@ -94,6 +94,7 @@ public class CookieManager : Singleton<CookieManager>
     public static void SetCookie(string cookie)
     {
         Singleton<CookieManager>.I.Cookie = cookie;
+        cookieDictionary.Clear();
         PlayerPrefs.SetString(COOKIE_STORE_KEY, cookie);
         PlayerPrefs.Save();
     }
