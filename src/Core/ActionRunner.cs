@@ -54,7 +54,7 @@ namespace Core {
 					logger.Trace($"runner.forward: currentDate={current} pastDate={pastTime} diffMs={(current - pastTime).Milliseconds} gutter={MobDef.MOB_HIT_THRESHOLD*rate}");
 					// TimeSpan.Milliseconds is the 0–999 component of the span, not its total
 					// length.
-					if ((current - pastTime).Milliseconds > MobDef.MOB_HIT_THRESHOLD * rate) {
+					if ((current - pastTime).TotalMilliseconds > MobDef.MOB_HIT_THRESHOLD * rate) {
 						foreach(var mob in MobController.Instance.mobs) {
 							mob.TryActionHit();
 						}
