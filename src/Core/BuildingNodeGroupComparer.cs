@@ -16,7 +16,7 @@ namespace Core {
     }
 
     int IEqualityComparer<BuildingNode>.GetHashCode(BuildingNode node) {
-      return node.GetHashCode();
+      return node.group.GetHashCode();
     }
   }
 }
