@@ -420,7 +420,13 @@ President.Models.CollectionManager<President.Models.BuildingModel>.Ref targetHas
 President.Models.BuildingModel result;
 // Unlike IsTargeting, finished buyouts are not filtered out, and the first buyout owning the
 // branch wins.
-targetHash=this.Where(x => x.IsOwned(branch)).FirstOrDefault().targetHash;
+President.Models.BuyoutBuildingModel owner;
+owner=this.Where(x => x.IsOwned(branch)).FirstOrDefault();
+if (owner==null)
+{
+return (null);
+}
+targetHash=owner.targetHash;
 // Null when no building in the current session has the target hash.
 result=President.Models.Session.current.buildings.Where(x => x.hash==targetHash.hash).FirstOrDefault();
 return (result);
@@ -431,6 +437,10 @@ public President.Models.BuildingModel BranchModel(President.Models.BuildingModel
 President.Models.BuyoutBuildingModel buyout;
 President.Models.BuildingModel result;
 buyout=this.Where(x => x.targetHash.hash==target.hash).FirstOrDefault();
+if (buyout==null)
+{
+return (null);
+}
 result=President.Models.Session.current.buildings.Where(x => buyout.IsOwned(x)).FirstOrDefault();
 return (result);
 }
