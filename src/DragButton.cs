@@ -92,12 +92,12 @@ public class DragButton : ButtonBase
 		// return never overshoots.
 		pos.x = delay < Mathf.Abs(dir.x)
 			? DefaultLocalPosition.x
-			: pos.x + dir.x * -sign
+			: pos.x + Mathf.Abs(dir.x) * -sign
 		;
 
 		pos.y = vdelay < Mathf.Abs(dir.y)
 			? DefaultLocalPosition.y
-			: pos.y + dir.y * -vsign
+			: pos.y + Mathf.Abs(dir.y) * -vsign
 		;
 
 		Base.transform.localPosition = pos;
