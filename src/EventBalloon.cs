@@ -56,7 +56,7 @@ public class EventBalloon : MonoBehaviour, ITalkCharacterContainer
         if( autoHide )
         {
             // Counted from when the fade-in starts, not from when it finishes.
-            yield return new WaitForSeconds( 3f );
+            yield return new WaitForSeconds( delay );
             FadeOutBottom();
         }
     }
