@@ -154,6 +154,7 @@ public class ExpStar : MonoBehaviour
 				// match.
 				iTween.ValueTo(gameObject, iTween.Hash("from", 1, "to", 0, "time", 1.0f, "onupdate", "UpdateColor"));
 				Destroy(gameObject, 1.0f);
+				enabled = false;
 			}
 		}
 	}
