@@ -16,6 +16,7 @@ public class FieldMeshCreater : MonoBehaviour
     Vector2[] newUV = new Vector2[4];
     int[] newTriangles = new int[6];
     Color32[] colors = new Color32[4];
+    bool m_hasColor;
     
     // サイズをセットする
     public void SetSize( Vector2 size )
@@ -47,6 +48,7 @@ public class FieldMeshCreater : MonoBehaviour
             colors[i] = color;
         }
         
+        m_hasColor = true;
         m_mesh.colors32 = colors;
     }
     
@@ -100,6 +102,10 @@ public class FieldMeshCreater : MonoBehaviour
         m_mesh.vertices = newVertices;
         m_mesh.uv = newUV;
         m_mesh.triangles = newTriangles;
+        if( m_hasColor )
+        {
+            m_mesh.colors32 = colors;
+        }
         m_mesh.RecalculateNormals();
         m_mesh.RecalculateBounds();
         
