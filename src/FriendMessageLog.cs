@@ -230,13 +230,13 @@ public class FriendMessageLog : MonoBehaviour
 
 			// Returns after submitting, so the cancel check and the template tap check are skipped
 			// for that frame.
-			if (m_keyboard.done)
+			if (m_keyboard != null && m_keyboard.done)
 			{
 				OnEnter();
 				return;
 			}
 
-			if (m_keyboard.wasCanceled)
+			if (m_keyboard != null && m_keyboard.wasCanceled)
 			{
 				HideKeyboard();
 			}
@@ -314,6 +314,7 @@ public class FriendMessageLog : MonoBehaviour
 		if (string.IsNullOrEmpty(m_inputTextMesh.text) || m_inputTextMesh.text.Equals(defaultMessage))
 		{
 			m_inputTextMesh.SetText(defaultMessage);
+			HideKeyboard();
 			return;
 		}
 
