@@ -126,7 +126,8 @@ public class GameCenterHelper
                         Debug.Log("Failed to report progress.");
                     }
                 });
-                return success;
+                // The outcome arrives later in the callback, so a sent report counts as accepted.
+                return true;
             } else {
                 // already complete
                 return true;
