@@ -122,8 +122,8 @@ public class GettingItemIcon : MonoBehaviour {
 		if(!m_isSetup) {
 			return;
 		}
-		// Rare icons are moved only by iTween.
-		if(m_isRare) {
+		// Rare icons with a valid marker are moved only by iTween.
+		if(m_isRare && m_goalMaker != null) {
 		} else {
 			// After the second bounce iTween owns the motion, so the manual physics stops.
 			if(m_boundCount == 2) {
