@@ -51,10 +51,14 @@ public class HttpManager : Singleton<HttpManager>
         // not check whether the server answers.
         Debug.Log("NetWorkHealth:" + Application.internetReachability);    //接続しているのはWIFIか4G回線かを取得
         bool isNet = (Application.internetReachability != NetworkReachability.NotReachable);  //ネットワークにアクセスできるか
-        StartCoroutine(test());
+        if (testRoutine != null)
+            StopCoroutine(testRoutine);
+        testRoutine = StartCoroutine(test());
 
         return isNet;
     }
+
+    Coroutine testRoutine;
 
     IEnumerator test()
     {
