@@ -48,7 +48,7 @@ public class Keyboard : MonoBehaviour {
 
 			// Shows a shortened preview: a size of 5 with "abcdefg" displays "abcd…".
 			if (info.text_trimming_size > 0 && info.text_trimming_size < m_key.text.Length) {
-				m_cachedTextMesh.SetText (m_key.text.Substring (0, info.text_trimming_size - 1) + "…");
+				m_cachedTextMesh.SetText ((info.secure ? new string('*', m_key.text.Length) : m_key.text).Substring (0, info.text_trimming_size - 1) + "…");
 			}
 		}
 	}
