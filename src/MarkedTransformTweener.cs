@@ -12,7 +12,7 @@ public class MarkedTransformTweener : Tweener
 	//スタート
 	protected override void OnStartPlay(){
 		// Both ends captured once at play start; later marker moves are not followed.
-		var target = TransformMarker.Retrieve("STORAGE_GOAL");
+		var target = TransformMarker.Retrieve(m_tag);
 		m_initialPosition = transform.position;
 		m_targetPosition = target.transform.position;
 	}
