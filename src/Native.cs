@@ -100,10 +100,10 @@ public static class Native
     ///<param name="storeUrl">未インストール時にストア飛ばす先のURL</param>
     public static void PostSNS(string packageName, string url, string storeUrl)
     {
-        // Assumes instance is an AndroidNative; with PseudoNative or a failed construction the
-        // cast yields null and the next line throws.
+        // With PseudoNative or a failed construction the cast yields null and the store URL is
+        // opened instead.
         AndroidNative androidNative = instance as AndroidNative;
-        if (androidNative.CheckInstallPackage(packageName))
+        if (androidNative != null && androidNative.CheckInstallPackage(packageName))
             androidNative.OpenURL(url);
         else
             Application.OpenURL(storeUrl);
