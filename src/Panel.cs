@@ -333,7 +333,7 @@ public class Panel : PanelBase
         LockExtensions.Unlock(this);
         BehaviourExtensions.LockerController(this).Unlock(GlobalLock);
 
-        if (!m_dontDestroy)
+        if (!m_dontDestroy && !temporary)
         {
             Destroy(gameObject);
         }
