@@ -187,7 +187,7 @@ public class PanelBase : MonoBehaviour, ILockable
             EndControl(position);
             m_touchStartObjects.Clear();
         }
-        else if (state == TouchPhase.Stationary || state == TouchPhase.Moved)
+        else if ((state == TouchPhase.Stationary || state == TouchPhase.Moved) && (Input.touchCount > 0 || Input.GetMouseButton(0)))
         {
             // Holding too long or drifting too far releases controls but keeps scroll areas. The
             // list can then empty, so the press becomes a scroll on the next frame.
