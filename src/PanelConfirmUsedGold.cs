@@ -24,6 +24,7 @@ public class PanelConfirmUsedGold : PanelGeneralConfirm
         // カウントアップが必要ならば
         if (countUp)
         {
+            m_remainingTime -= TimeSpan.FromSeconds(Time.deltaTime);
             // Only the TimeSpan overload turns counting on; the PriceModel overload shows a fixed
             // price and hides the time text.
             if (m_remainingTime > TimeSpan.Zero)
