@@ -46,7 +46,9 @@ public class PanelGeneralAlert : Panel{
 		Vector2 addSize = new Vector2(m_message.renderer.bounds.size.x,m_message.renderer.bounds.size.y)-defaultTextSize;
 		// Grows with the text but never shrinks below its Awake size; text 40 taller than at Awake
 		// makes the background 40 taller and moves the button 20 lower.
-		slicedBg.dimensions=new Vector2(Mathf.Max(defaultBGSize.x,defaultBGSize.x+addSize.x),Mathf.Max(defaultBGSize.y,defaultBGSize.y+addSize.y));
+		if(slicedBg!=null){
+			slicedBg.dimensions=new Vector2(Mathf.Max(defaultBGSize.x,defaultBGSize.x+addSize.x),Mathf.Max(defaultBGSize.y,defaultBGSize.y+addSize.y));
+		}
 		okButton.transform.localPosition=new Vector3(defaultOkButtonPos.x,Mathf.Min(defaultOkButtonPos.y,defaultOkButtonPos.y-addSize.y*0.5f),defaultOkButtonPos.z);
 	}
 }
