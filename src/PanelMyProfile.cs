@@ -14,7 +14,7 @@ public class PanelMyProfile : BasicPanel
 	{
 		// Any previous avatar is destroyed before the new one is parented under m_visitorLocator.
 		if (m_visitor != null) {
-			GameObject.Destroy(m_visitor);
+			GameObject.Destroy(m_visitor.gameObject);
 			m_visitor = null;
 		}
 		Transform trans = visitor.transform;
