@@ -198,6 +198,7 @@ public class PanelTalk : Panel, ITalkCharacterContainer {
     // Talk Chara Loading
     Character obj = chara.GetComponentInChildren<Character>();
     if (obj != null) {
+      obj.gameObject.SetActive(false);
       UnityEngine.Object.Destroy(obj.gameObject);
     }
 
@@ -316,20 +317,17 @@ public class PanelTalk : Panel, ITalkCharacterContainer {
     IsNext = false;
 
     tmpSprite = chara.GetComponent<tk2dBaseSprite>();
+    tk2dBaseSprite sprite = tmpSprite;
     // Alpha is set to start first because the tween reads its "from" value from it.
     tmpSprite.color   = new Color(tmpSprite.color.r, tmpSprite.color.g, tmpSprite.color.b,  start);
 
-    iTween.ValueTo(chara,
-      iTween.Hash("from",           tmpSprite.color.a,
-                  "to",             end,
-                  "onupdate",       "valueupdate",
-                  "onupdatetarget", this.gameObject,
-                  "time",           time,
-                  "delay",          delay,
-                  "oncomplete",     "AnimationComplete",
-                  "oncompletetarget", this.gameObject,
-                  "oncompleteparams", isWait)
-    );
+    this.Tween01()
+      .Duration(time)
+      .Delay(delay)
+      .Curve(Methods.easeInQuad)
+      .OnUpdate( x => { Color c = sprite.color; c.a = Mathf.Lerp(start, end, x); sprite.color = c; } )
+      .OnComplete( x => AnimationComplete(isWait) )
+      .Invoke();
 
     if (!isWait) {
       AnimationComplete(!isWait);
