@@ -205,7 +205,8 @@ public class PlayerLevelupPanel : BasicPanel
 			titleAnimator.Play("TEA_SET2");
 			while(textSpeechBox.isSpeech)
 				yield return 0;
-			characterAnimator.SetBool("Idoling", true);
+			if(characterAnimator != null)
+				characterAnimator.SetBool("Idoling", true);
 			yield return new WaitForSeconds( 0.5f );
 		}
 
@@ -247,7 +248,8 @@ public class PlayerLevelupPanel : BasicPanel
 
 			while(textSpeechBox.isSpeech)
 				yield return 0;
-			characterAnimator.SetBool("Idoling", true);
+			if(characterAnimator != null)
+				characterAnimator.SetBool("Idoling", true);
 			yield return new WaitForSeconds( 0.5f );
 			textSpeechBox.Clear();
 			messageBaloonAnimator.gameObject.SetActive( false );
