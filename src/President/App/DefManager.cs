@@ -181,6 +181,9 @@ namespace President.App
 #if DEBUG && UNITY_EDITOR
                 UnityEngine.Debug.Log("<--- end loading");
 #endif
+                if (callback != null)
+                    callback();
+
                 yield break;
             }
 
