@@ -193,6 +193,9 @@ namespace President.App {
 							}
 						}
 
+						if (m_text == null) {
+							yield break;
+						}
 						bool success = false;
 						var path = location.cachePath;
 						var version = Singleton<AssetVersionManager>.Instance.GetLatestVersion(location);
