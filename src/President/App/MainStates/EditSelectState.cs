@@ -283,6 +283,7 @@ namespace President.App.MainStates
                 }
 
                 m_panel.Unlock();
+                facade.currentUser.Unlock();
                 gameUI.ShowAlertDialog(GameString.GetString(Message.Common_msg.EDIT_ERROR_STORAGE), () => { });
 
                 return;
