@@ -810,7 +810,7 @@ namespace President.App.MainStates
 			{
 				manager.State<Main>().Enter<PseudoResultState>();
 			}
-			if (facade.session.isTeamMulti)
+			else if (facade.session.isTeamMulti)
 			{
 				manager.State<Main>().Enter<TeamFinishEffectState>();
 			}
