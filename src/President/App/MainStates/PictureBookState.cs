@@ -144,8 +144,8 @@ namespace President.App.MainStates
                 return;
             }
             m_windowViewModel.SetModel(item);
-            SingletonBehaviour<PanelManager>.Instance.Show<PanelPictureBookItemWindow>("PictureBookItemWindowPanel", m_windowViewModel);
-            panels.Manage(m_basePanel);
+            var window = SingletonBehaviour<PanelManager>.Instance.Show<PanelPictureBookItemWindow>("PictureBookItemWindowPanel", m_windowViewModel);
+            panels.Manage(window);
         }
 
         private void OnAccept(object obj)
