@@ -60,7 +60,8 @@ namespace President.Tests
 			}
 		}
 
-		// The login bonus (a gold) waits in the box; accepting it takes it out and the reply's gold reaches the HUD.
+		// The login bonus (a gold) waits in the box; accepting it takes it out and the reply's gold reaches the HUD;
+		// its confirm's OK closes the emptied box.
 		[Fact]
 		public void PresentAcceptedFromTheBoxGivesItsGold()
 		{
@@ -77,6 +78,9 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => Text("GameUI/Status/Gold") == "1"));
 				Assert.Empty(Rows("PresentPanel", "Description"));
 				Assert.Empty(player.server.users.All().Single().presents);
+				Assert.True(player.RunUntil(() => Text("PanelManager/PresentConfirmPanel/Message") == "PRESENT_ACCEPT_ITEM_CONFIRM"));
+				player.Tap("PanelManager/PresentConfirmPanel/CenterOkButton");
+				Assert.True(player.RunUntil(() => player.state is InGameState));
 			}
 		}
 

@@ -176,6 +176,7 @@ namespace President.App.MainStates
             {
                 //目録受けとった時の音
                 Singleton<SoundManager>.Instance.PlaySE("182_e_get_present", -1f);
+                ShowPresentDialog(msg, model);
             }
 		}
 
