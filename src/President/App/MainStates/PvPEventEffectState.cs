@@ -115,10 +115,18 @@ namespace President.App.MainStates
 		{
 			yield return PreloadAssets();
 
-			// Neither coroutine is awaited, so PlayEffect, and with it the finalizer, ends right
-			// after preloading.
-			StartCoroutine(PlayEffects());
-			StartCoroutine(PlayCoinEffects());
+			// Both run together, and PlayEffect, and with it the finalizer, ends only after both
+			// have finished.
+			var coinsDone = false;
+			StartCoroutine(RunThen(PlayCoinEffects(), () => coinsDone = true));
+			yield return PlayEffects();
+			yield return new WaitUntil(() => coinsDone);
+		}
+
+		private IEnumerator RunThen(IEnumerator routine, Action done)
+		{
+			yield return routine;
+			done();
 		}
 
 		private IEnumerator PreloadAssets()
@@ -163,6 +171,7 @@ namespace President.App.MainStates
 				m_useEffectAssets[targetStr] = null;
 				PreloadAssetUtil.PreloadAsset(targetStr, (a) => {
 					if (a is NullAssetHolder) {
+						m_useEffectAssets.Remove(targetStr);
 						return;
 					}
 					m_useEffectAssets[targetStr] = a;
@@ -424,7 +433,7 @@ namespace President.App.MainStates
 				}
 			}
 
-			if (m_context.effect.cardDraw != null)
+			if (m_context.effect != null && m_context.effect.cardDraw != null)
 			{
 				var card = SingletonBehaviour<GridFacade>.Instance.AddCoin(
 								m_baseBuilding.modelRef, DefManager.SkillCoinGetPlusCard,
