@@ -33,6 +33,10 @@ namespace President.App.MainStates.SetUpStates
 
 		void OnClose()
 		{
+			if (m_panel != null)
+			{
+				m_panel.OnHide -= OnClose;
+			}
 			Enter<MyProfileState>();
 		}
 	}
