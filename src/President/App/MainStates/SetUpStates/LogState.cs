@@ -28,6 +28,11 @@ namespace President.App.MainStates.SetUpStates
 		/// </summary>
 		CityLogModel m_logModel;
 		
+		/// <summary>
+		/// id of the current log request
+		/// </summary>
+		int m_requestId;
+		
 		//固有のメソッド-------
 		IStateHolder IHasStateHolder.GetStateHolder()
 		{
@@ -39,9 +44,14 @@ namespace President.App.MainStates.SetUpStates
 		/// </summary>
 		protected override void EnterImpl()
 		{
-			// If the player leaves before the response arrives, the callback still runs and shows
-			// the panel.
-			new Models.Apis.GetCityLog().Request(CityLogRequestCallback);
+			// If the player leaves before the response arrives, the response is ignored.
+			int requestId = ++m_requestId;
+			new Models.Apis.GetCityLog().Request((e, o) => {
+				if (requestId == m_requestId)
+				{
+					CityLogRequestCallback(e, o);
+				}
+			});
 		}
 		
 		/// <summary>
@@ -73,6 +83,7 @@ namespace President.App.MainStates.SetUpStates
 		{
 			// Leaving clears the unread log count, whether or not the log loaded.
 			currentUser.citylog = 0;
+			m_requestId++;
 			if(m_viewModel != null)
 			{
 				// The handler is detached so a view model that is no longer shown cannot send the
