@@ -232,6 +232,7 @@ public class WebViewState : Base
 			{
 				var def = StoreCategoryGroupDef.Get (id);
 				GameUI.Instance.ScheduleStoreCategory(def);
+				this.Enter<ShopState>();
 			}
 		} else if (path == "building") {
 			string idStr;
