@@ -61,7 +61,7 @@ namespace President.App.MainStates.TitleStates {
       // The footer format receives the user agent and the native version name as arguments 0 and
       // 1.
       body += "\n" + string.Format(GameString.GetString(Message.Common_msg.ACCOUNT_FORGOT_MAIL_FOOTER), Native.Instance.getDefaultUserAgent(), Native.Instance.getNativeVersionName());
-      var mailer_url = "mailto:" + to + "?subject=" + subject + "&body=" + body;
+      var mailer_url = "mailto:" + to + "?subject=" + System.Uri.EscapeDataString(subject) + "&body=" + System.Uri.EscapeDataString(body);
 
       Application.OpenURL(mailer_url);
     }
