@@ -272,8 +272,8 @@ namespace President
 				RetryController.instance.RegisterTask(param=>{
 					try
 					{
-						WriteToCache(cachePath, bytes, version);
-						cacheWritten = true;
+						if(downloadOk) WriteToCache(cachePath, bytes, version);
+						cacheWritten = downloadOk;
 					}
 					catch(Exception e)
 					{
