@@ -36,6 +36,7 @@ namespace President
 				if (!string.IsNullOrEmpty(www.error))
 				{
 					logger.Error("error: {0}, {1}", location.url, www.error);
+					yield break;
 				}
 				body = www.bytes;
 			}
@@ -61,6 +62,12 @@ namespace President
 				while(!done)
 				{
 					yield return 0;
+				}
+
+				if (body == null)
+				{
+					logger.Error("error: {0}", cachePath);
+					yield break;
 				}
 			}
 
