@@ -49,7 +49,7 @@ namespace President
         {
             this.m_labels.Add(label);
             ++this.m_reserveCount;
-            this.m_observers.AddLast(new LoadObserver(callback, timeout));
+            this.m_observers.AddLast(new LoadObserver(callback, timeout) { label = label });
         }
 
         public void ProcessTimeouts()
