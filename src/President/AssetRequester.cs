@@ -120,6 +120,7 @@ namespace President
 			// location.
 			m_location = null;
 			m_holder = null;
+			++m_context;
 		}
 	}
 }
