@@ -6,8 +6,8 @@ namespace President {
 		
 		public void LoadAndSaveIndexVersion(IndexVersionInfo versionInfo, Action<bool> onComplete)
 		{
-			// A null holder leaves onComplete uncalled; only the asset null and non-null cases
-			// report a result.
+			// A null holder reports a failed result, as does a null asset; a loaded asset
+			// reports success.
 			LoadIndexVersion(versionInfo, (holder)=>{
 				--loadingCount;
 				
@@ -36,6 +36,11 @@ namespace President {
 						logger.Error("index load failed:{0}", versionInfo.name);
 						onComplete.SafeInvoke(false);
 					}
+				}
+				else
+				{
+					logger.Error("index load failed:{0}", versionInfo.name);
+					onComplete.SafeInvoke(false);
 				}
 			});
 		}
