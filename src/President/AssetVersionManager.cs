@@ -311,6 +311,11 @@ namespace President
 			new DefIndex(versionInfo.version).Request((e, r) =>
 			{
 				loadingCount--;
+				if (e.hasError || r == null || r.assetIndex == null)
+				{
+					onComplete(false);
+					return;
+				}
 				ProcessDefIndex(versionInfo, r.assetIndex);
 				// Saved so a later PrefetchDefIndex can skip the request for this version.
 				StoreDefIndex(versionInfo.version, r.assetIndex);
