@@ -84,7 +84,7 @@ namespace President.Batchings
 		{
 			// The parent transform is read on every rebuild, so moving the parent moves the
 			// vertices on the next update without re-adding.
-			var matrix = m_parentMatrix.localToWorldMatrix * m_offsetMatrix * worldToBatcherLocal ;
+			var matrix = worldToBatcherLocal * m_parentMatrix.localToWorldMatrix * m_offsetMatrix ;
 			if(m_visible){
 				for( var i = 0; i < m_mesh.vertices.Length; i++ ) {
 					buffer[i + offset] = matrix.MultiplyPoint( m_mesh.vertices[i] );
