@@ -22,6 +22,7 @@ namespace President.Binders
 		protected string m_prevMob;
 		protected string m_prevAnimation;
 		protected GameObject m_mob;
+		private string m_loadingMob;
 		#endregion
 		#region MonoBehaviour
 		#endregion
@@ -75,8 +76,14 @@ namespace President.Binders
 		{
 			var location = AssetLocation.PrefabBundle( "MapCharacter", fileName );
 			var requester = new AssetRequester();
+			m_loadingMob = fileName;
 			requester.OnUpdateHolder += ( holder ) =>
 			{
+				if( fileName != m_loadingMob )
+				{
+					return;
+				}
+				
 				// A failed or empty load keeps the current model rather than destroying it.
 				if( holder.asset == null )
 				{
@@ -90,7 +97,7 @@ namespace President.Binders
 				
 				// The binder may have been destroyed while the asset loaded; stop before parenting
 				// a new instance to it.
-				if( !gameObject )
+				if( this == null )
 				{
 					return;
 				}

@@ -19,6 +19,7 @@ namespace President.Binders
 		protected MobDef m_mobDef;
 		protected string m_animation;
 		protected GameObject m_mob;
+		private MobDef m_loadingMob;
 		#endregion
 		#region MonoBehaviour
 		#endregion
@@ -65,8 +66,14 @@ namespace President.Binders
 		{
 			var location = AssetLocation.PrefabBundle( "MapCharacter", def.fileName );
 			var requester = new AssetRequester();
+			m_loadingMob = def;
 			requester.OnUpdateHolder += ( holder ) =>
 			{
+				if( def != m_loadingMob )
+				{
+					return;
+				}
+				
 				// A null asset leaves the existing model in place.
 				if( holder.asset == null )
 				{
