@@ -86,7 +86,7 @@ namespace President.Binders
 				}
 				
 				// Guards against the binder being destroyed before the asynchronous load finished.
-				if( !gameObject )
+				if( this == null )
 				{
 					return;
 				}
