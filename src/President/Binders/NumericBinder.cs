@@ -67,6 +67,7 @@ namespace President.Binders
 			{
 				m_initialized = true;
 				__value = rivalue;
+				__time = m_countUpTime;
 				SetText(value);
 			}
 			else
