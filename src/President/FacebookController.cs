@@ -540,6 +540,11 @@ namespace President
 								Debug.Log( "Facebook score is lower than record, discarding..." );
 							}
 						}
+						else
+						{
+							//No score posted yet
+							isLarger = true;
+						}
 					}
 
 					if( isLarger )
