@@ -263,7 +263,10 @@ namespace President.Grid
         /// </summary>
         private void SetSpacing(int s)
         {
-            Locate();
+            if (!isDead)
+            {
+                UpdateEffect();
+            }
         }
 
         private void PlotGameObject(Vector2 pos, GridEffect.Rotation rot, int offset, int offsetY)
