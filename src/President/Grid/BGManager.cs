@@ -99,13 +99,15 @@ namespace President.Grid
 		public IEnumerator Present ( AreaSettingModel model, AreaDef area )
 		{
 			var assets = new List<AssetHolder>();
+			bool released = false;
 			foreach ( AreaDef otherArea in area.GetNeighborings() )
 			{
 				// Loading the neighbours holds their assets only until the end of Present, when
 				// they are released.
 				SingletonBehaviour<AssetLoader>.Instance.LoadAsset( otherArea.assetLocation, ( x ) =>
 				{
-					assets.Add( x );
+					if ( released ) { x.RequestRelease( "default" ); }
+					else { assets.Add( x ); }
 				} );
 			}
 			BG bg = null;
@@ -123,6 +125,7 @@ namespace President.Grid
 			{
 				x.RequestRelease( "default" );
 			} );
+			released = true;
 		}
 
 		IEnumerator SetupArea ( Vector2 pos, AreaDef area, AreaSettingModel model, System.Action<BG> callback )
@@ -157,6 +160,8 @@ namespace President.Grid
 				else
 				{
 					// メッシュが変わるので作り直す
+					m_managedBGs.Remove( m_bgsMap[ pos ] );
+					Destroy( m_bgsMap[ pos ].tileMap.renderData.gameObject );
 					Destroy( m_bgsMap[ pos ].gameObject );
 				}
 			}
@@ -231,6 +236,7 @@ namespace President.Grid
 				// The map entry is stored before the callback, so a later lookup at this position
 				// finds the cache.
 				m_bgsMap[ pos ] = bg;
+				m_managedBGs.Add( bg );
 				callback( bg );
 
 			} , "default");
