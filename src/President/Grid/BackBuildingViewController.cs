@@ -499,10 +499,14 @@ namespace President.Grid
         {
             // Blocks any later Apply.
             m_toBeDestroyed = true;
-            // The handler is removed only when registered and the manager still exists.
-            if (m_registered && SingletonBehaviour<BackBuildingViewManager>.Instance)
+            // The handler is always removed; unmanaging happens only when registered and the
+            // manager still exists.
+            if (building && building.hook)
             {
                 building.hook.OnChangeState -= HandleChangeVisibility;
+            }
+            if (m_registered && SingletonBehaviour<BackBuildingViewManager>.Instance)
+            {
                 SingletonBehaviour<BackBuildingViewManager>.Instance.Unmanage(this);
             }
 
