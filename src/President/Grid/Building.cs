@@ -472,6 +472,7 @@ namespace President.Grid {
 		}
 		
 		protected void OnDestroy() {
+			m_context++;
 			if(model != null) {
 				model.OnEvent -= HandleEvent;
 				model = null;
