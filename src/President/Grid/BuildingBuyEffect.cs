@@ -173,8 +173,11 @@ namespace President.Grid
             var world = GridFacade.GridToWorld(new Vector3(g.X, g.Y, 0));
             this.gridCamera.MoveTo(world, 0.2f, new TweeningContext.Method(Methods.linear));
             
-            // This reads lastTouches[0] without the empty check that Update makes.
-            m_model.pos = (Vector2)GridFacade.WorldToGrid((Vector3)this.gridCamera.ScreenToWorld(gridInput.lastTouches[0].position));
+            // This reads lastTouches[0] only with the same empty check that Update makes.
+            if (gridInput.lastTouches != null && gridInput.lastTouches.Length > 0)
+            {
+                m_model.pos = (Vector2)GridFacade.WorldToGrid((Vector3)this.gridCamera.ScreenToWorld(gridInput.lastTouches[0].position));
+            }
             
             RequestUpdateState();
         }
