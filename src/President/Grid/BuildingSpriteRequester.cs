@@ -72,6 +72,7 @@ namespace President.Grid {
 
 		public void Dispose()
 		{
+			m_context ++;
 			if(m_holder != null)
 			{
 				m_holder.Release();
