@@ -38,9 +38,13 @@ namespace President.Grid {
 			var pos = rect.GetNeighboringPositions().FirstOrDefault(pp => ginfo.GetAt(pp) == GroundType.RIVER);
 			var path = new T();
 			path.Initialize(pos);
-			// Unlike StartBuilding, an empty NearPath is not checked here before GetAngle is
+			// As in StartBuilding, an empty NearPath is checked here before GetAngle is
 			// called on the result.
-			var p = path.NearPath().Choose();
+			var nearPaths = path.NearPath().ToList();
+			if (nearPaths.Count == 0) {
+				return null;
+			}
+			var p = nearPaths.Choose();
 			var angle = p.GetAngle(path);
 			var lpos = model.GetLayer().ToVector();
 			var movement = new RandomMovement();
