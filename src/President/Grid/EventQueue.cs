@@ -19,12 +19,15 @@ namespace President.Grid
 
         private Comparison<EventHolder> LevelUpComparison = (x, y) =>
         {
-            // Only x is inspected. Every queued holder must wrap a UserModel.Event when this runs,
+            // Both x and y are inspected. Every queued holder must wrap a UserModel.Event when this runs,
             // or the cast throws.
             var evt = x.GetEvent<UserModel.Event>();
-            if (evt != null && evt.type == UserModel.EventType.LEVEL_UP)
-                return -1;
-            return 1;
+            var other = y.GetEvent<UserModel.Event>();
+            bool xLevelUp = evt != null && evt.type == UserModel.EventType.LEVEL_UP;
+            bool yLevelUp = other != null && other.type == UserModel.EventType.LEVEL_UP;
+            if (xLevelUp == yLevelUp)
+                return 0;
+            return xLevelUp ? -1 : 1;
         };
 
         public EventQueue()
