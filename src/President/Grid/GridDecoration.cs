@@ -120,7 +120,7 @@ namespace President.Grid
         public Building Acquire(BuildingDef def, Vector2 pos, bool rot, bool canInput, bool isCollide, BuildingConfig config)
         {
             var model = new TemporaryBuildingModel(def.defaultParam);
-            model.canInput = true;
+            model.canInput = canInput;
             model.isCollide = isCollide;
 
             var building = Acquire(model, pos, rot, config);
