@@ -444,7 +444,7 @@ namespace President.Grid
         /// <summary>
         /// Returns held sprite holders, then detaches each building's holder. A holder is kept only
         /// if a session building still needs its asset; otherwise it is given back. Only one holder
-        /// per location is kept, and a later building with the same location replaces the entry.
+        /// per location is kept; a later building with the same location gets its holder back.
         /// </summary>
         private void CleanUpForVisit()
         {
@@ -468,7 +468,7 @@ namespace President.Grid
                 var holder = b.sprite.ReleaseHolderTemporary();
                 if (holder != null)
                 {
-                    if (usingLocations.Contains(holder.baseHolder.location))
+                    if (usingLocations.Contains(holder.baseHolder.location) && !m_holdersForVisit.ContainsKey(holder.baseHolder.location))
                         m_holdersForVisit[holder.baseHolder.location] = holder;
                     else
                         b.sprite.RestoreHolderTemporary(holder);
