@@ -631,9 +631,9 @@ namespace President.Grid
         public void FadeOut(float time, float delay)
         {
             this.Tween01(time + delay, value => {
-                // Changes the tween value to time: for time 0.5 and delay 1.0, nothing happens for
-                // the first 1.5 * 2/3 = 1.0 seconds.
-                value = Mathf.Max(0f, value * (time + delay) - delay);
+                // Changes the tween value to the part of time passed after the delay: for time 0.5
+                // and delay 1.0, nothing happens for the first 1.5 * 2/3 = 1.0 seconds.
+                value = Mathf.Max(0f, (value * (time + delay) - delay) / time);
                 var scale = def.scale / 100.0f * value;
                 charactor.transform.localScale = Vector3.one * Mathf.Clamp(def.scale / 100.0f - scale, 0.0001f, def.scale / 100.0f);
             } );
