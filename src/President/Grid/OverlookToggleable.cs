@@ -68,7 +68,7 @@ namespace President.Grid
         {
             gridInput.OnSelectBuilding -= OnSelectBuilding;
             gridInput.OnProcessObject -= OnRequestNormalMode;
-            gridInput.SetMode(true, true, true, true, false);
+            gridInput.SetMode(false, false, true, true, false);
 
             // Null when overlook mode was never requested.
             if (m_overlookPanel != null)
