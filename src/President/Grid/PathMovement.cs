@@ -90,10 +90,10 @@ namespace President.Grid {
 			m_from = m_to;
 			m_to = m_path[m_index].GetPosition() + m_offset;
 			m_length = ((Vector2)m_to - (Vector2)m_from).magnitude;
-			// A zero-length segment gets length MaxValue, so curpos/length stays finite and the
-			// walker holds still instead of dividing by zero.
+			// A zero-length segment is passed at once while points remain; at the last point it gets
+			// length MaxValue, so curpos/length stays finite and the walker holds still.
 			if (m_length <= float.Epsilon) {
-				m_length = float.MaxValue;
+				m_length = m_path.Count > m_index + 1 ? 0 : float.MaxValue;
 			}
 			if (m_index > 0) {
 				m_angle = m_path[m_index].GetAngle(m_path[m_index-1]);
