@@ -23,6 +23,7 @@ namespace President.Grid {
 				// seen.
 				m_animator.SetBool ("active", false);
 				m_isActive = false;
+				m_activeTime = Time.realtimeSinceStartup;
 			}else{
 				float time = Time.realtimeSinceStartup;
 				float sub = time - m_activeTime;
