@@ -128,6 +128,8 @@ namespace President.Grid.ProduceControllerStates
 					string strMessage = GameString.GetString(Common_msg.STORAGE_ALERT_LIMIT_ERROR);
 					GameUI.Instance.ShowAlertDialog (strMessage, () =>
 					{});
+
+					return;
 				}
 				else
 				{
