@@ -513,6 +513,7 @@ namespace President.Grid.PromotionControllerStates
 			if (model.promotionContext != null)
 			{
 				Enter<WaitingForPromotionResourceState>();
+				return;
 			}
 
 			if (model.available &&
