@@ -104,7 +104,9 @@ namespace President.Grid {
 			// segment.
 			m_curpos = Length - m_curpos;
 			Angle = Prev.GetAngle(Current);
-			Prev = GetNext();
+			var c = Current;
+			Current = Prev;
+			Prev = c;
 		}
 	}
 
