@@ -82,17 +82,19 @@ namespace President.Grid
         }
 
         /// <summary>
-        /// Both effects go back to the pool. The fields are not cleared here.
+        /// Both effects go back to the pool. The fields are cleared here.
         /// </summary>
         void OnDestroy()
         {
             if (m_electricity)
             {
                 facade.effects.Discard(m_electricity);
+                m_electricity = null;
             }
             if (m_water)
             {
                 facade.effects.Discard(m_water);
+                m_water = null;
             }
         }
         protected override void OnReleaseImpl()
