@@ -78,7 +78,7 @@ namespace President.Grid
             new Vector3( 40f,   0f,-50f), // TOPRIGHT
             new Vector3(-20f,  10f,-25f), // LEFT
             new Vector3(  0f,   0f,-50f), // CENTER
-            new Vector3( 20f, -10f,-25f), // RIGHT
+            new Vector3( 20f, -10f,-75f), // RIGHT
             new Vector3(-40f,   0f,-50f), // BOTTOMLEFT
             new Vector3(-20f, -10f,-75f), // BOTTOM
             new Vector3(  0f, -20f,-90f), // BOTTOMRIGHT
