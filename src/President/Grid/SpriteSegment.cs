@@ -207,6 +207,10 @@ namespace President.Grid
 
 		public override void Discard()
 		{
+			if (filter)
+			{
+				GameObject.Destroy (filter.sharedMesh);
+			}
 			GameObject.Destroy (gameObject);
 		}
 	}
