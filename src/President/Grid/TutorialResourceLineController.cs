@@ -54,9 +54,11 @@ public class TutorialResourceLineController : BuildingHandler
     void OnDestroy() {
         if( m_electricity ) {
             facade.effects.Discard(m_electricity);
+            m_electricity = null;
         }
         if( m_water ) {
             facade.effects.Discard(m_water);
+            m_water = null;
         }
     }
 
