@@ -254,7 +254,7 @@ namespace President
 
                 if (m_condition is HasNotBrokenCondition || m_condition is HasBrokenCondition) {
                     var condition = m_condition as HasNotBrokenCondition;
-                    return condition.GetTarget(m_mission.parent.user);
+                    return condition != null ? condition.GetTarget(m_mission.parent.user) : null;
                 }
 
                 return null;
