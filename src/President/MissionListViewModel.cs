@@ -42,7 +42,7 @@ namespace President
             public MissionListViewModel(UserModel user, bool showTab, ViewCategory category = ViewCategory.NORMAL)
             {
                 m_user = user;
-                m_isShowTab = true;
+                m_isShowTab = showTab;
                 m_isHideAnime = showTab;
                 currentViewCategory = category;
                 // Until the next frame's rebuild this is the cached list itself. After that it
