@@ -112,7 +112,7 @@ namespace President.Models
 
                 // Raised by the number of present-box entries, not by their amounts. For example,
                 // two entries add 2.
-                user.notice += m_toPresentBox.Count;
+                user.notice += m_toPresentBox != null ? m_toPresentBox.Count : 0;
 
                 user.SetDirty();
             }
@@ -164,7 +164,7 @@ namespace President.Models
 
             // Present-box entries work opposite to the convert items: items are paid out and
             // buildings removed, each once and unscaled.
-            foreach (var toPresentBoxReward in m_toPresentBox)
+            foreach (var toPresentBoxReward in m_toPresentBox ?? Enumerable.Empty<Reward>())
             {
                 var itemReward = toPresentBoxReward as ItemReward;
                 if (itemReward != null && (!Session.current.isMulti || !toPresentBoxReward.IsMetalBar()))
@@ -219,7 +219,7 @@ namespace President.Models
                 }
             }
 
-            foreach (var toPresentBoxReward in m_toPresentBox)
+            foreach (var toPresentBoxReward in m_toPresentBox ?? Enumerable.Empty<Reward>())
             {
                 var itemReward = toPresentBoxReward as ItemReward;
                 if (itemReward != null && (!Session.current.isMulti || !toPresentBoxReward.IsMetalBar()))
