@@ -79,9 +79,10 @@ namespace President.Models
 
             if (this.failed)
             {
-                // On failure the sold copies go back to storage. Only the buildings are restored
-                // here.
+                // On failure the sold copies go back to storage and the coins paid for them
+                // are taken back.
                 user.storageBuildings.Add(param, m_sellCount, false, true);
+                user.coin -= param.GetCoin() * m_sellCount;
                 currentSession.SetDirty();
             }
             else
