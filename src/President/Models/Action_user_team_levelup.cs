@@ -28,7 +28,7 @@ namespace President.Models
         }
 
         /// <summary>
-        /// Locks the team named in the action. Execute unlocks the executing user's team.
+        /// Locks the team named in the action. Execute unlocks that same team.
         /// </summary>
         public override bool PrepareImpl(UserModel user)
         {
@@ -41,7 +41,7 @@ namespace President.Models
             var team = m_team.GetValue(currentSession.teams);
 
             team.level = m_level.Value;
-            Unlock(user.GetTeam());
+            Unlock(team);
             return true;
         }
     }
