@@ -122,6 +122,7 @@ namespace President.Models.Apis.Attack
 			model.m_destroyCount = destroyCount;
 			model.m_rewards = scene.rewards;
 			model.m_stars = 3;
+			model.isTutorial = true;
 
 			return model;
 		}
