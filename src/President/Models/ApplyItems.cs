@@ -45,7 +45,7 @@ namespace President.Models
 
 		public List<ApplyItemModel> GetAll()
 		{
-			return elements.ToList();
+			return null != elements ? elements.ToList() : new List<ApplyItemModel>();
 		}
 	}
 }
