@@ -94,7 +94,7 @@ namespace President.Models
             m_areaPrices = src.areaPrices;
             m_useChat = src.useChat;
             m_planningTime = src.planningTime;
-            // progressDuration is not copied from src, so it stays TimeSpan.Zero.
+            m_progressDuration = src.progressDuration;
             m_compatibleVersion = src.compatibleVersion;
         }
 
