@@ -110,7 +110,7 @@ namespace President.Models
             {
                 // Already destroyed buildings take no further damage and do not trigger break
                 // effects again.
-                if (target.hp <= 0)
+                if (target == null || target.hp <= 0)
                 {
                     continue;
                 }
