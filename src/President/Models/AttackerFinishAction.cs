@@ -42,7 +42,7 @@ namespace President.Models
             if (model.hp > 0 && model.createBy != null)
             {
                 var building = model.createBy.GetValue(currentSession.buildings);
-                var ability = building.defenseBuildingAbility;
+                var ability = building != null ? building.defenseBuildingAbility : null;
                 if (ability != null)
                 {
                     ability.createDefenderCount -= 1;
