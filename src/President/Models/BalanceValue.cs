@@ -17,10 +17,9 @@ namespace President.Models {
 		}
 
 		/// <summary>
-		/// Both divisions are integer divisions before the float cast, so 150 / 100 gives 1, not
-		/// 1.5; population is always 1 here.
+		/// Both divisions are done in float, so 150 / 100 gives 1.5; population is always 1 here.
 		/// </summary>
-		public BalanceValue(LevelDef level, int population, int increasePerSec, int environment) : this(1f, (float) (increasePerSec / level.increasePerSec), (float) (environment / level.environment)) {
+		public BalanceValue(LevelDef level, int population, int increasePerSec, int environment) : this(1f, (float) increasePerSec / level.increasePerSec, (float) environment / level.environment) {
 		}
 
 		/// <summary>
