@@ -285,10 +285,11 @@ namespace President.Models {
 		}
 
 		/// <summary>
-		/// Copies only the parameter, position and rotation from source. A null source leaves every
-		/// field at its default.
+		/// Copies only the parameter, position and rotation from source. A null source leaves those
+		/// fields at their defaults.
 		/// </summary>
 		public BuildingModel(IBuildingModel source) {
+			Init();
 			if(source != null) {
 				buildingParam = source.buildingParam;
 				// The (int) cast truncates toward zero: 2.7 becomes 2 and -0.5 becomes 0.
@@ -995,7 +996,7 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 						continue;
 					if (b.GetPeopleCapacity() == 0)
 						continue;
-					if (!hasEnoughResource)
+					if (!b.hasEnoughResource)
 						continue;
 					if (eff.IndexOf(b) >= 0)
 						continue;
@@ -1708,7 +1709,7 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 				if(!completed) {
 					TimeSpan start = TimeProvider.time - buildStartedAt;
 
-					if(increaseTime - start > TimeSpan.Zero)
+					if(buildingTimeRemainings > TimeSpan.Zero)
 						return true;
 				}
 
