@@ -86,6 +86,8 @@ namespace President.Models
         {
             // GetBuyout must come first: it sets m_target, which BuyoutCancel below uses.
             var model = GetBuyout(user.buildings, currentSession.buyouts);
+            if (model == null)
+                return false;
             currentSession.buyouts.Remove(model);
             var client = model.GetUser(user.buildings);
             user.buildings.BuyoutCancel(m_target, client);

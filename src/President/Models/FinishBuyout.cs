@@ -50,6 +50,8 @@ namespace President.Models
         public override bool ExecuteImpl(UserModel user)
         {
             var model = GetBuyout(user.buildings, currentSession.buyouts);
+            if (model == null)
+                return false;
             // The shortfall is recorded on the model before it is removed from the session and
             // completed.
             if (!m_enoughResources)
