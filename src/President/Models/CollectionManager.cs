@@ -31,15 +31,17 @@ namespace President.Models
 
         void IObjDeserializable.Deserialize(SerializationContext ctx, object o)
         {
-            // Replaces the whole list, but the old index is only rebuilt when the new list is
-            // non-empty, so restoring an empty list after earlier adds leaves stale hashes in the
-            // index.
+            // Replaces the whole list and rebuilds the index, so no hashes from earlier adds remain.
             m_elements = ObjSerializer.Deserialize<List<T>>(o, ctx);
 
             if (m_elements.Count > 0)
             {
                 // 要素数分のハッシュテーブルを作成（クエリ高速化のため）
                 m_hashIndex = new Dictionary<string, object>(m_elements.Count);
+            }
+            else
+            {
+                m_hashIndex.Clear();
             }
             foreach (var element in this.elements)
             {
@@ -112,13 +114,14 @@ namespace President.Models
             // the index knows about.
             if (val == null) return;
             if (!m_hashIndex.ContainsKey(val.hash)) return;
+            var stored = (T)m_hashIndex[val.hash];
 
             // The subclass hook runs before the element leaves the index and list, so it can still
             // see the element as present.
             OnRemoveElement(val);
 
             RemoveIndex(val);
-            m_elements.Remove(val);
+            m_elements.Remove(stored);
         }
 
         public void Replace(T removeVal, T addVal)
