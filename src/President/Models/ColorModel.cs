@@ -17,9 +17,9 @@ namespace President.Models
 
 		public ColorModel(int a, int r, int g, int b)
 		{
-			// Arguments are taken in ARGB order but Color32 expects RGBA, so "a" lands in red and
-			// so on; each int is cut to its low byte.
-			color = new Color32((byte)a, (byte)r, (byte)g, (byte)b);
+			// Arguments are taken in ARGB order and passed to Color32 in its RGBA order; each int
+			// is cut to its low byte.
+			color = new Color32((byte)r, (byte)g, (byte)b, (byte)a);
 		}
 
 		public ColorModel(Color color)
