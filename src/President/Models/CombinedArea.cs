@@ -110,14 +110,19 @@ namespace President.Models
             while (rest.Any()) {
                 var result = new CombinedArea();
 
-                // A single pass over a snapshot: a rectangle that only joins through one added
-                // later in the same pass goes into the next group instead.
-                foreach (var area in rest.ToArray()) {
-                    if (result.IsConnected(area)) {
-                        result.Append(area);
-                        rest.Remove(area);
+                // Passes over a snapshot repeat until none joins, so a rectangle that only joins
+                // through one added later in a pass is still taken into this group.
+                bool added;
+                do {
+                    added = false;
+                    foreach (var area in rest.ToArray()) {
+                        if (result.IsConnected(area)) {
+                            result.Append(area);
+                            rest.Remove(area);
+                            added = true;
+                        }
                     }
-                }
+                } while (added && rest.Any());
                 // Each pass takes at least one rectangle, because the first rectangle always joins
                 // the empty group, so the loop ends.
                 yield return result;
