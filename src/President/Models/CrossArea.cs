@@ -84,10 +84,10 @@ namespace President.Models
       //--------------------------------
         public int Count {
             get {
-                // Leaves out width and height, so it matches the number of listed points only when
-                // both are 1; for example, width 2 with lengthY 3 lists 12 points above and below,
-                // but this returns 6 for them.
-                return this.lengthX * 2 + this.lengthY * 2 ;
+                // Matches the number of listed points; for example, width 2 with lengthY 3 lists
+                // 12 points above and below,
+                // and this returns 12 for them.
+                return this.lengthX * this.height * 2 + this.lengthY * this.width * 2 ;
             }
         }
     }
