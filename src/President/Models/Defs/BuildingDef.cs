@@ -421,9 +421,9 @@ namespace President.Models.Defs {
 		private Dictionary<int, AssetLocation> m_materialAssets = new Dictionary<int, AssetLocation>();
 		public AssetLocation GetMaterialAsset (bool completed, bool rotation, int level, bool isLower) {
 			AssetLocation ret = null;
-			// Cache key packs completed in bit 0, rotation in bit 1 and level from bit 2. isLower
-			// is not part of the key, so the first isLower used for a key is returned for both.
-			int index = (completed ? 1 : 0) + (rotation ? 2 : 0) + (level << 2);
+			// Cache key packs completed in bit 0, rotation in bit 1, isLower in bit 2 and level
+			// from bit 3.
+			int index = (completed ? 1 : 0) + (rotation ? 2 : 0) + (isLower ? 4 : 0) + (level << 3);
 			if (!m_materialAssets.TryGetValue (index, out ret))
 				m_materialAssets [index] = ret = _GetMaterialAsset (completed, rotation, level, isLower);
 			return ret;
@@ -462,9 +462,9 @@ namespace President.Models.Defs {
 		private Dictionary<int, AssetLocation> m_baseAssets = new Dictionary<int, AssetLocation>();
 		public AssetLocation GetBaseAsset(bool completed, bool rotation, int level, bool isLower, int roadConnectivity = 0, int waterwayConnectivity = 0) {
 			// Bits 2 to 5 hold road connectivity and bits 6 to 9 waterway connectivity, so each
-			// must be 0 to 15 or it spills into the next field; level starts at bit 10. isLower is
-			// again left out of the key.
-			int index = (completed ? 1 : 0) + (rotation ? 2 : 0) + (roadConnectivity << 2) + (waterwayConnectivity << 6) + (level << 10);
+			// must be 0 to 15 or it spills into the next field; isLower is bit 10 and level starts
+			// at bit 11.
+			int index = (completed ? 1 : 0) + (rotation ? 2 : 0) + (roadConnectivity << 2) + (waterwayConnectivity << 6) + (isLower ? 1 << 10 : 0) + (level << 11);
 			AssetLocation ret = null;
 			if (!m_baseAssets.TryGetValue (index, out ret))
 				m_baseAssets [index] = ret = _GetBaseAsset (completed, rotation, level, isLower, roadConnectivity, waterwayConnectivity);
@@ -487,7 +487,7 @@ namespace President.Models.Defs {
 
 		public AssetLocation GetBrokenMaterialAsset(bool rotation, bool isLower) {
 			// Broken assets are not cached and are built from the raw shape each time.
-			return AssetLocation.PrefabBundle ("BuildingMaterial", BrokenAssetName(this.GetTemporary().GetRawShape(), rotation, isLower));
+			return AssetLocation.MaterialBundle ("BuildingMaterial", BrokenAssetName(this.GetTemporary().GetRawShape(), rotation, isLower));
 		}
 
 		public AssetLocation GetBrokenBaseAsset(bool rotation, bool isLower) {
