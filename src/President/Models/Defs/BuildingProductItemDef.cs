@@ -113,7 +113,7 @@ namespace President.Models.Defs
             m_count = new XorInt(System.Convert.ToInt32(case_base), ctx);
 
             // A needItems value that is present but not a list replaces the empty default with
-            // null. needItems and price then see null.
+            // null. needItems then returns null, and price treats it as no items.
             if (dict.TryGetValue("needItems", out case_base))
             {
                 var list = case_base as System.Collections.IList;
@@ -210,7 +210,7 @@ namespace President.Models.Defs
         {
             get
             {
-                var items = needItems.Select(i => new ItemModel(Def<ItemDef>.Get(i.id), i.count));
+                var items = (needItems ?? new List<NeedItemModel>()).Select(i => new ItemModel(Def<ItemDef>.Get(i.id), i.count));
                 return new PriceModel(needCoins, 0, 0, items.ToList());
             }
         }
