@@ -100,7 +100,7 @@ namespace President.Models.Defs {
 		/// </summary>
 		/// <returns>The next level.</returns>
 		public MiningLevelDef GetNextLevel() {
-			// May return null at the last level; GetNextDistanceValue does not check for that.
+			// May return null at the last level.
 			return MiningLevelDef.Indexer<LevelIndexer>().GetNext<MiningLevelDef>(this);
 		}
 		
@@ -118,7 +118,8 @@ namespace President.Models.Defs {
 		/// <returns>The next distance value.</returns>
 		public int GetNextDistanceValue() {
 			// Depth still needed from this level to the next, e.g. depths 30 and 50 give 20.
-			return GetNextLevel().GetTargetValue() - GetTargetValue();
+			var next = GetNextLevel();
+			return next == null ? 0 : next.GetTargetValue() - GetTargetValue();
 		}
 		
 		/// <summary>
