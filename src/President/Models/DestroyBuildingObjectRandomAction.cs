@@ -14,7 +14,7 @@ namespace President.Models {
    public class DestroyBuildingObjectRandomAction : SingleTargetAction<BuildingModel> {
       /// <summary>
       /// The fields without SerializableField (the camera and remove times and the destroy target)
-      /// are set only by the full constructor.
+      /// are set by the full constructor, or resolved in ExecuteImpl when deserialized.
       /// </summary>
       private Def<Defs.BuildingTypeDef>.Ref m_targetType;
 
@@ -50,11 +50,18 @@ namespace President.Models {
       /// </summary>
       /// <param name="user"></param>
       public override bool ExecuteImpl(UserModel user) {
+         var building = GetValue(user.buildings);
+         if (m_destroyBuilding == null) {
+            var activeSkill = building.def.activeSkill as DestroyBuildingObjectRandom;
+            m_cameraTime = activeSkill.skillParam.cameraTime;
+            m_removeTime = activeSkill.skillParam.removeTime;
+            m_destroyBuilding = SingletonBehaviour<GridFacade>.Instance.buildings.Select(x => x.buildingModel).OfType<BlankBuildingModel>().First(x => x.id == m_areaBuildingObjectId);
+         }
+
          var destroyBuilding = new List<BuildingModel>();
          // The blank building is passed as the skill's target list for display.
          destroyBuilding.Add((BuildingModel)m_destroyBuilding);
 
-         var building = GetValue(user.buildings);
          building.SetActiveSkillCoolTimeStart(TimeProvider.time);
 
          var skillInvokeContext = new SkillInvokeContext(building, destroyBuilding, () => {
