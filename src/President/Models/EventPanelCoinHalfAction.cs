@@ -20,14 +20,14 @@ namespace President.Models
 			if (eventPanel == null) { return true; }
 			
 			// Computed before halving: the amount removed. Mathf.RoundToInt rounds .5 to even, so
-			// 5 coins become 2 and 3 are reported, while 7 become 4 and 3 are reported.
+			// 5 coins become 2 and -3 is reported, while 7 become 4 and -3 is reported.
 			var coinBefore = userModel.coin - Mathf.RoundToInt(userModel.coin / 2.0f);
 			// The coin total only changes for the acting user, but the panel is still consumed.
 			if (IsManageable(userModel))
 			{
 				userModel.coin = Mathf.RoundToInt(userModel.coin / 2.0f);
 			}
-			currentSession.ConsumeEventPanel(new CoinEventPanelEventParam(eventPanel, userModel, coinBefore), !skipEffect);
+			currentSession.ConsumeEventPanel(new CoinEventPanelEventParam(eventPanel, userModel, -coinBefore), !skipEffect);
 			return true;
 		}
 	}
