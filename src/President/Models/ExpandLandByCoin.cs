@@ -90,6 +90,7 @@ namespace President.Models
 			if (user.IsSameUserOrTeam(currentSession.user)) {
 				user.Emit(UserModel.EventType.EXTEND, differnence);
 			}
+			Unlock(user);
 			return true;
 		}
 
