@@ -169,10 +169,6 @@ namespace President.Models {
 					}
 				}
 
-				foreach (var action in Session.current.LotteryEventPanel().NotNull()) {
-					user.Execute(action);
-				}
-
 				ManipulateDeck(() => {
 					foreach (var tracker in this.currentSession.trackers) {
 						tracker.Promote(model, materials);

@@ -54,13 +54,11 @@ namespace President.Models {
             }
             base.currentSession.SetDirty();
             if (completed) {
-                // The event panel lottery runs twice after completion, and each draw's non-null
-                // actions are executed.
-                foreach (PresidentAction action in base.currentSession.LotteryEventPanel().NotNull<PresidentAction>()) {
-                    user.Execute<PresidentAction>(action);
-                }
-                foreach (PresidentAction action2 in base.currentSession.LotteryEventPanel().NotNull<PresidentAction>()) {
-                    user.Execute<PresidentAction>(action2);
+                // The event panel lottery runs once after completion, for a manageable user only.
+                if (base.IsManageable(user)) {
+                    foreach (PresidentAction action in base.currentSession.LotteryEventPanel().NotNull<PresidentAction>()) {
+                        user.Execute<PresidentAction>(action);
+                    }
                 }
             }
             // This is set after execution, so it holds the start time moved back by the whole
