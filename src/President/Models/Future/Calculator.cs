@@ -92,7 +92,8 @@ namespace President.Models.Future
             }
             for (int i = 0; maxLoop == 0 || i < maxLoop; i++)
             {
-                if (nextEventAt > to)
+                var next = nextEventAt;
+                if (next > to || next == DateTime.MaxValue)
                 {
                     break;
                 }
