@@ -25,13 +25,13 @@ namespace President.Models.Future
         {
             if (m_session.isPreparing)
             {
-                // Fires only after startAt + Duration has strictly passed. Before that it returns
-                // Never and waits for a later recompute.
+                // Fires only after startAt + Duration has strictly passed. Before that it schedules
+                // an event at startAt + Duration.
                 if (TimeProvider.time > m_session.areaSetting.startAt + Duration)
                 {
                     return new Event(TimeProvider.time, m_session);
                 }
-                return Never;
+                return new Event(m_session.areaSetting.startAt + Duration, m_session);
             }
             return Never;
         }
