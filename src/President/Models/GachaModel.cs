@@ -86,7 +86,7 @@ namespace President.Models
 		{
 			get
 			{
-				return gachaSets.SelectMany( set => set.items );
+				return gachaSets.SelectMany( set => set.items ?? Enumerable.Empty< GachaItemModel >() );
 			}
 		}
 
