@@ -50,6 +50,10 @@ namespace President.Models
 
 		public override bool ExecuteImpl(UserModel user)
 		{
+			if (skill == null)
+			{
+				skill = GetValue(user.buildings).def.activeSkill as Skills.HighSpeedCollectCoinSkill;
+			}
 			foreach (SetBuildingAbility setBuildingAbility in highSpeedCollectBuildingList)
 			{
 				BuildingModel buildingModel = setBuildingAbility.buildingHash.GetValue(user.buildings);
