@@ -28,7 +28,10 @@ namespace President.Models
         /// </summary>
         public override bool ExecuteImpl(UserModel context)
         {
-            currentSession.reservedHunt.OpenHelp();
+            if (currentSession.reservedHunt != null)
+            {
+                currentSession.reservedHunt.OpenHelp();
+            }
             return true;
         }
     }
