@@ -118,6 +118,8 @@ namespace President {
 					}
 				}
 
+				if (!hasSearched && area.Count == 1)
+					yield break;
 				if (!hasSearched)
 					throw new System.InvalidOperationException("invalid area");
 			}

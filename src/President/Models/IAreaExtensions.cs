@@ -229,6 +229,8 @@ namespace President.Models
                 {
                     // Thrown when a point has no neighbour in the area, which happens for a
                     // multi-point area whose start cell is isolated.
+                    if (area.Count == 1)
+                        yield break;
                     throw new InvalidOperationException("invalid area");
                 }
             }
