@@ -147,6 +147,8 @@ namespace President.Models
 			else
 			{
 				have = new ItemModel(item, (int)count);
+				if (have.expire < m_minExpired)
+					m_minExpired = have.expire;
 				if (item.type == ItemDef.TYPE.EVENT)
 				{
 					eventItems.Add(have);
@@ -318,10 +320,14 @@ namespace President.Models
 			foreach (var expired in defaultItems.Where(i => i.expire <= time).ToList())
 			{
 				defaultItems.Remove(expired);
+				foreach (var indexer in m_indexers)
+					indexer.Remove(expired);
 			}
 			foreach (var expired in attackerItems.Where(i => i.expire <= time).ToList())
 			{
 				attackerItems.Remove(expired);
+				foreach (var indexer in m_indexers)
+					indexer.Remove(expired);
 			}
 			foreach (var expired in eventItems.Where(i => i.expire <= time).ToList())
 			{
@@ -344,6 +350,7 @@ namespace President.Models
 			Singleton<HttpManager>.Current.GetUserEventItems(
 				res => {
 					m_user.eventItems = res.eventItems;
+					m_minExpired = System.DateTime.MinValue;
 					OnEvent(new Event(EventType.UPDATE, null));
 				}
 			);
