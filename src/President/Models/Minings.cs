@@ -3,8 +3,8 @@ using System.Collections.Generic;
 namespace President.Models
 {
 	/// <summary>
-	/// Enumeration and serialization use m_elements, and lookups use m_IdIndex. Add and Remove
-	/// change only the index.
+	/// Enumeration and serialization use m_elements, and lookups use m_IdIndex. Add updates
+	/// both; Remove changes only the index.
 	/// </summary>
 	public class Minings : IEnumerable<MiningModel>, IObjSerializable, IObjDeserializable
 	{
@@ -22,7 +22,7 @@ namespace President.Models
 			
 			// Rebuilds the id index after loading. With duplicate ids, the last one wins.
 			foreach (var v in m_elements)
-				Add(v);
+				m_IdIndex[v.mining.id] = v;
 		}
 		
 		IEnumerator<MiningModel> IEnumerable<MiningModel>.GetEnumerator() { return m_elements.GetEnumerator(); }
@@ -33,7 +33,11 @@ namespace President.Models
 		public void Add(MiningModel model)
 		{
 			// A model with the same mining id replaces the earlier entry.
+			MiningModel old;
+			if (m_IdIndex.TryGetValue(model.mining.id, out old))
+				m_elements.Remove(old);
 			m_IdIndex[model.mining.id] = model;
+			m_elements.Add(model);
 		}
 		
 		public void Remove(MiningModel model)
