@@ -234,7 +234,7 @@ namespace President.Models {
 
 		private bool m_collected {
 			get {
-				return m_completed;
+				return m_collectedAt.IsValid();
 			}
 			set {
 				m_collectedAt = value ? TimeProvider.time : DateTime.MinValue;
