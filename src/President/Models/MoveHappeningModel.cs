@@ -161,7 +161,7 @@ namespace President.Models
             {
                 var delta = movingDistance;
 
-                return delta.x >= 1 || movingDistance.y >= 1;
+                return Mathf.Abs(delta.x) >= 1 || Mathf.Abs(delta.y) >= 1;
             }
         }
 
@@ -200,7 +200,7 @@ namespace President.Models
             {
                 return (
                     !DateTimeUtil.IsValid(m_happeningStatus.lastMovedAt) ? startedAt : m_happeningStatus.lastMovedAt
-                ) + param.moveCost.Add(-moveElapsedTime);
+                ) + param.moveCost;
             }
         }
         public DateTime finishDestroyAt
