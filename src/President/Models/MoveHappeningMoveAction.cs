@@ -22,6 +22,7 @@ namespace President.Models
         
         public override bool PrepareImpl(UserModel context)
         {
+            if (!currentSession.happenings.moveHappenings.ContainsKey(m_userHappeningId)) { return false; }
             var monster = currentSession.happenings.moveHappenings[m_userHappeningId];
             // The monster is locked in Prepare. The position applied in Execute is the one
             // captured at construction.
