@@ -54,22 +54,22 @@ namespace President.Models
 	}
 
 	/// <summary>
-	/// Bounds here default to 0, not -1, so an unset bound still takes part in the comparison.
+	/// Bounds here default to -1, so an unset bound takes no part in the comparison.
 	/// </summary>
 	[SubClass(TriggerType.PEOPLE)]
 	public class PeopleTrigger : Trigger
 	{
 		[Optional]
 		[SerializableField("under", "未満")]
-		protected XorInt m_under;
+		protected XorInt m_under = -1;
 
 		[Optional]
 		[SerializableField("over", "より大きい")]
-		protected XorInt m_over;
+		protected XorInt m_over = -1;
 
 		[SerializableField("value", "イコール")]
 		[Optional]
-		protected XorInt m_value;
+		protected XorInt m_value = -1;
 
 		public override bool IsValid(UserModel user)
 		{
