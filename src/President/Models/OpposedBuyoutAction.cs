@@ -17,7 +17,7 @@ namespace President.Models
 
         public OpposedBuyoutAction() { }
 
-        public OpposedBuyoutAction(BuyoutBuildingModel buyout, BuildingModel building, UserModel user)
+        public OpposedBuyoutAction(BuyoutBuildingModel buyout, BuildingModel building, UserModel user) : base(building)
         {
             this.m_buyout = new CollectionManager<BuyoutBuildingModel>.Ref(buyout);
             this.m_buyoutLogData = new BuyoutActionLogFormatter(buyout, user, false);
