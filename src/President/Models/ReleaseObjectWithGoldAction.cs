@@ -12,8 +12,8 @@ namespace President.Models
 		[SerializableField("areaBuildingObjectId")]
 		protected int id;
 		/// <summary>
-		/// The price is not serialized; only the gold is, so m_price is only set by the building
-		/// constructor.
+		/// The price is not serialized; only the gold is, so m_price is set by the building
+		/// constructor or recomputed from the building definition on execution.
 		/// </summary>
 		PriceModel m_price;
 
@@ -46,6 +46,11 @@ namespace President.Models
 				building.PurgeInsufficients();
 				user.buildings.Remove(building);
 				// Here payment happens after the building is removed from the collection.
+				if (m_price == null)
+				{
+					var item = building.def.needItems.FirstOrDefault();
+					m_price = new List<ItemModel>() { new ItemModel(item.item, item.count) }.GetGoldPrice();
+				}
 				user.Pay(m_price);
 				user.missions.RemoveObstacle(building.def);
 			}
