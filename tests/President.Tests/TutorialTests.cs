@@ -98,6 +98,8 @@ namespace President.Tests
 				Assert.True(player.state is LoginBonusState);
 				// the answer read as the client's HuntingModel (the server flags one it cannot read)
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.EndsWith("/hunt/create -> 200 user 1 hunts 1")), 10));
+				// and kept as the city's hunt (reserved while the city's socket is not up)
+				Assert.True(player.RunUntil(() => Session.current.reservedHunt != null || Session.current.hunt != null, 10));
 				Assert.True(player.RunUntil(() => GameObject.Find(Talk) == null && !TutorialController.Instance.processing, 10));
 			}
 		}

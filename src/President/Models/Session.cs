@@ -974,7 +974,7 @@ namespace President.Models
         public void SetHunt(HuntingModel model)
         {
             var inActiveId = SceneDef.Get("TUTORIAL_FRIEND_TOWN_INSTRUCTION");
-            if (inActiveId != null && inActiveId.IsFinish(user)) return;
+            if (inActiveId != null && !inActiveId.IsFinish(user)) return;
 
 
             if (!SingletonBehaviour<MultiPlayManager>.Instance.isReady) {
@@ -1112,7 +1112,7 @@ namespace President.Models
 
                 if (!isOfficialCity)
                 {
-                    SingletonBehaviour<FriendSocialManager>.Instance.AddMetUser(current.self.id);
+                    SingletonBehaviour<FriendSocialManager>.Instance.AddMetUser(m_user.id);
                 }
             }
         }
@@ -1305,7 +1305,7 @@ namespace President.Models
                 {
                     foreach (Visitor visitor in m_otherVisitors)
                     {
-                        UnityEngine.Object.Destroy(visitor);
+                        UnityEngine.Object.Destroy(visitor.gameObject);
                     }
                     m_otherVisitors.Clear();
                 }
