@@ -37,7 +37,10 @@ namespace President.Models.Skills
 		public override void Invoke(BuildingModel building)
 		{
 			var user = Session.current.user;
-			var buyout = Session.current.buyouts.GetLatestBuyoutModel(building);
+			var buyout = user.buildings.buyoutSuppliers[user]
+				.Where(x => Session.current.buyouts.IsBuyouting(x))
+				.Select(x => Session.current.buyouts.GetLatestBuyoutModel(x))
+				.FirstOrDefault(x => building.hash == x.targetHash.hash);
 			President.Models.FinishBoostBuyoutActionExtensions.BoostBuyoutComplete(user, building, buyout);
 		}
 		
