@@ -93,9 +93,11 @@ namespace President.Models.Skills
 		
 		public override void Invoke(BuildingModel building)
 		{
-			// Any() runs only the first round. The list below comes from a fresh, independently
-			// random run of CreateContext.
-			var canInvoke = CreateContext().Any();
+			// The list is built from one run of CreateContext and is both checked and passed on.
+			var happenings = CreateContext().Select(
+				x => new TakeHappeningAction.Data(x.second, x.first)
+			).ToList();
+			var canInvoke = happenings.Any();
 			if( ! canInvoke){
 				// Needs at least one entry in notInvokableMessages, or indexing throws.
 				var message = descDef.staff.notInvokableMessages[0];
@@ -105,9 +107,6 @@ namespace President.Models.Skills
 			}
 
 			var user = Session.current.user;
-			var happenings = CreateContext().Select(
-				x => new TakeHappeningAction.Data(x.second, x.first)
-			).ToList();
 			
 			President.Models.TakeHappeningActionExtensions.TakeHappening(user, building, happenings, Session.current);
 		}
