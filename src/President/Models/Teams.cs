@@ -19,6 +19,7 @@ namespace President.Models {
 		/// Rebuilds the user-to-team index as soon as the teams have been loaded.
 		/// </summary>
 		void IDeserializationHandler.OnDeserialize() {
+			m_rebuilt = false;
 			this.RebuildIndex();
 		}
 
@@ -55,6 +56,7 @@ namespace President.Models {
 		private void RebuildIndex() {
 			if (m_rebuilt) return;
 
+			userToTeam.Clear();
 			foreach (TeamModel team in this) {
 				foreach (Users.Ref user in team.users) {
 					// A user listed under several teams maps to the team enumerated last.
