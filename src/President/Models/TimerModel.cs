@@ -86,16 +86,12 @@ namespace President.Models
 		
 		public DateTime GetFitAt()
 		{
-			var current = TimeProvider.time;
-			// Elapsed time since the start was set, used to scale speed.
-			var elapsedSec = (current - m_lastUpdatedAt).TotalMilliseconds / 1000;
-			
 			float move = Mathf.Abs(m_target - m_start);
-			double speed = Math.Abs(elapsedSec * m_speed);
+			double speed = Math.Abs(m_speed);
 			
 			if (speed > double.Epsilon)
 			{
-				return TimeProvider.time.AddSeconds(move / speed);
+				return m_lastUpdatedAt.AddSeconds(move / speed);
 			}
 			else
 			{
