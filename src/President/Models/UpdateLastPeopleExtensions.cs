@@ -8,16 +8,16 @@ namespace President.Models
 		private static Logger logger = new Logger ("president.models.level_up_action_extensions");
 
 		/// <summary>
-		/// For example, with unit 10, last 23 (remainder 3) and current 27 (remainder 7) this is
-		/// true; at 31 (remainder 1) it is false.
+		/// For example, with unit 10, last 23 (bucket 2) and current 27 (bucket 2) this is
+		/// false; at 31 (bucket 3) it is true.
 		/// </summary>
 		public static bool ShouldUpdatePeople (this UserModel user)
 		{
 			int unit = Defs.ConstantsDef.Instance.updatePeopleUnit;
-			int lastPeopleRemainder = user.area.lastPeople % unit;
-			int currentPeopleRemainder = user.population.currentPeople % unit;
+			int lastPeopleBucket = user.area.lastPeople / unit;
+			int currentPeopleBucket = user.population.currentPeople / unit;
 			
-			return currentPeopleRemainder > lastPeopleRemainder;
+			return currentPeopleBucket > lastPeopleBucket;
 		}
 		
 		public static UpdateLastPeopleAction TryUpdatePeople (this UserModel user)
