@@ -109,6 +109,8 @@ namespace President.Networking.MultiPlayManagerStates
 			}
 			else
 			{
+				m_stream.Close();
+				m_stream = null;
 				UnityUtils.InvokeAfterCoroutine(this, StartCoroutine(m_retry.RetryAndWait()), () =>
 					{
 						Connect();
