@@ -49,7 +49,7 @@ namespace President
         /// </summary>
         public static Rect VFlip(this Rect rect, Rect target)
         {
-            var bottom = rect.yMax - target.yMax;
+            var bottom = rect.yMin + rect.yMax - target.yMax;
             return new Rect(target.xMin, bottom, target.width, target.height);
         }
     }
