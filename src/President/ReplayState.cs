@@ -43,7 +43,7 @@ namespace President
 				private IEnumerator Proc()
 				{
 					// 対戦内容を1倍速で進める
-					yield return StartCoroutine(ForwardActions(1.0, (m_runner.endAt - m_runner.startAt).TotalSeconds * 0.5));
+					yield return StartCoroutine(ForwardActions(1.0, (m_runner.endAt - m_runner.startAt).TotalSeconds));
 
 					// 停止する
 					StopAllCoroutines();
