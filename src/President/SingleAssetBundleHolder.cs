@@ -84,8 +84,10 @@ namespace President
                 WWW www = WWWHelper.Create(location.url, AssetLocationExtensions.GetLatestVersion(location));
                 yield return www;
                 decompressed = www.bytes;
+                decompressionDone = true;
             }
 
+            if(!decompressionDone)
             ThreadPoolWrapper.QueueUserWorkItem(new WaitCallback(state =>
             {
                 try
@@ -129,7 +131,7 @@ namespace President
             // A non-null yield waits one frame before the bundle may be unloaded.
             yield return 3;
 
-            if(m_autoRelease)
+            if(m_autoRelease && this.m_bundle != null)
             {
                 // Unload(false) frees the bundle data but keeps the loaded main asset. The request
                 // counts toward the UnloadUnusedAssets threshold.
@@ -175,7 +177,7 @@ namespace President
 
             SetAsset();
 
-            if (m_autoRelease)
+            if (m_autoRelease && m_bundle != null)
             {
                 m_bundle.Unload(false);
                 AssetLoader.RequestAutoRelease(false);
