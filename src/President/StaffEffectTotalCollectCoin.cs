@@ -15,6 +15,8 @@ namespace President
 
         private Action onComplete;
         private Building baseBuilding;
+        private Transform goalTransform;
+        private Vector3 startPosition;
 
         private bool isComplete;
 
@@ -25,6 +27,7 @@ namespace President
         public void Setup(Building baseBuilding, Transform goalTransform, CoinReward reward, int num, Action onComplete)
         {
             this.baseBuilding = baseBuilding;
+            this.goalTransform = goalTransform;
             this.onComplete = onComplete;
 
             President.tk2dSpriteExtensions.SetSprite(sprite, reward.GetIcon());
@@ -66,6 +69,7 @@ namespace President
                 if (isComplete)
                 {
                     isComplete = false;
+                    startPosition = transform.position;
 
                     iTween.ValueTo(gameObject, iTween.Hash("from", 0f, "to", 1f,
                         "time", 0.5f, "easetype", iTween.EaseType.easeInCubic, "onupdate", "OnUpdateMoveToEndPoint",
@@ -96,6 +100,14 @@ namespace President
         private void OnComplete()
         {
             isComplete = true;
+        }
+
+        private void OnUpdateMoveToEndPoint(float value)
+        {
+            if (goalTransform != null)
+            {
+                transform.position = Vector3.Lerp(startPosition, goalTransform.position, value);
+            }
         }
     }
 }
