@@ -90,6 +90,14 @@ namespace President
 			}
 		}
 
+		public void OnEnable()
+		{
+			if (m_viewmodel != null)
+			{
+				m_context.SetViewModel(m_viewmodel);
+			}
+		}
+
 		public void OnDisable()
 		{
 			if (m_viewmodel != null)
