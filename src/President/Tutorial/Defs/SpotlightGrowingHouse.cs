@@ -48,7 +48,7 @@ namespace President.Tutorial.Defs
             foreach (var building in GridFacade.Instance.buildings)
             {
                 // Any stops at the first matcher that accepts the building.
-                if(matchers.Any(x => x.Match(building.buildingModel)))
+                if(matchers.Any(x => x != null && x.Match(building.buildingModel)))
                 {
                     base.Execute(controller);
                     GridCamera.Instance.ZoomTo(240, 0.5f);
@@ -65,7 +65,7 @@ namespace President.Tutorial.Defs
             var matchers = new[] { m_matcher1, m_matcher2, m_matcher3, m_matcher4 };
             foreach (var building in GridFacade.Instance.buildings)
             {
-                if (matchers.Any(x => x.Match(building.buildingModel)))
+                if (matchers.Any(x => x != null && x.Match(building.buildingModel)))
                 {
                     var target = GridCamera.Instance.WorldToScreen(GridFacade.GridToWorld(building.pos));
                     var worldtarget = UICamera.Instance.mainCamera.camera.ScreenToWorldPoint(target);
