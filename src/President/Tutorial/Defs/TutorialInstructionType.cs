@@ -24,9 +24,9 @@ namespace President.Tutorial.Defs
             if (mBindContext != null) {
                 ViewModel model = mBindContext.viewModel;
                 var friendModel = model as FriendViewModel;
-                // Yields at most once while the list is loading. A missing BindingContext ends the
+                // Yields every frame while the list is loading. A missing BindingContext ends the
                 // step without waiting.
-                if (friendModel.isLoading) {
+                while (friendModel.isLoading) {
                     yield return 0;
                 }
             }
