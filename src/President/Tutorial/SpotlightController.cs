@@ -46,6 +46,7 @@ namespace President.Tutorial {
 		
 		public void  Plot(SpotlightInstruction inst, int slot)
 		{
+			StopCoroutine("KeepGrayOutUnSpotAnime");
 			Spotlight mask = m_instances[slot];
 			mask.gameObject.SetActive(true);
 			mask.Setup(inst);
@@ -54,6 +55,7 @@ namespace President.Tutorial {
 		
 		public void  Clear()
         {
+			StopCoroutine("KeepGrayOutUnSpotAnime");
 			Unspotlight();
             m_grayout.gameObject.SetActive(false);
         }
