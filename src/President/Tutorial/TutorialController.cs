@@ -174,9 +174,9 @@ namespace President.Tutorial
 			// start from LateUpdate; the queue itself is only emptied by Purge.
 			processing = false;
 			Models.Session.current.Purge();
+			StopAllCoroutines();
 			ShutUp();
 			FadeoutDestroyAllAnimate();
-			StopAllCoroutines();
 
 		}
 
@@ -203,6 +203,7 @@ namespace President.Tutorial
 			if(def.instructions == null)
 			{
 				logger.Error("ExecuteTutorial - instructions is null. {0}", def.GetType().Name);
+				processing = false;
 				yield break;
 			}
 
@@ -630,6 +631,7 @@ namespace President.Tutorial
             if(!processing && !ActionSender.Instance.isWorking && m_queueInstruction.Any())
             {
                 var todo = m_queueInstruction.Dequeue();
+                processing = true;
 
              	StartCoroutine(_ExecuteTutorial(todo.m_instructions, todo.m_onStart, todo.m_onComplete));
             }
