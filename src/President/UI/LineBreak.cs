@@ -228,10 +228,7 @@ namespace President.UI
             m_processedText = newBuilder.ToString();
             m_beforeText = present;
 
-            if (invokeTimes == 0 || textWidth > maximumWidth)
-            {
-                textWidth = maximumWidth;
-            }
+            textWidth = maximumWidth;
             textLines = invokeTimes + 1;
 
             {
