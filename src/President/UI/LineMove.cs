@@ -96,7 +96,7 @@ namespace President.UI {
             var tokens = parser.GetTokens().Where(x => x.length > 0).ToList();
             foreach (var x in tokens)
             {
-                if (!font.GetCharacterInfo(x.GetChar(), out characterInfo))
+                if (!font.GetCharacterInfo(x.GetChar(), out characterInfo, textMesh.fontSize, textMesh.fontStyle))
                 {
                     Logging.Debug("text.lineMove", string.Format("'{0}' is not contained in font texture.", x.GetChar()));
                     textMesh.font.RequestCharactersInTexture(
