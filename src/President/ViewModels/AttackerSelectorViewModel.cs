@@ -20,20 +20,25 @@ namespace President.ViewModels
 			InitializeAttackerList();
 			// The item-change subscription is held until Dispose; without that call this view
 			// model stays referenced by the user's items.
-			user.items.OnEvent += UpdateAttackerList;
+			if (user != null)
+			{
+				user.items.OnEvent += UpdateAttackerList;
+			}
 		}
 
 		public List<AttackerItemViewModel> items { get { return m_modelList; } }
 
 		public override void Dispose()
 		{
-			user.items.OnEvent -= UpdateAttackerList;
+			if (user != null)
+			{
+				user.items.OnEvent -= UpdateAttackerList;
+			}
 		}
 
 		public void InitializeAttackerList()
 		{
-			// With no user the list stays empty and the item event in the constructor is never
-			// reached safely.
+			// With no user the list stays empty and the constructor skips the item event.
 			if (user == null)
 			{
 				return;
