@@ -581,6 +581,7 @@ namespace President.ViewModels
         {
             get
             {
+                if (Session.current.self.rating == null) return string.Empty;
                 return (string)Session.current.self.rating.def.name + (string)Session.current.self.rating.def.className;
             }
         }
