@@ -506,9 +506,9 @@ namespace President.ViewModels
                 m_name = attacker.name;
                 m_icon = attacker.icon;
                 m_image = attacker.attacker.sprite;
-                // Damage per second uses integer division. For example, 100 damage every 3 seconds
-                // gives 33; an interval under one second divides by zero.
-                m_damage = level.attackDamage / (int)level.attackInterval.TotalSeconds;
+                // Damage per second is truncated to a whole number. For example, 100 damage every 3 seconds
+                // gives 33; an interval of half a second doubles the damage.
+                m_damage = (int)(level.attackDamage / level.attackInterval.TotalSeconds);
                 m_hp = level.hp;
                 m_description = attacker.attacker.description;
             }
