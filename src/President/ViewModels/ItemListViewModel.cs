@@ -31,6 +31,9 @@ namespace President.ViewModels
 					select (ItemViewModel)new StorageItemViewModel( this, x )
 				).ToList();
 			}
+			else {
+				m_items = new List<ItemViewModel>();
+			}
 		}
 
 		public List<ItemViewModel> m_items { get; private set; }
@@ -137,6 +140,9 @@ namespace President.ViewModels
 		{
 			get
 			{
+				if ( m_user == null ) {
+					return "0";
+				}
 				var current = m_user.items.Get( m_model.item );
 				if ( current != null ) {
 					return current.count.ToString();
@@ -172,12 +178,12 @@ namespace President.ViewModels
 
 		public override Models.Defs.ItemDef def
 		{
-			get { return m_item.Item; }
+			get { return m_item.item; }
 		}
 
 		public override int num
 		{
-			get { return m_item.Count; }
+			get { return m_item.count; }
 		}
     
 		public System.Action<ItemModel> OnUseItem;
