@@ -158,6 +158,7 @@ namespace President.ViewModels
 
         override public void Dispose()
         {
+            m_user.OnEvent -= HandleEvent;
         }
     }
 }
