@@ -196,7 +196,7 @@ namespace President.ViewModels
 			{
 				get{
 					// The lose reward can be null for an unmatched win tier, so check it before
-					// reading loseCoin, hasLoseCoin or loseRewardItems.
+					// reading loseCoin or loseRewardItems; hasLoseCoin and hasLoseItem are false for it.
 					return isTitle ? 0 : m_loseReward.rewards.FirstOrDefault( r => r is CoinReward ).GetAmount( Session.current.user );
 				}
 			}
@@ -210,7 +210,7 @@ namespace President.ViewModels
 			public bool hasLoseCoin
 			{
 				get{ 
-					return isTitle ? false : m_loseReward.rewards.Any( r => r is CoinReward );
+					return ( isTitle || m_loseReward == null ) ? false : m_loseReward.rewards.Any( r => r is CoinReward );
 				}
 			}
 			public string rankText
@@ -257,7 +257,7 @@ namespace President.ViewModels
 			{
 				get
 				{
-					return isTitle ? false : loseRewardItems.Any();
+					return ( isTitle || m_loseReward == null ) ? false : loseRewardItems.Any();
 				}
 			}
 		}
