@@ -35,12 +35,12 @@ namespace President.ViewModels
                 if(!shouldShow)
                 {
                     Debug.LogWarning("Received event + " + m_user.reservedBuildings.Count);
-                    shouldShow = true;
-                    this.message = GameString.GetString(Message.Common_msg.PVP_SUPPLY_RESERVED_BUILDINGS_MESSAGE);
                     // Only displayable buildings are listed, and the list is taken once per batch.
                     m_buildings = m_user.reservedBuildings
                                .Where(x => x.displayable)
                                .Select(x => CreateBuildingViewModel(x)).ToList();
+                    shouldShow = m_buildings.Count > 0;
+                    this.message = shouldShow ? GameString.GetString(Message.Common_msg.PVP_SUPPLY_RESERVED_BUILDINGS_MESSAGE) : string.Empty;
                     SetDirty();
                 }
             }
