@@ -32,6 +32,7 @@ namespace President.ViewModels
             // Fixed when the row is built. A later change in the parent's lock state does not
             // reach this row.
             unlocked = unlock;
+            OnItem += OnUsed;
             OnFriend += OnApplyFriend;
         }
 
