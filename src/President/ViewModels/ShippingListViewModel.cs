@@ -102,7 +102,7 @@ namespace President.ViewModels
 
             // Uses the default truck mob unless the skill names its own.
             var mobDef = MobDef.GetTruck();
-            if (m_skill.shippingParam.truckMob != null)
+            if (m_skill != null && m_skill.shippingParam.truckMob != null)
             {
                 mobDef = m_skill.shippingParam.truckMob;
             }
