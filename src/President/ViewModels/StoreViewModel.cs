@@ -750,7 +750,7 @@ namespace President.ViewModels
             {
                 return false;
             }
-            return user.Count >= item.count;
+            return user.count >= item.count;
         }
 
         /// <summary>
@@ -829,10 +829,9 @@ namespace President.ViewModels
                 m_name = attacker.name;
                 m_icon = attacker.icon;
                 m_image = attacker.attacker.sprite;
-                // Damage is shown per second. An attackInterval under one second truncates to zero
-                // and throws DivideByZeroException, and fractional seconds are dropped, so 100
-                // damage every 2.5 seconds shows as 50.
-                m_damage = attackerLevel.attackDamage / (int)attackerLevel.attackInterval.TotalSeconds;
+                // Damage is shown per second, truncated to a whole number, so 100 damage
+                // every 2.5 seconds shows as 40.
+                m_damage = (int)(attackerLevel.attackDamage / attackerLevel.attackInterval.TotalSeconds);
                 m_hp = attackerLevel.hp;
                 m_description = attacker.attacker.description;
             }
