@@ -26,10 +26,10 @@ namespace President.ViewModels
         public string playDuration{ get { return LanguageHelper.FormatTimeSpan(m_model.time, 3); } }
         public int    coin       { get { return m_model.coin; } }
         /// <summary>
-        /// The % prefix lets single-letter custom specifiers work. Example: 2024-03-05 gives
+        /// Custom specifiers give a two-digit year. Example: 2024-03-05 gives
         /// 24/3/5.
         /// </summary>
-        public string deadline   { get { return m_model.endAt.ToString("%yy/%M/%d"); } }
+        public string deadline   { get { return m_model.endAt.ToString("yy/M/d"); } }
         public int    maxPlayers { get { return m_model.maxPlayers; } }
         public TournamentModel model { get { return m_model; } }
     }
