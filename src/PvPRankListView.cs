@@ -104,8 +104,9 @@ static Logger logger = new Logger("pvp");
 			
 			var isTeam = m_session.user.IsSameTeam(team);
 			
-			// Each team is shown through its first user, or null if it has none.
+			// Each team is shown through its first user; a team with none gets no tab.
 			var userModel = team.users.Select(x=>x.GetValue(President.Models.Session.current)).FirstOrDefault();
+			if (userModel == null) continue;
 
 			CreateTab(userModel, isTeam, ref position, ref depth, true);
 		}
