@@ -117,16 +117,9 @@ namespace President.App.MainStates
 
 			// Both run together, and PlayEffect, and with it the finalizer, ends only after both
 			// have finished.
-			var coinsDone = false;
-			StartCoroutine(RunThen(PlayCoinEffects(), () => coinsDone = true));
+			var coins = StartCoroutine(PlayCoinEffects());
 			yield return PlayEffects();
-			yield return new WaitUntil(() => coinsDone);
-		}
-
-		private IEnumerator RunThen(IEnumerator routine, Action done)
-		{
-			yield return routine;
-			done();
+			yield return coins;
 		}
 
 		private IEnumerator PreloadAssets()
