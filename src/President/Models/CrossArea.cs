@@ -85,8 +85,7 @@ namespace President.Models
         public int Count {
             get {
                 // Matches the number of listed points; for example, width 2 with lengthY 3 lists
-                // 12 points above and below,
-                // and this returns 12 for them.
+                // 12 points above and below, and this returns 12 for them.
                 return this.lengthX * this.height * 2 + this.lengthY * this.width * 2 ;
             }
         }

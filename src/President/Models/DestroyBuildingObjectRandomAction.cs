@@ -28,13 +28,17 @@ namespace President.Models {
 
       public DestroyBuildingObjectRandomAction() { }
       public DestroyBuildingObjectRandomAction(BuildingModel building, BlankBuildingModel destroyBuilding) : base(building) {
-         var activeSkill = building.def.activeSkill as DestroyBuildingObjectRandom;
-         m_cameraTime = activeSkill.skillParam.cameraTime;
-         m_removeTime = activeSkill.skillParam.removeTime;
+         SetSkillTimes(building);
          m_destroyBuilding = destroyBuilding;
 
          m_hash = building.hash;
          m_areaBuildingObjectId = destroyBuilding.id;
+      }
+
+      private void SetSkillTimes(BuildingModel building) {
+         var activeSkill = building.def.activeSkill as DestroyBuildingObjectRandom;
+         m_cameraTime = activeSkill.skillParam.cameraTime;
+         m_removeTime = activeSkill.skillParam.removeTime;
       }
 
       /// <summary>
@@ -52,9 +56,7 @@ namespace President.Models {
       public override bool ExecuteImpl(UserModel user) {
          var building = GetValue(user.buildings);
          if (m_destroyBuilding == null) {
-            var activeSkill = building.def.activeSkill as DestroyBuildingObjectRandom;
-            m_cameraTime = activeSkill.skillParam.cameraTime;
-            m_removeTime = activeSkill.skillParam.removeTime;
+            SetSkillTimes(building);
             m_destroyBuilding = SingletonBehaviour<GridFacade>.Instance.buildings.Select(x => x.buildingModel).OfType<BlankBuildingModel>().First(x => x.id == m_areaBuildingObjectId);
          }
 

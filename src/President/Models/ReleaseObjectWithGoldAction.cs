@@ -28,10 +28,15 @@ namespace President.Models
 		public ReleaseObjectWithGoldAction(BuildingModel building) : base(building)
 		{
 			id = ((BlankBuildingModel)building).id;
+			m_price = GoldPrice(building);
+			gold = (int)m_price.gold;
+		}
+
+		static PriceModel GoldPrice(BuildingModel building)
+		{
 			var item = building.def.needItems.FirstOrDefault();
 			// The gold price is converted from the first required item and its count.
-			m_price = new List<ItemModel>() { new ItemModel(item.item, item.count) }.GetGoldPrice();
-			gold = (int)m_price.gold;
+			return new List<ItemModel>() { new ItemModel(item.item, item.count) }.GetGoldPrice();
 		}
 
 		/// <summary>サーバーで実行</summary>
@@ -48,8 +53,7 @@ namespace President.Models
 				// Here payment happens after the building is removed from the collection.
 				if (m_price == null)
 				{
-					var item = building.def.needItems.FirstOrDefault();
-					m_price = new List<ItemModel>() { new ItemModel(item.item, item.count) }.GetGoldPrice();
+					m_price = GoldPrice(building);
 				}
 				user.Pay(m_price);
 				user.missions.RemoveObstacle(building.def);
