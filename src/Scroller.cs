@@ -529,7 +529,7 @@ public class Scroller : ScrollControl
 	{
 		var posx = Vartical ? ScrollPosition.y : ScrollPosition.x;
 
-		return Mathf.Abs (posx - m_max) <= margin;
+		return Mathf.Abs (posx - (Vartical ? m_max : m_min)) <= margin;
 	}
 }
 
