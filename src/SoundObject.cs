@@ -354,9 +354,9 @@ public class SoundObject
             return true;
         }
 
-        if ( IsReady() == false )
+        if ( IsReady() == false || m_AudioSource == null )
         {
-            if ( IsSounKind(kind) == false )
+            if ( m_AudioSource == null || IsSounKind(kind) == false )
             {
                 //// 即時再生。
                 Release();
