@@ -8,15 +8,17 @@ public class SpriteAnimation : MonoBehaviour
 	[SerializeField] private float m_duration;
 
 	private int m_progress;
+	private Coroutine m_routine;
 
 	private void Start ()
 	{
-		StartCoroutine(StartAnimation());
+		if (m_routine == null)
+			m_routine = StartCoroutine(StartAnimation());
 	}
 	
 	void OnEnable()
 	{
-		StartCoroutine(StartAnimation());
+		m_routine = StartCoroutine(StartAnimation());
 	}
 
 	/// <summary>
