@@ -102,8 +102,8 @@ public class Table : MonoBehaviour {
 		var currentPos 					= Vector2.zero;
 		// センタリング.
 		if (m_centering && m_list.Count > 1) {
-			currentPos.x = m_elementWidth * (m_vertical ? m_list.Count - 1 / m_numColumns - 1 : m_numColumns - 1) * 0.5f;
-			currentPos.y = m_elementHeight * (m_vertical ? m_numColumns - 1 : m_list.Count - 1 / m_numColumns - 1) * 0.5f;
+			currentPos.x = m_elementWidth * (m_vertical ? Mathf.Min(m_list.Count, m_numColumns) - 1 : m_numColumns - 1) * 0.5f;
+			currentPos.y = m_elementHeight * (m_vertical ? m_numColumns - 1 : Mathf.Min(m_list.Count, m_numColumns) - 1) * 0.5f;
 		}
 		if (!m_reverse) {
 			for(int i = 0; i < m_list.Count; i++) {
