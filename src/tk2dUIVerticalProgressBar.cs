@@ -50,13 +50,13 @@ public class tk2dUIVerticalProgressBar : MonoBehaviour
             {
                 if ( clippedSpriteBar != null )
                 {
-                    // Clip width follows the value, e.g. 0.5 shows the left half.
-                    clippedSpriteBar.clipTopRight = new Vector2(this.Value, 1.0f);
+                    // Clip height follows the value, e.g. 0.5 shows the bottom half.
+                    clippedSpriteBar.clipTopRight = new Vector2(1.0f, this.Value);
 
                 }
                 else if ( scalableBar != null )
                 {    
-                    scalableBar.localScale = new Vector3(Value, scalableBar.localScale.y, scalableBar.localScale.z);
+                    scalableBar.localScale = new Vector3(scalableBar.localScale.x, Value, scalableBar.localScale.z);
                 }
                 else if ( slicedSpriteBar != null )
                 {
