@@ -8,17 +8,12 @@ public class SpriteAnimation : MonoBehaviour
 	[SerializeField] private float m_duration;
 
 	private int m_progress;
-	private Coroutine m_routine;
 
-	private void Start ()
-	{
-		if (m_routine == null)
-			m_routine = StartCoroutine(StartAnimation());
-	}
-	
+	// OnEnable runs on the first activation and on each reactivation, so it alone starts the
+	// animation; starting it from Start too would run a second loop.
 	void OnEnable()
 	{
-		m_routine = StartCoroutine(StartAnimation());
+		StartCoroutine(StartAnimation());
 	}
 
 	/// <summary>
