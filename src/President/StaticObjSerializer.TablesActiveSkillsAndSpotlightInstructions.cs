@@ -26,8 +26,8 @@ namespace President
 		internal static Dictionary<int, ClassInfo> typeTable;
 
 		/// <summary>
-		/// Registers codes 500 to 519 (this piece was missing from the tree; its entries follow the
-		/// code-to-class map in typeToIdDirect).
+		/// Registers codes 500 to 519; its entries follow the code-to-class
+		/// map in typeToIdDirect.
 		/// </summary>
 		private static void RegisterTypeTable25()
 		{
@@ -154,8 +154,8 @@ namespace President
 		}
 
 		/// <summary>
-		/// Registers codes 520 to 539 (this piece was missing from the tree; its entries follow the
-		/// code-to-class map in typeToIdDirect).
+		/// Registers codes 520 to 539; its entries follow the code-to-class
+		/// map in typeToIdDirect.
 		/// </summary>
 		private static void RegisterTypeTable26()
 		{
@@ -282,8 +282,8 @@ namespace President
 		}
 
 		/// <summary>
-		/// Registers codes 740 to 759 (this piece was missing from the tree; its entries follow the
-		/// code-to-class map in typeToIdDirect).
+		/// Registers codes 740 to 759; its entries follow the code-to-class
+		/// map in typeToIdDirect.
 		/// </summary>
 		private static void RegisterTypeTable37()
 		{
@@ -410,8 +410,8 @@ namespace President
 		}
 
 		/// <summary>
-		/// Registers codes 760 to 779 (this piece was missing from the tree; its entries follow the
-		/// code-to-class map in typeToIdDirect).
+		/// Registers codes 760 to 779; its entries follow the code-to-class
+		/// map in typeToIdDirect.
 		/// </summary>
 		private static void RegisterTypeTable38()
 		{
@@ -538,8 +538,8 @@ namespace President
 		}
 
 		/// <summary>
-		/// Registers codes 780 to 799 (this piece was missing from the tree; its entries follow the
-		/// code-to-class map in typeToIdDirect).
+		/// Registers codes 780 to 799; its entries follow the code-to-class
+		/// map in typeToIdDirect.
 		/// </summary>
 		private static void RegisterTypeTable39()
 		{
@@ -666,8 +666,8 @@ namespace President
 		}
 
 		/// <summary>
-		/// Registers codes 800 to 819 (this piece was missing from the tree; its entries follow the
-		/// code-to-class map in typeToIdDirect).
+		/// Registers codes 800 to 819; its entries follow the code-to-class
+		/// map in typeToIdDirect.
 		/// </summary>
 		private static void RegisterTypeTable40()
 		{
