@@ -15,7 +15,7 @@ namespace Core
         /// </summary>
         public static T ChooseByRates<T>(this IEnumerable<T> rates) where T : class, IHasRate
         {
-            var list = new List<T>();
+            var choices = new List<T>();
             var dividedList = new List<float>();
 
             // すべての合計を取得する
@@ -23,7 +23,7 @@ namespace Core
             foreach (var r in rates)
             {
                 all += r.rate;
-                list.Add(r);
+                choices.Add(r);
                 dividedList.Add(all);
             }
 
@@ -42,7 +42,7 @@ namespace Core
             {
                 if(rnd < dividedList[i])
                 {
-                    return list[i];
+                    return choices[i];
                 }
             }
 
@@ -73,22 +73,22 @@ namespace Core
         /// </summary>
         public static T ChooseByWeights<T>(this IEnumerable<T> rates) where T : class, IHasRate
         {
-            var list = new List<T>();
+            var choices = new List<T>();
             var sum  = 0f;
 
             foreach (var r in rates)
             {
                 sum += r.rate;
-                list.Add(r);
+                choices.Add(r);
             }
 
-            if (list.Count == 0) return null;
+            if (choices.Count == 0) return null;
 
             var max = sum;
 
             var rnd = (float)staticRandom2.NextDouble() * max;
 
-            foreach (var r in list)
+            foreach (var r in choices)
             {
                 rnd -= r.rate;
                 if (rnd < 0) return r;

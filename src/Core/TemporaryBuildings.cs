@@ -107,20 +107,20 @@ namespace President.Models.Managers {
 		}
 
 		public int GetCount(Def<BuildingParameterDef>.Ref param) {
-			List<TemporaryBuildingBase> list;
-			m_temporaryBuildings.TryGetValue(param.id, out list);
-			return list != null ? list.Count : 0;
+			List<TemporaryBuildingBase> pool;
+			m_temporaryBuildings.TryGetValue(param.id, out pool);
+			return pool != null ? pool.Count : 0;
 		}
 
 		public BuildingModel TakeFromField(Def<BuildingParameterDef>.Ref param, IEnumerable<BuildingModel> fields, UserModel user) {
-			List<TemporaryBuildingBase> list;
-			m_temporaryBuildings.TryGetValue(param.id, out list);
-			if (list == null || list.Count <= 0) {
+			List<TemporaryBuildingBase> pool;
+			m_temporaryBuildings.TryGetValue(param.id, out pool);
+			if (pool == null || pool.Count <= 0) {
 				return null;
 			}
 
 			// 移動先の座標は旧設計の値を継続使用できない都合上、fieldsからフィールドを検索する。
-			ExistingBuildingWrapper field = list.OfType<ExistingBuildingWrapper>().FirstOrDefault();
+			ExistingBuildingWrapper field = pool.OfType<ExistingBuildingWrapper>().FirstOrDefault();
 			if (field == null) {
 				return null;
 			}
@@ -132,7 +132,7 @@ namespace President.Models.Managers {
 				return null;
 			}
 
-			list.Remove(field);
+			pool.Remove(field);
 			BuildingModel building = field.CreateBuildingModel(f.x, f.y, f.rotation, user);
 			m_usingBuildings.Add(building, field);
 			((IHashSettable)building).SetHash("temp_" + building.hash);
@@ -140,16 +140,16 @@ namespace President.Models.Managers {
 		}
 
 		public BuildingModel Take(Def<BuildingParameterDef>.Ref param, int x, int y, bool rotate, UserModel user) {
-			List<TemporaryBuildingBase> list;
-			m_temporaryBuildings.TryGetValue(param.id, out list);
-			if (list == null || list.Count <= 0) {
+			List<TemporaryBuildingBase> pool;
+			m_temporaryBuildings.TryGetValue(param.id, out pool);
+			if (pool == null || pool.Count <= 0) {
 				return null;
 			}
 
 			// Field buildings are used before storage copies. A storage copy is used only when no
 			// field wrapper is left for this id.
-			TemporaryBuildingBase temp = list.OfType<ExistingBuildingWrapper>().FirstOrDefault() ?? list[0];
-			list.Remove(temp);	// 設置使用済みにする ( 持ち帰ると元に戻る）
+			TemporaryBuildingBase temp = pool.OfType<ExistingBuildingWrapper>().FirstOrDefault() ?? pool[0];
+			pool.Remove(temp);	// 設置使用済みにする ( 持ち帰ると元に戻る）
 			BuildingModel building = temp.CreateBuildingModel(x, y, rotate, user);
 			// The key is the new model, so Restore must be given this same model.
 			m_usingBuildings.Add(building, temp);
