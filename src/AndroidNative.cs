@@ -91,35 +91,32 @@ public class AndroidNative : INative {
 	
 	public string getUniqueDeviceId() {
 		// Never returns null: a failed call gives default(string), which becomes an empty string.
-		var str = NetworkHelperClass.DisposingCallStatic<string>("getUniqueId", UNIQUEDEVICE_NUM) ?? string.Empty;
-		return str;
+		return NetworkHelperClass.DisposingCallStatic<string>("getUniqueId", UNIQUEDEVICE_NUM) ?? string.Empty;
 	}
 
 	public int getNativeVersionCode() {
 		// A failed call gives 0, not an error.
-		var num = NetworkHelperClass.DisposingCallStatic<int>("getVersionCode");
-		return num;
+		return NetworkHelperClass.DisposingCallStatic<int>("getVersionCode");
 	}
 
 	public string getNativeVersionName() {
-		var str = NetworkHelperClass.DisposingCallStatic<string>("getVersionName") ?? string.Empty;
-		return str;
+		return NetworkHelperClass.DisposingCallStatic<string>("getVersionName") ?? string.Empty;
 	}
 
 	public bool createRegistrationId() {
 		// This starts as 1, so an exception keeps it at 1 and the method returns false. Only a
 		// Java result other than 1 gives true.
-		var num = 1;
+		var result = 1;
 		try {
 			using(var androidJavaClass = new AndroidJavaClass("jp.brarovik.gcm.RegistrarHelper")) {
-				num = androidJavaClass.CallStatic<int>("CreateRegistrationId");
+				result = androidJavaClass.CallStatic<int>("CreateRegistrationId");
 			}
 		}
 		catch(Exception ex) {
 			ExceptionDebugger.DetectUnsupportedException(ex);
 			logger.Error(ex.Message);
 		}
-		return num != 1;
+		return result != 1;
 	}
 	
 	public void setSidToken(string token) {
@@ -173,8 +170,8 @@ public class AndroidNative : INative {
 			string jsonStr = AppHelperClass.DisposingCallStatic<string>("GetInstallReferrerAtInstall");
 			Debug.Log("Selected Referrer:" + jsonStr);
 			if(jsonStr.Contains("&")) {
-				string[] list = jsonStr.Split('&');
-				foreach (string _str in list) {
+				string[] pairs = jsonStr.Split('&');
+				foreach (string _str in pairs) {
 					if(_str.Contains("=")) {
 						Debug.LogError(_str);
 						string[] data = _str.Split('=');
