@@ -131,34 +131,34 @@ public class BuildingBar : MonoBehaviour
 		}
 		// The value is rounded up so the label only shows 0 once nothing is left. For example,
 		// 3725.2 seconds becomes 3726, which shows as "1:02:06".
-		double num = Math.Ceiling(this.Progress.Total - this.Progress.Current);
+		double remainingSeconds = Math.Ceiling(this.Progress.Total - this.Progress.Current);
 		// The label is only rewritten when the whole-second value changes. The initial -1 forces
 		// the first write.
-		if (this.m_lastSeconds == (int)num)
+		if (this.m_lastSeconds == (int)remainingSeconds)
 		{
 			return;
 		}
-		this.m_lastSeconds = (int)num;
-		TimeSpan timeSpan = TimeSpan.FromSeconds(num);
-		string text = string.Empty;
+		this.m_lastSeconds = (int)remainingSeconds;
+		TimeSpan timeSpan = TimeSpan.FromSeconds(remainingSeconds);
+		string timeText = string.Empty;
 		// TotalHours is used, not Hours, so spans over a day keep counting hours. 90000 seconds
 		// shows as "25:00:00".
 		if (Math.Floor(timeSpan.TotalHours) > 0.0)
 		{
-			text = Math.Floor(timeSpan.TotalHours).ToString(global::System.Globalization.CultureInfo.InvariantCulture) + ":";
+			timeText = Math.Floor(timeSpan.TotalHours).ToString(global::System.Globalization.CultureInfo.InvariantCulture) + ":";
 		}
 		// Minutes are shown whenever hours are, even when zero. 60 seconds shows as "01:00", and 5
 		// seconds shows as "05".
 		if (timeSpan.Minutes > 0 || Math.Floor(timeSpan.TotalHours) > 0.0)
 		{
-			text = text + timeSpan.Minutes.ToString("D2") + ":";
+			timeText = timeText + timeSpan.Minutes.ToString("D2") + ":";
 		}
-		text += timeSpan.Seconds.ToString("D2");
+		timeText += timeSpan.Seconds.ToString("D2");
 		tk2dTextMesh[] labels = this.Labels;
 		for (int i = 0; i < labels.Length; i++)
 		{
-			tk2dTextMesh text2 = labels[i];
-			TextMeshUtility.SetText(text2, text, string.Empty);
+			tk2dTextMesh label = labels[i];
+			TextMeshUtility.SetText(label, timeText, string.Empty);
 		}
 	}
 

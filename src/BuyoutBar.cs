@@ -218,8 +218,8 @@ public class BuyoutBar : BuildingBar
 
 	private IEnumerator Setup_iTween()
 	{
-		int num;
-		for (int i = 0; i < this.textSprites.Count; i = num)
+		int nextIndex;
+		for (int i = 0; i < this.textSprites.Count; i = nextIndex)
 		{
 			if (this.textSprites[i].GetComponent<iTween>() == null)
 			{
@@ -236,7 +236,7 @@ public class BuyoutBar : BuildingBar
 				}));
 				yield return new WaitForSeconds(0.2f);
 			}
-			num = i + 1;
+			nextIndex = i + 1;
 		}
 		yield break;
 	}
