@@ -79,12 +79,12 @@ public class PanelSetUserComment : BasicPanel
 	}
 	public void OnInputComment()
 	{
-		string text = this.m_comment;
-		if (string.IsNullOrEmpty(text))
+		string comment = this.m_comment;
+		if (string.IsNullOrEmpty(comment))
 		{
-			text = President.Grid.GridFacade.Instance.currentUser.comment;
+			comment = President.Grid.GridFacade.Instance.currentUser.comment;
 		}
-		this.m_comment = text;
+		this.m_comment = comment;
 		this.m_keyboard.SetText(this.m_comment);
 		this.m_keyboard.Open(new Action<Keyboard.RESULT, string>(this.OnKeyboardResult));
 	}
@@ -115,16 +115,16 @@ public class PanelSetUserComment : BasicPanel
 		}
 		// The output is never longer than the input, so a buffer of that length suffices. For
 		// example, "ab\ncd" becomes "abcd".
-		char[] array = new char[comment.Length];
-		int num = 0;
+		char[] kept = new char[comment.Length];
+		int keptCount = 0;
 		foreach (char c in comment)
 		{
 			if (!char.IsControl(c))
 			{
-				array[num++] = c;
+				kept[keptCount++] = c;
 			}
 		}
-		return new string(array, 0, num);
+		return new string(kept, 0, keptCount);
 	}
 	protected override void Update()
 	{

@@ -29,12 +29,12 @@ public static class StringExtensions
 
     public static string GetFirstWord(this string source)
     {
-        string[] array = source.Split(' ');
+        string[] words = source.Split(' ');
 
         // Split always returns at least one element, so an empty source gives an empty first word.
-        if (array.Length == 0)
+        if (words.Length == 0)
             return string.Empty;
         else
-            return array[0];
+            return words[0];
     }
 }

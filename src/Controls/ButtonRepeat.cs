@@ -23,8 +23,8 @@ namespace Controls
 		{
 			// Repeats fire only while OnMove keeps being called.
 			float realtimeSinceStartup = Time.realtimeSinceStartup;
-			float num = realtimeSinceStartup - this.m_last;
-			if (this.m_interval > num)
+			float elapsed = realtimeSinceStartup - this.m_last;
+			if (this.m_interval > elapsed)
 			{
 				return;
 			}
