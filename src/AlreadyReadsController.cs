@@ -51,10 +51,10 @@ public class AlreadyReadsController : Singleton<AlreadyReadsController>
 
     private void Save()
     {
-        var list = collection.ToList();
+        var entries = collection.ToList();
 
         var sj = President.Serializer.jsonSerializer.Serialize(
-            new EntryListModel() { entries = list });
+            new EntryListModel() { entries = entries });
 
         Debug.Log(sj);
         // Flushed at once so the set survives the app being killed after pausing.

@@ -84,8 +84,8 @@ public class ConstructButtons : MonoBehaviour
 	m_visibleBtn = true;
 	
 	// upper buttons
-	var num = 2 + (!rotation ? 0 : 1);
-	var posX = -(num - 1) * ButtonSize / 2;
+	var buttonCount = 2 + (!rotation ? 0 : 1);
+	var posX = -(buttonCount - 1) * ButtonSize / 2;
 	if (SetupButton (Cancel, true, posX, 0)) {
 	    posX += ButtonSize;
 	}
@@ -95,8 +95,8 @@ public class ConstructButtons : MonoBehaviour
 	SetupButton (Attept, true, posX, 0);
 	
 	// lower buttons
-	num = 0 + (!comp ? 0 : 2) + (!storage ? 0 : 1) + (!sell ? 0 : 1);
-	posX = -(num - 1) * ButtonSize / 2; 	
+	buttonCount = 0 + (!comp ? 0 : 2) + (!storage ? 0 : 1) + (!sell ? 0 : 1);
+	posX = -(buttonCount - 1) * ButtonSize / 2; 	
 	if (SetupButton (Stop, comp, posX, -ButtonSizeY)) {
 	    posX += ButtonSize;
 	}

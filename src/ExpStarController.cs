@@ -265,17 +265,17 @@ public class ExpStarController : Singleton<ExpStarController>
 	public void AddRewardToPresent( Transform trans, Reward reward )
 	{
 		// Reward types not listed here produce no effect.
-		var num = reward.GetAmount( Session.current.user );
+		var amount = reward.GetAmount( Session.current.user );
 		if ( reward is CoinReward )
 		{
 			// One coin particle per 500 coins, clamped to 1..30; e.g. 1200 gives 2 and 100 gives
 			// 1.
-			Singleton<ExpStarController>.Instance.AddCoinUIStarToPresent( trans, Mathf.Clamp( num / 500, 1, 30 ) );
+			Singleton<ExpStarController>.Instance.AddCoinUIStarToPresent( trans, Mathf.Clamp( amount / 500, 1, 30 ) );
 		}
 		else if ( reward is BattlePointReward )
 		{
 			// One particle per 100 battle points, clamped to 1..30.
-			Singleton<ExpStarController>.Instance.AddBattlePointUIStarToPresent( trans, Mathf.Clamp( num / 100, 1, 30 ) );
+			Singleton<ExpStarController>.Instance.AddBattlePointUIStarToPresent( trans, Mathf.Clamp( amount / 100, 1, 30 ) );
 		}
 		else if ( reward is ItemReward )
 		{

@@ -578,15 +578,15 @@ public class FriendMessageLog : MonoBehaviour
 
 	private void OnTemplate(Button button)
 	{
-		int num = 0;
+		int templateNumber = 0;
 		// The button's name must be the template number. A name that does not parse leaves 0 and
 		// sends "/t0".
-		int.TryParse(button.name, out num);
+		int.TryParse(button.name, out templateNumber);
 
-		_OnTemplate(num);
+		_OnTemplate(templateNumber);
 	}
 
-	private void _OnTemplate(int num)
+	private void _OnTemplate(int templateNumber)
 	{
 		// Taps that arrive after the panel has closed are ignored.
 		if (isChatTemplateOpened == false)
@@ -594,7 +594,7 @@ public class FriendMessageLog : MonoBehaviour
 			return;
 		}
 
-		m_inputTextMesh.SetText("/t" + num);
+		m_inputTextMesh.SetText("/t" + templateNumber);
 		SendMessage();
 
 		CloseTemplate();

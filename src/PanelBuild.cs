@@ -451,8 +451,8 @@ public class PanelBuild : Panel
 		var user = GridFacade.Instance.currentUser;
 		var limit = GridFacade.Instance.session.storeLimit;
 
-		var list = null as IEnumerable<IStoreDef>;
-		// For SWEET and the BABY types, list stays null. The later steps skip these types, so list
+		var storeList = null as IEnumerable<IStoreDef>;
+		// For SWEET and the BABY types, storeList stays null. The later steps skip these types, so storeList
 		// is never read for them.
 		if (category.type == CategoryType.SWEET || category.type == CategoryType.BABY_A
 			|| category.type == CategoryType.BABY_B|| category.type == CategoryType.BABY_C || category.type == CategoryType.BABY)
@@ -461,7 +461,7 @@ public class PanelBuild : Panel
 		}
 		else if (category.type == CategoryType.TRAINING)
 		{
-			list = Def<StoreBuildingDef>.GetAll().Where (store => !limit.isBlocked (store));
+			storeList = Def<StoreBuildingDef>.GetAll().Where (store => !limit.isBlocked (store));
 		}
 		else
 		{
@@ -487,7 +487,7 @@ public class PanelBuild : Panel
 			}
 
 			// the land on sale stands in its category (ConstantsDef.landCategory) beside the buildings
-			list = storeBuildings.Concat<IStoreDef>(StoreLandDef.GetAll(user));
+			storeList = storeBuildings.Concat<IStoreDef>(StoreLandDef.GetAll(user));
 		}
 
 		// m_itemNum counts the stores whose category group is the selected one. A count of 0 makes
@@ -495,8 +495,8 @@ public class PanelBuild : Panel
 		if (category.type != CategoryType.MYTEAM && category.type != CategoryType.SWEET && category.type != CategoryType.BABY_A
 			&& category.type != CategoryType.BABY_B&& category.type != CategoryType.BABY_C && category.type != CategoryType.BABY)
 		{
-			this.m_itemNum = list.Count (store => store.category.group.id == category.id);
-			this.m_itemOpenExp = list.FirstOrDefault (store => store.category.group.id == category.id).requiredLevel.people;
+			this.m_itemNum = storeList.Count (store => store.category.group.id == category.id);
+			this.m_itemOpenExp = storeList.FirstOrDefault (store => store.category.group.id == category.id).requiredLevel.people;
 			this.m_model.SetDirty();
 		}
 
@@ -514,7 +514,7 @@ public class PanelBuild : Panel
 		}
 		else if (category.type == CategoryType.TRAINING)
 		{
-			foreach(var storeDef in list)
+			foreach(var storeDef in storeList)
 			{
 				var trnStore = storeDef as StoreBuildingDef;
 				// Only the training buildings get a tab.
@@ -524,7 +524,7 @@ public class PanelBuild : Panel
 		}
 		else
 		{
-			var storeDefs = list.Where(store => store.category.group.id == category.id);
+			var storeDefs = storeList.Where(store => store.category.group.id == category.id);
 			storeDefs = StoreCategoryGroupDef.TerminateOrder(storeDefs);
 			//開いているところのテーブルのみ追加
 			foreach (var store in storeDefs)

@@ -196,10 +196,10 @@ public class PanelTalk : Panel, ITalkCharacterContainer {
     TextMeshUtility.SetText(m_NameLabel, m_EventParam.Header.Characters[talkEvent.Talk.TalkingCharacterId].Name, string.Empty);
 
     // Talk Chara Loading
-    Character obj = chara.GetComponentInChildren<Character>();
-    if (obj != null) {
-      obj.gameObject.SetActive(false);
-      UnityEngine.Object.Destroy(obj.gameObject);
+    Character oldChara = chara.GetComponentInChildren<Character>();
+    if (oldChara != null) {
+      oldChara.gameObject.SetActive(false);
+      UnityEngine.Object.Destroy(oldChara.gameObject);
     }
 
     Character newChara = Character.Load( "Elizabeth_test" );

@@ -27,13 +27,13 @@ public static class UnityUtils
 
     public static GameObject FindGameObject(string name, bool enforceExisting = false)
     {
-        GameObject obj = GameObject.Find(name);
-        if (enforceExisting && !obj)
+        GameObject found = GameObject.Find(name);
+        if (enforceExisting && !found)
         {
             string message = string.Format("The game object `{0}' not found on the scene.", name);
             throw new InvalidOperationException(message);
         }
-        return obj;
+        return found;
     }
 
     public static UnityEngine.Object LoadAsset(string path, System.Type type, bool enforceExisting = false)
@@ -139,11 +139,11 @@ public static class UnityUtils
     static readonly System.Random staticRandom = new System.Random();
     public static TSource Choose<TSource>(this IEnumerable<TSource> source, System.Random random = null)
     {
-        var array = source.ToArray();
-        if (array.Length == 0) return default(TSource);
+        var items = source.ToArray();
+        if (items.Length == 0) return default(TSource);
         if (random == null) random = staticRandom;
         // Next() is never negative, so the index stays in range. An empty source returns default.
-        return array[random.Next() % array.Length];
+        return items[random.Next() % items.Length];
     }
 
     public static YieldInstruction WaitForCoroutine(this MonoBehaviour self, YieldInstruction coroutine)
