@@ -129,9 +129,9 @@ public class AreaDirectionArrowTab : MonoBehaviour
 	#region Local
 	public void hide()
 	{
-		foreach (var obj in m_directionButtons.Where(t => t != null))
+		foreach (var button in m_directionButtons.Where(t => t != null))
 		{
-			obj.gameObject.SetActiveWeak(false);
+			button.gameObject.SetActiveWeak(false);
 		}
 	}
 

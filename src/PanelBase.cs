@@ -109,11 +109,11 @@ public class PanelBase : MonoBehaviour, ILockable
         {
             GUICamera = DisplayManager.Instance.UICamera;
         }
-        foreach (var obj in GetComponentsInChildren<tk2dCameraAnchor>(true))
+        foreach (var anchor in GetComponentsInChildren<tk2dCameraAnchor>(true))
         {
-            if (obj.AnchorCamera == null)
+            if (anchor.AnchorCamera == null)
             {
-                obj.AnchorCamera = GUICamera;
+                anchor.AnchorCamera = GUICamera;
             }
         }
     }
@@ -280,9 +280,9 @@ public class PanelBase : MonoBehaviour, ILockable
 
     private void EndControl(Vector2 position)
     {
-        foreach (Transform obj in m_touchStartObjects)
+        foreach (Transform touchStartObject in m_touchStartObjects)
         {
-            Control controlObject = obj.SafeGetComponent<Control>();
+            Control controlObject = touchStartObject.SafeGetComponent<Control>();
             if (controlObject != null)
             {
                 if (controlObject.IsEnable())
@@ -290,7 +290,7 @@ public class PanelBase : MonoBehaviour, ILockable
                     controlObject.OnRelease(position);
                 }
             }
-            ScrollControl scrollControl = obj.SafeGetComponent<ScrollControl>();
+            ScrollControl scrollControl = touchStartObject.SafeGetComponent<ScrollControl>();
             if (scrollControl != null)
             {
                 if (scrollControl.IsEnable())
@@ -300,7 +300,7 @@ public class PanelBase : MonoBehaviour, ILockable
                     scrollControl.OnScrollFinish(m_pressedPosition, position);
                 }
             }
-            ButtonBase button = obj.SafeGetComponent<ButtonBase>();
+            ButtonBase button = touchStartObject.SafeGetComponent<ButtonBase>();
             if (button != null)
             {
                 if (button.IsEnable())
@@ -320,15 +320,15 @@ public class PanelBase : MonoBehaviour, ILockable
 
     private void MoveControl(Vector2 position)
     {
-        foreach (Transform obj in m_touchStartObjects)
+        foreach (Transform touchStartObject in m_touchStartObjects)
         {
-            Control controlObject = obj.SafeGetComponent<Control>();
+            Control controlObject = touchStartObject.SafeGetComponent<Control>();
             if (controlObject != null)
             {
                 // OnMove is sent without an IsEnable check, unlike the other callbacks.
                 controlObject.OnMove(m_pressedPosition, position);
             }
-            ScrollControl scrollControl = obj.SafeGetComponent<ScrollControl>();
+            ScrollControl scrollControl = touchStartObject.SafeGetComponent<ScrollControl>();
             if (scrollControl != null)
             {
                 if (scrollControl.IsEnable())

@@ -670,17 +670,17 @@ public partial class SoundManager : Singleton<SoundManager>
 
     public void StopSE(string str, float fade = 0.0F)
     {
-        SoundObject obj = null;
+        SoundObject soundObject = null;
         for (int i = 0; i < m_Object.Length; i++)
         {
-            obj = m_Object[i];
-            if (obj == null)
+            soundObject = m_Object[i];
+            if (soundObject == null)
             {
                 continue;
             }
-            if (obj.IsSoundName(str))
+            if (soundObject.IsSoundName(str))
             {
-                obj.Stop(SOUND_KIND.MAX_BGM_NUM, fade);
+                soundObject.Stop(SOUND_KIND.MAX_BGM_NUM, fade);
             }
         }
     }
