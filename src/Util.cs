@@ -10,7 +10,7 @@ public static class Util
 	/// </summary>
 	public static GameObject CreateGameObject(string name, GameObject parent)
 	{
-		var obj = (GameObject)Object.Instantiate(Resources.Load<GameObject>(name), parent.transform);
+		var obj = Object.Instantiate(Resources.Load<GameObject>(name), parent.transform);
 		obj.name = name;
 		return obj;
 	}
