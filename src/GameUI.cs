@@ -1575,8 +1575,8 @@ public partial class GameUI : Panel, IHasStateHolder {
 
 		// The last typed password is kept here. An empty one is rejected before any request.
 		string pass = null;
-		viewModel.OnInputPassword += obj => {
-			pass = obj.ToString();
+		viewModel.OnInputPassword += password => {
+			pass = password.ToString();
 		};
 		viewModel.OnOk += () => {
 			if( string.IsNullOrEmpty( pass ) )
@@ -2368,7 +2368,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 		viewModel.OnNext = () => {
 			var api = new SetBirthDay(year,month);
 			api.Request(
-				(e,obj) => {
+				(e,birth) => {
 					// On error, the alert's OK closes the birthday panel.
 					if(e.hasError) {
 						ShowAlertDialog(e.message,() => {
@@ -2376,7 +2376,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 						});
 						return;
 					}
-					Session.current.user.birth = obj;
+					Session.current.user.birth = birth;
 
 					// The updated session user is pushed to App.Main after the birth is stored.
 					App.Main.Instance.UpdateLoginUserModel(Session.current.user);

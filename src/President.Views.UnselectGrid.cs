@@ -127,9 +127,9 @@ public class PlayerLevelupPanel : BasicPanel
 			foreach( Reward reward in mission.rewards )
 			{
 				// 報酬生成
-				LevelUpReword obj = Util.CreateGameObject( "Reward", reword.gameObject ).GetComponent<LevelUpReword>();
-				obj.Setup(reward);
-				rewords.Add( obj ) ;
+				LevelUpReword rewardView = Util.CreateGameObject( "Reward", reword.gameObject ).GetComponent<LevelUpReword>();
+				rewardView.Setup(reward);
+				rewords.Add( rewardView ) ;
 			}
 		}
 
@@ -221,13 +221,13 @@ public class PlayerLevelupPanel : BasicPanel
 			{
 				// 報酬生成
 				string path = string.Format("Item_{0}0{1}", reward.category.ToLower(), reward.id);
-				GameObject obj = Util.CreateGameObject(path, ItemRoot);
+				GameObject item = Util.CreateGameObject(path, ItemRoot);
 				// Child layers are copied one level deep so the item renders with the camera that
 				// draws ItemRoot; deeper descendants keep their own layer.
-				obj.layer = ItemRoot.layer;
-				foreach(Transform di in obj.transform)
+				item.layer = ItemRoot.layer;
+				foreach(Transform di in item.transform)
 					di.gameObject.layer = ItemRoot.layer;
-				newItems.Add(obj);
+				newItems.Add(item);
 			}
 			// Positions exist only for counts 1 to 6; any other count leaves items where they were
 			// created.

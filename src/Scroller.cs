@@ -64,9 +64,9 @@ public class Scroller : ScrollControl
 	
 	public void Clear()
 	{
-		foreach( var obj in Objects )
+		foreach( var data in Objects )
 		{
-			DestroyObject(obj.obj);
+			DestroyObject(data.obj);
 		}
 		Objects.Clear();
 		ScrollSize = 0f;
@@ -345,9 +345,9 @@ public class Scroller : ScrollControl
 
 		foreach (var o in Objects)
 		{
-			var obj = o.obj.GetComponent<ScrollObject>();
-			if (obj != null)
-				obj.ScrollStart();
+			var scrollObject = o.obj.GetComponent<ScrollObject>();
+			if (scrollObject != null)
+				scrollObject.ScrollStart();
 		}
 	}
 
@@ -357,9 +357,9 @@ public class Scroller : ScrollControl
 
 		foreach (var o in Objects)
 		{
-			var obj = o.obj.GetComponent<ScrollObject>();
-			if (obj != null)
-				obj.ScrollFinish();
+			var scrollObject = o.obj.GetComponent<ScrollObject>();
+			if (scrollObject != null)
+				scrollObject.ScrollFinish();
 		}
 	}
 
