@@ -119,25 +119,25 @@ namespace President
 		public CoinFullNotification(President.Models.Buildings buildings)
 		{
 			// Starts at MinValue, so with no coin buildings invokeDate stays MinValue.
-			System.DateTime t = System.DateTime.MinValue;
-			foreach (President.Models.BuildingModel current in buildings.coinBuildings.GetAll())
+			System.DateTime latestFullAt = System.DateTime.MinValue;
+			foreach (President.Models.BuildingModel building in buildings.coinBuildings.GetAll())
 			{
 				// The moment this building is full. Keeping the latest gives the moment every coin
 				// building is full.
-				System.DateTime t2 = current.collectedAt + current.GetIncreaseTime();
-				if (t < t2)
+				System.DateTime fullAt = building.collectedAt + building.GetIncreaseTime();
+				if (latestFullAt < fullAt)
 				{
-					t = t2;
+					latestFullAt = fullAt;
 				}
 			}
-			System.DateTime dateTime = President.TimeProvider.time + System.TimeSpan.FromHours(1.0);
+			System.DateTime oneHourLater = President.TimeProvider.time + System.TimeSpan.FromHours(1.0);
 			// A full time within the next hour is pushed to one hour from now. A time already past
 			// is kept. E.g. now 10:00, full at 10:20, fires at 11:00.
-			if (President.TimeProvider.time <= t && t < dateTime)
+			if (President.TimeProvider.time <= latestFullAt && latestFullAt < oneHourLater)
 			{
-				t = dateTime;
+				latestFullAt = oneHourLater;
 			}
-			this.invokeDate = t;
+			this.invokeDate = latestFullAt;
 		}
 		public int id
 		{
@@ -172,29 +172,29 @@ namespace President
 		{
 			// Starts at zero and only ever grows, so with nothing pending the date is the current
 			// time.
-			TimeSpan timeSpan = TimeSpan.Zero;
-			TimeSpan timeSpan2 = TimeSpan.MinValue;
-			foreach (President.Models.BuildingModel current in buildings.incompleteBuildings.GetAll().Concat(buildings.promotingBuildings.GetAll()))
+			TimeSpan longestRemaining = TimeSpan.Zero;
+			TimeSpan remaining = TimeSpan.MinValue;
+			foreach (President.Models.BuildingModel building in buildings.incompleteBuildings.GetAll().Concat(buildings.promotingBuildings.GetAll()))
 			{
-				if (!current.completed)
+				if (!building.completed)
 				{
-					timeSpan2 = current.buildingTimeRemainings;
+					remaining = building.buildingTimeRemainings;
 				}
 				else
 				{
 					// Completed buildings count only while awaiting promotion.
-					if (!current.toBePromoted)
+					if (!building.toBePromoted)
 					{
 						continue;
 					}
-					timeSpan2 = current.promotion.GetRemainingTime(current);
+					remaining = building.promotion.GetRemainingTime(building);
 				}
-				if (timeSpan < timeSpan2)
+				if (longestRemaining < remaining)
 				{
-					timeSpan = timeSpan2;
+					longestRemaining = remaining;
 				}
 			}
-			this.invokeDate = President.TimeProvider.time + timeSpan;
+			this.invokeDate = President.TimeProvider.time + longestRemaining;
 		}
 		public int id
 		{
