@@ -571,9 +571,9 @@ public class HttpManager : Singleton<HttpManager>
             request.mobMessageId = mobMessageId;
             return request.Request(HandleError(callback));
         }
-        var request2 = new President.Models.Apis.MessageReward();
-        request2.mobMessageId = mobMessageId;
-        return request2.Request(HandleError(callback));
+        var singleRequest = new President.Models.Apis.MessageReward();
+        singleRequest.mobMessageId = mobMessageId;
+        return singleRequest.Request(HandleError(callback));
     }
 
     public YieldInstruction GetReward(int targetId, Action<PictureBookItemListModel> callback)
@@ -589,8 +589,8 @@ public class HttpManager : Singleton<HttpManager>
             var request = new GetRandomItemMulti(param);
             return request.Request(HandleError(callback));
         }
-        var request2 = new GetRandomItem(param);
-        return request2.Request(HandleError(callback));
+        var singleRequest = new GetRandomItem(param);
+        return singleRequest.Request(HandleError(callback));
     }
     
     public YieldInstruction GetMultiStatus(Action<MultiPlayStatusModel> callback)

@@ -136,11 +136,11 @@ namespace PresidentDebug
 
                 GUILayout.Label("Building", GetStyle(20, null, true));
 
-                var entry1 = DrawColor(envColor.normalColor, envColor.normalColorAdd, envColor.normalColorMono);
+                var buildingEntry = DrawColor(envColor.normalColor, envColor.normalColorAdd, envColor.normalColorMono);
 
-                envColor.normalColor = entry1.color;
-                envColor.normalColorAdd = entry1.colorAdd;
-                envColor.normalColorMono = entry1.colorMono;
+                envColor.normalColor = buildingEntry.color;
+                envColor.normalColorAdd = buildingEntry.colorAdd;
+                envColor.normalColorMono = buildingEntry.colorMono;
             }
 
             if (isRoad)
@@ -149,10 +149,10 @@ namespace PresidentDebug
 
                 GUILayout.Label("Road", GetStyle(20, null, true));
 
-                var entry2 = DrawColor(envColor.roadColor, envColor.roadColorAdd, envColor.roadColorMono);
-                envColor.roadColor = entry2.color;
-                envColor.roadColorAdd = entry2.colorAdd;
-                envColor.roadColorMono = entry2.colorMono;
+                var roadEntry = DrawColor(envColor.roadColor, envColor.roadColorAdd, envColor.roadColorMono);
+                envColor.roadColor = roadEntry.color;
+                envColor.roadColorAdd = roadEntry.colorAdd;
+                envColor.roadColorMono = roadEntry.colorMono;
             }
 
             if (isBackground)
@@ -161,10 +161,10 @@ namespace PresidentDebug
 
                 GUILayout.Label("BG", GetStyle(20, null, true));
 
-                var entry3 = DrawColor(envColor.bgColor, envColor.bgColorAdd, envColor.bgColorMono);
-                envColor.bgColor = entry3.color;
-                envColor.bgColorAdd = entry3.colorAdd;
-                envColor.bgColorMono = entry3.colorMono;
+                var backgroundEntry = DrawColor(envColor.bgColor, envColor.bgColorAdd, envColor.bgColorMono);
+                envColor.bgColor = backgroundEntry.color;
+                envColor.bgColorAdd = backgroundEntry.colorAdd;
+                envColor.bgColorMono = backgroundEntry.colorMono;
             }
 
             GUILayout.Space(10);
