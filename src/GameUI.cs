@@ -1442,9 +1442,9 @@ public partial class GameUI : Panel, IHasStateHolder {
 	}
 
 	public void BuildingBuyout( Button btn = null ) {
-		var component = President.Grid.GridFacade.Instance.GetComponent<President.Grid.BuyoutViewer>();
+		var buyoutViewer = President.Grid.GridFacade.Instance.GetComponent<President.Grid.BuyoutViewer>();
 		// Toggles the buyout view: if a BuyoutViewer is present, the grid returns to normal.
-		if( component ) {
+		if( buyoutViewer ) {
 			GridFacade.Instance.StartNormal();
 		} else {
 			President.Grid.GridFacade.Instance.StartBuyoutView();

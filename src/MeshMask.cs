@@ -57,14 +57,14 @@ public class MeshMask : MonoBehaviour {
 		mesh.uv = maskMesh.uv;
 		mesh.bounds = CalculateBounds(maskMesh.vertices);
 
-		var component = GetComponent<MeshFilter>();
-		if (component != null) {
+		var meshFilter = GetComponent<MeshFilter>();
+		if (meshFilter != null) {
 			// Outside play mode, the filter's current mesh is destroyed before the new one
 			// replaces it, so repeated edit-mode Awake calls don't accumulate meshes.
 			if (!Application.isPlaying) {
-				DestroyImmediate(component.sharedMesh);
+				DestroyImmediate(meshFilter.sharedMesh);
 			}
-			component.mesh = mesh;
+			meshFilter.mesh = mesh;
 		}
 	}
 
