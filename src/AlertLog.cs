@@ -22,7 +22,7 @@ public class AlertLog : Singleton<AlertLog>
 	public AlertMessage AddMessage(string message)
 	{
 		// A null result returns null to the caller, so every caller must check for it.
-		var alert_message = Instantiate(AlertMessage, this.transform.position, Quaternion.identity) as AlertMessage;
+		var alert_message = Instantiate(AlertMessage, this.transform.position, Quaternion.identity);
 		
 		if (alert_message == null)
 		{
@@ -69,7 +69,7 @@ public class AlertLog : Singleton<AlertLog>
 		// returned.
 		convert.z = 0;
 
-		var alert_message = Instantiate(FloatAlertMessage, this.transform.position, Quaternion.identity) as AlertMessage;
+		var alert_message = Instantiate(FloatAlertMessage, this.transform.position, Quaternion.identity);
 		
 		if (alert_message == null)
 		{

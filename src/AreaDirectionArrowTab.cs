@@ -50,7 +50,7 @@ public class AreaDirectionArrowTab : MonoBehaviour
 	private GameObject CreateButton(int arrowPos)
 	{
 		// Every clone starts hidden, and the caller must show it.
-		var newObject = (GameObject)Instantiate(arrowButton.gameObject);
+		var newObject = Instantiate(arrowButton.gameObject);
 		newObject.transform.parent = buttonRoot.transform;
 		newObject.transform.localScale = Vector3.one;
 		newObject.transform.position = m_basePositions[arrowPos];

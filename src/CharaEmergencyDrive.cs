@@ -92,7 +92,7 @@ public class CharaEmergencyDrive : Chara
             if (WorkEffectPrefab)
             {
                 // 消防車作業用エフェクト
-                var effect = Instantiate(WorkEffectPrefab) as GameObject;
+                var effect = Instantiate(WorkEffectPrefab);
                 effect.transform.parent = this.transform;
                 effect.transform.localPosition = new Vector3(0, 0, -1000);
                 // The effect is pushed by the same depth as the target point so that it aims along
@@ -105,7 +105,7 @@ public class CharaEmergencyDrive : Chara
             {
                 // 消防員
                 var pos = (Target - transform.position).normalized * 50;
-                var chara = Instantiate(WorkCharaPrefab) as GameObject;
+                var chara = Instantiate(WorkCharaPrefab);
                 chara.transform.parent = this.transform;
                 chara.transform.localPosition = pos;
                 chara.transform.Rotate(-30.0f, 0, 0);
@@ -118,7 +118,7 @@ public class CharaEmergencyDrive : Chara
             if (BuildingEffectPrefab)
             {
                 // 対象の建物の上にエフェクトを表示
-                var effect = Instantiate(BuildingEffectPrefab) as GameObject;
+                var effect = Instantiate(BuildingEffectPrefab);
                 effect.transform.parent = this.transform;
                 effect.transform.position = Target + new Vector3(0, 0, -1000);
                 BuildingEffectInstance = effect;

@@ -13,7 +13,7 @@ public class DropDownList : MonoBehaviour
 
 	public T Add<T>(GameObject prefab) where T : Component
 	{
-		var item = (GameObject)Instantiate(prefab);
+		var item = Instantiate(prefab);
 		item.transform.parent = transform;
 		item.transform.localPosition = new Vector3(0f, -m_itemHeight * m_items.Count, 0f);
 		item.transform.localScale = Vector3.one;

@@ -163,7 +163,7 @@ public class ExpStar : MonoBehaviour
 	void UpdateColor(float value)
 	{
 		// Called by name from iTween's onupdate; needs a tk2dSprite on this object.
-		var sprite = (tk2dSprite)this.GetComponent<tk2dSprite>();
+		var sprite = this.GetComponent<tk2dSprite>();
 		sprite.color = new Color(255,255,255,value);
 	}
 }

@@ -380,7 +380,7 @@ public class ExpStarController : Singleton<ExpStarController>
 		// overlapping building rewards all show the latest texture.
 		if ( this.m_buildingAsset == null )
 		{
-			var coin = ((GameObject)Instantiate( Building.gameObject )).GetComponent<Coin>();
+			var coin = Instantiate( Building.gameObject ).GetComponent<Coin>();
 			coin.transform.parent = transform;
 			coin.transform.localPosition = Vector3.zero;
 			m_buildingAsset = new BuildingAsset( coin );
@@ -401,7 +401,7 @@ public class ExpStarController : Singleton<ExpStarController>
 	{
 		string spritePath = sprite.location.ToString();
 		// A fresh icon instance per call, parented under this controller at its origin.
-		var icon = ((GameObject)Instantiate( star.gameObject )).GetComponent<GettingItemIcon>();
+		var icon = Instantiate( star.gameObject ).GetComponent<GettingItemIcon>();
 		icon.transform.parent = transform;
 		icon.transform.localPosition = Vector3.zero;
 		icon.gameObject.SetActive( true );
@@ -434,7 +434,7 @@ public class ExpStarController : Singleton<ExpStarController>
 
 	void instantiateGettingGoldIcon( Component star, System.Action<GettingItemIcon> loaded )
 	{
-		var icon = ((GameObject)Instantiate(star.gameObject)).GetComponent<GettingItemIcon>();
+		var icon = Instantiate(star.gameObject).GetComponent<GettingItemIcon>();
 		icon.transform.parent = transform;
 		icon.transform.localPosition = Vector3.zero;
 		icon.gameObject.SetActive( true );

@@ -9,7 +9,7 @@ public class ExpStarEmitter : MonoBehaviour
 
 	void InvokeUpdate()
 	{
-		var newObject = Instantiate(star, gameObject.transform.position, Quaternion.identity) as GameObject;
+		var newObject = Instantiate(star, gameObject.transform.position, Quaternion.identity);
 		newObject.transform.parent = gameObject.transform.parent;
 	}
 

@@ -41,7 +41,7 @@ public class HappeningCompletePanel : BasicPanel
 		}
 		for (var i = 0; i < rewards.Count; i++)
 		{
-			var row = (LevelUpReword)Instantiate(m_rewardTemplate);
+			var row = Instantiate(m_rewardTemplate);
 			row.transform.parent = m_rewardTemplate.transform.parent;
 			row.transform.localPosition = m_rewardTemplate.transform.localPosition + Vector3.down * 60f * i;
 			row.Setup(rewards[i]);
@@ -50,7 +50,7 @@ public class HappeningCompletePanel : BasicPanel
 			m_rows.Add(row.gameObject);
 			if (m_bonusTemplate != null && bonus != null && i < bonus.Count && bonus[i] > 0)
 			{
-				var text = (TextMesh)Instantiate(m_bonusTemplate);
+				var text = Instantiate(m_bonusTemplate);
 				text.transform.parent = row.transform;
 				text.transform.localPosition = m_bonusTemplate.transform.localPosition;
 				text.SetText("+" + bonus[i]);

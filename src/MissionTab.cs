@@ -54,7 +54,7 @@ public class MissionTab : Scroller.ScrollObject
 		// Rewards beyond the number of markers are not shown.
 		for( int index = 0 ; index < rewardCount ; index ++ ){
 			var reward = data.rewards[ index ];
-			var rewardTab = UnityUtils.Instantiate( m_rewardPrefab ) as MissionRewardTab;
+			var rewardTab = UnityUtils.Instantiate( m_rewardPrefab );
 			rewardTab.transform.parent = m_rewardMarkers[ index ];
 			rewardTab.transform.localPosition = Vector3.zero;
 			rewardTab.Data = reward;

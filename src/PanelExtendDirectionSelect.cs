@@ -58,7 +58,7 @@ public class PanelExtendDirectionSelect : Panel
         {
             // Each button grows from zero scale with an overshoot, then starts a looping pulse
             // when done.
-            btn = ((GameObject)Instantiate(directionButton.gameObject)).GetComponent<Button>();
+            btn = Instantiate(directionButton.gameObject).GetComponent<Button>();
             // ルートオブジェクト直下にならべる
             btn.transform.parent = buttonRoot.transform;
             // ０スケールから大きく
@@ -76,7 +76,7 @@ public class PanelExtendDirectionSelect : Panel
 
         if (onDecides[1] != null)
         {
-            btn = ((GameObject)Instantiate(directionButton.gameObject)).GetComponent<Button>();
+            btn = Instantiate(directionButton.gameObject).GetComponent<Button>();
             // ルートオブジェクト直下にならべる
             btn.transform.parent = buttonRoot.transform;
             // ０スケールから大きく
@@ -97,7 +97,7 @@ public class PanelExtendDirectionSelect : Panel
 
         if (onDecides[2] != null)
         {
-            btn = ((GameObject)Instantiate(directionButton.gameObject)).GetComponent<Button>();
+            btn = Instantiate(directionButton.gameObject).GetComponent<Button>();
             // ルートオブジェクト直下にならべる
             btn.transform.parent = buttonRoot.transform;
             // ０スケールから大きく
@@ -117,7 +117,7 @@ public class PanelExtendDirectionSelect : Panel
 
         if (onDecides[3] != null)
         {
-            btn = ((GameObject)Instantiate(directionButton.gameObject)).GetComponent<Button>();
+            btn = Instantiate(directionButton.gameObject).GetComponent<Button>();
             // ルートオブジェクト直下にならべる
             btn.transform.parent = buttonRoot.transform;
             // ０スケールから大きく

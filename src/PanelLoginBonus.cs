@@ -215,7 +215,7 @@ public class PanelLoginBonus : Panel {
 		// プレゼント箱の生成
 		var i = 0;
 		foreach (var bonus in this.m_viewModel.LoginBonusModel.bonusList) {
-			var p = ((GameObject)GameObject.Instantiate(this.presentBox)).GetComponent<LoginBonusPresentBox>();
+			var p = GameObject.Instantiate(this.presentBox).GetComponent<LoginBonusPresentBox>();
 			p.name = "Present" + i.ToString("00");
 			p.transform.parent = this.objectRoot.transform;
 			// Boxes for days before today are set up as already taken. Their position is their
@@ -227,7 +227,7 @@ public class PanelLoginBonus : Panel {
 		}
 		// 雲の生成
 		for (var j = 0; j < 20; j++) {
-			var c = ((GameObject)GameObject.Instantiate(this.cloud.gameObject)).GetComponent<LoginBonusCloud>();
+			var c = GameObject.Instantiate(this.cloud.gameObject).GetComponent<LoginBonusCloud>();
 			c.transform.parent = this.objectRoot.transform;
 			var scale = Random.Range(0.2f, 0.75f);
 			// Clouds are scattered from 5 steps before the first present to 5 steps after the last
@@ -243,7 +243,7 @@ public class PanelLoginBonus : Panel {
 			// past both ends. The prefab list is cycled with a modulo, so any non-empty list
 			// works.
 			for (i = 0; i < listCount + 3; i++) {
-				var t = ((GameObject)GameObject.Instantiate(building[i % building.Count].gameObject)).GetComponent<LoginBonusObject>();
+				var t = GameObject.Instantiate(building[i % building.Count].gameObject).GetComponent<LoginBonusObject>();
 				t.transform.parent = this.objectRoot.transform;
 				t.Setup(i - 1.5f, -67f, Vector3.one);
 				t.depth = 2;
@@ -256,7 +256,7 @@ public class PanelLoginBonus : Panel {
             // Trees are placed one per step from -1 to count, one step wider than the presents on
             // each side.
             for (i = 0; i < listCount + 2; i++) {
-                var t = ((GameObject)GameObject.Instantiate(treeObjs[i % treeObjs.Count].gameObject)).GetComponent<LoginBonusObject>();
+                var t = GameObject.Instantiate(treeObjs[i % treeObjs.Count].gameObject).GetComponent<LoginBonusObject>();
                 t.transform.parent = this.objectRoot.transform;
                 t.Setup(i - 1, -66f, Vector3.one);
                 m_trees.Add(t);
@@ -265,7 +265,7 @@ public class PanelLoginBonus : Panel {
 
         // 草の生成
 		for (var j = 0; j < 20; j++) {
-			var w = ((GameObject)GameObject.Instantiate(this.weed.gameObject)).GetComponent<LoginBonusObject>();
+			var w = GameObject.Instantiate(this.weed.gameObject).GetComponent<LoginBonusObject>();
 			w.transform.parent = this.objectRoot.transform;
 			var scale = Random.Range(0.3f, 0.5f);
 			w.Setup(Random.Range(-5f, m_presentBoxies.Count + 5), Random.Range(-70f, -67f), new Vector3(scale, scale, 1f));
@@ -275,7 +275,7 @@ public class PanelLoginBonus : Panel {
 		// Near weeds are placed every second step starting at -2, to cover the foreground beyond
 		// both ends.
 		for (i = 0; i < m_presentBoxies.Count + 4; i += 2) {
-			var w = ((GameObject)GameObject.Instantiate(this.weed.gameObject)).GetComponent<LoginBonusObject>();
+			var w = GameObject.Instantiate(this.weed.gameObject).GetComponent<LoginBonusObject>();
 			w.transform.parent = this.objectRoot.transform;
 			w.Setup(-2 + i, -185, new Vector3(1f, 1f, 1f));
 			w.depth = -80;
@@ -283,7 +283,7 @@ public class PanelLoginBonus : Panel {
 		}
 		
 		// 日数
-		m_roundBoard = ((GameObject)GameObject.Instantiate(this.roundBoardObj.gameObject)).GetComponent<LoginBonusRoundBoard>();
+		m_roundBoard = GameObject.Instantiate(this.roundBoardObj.gameObject).GetComponent<LoginBonusRoundBoard>();
 		m_roundBoard.transform.parent = this.objectRoot.transform;
 		// The round board is placed half a step before today's present.
 		m_roundBoard.Setup(

@@ -7,7 +7,7 @@ public static class PrefabHelper {
 		// A null prefab gives null rather than an exception.
 		if (prefab == null) return null;
 
-		GameObject go = Object.Instantiate(prefab) as GameObject;
+		GameObject go = Object.Instantiate(prefab);
 		// With a parent, the copy keeps the prefab's local position, rotation and scale relative
 		// to that parent; without one it stays at the root.
 		if (parent != null) {

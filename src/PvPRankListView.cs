@@ -70,9 +70,9 @@ static Logger logger = new Logger("pvp");
 		PvPRankTab tab;
 		
 		if (isMine) {
-			tab = (PvPRankTab) Instantiate (m_playerTabPrefab);
+			tab = Instantiate (m_playerTabPrefab);
 		} else {
-			tab = (PvPRankTab) Instantiate (m_otherTabPrefab);
+			tab = Instantiate (m_otherTabPrefab);
 		}
 		
 		tab.transform.parent = transform;

@@ -57,7 +57,7 @@ public class RareCoinUI : MonoBehaviour {
 			Vector3 goal = GoalMarker.transform.position + GoalOffset;
 			m_center.z = goal.z;
 			if(RareEffectInstance == null)
-				RareEffectInstance = GameObject.Instantiate(RareEffectPrefab) as GameObject;
+				RareEffectInstance = GameObject.Instantiate(RareEffectPrefab);
 			if(RareEffectInstance == null)
 				return;
 			for(int i = 0; i < nparticle; i++)

@@ -200,7 +200,7 @@ public class Scroller : ScrollControl
 
 	public GameObject AddObject(GameObject setobj, float size, Vector3 offset)
 	{
-		var obj = Instantiate(setobj, ScrollTarget.transform.position, Quaternion.identity) as GameObject;
+		var obj = Instantiate(setobj, ScrollTarget.transform.position, Quaternion.identity);
 		return AddClonedObject(obj, size, offset);
 	}
 	
@@ -224,7 +224,7 @@ public class Scroller : ScrollControl
 	/// </summary>
 	public GameObject AddObjectWithoutResetPosition(GameObject setobj, float size, Vector3 offset)
 	{
-		var obj = Instantiate(setobj, ScrollTarget.transform.position, Quaternion.identity) as GameObject;
+		var obj = Instantiate(setobj, ScrollTarget.transform.position, Quaternion.identity);
 		return AddClonedObjectWithoutResetPosition(obj, size, offset);
 	}
 

@@ -32,7 +32,7 @@ public class SmokeEffectController : Singleton<SmokeEffectController> {
         // each edge.
         for (int i = 0; i < x + 1; i++)
         {
-            GameObject temp = (GameObject)GameObject.Instantiate(isLarge ? LargeSmokePrefab : SmokePrefab);
+            GameObject temp = GameObject.Instantiate(isLarge ? LargeSmokePrefab : SmokePrefab);
             // Every puff except the first on this edge is pushed 30 back along z, so it draws
             // behind or in front of the others.
             temp.transform.position = parent.position + OffectX * i + Offset + (i != 0 ? new Vector3(0, 0, 30) : Vector3.zero);
@@ -43,7 +43,7 @@ public class SmokeEffectController : Singleton<SmokeEffectController> {
             // objects.
             GameObject.Destroy(temp, duration);
 
-            temp = (GameObject)GameObject.Instantiate(isLarge ? LargeSmokePrefab : SmokePrefab);
+            temp = GameObject.Instantiate(isLarge ? LargeSmokePrefab : SmokePrefab);
             temp.transform.position = parent.position + OffectX * i + OffectY * y + Offset;
             temp.transform.parent = transform;
 
@@ -54,13 +54,13 @@ public class SmokeEffectController : Singleton<SmokeEffectController> {
         // 2 by 3 shape the total is 2*(2+1) + 2*(3-1) = 10 puffs.
         for (int i = 1; i < y; i++)
         {
-            GameObject temp = (GameObject)GameObject.Instantiate(isLarge ? LargeSmokePrefab : SmokePrefab);
+            GameObject temp = GameObject.Instantiate(isLarge ? LargeSmokePrefab : SmokePrefab);
             temp.transform.position = parent.position + OffectY * i + Offset;
             temp.transform.parent = transform;
 
             GameObject.Destroy(temp, duration);
 
-            temp = (GameObject)GameObject.Instantiate(isLarge ? LargeSmokePrefab : SmokePrefab);
+            temp = GameObject.Instantiate(isLarge ? LargeSmokePrefab : SmokePrefab);
             temp.transform.position = parent.position + OffectY * i + OffectX * x + Offset + new Vector3(0, 0, 30);
             temp.transform.parent = transform;
 

@@ -72,7 +72,7 @@ public class SoundObject
             return false;
         }
 
-        m_Object = UnityEngine.Object.Instantiate(obj) as GameObject;
+        m_Object = UnityEngine.Object.Instantiate(obj);
         if ( m_Object == null )
         {
             // 失敗。

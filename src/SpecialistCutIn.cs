@@ -119,7 +119,7 @@ public class SpecialistCutIn : MonoBehaviour {
 		temporaryBuildingRoot = SetupTempBuilding(position, new Vector3(scale, scale, 0), tempBuilding);
 
 		// タップエフェクト
-		var tap = (GameObject)Instantiate(tapEffect);
+		var tap = Instantiate(tapEffect);
 		tap.transform.parent = this.transform;
 		// World position gives x and y; local z is then pinned to -2, one step from the building
 		// root's -1.

@@ -50,7 +50,7 @@ public class Table : MonoBehaviour {
 	//===========================================.
 	public T Add<T> (GameObject prefab) where T : Component
 	{
-		var			obj		= Instantiate(prefab) as GameObject;
+		var			obj		= Instantiate(prefab);
 		// Parent before Reposition so localPosition is measured from this table.
 		obj.transform.parent	= transform;
 		m_list.Add(obj);

@@ -16,7 +16,7 @@ namespace Core {
             if (! meshes.ContainsKey( key )) { 
                 meshes[ key ] = creator();
             }
-            return UnityEngine.Object.Instantiate( meshes[key] ) as Mesh;
+            return UnityEngine.Object.Instantiate( meshes[key] );
         }
     }
 }

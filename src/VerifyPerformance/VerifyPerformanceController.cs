@@ -37,7 +37,7 @@ namespace VerifyPerformance
 
 		void Add ()
 		{
-			var o = Instantiate (UnityUtils.Choose (m_characterPrefabs)) as GameObject;			
+			var o = Instantiate (UnityUtils.Choose (m_characterPrefabs));			
 			// 参照値を環境に合わせて変更してくれるので便利	
 			o.transform.parent = this.transform;
 			// カメラからキャラクターが見切れないように調整
