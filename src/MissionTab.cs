@@ -109,7 +109,7 @@ public class MissionTab : Scroller.ScrollObject
 		iTween.Stop(gameObject);
 		// Duration scales with distance left; closing from 0.6 takes 0.18 s, opening from 0.6
 		// takes 0.12 s.
-		float newTime = (float)m_lastVal * 0.3f;
+		float newTime = m_lastVal * 0.3f;
 		iTween.ValueTo(gameObject, iTween.Hash("from", m_lastVal, "to", 0, "time", newTime, "onUpdate", "UpdateConditionPosition"));
 	}
 

@@ -52,7 +52,7 @@ public class ThrowGarbage : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		velocity += (Vector2 )gravity * Time.deltaTime;
+		velocity += gravity * Time.deltaTime;
 		transform.position += (Vector3)velocity * Time.deltaTime;
 		timer += Time.deltaTime;
 		if (timer >= time) {

@@ -358,13 +358,13 @@ public static class UnityUtils
         {
             // For other types, the component is taken from the root of the clone.
             if (typeof(T) == typeof(GameObject))
-                return (T)(UnityEngine.Object)UnityEngine.Object.Instantiate(prefab);
+                return (T)UnityEngine.Object.Instantiate(prefab);
             else
                 return (UnityEngine.Object.Instantiate(prefab) as GameObject).GetComponent(typeof(T)) as T;
         }
         else
         {
-            return (T)(UnityEngine.Object)UnityEngine.Object.Instantiate(prefab);
+            return (T)UnityEngine.Object.Instantiate(prefab);
         }
     }
 

@@ -132,10 +132,10 @@ namespace tk2dRuntime.TileMap
 
 						if (useColor)
 						{
-							var color00 = (UnityEngine.Color32)colorChunk.colors[y * width + x];
-							var color01 = (UnityEngine.Color32)colorChunk.colors[y * width + (x + 1)];
-							var color10 = (UnityEngine.Color32)colorChunk.colors[(y + 1) * width + x];
-							var color11 = (UnityEngine.Color32)colorChunk.colors[(y + 1) * width + (x + 1)];
+							var color00 = colorChunk.colors[y * width + x];
+							var color01 = colorChunk.colors[y * width + (x + 1)];
+							var color10 = colorChunk.colors[(y + 1) * width + x];
+							var color11 = colorChunk.colors[(y + 1) * width + (x + 1)];
 
 							// Interpolate assuming dx,dy are in the range 0..1
 							// Figure out dx,dy
