@@ -164,7 +164,6 @@ public static class SerializeHelper
 
         MemoryStream memoryStream = new MemoryStream(Convert.FromBase64String(dataString));
 
-        T serializableObject = (T)binaryFormatter.Deserialize(memoryStream);
-        return serializableObject;
+        return (T)binaryFormatter.Deserialize(memoryStream);
     }
 }

@@ -427,8 +427,7 @@ public class FriendMessageLog : MonoBehaviour
 		StartCoroutine(MoveScrollDelayed(() =>
 		{
 			// The target is evaluated after the delay; 0 is the position of the newest entry.
-			float high = 0f;
-			return high;
+			return 0f;
 		}
 				));
 	}

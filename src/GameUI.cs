@@ -659,8 +659,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	}
 
 	public PanelExtendDirectionSelect ShowExtendDirectionSelect(){
-		var panel = panelManager.Show<PanelExtendDirectionSelect>("ExtendDirectionSelectPanel");
-		return panel;
+		return panelManager.Show<PanelExtendDirectionSelect>("ExtendDirectionSelectPanel");
 	}
 
 	/// <summary>
@@ -677,8 +676,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	/// <param name="model"></param>
 	/// <returns></returns>
 	public PanelMission ShowQuest( MissionModel model ) {
-		var panel = panelManager.Show<PanelMission>( "MissionPanel" );
-		return panel;
+		return panelManager.Show<PanelMission>( "MissionPanel" );
 	}
 
 	public void ShowShipping( BuildingModel model ) {

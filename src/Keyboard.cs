@@ -167,8 +167,7 @@ public class Keyboard : MonoBehaviour {
 	public bool CheckAlpabet()
 	{
 		// Letters, digits and underscore only. Empty text passes.
-		bool result = Regex.IsMatch(m_cachedTextMesh.text, @"^[a-zA-Z0-9_]*$");
-		return result;
+		return Regex.IsMatch(m_cachedTextMesh.text, @"^[a-zA-Z0-9_]*$");
 	}
 
 	public string GetText()

@@ -122,8 +122,7 @@ public static class Native
         AndroidJavaClass helper = new AndroidJavaClass(Property.BundleIdentifier + ".AppHelper");
         if (helper != null)
         {
-            int flg = helper.CallStatic<int>("getSoundResume");
-            return flg;
+            return helper.CallStatic<int>("getSoundResume");
         }
 
         return 0;

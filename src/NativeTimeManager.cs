@@ -23,8 +23,7 @@ public class NativeTimeManager : MonoBehaviour
     {
         // Ticks are 100-nanosecond units since year 1, in local time, so a value like
         // "638000000000000000" is not comparable across time-zone changes.
-        string nowtime = System.DateTime.Now.Ticks.ToString(); 
-        return nowtime;
+        return System.DateTime.Now.Ticks.ToString();
     }
     public static void SetStartTime()
     {

@@ -23,8 +23,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
 		// otherwise null is returned.
 		var renderers = go.GetComponentsInChildren<SkinnedMeshRenderer>();
 		if(renderers.Length > 0) {
-			var c = go.AddComponent<SkinnedMeshCombiner>();
-			return c;
+			return go.AddComponent<SkinnedMeshCombiner>();
 		}
 		return null;
 	}
