@@ -70,10 +70,10 @@ public class BuildingBar : MonoBehaviour
 			this.m_type = value;
 			for (int i = 0; i < this.ProgressIcon.Length; i++)
 			{
-				GameObject gameObject = this.ProgressIcon[i];
-				if (gameObject != null)
+				GameObject icon = this.ProgressIcon[i];
+				if (icon != null)
 				{
-					gameObject.SetActive(i == (int)value);
+					icon.SetActive(i == (int)value);
 				}
 			}
 		}
@@ -95,10 +95,10 @@ public class BuildingBar : MonoBehaviour
 			this.m_compType = value;
 			for (int i = 0; i < this.CompleteIconSprites.Length; i++)
 			{
-				tk2dSprite tk2dSprite = this.CompleteIconSprites[i];
-				if (tk2dSprite != null)
+				tk2dSprite sprite = this.CompleteIconSprites[i];
+				if (sprite != null)
 				{
-					tk2dSprite.gameObject.SetActive(i == (int)value);
+					sprite.gameObject.SetActive(i == (int)value);
 				}
 			}
 		}
@@ -168,10 +168,10 @@ public class BuildingBar : MonoBehaviour
 		GameObject progressIcon = this.ProgressIcon[(int)this.type];
 		if (null != progressIcon)
 		{
-			tk2dSprite componentInChildren = progressIcon.GetComponentInChildren<tk2dSprite>();
-			if (null != componentInChildren)
+			tk2dSprite sprite = progressIcon.GetComponentInChildren<tk2dSprite>();
+			if (null != sprite)
 			{
-				President.tk2dSpriteExtensions.SetSprite(componentInChildren, sp, false, 0f, false);
+				President.tk2dSpriteExtensions.SetSprite(sprite, sp, false, 0f, false);
 			}
 		}
 	}

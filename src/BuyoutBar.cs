@@ -46,13 +46,13 @@ public class BuyoutBar : BuildingBar
 	{
 		this.CompleteIcon.SetActive(false);
 		this.BuyoutIcon.SetActive(false);
-		foreach (tk2dSprite tk2dSprite in this.buyoutLabelSprites)
+		foreach (tk2dSprite labelSprite in this.buyoutLabelSprites)
 		{
-			this.buyoutLabelSpriteDefaultPoss.Add(tk2dSprite.transform.localPosition);
+			this.buyoutLabelSpriteDefaultPoss.Add(labelSprite.transform.localPosition);
 		}
-		foreach (tk2dSprite tk2dSprite2 in this.buyoutStandByLabelSprites)
+		foreach (tk2dSprite standByLabelSprite in this.buyoutStandByLabelSprites)
 		{
-			this.buyoutStandByLabelSpriteDefaultPoss.Add(tk2dSprite2.transform.localPosition);
+			this.buyoutStandByLabelSpriteDefaultPoss.Add(standByLabelSprite.transform.localPosition);
 		}
 		this.moneyDefaultPoss[0] = this.moneys[0].transform.localPosition;
 		this.moneyDefaultPoss[1] = this.moneys[1].transform.localPosition;
