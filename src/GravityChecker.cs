@@ -17,13 +17,13 @@ public class GravityChecker : MonoBehaviour
 		// Tilt is added to the current position, so a sustained tilt keeps moving the marker.
 		Vector3 pos = Point.transform.localPosition
 			           + new Vector3(Input.acceleration.x * SensitivityX, Input.acceleration.y * SensitivityY + OffsetY);
-		var v1 = new Vector2(0, 0) - new Vector2(pos.x, pos.y);
-		v1.Normalize();
+		var toOrigin = new Vector2(0, 0) - new Vector2(pos.x, pos.y);
+		toOrigin.Normalize();
 
 		// Keeps the marker within Radius of the origin in its original direction. At the exact
 		// origin the direction is zero and the marker stays there.
 		var length = Mathf.Min(Vector2.Distance (new Vector2 (0, 0), pos), Radius);
-		var v2 = new Vector2(0, 0) + v1 * -length;
-		Point.transform.localPosition = new Vector3(v2.x,v2.y, Point.transform.localPosition.z);
+		var clampedPos = new Vector2(0, 0) + toOrigin * -length;
+		Point.transform.localPosition = new Vector3(clampedPos.x,clampedPos.y, Point.transform.localPosition.z);
 	}
 }

@@ -21,14 +21,14 @@ try
 while (startEnumerator.MoveNext())
 {
 UnityEngine.Vector2 from;
-UnityEngine.Vector2 pos;
+UnityEngine.Vector2 startPos;
 BuildingPathing.PathNode node;
 from=startEnumerator.Current;
-pos=President.VectorExtensions.Fixed(from);
-node=new BuildingPathing.PathNode(pos, null, costAtPoint.Invoke(pos));
+startPos=President.VectorExtensions.Fixed(from);
+node=new BuildingPathing.PathNode(startPos, null, costAtPoint.Invoke(startPos));
 // Priority is the accumulated cost plus the estimate to the goal. A start cell already carries its
-// own cost, so its score is costAtPoint(pos), not zero.
-open.Enqueue(node, node.score+scoreToGoal.Invoke(pos));
+// own cost, so its score is costAtPoint(startPos), not zero.
+open.Enqueue(node, node.score+scoreToGoal.Invoke(startPos));
 }
 }
 finally
@@ -75,17 +75,17 @@ try
 while (directionEnumerator.MoveNext())
 {
 President.Models.Direction each;
-UnityEngine.Vector2 pos2;
+UnityEngine.Vector2 neighbourPos;
 BuildingPathing.PathNode next;
 each=directionEnumerator.Current;
 // Only the start points pass through VectorRotator.Fixed. Neighbours are plain offsets from them,
 // so they stay on whatever lattice the starts were placed on.
-pos2=current.pos+President.Models.DirectionExtensions.GetVector(each);
-if (visited.Contains(pos2)) continue;
+neighbourPos=current.pos+President.Models.DirectionExtensions.GetVector(each);
+if (visited.Contains(neighbourPos)) continue;
 // The score accumulates the cost of each cell entered. A cell of cost 5 reached from a node scored
 // 3 gets score 8.
-next=new BuildingPathing.PathNode(pos2, current, current.score+costAtPoint.Invoke(pos2));
-open.Enqueue(next, next.score+scoreToGoal.Invoke(pos2));
+next=new BuildingPathing.PathNode(neighbourPos, current, current.score+costAtPoint.Invoke(neighbourPos));
+open.Enqueue(next, next.score+scoreToGoal.Invoke(neighbourPos));
 }
 }
 finally
