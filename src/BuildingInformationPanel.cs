@@ -34,15 +34,15 @@ public class BuildingInformationPanel : Panel
 	/// A cast truncates toward zero, so -12.7 shows "- 0012"; D4 pads to four digits, and longer
 	/// values show every digit.
 	/// </summary>
-	private string _format(float num)
+	private string _format(float value)
 	{
 		var s = string.Empty;
 
-		if (num >= 0) {
-			s = string.Format("+ {0:D4}", (int)num);
+		if (value >= 0) {
+			s = string.Format("+ {0:D4}", (int)value);
 		} else {
-			num = num * -1;
-			s = string.Format("- {0:D4}", (int)num);
+			value = value * -1;
+			s = string.Format("- {0:D4}", (int)value);
 		}
 
 		return s;

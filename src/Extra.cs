@@ -42,7 +42,7 @@ public class LanguageHelper
     /// Formats an amount of time
     /// </summary>
     /// <param name="span"></param>
-    public static string FormatTimeSpan(TimeSpan span, int num = 3)
+    public static string FormatTimeSpan(TimeSpan span, int maxParts = 3)
     {
         var sb = new StringBuilder();
         var count = 0;
@@ -75,7 +75,7 @@ public class LanguageHelper
             count++;
         }
 
-        if (span.Minutes > 0 && count < num)
+        if (span.Minutes > 0 && count < maxParts)
         {
             if (Singleton<President.LanguageManager>.Instance.currentLanguage == President.Language.ja)
             {
@@ -89,7 +89,7 @@ public class LanguageHelper
             count++;
         }
 
-        if (span.Seconds > 0 && count < num)
+        if (span.Seconds > 0 && count < maxParts)
         {
             if (Singleton<President.LanguageManager>.Instance.currentLanguage == President.Language.ja)
             {
