@@ -50,7 +50,7 @@ public class AreaDirectionArrowTab : MonoBehaviour
 	private GameObject CreateButton(int arrowPos)
 	{
 		// Every clone starts hidden, and the caller must show it.
-		var newObject = (GameObject)Instantiate(arrowButton.gameObject);
+		var newObject = Instantiate(arrowButton.gameObject);
 		newObject.transform.parent = buttonRoot.transform;
 		newObject.transform.localScale = Vector3.one;
 		newObject.transform.position = m_basePositions[arrowPos];
@@ -129,9 +129,9 @@ public class AreaDirectionArrowTab : MonoBehaviour
 	#region Local
 	public void hide()
 	{
-		foreach (var obj in m_directionButtons.Where(t => t != null))
+		foreach (var button in m_directionButtons.Where(t => t != null))
 		{
-			obj.gameObject.SetActiveWeak(false);
+			button.gameObject.SetActiveWeak(false);
 		}
 	}
 

@@ -46,13 +46,13 @@ public class BuyoutBar : BuildingBar
 	{
 		this.CompleteIcon.SetActive(false);
 		this.BuyoutIcon.SetActive(false);
-		foreach (tk2dSprite tk2dSprite in this.buyoutLabelSprites)
+		foreach (tk2dSprite labelSprite in this.buyoutLabelSprites)
 		{
-			this.buyoutLabelSpriteDefaultPoss.Add(tk2dSprite.transform.localPosition);
+			this.buyoutLabelSpriteDefaultPoss.Add(labelSprite.transform.localPosition);
 		}
-		foreach (tk2dSprite tk2dSprite2 in this.buyoutStandByLabelSprites)
+		foreach (tk2dSprite standByLabelSprite in this.buyoutStandByLabelSprites)
 		{
-			this.buyoutStandByLabelSpriteDefaultPoss.Add(tk2dSprite2.transform.localPosition);
+			this.buyoutStandByLabelSpriteDefaultPoss.Add(standByLabelSprite.transform.localPosition);
 		}
 		this.moneyDefaultPoss[0] = this.moneys[0].transform.localPosition;
 		this.moneyDefaultPoss[1] = this.moneys[1].transform.localPosition;
@@ -218,8 +218,8 @@ public class BuyoutBar : BuildingBar
 
 	private IEnumerator Setup_iTween()
 	{
-		int num;
-		for (int i = 0; i < this.textSprites.Count; i = num)
+		int nextIndex;
+		for (int i = 0; i < this.textSprites.Count; i = nextIndex)
 		{
 			if (this.textSprites[i].GetComponent<iTween>() == null)
 			{
@@ -236,7 +236,7 @@ public class BuyoutBar : BuildingBar
 				}));
 				yield return new WaitForSeconds(0.2f);
 			}
-			num = i + 1;
+			nextIndex = i + 1;
 		}
 		yield break;
 	}

@@ -265,17 +265,17 @@ public class ExpStarController : Singleton<ExpStarController>
 	public void AddRewardToPresent( Transform trans, Reward reward )
 	{
 		// Reward types not listed here produce no effect.
-		var num = reward.GetAmount( Session.current.user );
+		var amount = reward.GetAmount( Session.current.user );
 		if ( reward is CoinReward )
 		{
 			// One coin particle per 500 coins, clamped to 1..30; e.g. 1200 gives 2 and 100 gives
 			// 1.
-			Singleton<ExpStarController>.Instance.AddCoinUIStarToPresent( trans, Mathf.Clamp( num / 500, 1, 30 ) );
+			Singleton<ExpStarController>.Instance.AddCoinUIStarToPresent( trans, Mathf.Clamp( amount / 500, 1, 30 ) );
 		}
 		else if ( reward is BattlePointReward )
 		{
 			// One particle per 100 battle points, clamped to 1..30.
-			Singleton<ExpStarController>.Instance.AddBattlePointUIStarToPresent( trans, Mathf.Clamp( num / 100, 1, 30 ) );
+			Singleton<ExpStarController>.Instance.AddBattlePointUIStarToPresent( trans, Mathf.Clamp( amount / 100, 1, 30 ) );
 		}
 		else if ( reward is ItemReward )
 		{
@@ -380,7 +380,7 @@ public class ExpStarController : Singleton<ExpStarController>
 		// overlapping building rewards all show the latest texture.
 		if ( this.m_buildingAsset == null )
 		{
-			var coin = ((GameObject)Instantiate( Building.gameObject )).GetComponent<Coin>();
+			var coin = Instantiate( Building.gameObject ).GetComponent<Coin>();
 			coin.transform.parent = transform;
 			coin.transform.localPosition = Vector3.zero;
 			m_buildingAsset = new BuildingAsset( coin );
@@ -401,7 +401,7 @@ public class ExpStarController : Singleton<ExpStarController>
 	{
 		string spritePath = sprite.location.ToString();
 		// A fresh icon instance per call, parented under this controller at its origin.
-		var icon = ((GameObject)Instantiate( star.gameObject )).GetComponent<GettingItemIcon>();
+		var icon = Instantiate( star.gameObject ).GetComponent<GettingItemIcon>();
 		icon.transform.parent = transform;
 		icon.transform.localPosition = Vector3.zero;
 		icon.gameObject.SetActive( true );
@@ -434,7 +434,7 @@ public class ExpStarController : Singleton<ExpStarController>
 
 	void instantiateGettingGoldIcon( Component star, System.Action<GettingItemIcon> loaded )
 	{
-		var icon = ((GameObject)Instantiate(star.gameObject)).GetComponent<GettingItemIcon>();
+		var icon = Instantiate(star.gameObject).GetComponent<GettingItemIcon>();
 		icon.transform.parent = transform;
 		icon.transform.localPosition = Vector3.zero;
 		icon.gameObject.SetActive( true );

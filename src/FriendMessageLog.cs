@@ -427,8 +427,7 @@ public class FriendMessageLog : MonoBehaviour
 		StartCoroutine(MoveScrollDelayed(() =>
 		{
 			// The target is evaluated after the delay; 0 is the position of the newest entry.
-			float high = 0f;
-			return high;
+			return 0f;
 		}
 				));
 	}
@@ -578,15 +577,15 @@ public class FriendMessageLog : MonoBehaviour
 
 	private void OnTemplate(Button button)
 	{
-		int num = 0;
+		int templateNumber = 0;
 		// The button's name must be the template number. A name that does not parse leaves 0 and
 		// sends "/t0".
-		int.TryParse(button.name, out num);
+		int.TryParse(button.name, out templateNumber);
 
-		_OnTemplate(num);
+		_OnTemplate(templateNumber);
 	}
 
-	private void _OnTemplate(int num)
+	private void _OnTemplate(int templateNumber)
 	{
 		// Taps that arrive after the panel has closed are ignored.
 		if (isChatTemplateOpened == false)
@@ -594,7 +593,7 @@ public class FriendMessageLog : MonoBehaviour
 			return;
 		}
 
-		m_inputTextMesh.SetText("/t" + num);
+		m_inputTextMesh.SetText("/t" + templateNumber);
 		SendMessage();
 
 		CloseTemplate();

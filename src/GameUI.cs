@@ -659,8 +659,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	}
 
 	public PanelExtendDirectionSelect ShowExtendDirectionSelect(){
-		var panel = panelManager.Show<PanelExtendDirectionSelect>("ExtendDirectionSelectPanel");
-		return panel;
+		return panelManager.Show<PanelExtendDirectionSelect>("ExtendDirectionSelectPanel");
 	}
 
 	/// <summary>
@@ -677,8 +676,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	/// <param name="model"></param>
 	/// <returns></returns>
 	public PanelMission ShowQuest( MissionModel model ) {
-		var panel = panelManager.Show<PanelMission>( "MissionPanel" );
-		return panel;
+		return panelManager.Show<PanelMission>( "MissionPanel" );
 	}
 
 	public void ShowShipping( BuildingModel model ) {
@@ -1442,9 +1440,9 @@ public partial class GameUI : Panel, IHasStateHolder {
 	}
 
 	public void BuildingBuyout( Button btn = null ) {
-		var component = President.Grid.GridFacade.Instance.GetComponent<President.Grid.BuyoutViewer>();
+		var buyoutViewer = President.Grid.GridFacade.Instance.GetComponent<President.Grid.BuyoutViewer>();
 		// Toggles the buyout view: if a BuyoutViewer is present, the grid returns to normal.
-		if( component ) {
+		if( buyoutViewer ) {
 			GridFacade.Instance.StartNormal();
 		} else {
 			President.Grid.GridFacade.Instance.StartBuyoutView();
@@ -1575,8 +1573,8 @@ public partial class GameUI : Panel, IHasStateHolder {
 
 		// The last typed password is kept here. An empty one is rejected before any request.
 		string pass = null;
-		viewModel.OnInputPassword += obj => {
-			pass = obj.ToString();
+		viewModel.OnInputPassword += password => {
+			pass = password.ToString();
 		};
 		viewModel.OnOk += () => {
 			if( string.IsNullOrEmpty( pass ) )
@@ -2368,7 +2366,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 		viewModel.OnNext = () => {
 			var api = new SetBirthDay(year,month);
 			api.Request(
-				(e,obj) => {
+				(e,birth) => {
 					// On error, the alert's OK closes the birthday panel.
 					if(e.hasError) {
 						ShowAlertDialog(e.message,() => {
@@ -2376,7 +2374,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 						});
 						return;
 					}
-					Session.current.user.birth = obj;
+					Session.current.user.birth = birth;
 
 					// The updated session user is pushed to App.Main after the birth is stored.
 					App.Main.Instance.UpdateLoginUserModel(Session.current.user);

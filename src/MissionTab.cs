@@ -54,7 +54,7 @@ public class MissionTab : Scroller.ScrollObject
 		// Rewards beyond the number of markers are not shown.
 		for( int index = 0 ; index < rewardCount ; index ++ ){
 			var reward = data.rewards[ index ];
-			var rewardTab = UnityUtils.Instantiate( m_rewardPrefab ) as MissionRewardTab;
+			var rewardTab = UnityUtils.Instantiate( m_rewardPrefab );
 			rewardTab.transform.parent = m_rewardMarkers[ index ];
 			rewardTab.transform.localPosition = Vector3.zero;
 			rewardTab.Data = reward;
@@ -109,7 +109,7 @@ public class MissionTab : Scroller.ScrollObject
 		iTween.Stop(gameObject);
 		// Duration scales with distance left; closing from 0.6 takes 0.18 s, opening from 0.6
 		// takes 0.12 s.
-		float newTime = (float)m_lastVal * 0.3f;
+		float newTime = m_lastVal * 0.3f;
 		iTween.ValueTo(gameObject, iTween.Hash("from", m_lastVal, "to", 0, "time", newTime, "onUpdate", "UpdateConditionPosition"));
 	}
 

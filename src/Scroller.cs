@@ -64,9 +64,9 @@ public class Scroller : ScrollControl
 	
 	public void Clear()
 	{
-		foreach( var obj in Objects )
+		foreach( var data in Objects )
 		{
-			DestroyObject(obj.obj);
+			DestroyObject(data.obj);
 		}
 		Objects.Clear();
 		ScrollSize = 0f;
@@ -200,7 +200,7 @@ public class Scroller : ScrollControl
 
 	public GameObject AddObject(GameObject setobj, float size, Vector3 offset)
 	{
-		var obj = Instantiate(setobj, ScrollTarget.transform.position, Quaternion.identity) as GameObject;
+		var obj = Instantiate(setobj, ScrollTarget.transform.position, Quaternion.identity);
 		return AddClonedObject(obj, size, offset);
 	}
 	
@@ -224,7 +224,7 @@ public class Scroller : ScrollControl
 	/// </summary>
 	public GameObject AddObjectWithoutResetPosition(GameObject setobj, float size, Vector3 offset)
 	{
-		var obj = Instantiate(setobj, ScrollTarget.transform.position, Quaternion.identity) as GameObject;
+		var obj = Instantiate(setobj, ScrollTarget.transform.position, Quaternion.identity);
 		return AddClonedObjectWithoutResetPosition(obj, size, offset);
 	}
 
@@ -345,9 +345,9 @@ public class Scroller : ScrollControl
 
 		foreach (var o in Objects)
 		{
-			var obj = o.obj.GetComponent<ScrollObject>();
-			if (obj != null)
-				obj.ScrollStart();
+			var scrollObject = o.obj.GetComponent<ScrollObject>();
+			if (scrollObject != null)
+				scrollObject.ScrollStart();
 		}
 	}
 
@@ -357,9 +357,9 @@ public class Scroller : ScrollControl
 
 		foreach (var o in Objects)
 		{
-			var obj = o.obj.GetComponent<ScrollObject>();
-			if (obj != null)
-				obj.ScrollFinish();
+			var scrollObject = o.obj.GetComponent<ScrollObject>();
+			if (scrollObject != null)
+				scrollObject.ScrollFinish();
 		}
 	}
 
