@@ -242,23 +242,23 @@ public class AndroidNative : INative {
 	//=============================
 
 	public bool isAchievementServiceAvailable() {
-		return Fj.isServicesAvailable();
+		return GooglePlayGamesPlugin.isServicesAvailable();
 	}
 	
 	public bool isAchievementServiceConnected() {
-		return Fj.isConnected();
+		return GooglePlayGamesPlugin.isConnected();
 	}
 	
 	public void unlockAchievement(AchievementModel achievement) {
-		Fj.unlockAchievement(achievement.key);
+		GooglePlayGamesPlugin.unlockAchievement(achievement.key);
 	}
 	
 	public void showAchievementsList() {
-		Fj.showAchievementsList();
+		GooglePlayGamesPlugin.showAchievementsList();
 	}
 	
 	public void authAchievementService() {
-		Fj.signin();
+		GooglePlayGamesPlugin.signin();
 	}
 	
 	// Adjust
@@ -316,7 +316,7 @@ public class AndroidNative : INative {
 		AppHelperClass.DisposingCallStatic("shareTwitter", text, Convert.ToBase64String(pngData));
 	}
 	
-	private static class Fj {
+	private static class GooglePlayGamesPlugin {
 		
 		/// <summary>
 		/// Every plugin method takes the current activity as its first argument, and both
