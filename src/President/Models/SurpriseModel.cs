@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Str = System.String;
-using Bln = System.Boolean;
-using BuildingEasySnapModel = President.Models.Defs.BuildingDef;
-using MissionModel = President.Models.Defs.MissionDef;
 using President;
 
 namespace President.Models

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Str = System.String;
-using Bln = System.Boolean;
 
 namespace President.Models
 {
@@ -14,7 +12,7 @@ namespace President.Models
 		private XorInt m_id;
 		
 		[SerializableField("name", "名前")]
-		protected Str m_name;
+		protected string m_name;
 		
 		/// <summary>
 		/// <para>マッチング人数</para>
@@ -23,10 +21,10 @@ namespace President.Models
 		protected XorInt m_maxPlayers;
 		
 		[SerializableField("isTeam", "チームマッチかどうか"), Optional]
-		protected Bln m_isTeam;
+		protected bool m_isTeam;
 		
 		[SerializableField("description", "説明")]
-		protected Str m_description;
+		protected string m_description;
 		
 		[SerializableField("coin", "軍資金")]
 		protected XorInt m_coin;
@@ -54,7 +52,7 @@ namespace President.Models
 		protected XorInt m_saftySize;
 		
 		[SerializableField("fileName"), TemporaryOptional]
-		protected Str m_fileName;
+		protected string m_fileName;
 		
 		[SerializableField("startAt"), Optional]
 		private DateTime m_startAt;
@@ -63,10 +61,10 @@ namespace President.Models
 		private DateTime m_endAt;
 		
 		[SerializableField("partyNumber"), Optional]
-		private Str m_partyNumber;
+		private string m_partyNumber;
 		
 		[SerializableField("instruction"), Optional]
-		private Str m_instructionKey;
+		private string m_instructionKey;
 		
 		[SerializableField("rewards", "報酬")]
 		private BattleRewardModel[] m_rewards;
