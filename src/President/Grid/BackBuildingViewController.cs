@@ -6,7 +6,6 @@ using President.Models;
 using President.Tweening;
 using UnityEngine;
 using Methods = President.Tweening.Methods;
-using ColorProviderExtensions = President.Grid.IColorProviderExtensions;
 
 namespace President.Grid
 {
@@ -313,7 +312,7 @@ namespace President.Grid
         private void ApplyAnimatedColor(float f, Color from, Color to)
         {
             Color c = Color.Lerp(from, to, f);
-            ColorProviderExtensions.UpdateColor(this, c, 0.0f, 0.0f);
+            IColorProviderExtensions.UpdateColor(this, c, 0.0f, 0.0f);
             alpha = c.a;
 
             Toggle(m_shouldIgnore);
@@ -332,7 +331,7 @@ namespace President.Grid
             if (this)
             {
                 STuple<Color, float> t = GetColor();
-                ColorProviderExtensions.UpdateColor(this, t.first, 0.0f, t.second);
+                IColorProviderExtensions.UpdateColor(this, t.first, 0.0f, t.second);
                 alpha = t.first.a;
 
                 // Any alpha below 1, or a forced alpha, counts as hidden: collisions ignore the

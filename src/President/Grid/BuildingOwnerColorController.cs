@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using President.Models;
-using GridConventions = President.Grid.IColorProviderExtensions;
 
 namespace President.Grid
 {
@@ -26,18 +25,18 @@ namespace President.Grid
 		{
 			if (!temporaryMovingLocker.isLocked || facade.session == null || buildingModel == null)
 			{
-				GridConventions.UpdateColor(this, Color.white, 0.0f, 0.0f);
+				IColorProviderExtensions.UpdateColor(this, Color.white, 0.0f, 0.0f);
 				return;
 			}
 			var user = buildingModel.user.GetValue(facade.session);
 			if (user == null || user.IsSameUser(facade.session.user))
 			{
-				GridConventions.UpdateColor(this, Color.white, 0.0f, 0.0f);
+				IColorProviderExtensions.UpdateColor(this, Color.white, 0.0f, 0.0f);
 				return;
 			}
 			var c = user.buildingColor.color;
 			// As for temporary buildings, a white owner colour stays untinted.
-			GridConventions.UpdateColor(this, c, 0.0f, c == Color.white ? 0 : 1);
+			IColorProviderExtensions.UpdateColor(this, c, 0.0f, c == Color.white ? 0 : 1);
 		}
 
 		protected override void OnReleaseImpl()

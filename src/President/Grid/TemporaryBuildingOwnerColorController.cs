@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using President.Models;
-using GridConventions = President.Grid.IColorProviderExtensions;
 
 namespace President.Grid {
 public class TemporaryBuildingOwnerColorController : BuildingHandler, IColorProvider
@@ -14,7 +13,7 @@ public class TemporaryBuildingOwnerColorController : BuildingHandler, IColorProv
   /// </summary>
   public override void OnUpdateBuilding(BuildingModel.Event evt) {
     var color = GetOwnerColor();
-    GridConventions.UpdateColor(this, color.first, color.second.whiteAdd, color.second.gray);
+    IColorProviderExtensions.UpdateColor(this, color.first, color.second.whiteAdd, color.second.gray);
   }
 
   /// <summary>

@@ -4,9 +4,7 @@ using System.Collections;
 
 using President.Models;
 using President.Models.Defs;
-using GridConventions = President.Grid.IColorProviderExtensions;
 using HappeningActions = A.CompleteHappeningExtensions;
-using HappeningRequests = President.Models.SendHappeningActionExtensions;
 
 
 namespace President.Grid {
@@ -35,7 +33,7 @@ public class TroubleEffectController : BuildingHandler, IColorProvider
             return;
 
         if( m.happeningEffect != null ) {
-            GridConventions.UpdateColor(this, m.GetTroubleColor(), 0.0f, 0.0f);
+            IColorProviderExtensions.UpdateColor(this, m.GetTroubleColor(), 0.0f, 0.0f);
             StartCoroutine( Happening(m) );
         }
     }
@@ -45,7 +43,7 @@ public class TroubleEffectController : BuildingHandler, IColorProvider
         if( m == null )
             return;
 
-        GridConventions.UpdateColor(this, m.GetTroubleColor(), 0.0f, 0.0f);
+        IColorProviderExtensions.UpdateColor(this, m.GetTroubleColor(), 0.0f, 0.0f);
 
         bool hasHappningEffect = m.hasHappeningEffect;
         bool hasHappning = m.hasHappening;
@@ -239,7 +237,7 @@ public class TroubleEffectController : BuildingHandler, IColorProvider
         // Marks the friend call so Cleanup can reset it when the effect ends.
         Singleton<AlertLog>.I.AddMessage("助けを呼びました" , building.balloonRoot.transform.position);
         isFriendCalled = true;
-        HappeningRequests.SendHappening(Session.current .user, building.buildingModel .happening .userHappeningId );
+        SendHappeningActionExtensions.SendHappening(Session.current .user, building.buildingModel .happening .userHappeningId );
     }
 
     GameObject GetEffectPrefab(HappeningModel model)
