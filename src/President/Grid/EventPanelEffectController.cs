@@ -7,7 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Helper = Core.SafeInvokeExtensions;
+using SafeInvokeExtensions = Core.SafeInvokeExtensions;
 
 namespace President.Grid
 {
@@ -421,7 +421,7 @@ namespace President.Grid
             Singleton<SoundManager>.Instance.PlaySE(
                 ROULETTE_SPIN_SE,-1f,0,false);
             yield return new WaitForSeconds(0.8f);
-            Helper.SafeInvoke(this.OnEvent, EventType.PRE_FOCUS_USER);
+            SafeInvokeExtensions.SafeInvoke(this.OnEvent, EventType.PRE_FOCUS_USER);
 
             Singleton <SoundManager>.Instance.PlaySE(
                 ROULETTE_STOP_SE,-1f,0,false);
@@ -431,9 +431,9 @@ namespace President.Grid
                 ShowUserField(null, 0.2f);
             }
             yield return new WaitForSeconds(1.2f);
-            Helper.SafeInvoke(this.OnEvent, EventType.POST_FOCUS_USER);
+            SafeInvokeExtensions.SafeInvoke(this.OnEvent, EventType.POST_FOCUS_USER);
 
-            Helper.SafeInvoke(this.OnEvent, EventType.PRE_FOCUS_BUILDING);
+            SafeInvokeExtensions.SafeInvoke(this.OnEvent, EventType.PRE_FOCUS_BUILDING);
             Singleton<SoundManager>.Instance.PlaySE(
                 ROULETTE_STOP_SE,-1f,0,false);
 
@@ -442,8 +442,8 @@ namespace President.Grid
                 ZoomUpTo(mainBuilding, 1.2f);
             }
             yield return new WaitForSeconds(1.2f);
-            Helper.SafeInvoke(this.OnEvent, EventType.POST_FOCUS_BUILDING);
-            Helper.SafeInvoke(this.OnEvent, EventType.PRE_EMIT_EFFECT);
+            SafeInvokeExtensions.SafeInvoke(this.OnEvent, EventType.POST_FOCUS_BUILDING);
+            SafeInvokeExtensions.SafeInvoke(this.OnEvent, EventType.PRE_EMIT_EFFECT);
 
             Singleton<SoundManager>.Instance.PlaySE(
                 ROULETTE_STOP_SE,-1f,0,false);
@@ -498,7 +498,7 @@ namespace President.Grid
 
             yield return new WaitForSeconds(1.24f);
 
-            Helper.SafeInvoke(this.OnEvent, EventType.POST_EMIT_EFFECT);
+            SafeInvokeExtensions.SafeInvoke(this.OnEvent, EventType.POST_EMIT_EFFECT);
 
             // Setting this false lets QueueWait hand over the next queued event.
             this.isPlaying = false;

@@ -7,7 +7,7 @@ namespace President.Grid
     using President.Models;
     using President.Models.Defs;
     using President.Tweening;
-    using EventHandler = Core.SafeInvokeExtensions;
+    using SafeInvokeExtensions = Core.SafeInvokeExtensions;
 
     /// <summary>
     /// Plays the hunt character's on-map animation in response to HuntingModel events and reports
@@ -342,7 +342,7 @@ namespace President.Grid
                 this.m_character.transform.localScale = Vector3.one * x;
             }, Methods.easeInQuad).instruction;
 
-            EventHandler.SafeInvoke(this.OnEvent, new Event(EventType.APPEAR));
+            SafeInvokeExtensions.SafeInvoke(this.OnEvent, new Event(EventType.APPEAR));
         }
 
         // 도둑 이동
@@ -398,7 +398,7 @@ namespace President.Grid
             // Hidden rather than destroyed so the next sequence can reuse the instance.
             this.m_character.SetActive(false);
 
-            EventHandler.SafeInvoke(this.OnEvent, new Event(EventType.DISAPPEAR));
+            SafeInvokeExtensions.SafeInvoke(this.OnEvent, new Event(EventType.DISAPPEAR));
 
             yield return null;
         }
