@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Http = President.Networking.ApiRequester;
 using President.App.MainStates;
 using President.Assets;
 using President.Models;
@@ -424,8 +423,8 @@ namespace President.App
 		{
 			m_nextInstructions = null;
 			if (Models.Session.current.user.id != Models.Session.current.self.id) {
-				Debug.Log ("Session.current.cityRegion" + Http.Instance.cityRegion);
-				var requestModel = new UserRelationshipModel (Models.Session.current.self.id, Http.Instance.cityRegion, nextAreaId);
+				Debug.Log ("Session.current.cityRegion" + ApiRequester.Instance.cityRegion);
+				var requestModel = new UserRelationshipModel (Models.Session.current.self.id, ApiRequester.Instance.cityRegion, nextAreaId);
 				Core.StateMachineExtensions.State<Main>(SingletonBehaviour<Main>.Instance).Enter<MainStates.VisitFriendConnectionState>((s) => {
 					s.SetUserModel(requestModel, false);
 				});

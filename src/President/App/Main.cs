@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Http = President.Networking.ApiRequester;
 using President.App.MainStates;
 using President.Assets;
 using President.Models;
@@ -147,7 +146,7 @@ namespace President.App
 
 			FramerateController.Instance.Register(this);
 
-			Http.Instance.cityRegion = playerPrefsModel.region;
+			ApiRequester.Instance.cityRegion = playerPrefsModel.region;
 
 			// The game scene loads additively in the background; IsFinishLoadGameScene reports
 			// when it is done.
@@ -261,7 +260,7 @@ namespace President.App
 		private IEnumerator _Reboot()
 		{
 			//ビジー状態にして、リブートを防ぐ。他でビジーになっている場合を考慮
-			yield return UnityUtils.WaitUntilOrTimeout(this, () => !Http.Instance.isWorking, 10);
+			yield return UnityUtils.WaitUntilOrTimeout(this, () => !ApiRequester.Instance.isWorking, 10);
 			
 			// Loading "main" non-additively replaces the whole scene set, which is what resets
 			// state for a reboot.
