@@ -13,7 +13,6 @@ using President.Models.Apis;
 using President.Models.Defs;
 using President.Networking;
 using Def = President.Def<President.Models.Defs.AreaDef>;
-using ResponseModel = President.Models.Apis.Responses.LayoutUpdateModel;
 
 public class HttpManager : Singleton<HttpManager>
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EventType = System.Int32;
 using System;
 using President.Models.Defs;
 using System.Linq;
