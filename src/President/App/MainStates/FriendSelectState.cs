@@ -11,7 +11,7 @@ using President.Networking;
 using President.ViewModels;
 using UnityEngine;
 using Object = System.Object;
-using Time = President.TimeProvider;
+using TimeProvider = President.TimeProvider;
 
 namespace President.App.MainStates {
 
@@ -64,7 +64,7 @@ public class FriendSelectState : PlayingState
       // The date is day 1 of the month. So a birth month equal to the current month passes, e.g.
       // picking March on March 15 is not future.
       DateTime d = new DateTime(panel.year, panel.month, 1);
-      if (Time.time < d) {
+      if (TimeProvider.time < d) {
 	GameUI.Instance.ShowAlertDialog(GameString.GetString(Message.Common_msg.PASSPORT_FAILD_FUTURE_BIRTHDAY), () => {});
         return;
       }
