@@ -1,6 +1,5 @@
 using President.Models;
 using UnityEngine;
-using TK2dSprite = tk2dSprite;
 
 
 namespace President.Grid
@@ -10,7 +9,7 @@ namespace President.Grid
         [
             SerializeField
         ]
-        private TK2dSprite coinSprite;
+        private tk2dSprite coinSprite;
 
         [
             SerializeField
