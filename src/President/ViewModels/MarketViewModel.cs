@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using President.Models;
-using Building = President.Models.BuildingModel;
 using ItemModel = President.Models.ItemModel;
 
 
@@ -16,7 +15,7 @@ namespace President.ViewModels
 		private Models.UserModel m_user;
 		private List<ViewModel> m_items;
 
-		public  MarketViewModel( Models.UserModel user, Building build ) {
+		public  MarketViewModel( Models.UserModel user, BuildingModel build ) {
 			m_user = user;
 			ResetItems();
 		}
