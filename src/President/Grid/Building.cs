@@ -198,7 +198,7 @@ namespace President.Grid {
 
 		public override GridLayer layer {
 			get {
-				return GridLayerExtensions2.GetLayer(model);
+				return BuildingLayerExtensions.GetLayer(model);
 			}
 		}
 

@@ -5,7 +5,7 @@ namespace Core {
   /// <summary>
   /// 建設物の描画レイヤーを取得する。
   /// </summary>
-  static class GridLayerExtensions2 {
+  static class BuildingLayerExtensions {
     /// <summary>
     /// Temporary buildings float on the effect layer while forced or placeable, otherwise the
     /// building layer; roads and bridges go on ground.
