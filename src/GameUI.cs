@@ -2067,7 +2067,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	public bool IsNormal() {
 		// && binds tighter than ||, so this is true for the normal state, for multiplay while
 		// preparing, or for friend view.
-		return LightWeightStateExtensions.GetCurrentLState<GameUI>( this ) is NormalState2 || Session.current.isMulti && Session.current.isPreparing || Session.current.isFriendView;
+		return LightWeightStateExtensions.GetCurrentLState<GameUI>( this ) is NormalState || Session.current.isMulti && Session.current.isPreparing || Session.current.isFriendView;
 	}
 
 	public void Refresh() {
@@ -2076,7 +2076,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 
 	/// <summary>
 	/// Picks the base state from the session: preparing multiplay, then friend view, otherwise
-	/// NormalState2. The current state's LeaveImpl runs on this switch.
+	/// NormalState. The current state's LeaveImpl runs on this switch.
 	/// </summary>
 	public void View() {
 		if( Session.current.isMulti && Session.current.isPreparing ) {
@@ -2086,12 +2086,12 @@ public partial class GameUI : Panel, IHasStateHolder {
 			var m = LightWeightStateExtensions.LState<GameUI>( this );
 			m.Enter<FriendViewState>();
 		} else {
-			LightWeightStateExtensions.LState<GameUI>( this ).Enter<NormalState2>();
+			LightWeightStateExtensions.LState<GameUI>( this ).Enter<NormalState>();
 		}
 	}
 
 	public void ResultView() {
-		LightWeightStateExtensions.LState<GameUI>( this ).Enter<ResultState2>();
+		LightWeightStateExtensions.LState<GameUI>( this ).Enter<ResultState>();
 	}
 
 	public void BetView() {
@@ -2435,7 +2435,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 	/// PEOPLE and BTN_MAP are hidden only in running multiplay. GOLD and BTN_HOME are hidden only
 	/// in pseudo sessions.
 	/// </summary>
-	class NormalState2 : GameUIState	// Normal
+	class NormalState : GameUIState	// Normal
 	{ protected override IEnumerable<GameUIElement.Behaviour> GetInvisiblesImpl() {
 			yield return GameUIElement.Behaviour.BTN_RESULT_BACK;
 			yield return GameUIElement.Behaviour.STORAGE;
@@ -2522,7 +2522,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 		}
 	}
 
-	class ResultState2 : GameUIState		// Resultview
+	class ResultState : GameUIState		// Resultview
 	{ protected override IEnumerable<GameUIElement.Behaviour> GetInvisiblesImpl() {
 			yield return GameUIElement.Behaviour.BTN_BUILD;
 			yield return GameUIElement.Behaviour.EXTEND;
