@@ -30,7 +30,7 @@ namespace President.ViewModels
         public Command OnSpeechFinished;
         public Action<MissionModel> OnMissionClear;
 
-        enum MissionState2
+        enum MissionState
         {
             NORMAL,
             NEW,
@@ -221,11 +221,11 @@ namespace President.ViewModels
         /// Priority is CLEAR, then CONSTRUCTION, then NEW, then NORMAL. A mission that is not
         /// started but has all its conditions met therefore reports CONSTRUCTION, not NEW.
         /// </summary>
-        private MissionState2 GetCondition()
+        private MissionState GetCondition()
         {
             if (isCompleted || isReadyForFinish)
             {
-                return MissionState2.CLEAR;
+                return MissionState.CLEAR;
             }
 
             {
@@ -235,32 +235,32 @@ namespace President.ViewModels
                 var allDeliveryCompleted = !this.deliveries.Any();
                 if (allConditionCompleted && allDeliveryCompleted)
                 {
-                    return MissionState2.CONSTRUCTION;
+                    return MissionState.CONSTRUCTION;
                 }
             }
 
             if (m_isNew)
             {
-                return MissionState2.NEW;
+                return MissionState.NEW;
             }
 
-            return MissionState2.NORMAL;
+            return MissionState.NORMAL;
         }
 
         public bool isNew
         {
-            get { return GetCondition() == MissionState2.NEW; }
+            get { return GetCondition() == MissionState.NEW; }
             set { m_isNew = value; }
         }
 
         public bool isNormal
         {
-            get { return GetCondition() == MissionState2.NORMAL; }
+            get { return GetCondition() == MissionState.NORMAL; }
         }
 
         public bool isConstruction
         {
-            get { return GetCondition() == MissionState2.CONSTRUCTION; }
+            get { return GetCondition() == MissionState.CONSTRUCTION; }
         }
 
         /// <summary>
