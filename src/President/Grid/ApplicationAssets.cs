@@ -275,7 +275,7 @@ namespace President.Grid {
 
 				// 白いフラッシュの上から徐々に下に通常のグリッドを塗っていく
 				yield return TweenExtensions.Tween01(this)
-					.OnUpdate(OnUpdateValue2).Duration(1).Curve(Methods.easeOutSine).Invoke().instruction;
+					.OnUpdate(OnUpdateFieldLineFadeIn).Duration(1).Curve(Methods.easeOutSine).Invoke().instruction;
 
 				yield break;
 			}
@@ -372,10 +372,10 @@ namespace President.Grid {
 
 
 
-		void OnUpdateValue1(float f) {
+		void OnUpdateFieldLineFadeOut(float f) {
 			fieldLineMaterial.color = Color.Lerp(new Color(1, 1, 1, 1), new Color(1, 1, 1, 0), f);
 		}
-		void OnUpdateValue2(float f) {
+		void OnUpdateFieldLineFadeIn(float f) {
 			fieldLineMaterial.color = Color.Lerp(new Color(1, 1, 1, 0), new Color(1, 1, 1, 1), f);
 		}
 
