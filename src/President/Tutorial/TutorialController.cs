@@ -583,7 +583,7 @@ namespace President.Tutorial
 			TryMatch();
         }
 
-		public void isFingerShow(bool isShow)
+		public void ShowFinger(bool isShow)
 		{
 			if(isShow)
 			{

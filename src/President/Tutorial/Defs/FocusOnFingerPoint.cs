@@ -23,7 +23,7 @@ namespace President.Tutorial.Defs
 			// カメラの移動
 			GridCamera.Instance.MoveToGrid (new Vector2(24.0f, 24.0f), 0.3f, Tweening.Methods.easeOutQuad);
 			// The finger guide stays visible until a HIDE_FINGER step runs.
-			controller.isFingerShow(true);
+			controller.ShowFinger(true);
 		}
 	}
 }

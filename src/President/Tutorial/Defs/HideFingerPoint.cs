@@ -22,7 +22,7 @@ namespace President.Tutorial.Defs
 		public override void Execute(TutorialController controller)
 		{
 			// Hides the finger guide that ANIMATE_FINGER turned on.
-			controller.isFingerShow(false);
+			controller.ShowFinger(false);
 		}
 	}
 }
