@@ -65,15 +65,15 @@ namespace President.App.MainStates
 
             var user = facade.currentUser;
             // remain holds owned buildings that cannot go to storage, strge those that cannot be
-            // moved; both are filtered before Curr detaches anything, so they still see the full
+            // moved; both are filtered before DetachedBuildings detaches anything, so they still see the full
             // owned set.
             var remain = user.buildings.Own(user).Where(f => !f.IsStorable(user)).ToList();
             var strge = user.buildings.Own(user).Where(f => !f.IsMoveable(user)).ToList();
 
-            var temp = new Temp(user);
-            // Curr detaches every owned building from the user. Each one must then be either put
-            // back through Restore or left in Curr and deleted by RemoveAll below.
-            var curr = new Curr(user);
+            var temp = new OwnedSnapshot(user);
+            // DetachedBuildings detaches every owned building from the user. Each one must then be either put
+            // back through Restore or left in DetachedBuildings and deleted by RemoveAll below.
+            var curr = new DetachedBuildings(user);
             // Snapshot of every building's current layout, used to put everything back if storage
             // overflows.
             var removed = curr.ToDictionary(b => b, b => new BuildingSaveDataModel(b));
@@ -351,12 +351,12 @@ namespace President.App.MainStates
 
 
         /// <summary>
-        /// Holds every building the user owned when the preset began to be applied, before Curr
+        /// Holds every building the user owned when the preset began to be applied, before DetachedBuildings
         /// detaches them.
         /// </summary>
-        class Temp : CollectionManager<BuildingModel>
+        class OwnedSnapshot : CollectionManager<BuildingModel>
         {
-            public Temp(UserModel user)
+            public OwnedSnapshot(UserModel user)
             {
                 foreach (var b in user.buildings.Own(user).ToList())
                 {
@@ -365,10 +365,10 @@ namespace President.App.MainStates
             }
         }
 
-        class Curr : CollectionManager<BuildingModel>
+        class DetachedBuildings : CollectionManager<BuildingModel>
         {
             UserModel m_user;
-            public Curr(UserModel user)
+            public DetachedBuildings(UserModel user)
             {
                 m_user = user;
                 m_elements = m_user.buildings.Own(m_user).ToList();
