@@ -1,327 +1,190 @@
 namespace President.Tutorial.Defs
 {
-	using App;
-	using Models;
-	using Grid;
-	using System;
-	using UnityEngine;
-	using Views;
-    using System.Collections;
-    using System.Collections.Generic;
-    using System.Linq;
-    using Binders;
-    using ViewModels;
-    using President.Tweening;
-    using President.Models.Defs;
-
-    [SubClass (TutorialInstructionType.WAIT_FOR_LOAD_FRIEND_LIST), Describe("待機/フレンドリストのロードが終わるまで")]
-    public class WaitForLoadFriendListInstrcution : WaitableInstruction
+    /// <summary>
+    /// Names the "type" value that picks each TutorialInstruction subclass.
+    /// </summary>
+    public enum TutorialInstructionType
     {
-        public override IEnumerator Wait()
-        {
-            Panel FriendPanel = SingletonBehaviour<PanelManager>.Instance.GetPanel ("FriendPanel2");
-            BindingContext mBindContext = FriendPanel.GetComponent<BindingContext> ();
-            if (mBindContext != null) {
-                ViewModel model = mBindContext.viewModel;
-                var friendModel = model as FriendViewModel;
-                // Yields every frame while the list is loading. A missing BindingContext ends the
-                // step without waiting.
-                while (friendModel.isLoading) {
-                    yield return 0;
-                }
-            }
-        }
-    }
-
-    [SubClass(TutorialInstructionType.WAIT_FOR_MULTI), Describe("待機/マルチの画面に移動するまで")]
-	public class WaitForMultiInstruction : WaitableInstruction
-    {
-        public override IEnumerator Wait ()
-        {
-            // Ends once the Fade singleton reports its plane complete.
-            while (!SingletonBehaviour<Fade>.Instance.IsPlaneComplete) {
-                yield return 0;
-            }
-        }
-    }
-
-    [SubClass (TutorialInstructionType.WAIT_FOR_MULTI_FINISH), Describe("待機/マルチが終了するまで")]
-    public class WaitForMultiFinishInstruction : WaitableInstruction
-    {
-        public override IEnumerator Wait ()
-        {
-            while (!Session.current.isMulti) {
-                yield return 0;
-            }
-            // Runs only once the session is multi; ends when the seconds left, rounded up, reach
-            // zero. For example, 0.2 s left rounds up to 1, so the step keeps waiting until the
-            // end time has actually passed.
-            while (true) {
-                var remainTime = Session.current.areaSetting.endAt - President.TimeProvider.time;
-                var timer_remain_sec = Mathf.CeilToInt ((float)remainTime.TotalSeconds);
-                if (timer_remain_sec <= 0) {
-                    yield break;
-                } else {
-                    yield return 0;
-                }
-            }
-        }
-    }
-
-	[SubClass(TutorialInstructionType.WAIT_FOR_SECONDS), Describe("待機/指定した秒数待つ")]
-	public class WaitForSecondsInstrcution : WaitableInstruction
-	{
-        [SerializableField("seconds", "秒数")]
-        private float seconds;
-
-		public override IEnumerator Wait()
-		{
-			// Uses scaled game time, so time-scale changes stretch or shrink the wait. A value of
-			// zero or less ends the step on the first check.
-			float startTime = Time.time;
-			while (Time.time - startTime < this.seconds)
-			{
-				yield return 0;
-			}
-		}
-	}
-
-    [SubClass(TutorialInstructionType.WAIT_FOR_STATE_GACHA), Describe("待機/GachaStateに遷移するのを待つ")]
-    public class WaitForStateGachaInstruction : WaitableInstruction
-    {
-        public override IEnumerator Wait()
-        {
-            yield return SingletonBehaviour<Main>.Instance.WaitForState<President.App.MainStates.GachaState>();
-        }
-    }
-
-    [SubClass(TutorialInstructionType.WAIT_FOR_STATE_IN_GAME), Describe("待機/InGameStateに遷移するのを待つ")]
-    public class WaitForStateInGameInstruction : WaitableInstruction
-    {
-        public override IEnumerator Wait()
-        {
-            yield return SingletonBehaviour<Main>.Instance.WaitForState<President.App.MainStates.InGameState>();
-        }
-    }
-
-    [SubClass(TutorialInstructionType.WAIT_FOR_TOUCH), Describe("待機/タップ")]
-    public class WaitForTouchInstruction : WaitableInstruction
-    {
-        public override IEnumerator Wait()
-        {
-            // A finger still down from the previous step must lift first, so that a held touch
-            // does not count as the tap.
-            while (InputManager.touches.Length != 0)
-            {
-                yield return 0;
-            }
-
-            // Then it waits for a new touch and its release, so the step ends on finger-up rather
-            // than finger-down.
-            while (InputManager.touches.Length == 0)
-            {
-                yield return 0;
-            }
-
-            while (InputManager.touches.Length != 0)
-            {
-                yield return 0;
-            }
-
-        }
-    }
-
-    [SubClass(TutorialInstructionType.WAIT_FOR_TOUCH_BUILDING), Describe("待機/建物をタップ")]
-    public class WaitForTouchBuilding : WaitableInstruction
-    {
-        [SerializableField("buildingId")]
-        private int buildingId;
-
-        public override IEnumerator Wait ()
-        {
-            // The feature stays locked, and param holds the target id, for the whole wait; both
-            // are restored only after the tap has been released.
-            facade.features[FeatureType.SELECT_BUILDING].Lock ();
-            facade.features.param = this.buildingId;
-            while (!input.selectedBuilding)
-            {
-                yield return 0;
-            }
-
-            // Holds until the selection changes away from the target: deselecting, picking another
-            // building, or a model without one all end the wait.
-            while (input.selectedBuilding != null &&
-                input.selectedBuilding.buildingModel != null &&
-                input.selectedBuilding.buildingModel.buildingId == this.buildingId) {
-
-                yield return 0;
-            }
-            facade.features [FeatureType.SELECT_BUILDING].Unlock ();
-            facade.features.param = 0;
-        }
-    }
-
-    [SubClass(TutorialInstructionType.WAIT_FOR_TOUCH_SKILL_BUILDING), Describe("待機/特定のスキルを持つ建物をタップ")]
-    public class WaitForTouchFactoryBuilding : WaitableInstruction
-    {
-        [SerializableField("skilltype")]
-        private PassiveSkillType m_type;
-        private Building m_building;
-
-        public override void Execute (TutorialController controller)
-        {
-            // Picks the first building on the grid with the skill. If none has it, m_building
-            // stays null and Wait ends at once without locking anything.
-            m_building =
-                SingletonBehaviour<GridFacade>.Instance
-                .buildings
-                .FirstOrDefault (x => x.buildingModel.HasAnySkill (m_type));
-        }
-
-        public override IEnumerator Wait ()
-        {
-            if (m_building != null) {
-                // Same lock, param and release sequence as WaitForTouchBuilding, keyed on the id
-                // of the building found in Execute.
-                facade.features [FeatureType.SELECT_BUILDING].Lock ();
-                facade.features.param = m_building.buildingModel.buildingId;
-                while (!input.selectedBuilding)
-                {
-                    yield return 0;
-                }
-                while (input.selectedBuilding != null &&
-                       input.selectedBuilding.buildingModel != null &&
-                       input.selectedBuilding.buildingModel.buildingId == m_building.buildingModel.buildingId)
-                {
-                    yield return 0;
-                }
-                facade.features [FeatureType.SELECT_BUILDING].Unlock ();
-                facade.features.param = 0;
-            }
-        }
-    }
-
-    [SubClass(TutorialInstructionType.WAIT_FOR_TOUCH_INFOBTN), Describe("待機/ストアのインフォボタンのタップ")]
-    public class WaitForTouchBtnInstruction : WaitableInstruction
-    {
-        [SerializableField("storeID"), Optional()]
-        private int m_storeID = 1;
-
-        public override IEnumerator Wait()
-        {
-            var panel = GameUI.Instance.transform.FindChild("BottomArea/UIStoreManualPanel");
-
-            IEnumerable<GameObject> cells = null;
-            IEnumerator<GameObject> cenum = null;
-            while (true)
-            {
-                var cell = cenum.Current;
-                var model = cell.GetComponent<BindingContext>().viewModel as IBuildingStoreItem;
-                if ((model as StoreBuildingDef).id == m_storeID)
-                {
-                    break;
-                }
-            }
-            yield return 1;
-            input.enabled = false;
-            while (true)
-            {
-                yield return 0;
-            }
-        }
-    }
-
-    [SubClass (TutorialInstructionType.WAIT_FOR_VIEW_MODE_ON), Describe("待機/ViewModeがOnになるまで")]
-    public class WaitForViewModeOnInstruction : WaitableInstruction
-    {
-        public override IEnumerator Wait ()
-        {
-            while (!SingletonBehaviour<BackBuildingViewManager>.Instance.isActive) {
-                yield return 0;
-            }
-        }
-    }
-    [SubClass (TutorialInstructionType.WAIT_FOR_TOUCH_UI_BUTTON), Describe("待機/ボタンをタップ")]
-    public class WaitForClickButtonInstruction : WaitableInstruction
-    {
-        [SerializableField("buttonName")]
-        private string m_button = string.Empty;
-        [SerializableField("panel", "指定パネルのUI全アンロック"), Optional()]
-        private string m_panelName;
-
-        public override IEnumerator Wait ()
-        {
-            Panel panel = null;
-            // An unset panel name skips the panel lookup. The name "GameUI" maps to the GameUI
-            // singleton rather than to a PanelManager lookup.
-            if (m_panelName != string.Empty) {
-                if (m_panelName == "GameUI") {
-                    panel = GameUI.Instance;
-                } else {
-                    panel = SingletonBehaviour<PanelManager>.Instance.GetPanel (m_panelName);
-                }
-            }
-
-            while (true) {
-                // Polls every frame until the last clicked button's name equals m_button. Matching
-                // is by name only, so any button with that name ends the step.
-                if (ButtonBase.LastClickButton != null) {
-                    if (ButtonBase.LastClickButton != null && ButtonBase.LastClickButton.name == m_button) {
-                        if (panel != null) {
-                            // Colliders locked by PanelUIColliderManager are turned back on only
-                            // when a panel was resolved, but the manager is reset in either case.
-                            var colliders = PanelUIColliderManager.GetLockUIList ();
-                            foreach (var col in colliders) {
-                                if (col != null) {
-                                    col.enabled = true;
-                                }
-                            }
-                        }
-                        PanelUIColliderManager.Reset ();
-                        // One extra frame passes after the reset before the step completes.
-                        yield return 0;
-                        yield break;
-                    }
-                }
-                yield return 0;
-            }
-        }
-    }
-
-    [SubClass(TutorialInstructionType.WAIT_FOR_GUI_EVENT_QUEUE_READY), Describe("待機/GUIEvent表示終了を待つ")]
-    public class WaitGUIEventInstruction : WaitableInstruction
-    {
-        public override IEnumerator Wait()
-        {
-            // Skips one frame before checking, so events queued in the same frame are taken into
-            // account. After that, readiness is polled every half second.
-            yield return 0;
-            // Both conditions must hold: the queue must be ready to show and must not be under a
-            // filter.
-            while (!SingletonBehaviour<GUIEventQueue>.Instance.isReadyForShow || Core.FilterExtensions.isFiltering(SingletonBehaviour<GUIEventQueue>.Instance))
-            {
-                yield return new WaitForSeconds(0.5f);
-            }
-        }
-    }
-
-    [SubClass (TutorialInstructionType.MOVE_AND_ZOOM_CAMERA), Describe ("")]
-    public class MoveAndZoomInstructions : TutorialInstruction
-    {
-        public override void Execute (TutorialController controller)
-        {
-            // Starts a ping-pong zoom loop that keeps running after this step. END_CAMERA stops it
-            // through StopZoomLoop.
-            SingletonBehaviour<GridCamera>.Instance.ZoomTo (260f, 10f, Methods.easeInOutQuad, LoopMode.PINGPONG);
-        }
-    }
-
-    [SubClass (TutorialInstructionType.END_CAMERA), Describe ("")]
-    public class EndCameraInstructions : TutorialInstruction
-    {
-        public override void Execute (TutorialController controller)
-        {
-            SingletonBehaviour<GridCamera>.Instance.StopZoomLoop ();
-        }
+        NOTHING,
+        ACTION_SENDER_LOCK,
+        ACTIVE_SKILL_TIME_CHANGE,
+        ADD_CRYSTAL,
+        ADD_ITEM,
+        ADD_MOB,
+        ADD_PEOPLE,
+        ADD_PRICE,
+        ADD_STORE_BUILDING_PRICE,
+        ANIMATE_FINGER,
+        ARROW_ON_BUILDING,
+        ARROW_ON_BUILDING_BALLOON,
+        ARROW_ON_GRID,
+        ARROW_ON_MOB,
+        ARROW_ON_SKILL_BUILDING,
+        ARROW_ON_STORE_CATEGORY,
+        ARROW_ON_STORE_ITEM,
+        ARROW_ON_UI,
+        BALLOON_ACTIVE,
+        BALLOON_ACTIVE_ALL,
+        BALLOON_FALSE,
+        BALLOON_FALSE_ALL,
+        BUILD_COMPLETE_EFFECT,
+        BUILD_GENERATE_SPRITE_CHANGE,
+        BUILD_PANEL_SHOW,
+        BUILD_TIME_CHANGE,
+        CAMERA_MOVE,
+        CAMERA_MOVE_BUILDING,
+        CAMERA_MOVE_SKILL_BUILDING,
+        CAMERA_SHAKE,
+        CHANGE_STORE_CATEGORY,
+        CHECK_BUILDING,
+        CHECK_GOLDMINE_AND_FINISH_INSTRUCTION,
+        CHNAGE_USER_NAME,
+        CLEAR_ALL_RESOURCE_LINES,
+        CLEAR_ARROWS,
+        CLEAR_FIELD_RANGE,
+        CONNECT_NEAREST_ROAD,
+        CREATE_CHARACTER,
+        CREATE_GOLDMINE,
+        CREATE_HUNT_CAT,
+        DESTROY_CHARACTER,
+        END_CAMERA,
+        END_FOCUS_EFFECT,
+        FADEIN_PENNY,
+        FADEIN_TALKMAN,
+        FADEOUT_DESTROY_PENNY,
+        FADEOUT_PENNY,
+        FADE_IN,
+        FADE_OUT,
+        FINISH_SESSION,
+        FOCUS_EFFECT_BUILDING,
+        FORCE_BUYOUT_COMPLETABLE,
+        FORCE_COLLECTABLE,
+        FORCE_COMPLETABLE,
+        GO_NEXT_INSTRUCTION,
+        GRID_FACADE_NORMAL,
+        HAPPENING_ACTIVE,
+        HIDE_FINGER,
+        HIDE_MESSAGE,
+        INPUT_NAME,
+        INPUT_SELECT_FIELD,
+        INVOKE_EVENT_PANEL,
+        LIMIT_PLOT_CUSTOM,
+        LOCK_ALL_FEATURE,
+        LOCK_ALL_GAME_UI,
+        LOCK_FEATURE,
+        LOCK_GAME_UI,
+        LOCK_GAME_UI_ELEMENT,
+        LOCK_GAME_UI_INPUT,
+        LOCK_PANEL_UI,
+        LOCK_PANEL_UI_SINGLE,
+        LOCK_PROMOTION,
+        MESSAGE,
+        MISSION_FINISH,
+        MISSION_PANEL_SHOW,
+        MISSION_START,
+        MOB_TAP_REWARD_EFFECT,
+        MOVE_AND_ZOOM_CAMERA,
+        NPC_BUILD,
+        OPEN_LEVEL_UP,
+        PANEL_HIDE,
+        PANEL_SHOW,
+        PREDOWNLOAD_BUILDING,
+        PREDOWNLOAD_BUILDING_ICON,
+        PREDOWNLOAD_GACHA,
+        PROMOTE,
+        PSEUDO_ATTACK_LOGIN,
+        PSEUDO_LOGIN,
+        PVP_ADD_STORAGE,
+        PVP_SHOW_BATTLE_MEMBERS,
+        PVP_SHOW_MINI_MISSIONS,
+        PVP_UPDATE_STORAGE,
+        REMOVE_MOB,
+        RESET_FASTFORWARD_PEOPLE,
+        RESET_USER_NAME,
+        SCHEDULE_SELECT_STORE_BUILDING_ITEM,
+        SCHEDULE_SELECT_STORE_CATEGORY,
+        SCHEDULE_SELECT_STORE_GACHA_ITEM,
+        SCHEDULE_SELECT_STORE_LAND_ITEM,
+        SELECT_BUILDING,
+        SELECT_TEMPORARY_BUILDING,
+        SET_CHARACTER_MOTION,
+        SET_FIELD_RANGE,
+        SET_RESOURCE_LINE,
+        SHOW_BP_EFFECT,
+        SHOW_COIN_EFFECT,
+        SHOW_GOLD_EFFECT,
+        SHOW_LEVEL_UP_PANEL,
+        SHOW_PROMOTION,
+        SINGLE_LOGIN,
+        SKIP_TUTORIAL_COMPLETED_TARGET_BUILDING,
+        SKIP_TUTORIAL_SOLDOUT_TARGET_BUILDING,
+        SOUND_PLAY_PART_VOICE,
+        SOUND_PLAY_TUTORIAL_OTHER_VOICE,
+        SOUND_PLAY_TUTORIAL_VOICE,
+        SOUND_RELEASE_TUTORIAL_START_VOICE,
+        SOUND_STOP_TUTORIAL_VOICE,
+        SPOTLIGHT_GOLDMINE,
+        SPOTLIGHT_GROWING_HOUSE,
+        SPOTLIGHT_LESS_ENERGY,
+        SPOTLIGHT_MOVE,
+        SPOTLIGHT_NEED_POWER,
+        SPOTLIGHT_NEED_WATER,
+        SPOTLIGHT_ON_BUILDING,
+        SPOTLIGHT_ON_LAND,
+        SPOTLIGHT_ON_MOB,
+        SPOTLIGHT_ON_NOTHING,
+        SPOTLIGHT_ON_PRODUCE_PANEL,
+        SPOTLIGHT_ON_STORE_ITEM,
+        SPOTLIGHT_ON_STORE_ITEM_INFO,
+        SPOTLIGHT_ON_STORE_LAND,
+        SPOTLIGHT_ON_TROUBLEE,
+        SPOTLIGHT_ON_UI,
+        START_CREATE_NPC_MOB,
+        STOP_CREATE_NPC_MOB,
+        STOP_LEVEL_UP,
+        STORE_SET_HIGHLIGHT_BUILDING_INFO,
+        SWITCH_PANEL_ACTIVE,
+        TIME_SCALE,
+        UNLOCK_ALL_FEATURE,
+        UNLOCK_ALL_GAME_UI,
+        UNLOCK_FEATURE,
+        UNLOCK_GAME_UI,
+        UNLOCK_GAME_UI_ELEMENT,
+        UNLOCK_GAME_UI_INPUT,
+        UNLOCK_INFO_BTN,
+        UNLOCK_PANEL_UI,
+        UNLOCK_PROMOTION,
+        UNSELECT_BUILDING,
+        UNSPOTLIGHT,
+        VIEW_MODE_OFF,
+        VIEW_MODE_ON,
+        WAIT_ANY_INSTRUCTIONS,
+        WAIT_FOR_BUILDINGS_EVENT,
+        WAIT_FOR_BUILDING_EVENT,
+        WAIT_FOR_BUY_BUILDING,
+        WAIT_FOR_CLOSE_MOB_BALLOON,
+        WAIT_FOR_CREATE_GOLDMINE,
+        WAIT_FOR_DELETE_GOLDMINE,
+        WAIT_FOR_DEPLOY_ATTACKER,
+        WAIT_FOR_GRID_FACADE_NORMAL,
+        WAIT_FOR_GRID_FACADE_PLOT,
+        WAIT_FOR_GUI_EVENT_QUEUE_READY,
+        WAIT_FOR_LOAD_FRIEND_LIST,
+        WAIT_FOR_MULTI,
+        WAIT_FOR_MULTI_FINISH,
+        WAIT_FOR_OPEN_MOB_BALLOON,
+        WAIT_FOR_PANEL_HIDE,
+        WAIT_FOR_PANEL_SHOW,
+        WAIT_FOR_SECONDS,
+        WAIT_FOR_STATE_GACHA,
+        WAIT_FOR_STATE_IN_GAME,
+        WAIT_FOR_TOUCH,
+        WAIT_FOR_TOUCH_BUILDING,
+        WAIT_FOR_TOUCH_INFOBTN,
+        WAIT_FOR_TOUCH_SKILL_BUILDING,
+        WAIT_FOR_TOUCH_UI_BUTTON,
+        WAIT_FOR_VIEW_MODE_ON,
+        ZOOM_BUILDING,
+        ZOOM_BUILDING_DIFF,
     }
 }
