@@ -1530,7 +1530,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 			// with gold. Other shortages show the insufficient panel.
 			var payCheck = facade.currentUser.IsPayable(building.RepairPrice());
 			if( payCheck ) {
-				A.RepairBuildingAbilityActionExtensions.RepairBuilding( facade.currentUser,building );
+				RepairBuildingAbilityActionExtensions.RepairBuilding( facade.currentUser,building );
 				panel.Hide();
 			} else if( payCheck == PayableResult.InsufficientItem ) {
 				// itemで足りない分の差を計算してGoldで払う
@@ -1547,7 +1547,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 					// payable.
 					var payCanNot = facade.currentUser.IsPayable( ItemPriceExtensions.GetGoldPrice( remainingItems ) );
 					if( payCanNot ) {
-						A.RepairBuildingAbilityActionExtensions.RepairBuilding( facade.currentUser,building );
+						RepairBuildingAbilityActionExtensions.RepairBuilding( facade.currentUser,building );
 						panel.Hide();
 					} else {
 						ShowInsufficient( payCanNot );

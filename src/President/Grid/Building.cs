@@ -10,16 +10,16 @@ using President.Models;
 using President.Models.Defs;
 using CompleteExtensions = A.FinishBuildingExtensions;
 using CollectExtensions = A.CollectExtensions;
-using PromoteCompleteExtensions = A.FinishPromotionBuildingActionExtensions;
-using PromoteCompleteNowExtensions = A.FinishPromotionBuildingNowActionExtensions;
+using PromoteCompleteExtensions = President.Models.FinishPromotionBuildingActionExtensions;
+using PromoteCompleteNowExtensions = President.Models.FinishPromotionBuildingNowActionExtensions;
 using CompleteNowExtensions = A.FinishBuildingNowExtensions;
 using FasterCompleteExtensions = A.FasterBuildingCompleteExtensions;
 using FasterCoinExtensions = A.FasterCoinExtensions;
 using FasterActiveSkillExtensions = A.FasterActiveSkillExtensions;
 using FasterProductExtensions = A.FasterProductExtensions;
 using FasterCollectItemExtensions = A.FasterCollectItemExtensions;
-using ReleaseExtensions = A.ReleaseObjectActionExtensions;
-using ReleaseWithGoldExtensions = A.ReleaseObjectWithGoldActionExtensions;
+using ReleaseExtensions = President.Models.ReleaseObjectActionExtensions;
+using ReleaseWithGoldExtensions = President.Models.ReleaseObjectWithGoldActionExtensions;
 
 namespace President.Grid {
 	/// <summary>

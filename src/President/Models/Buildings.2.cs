@@ -1409,7 +1409,7 @@ namespace President.Models
 			}
 
 			foreach (var blank in list) {
-				A.ReleaseBuildingActionExtensions.Belong (user, blank.id);
+				ReleaseBuildingActionExtensions.Belong (user, blank.id);
 			}
 		}
 

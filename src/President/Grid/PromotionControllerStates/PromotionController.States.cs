@@ -223,7 +223,7 @@ namespace President.Grid.PromotionControllerStates
 			// The button is hidden before the request so it cannot be sent twice. If the request
 			// fails while this state is still active, the machine returns to WaitingState.
 			controller.HideButton();
-			ScheduleOnFail(A.FinishPromotionBuildingActionExtensions.PromoteComplete(Session.current.user, model),
+			ScheduleOnFail(FinishPromotionBuildingActionExtensions.PromoteComplete(Session.current.user, model),
 				HandleFail);
 		}
 

@@ -57,7 +57,7 @@ namespace President.Models.Npc
             // Checked in order: building completion, then promotion, then happening; only the
             // first match is acted on.
             if (model.isCompletable) return new NpcAction("complete building", () => A.FinishBuildingExtensions.Complete(user, model), 1.0f);
-            if (model.toBePromoted) return new NpcAction("complete promotion", () => A.FinishPromotionBuildingActionExtensions.PromoteComplete(user, model), 1.0f);
+            if (model.toBePromoted) return new NpcAction("complete promotion", () => FinishPromotionBuildingActionExtensions.PromoteComplete(user, model), 1.0f);
             if (model.happening.isCompletable) return new NpcAction("complete happening", () => A.CompleteHappeningExtensions.CompleteHappening(user, model), 1.0f);
             return Nothing;
         }
