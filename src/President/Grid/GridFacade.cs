@@ -692,7 +692,7 @@ namespace President.Grid
         {
             iTween.StopByName( gameObject, "BGMono" );
             OnUpdateBGMono( 0 );
-            A.BuildingUpdateExtensions.Modify( currentUser, updates, price );
+            BuildingUpdateActionExtensions.Modify( currentUser, updates, price );
             foreach ( var update in updates ) {
                 if ( update.first.hunting != null ) {
                     Core.HuntUpdateExtensions.HuntUpdate( currentUser, update.first.hunting, update.first );
@@ -713,7 +713,7 @@ namespace President.Grid
             if ( placable ) {
                 iTween.StopByName( gameObject, "BGMono" );
                 OnUpdateBGMono( 0 );
-                A.BuildingUpdateExtensions.Modify( currentUser, target, pos, rotate, price);
+                BuildingUpdateActionExtensions.Modify( currentUser, target, pos, rotate, price);
                 if ( target.hunting != null ) {
                     Core.HuntUpdateExtensions.HuntUpdate( currentUser, target.hunting, target );
                 }

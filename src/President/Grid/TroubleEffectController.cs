@@ -5,7 +5,7 @@ using System.Collections;
 using President.Models;
 using President.Models.Defs;
 using GridConventions = President.Grid.IColorProviderExtensions;
-using HappeningActions = A.CompleteHappeningExtensions;
+using HappeningActions = President.Models.CompleteHappeningActionExtensions;
 using HappeningRequests = President.Models.SendHappeningActionExtensions;
 
 

@@ -43,7 +43,7 @@ namespace President.Models.Future
                 // building-happening cap is already reached.
                 if (target == null || CanTakeHappeningWithLimit())
                 {
-                    A.CancelHappeningExtensions.CancelHappening(m_session.user, model);
+                    CancelHappeningActionExtensions.CancelHappening(m_session.user, model);
                 }
                 else
                 {

@@ -40,7 +40,7 @@ namespace President.Models.Npc
 
             // The move is free (PriceModel.Empty) and passes the rotation flag from the chosen
             // position.
-            return new NpcAction("move unsupplied", () => A.BuildingUpdateExtensions.Modify(user, source, loc.first, loc.second, PriceModel.Empty), 1.0f);
+            return new NpcAction("move unsupplied", () => BuildingUpdateActionExtensions.Modify(user, source, loc.first, loc.second, PriceModel.Empty), 1.0f);
         }
     }
 }

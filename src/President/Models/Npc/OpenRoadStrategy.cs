@@ -39,7 +39,7 @@ namespace President.Models.Npc
 
             // Free move, like the unsupplied-move strategy, with the rotation flag of the chosen
             // position.
-            return new NpcAction("open road", () => A.BuildingUpdateExtensions.Modify(user, source, loc.first, loc.second, PriceModel.Empty), 1.0f);
+            return new NpcAction("open road", () => BuildingUpdateActionExtensions.Modify(user, source, loc.first, loc.second, PriceModel.Empty), 1.0f);
         }
     }
 }

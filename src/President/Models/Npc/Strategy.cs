@@ -56,9 +56,9 @@ namespace President.Models.Npc
         {
             // Checked in order: building completion, then promotion, then happening; only the
             // first match is acted on.
-            if (model.isCompletable) return new NpcAction("complete building", () => A.FinishBuildingExtensions.Complete(user, model), 1.0f);
+            if (model.isCompletable) return new NpcAction("complete building", () => FinishBuildingActionExtensions.Complete(user, model), 1.0f);
             if (model.toBePromoted) return new NpcAction("complete promotion", () => FinishPromotionBuildingActionExtensions.PromoteComplete(user, model), 1.0f);
-            if (model.happening.isCompletable) return new NpcAction("complete happening", () => A.CompleteHappeningExtensions.CompleteHappening(user, model), 1.0f);
+            if (model.happening.isCompletable) return new NpcAction("complete happening", () => CompleteHappeningActionExtensions.CompleteHappening(user, model), 1.0f);
             return Nothing;
         }
 
@@ -86,7 +86,7 @@ namespace President.Models.Npc
         // モデルを回収する
         protected NpcAction CollectAny(BuildingModel model)
         {
-            if (model.HasCoin()) return new NpcAction("collect coin", () => A.CollectExtensions.Collect(user, model), 1.0f);
+            if (model.HasCoin()) return new NpcAction("collect coin", () => CollectActionExtensions.Collect(user, model), 1.0f);
             if (model.HasProductItem()) return new NpcAction("collect produce", () => FinishProductItemActionExtensions.ProduceComplete(user, model), 1.0f);
             // The item count and elapsed time both come from GetConclusiveItemCount, which is
             // called twice.
