@@ -1,6 +1,5 @@
 using UnityEngine;
 using President.Models;
-using A;
 
 public class BuildingInformationPanel : Panel
 {

@@ -2,7 +2,6 @@ namespace President.Binders
 {
 	using UnityEngine;
 	using System.Collections.Generic;
-	using A;
 	
 	public class BadgeBinder : Binder
 	{

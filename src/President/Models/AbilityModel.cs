@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using A;
 using President.Models.Defs;
 
 namespace President.Models

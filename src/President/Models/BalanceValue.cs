@@ -1,5 +1,4 @@
 using UnityEngine;
-using A;
 using President.Models.Defs;
 using System.Linq;
 

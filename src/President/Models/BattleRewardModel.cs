@@ -1,4 +1,3 @@
-using A;
 using UnityEngine;
 using President.Models.Defs;
 

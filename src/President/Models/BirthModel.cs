@@ -1,5 +1,4 @@
 using System;
-using A;
 
 namespace President.Models
 {

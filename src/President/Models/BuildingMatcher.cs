@@ -1,4 +1,3 @@
-using A;
 using System.Linq;
 using System.Collections.Generic;
 using System;

@@ -3,7 +3,6 @@ using System.Linq;
 using President.Networking;
 using President.Models.Defs;
 using UnityEngine;
-using A;
 
 namespace President.Models
 {

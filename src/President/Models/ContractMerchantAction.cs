@@ -1,4 +1,3 @@
-using A;
 using System;
 using President.Models;
 using President.Models.Skills;

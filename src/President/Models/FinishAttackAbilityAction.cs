@@ -1,5 +1,4 @@
 namespace President.Models {
-    using A;
 
     /// <summary>
     /// Ends an attacker-related ability. A defense ability ending breaks the building down, and a

@@ -1,5 +1,4 @@
 namespace President.Models {
-    using A;
     using President;
 
     /// <summary>

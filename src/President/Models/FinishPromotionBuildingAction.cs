@@ -1,5 +1,3 @@
-using A;
-
 namespace President.Models
 {
 	/// <summary>建物の昇格の完了</summary>

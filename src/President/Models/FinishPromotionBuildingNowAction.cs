@@ -1,5 +1,3 @@
-using A;
-
 namespace President.Models
 {
 	/// <summary>建物の昇格の即時完了</summary>

@@ -1,4 +1,3 @@
-using A;
 using System;
 using President.Grid;
 using President.Models;

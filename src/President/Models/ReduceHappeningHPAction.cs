@@ -1,4 +1,3 @@
-using A;
 using President.Models.Defs;
 using System;
 using System.Collections.Generic;

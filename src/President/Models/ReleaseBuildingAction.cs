@@ -1,4 +1,3 @@
-using A;
 using System.Linq;
 
 namespace President.Models

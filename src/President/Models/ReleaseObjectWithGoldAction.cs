@@ -1,4 +1,3 @@
-using A;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,5 +1,3 @@
-using A;
-
 namespace President.Models
 {
 	/// <summary>ゴールドを使用して建物アビリティを修理する</summary>

@@ -1,5 +1,3 @@
-using A;
-
 namespace President.Models
 {
 	/// <summary>ゴールドを使って建物の昇格を開始</summary>

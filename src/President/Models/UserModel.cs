@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using A;
 using President.Models;
 using President.Models.Defs;
 using President.Models.Managers;

@@ -8,7 +8,6 @@ using President.Models.Apis;
 using President.Grid;
 using President.Models.Defs;
 using President.Models.Managers;
-using A;
 using System.Collections;
 using President.Models.Apis.Responses;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using A;
 using President.Models;
 using President.Models.Apis;
 using President.Models.Defs;

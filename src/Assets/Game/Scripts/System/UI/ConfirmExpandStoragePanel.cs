@@ -2,7 +2,6 @@ using UnityEngine;
 using President;
 using President.Models;
 using President.Views;
-using A;
 
 namespace Assets.Game.Scripts.System.UI
 {

@@ -4,7 +4,6 @@ using System.Globalization;
 using President;
 using President.Models;
 using President.Views;
-using A;
 
 namespace Assets.Game.Scripts.System.UI
 {
