@@ -1,6 +1,4 @@
-using System.Net.Sockets;
-
-namespace A {
+namespace President.Models {
     /// <summary>
     /// Effect triggers; NONE is 0, so it is the value of an unset field.
     /// </summary>
