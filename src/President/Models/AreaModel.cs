@@ -160,16 +160,3 @@ namespace President.Models
 		}
 	}
 }
-
-namespace A
-{
-	using President.Models;
-
-	static class UserAreaModelExtensions
-	{
-		public static IEnumerable<AreaModel> CreateResult(this IEnumerable<UserModel> users)
-		{
-			return users.Select(x => new AreaModel(x));
-		}
-	}
-}

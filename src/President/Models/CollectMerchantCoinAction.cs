@@ -74,12 +74,3 @@ namespace President.Models {
       }
    }
 }
-
-namespace A {
-   static class CollectMerchantCoinActionEX {
-      public static CollectMerchantCoinAction CollectMerchantCoin(this IHasUserExecutor user, AreaAbilityModel ability) {
-         var action = new CollectMerchantCoinAction(ability);
-         return UserActionExecutions.Execute(user, action);
-      }
-   }
-}

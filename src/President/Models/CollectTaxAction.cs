@@ -34,12 +34,3 @@ namespace President.Models {
       }
    }
 }
-
-namespace A {
-   static class CollectTaxActionEX {
-      public static CollectTaxAction CollectTax(this IHasUserExecutor user, BuildingModel building) {
-         var action = new CollectTaxAction(building);
-         return UserActionExecutions.Execute(user, action);
-      }
-   }
-}

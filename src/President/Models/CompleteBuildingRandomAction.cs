@@ -141,13 +141,3 @@ namespace President.Models {
       }
    }
 }
-
-namespace A {
-   static class CompleteBuildingRandomActionEX {
-      public static CompleteBuildingRandomAction GetCompleteBuildingRandomActiveSkill(this IHasUserExecutor user, BuildingModel building, BuildingModel targetBuilding) {
-         var action = new CompleteBuildingRandomAction(building, targetBuilding);
-         UserActionExecutions.Execute(user, action);
-         return action;
-      }
-   }
-}

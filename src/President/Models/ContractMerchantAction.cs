@@ -34,13 +34,3 @@ namespace President.Models {
       }
    }
 }
-
-
-namespace A {
-   static class ContractMerchantActionEX {
-      public static ContractMerchantAction ContractMerchant(this IHasUserExecutor user, BuildingModel building) {
-         var action = new ContractMerchantAction(building);
-         return UserActionExecutions.Execute(user, action);
-      }
-   }
-}

@@ -35,11 +35,3 @@ namespace President.Models {
       }
    }
 }
-namespace A {
-   static class DefenseMeteoriteActionEX {
-      public static DefenseMeteoriteAction DefenceMeteorite(this IHasUserExecutor user, BuildingModel building) {
-         var action = new DefenseMeteoriteAction(building);
-         return UserActionExecutions.Execute(user, action);
-      }
-   }
-}

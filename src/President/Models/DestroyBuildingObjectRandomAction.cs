@@ -92,11 +92,3 @@ namespace President.Models {
       }
    }
 }
-
-namespace A {
-   static class DestroyBuildingObjectRandomActionEX {
-      public static DestroyBuildingObjectRandomAction GetDestroyBuildingObjectRandomActiveSkill(this IHasUserExecutor user, BuildingModel building, BlankBuildingModel destroyBuilding) {
-         return (DestroyBuildingObjectRandomAction)UserActionExecutions.Execute(user, new DestroyBuildingObjectRandomAction(building, destroyBuilding));
-      }
-   }
-}

@@ -40,12 +40,3 @@ namespace President.Models {
       }
    }
 }
-
-namespace A {
-   static class FeverMiningActiveSkillActionEX {
-      public static FeverMiningActiveSkillAction FeverMining(this IHasUserExecutor user, BuildingModel building, BuildingModel target) {
-         var action = new FeverMiningActiveSkillAction(building, target);
-         return UserActionExecutions.Execute(user, action);
-      }
-   }
-}

@@ -90,11 +90,3 @@ namespace President.Models {
       }
    }
 }
-
-namespace A {
-   static class FinishAllProductGenerateItemActionEX {
-      public static FinishAllProductGenerateItemAction GetFinishAllProductGenerateItemSkill(this IHasUserExecutor user, BuildingModel building, IEnumerable<BuildingModel> generatingBuildingList, IEnumerable<BuildingModel> producingBuildingList) {
-         return UserActionExecutions.Execute(user, new FinishAllProductGenerateItemAction(building, generatingBuildingList, producingBuildingList));
-      }
-   }
-}
