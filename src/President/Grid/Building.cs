@@ -8,18 +8,18 @@ using System.Linq;
 using Core;
 using President.Models;
 using President.Models.Defs;
-using CompleteExtensions = A.FinishBuildingExtensions;
-using CollectExtensions = A.CollectExtensions;
-using PromoteCompleteExtensions = A.FinishPromotionBuildingActionExtensions;
-using PromoteCompleteNowExtensions = A.FinishPromotionBuildingNowActionExtensions;
-using CompleteNowExtensions = A.FinishBuildingNowExtensions;
-using FasterCompleteExtensions = A.FasterBuildingCompleteExtensions;
-using FasterCoinExtensions = A.FasterCoinExtensions;
-using FasterActiveSkillExtensions = A.FasterActiveSkillExtensions;
-using FasterProductExtensions = A.FasterProductExtensions;
-using FasterCollectItemExtensions = A.FasterCollectItemExtensions;
-using ReleaseExtensions = A.ReleaseObjectActionExtensions;
-using ReleaseWithGoldExtensions = A.ReleaseObjectWithGoldActionExtensions;
+using CompleteExtensions = President.Models.FinishBuildingActionExtensions;
+using CollectExtensions = President.Models.CollectActionExtensions;
+using PromoteCompleteExtensions = President.Models.FinishPromotionBuildingActionExtensions;
+using PromoteCompleteNowExtensions = President.Models.FinishPromotionBuildingNowActionExtensions;
+using CompleteNowExtensions = President.Models.FinishBuildingNowActionExtensions;
+using FasterCompleteExtensions = President.Models.FasterBuildingCompleteWithTicketActionExtensions;
+using FasterCoinExtensions = President.Models.FasterCoinActionExtensions;
+using FasterActiveSkillExtensions = President.Models.FasterActiveSkillActionExtensions;
+using FasterProductExtensions = President.Models.FasterProductActionExtensions;
+using FasterCollectItemExtensions = President.Models.FasterCollectItemActionExtensions;
+using ReleaseExtensions = President.Models.ReleaseObjectActionExtensions;
+using ReleaseWithGoldExtensions = President.Models.ReleaseObjectWithGoldActionExtensions;
 
 namespace President.Grid {
 	/// <summary>

@@ -4,7 +4,7 @@ using System.Collections;
 
 using President.Models;
 using President.Models.Defs;
-using HappeningActions = A.CompleteHappeningExtensions;
+using HappeningActions = President.Models.CompleteHappeningActionExtensions;
 
 
 namespace President.Grid {

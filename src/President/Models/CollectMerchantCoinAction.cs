@@ -1,4 +1,3 @@
-using A;
 using System;
 using System.Collections.Generic;
 using President.Models;
@@ -72,15 +71,6 @@ namespace President.Models {
          public CollectionManager<BuildingModel>.Ref buildingHash;
          [SerializableField("time")]
          public DateTime time;
-      }
-   }
-}
-
-namespace A {
-   static class CollectMerchantCoinActionEX {
-      public static CollectMerchantCoinAction CollectMerchantCoin(this IHasUserExecutor user, AreaAbilityModel ability) {
-         var action = new CollectMerchantCoinAction(ability);
-         return UserActionExecutions.Execute(user, action);
       }
    }
 }

@@ -1,4 +1,3 @@
-using A;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -139,16 +138,6 @@ namespace President.Models {
                UserActionExecutions.Execute<PresidentAction>(user, lotteryAction);
             }
          }
-      }
-   }
-}
-
-namespace A {
-   static class CompleteBuildingRandomActionEX {
-      public static CompleteBuildingRandomAction GetCompleteBuildingRandomActiveSkill(this IHasUserExecutor user, BuildingModel building, BuildingModel targetBuilding) {
-         var action = new CompleteBuildingRandomAction(building, targetBuilding);
-         UserActionExecutions.Execute(user, action);
-         return action;
       }
    }
 }

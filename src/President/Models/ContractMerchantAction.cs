@@ -1,4 +1,3 @@
-using A;
 using System;
 using President.Models;
 using President.Models.Skills;
@@ -32,16 +31,6 @@ namespace President.Models {
          //アビリティとして記録する。
          Session.current.abilities.Add(ability);
          return true;
-      }
-   }
-}
-
-
-namespace A {
-   static class ContractMerchantActionEX {
-      public static ContractMerchantAction ContractMerchant(this IHasUserExecutor user, BuildingModel building) {
-         var action = new ContractMerchantAction(building);
-         return UserActionExecutions.Execute(user, action);
       }
    }
 }

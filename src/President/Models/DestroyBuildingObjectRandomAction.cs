@@ -1,4 +1,3 @@
-using A;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -90,14 +89,6 @@ namespace President.Models {
          user.Emit(UserModel.EventType.SKILL_INVOKE, skillInvokeContext);
 
          return true;
-      }
-   }
-}
-
-namespace A {
-   static class DestroyBuildingObjectRandomActionEX {
-      public static DestroyBuildingObjectRandomAction GetDestroyBuildingObjectRandomActiveSkill(this IHasUserExecutor user, BuildingModel building, BlankBuildingModel destroyBuilding) {
-         return (DestroyBuildingObjectRandomAction)UserActionExecutions.Execute(user, new DestroyBuildingObjectRandomAction(building, destroyBuilding));
       }
    }
 }

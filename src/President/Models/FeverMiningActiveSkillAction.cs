@@ -1,4 +1,3 @@
-using A;
 using System;
 using System.Collections.Generic;
 using President.Models;
@@ -38,15 +37,6 @@ namespace President.Models {
                target.Emit(BuildingModel.EventType.MINING_FEVER, null);
          }
          return true;
-      }
-   }
-}
-
-namespace A {
-   static class FeverMiningActiveSkillActionEX {
-      public static FeverMiningActiveSkillAction FeverMining(this IHasUserExecutor user, BuildingModel building, BuildingModel target) {
-         var action = new FeverMiningActiveSkillAction(building, target);
-         return UserActionExecutions.Execute(user, action);
       }
    }
 }

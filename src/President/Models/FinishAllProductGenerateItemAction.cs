@@ -1,4 +1,3 @@
-using A;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -88,14 +87,6 @@ namespace President.Models {
          user.Emit(UserModel.EventType.SKILL_INVOKE, skillInvokeContext);
 
          return true;
-      }
-   }
-}
-
-namespace A {
-   static class FinishAllProductGenerateItemActionEX {
-      public static FinishAllProductGenerateItemAction GetFinishAllProductGenerateItemSkill(this IHasUserExecutor user, BuildingModel building, IEnumerable<BuildingModel> generatingBuildingList, IEnumerable<BuildingModel> producingBuildingList) {
-         return UserActionExecutions.Execute(user, new FinishAllProductGenerateItemAction(building, generatingBuildingList, producingBuildingList));
       }
    }
 }
