@@ -8,18 +8,6 @@ using System.Linq;
 using Core;
 using President.Models;
 using President.Models.Defs;
-using CompleteExtensions = President.Models.FinishBuildingActionExtensions;
-using CollectExtensions = President.Models.CollectActionExtensions;
-using PromoteCompleteExtensions = President.Models.FinishPromotionBuildingActionExtensions;
-using PromoteCompleteNowExtensions = President.Models.FinishPromotionBuildingNowActionExtensions;
-using CompleteNowExtensions = President.Models.FinishBuildingNowActionExtensions;
-using FasterCompleteExtensions = President.Models.FasterBuildingCompleteWithTicketActionExtensions;
-using FasterCoinExtensions = President.Models.FasterCoinActionExtensions;
-using FasterActiveSkillExtensions = President.Models.FasterActiveSkillActionExtensions;
-using FasterProductExtensions = President.Models.FasterProductActionExtensions;
-using FasterCollectItemExtensions = President.Models.FasterCollectItemActionExtensions;
-using ReleaseExtensions = President.Models.ReleaseObjectActionExtensions;
-using ReleaseWithGoldExtensions = President.Models.ReleaseObjectWithGoldActionExtensions;
 
 namespace President.Grid {
 	/// <summary>
@@ -578,11 +566,11 @@ namespace President.Grid {
 		}
 
 		public void Complete() {
-			CompleteExtensions.Complete(facade.currentUser, buildingModel, facade.features);
+			FinishBuildingActionExtensions.Complete(facade.currentUser, buildingModel, facade.features);
 		}
 
 		public void Collect() {
-			CollectExtensions.Collect(facade.currentUser, buildingModel);
+			CollectActionExtensions.Collect(facade.currentUser, buildingModel);
 		}
 
 		public void CollectItem(Def<ItemDef>.Ref item, int count, DateTime collectedAt) {
@@ -590,7 +578,7 @@ namespace President.Grid {
 		}
 
 		public void PromoteComplete() {
-			PromoteCompleteExtensions.PromoteComplete(facade.currentUser, buildingModel);
+			FinishPromotionBuildingActionExtensions.PromoteComplete(facade.currentUser, buildingModel);
 		}
 
 		/// <summary>
@@ -601,7 +589,7 @@ namespace President.Grid {
 			var price = PriceModel.TimeBoostGold(buildingModel.promotionTimeRemainings);
 			var result = facade.currentUser.IsPayable(price);
 			if(result) {
-				PromoteCompleteNowExtensions.PromoteCompleteNow(facade.currentUser, buildingModel, price, facade.features);
+				FinishPromotionBuildingNowActionExtensions.PromoteCompleteNow(facade.currentUser, buildingModel, price, facade.features);
                 GetComponent<CompleteEffectController>().ShotComplete();
 			} else {
 				GameUI.Instance.ShowInsufficient(result);
@@ -644,7 +632,7 @@ namespace President.Grid {
 			var price = PriceModel.TimeBoostGold(buildingModel.buildingTimeRemainings);
 			var result = facade.currentUser.IsPayable(price);
 			if(result) {
-				CompleteNowExtensions.CompleteNow(facade.currentUser, buildingModel, price, facade.features);
+				FinishBuildingNowActionExtensions.CompleteNow(facade.currentUser, buildingModel, price, facade.features);
 				GetComponent<CompleteEffectController>().ShotComplete();
 			} else {
 				GameUI.Instance.ShowInsufficient(result);
@@ -653,7 +641,7 @@ namespace President.Grid {
 
         public void FasterCompleteTime(List<ItemModel> tickets) {
 			var price = new PriceModel(0, 0, 0, tickets);
-			FasterCompleteExtensions.FasterComplete(facade.currentUser, buildingModel, price, facade.features);
+			FasterBuildingCompleteWithTicketActionExtensions.FasterComplete(facade.currentUser, buildingModel, price, facade.features);
 			GetComponent<CompleteEffectController>().ShotComplete();
 		}
 		
@@ -699,7 +687,7 @@ namespace President.Grid {
 		public void FasterCoin(List<ItemModel> tickets) {
 			var price = new PriceModel(0, 0, 0, tickets);
 			if(buildingModel.isBoostable){
-				FasterCoinExtensions.FasterCoin(facade.currentUser, buildingModel, price);
+				FasterCoinActionExtensions.FasterCoin(facade.currentUser, buildingModel, price);
 			}
 		}
 
@@ -757,7 +745,7 @@ namespace President.Grid {
 		public void FasterActiveSkill(List<ItemModel> tickets) {
 			if(buildingModel.isBoostable) {
 				var price =  new PriceModel(0, 0, 0, tickets);
-				FasterActiveSkillExtensions.FasterActiveSkill(facade.currentUser, buildingModel, price);
+				FasterActiveSkillActionExtensions.FasterActiveSkill(facade.currentUser, buildingModel, price);
 			}
 		}
 
@@ -780,7 +768,7 @@ namespace President.Grid {
 
 		public void FasterProduct(List<ItemModel> tickets) {
 			var price = new PriceModel(0, 0, 0, tickets);
-			FasterProductExtensions.FasterProduct(facade.currentUser, buildingModel, price);
+			FasterProductActionExtensions.FasterProduct(facade.currentUser, buildingModel, price);
 		}
 
 		public void BoostCollectItem() {
@@ -797,7 +785,7 @@ namespace President.Grid {
 
 		public void FasterCollectItem(List<ItemModel> tickets) {
 			var price = new PriceModel(0, 0, 0, tickets);
-			FasterCollectItemExtensions.FasterCollectItem(facade.currentUser, buildingModel, price);
+			FasterCollectItemActionExtensions.FasterCollectItem(facade.currentUser, buildingModel, price);
 		}
 
 		private void PlayReleaseSE() {
@@ -811,7 +799,7 @@ namespace President.Grid {
 		public void Release() {
 			if(buildingModel is BlankBuildingModel) {
 				PlayReleaseSE();
-				ReleaseExtensions.Release(facade.currentUser, buildingModel);
+				ReleaseObjectActionExtensions.Release(facade.currentUser, buildingModel);
 			} else {
 				var logger = new Logger("Buidlings");
 				logger.Error("ユーザーの建物除去できません");
@@ -820,7 +808,7 @@ namespace President.Grid {
 
 		public void ReleaseWithGold() {
 			PlayReleaseSE();
-			ReleaseWithGoldExtensions.ReleaseWithGold(facade.currentUser, buildingModel);
+			ReleaseObjectWithGoldActionExtensions.ReleaseWithGold(facade.currentUser, buildingModel);
 		}
 
 		public void Sale() {

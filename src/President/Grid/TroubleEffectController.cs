@@ -4,7 +4,6 @@ using System.Collections;
 
 using President.Models;
 using President.Models.Defs;
-using HappeningActions = President.Models.CompleteHappeningActionExtensions;
 
 
 namespace President.Grid {
@@ -185,7 +184,7 @@ public class TroubleEffectController : BuildingHandler, IColorProvider
             //HPが自分の建物かチームの建物ならば削除を行う
             if (model.user.IsSameUserOrTeam(Session.current.user))
             {
-                HappeningActions.CompleteHappening(model.user.GetValue(facade.session), model);
+                CompleteHappeningActionExtensions.CompleteHappening(model.user.GetValue(facade.session), model);
             }
                 
 
@@ -229,7 +228,7 @@ public class TroubleEffectController : BuildingHandler, IColorProvider
 
     void CompleteHappening()
     {
-        HappeningActions.CompleteHappening(this.facade.currentUser, this.building.buildingModel);
+        CompleteHappeningActionExtensions.CompleteHappening(this.facade.currentUser, this.building.buildingModel);
     }
 
     void OnCallFriend()

@@ -3,6 +3,7 @@ namespace President.Models
     static class BattleRewardModelExtensions
     {
         /// <summary>
+        /// 個人成績による、法人からの基礎支給分に追加された分を算出して返す
         /// Returns how far extraValue exceeds the base value of a known reward type; unknown or
         /// null rewards give 0.
         /// </summary>
