@@ -504,7 +504,7 @@ namespace GameServer
                 foreach (var sent in actions.OfType<Dictionary<string, object>>())
                 {
                     r.user.actions.Add(sent);
-                    lock ((object)match ?? r.user.actions) KeepBuilding(r.user, sent, answers, match);
+                    lock (match ?? r.user.actions) KeepBuilding(r.user, sent, answers, match);
                     // a Combined action's own (collects sent together) count each as if sent alone
                     var inner = Users.Str(sent, "action", "") == "Combined" && sent.TryGetValue("actions", out var all) ? all as List<object> : null;
                     foreach (var action in inner?.OfType<Dictionary<string, object>>() ?? new[] { sent })
