@@ -63,8 +63,8 @@ namespace GameServer
         {
             CloseWeek();
             var events = new List<object>();
-            if (AttackedSinceLogin(u)) events.Add(1);
-            if (u.weekResultPending) events.Add(2);
+            if (AttackedSinceLogin(u)) events.Add((int)President.Models.SingleLoginModel.EventType.REQUEST_SHOW_ATTACK_LOG);
+            if (u.weekResultPending) events.Add((int)President.Models.SingleLoginModel.EventType.REQUEST_SHOW_RANKING);
             return events;
         }
 
