@@ -414,8 +414,8 @@ namespace GameServer
             var users = m_server.users.All();
             switch (IntParam(r, "type"))
             {
-                case 2: users = users.Where(u => u.companyId == IntParam(r, "companyId")).ToList(); break;
-                case 3: users = users.Where(u => u == r.user || r.user.follows.Contains(u.id)).ToList(); break;
+                case (int)President.Models.Apis.PlayerRankingAllList.Type.COMPANY: users = users.Where(u => u.companyId == IntParam(r, "companyId")).ToList(); break;
+                case (int)President.Models.Apis.PlayerRankingAllList.Type.FRIEND: users = users.Where(u => u == r.user || r.user.follows.Contains(u.id)).ToList(); break;
             }
             var page = IntParam(r, "page");
             var ranked = page > 1 ? new List<User>() : users.OrderByDescending(u => WeekPoint(u, lastWeek)).ToList();
