@@ -44,7 +44,7 @@ namespace GameServer
             r.user.secretAnswer = r.Raw("secretQuestionAnswer") as string;
             lock (r.user.setting)
             {
-                r.user.setting["accountType"] = 3;
+                r.user.setting["accountType"] = (int)President.Models.AccountType.PRESIDENT;
                 r.user.setting["email"] = email;
             }
             return new ApiResult { note = "account " + email };
