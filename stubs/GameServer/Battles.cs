@@ -519,7 +519,7 @@ namespace GameServer
                         {
                             actions.Remove(action);
                             repeated.Add(Map("action", "Error", "actionHash", action.GetValueOrDefault("actionHash"), "userId", action.GetValueOrDefault("userId"),
-                                "time", action.GetValueOrDefault("time"), "status", 1, "message", "the buyout was completed already"));
+                                "time", action.GetValueOrDefault("time"), "status", (int)President.ErrorAction.ERRORSTATUS.IGNORE, "message", "the buyout was completed already"));
                         }
                     }
             var match = area?.buildings ?? new List<Dictionary<string, object>>();
