@@ -93,24 +93,24 @@ namespace UnityEngine
 
 		internal AnimationState(Animation animation, int index) { m_animation = animation; m_index = index; }
 
-		private Animation.Entry E { get { return m_animation.m_entries[m_index]; } set { m_animation.m_entries[m_index] = value; } }
+		private Animation.Entry Entry { get { return m_animation.m_entries[m_index]; } set { m_animation.m_entries[m_index] = value; } }
 
-		public AnimationClip clip => E.clip;
-		public string name => E.clip.name;
-		public float length => E.clip.length;
-		public float speed { get { return E.speed; } set { var e = E; e.time = time; e.since = Time.time; e.speed = value; E = e; } }
-		public WrapMode wrapMode { get { return E.wrapMode; } set { var e = E; e.wrapMode = value; E = e; } }
+		public AnimationClip clip => Entry.clip;
+		public string name => Entry.clip.name;
+		public float length => Entry.clip.length;
+		public float speed { get { return Entry.speed; } set { var e = Entry; e.time = time; e.since = Time.time; e.speed = value; Entry = e; } }
+		public WrapMode wrapMode { get { return Entry.wrapMode; } set { var e = Entry; e.wrapMode = value; Entry = e; } }
 
 		public bool enabled
 		{
-			get { return E.enabled; }
-			set { var e = E; e.time = time; e.since = Time.time; e.enabled = value; E = e; }
+			get { return Entry.enabled; }
+			set { var e = Entry; e.time = time; e.since = Time.time; e.enabled = value; Entry = e; }
 		}
 
 		public float time
 		{
-			get { var e = E; return e.enabled ? e.time + (Time.time - e.since) * e.speed : e.time; }
-			set { var e = E; e.time = value; e.since = Time.time; E = e; }
+			get { var e = Entry; return e.enabled ? e.time + (Time.time - e.since) * e.speed : e.time; }
+			set { var e = Entry; e.time = value; e.since = Time.time; Entry = e; }
 		}
 
 		public float normalizedTime
