@@ -86,8 +86,7 @@ namespace UnityEngine
 		// x, y in pixels; z the distance in front of the camera.
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
-			Vector3 v = WorldToViewportPoint(position);
-			return ViewportToScreenPoint(v);
+			return ViewportToScreenPoint(WorldToViewportPoint(position));
 		}
 
 		public Vector3 WorldToViewportPoint(Vector3 position)
