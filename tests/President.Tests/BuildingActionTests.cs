@@ -216,7 +216,6 @@ namespace President.Tests
 			Assert.True(player.RunUntil(() => player.state is BuildingLevelUpState, 10), "state: " + player.state);
 		}
 
-		// A touch once the object shows and its panel takes touches.
 		static void Frames(InProcessPlayer player, int n)
 		{
 			player.RunUntil(() => n-- <= 0);

@@ -208,7 +208,6 @@ namespace President.Tests
 				{ "x", x }, { "y", y }, { "rotation", false }, { "buildStartedAt", at }, { "completedAt", at }, { "collectedAt", at } };
 		}
 
-		// A touch once the object shows and its panel takes touches.
 		// The selected house's move button; the camera frames the construct buttons before the house is held.
 		static void Move(InProcessPlayer player)
 		{

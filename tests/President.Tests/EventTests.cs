@@ -50,7 +50,5 @@ namespace President.Tests
 				Assert.True(player.state is InGameState);
 			}
 		}
-
-		// A touch once the control shows and its panel takes touches.
 	}
 }

@@ -63,7 +63,5 @@ namespace President.Tests
 				default: return null;
 			}
 		}
-
-		// A touch once the control shows and its panel takes touches.
 	}
 }

@@ -27,7 +27,5 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => !PanelManager.Instance.HasPanel("InfoWindowPanel"), 10));
 			}
 		}
-
-		// A touch once the control shows and its panel takes touches.
 	}
 }

@@ -108,8 +108,6 @@ namespace President.Tests
 			UnityPlayer.Program.Tap(close);
 		}
 
-		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
-
 		// The texts of one field of a panel's list rows.
 		static string[] Rows(string panel, string field)
 		{

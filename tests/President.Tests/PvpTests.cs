@@ -56,7 +56,5 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMyCity, 90), "state: " + player.state);
 			}
 		}
-
-		// A touch once the control shows and its panel takes touches.
 	}
 }

@@ -194,9 +194,6 @@ namespace President.Tests
 				{ "passport", new Dictionary<string, object> { { "isSetPassport", false }, { "passportId", 1 }, { "clothVariationNum", 0 }, { "skinVariationNum", 0 } } } };
 		}
 
-		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
-
-		// The first building of the shop's menu item (a house, a road) placed by a touch on the field there and built.
 		// The texts of one field of a panel's list rows.
 		internal static string[] Rows(string panel, string field, string list = "List")
 		{

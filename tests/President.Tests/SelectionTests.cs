@@ -45,7 +45,5 @@ namespace President.Tests
 		}
 
 		static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
-
-		// A touch once the control shows and its panel takes touches.
 	}
 }

@@ -134,8 +134,5 @@ namespace President.Tests
 		{
 			return President.Grid.GridFacade.Instance.currentUser.buildings.Count(x => x.def.id == 2);
 		}
-
-
-		// A touch once the object shows and its panel takes touches.
 	}
 }

@@ -205,7 +205,5 @@ namespace President.Tests
 			UnityPlayer.Program.Press();
 			player.RunUntil(() => false, 0.2);
 		}
-
-		// A touch once the control shows and its panel takes touches (none while a panel is showing or hiding).
 	}
 }

@@ -140,7 +140,5 @@ namespace President.Tests
 			Assert.True(player.RunUntil(() => Object.FindObjectOfType(typeof(WebViewObject)) != null), "no web view in state " + player.state);
 			UnityPlayer.Program.Link(text);
 		}
-
-		// A touch once the control shows and its panel takes touches.
 	}
 }
