@@ -25,9 +25,9 @@ namespace President.Tests
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 				var depot = Session.current.self.buildings.First(b => b.def.id == 7);
-				var server = player.server.users.All().Single();
+				var serverUser = player.server.users.All().Single();
 				int coin;
-				lock (server.actions) coin = server.coin;
+				lock (serverUser.actions) coin = serverUser.coin;
 				var hud = Session.current.self.coin;
 
 				// the depot tapped, not the truck parked on it
@@ -39,10 +39,10 @@ namespace President.Tests
 				player.Tap(Order + "ShipButton");
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("/user-building-shipping-containers/complete -> 200")), 10));
 				Assert.True(player.RunUntil(() => player.state is InGameState, 10), "state: " + player.state);
-				lock (server.actions)
+				lock (serverUser.actions)
 				{
-					Assert.Equal(coin + 100, server.coin);
-					Assert.Equal(2, Flowers(server));
+					Assert.Equal(coin + 100, serverUser.coin);
+					Assert.Equal(2, Flowers(serverUser));
 				}
 				// the client as well: the flower taken, the coins on the HUD
 				Assert.True(player.RunUntil(() => InProcessPlayer.Text("GameUI/Status/Coin") == (hud + 100).ToString(), 10), InProcessPlayer.Text("GameUI/Status/Coin"));
@@ -63,8 +63,8 @@ namespace President.Tests
 			using (var player = new InProcessPlayer())
 			{
 				var depot = InTheCityWith(player, 4, "GridFacade/b_Depot_7");
-				var server = player.server.users.All().Single();
-				lock (server.actions) server.items.RemoveAll(x => GameServer.Users.Int((Dictionary<string, object>)x, "itemId", 0) == 1);
+				var serverUser = player.server.users.All().Single();
+				lock (serverUser.actions) serverUser.items.RemoveAll(x => GameServer.Users.Int((Dictionary<string, object>)x, "itemId", 0) == 1);
 				player.Restart();
 				Assert.True(player.RunUntil(() => player.state is InGameState, 90), "state: " + player.state);
 				depot = Session.current.self.buildings.First(b => b.def.id == 7);
@@ -98,8 +98,8 @@ namespace President.Tests
 				Assert.True(player.RunUntil(() => user.coin == coin + 10, 10));
 				Assert.True(player.RunUntil(() => GameObject.Find(Row + "Num")?.GetComponent<tk2dTextMesh>().text == (flowers - 1).ToString(), 10));
 				Assert.True(player.RunUntil(() => player.serverLog.Any(l => l.Contains("User_sellItem")), 10));
-				var server = player.server.users.All().Single();
-				lock (server.actions) Assert.Equal(flowers - 1, Flowers(server));
+				var serverUser = player.server.users.All().Single();
+				lock (serverUser.actions) Assert.Equal(flowers - 1, Flowers(serverUser));
 				player.Tap("PanelManager/MarketPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState, 10), "state: " + player.state);
 			}
@@ -125,9 +125,9 @@ namespace President.Tests
 			UnityPlayer.Program.Touch(building.pos);
 		}
 
-		static int Flowers(GameServer.User server)
+		static int Flowers(GameServer.User serverUser)
 		{
-			return server.items.OfType<Dictionary<string, object>>().Where(x => GameServer.Users.Int(x, "itemId", 0) == 1).Select(x => GameServer.Users.Int(x, "count", 0)).FirstOrDefault();
+			return serverUser.items.OfType<Dictionary<string, object>>().Where(x => GameServer.Users.Int(x, "itemId", 0) == 1).Select(x => GameServer.Users.Int(x, "count", 0)).FirstOrDefault();
 		}
 	}
 }
