@@ -220,7 +220,5 @@ namespace President.Tests
 		{
 			player.RunUntil(() => n-- <= 0);
 		}
-
-		static IEnumerable<string> All(Transform t, string p) { yield return p + (t.gameObject.activeInHierarchy ? "" : " (inactive)") + " " + string.Join(",", t.GetComponents<Component>().Select(c => c.GetType().Name)); for (int i = 0; i < t.childCount; i++) foreach (var x in All(t.GetChild(i), p + "/" + t.GetChild(i).name)) yield return x; }
 	}
 }
