@@ -216,12 +216,9 @@ namespace President.Tests
 			Assert.True(player.RunUntil(() => player.state is BuildingLevelUpState, 10), "state: " + player.state);
 		}
 
-		// A touch once the object shows and its panel takes touches.
 		static void Frames(InProcessPlayer player, int n)
 		{
 			player.RunUntil(() => n-- <= 0);
 		}
-
-		static IEnumerable<string> All(Transform t, string p) { yield return p + (t.gameObject.activeInHierarchy ? "" : " (inactive)") + " " + string.Join(",", t.GetComponents<Component>().Select(c => c.GetType().Name)); for (int i = 0; i < t.childCount; i++) foreach (var x in All(t.GetChild(i), p + "/" + t.GetChild(i).name)) yield return x; }
 	}
 }
