@@ -419,15 +419,15 @@ namespace President.Models.Defs
 			obj = dictionary["singleOnlyCategoryGroupIds"];
 			// A present value that is not a list, including null, sets the field to null rather
 			// than to an empty list. The capacity below is preset to the element count.
-			var list = obj as System.Collections.IList;
-			if(list == null)
+			var singleOnlyIds = obj as System.Collections.IList;
+			if(singleOnlyIds == null)
 				m_singleOnlyCategoryGroupIds = null;
 			else
 			{
-				m_singleOnlyCategoryGroupIds = new System.Collections.Generic.List<int>(list.Count);
-				for(int i = 0, i_max = list.Count; i < i_max; i++)
+				m_singleOnlyCategoryGroupIds = new System.Collections.Generic.List<int>(singleOnlyIds.Count);
+				for(int i = 0, i_max = singleOnlyIds.Count; i < i_max; i++)
 				{
-					int elem = System.Convert.ToInt32(list[i]);
+					int elem = System.Convert.ToInt32(singleOnlyIds[i]);
 					m_singleOnlyCategoryGroupIds.Add(elem);
 				}
 			}
@@ -438,15 +438,15 @@ namespace President.Models.Defs
 			if(dictionary.TryGetValue("eventCategoryGroupId", out obj))
 				m_eventCategoryGroupId = new XorInt(System.Convert.ToInt32(obj), ctx);
 			obj = dictionary["ignoreBadgeCategoryGroupId"];
-			var list2 = obj as System.Collections.IList;
-			if(list2 == null)
+			var ignoreBadgeIds = obj as System.Collections.IList;
+			if(ignoreBadgeIds == null)
 				m_ignoreBadgeCategoryGroupId = null;
 			else
 			{
-				m_ignoreBadgeCategoryGroupId = new System.Collections.Generic.List<int>(list2.Count);
-				for(int i = 0, i_max = list2.Count; i < i_max; i++)
+				m_ignoreBadgeCategoryGroupId = new System.Collections.Generic.List<int>(ignoreBadgeIds.Count);
+				for(int i = 0, i_max = ignoreBadgeIds.Count; i < i_max; i++)
 				{
-					int elem = System.Convert.ToInt32(list2[i]);
+					int elem = System.Convert.ToInt32(ignoreBadgeIds[i]);
 					m_ignoreBadgeCategoryGroupId.Add(elem);
 				}
 			}
@@ -490,15 +490,15 @@ namespace President.Models.Defs
 			{
 				// This field has no initializer, so it is null both when the key is absent and
 				// when its value is not a list.
-				var list3 = obj as System.Collections.IList;
-				if(list3 == null)
+				var commingSoonIds = obj as System.Collections.IList;
+				if(commingSoonIds == null)
 					m_commingSoonBuildingIds = null;
 				else
 				{
-					m_commingSoonBuildingIds = new System.Collections.Generic.List<int>(list3.Count);
-					for(int i = 0, i_max = list3.Count; i < i_max; i++)
+					m_commingSoonBuildingIds = new System.Collections.Generic.List<int>(commingSoonIds.Count);
+					for(int i = 0, i_max = commingSoonIds.Count; i < i_max; i++)
 					{
-						int elem = System.Convert.ToInt32(list3[i]);
+						int elem = System.Convert.ToInt32(commingSoonIds[i]);
 						m_commingSoonBuildingIds.Add(elem);
 					}
 				}
@@ -521,15 +521,15 @@ namespace President.Models.Defs
 			{
 				// A present list replaces the default types as a whole, with no merging. Each
 				// element is an integer id wrapped in a building-type reference.
-				var list4 = obj as System.Collections.IList;
-				if(list4 == null)
+				var alertTypeIds = obj as System.Collections.IList;
+				if(alertTypeIds == null)
 					m_resourceAlertTypes = null;
 				else
 				{
-					m_resourceAlertTypes = new System.Collections.Generic.List<Def<BuildingTypeDef>.Ref>(list4.Count);
-					for(int i = 0, i_max = list4.Count; i < i_max; i++)
+					m_resourceAlertTypes = new System.Collections.Generic.List<Def<BuildingTypeDef>.Ref>(alertTypeIds.Count);
+					for(int i = 0, i_max = alertTypeIds.Count; i < i_max; i++)
 					{
-						Def<BuildingTypeDef>.Ref elem = new Def<BuildingTypeDef>.Ref(new XorInt(System.Convert.ToInt32(list4[i]), ctx));
+						Def<BuildingTypeDef>.Ref elem = new Def<BuildingTypeDef>.Ref(new XorInt(System.Convert.ToInt32(alertTypeIds[i]), ctx));
 						m_resourceAlertTypes.Add(elem);
 					}
 				}
@@ -540,15 +540,15 @@ namespace President.Models.Defs
 			{
 				// A present list replaces both default entries. Each element is read as a whole
 				// DeckTypeWeightEntry. A non-list value leaves the field null.
-				var list5 = obj as System.Collections.IList;
-				if(list5 == null)
+				var weightEntries = obj as System.Collections.IList;
+				if(weightEntries == null)
 					m_deckTypeWeights = null;
 				else
 				{
-					m_deckTypeWeights = new System.Collections.Generic.List<DeckTypeWeightEntry>(list5.Count);
-					for(int i = 0, i_max = list5.Count; i < i_max; i++)
+					m_deckTypeWeights = new System.Collections.Generic.List<DeckTypeWeightEntry>(weightEntries.Count);
+					for(int i = 0, i_max = weightEntries.Count; i < i_max; i++)
 					{
-						var elem = (DeckTypeWeightEntry)ObjSerializer.DeserializeImpl(ctx, typeof(DeckTypeWeightEntry), list5[i]);
+						var elem = (DeckTypeWeightEntry)ObjSerializer.DeserializeImpl(ctx, typeof(DeckTypeWeightEntry), weightEntries[i]);
 						m_deckTypeWeights.Add(elem);
 					}
 				}
@@ -575,15 +575,15 @@ namespace President.Models.Defs
 			{
 				// Each element is read as an enum and cast through int. A present list replaces
 				// all four default types.
-				var list6 = obj as System.Collections.IList;
-				if(list6 == null)
+				var buildingTypes = obj as System.Collections.IList;
+				if(buildingTypes == null)
 					m_destroyCountBuildingTypes = null;
 				else
 				{
-					m_destroyCountBuildingTypes = new System.Collections.Generic.List<AttackerAttackableTypes>(list6.Count);
-					for(int i = 0, i_max = list6.Count; i < i_max; i++)
+					m_destroyCountBuildingTypes = new System.Collections.Generic.List<AttackerAttackableTypes>(buildingTypes.Count);
+					for(int i = 0, i_max = buildingTypes.Count; i < i_max; i++)
 					{
-						AttackerAttackableTypes elem = (AttackerAttackableTypes)(int)ObjSerializer.DeserializeEnum(ctx, typeof(AttackerAttackableTypes), list6[i]);
+						AttackerAttackableTypes elem = (AttackerAttackableTypes)(int)ObjSerializer.DeserializeEnum(ctx, typeof(AttackerAttackableTypes), buildingTypes[i]);
 						m_destroyCountBuildingTypes.Add(elem);
 					}
 				}
@@ -608,15 +608,15 @@ namespace President.Models.Defs
 			{
 				// A present non-list value sets the field to null, dropping the default level
 				// list.
-				var list7 = obj as System.Collections.IList;
-				if(list7 == null)
+				var reviewLevels = obj as System.Collections.IList;
+				if(reviewLevels == null)
 					m_requestReviewLevel = null;
 				else
 				{
-					m_requestReviewLevel = new System.Collections.Generic.List<int>(list7.Count);
-					for(int i = 0, i_max = list7.Count; i < i_max; i++)
+					m_requestReviewLevel = new System.Collections.Generic.List<int>(reviewLevels.Count);
+					for(int i = 0, i_max = reviewLevels.Count; i < i_max; i++)
 					{
-						int elem = System.Convert.ToInt32(list7[i]);
+						int elem = System.Convert.ToInt32(reviewLevels[i]);
 						m_requestReviewLevel.Add(elem);
 					}
 				}
