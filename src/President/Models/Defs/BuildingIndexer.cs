@@ -16,11 +16,11 @@ namespace President.Models.Defs
     /// </summary>
     protected override int RetrieveId(IBelongsToBuilding o)
     {
-      int num = 0;
+      int id = 0;
       BuildingDef building = o.building;
       if (building != null)
-        num = building.id;
-      return num;
+        id = building.id;
+      return id;
     }
 
     public IEnumerable<T> Get<T>(BuildingDef building) where T : IBelongsToBuilding => this.Get<T>(building != null ? building.id : 0);

@@ -16,11 +16,11 @@ namespace President.Models.Defs
     /// </summary>
     protected override int RetrieveId(IBelongsToBuildingParameter o)
     {
-      int num = 0;
+      int id = 0;
       BuildingParameterDef buildingParam = o.buildingParam;
       if (buildingParam != null)
-        num = buildingParam.id;
-      return num;
+        id = buildingParam.id;
+      return id;
     }
 
     public IEnumerable<T> Get<T>(BuildingParameterDef building) where T : IBelongsToBuildingParameter => this.Get<T>(building != null ? building.id : 0);

@@ -22,11 +22,11 @@ namespace President.Models.Defs
     /// </summary>
     private int RetrieveId(IBelongsToHappening o)
     {
-      int num = 0;
+      int id = 0;
       HappeningDef happeningDef = o.happeningDef;
       if (happeningDef != null)
-        num = happeningDef.id;
-      return num;
+        id = happeningDef.id;
+      return id;
     }
 
     public override void OnAddElement(IBelongsToHappening o)

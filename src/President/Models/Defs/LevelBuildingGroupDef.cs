@@ -68,17 +68,17 @@ public LevelDef level { get { return m_level.Value; } }
             var def = Get(level, building);
             if (def != null)
             {
-                int num = 0;
+                int areaAllowance = 0;
                 if (!Session.current.isMulti)
                 {
                     // In single player only, each area's extra allowance for this group is added,
                     // and a null limit counts as 0. Casting to object makes the null check compare
                     // references. For example, cost 3 with areas adding 1 and 2 gives 6.
                     foreach (AreaDef areadef in Session.current.areas.GetAll().Select(x => x.def))
-                        num += (object)areadef.areaBuyableLimit == null ? 0 : AreaBuyableLimitModelExtentions.GetGroupCostCount(areadef.areaBuyableLimit, def);
+                        areaAllowance += (object)areadef.areaBuyableLimit == null ? 0 : AreaBuyableLimitModelExtentions.GetGroupCostCount(areadef.areaBuyableLimit, def);
                 }
 
-                return def.cost + num;
+                return def.cost + areaAllowance;
             }
             // No row for this level and group means no limit.
             return int.MaxValue;
@@ -110,8 +110,8 @@ public LevelDef level { get { return m_level.Value; } }
                 // The placed, stored and other-area counts are subtracted from the shared limit,
                 // and the result is clamped at 0. A limit of 5 with 3 placed, 1 stored and 2
                 // elsewhere gives 0, not -1.
-                int num = buildings.cost[user].GetCurrent(building) + storageBuildings.cost.GetCurrent(building) + groupNum;
-                int numLeft = GetBuyableNum(building, level) - num;
+                int usedCount = buildings.cost[user].GetCurrent(building) + storageBuildings.cost.GetCurrent(building) + groupNum;
+                int numLeft = GetBuyableNum(building, level) - usedCount;
                 if (numLeft < 0)
                     numLeft = 0;
                 return numLeft;

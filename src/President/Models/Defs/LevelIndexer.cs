@@ -49,8 +49,8 @@ namespace President.Models.Defs
       int index = values.BinarySearch((ILevelable) levelKey, (IComparer<ILevelable>) this.m_comparer);
       if (index >= 0)
         return this.m_values[tag][index] as T;
-      int num = ~index;
-      return num > 0 ? this.m_values[tag][num - 1] as T : this.m_values[tag][num] as T;
+      int insertionIndex = ~index;
+      return insertionIndex > 0 ? this.m_values[tag][insertionIndex - 1] as T : this.m_values[tag][insertionIndex] as T;
     }
 
     /// <summary>
@@ -68,8 +68,8 @@ namespace President.Models.Defs
       int index = values.BinarySearch((ILevelable) levelKey, (IComparer<ILevelable>) this.m_comparer);
       if (index >= 0)
         return index >= this.m_values[tag].Count - 1 ? (T) null : this.m_values[tag][index + 1] as T;
-      int num = ~index;
-      return num == this.m_values[tag].Count ? (T) null : (num < this.m_values[tag].Count ? this.m_values[tag][num] as T : (T) null);
+      int insertionIndex = ~index;
+      return insertionIndex == this.m_values[tag].Count ? (T) null : (insertionIndex < this.m_values[tag].Count ? this.m_values[tag][insertionIndex] as T : (T) null);
     }
 
     /// <summary>
