@@ -345,31 +345,31 @@ namespace President.Grid
         /// </summary>
         public void MoveTo(Rect viewarea, float duration, TweeningContext.Method method)
         {
-            Vector3 a = ScreenToWorld(Vector2.zero);
-            Vector3 b = ScreenToWorld(new Vector2((float) Screen.width, (float) Screen.height));
-            float num = b.y;
-            float num2 = b.x;
-            float num3 = a.x;
-            float num4 = a.y;
-            Vector2 zero = Vector2.zero;
-            if (num4 > viewarea.yMin)
+            Vector3 lowerLeft = ScreenToWorld(Vector2.zero);
+            Vector3 upperRight = ScreenToWorld(new Vector2((float) Screen.width, (float) Screen.height));
+            float top = upperRight.y;
+            float right = upperRight.x;
+            float left = lowerLeft.x;
+            float bottom = lowerLeft.y;
+            Vector2 shift = Vector2.zero;
+            if (bottom > viewarea.yMin)
             {
-                zero.y = viewarea.yMin - num4;
+                shift.y = viewarea.yMin - bottom;
             }
-            else if (num < viewarea.yMax)
+            else if (top < viewarea.yMax)
             {
-                zero.y = viewarea.yMax - num;
+                shift.y = viewarea.yMax - top;
             }
-            if (num3 > viewarea.xMin)
+            if (left > viewarea.xMin)
             {
-                zero.x = viewarea.xMin - num3;
+                shift.x = viewarea.xMin - left;
             }
-            else if (num2 < viewarea.xMax)
+            else if (right < viewarea.xMax)
             {
-                zero.x = viewarea.xMax - num2;
+                shift.x = viewarea.xMax - right;
             }
-	        Vector3 a2 = ScreenToWorld(new Vector2(Screen.width / 2f, Screen.height / 2f)) + zero;
-	        MoveTo((Vector2) a2, duration, method);
+	        Vector3 center = ScreenToWorld(new Vector2(Screen.width / 2f, Screen.height / 2f)) + shift;
+	        MoveTo((Vector2) center, duration, method);
         }
 
         private float ConvertZoomValue(float value)

@@ -86,8 +86,8 @@ namespace President.Grid
         {
             this.m_model = surprise;
             // True when the self and user ids match. The view model receives it.
-            bool flag = Session.current.self.id == Session.current.user.id;
-            this.vm = new SurpriseViewModel((int)this.m_model.remainingCount, flag, new Action(this.OnBalloon), new Action(this.OnTapTreasure));
+            bool isOwnCity = Session.current.self.id == Session.current.user.id;
+            this.vm = new SurpriseViewModel((int)this.m_model.remainingCount, isOwnCity, new Action(this.OnBalloon), new Action(this.OnTapTreasure));
             this.vm.m_percentage = this.GetPercentage();
             this.vm.m_isShowProgress = true;
             base.GetComponent<Binders.BindingContext>().SetViewModel(this.vm);
@@ -605,10 +605,10 @@ namespace President.Grid
 
         protected int GetPercentage()
         {
-            float num = (float)this.GetTotalCount();
+            float totalCount = (float)this.GetTotalCount();
             // Example: totalCount 45 of maxCount 60 gives 75. The fraction is truncated.
-            float num2 = num / (float)this.surprise.maxCount * 100f;
-            return (int)num2;
+            float percentage = totalCount / (float)this.surprise.maxCount * 100f;
+            return (int)percentage;
         }
     }
 }
