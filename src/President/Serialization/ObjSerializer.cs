@@ -492,12 +492,12 @@ namespace President
 					});
 				}
 			}
-			var array = list.ToArray();
+			var fields = list.ToArray();
 			lock (s_lock)
 			{
-				s_fields[t] = array;
+				s_fields[t] = fields;
 			}
-			return array;
+			return fields;
 		}
 
 		static object CreateInstance(Type t)
