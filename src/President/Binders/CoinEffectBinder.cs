@@ -24,8 +24,8 @@ namespace President.Binders
             }
             // One star per 100 coins, at least 1 and at most 30: 50 gives 1, 2500 gives 25, 9000
             // gives 30.
-            int num = Mathf.Clamp(coin / 100, 1, 30);
-            Singleton<ExpStarController>.Instance.AddCoinUIStar(base.transform, num, null);
+            int starCount = Mathf.Clamp(coin / 100, 1, 30);
+            Singleton<ExpStarController>.Instance.AddCoinUIStar(base.transform, starCount, null);
         }
     }
 }

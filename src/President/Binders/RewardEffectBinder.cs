@@ -47,8 +47,8 @@ namespace President.Binders{
 				var item = r as ItemReward;
 				if( item != null ){
 					int itemId = item.item.id;
-					int num  = Mathf.Clamp( amount, 1, 30 );
-					ExpStarController.Instance.AddNormalProduceUIStar(this.transform, num, itemId);
+					int starCount  = Mathf.Clamp( amount, 1, 30 );
+					ExpStarController.Instance.AddNormalProduceUIStar(this.transform, starCount, itemId);
 					continue;
 				}
 				

@@ -66,8 +66,8 @@ namespace President.Models
 				var fmt = GameString.GetString( Common_msg.MISSION_AREA_USER_BUILDING_COUNT );
 				// m_building is used without a null check here, so this branch needs a building
 				// id.
-				var num = mission.parent.user.buildings.completedBuildingsCounter.Count( m_building.Value );
-				return	string.Format( fmt, building.name, num ).AddPlural( num, string.Empty );
+				var completedCount = mission.parent.user.buildings.completedBuildingsCounter.Count( m_building.Value );
+				return	string.Format( fmt, building.name, completedCount ).AddPlural( completedCount, string.Empty );
 			}
 		}
 

@@ -47,11 +47,11 @@ internal static class DeckExtensions {
 		Dictionary<int, int> dic = new Dictionary<int, int> ();
 		foreach (TargetBuildingViewModel model in targets.ToList ()) {
 			
-			int num;
-			// For a new id, TryGetValue leaves num at 0, so the first target stores 1. Ids A, A, B
+			int count;
+			// For a new id, TryGetValue leaves count at 0, so the first target stores 1. Ids A, A, B
 			// give {A: 2, B: 1}.
-			dic.TryGetValue (model.model.id, out num);
-			dic[model.model.id] = (num + 1);
+			dic.TryGetValue (model.model.id, out count);
+			dic[model.model.id] = (count + 1);
 
 		}
 

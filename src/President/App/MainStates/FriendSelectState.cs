@@ -168,10 +168,10 @@ public class FriendSelectState : PlayingState
       m_Connecting = true;
       (m_basePanel as VisitorSettingPanel).DestroyModelRoot();
       var request = new SetPassport(m_editedPassportModel.passportId, m_editedPassportModel.variationNum, m_editedPassportModel.skinVariationNum);
-      WithNetwork(request.Request((e1, obj1) => {
-	if (e1.hasError) {
+      WithNetwork(request.Request((e, response) => {
+	if (e.hasError) {
 	  m_Connecting = false;
-	  GameUI.Instance.ShowAlertDialog(e1.message, () => Back());
+	  GameUI.Instance.ShowAlertDialog(e.message, () => Back());
 	  return;
 	}
 	// The local passport is updated to match, so later entries skip straight to the friend list.
@@ -210,7 +210,7 @@ public class FriendSelectState : PlayingState
       }      
       //サーバーに投げる処理。
       var request = new VisitorSetOld (sb.ToString ());
-      WithNetwork (request.Request((e1, obj1) => {
+      WithNetwork (request.Request((e, response) => {
       }), null);
     }
     

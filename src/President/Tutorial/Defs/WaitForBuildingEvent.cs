@@ -25,7 +25,7 @@ namespace President.Tutorial.Defs
 
         public override IEnumerator Wait()
         {
-            var flag = false;
+            var done = false;
             // Counts only events of the chosen type. With count 3, the third matching event ends
             // the wait. A count of zero or less still needs one event.
             var count = 0; //指定数だけイベントを待つ
@@ -33,7 +33,7 @@ namespace President.Tutorial.Defs
                 if (evt.type == m_event) {
                     count++;
                     if (count >= m_count) {
-                        flag = true;
+                        done = true;
                     }
                 }
             };
@@ -42,7 +42,7 @@ namespace President.Tutorial.Defs
             // ignored.
             var model = m_matcher.First(facade.currentUser.buildings);
             model.OnEvent += onEvent;
-            while (!flag)
+            while (!done)
             {
                 yield return 0;
             }

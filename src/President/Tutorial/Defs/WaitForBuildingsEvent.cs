@@ -24,7 +24,7 @@ namespace President.Tutorial.Defs
 
         public override IEnumerator Wait()
         {
-            var flag = false;
+            var done = false;
             // With count 2, the second matching event ends the wait. A count of zero or less still
             // needs one event.
             var count = 0; //指定数だけイベントを待つ
@@ -36,7 +36,7 @@ namespace President.Tutorial.Defs
                     if (matches) {
                         count++;
                         if (count >= m_count) {
-                            flag = true;
+                            done = true;
                         }
                     }
                 }
@@ -45,7 +45,7 @@ namespace President.Tutorial.Defs
             // Listens on the whole building list, unlike WaitForBuildingEvent, which watches one
             // building.
             facade.currentUser.buildings.OnEvent += onEvent;
-            while (!flag)
+            while (!done)
             {
                 yield return 0;
             }

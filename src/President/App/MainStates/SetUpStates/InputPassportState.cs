@@ -128,12 +128,12 @@ namespace President.App.MainStates.SetUpStates
 			{
 				m_Connecting = true;
 				(m_basePanel as VisitorSettingPanel).DestroyModelRoot();
-				WithNetwork(new Models.Apis.SetPassport(m_editedPassportModel.passportId, m_editedPassportModel.variationNum, m_editedPassportModel.skinVariationNum).Request(	(e1, obj1) =>
+				WithNetwork(new Models.Apis.SetPassport(m_editedPassportModel.passportId, m_editedPassportModel.variationNum, m_editedPassportModel.skinVariationNum).Request(	(e, response) =>
 				{
-					if(e1.hasError == true)
+					if(e.hasError == true)
 					{
 						m_Connecting = false;
-						GameUI.Instance.ShowAlertDialog(e1.message, () => OnBack()); //サーバからのエラーレスポンス
+						GameUI.Instance.ShowAlertDialog(e.message, () => OnBack()); //サーバからのエラーレスポンス
 						return;
 					}
 					
@@ -180,10 +180,10 @@ namespace President.App.MainStates.SetUpStates
 				return;
 			}
 			Models.Apis.VisitorSetOld request = new Models.Apis.VisitorSetOld(builder.ToString());
-			WithNetwork(request.Request((e1, obj1) =>
+			WithNetwork(request.Request((e, response) =>
 			                            {
 				// Errors are ignored; the call only updates marks.
-				if(e1.hasError == true)
+				if(e.hasError == true)
 				{
 					return;
 				}
