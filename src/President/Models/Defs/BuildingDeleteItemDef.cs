@@ -32,19 +32,19 @@ namespace President.Models.Defs
 		/// </summary>
 		void IStaticSerializable.Deserialize(SerializationContext ctx, object o)
 		{
-			var d0 = o as Dictionary<string, object>;
-			object v1 = null;
-			v1 = d0["buildingId"];
-			m_building = new Def<BuildingDef>.Ref(new XorInt(System.Convert.ToInt32(v1), ctx));
-			v1 = d0["itemId"];
-			m_item = new Def<ItemDef>.Ref(new XorInt(System.Convert.ToInt32(v1), ctx));
-			v1 = d0["count"];
-			m_count = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["id"];
-			m_id = new XorInt(System.Convert.ToInt32(v1), ctx);
-			if ((d0.TryGetValue("v", out v1)))
+			var dictionary = o as Dictionary<string, object>;
+			object value = null;
+			value = dictionary["buildingId"];
+			m_building = new Def<BuildingDef>.Ref(new XorInt(System.Convert.ToInt32(value), ctx));
+			value = dictionary["itemId"];
+			m_item = new Def<ItemDef>.Ref(new XorInt(System.Convert.ToInt32(value), ctx));
+			value = dictionary["count"];
+			m_count = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["id"];
+			m_id = new XorInt(System.Convert.ToInt32(value), ctx);
+			if ((dictionary.TryGetValue("v", out value)))
 			{
-				m_compatibleVersion = new XorInt(System.Convert.ToInt32(v1), ctx);
+				m_compatibleVersion = new XorInt(System.Convert.ToInt32(value), ctx);
 			}
 		}
 

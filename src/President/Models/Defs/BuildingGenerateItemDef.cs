@@ -64,37 +64,37 @@ namespace President.Models.Defs
 		/// </summary>
 		void IStaticSerializable.Deserialize(SerializationContext ctx, object o)
 		{
-			var d0 = o as Dictionary<string, object>;
-			object v1 = null;
-			v1 = d0["buildingParamId"];
-			m_building = new Def<BuildingParameterDef>.Ref(new XorInt(System.Convert.ToInt32(v1), ctx));
-			v1 = d0["itemId"];
-			m_item = new Def<ItemDef>.Ref(new XorInt(System.Convert.ToInt32(v1), ctx));
-			v1 = d0["time"];
-			m_time = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), v1);
-			v1 = d0["count"];
-			m_count = new XorInt(System.Convert.ToInt32(v1), ctx);
-			if ((d0.TryGetValue("bonusId", out v1)))
+			var dictionary = o as Dictionary<string, object>;
+			object value = null;
+			value = dictionary["buildingParamId"];
+			m_building = new Def<BuildingParameterDef>.Ref(new XorInt(System.Convert.ToInt32(value), ctx));
+			value = dictionary["itemId"];
+			m_item = new Def<ItemDef>.Ref(new XorInt(System.Convert.ToInt32(value), ctx));
+			value = dictionary["time"];
+			m_time = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), value);
+			value = dictionary["count"];
+			m_count = new XorInt(System.Convert.ToInt32(value), ctx);
+			if ((dictionary.TryGetValue("bonusId", out value)))
 			{
-				m_bonusItem = new Def<ItemDef>.Ref(new XorInt(System.Convert.ToInt32(v1), ctx));
+				m_bonusItem = new Def<ItemDef>.Ref(new XorInt(System.Convert.ToInt32(value), ctx));
 			}
-			if ((d0.TryGetValue("rate", out v1)))
+			if ((dictionary.TryGetValue("rate", out value)))
 			{
-				m_rate = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), v1);
+				m_rate = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), value);
 			}
-			if ((d0.TryGetValue("soundName", out v1)))
+			if ((dictionary.TryGetValue("soundName", out value)))
 			{
-				m_soundName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v1);
+				m_soundName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 			}
-			if ((d0.TryGetValue("maxDp", out v1)))
+			if ((dictionary.TryGetValue("maxDp", out value)))
 			{
-				m_developmentPoint = new XorInt(System.Convert.ToInt32(v1), ctx);
+				m_developmentPoint = new XorInt(System.Convert.ToInt32(value), ctx);
 			}
-			v1 = d0["id"];
-			m_id = new XorInt(System.Convert.ToInt32(v1), ctx);
-			if ((d0.TryGetValue("v", out v1)))
+			value = dictionary["id"];
+			m_id = new XorInt(System.Convert.ToInt32(value), ctx);
+			if ((dictionary.TryGetValue("v", out value)))
 			{
-				m_compatibleVersion = new XorInt(System.Convert.ToInt32(v1), ctx);
+				m_compatibleVersion = new XorInt(System.Convert.ToInt32(value), ctx);
 			}
 		}
 

@@ -235,116 +235,116 @@ namespace President.Models.Defs
 		/// </summary>
 		void IStaticSerializable.Deserialize(SerializationContext ctx, object o)
 		{
-			var d0 = o as Dictionary<string, object>;
-			object v1 = null;
-			v1 = d0["buildingId"];
-			m_building = new Def<BuildingDef>.Ref(new XorInt(System.Convert.ToInt32(v1), ctx));
-			v1 = d0["level"];
-			m_level = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["effectRangeX"];
-			m_effectRangeX = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["effectRangeY"];
-			m_effectRangeY = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["electricity"];
-			m_electricity = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["water"];
-			m_water = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["needElectricity"];
-			m_needElectricity = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["needWater"];
-			m_needWater = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["peopleCapacity"];
-			m_peopleCapacity = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["people"];
-			m_people = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["increaseTime"];
-			m_increaseTime = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), v1);
-			v1 = d0["maxCoin"];
-			m_maxCoin = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["saleCoin"];
-			m_coin = new XorInt(System.Convert.ToInt32(v1), ctx);
-			if ((d0.TryGetValue("convertItems", out v1)))
+			var dictionary = o as Dictionary<string, object>;
+			object value = null;
+			value = dictionary["buildingId"];
+			m_building = new Def<BuildingDef>.Ref(new XorInt(System.Convert.ToInt32(value), ctx));
+			value = dictionary["level"];
+			m_level = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["effectRangeX"];
+			m_effectRangeX = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["effectRangeY"];
+			m_effectRangeY = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["electricity"];
+			m_electricity = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["water"];
+			m_water = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["needElectricity"];
+			m_needElectricity = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["needWater"];
+			m_needWater = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["peopleCapacity"];
+			m_peopleCapacity = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["people"];
+			m_people = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["increaseTime"];
+			m_increaseTime = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), value);
+			value = dictionary["maxCoin"];
+			m_maxCoin = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["saleCoin"];
+			m_coin = new XorInt(System.Convert.ToInt32(value), ctx);
+			if ((dictionary.TryGetValue("convertItems", out value)))
 			{
         // A present but non-list convertItems value gives null rather than an empty list.
-        IList d3 = v1 as IList;
-        if (d3 == null)
+        IList convertItems = value as IList;
+        if (convertItems == null)
         {
           m_convertItems = null;
         }
         else
         {
-          m_convertItems = new List<Reward>(d3.Count);
-          for (int v3 = 0; v3 < d3.Count; v3++)
+          m_convertItems = new List<Reward>(convertItems.Count);
+          for (int i = 0; i < convertItems.Count; i++)
           {
-            Reward v4 = (Reward)ObjSerializer.DeserializeObject(ctx, typeof(Reward), d3[v3]);
-            m_convertItems.Add(v4);
+            Reward reward = (Reward)ObjSerializer.DeserializeObject(ctx, typeof(Reward), convertItems[i]);
+            m_convertItems.Add(reward);
           }
         }
 			}
-			v1 = d0["buyoutTime"];
-			m_buyoutTime = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), v1);
-			v1 = d0["buyoutCoin"];
-			m_buyoutCoin = new XorInt(System.Convert.ToInt32(v1), ctx);
-			if ((d0.TryGetValue("buyoutRateId", out v1)))
+			value = dictionary["buyoutTime"];
+			m_buyoutTime = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), value);
+			value = dictionary["buyoutCoin"];
+			m_buyoutCoin = new XorInt(System.Convert.ToInt32(value), ctx);
+			if ((dictionary.TryGetValue("buyoutRateId", out value)))
 			{
-				m_buyoutRates = new Def<BuyoutRateDef>.Ref(new XorInt(System.Convert.ToInt32(v1), ctx));
+				m_buyoutRates = new Def<BuyoutRateDef>.Ref(new XorInt(System.Convert.ToInt32(value), ctx));
 			}
-			v1 = d0["productItemNum"];
-			m_productItemNum = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["levelUpTime"];
-			m_needTime = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), v1);
-			v1 = d0["levelUpCoin"];
-			m_levelUpCoin = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["repairCoin"];
-			m_repairCoin = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["levelUpPoint"];
-			m_levelUpPoint = new XorInt(System.Convert.ToInt32(v1), ctx);
-			v1 = d0["height"];
-			m_height = new XorInt(System.Convert.ToInt32(v1), ctx);
+			value = dictionary["productItemNum"];
+			m_productItemNum = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["levelUpTime"];
+			m_needTime = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), value);
+			value = dictionary["levelUpCoin"];
+			m_levelUpCoin = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["repairCoin"];
+			m_repairCoin = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["levelUpPoint"];
+			m_levelUpPoint = new XorInt(System.Convert.ToInt32(value), ctx);
+			value = dictionary["height"];
+			m_height = new XorInt(System.Convert.ToInt32(value), ctx);
 			// levelUpItems is a required key, but a non-list value, including null, gives a null
 			// list.
-			v1 = d0["levelUpItems"];
-      IList d4 = v1 as IList;
-			if(d4 == null)
+			value = dictionary["levelUpItems"];
+      IList levelUpItems = value as IList;
+			if(levelUpItems == null)
 			{
 				m_levelUpItems = null;
 			}
 			else
 			{
-				m_levelUpItems = new List<ItemModel>(d4.Count);
-				for(int v6=0; v6<d4.Count; v6++)
+				m_levelUpItems = new List<ItemModel>(levelUpItems.Count);
+				for(int i=0; i<levelUpItems.Count; i++)
 				{
-					ItemModel v7 = (ItemModel)ObjSerializer.DeserializeIStaticSerializable(ctx, typeof(ItemModel), d4[v6]);
-					m_levelUpItems.Add(v7);
+					ItemModel item = (ItemModel)ObjSerializer.DeserializeIStaticSerializable(ctx, typeof(ItemModel), levelUpItems[i]);
+					m_levelUpItems.Add(item);
 				}
 			}
-			if ((d0.TryGetValue("mobIds", out v1)))
+			if ((dictionary.TryGetValue("mobIds", out value)))
 			{
-        IList d8 = v1 as IList;
-				if(d8 == null)
+        IList mobIds = value as IList;
+				if(mobIds == null)
 				{
 					m_activatedObjects = null;
 				}
 				else
 				{
-					m_activatedObjects = new List<int>(d8.Count);
-					for(int v10=0; v10<d8.Count; v10++)
+					m_activatedObjects = new List<int>(mobIds.Count);
+					for(int i=0; i<mobIds.Count; i++)
 					{
-						int v11=0;
-						v11 = System.Convert.ToInt32(d8[v10]);
-				        m_activatedObjects.Add(v11);
+						int mobId=0;
+						mobId = System.Convert.ToInt32(mobIds[i]);
+				        m_activatedObjects.Add(mobId);
 					}
 				}
 			}
-			if ((d0.TryGetValue("hp", out v1)))
+			if ((dictionary.TryGetValue("hp", out value)))
 			{
-				m_hp = new XorInt(System.Convert.ToInt32(v1), ctx);
+				m_hp = new XorInt(System.Convert.ToInt32(value), ctx);
 			}
-			v1 = d0["id"];
-			m_id = new XorInt(System.Convert.ToInt32(v1), ctx);
-			if ((d0.TryGetValue("v", out v1)))
+			value = dictionary["id"];
+			m_id = new XorInt(System.Convert.ToInt32(value), ctx);
+			if ((dictionary.TryGetValue("v", out value)))
 			{
-				m_compatibleVersion = new XorInt(System.Convert.ToInt32(v1), ctx);
+				m_compatibleVersion = new XorInt(System.Convert.ToInt32(value), ctx);
 			}
 			return;
 		}
