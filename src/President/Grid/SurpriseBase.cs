@@ -554,8 +554,8 @@ namespace President.Grid
             }
             syncTimer += Time.deltaTime;
             // The event times out at startAt plus duration, even when the count has not run out.
-            TimeSpan timeSpan2 = TimeProvider.time - this.surprise.startAt.AddSeconds(this.surprise.duration);
-            if (timeSpan2.TotalSeconds >= 0.0)
+            TimeSpan overdue = TimeProvider.time - this.surprise.startAt.AddSeconds(this.surprise.duration);
+            if (overdue.TotalSeconds >= 0.0)
             {
                 this.surpriseState = SurpriseState.SurpriseExpired;
                 this.VisitorsReset();

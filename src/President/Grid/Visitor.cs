@@ -271,13 +271,13 @@ public partial class Visitor : MonoBehaviour, ITapHandler
 		mob.transform.parent = transform;
 		mob.Initialize(def, null, null, 0, delegate(bool init)
 			{
-				RoadDrivePath roadDrivePath = new RoadDrivePath(this.transform.position, RoadDrivePath.RoadwayPoint.BOTTOMRIGHT);
-				RoadDrivePath roadDrivePath2 = new RoadDrivePath(this.transform.position, RoadDrivePath.RoadwayPoint.BOTTOMLEFT);
+				RoadDrivePath rightCorner = new RoadDrivePath(this.transform.position, RoadDrivePath.RoadwayPoint.BOTTOMRIGHT);
+				RoadDrivePath leftCorner = new RoadDrivePath(this.transform.position, RoadDrivePath.RoadwayPoint.BOTTOMLEFT);
 				// Midpoint of the two roadway corners, then moved 100 along -z.
-				Vector3 vector = (roadDrivePath.GetPosition() + roadDrivePath2.GetPosition()) / 2f;
-				vector.z -= 100f;
+				Vector3 dropPosition = (rightCorner.GetPosition() + leftCorner.GetPosition()) / 2f;
+				dropPosition.z -= 100f;
 				mob.Roate(270f);
-				mob.transform.position = vector + Core.GridLayerExtensions.ToVector(GridLayer.BUILDING);
+				mob.transform.position = dropPosition + Core.GridLayerExtensions.ToVector(GridLayer.BUILDING);
 			});
 		MeshRenderer[] componentsInChildren = mob.GetComponentsInChildren<MeshRenderer>();
 		foreach (MeshRenderer meshRenderer in componentsInChildren)
@@ -285,11 +285,11 @@ public partial class Visitor : MonoBehaviour, ITapHandler
 			// Only the first renderer named "Sprite" supplies the texture.
 			if (!(meshRenderer.gameObject.name != "Sprite") && !(meshRenderer == null))
 			{
-				Vector3 vector2 = GridCamera.Instance.camera.WorldToScreenPoint(transform.position);
-				vector2.z = 0f;
-				vector2 = GameUI.Instance.GUICamera.ScreenToWorldPoint(vector2);
-				vector2.z = 0f;
-				GameUI.Instance.ShotGarbage((Texture2D)meshRenderer.sharedMaterial.mainTexture, vector2);
+				Vector3 shotPosition = GridCamera.Instance.camera.WorldToScreenPoint(transform.position);
+				shotPosition.z = 0f;
+				shotPosition = GameUI.Instance.GUICamera.ScreenToWorldPoint(shotPosition);
+				shotPosition.z = 0f;
+				GameUI.Instance.ShotGarbage((Texture2D)meshRenderer.sharedMaterial.mainTexture, shotPosition);
 				break;
 			}
 		}
@@ -306,11 +306,11 @@ public partial class Visitor : MonoBehaviour, ITapHandler
 	{
 		// The label is anchored 35 units above the visitor, projected into the UI camera, and held
 		// at z 500.
-		Vector2 vector = GridCamera.Instance.WorldToScreen(transform.position + Vector3.up * 35f);
-		Vector3 vector2 = President.Views.UICamera.Instance.mainCamera.camera.ScreenToWorldPoint(vector);
-		vector2.z = 500f;
+		Vector2 screenPosition = GridCamera.Instance.WorldToScreen(transform.position + Vector3.up * 35f);
+		Vector3 labelPosition = President.Views.UICamera.Instance.mainCamera.camera.ScreenToWorldPoint(screenPosition);
+		labelPosition.z = 500f;
 
-		m_NameTextTrans.position = vector2;
+		m_NameTextTrans.position = labelPosition;
 	}
 
 	public void TapReaction()
