@@ -55,17 +55,17 @@ namespace President.Binders
             // present.
             if ((bool)m_textMeshHelper)
             {
-                string input = m_textMeshHelper.orgText;
+                string helperText = m_textMeshHelper.orgText;
                 // Compared against orgText so unchanged values skip SetText.
-                if (input != value)
+                if (helperText != value)
                 {
                     m_textMeshHelper.SetText(value, string.Empty);
                 }
             }
             else if ((bool)m_textMesh)
             {
-                string input2 = m_textMesh.text;
-                if (input2 != value)
+                string meshText = m_textMesh.text;
+                if (meshText != value)
                 {
                     TextMeshUtility.SetText(m_textMesh, value, string.Empty);
                 }
@@ -74,8 +74,8 @@ namespace President.Binders
             // written alongside either.
             if ((bool)m_tk2dTextMesh)
             {
-                string input3 = m_tk2dTextMesh.text;
-                if (input3 != value)
+                string tk2dText = m_tk2dTextMesh.text;
+                if (tk2dText != value)
                 {
                     TextMeshUtility.SetText(m_tk2dTextMesh, value, string.Empty);
                 }

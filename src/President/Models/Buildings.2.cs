@@ -803,8 +803,8 @@ namespace President.Models
 		/// </summary>
 		public IEnumerable<BuildingModel> Map (IEnumerable<Vector2> points)
 		{
-			foreach (Vector2 vector in points) {
-				var building = GetAt(vector);
+			foreach (Vector2 point in points) {
+				var building = GetAt(point);
 
 				if ( building != null ) {
 					yield return building;

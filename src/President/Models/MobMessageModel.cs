@@ -71,8 +71,8 @@ namespace President.Models {
                     // order given in the data.
                     m_conditions = new List<TargetUserCondtion>(list.Count);
                     for (var i = 0; i < list.Count; i++) {
-                        var val2 = (TargetUserCondtion) ObjSerializer.DeserializeObject(ctx, typeof(TargetUserCondtion), list[i]);
-                        m_conditions.Add(val2);
+                        var condition = (TargetUserCondtion) ObjSerializer.DeserializeObject(ctx, typeof(TargetUserCondtion), list[i]);
+                        m_conditions.Add(condition);
                     }
                 }
             }
@@ -86,8 +86,8 @@ namespace President.Models {
                 } else {
                     m_rewards = new List<Reward>(list.Count);
                     for (var i = 0; i < list.Count; i++) {
-                        var val4 = (Reward) ObjSerializer.DeserializeObject(ctx, typeof(Reward), list[i]);
-                        m_rewards.Add(val4);
+                        var reward = (Reward) ObjSerializer.DeserializeObject(ctx, typeof(Reward), list[i]);
+                        m_rewards.Add(reward);
                     }
                 }
             }

@@ -82,25 +82,25 @@ namespace President.Models
         /// </summary>
         public IEnumerable<EventPanel> GetTypeUniqueEventPanels()
         {
-            HashSet<Type> exists = new HashSet<Type>();
-            HashSet<int> exists2 = new HashSet<int>();
-            HashSet<int> exists3 = new HashSet<int>();
+            HashSet<Type> seenTypes = new HashSet<Type>();
+            HashSet<int> seenPanelIds = new HashSet<int>();
+            HashSet<int> shownCoinPanelIds = new HashSet<int>();
             foreach (var eventPanel in m_eventPanels) {
                 var targetType = eventPanel.GetType();
-                if (!exists.Contains(targetType)) {
-                    exists.Add(targetType);
+                if (!seenTypes.Contains(targetType)) {
+                    seenTypes.Add(targetType);
                     yield return eventPanel;
-                } else if (exists2.Contains(eventPanel.eventPanelId)) {
+                } else if (seenPanelIds.Contains(eventPanel.eventPanelId)) {
                     continue;
                 } else if (eventPanel.targetObject == EventPanel.TargetObject.COIN) {
 					//現状コインのやつは種類毎に1つ出現させてるが
 					//リクエストによって例外を作りたいのでフラグで管理
-					if (exists3.Contains(eventPanel.eventPanelId)) {
+					if (shownCoinPanelIds.Contains(eventPanel.eventPanelId)) {
 						continue;
 					}
-                    // exists3 records only the coin panels yielded through this branch, not the
+                    // shownCoinPanelIds records only the coin panels yielded through this branch, not the
                     // first panel of each type.
-                    exists3.Add(eventPanel.eventPanelId);
+                    shownCoinPanelIds.Add(eventPanel.eventPanelId);
                     yield return eventPanel;
                 }
             }

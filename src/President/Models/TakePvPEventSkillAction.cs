@@ -215,17 +215,15 @@ namespace Core
             IEnumerable<BuildingModel> source;
             if (invokeUser.HasValidTeam())
             {
-                IEnumerable<BuildingModel> enumerable = from x in invokeUser.buildings
-                                                        where !x.user.IsSameTeam(invokeUser.GetTeam())
-                                                        select x;
-                source = enumerable;
+                source = from x in invokeUser.buildings
+                         where !x.user.IsSameTeam(invokeUser.GetTeam())
+                         select x;
             }
             else
             {
-                IEnumerable<BuildingModel> enumerable2 = from x in invokeUser.buildings
-                                                         where !x.IsOwned(invokeUser)
-                                                         select x;
-                source = enumerable2;
+                source = from x in invokeUser.buildings
+                         where !x.IsOwned(invokeUser)
+                         select x;
             }
             return (from x in source
                     where !(x is BlankBuildingModel) && CanTargetTo(x)

@@ -111,17 +111,17 @@ namespace President.Models
             // "buildingIds" is required and a missing key throws. A value that is not a list
             // leaves the list null.
             value = dic["buildingIds"];
-            var items3 = value as IList;
-            if (items3 == null)
+            var ids = value as IList;
+            if (ids == null)
             {
                 m_buildingIds = null;
             }
             else
             {
-                m_buildingIds = new List<Def<Defs.BuildingDef>.Ref>(items3.Count);
-                for (int i = 0; i < items3.Count; ++i)
+                m_buildingIds = new List<Def<Defs.BuildingDef>.Ref>(ids.Count);
+                for (int i = 0; i < ids.Count; ++i)
                 {
-                    var val = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(items3[i]), ctx));
+                    var val = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(ids[i]), ctx));
                     m_buildingIds.Add(val);
                 }
             }
@@ -220,17 +220,17 @@ namespace President.Models
 
             value = dic["buildingTypes"];
 
-            var items3 = value as IList;
-            if (items3 == null)
+            var ids = value as IList;
+            if (ids == null)
             {
                 m_buildingTypes = null;
             }
             else
             {
-                m_buildingTypes = new List<Def<Defs.BuildingTypeDef>.Ref>(items3.Count);
-                for (int i = 0; i < items3.Count; ++i)
+                m_buildingTypes = new List<Def<Defs.BuildingTypeDef>.Ref>(ids.Count);
+                for (int i = 0; i < ids.Count; ++i)
                 {
-                    var val = new Def<Defs.BuildingTypeDef>.Ref(new XorInt(Convert.ToInt32(items3[i]), ctx));
+                    var val = new Def<Defs.BuildingTypeDef>.Ref(new XorInt(Convert.ToInt32(ids[i]), ctx));
                     m_buildingTypes.Add(val);
                 }
             }
@@ -322,17 +322,17 @@ namespace President.Models
 
             value = dic["buildingTypes"];
 
-            var items3 = value as IList;
-            if (items3 == null)
+            var ids = value as IList;
+            if (ids == null)
             {
                 m_buildingTypes = null;
             }
             else
             {
-                m_buildingTypes = new List<Def<Defs.BuildingTypeDef>.Ref>(items3.Count);
-                for (int i = 0; i < items3.Count; ++i)
+                m_buildingTypes = new List<Def<Defs.BuildingTypeDef>.Ref>(ids.Count);
+                for (int i = 0; i < ids.Count; ++i)
                 {
-                    var val = new Def<Defs.BuildingTypeDef>.Ref(new XorInt(Convert.ToInt32(items3[i]), ctx));
+                    var val = new Def<Defs.BuildingTypeDef>.Ref(new XorInt(Convert.ToInt32(ids[i]), ctx));
                     m_buildingTypes.Add(val);
                 }
             }
@@ -425,17 +425,17 @@ namespace President.Models
             var value = (object)null;
 
             value = dic["buildingIds"];
-            var items3 = value as IList;
-            if (items3 == null)
+            var ids = value as IList;
+            if (ids == null)
             {
                 m_buildingIds = null;
             }
             else
             {
-                m_buildingIds = new List<Def<Defs.BuildingDef>.Ref>(items3.Count);
-                for (int i = 0; i < items3.Count; ++i)
+                m_buildingIds = new List<Def<Defs.BuildingDef>.Ref>(ids.Count);
+                for (int i = 0; i < ids.Count; ++i)
                 {
-                    var val = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(items3[i]), ctx));
+                    var val = new Def<Defs.BuildingDef>.Ref(new XorInt(Convert.ToInt32(ids[i]), ctx));
                     m_buildingIds.Add(val);
                 }
             }
