@@ -270,19 +270,19 @@ namespace President.App
 			//Areaは、分離しました
 			SingletonBehaviour<Grid.GridFacade>.Instance.Cleanup();
 			
-			var login = currentLoginModel as FriendLoginModel;
-			if (login != null) {
-				login.SetLoginUser (loginUserModel);
+			var friendLogin = currentLoginModel as FriendLoginModel;
+			if (friendLogin != null) {
+				friendLogin.SetLoginUser (loginUserModel);
 			}
 
-			var login2 = currentLoginModel as RivalCityLoginModel;
-			if (login2 != null) {
-				login2.SetLoginUser (loginUserModel);
+			var rivalLogin = currentLoginModel as RivalCityLoginModel;
+			if (rivalLogin != null) {
+				rivalLogin.SetLoginUser (loginUserModel);
 			}
 
-            var login3 = currentLoginModel as OfficialCityLoginModel;
-            if (login3 != null) {
-                login3.SetLoginUser (loginUserModel);
+            var officialLogin = currentLoginModel as OfficialCityLoginModel;
+            if (officialLogin != null) {
+                officialLogin.SetLoginUser (loginUserModel);
             }
 
 			var m = currentLoginModel;
@@ -314,7 +314,7 @@ namespace President.App
 				me.OnIncompatibleAction += HandleIncompatibleAction;
 			}
 
-			GameUI.Instance.Setup(new GameViewModel(s, m.user, isFriend: true, isRival: login2 != null));
+			GameUI.Instance.Setup(new GameViewModel(s, m.user, isFriend: true, isRival: rivalLogin != null));
 
 			yield return 0;
 			

@@ -73,12 +73,12 @@ namespace President.Grid
 				while (baseHolder == null || materialHolder == null) { yield return 0; }
 				// The loader keeps its own references until the packer's callback has built the
 				// holder, which acquires its own reference.
-				var lock0 = true;
+				var packing = true;
 				SlabPacker.Instance.Add(baseLoc, baseHolder, materialHolder, x => { 
-					lock0 = false;
+					packing = false;
 					callback(new SlabbedBuildingSpriteHolder(baseHolder, x)); 
 				});
-				while (lock0) { yield return 0; }
+				while (packing) { yield return 0; }
 				baseHolder.Release("slabbed sprite loader");
 				materialHolder.Release("slabbed psirte loader");
 			}

@@ -359,16 +359,16 @@ namespace President.Grid
 					if (arr.Length != 2)
 						continue;
 
-					int i1 = 0;
-					int i2 = 0;
+					int group = 0;
+					int part = 0;
 					// Every child with exactly two '_'-separated parts is collected before
 					// parsing. Non-numeric ones are hidden below, and so are all of them when the
 					// model is not a BuildingModel.
 					allChildren.Add (child);
-					if (int.TryParse (arr [0], out i1) && int.TryParse (arr [1], out i2)) {
-						if (!chooseList.ContainsKey (i1))
-							chooseList [i1] = new List<int> ();
-						chooseList [i1].Add (i2);
+					if (int.TryParse (arr [0], out group) && int.TryParse (arr [1], out part)) {
+						if (!chooseList.ContainsKey (group))
+							chooseList [group] = new List<int> ();
+						chooseList [group].Add (part);
 					}
 				}
 
@@ -383,7 +383,7 @@ namespace President.Grid
 						// Rebuilt names are zero-padded to two and three digits. A child named
 						// "1_5" parses and is grouped, but its rebuilt name is "01_005", so it
 						// never matches and stays hidden.
-						active.Add (string.Format ("{0:00}_{1:000}", kv.Key, (int)parts));
+						active.Add (string.Format ("{0:00}_{1:000}", kv.Key, parts));
                     }
 				}
 

@@ -9,13 +9,13 @@ namespace President.Models
 		public static void FinishAbility(this IHasUserExecutor user, BuildingModel building, BuildingAbilityModel ability)
 		{
 			if (ability is AttackerBuildingAbilityModel) {
-				var finish = new FinishAttackAbilityAction(ability, building);
-				user.Execute(finish);
+				var finishAttack = new FinishAttackAbilityAction(ability, building);
+				user.Execute(finishAttack);
 				return;
 			}
 			
-			var finish2 = new FinishAbilityAction(ability, building);
-			user.Execute(finish2);
+			var finishAbility = new FinishAbilityAction(ability, building);
+			user.Execute(finishAbility);
 		}
 	}
 }

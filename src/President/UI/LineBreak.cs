@@ -114,8 +114,8 @@ namespace President.UI
             {
                 referenceText = present;
             }
-            var parsed2 = new MarkupText(referenceText);
-            var tokens = parsed2.GetTokens().ToArray();
+            var parsedReference = new MarkupText(referenceText);
+            var tokens = parsedReference.GetTokens().ToArray();
 
             // 出力される文字の幅を取ってきます.
             var charachterWidths = tokens

@@ -602,8 +602,8 @@ namespace President.ViewModels
                 {
                     return GameString.GetString(Message.Common_msg.BUILDING_LIMIT_ALERT);
                 }
-                var people2 = NumericValueFormatter.FormatNumericSeparatorForGameUI(GetLevelPeople(nextLevel));
-                return string.Format(GameString.GetString(Message.Common_msg.BUILD_LEVEL_LOCK), people2);
+                var requiredPeople = NumericValueFormatter.FormatNumericSeparatorForGameUI(GetLevelPeople(nextLevel));
+                return string.Format(GameString.GetString(Message.Common_msg.BUILD_LEVEL_LOCK), requiredPeople);
             }
         }
 

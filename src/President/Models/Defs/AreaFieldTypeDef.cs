@@ -82,11 +82,11 @@ namespace President.Models.Defs
         [UnitTest]
         public static void Test()
         {
-            var obj = Json.Deserialize("[[1,1,2,3],[1,2,3,4]]");
-            var data1 = ObjSerializer.Deserialize<FieldTypeData>(obj, null);
-            var o2 = Json.Deserialize("[{\"id\":1,\"name\":\"陸\"},{\"id\":2,\"name\":\"海\"},{\"id\":3,\"name\":\"空\"},{\"id\":4,\"name\":\"砂\"}]");
-            var data2 = ObjSerializer.Deserialize<List<FieldTypeDef>>(o2, null);
-            Def<FieldTypeDef>.Load(data2);
+            var fieldTable = Json.Deserialize("[[1,1,2,3],[1,2,3,4]]");
+            var fieldTypeData = ObjSerializer.Deserialize<FieldTypeData>(fieldTable, null);
+            var fieldTypeList = Json.Deserialize("[{\"id\":1,\"name\":\"陸\"},{\"id\":2,\"name\":\"海\"},{\"id\":3,\"name\":\"空\"},{\"id\":4,\"name\":\"砂\"}]");
+            var fieldTypes = ObjSerializer.Deserialize<List<FieldTypeDef>>(fieldTypeList, null);
+            Def<FieldTypeDef>.Load(fieldTypes);
         }
 
         /// <summary>

@@ -28,8 +28,8 @@ namespace President.Models.Defs
             else {
                 m_templates = new TranslateModel[l.Count];
                 for(int i=0; i<l.Count; ++i) {
-                    var o2 = (TranslateModel)(ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), l[i]));
-                    m_templates[i] = o2;
+                    var template = (TranslateModel)(ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), l[i]));
+                    m_templates[i] = template;
                 }
             }
             fieldObject = dict["id"];
