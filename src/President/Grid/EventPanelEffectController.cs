@@ -387,14 +387,14 @@ namespace President.Grid
             var mainBuilding = param.building;
             var effect = (Effects)param.eventPanel.designType;
             var effectBuildings = param.effectBuildings;
-            var isSameUser1 = param.user.IsSameUser(Session.current.user);
-            // isSameUser2 is true when the local player owns an affected building or receives the
+            var isEventUser = param.user.IsSameUser(Session.current.user);
+            // isAffectedUser is true when the local player owns an affected building or receives the
             // changed building.
-            var isSameUser2 = param.effectBuildings != null && param.effectBuildings.Any(x => x.user.IsSameUser(Session.current.user));
+            var isAffectedUser = param.effectBuildings != null && param.effectBuildings.Any(x => x.user.IsSameUser(Session.current.user));
 
             var ccParam = param as ChangeOwnerEventPanelEventParam;
             if (ccParam != null) {
-                isSameUser2 |= ccParam.toUser.IsSameUser(Session.current.user);
+                isAffectedUser |= ccParam.toUser.IsSameUser(Session.current.user);
             }
 
             GameUI.Instance.pvpEventInfoHeader.SetEventPanelViewModel(new PvPEventPanelInfoViewModel(this.facade.session, this, param));
@@ -426,7 +426,7 @@ namespace President.Grid
             Singleton <SoundManager>.Instance.PlaySE(
                 ROULETTE_STOP_SE,-1f,0,false);
 
-            if (isSameUser1)
+            if (isEventUser)
             {
                 ShowUserField(null, 0.2f);
             }
@@ -437,7 +437,7 @@ namespace President.Grid
             Singleton<SoundManager>.Instance.PlaySE(
                 ROULETTE_STOP_SE,-1f,0,false);
 
-            if (isSameUser1)
+            if (isEventUser)
             {
                 ZoomUpTo(mainBuilding, 1.2f);
             }
@@ -452,7 +452,7 @@ namespace President.Grid
 
             // Players who are affected but did not trigger the event also get a short zoom to the
             // main building, adding half a second.
-            if (!isSameUser1 && isSameUser2)
+            if (!isEventUser && isAffectedUser)
             {
                 ZoomUpTo(mainBuilding, 0.4f);
                 yield return new WaitForSeconds(0.5f);

@@ -40,18 +40,18 @@ namespace President.Grid
         /// (-√0.5, -√0.5). Screen y is doubled before normalising.
         /// </summary>
         public float GetAngle(IMobPath p) {
-            Vector3 ppP = GetPosition();
-            Vector3 tppP = p.GetPosition();
-            Vector2 v1 = new Vector2(-Mathf.Sqrt(0.5f), -Mathf.Sqrt(0.5f));
-            Vector3 v = tppP - ppP;
-            Vector2 v2 = new Vector2(v.x, v.y * 2);
-            v2.Normalize();
-            float rad = Vector2.Angle(v1, v2);
+            Vector3 me = GetPosition();
+            Vector3 target = p.GetPosition();
+            Vector2 reference = new Vector2(-Mathf.Sqrt(0.5f), -Mathf.Sqrt(0.5f));
+            Vector3 offset = target - me;
+            Vector2 direction = new Vector2(offset.x, offset.y * 2);
+            direction.Normalize();
+            float angle = Vector2.Angle(reference, direction);
             // Vector2.Angle only gives 0..180, so the sign of the cross product's z picks the side
-            // and widens the range to 0..360. Example: v = (1, 0) gives an angle of 135 and a
+            // and widens the range to 0..360. Example: offset = (1, 0) gives an angle of 135 and a
             // positive z, so 225.
-            if(Vector3.Cross(v1, v2).z > 0) rad = 360 - rad;
-            return rad;
+            if(Vector3.Cross(reference, direction).z > 0) angle = 360 - angle;
+            return angle;
         }
         public IEnumerable<IMobPath> NearPath() {
             List<HuntMobPath> valid = new System.Collections.Generic.List<HuntMobPath>();

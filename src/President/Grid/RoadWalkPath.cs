@@ -197,20 +197,20 @@ namespace President.Grid
             // The reference vector points down-left, at 225 degrees. Its length does not matter
             // because Vector2.Angle compares directions only.
             const float cos225 = -1.414f / 2f;
-            var vector0 = new UnityEngine.Vector2(cos225, cos225);
+            var reference = new UnityEngine.Vector2(cos225, cos225);
 
-            var vector1 = target - me;
+            var offset = target - me;
             // The y component is doubled because the point offsets run 2 across for every 1 up (20
             // by 10). Doubling undoes that squash before the angle is measured.
-            var vector1_0 = new Vector2(vector1.x, vector1.y * 2f);
-            vector1_0.Normalize();
+            var direction = new Vector2(offset.x, offset.y * 2f);
+            direction.Normalize();
 
-            float ret = UnityEngine.Vector2.Angle(vector0, vector1_0);
+            float ret = UnityEngine.Vector2.Angle(reference, direction);
 
             // Vector2.Angle is unsigned (0..180), so the sign of the cross product picks the side
             // and extends the range to 0..360. For example, a target straight up gives 135 and one
             // straight right gives 360-135=225.
-            if (Vector3.Cross(vector0, vector1_0).z > 0) {
+            if (Vector3.Cross(reference, direction).z > 0) {
                 ret = 360f - ret;
             }
             

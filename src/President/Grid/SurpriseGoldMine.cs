@@ -156,12 +156,12 @@ namespace President.Grid
 			Vector3 position = GetPosition(pos);
 			transform.position = GridFacade.GridToWorld(position) + GridLayer.BUILDING.ToVector();
 
-			Vector2 pos2 = new Vector2(position.x, position.y);
+			Vector2 point = new Vector2(position.x, position.y);
 
 			// Odd mine indices are flipped so the same art can face the opposite side.
 			bool flip = mineIndex % 2 != 0;
 
-			building = SingletonBehaviour<GridFacade>.Instance.virtualBuildings.Acquire(Def<BuildingDef>.Get(GOLDMINE_ID), pos2, flip, true, true, BuildingConfig.Special);
+			building = SingletonBehaviour<GridFacade>.Instance.virtualBuildings.Acquire(Def<BuildingDef>.Get(GOLDMINE_ID), point, flip, true, true, BuildingConfig.Special);
 
 			// The animation player is removed so it does not drive the virtual building's sprite,
 			// which LateUpdate tints.
