@@ -186,27 +186,27 @@ namespace President.Models
 
         public static List<TargetBuildingViewModel> CreateViewModel(List<Deck> decks, DeckViewModel parent, UserModel user, StorageBuildings others, List<FieldBuildingModel> otherFields)
         {
-            var l_field1 = user.buildings.userBuildings[user].Deckable()
+            var ownFields = user.buildings.userBuildings[user].Deckable()
                 .Select(x => new FieldTargetBuildingViewModel(parent, x))
                 .ToList();
-            var l_field2 = otherFields.Where(d => d.param.building.canMulti)
+            var otherMultiFields = otherFields.Where(d => d.param.building.canMulti)
                 .Select(f => new FieldTargetBuildingViewModel(parent, f.hash, f.param))
                 .ToList();
-            var l_field = l_field2.Concat(l_field1);
+            var fieldTargets = otherMultiFields.Concat(ownFields);
 
             // One view model per stored unit, e.g. a count of 3 gives three entries.
-            var l_storage = user.storageBuildings.Concat(others)
+            var storageTargets = user.storageBuildings.Concat(others)
                 .Where(x => x.count > 0)
                 .SelectMany(x => Enumerable.Repeat(x.building, (int)x.count).Select(building => new StorageTargetBuildingViewModel(parent, building)))
                 .ToList();
 
-            var allTargets = l_field.Cast<TargetBuildingViewModel>().Concat(l_storage.Cast<TargetBuildingViewModel>());
+            var allTargets = fieldTargets.Cast<TargetBuildingViewModel>().Concat(storageTargets.Cast<TargetBuildingViewModel>());
             // Highest stock cost first, with ties ordered by parameter id.
             var returnTargets = allTargets.OrderByDescending (x => x.model.building.stockCost).ThenBy (x => x.model.id).ToList();
 
             for (int i = 0; i < decks.Count; i++) {
                 Deck deck = decks [i];
-                foreach (var fvm in l_field) {
+                foreach (var fvm in fieldTargets) {
                     if (deck.m_fromField.Contains (fvm.building.hash)) {
                         fvm.SetDeck (i);
                     }
@@ -215,7 +215,7 @@ namespace President.Models
                 // A copy, so each stored view model can use up one unit without changing the
                 // deck's own counts.
                 var dic = new Dictionary<int, int> (deck.m_fromStorage);
-                foreach (var svm in l_storage) {
+                foreach (var svm in storageTargets) {
                     int id = svm.model.id;
                     int count;
                     if (!dic.TryGetValue (id, out count)) {

@@ -262,9 +262,9 @@ namespace President.Models
         public static bool EqualArea(this IArea area, IArea other)
         {
             // Set equality, so duplicate points and order are ignored.
-            var hs1 = new HashSet<Vector2>(area, Vector2Comparer.comparer);
-            var hs2 = new HashSet<Vector2>(other, Vector2Comparer.comparer);
-            return hs1.IsSubsetOf(hs2) && hs2.IsSubsetOf(hs1);
+            var areaPoints = new HashSet<Vector2>(area, Vector2Comparer.comparer);
+            var otherPoints = new HashSet<Vector2>(other, Vector2Comparer.comparer);
+            return areaPoints.IsSubsetOf(otherPoints) && otherPoints.IsSubsetOf(areaPoints);
         }
     }
 }
