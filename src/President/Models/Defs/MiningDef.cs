@@ -47,7 +47,7 @@ namespace President.Models.Defs {
 				}
 			}
 			obj = dict["feverEffectFileName"];
-			m_feverEffectFileName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+			m_feverEffectFileName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			obj = dict["id"];
 			m_id = new XorInt(Convert.ToInt32(obj), ctx);
 			if (dict.TryGetValue("v", out obj)) {

@@ -35,7 +35,7 @@ namespace President.Models.Defs {
 			obj = dict["depth"];
 			m_depth = new XorInt(Convert.ToInt32(obj), ctx);
 			obj = dict["name"];
-			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			obj = dict["miningId"];
 			m_miningId = new Def<MiningDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			obj = dict["id"];

@@ -116,48 +116,48 @@ namespace President.Models.Defs
 			obj = dict["dayType"];
 			m_dayType = new XorInt(Convert.ToInt32(obj), ctx);
 			obj = dict["name"];
-			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			if (dict.TryGetValue("name2", out obj)) {
-				m_nameForZach = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+				m_nameForZach = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			}
 			obj = dict["description"];
-			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			if (dict.TryGetValue("description2", out obj)) {
-				m_descriptionForZach = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+				m_descriptionForZach = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			}			
 			obj = dict["completeDescription"];
-			m_completedDescription = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+			m_completedDescription = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			if (dict.TryGetValue("completeDescription2", out obj)) {
-				m_completedDescriptionForZach = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+				m_completedDescriptionForZach = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			}
 			obj = dict["fileName"];
-			m_image = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+			m_image = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			if (dict.TryGetValue("mobId", out obj)) {
 				m_mob = new Def<MobDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			}
 			if (dict.TryGetValue("balloonType", out obj)) {
-				m_balloonType = (President.Models.Defs.FeelingType)(int)ObjSerializer.DeserializeEnum(ctx, typeof(FeelingType), (object)obj);
+				m_balloonType = (President.Models.Defs.FeelingType)(int)ObjSerializer.DeserializeEnum(ctx, typeof(FeelingType), obj);
 			}
 			if (dict.TryGetValue("mobComment", out obj)) {
-				m_mobComment = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+				m_mobComment = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			}
 			if (dict.TryGetValue("mobComment2", out obj)) {
-				m_mobCommentForZach = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+				m_mobCommentForZach = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			}			
 			if (dict.TryGetValue("soundName", out obj)) {
-				m_soundName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+				m_soundName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			}
 			if (dict.TryGetValue("completeMobComment", out obj)) {
-				m_completeMobComment = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+				m_completeMobComment = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			}
 			if (dict.TryGetValue("completeMobComment2", out obj)) {
-				m_completeMobCommentForZach = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+				m_completeMobCommentForZach = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			}				
 			if (dict.TryGetValue("completeSoundName", out obj)) {
-				m_compSoundName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+				m_compSoundName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			}
 			if (dict.TryGetValue("hintFileName", out obj)) {
-				m_hintFileName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+				m_hintFileName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			}
 			if (dict.TryGetValue("rewards", out obj)) {
 				var _list = obj as System.Collections.IList;

@@ -68,18 +68,18 @@ namespace President.Models.Defs {
 			var dict = o as Dictionary<string, object>;
 			object obj = null;
 			obj = dict["type"];
-			m_type = (President.Models.Defs.MobType)(int)ObjSerializer.DeserializeEnum(ctx, typeof(MobType), (object)obj);
+			m_type = (President.Models.Defs.MobType)(int)ObjSerializer.DeserializeEnum(ctx, typeof(MobType), obj);
 			obj = dict["themeId"];
 			m_theme = new Def<ThemeDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			obj = dict["appearLevel"];
 			m_appearLevel = new XorInt(Convert.ToInt32(obj), ctx);
 			obj = dict["charaFileName"];
-			m_fileName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+			m_fileName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			if (dict.TryGetValue("soundFileName", out obj)) {
-				m_soundFile = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+				m_soundFile = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			}
 			if (dict.TryGetValue("faceFileName", out obj)) {
-				m_faceFile = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+				m_faceFile = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			}
 			obj = dict["scale"];
 			m_scale = new XorInt(Convert.ToInt32(obj), ctx);

@@ -47,7 +47,7 @@ namespace President.Models.Defs {
 			obj = dict["targetType"];
 			m_targetType = new Def<BuildingTypeDef>.Ref(new XorInt(Convert.ToInt32(obj), ctx));
 			obj = dict["name"];
-			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			obj = dict["shape"];
 			var _list = obj as System.Collections.IList;
 			if (_list == null) {
@@ -60,15 +60,15 @@ namespace President.Models.Defs {
 				}
 			}
 			obj = dict["description"];
-			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			obj = dict["hp"];
 			m_hp = new XorInt(Convert.ToInt32(obj), ctx);
 			obj = dict["speed"];
-			m_speed = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), (object)obj);
+			m_speed = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), obj);
 			obj = dict["time"];
-			m_time = (DateTime)ObjSerializer.DeserializeDateTime(ctx, typeof(DateTime), (object)obj);
+			m_time = (DateTime)ObjSerializer.DeserializeDateTime(ctx, typeof(DateTime), obj);
 			obj = dict["filePath"];
-			m_filePath = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), (object)obj);
+			m_filePath = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), obj);
 			obj = dict["defenseRewards"];
 			var _list2 = obj as System.Collections.IList;
 			if (_list2 == null) {
@@ -92,7 +92,7 @@ namespace President.Models.Defs {
 				}
 			}
 			obj = dict["destructionTime"];
-			m_destructionTime = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), (object)obj);
+			m_destructionTime = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), obj);
 			obj = dict["id"];
 			m_id = new XorInt(Convert.ToInt32(obj), ctx);
 			if (dict.TryGetValue("v", out obj)) {
