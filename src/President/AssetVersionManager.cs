@@ -332,7 +332,7 @@ namespace President
 			// null, new).
 			m_versions.TryGetValue(versionInfo.name, out oldIndex);
 
-			AssetIndex index = (AssetIndex)rIndex;
+			AssetIndex index = rIndex;
 			m_versions[versionInfo.name] = index;
 			SaveIndexVersion(versionInfo);
 

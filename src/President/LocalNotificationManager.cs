@@ -59,7 +59,7 @@ namespace President {
 		}
 
 		bool IsPvP(ILocalNotification n) {
-			var type = (NotificationType)(int)n.id;
+			var type = (NotificationType)n.id;
 
 			if (type == NotificationType.MULTI_FINISH) return true;
 

@@ -22,7 +22,7 @@ namespace President
             /// The amount is truncated to int and always computed for the grid facade's current
             /// user.
             /// </summary>
-            public int amount { get { return (int)m_reward.GetAmount(Grid.GridFacade.Instance.currentUser); } }
+            public int amount { get { return m_reward.GetAmount(Grid.GridFacade.Instance.currentUser); } }
         }
     }
 }

@@ -13,7 +13,7 @@ namespace President {
     }
 
     public static long ToLong(double value) {
-      return (long)System.Math.Round((double)value);
+      return (long)System.Math.Round(value);
     }
 
     public static long ToLong(float value) {

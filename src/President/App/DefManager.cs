@@ -229,7 +229,7 @@ namespace President.App
 
         static object LoadFromJSON(Type t, string str)
         {
-            var obj = (object)Serializer.jsonSerializer.Deserialize(t, str);
+            var obj = Serializer.jsonSerializer.Deserialize(t, str);
             return obj;
         }
 

@@ -28,11 +28,11 @@ namespace President.Binders
             if (m_tk2dBar)
             {
 				// A max of zero gives an infinite or NaN fill.
-				m_tk2dBar.Value = (float)lTerpValue / max;
+				m_tk2dBar.Value = lTerpValue / max;
             }
 			if (m_tk2dVerticalBar)
 			{
-				m_tk2dVerticalBar.Value = (float)lTerpValue / max;
+				m_tk2dVerticalBar.Value = lTerpValue / max;
 			}
 		}
 		

@@ -60,12 +60,12 @@ namespace President.Binders
 			if(m_tk2dBar)
 			{
 				// The tk2d bars take a 0..1 fraction; a max of zero gives infinity or NaN.
-				m_tk2dBar.Value = (float)cur / max;
+				m_tk2dBar.Value = cur / max;
 			}
 			
 			if(m_tk2dVerticalBar)
 			{
-				m_tk2dVerticalBar.Value = (float)cur / max;
+				m_tk2dVerticalBar.Value = cur / max;
 			}
 		}
 		

@@ -56,7 +56,7 @@ namespace President.Binders{
 				if( bp != null ){
 					// Battle points always show at least 10 effects: 500 points give 10, 2500 give
 					// 25.
-					int coinNum = Mathf.Clamp( (int)amount / 100, 10, 30 );
+					int coinNum = Mathf.Clamp( amount / 100, 10, 30 );
 					ExpStarController.Instance.AddBattlePointUIStar(this.transform, coinNum);
 				}
 			}

@@ -103,7 +103,7 @@ namespace President.Models
         /// <summary>
         /// With the default zero planning time, preparation ends at startAt.
         /// </summary>
-        public DateTime finishPrepareAt { get { return m_startAt + (TimeSpan)planningTime; } }
+        public DateTime finishPrepareAt { get { return m_startAt + planningTime; } }
         public DateTime endAt { get { return m_endAt; } }
         public TimeSpan leftBuildingTime { get { return m_leftBuildingTime; } }
         public bool dontUseGroundInfo { get { return m_dontUseGroundInfo; } }

@@ -54,8 +54,8 @@ namespace President.Models
 
                 // Coins scale with remaining hp, and the share lost to this damage is collected.
                 // Example: 50 coins, hp 60 of 100, damage 20 gives 30 minus 20, so 10 coins.
-                int oldCoins = (int)(maxPeople * building.hp / building.buildingParam.hp);
-                int newCoins = (int)(maxPeople * System.Math.Max(building.hp - m_damage, 0) / building.buildingParam.hp);
+                int oldCoins = maxPeople * building.hp / building.buildingParam.hp;
+                int newCoins = maxPeople * System.Math.Max(building.hp - m_damage, 0) / building.buildingParam.hp;
                 m_collectedCoin = Mathi.Max(oldCoins - newCoins, 0);
                 // Coins are added during prepare; execute only sets the dirty flag and plays
                 // effects, so a failed execute does not take them back.

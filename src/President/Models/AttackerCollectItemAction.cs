@@ -51,8 +51,8 @@ namespace President.Models
                 // Items scale with remaining hp, and the share lost to this damage is what gets
                 // collected. Example: 10 items, hp 80 of 100, damage 30 gives 8 minus 5, so 3
                 // items.
-                int oldCount = (int)(count * building.hp / building.buildingParam.hp);
-                int newCount = (int)(count * System.Math.Max(building.hp - m_damage, 0) / building.buildingParam.hp);
+                int oldCount = count * building.hp / building.buildingParam.hp;
+                int newCount = count * System.Math.Max(building.hp - m_damage, 0) / building.buildingParam.hp;
                 // The clamp keeps the count from going negative.
                 m_count = Mathi.Max(oldCount - newCount, 0);
             }

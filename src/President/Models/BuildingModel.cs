@@ -2159,7 +2159,7 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 						select p;
 			foreach(var skill in skills){
 				// Each rate is truncated before summing, so 2.5 + 2.5 gives 4.
-				rate += (int)skill.GetCoinRate();
+				rate += skill.GetCoinRate();
 			}
 
 			return rate;
@@ -2179,7 +2179,7 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 					where p.IsEffect(target)
 						select p;
 			foreach(var skill in skills){
-				value += (int)skill.GetCoinValue();
+				value += skill.GetCoinValue();
 			}
 
 			return value;
@@ -2629,7 +2629,7 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 				plusValue += i.GetWaterValue();
 				// Area percents are truncated and summed, then applied to base: base 100 with 15%
 				// and +10 gives 25.
-				persentValue += (int)i.GetWaterRate();
+				persentValue += i.GetWaterRate();
 			}
 			
 			return plusValue + Round.ToInt((persentValue / 100f) * value);
@@ -2659,7 +2659,7 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 				select i;
 			foreach(var i in areaModels){
 				plusValue += i.GetElectricityValue();
-				persentValue += (int)i.GetElectricityRate();
+				persentValue += i.GetElectricityRate();
 			}
 			
 			return plusValue + Round.ToInt((persentValue / 100f) * value);

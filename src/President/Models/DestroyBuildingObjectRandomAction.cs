@@ -97,7 +97,7 @@ namespace President.Models {
 namespace A {
    static class DestroyBuildingObjectRandomActionEX {
       public static DestroyBuildingObjectRandomAction GetDestroyBuildingObjectRandomActiveSkill(this IHasUserExecutor user, BuildingModel building, BlankBuildingModel destroyBuilding) {
-         return (DestroyBuildingObjectRandomAction)UserActionExecutions.Execute(user, new DestroyBuildingObjectRandomAction(building, destroyBuilding));
+         return UserActionExecutions.Execute(user, new DestroyBuildingObjectRandomAction(building, destroyBuilding));
       }
    }
 }

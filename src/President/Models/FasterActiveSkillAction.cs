@@ -45,7 +45,7 @@ namespace President.Models {
                     ItemModel current = enumerator.Current;
                     // Example: two tickets of 30 minutes and one of 1 hour give a reduction of 2
                     // hours. A non-ticket item makes the cast null and throws.
-                    reduction = reduction.Add(TimeSpan.FromTicks(((TimeSpan) (current.Item as TicketItemDef).value).Ticks * current.Count));
+                    reduction = reduction.Add(TimeSpan.FromTicks((current.Item as TicketItemDef).value.Ticks * current.Count));
                 }
             } finally {
                 enumerator.Dispose();

@@ -38,7 +38,7 @@ namespace President.Models {
                     ItemModel current = enumerator.Current;
                     // Ticket durations are summed and multiplied by count, e.g. 3 × 15 min = 45
                     // min.
-                    reduction = reduction.Add(TimeSpan.FromTicks(((TimeSpan) (current.Item as TicketItemDef).value).Ticks * current.Count));
+                    reduction = reduction.Add(TimeSpan.FromTicks((current.Item as TicketItemDef).value.Ticks * current.Count));
                 }
             } finally {
                 enumerator.Dispose();

@@ -50,7 +50,7 @@ namespace President.Models {
             try {
                 while (enumerator.MoveNext()) {
                     ItemModel current = enumerator.Current;
-                    reduction = reduction.Add(TimeSpan.FromTicks(((TimeSpan) (current.Item as TicketItemDef).value).Ticks * current.Count));
+                    reduction = reduction.Add(TimeSpan.FromTicks((current.Item as TicketItemDef).value.Ticks * current.Count));
                 }
             } finally {
                 enumerator.Dispose();

@@ -29,7 +29,7 @@ namespace President.Models
 		{
 			get
 			{
-				return new PriceModel(0, (int)m_gold, 0);
+				return new PriceModel(0, m_gold, 0);
 			}
 		}
 

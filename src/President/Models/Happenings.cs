@@ -68,7 +68,7 @@ namespace President.Models
                 var hModel = (BuildingHappeningModel)element;
                 // Dictionary.Add throws on a duplicate key, so one building can hold only one
                 // happening, and userHappeningId must be unique.
-                m_buildingHappenings.Add(hModel.buildingHash, (BuildingHappeningModel)hModel);
+                m_buildingHappenings.Add(hModel.buildingHash, hModel);
             }
             else
             {

@@ -112,10 +112,10 @@ namespace President.Models
 				{
 					// The running sum turns the gaps back into absolute ticks. A sum of 0 reads
 					// back as null.
-					var timeTick = last + (int)ObjSerializer.Deserialize<int>(list[i + 2]);
-					var offsetTick = (int)ObjSerializer.Deserialize<int>(list[i + 3]);
-					var posX = (int)ObjSerializer.Deserialize<int>(list[i]);
-					var posY = (int)ObjSerializer.Deserialize<int>(list[i + 1]);
+					var timeTick = last + ObjSerializer.Deserialize<int>(list[i + 2]);
+					var offsetTick = ObjSerializer.Deserialize<int>(list[i + 3]);
+					var posX = ObjSerializer.Deserialize<int>(list[i]);
+					var posY = ObjSerializer.Deserialize<int>(list[i + 1]);
 
 					m_entries.Add(new Entry
 					{

@@ -39,12 +39,12 @@ public class RatingModel : ModelBase
     /// </summary>
     public static SpriteRepresentation GetIconBig(RatingDef def)
     {
-        return (SpriteRepresentation)SpriteRepresentation.Rate(def.fileNameBig);
+        return SpriteRepresentation.Rate(def.fileNameBig);
     }
 
     public SpriteRepresentation GetIcon()
     {
-        return (SpriteRepresentation)SpriteRepresentation.Rate(def.fileName);
+        return SpriteRepresentation.Rate(def.fileName);
     }
 }
 }

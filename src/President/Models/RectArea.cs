@@ -251,7 +251,7 @@ public struct RectArea : IEnumerable<Vector2>, IObjSerializable, IObjDeserializa
 		while (true) {
 			int x = UnityEngine.Random.Range (randomRange.x, (int)(randomRange.x + randomRange.width - shape.x));
 			int y = UnityEngine.Random.Range(randomRange.y, (int)(randomRange.y + randomRange.height - shape.y));
-			var rect =  new RectArea ((int)x, (int)y, (int)shape.x, (int)shape.y);
+			var rect =  new RectArea (x, y, (int)shape.x, (int)shape.y);
 
 			int apower = 0;
 			bool collided = false;

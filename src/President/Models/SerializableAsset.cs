@@ -59,7 +59,7 @@ namespace President.Models
 			SerializableAsset<T>.s_table.TryGetValue(name, out weakReference);
 			if (weakReference != null && weakReference.IsAlive)
 			{
-				return (T)((object)weakReference.Target);
+				return (T)weakReference.Target;
 			}
 			// Drops the dead entry before loading again.
 			if (weakReference != null)
@@ -78,7 +78,7 @@ namespace President.Models
 			SerializableAsset<T>.s_table[name] = weakReference;
 			// Returns through the weak reference, but the local variable keeps the asset alive
 			// until then.
-			return (T)((object)weakReference.Target);
+			return (T)weakReference.Target;
 		}
 
 		public override string ToString()

@@ -98,7 +98,7 @@ namespace President.ViewModels
                 {
                     continue;
                 }
-                var targetCost = (int)target.model.building.stockCost;
+                var targetCost = target.model.building.stockCost;
                 if (cost + targetCost > deckCostLimit)
                 {
                     continue;

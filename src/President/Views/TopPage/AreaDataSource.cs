@@ -54,7 +54,7 @@ namespace President.Views.TopPage
                     yield return new STuple<Vector2, Color>(pos, color);
                 }
 
-                coverCount += (int)building.GetPeople();
+                coverCount += building.GetPeople();
                 // The running count reaches the total only at the last building, so this ends
                 // together with the loop; zero buildings yield nothing.
                 if (coverCount >= totalNum)
