@@ -26,8 +26,7 @@ namespace President
 			var md5 = MD5.Create();
 			try{
 				using (var fileStream = File.Open( path, FileMode.Open, FileAccess.Read ) ) {
-					var hash = md5.ComputeHash(fileStream);
-					return hash;
+					return md5.ComputeHash(fileStream);
 				}	
 			}catch( System.Exception e ){
 				ExceptionDebugger.DetectUnsupportedException( e );

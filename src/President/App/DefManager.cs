@@ -223,14 +223,12 @@ namespace President.App
 
         static object LoadFromMsgPack(Type t, byte[] bytes)
         {
-            object obj = ObjSerializer.Deserialize(t, MsgPack.Deserialize(bytes));
-            return obj;
+            return ObjSerializer.Deserialize(t, MsgPack.Deserialize(bytes));
         }
 
         static object LoadFromJSON(Type t, string str)
         {
-            var obj = Serializer.jsonSerializer.Deserialize(t, str);
-            return obj;
+            return Serializer.jsonSerializer.Deserialize(t, str);
         }
 
         static string GetTypeName(Type t)

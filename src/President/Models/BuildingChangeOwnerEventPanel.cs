@@ -51,8 +51,7 @@ namespace President.Models
 		/// </summary>
 		public override int GetDummyReelStringsCount (EventPanelEventParam param)
 		{
-			int allUserCount = Session.current.allUsers.Count();
-			return allUserCount;
+			return Session.current.allUsers.Count();
 		}
 		
 		public override IEnumerable<string> GetDummyReelStrings (EventPanelEventParam param)

@@ -1534,8 +1534,7 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 			// The cycle length is base coins per cycle ÷ effective coins per minute: 300 coins at
 			// 10 per minute is 30 minutes, and a coefficient of 2 makes it 15.
 			double adjustIncreaseTimeMin = BuildingParameterExtensions.GetParam(def, level).GetIncreaseCoin() / incPerMin;
-			TimeSpan increaseTs = TimeSpan.FromMinutes(adjustIncreaseTimeMin);
-			return increaseTs;
+			return TimeSpan.FromMinutes(adjustIncreaseTimeMin);
 		}
 
 		public void Collect(int collectCoin)

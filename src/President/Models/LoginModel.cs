@@ -186,8 +186,7 @@ namespace President.Models
 		protected UserModel Duplicate( UserModel user )
 		{
 			var serial = ObjSerializer.Serialize( user, null );
-			var duplicate = ObjSerializer.Deserialize< UserModel >( serial, ( SerializationContext )null );
-			return duplicate;
+			return ObjSerializer.Deserialize< UserModel >( serial, ( SerializationContext )null );
 		}
 	}
 }

@@ -134,8 +134,7 @@ namespace President.App.MainStates
 
 		protected GridLoadingContext GenerateLoadingContext()
 		{
-			var context = new GridLoadingContext();
-			return context;
+			return new GridLoadingContext();
 		}
 
 		public void ProcessApi<T>(Api<T> api, Action<T> callback)

@@ -162,8 +162,7 @@ namespace President.Models.Defs
 
 			// Example: base 10, magnification 25, additional 1 gives 1 + RoundToInt(2.5) = 1 + 2 =
 			// 3, because Mathf.RoundToInt rounds halves to even.
-			int result = additional + Mathf.RoundToInt ((baseItemNum * magnification) / 100);
-			return result;
+			return additional + Mathf.RoundToInt ((baseItemNum * magnification) / 100);
 		}
 	}
 }

@@ -23,8 +23,7 @@ namespace President.Tutorial.Defs
         {
             if(TransformMarker.Retrieve(m_componentType.ToString()) != null)
             {
-                var t = TransformMarker.Retrieve(m_componentType.ToString()).myTransform.position;
-                return t;
+                return TransformMarker.Retrieve(m_componentType.ToString()).myTransform.position;
             }
             return invalidPosition;
         }
