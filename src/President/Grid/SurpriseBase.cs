@@ -547,7 +547,7 @@ namespace President.Grid
                 return;
             }
             // 通信処理
-            if (this.syncTimer >= 3.0f)
+            if (this.syncTimer >= SYNC_INTERVAL)
             {
                 this.SyncAction();
                 this.syncTimer = 0.0f;
