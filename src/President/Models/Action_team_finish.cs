@@ -143,7 +143,7 @@ namespace President.Models
         public override bool ExecuteImpl(UserModel user)
         {
             // A non-zero teamId is what tells Finish that there is a winner.
-            currentSession.Finish(this.m_buyout.teamId != 0);
+            currentSession.Finish(this.m_buyout.teamId != TeamModel.InvalidTeamId);
             return true;
         }
 
@@ -153,7 +153,7 @@ namespace President.Models
             // the match running.
             if (this.failed)
             {
-                currentSession.Finish(this.m_buyout.teamId != 0);
+                currentSession.Finish(this.m_buyout.teamId != TeamModel.InvalidTeamId);
             }
 
             return true;

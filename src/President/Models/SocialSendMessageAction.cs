@@ -76,7 +76,7 @@ namespace Core
         public static SocialSendMessageAction SendMessageToFriend(this UserModel user, string message, bool finish = false)
         {
             // teamId is 0 outside team multiplayer.
-            var teamId = Session.current.isTeamMulti ? IHasTeamIdExtensions.GetTeamId(user) : 0;
+            var teamId = Session.current.isTeamMulti ? IHasTeamIdExtensions.GetTeamId(user) : TeamModel.InvalidTeamId;
             // The speaker id is always the session user, not the user this extension is called on.
             var action = new SocialSendMessageAction(teamId, Session.current.user.id, message, finish);
             // Single play never sends messages and returns null instead.

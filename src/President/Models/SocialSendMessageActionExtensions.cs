@@ -5,7 +5,7 @@ namespace President.Models
 		public static SocialSendMessageAction SendMessageToFriend (this UserModel user, string message, bool finish = false)
 		{
 		    // A team id is used only in a team-multi session; otherwise it is 0.
-		    var teamId = !Session.current.isTeamMulti ? 0 : user.GetTeamId ();
+		    var teamId = !Session.current.isTeamMulti ? TeamModel.InvalidTeamId : user.GetTeamId ();
 			SocialSendMessageAction action = new SocialSendMessageAction (teamId, Session.current.user.id, message, finish);
 			// An exact-type check, so single-play executors send nothing and return null, while
 			// subclasses still send.
