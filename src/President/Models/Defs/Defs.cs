@@ -25,7 +25,7 @@ namespace President.Models.Defs
     void IStaticSerializable.Deserialize(SerializationContext ctx, object o)
     {
       Dictionary<string, object> dictionary = o as Dictionary<string, object>;
-      object obj = (object) null;
+      object obj = null;
       object o1 = dictionary["type"];
       this.m_type = (HappeningType) ObjSerializer.DeserializeEnum(ctx, typeof (HappeningType), o1);
       // A missing happeningMobs key leaves m_mobs untouched, while a present value that is not a
@@ -109,7 +109,7 @@ namespace President.Models.Defs
     void IStaticSerializable.Deserialize(SerializationContext ctx, object o)
     {
       Dictionary<string, object> dictionary = o as Dictionary<string, object>;
-      object obj = (object) null;
+      object obj = null;
       object o1 = dictionary["type"];
       this.m_type = (HappeningType) ObjSerializer.DeserializeEnum(ctx, typeof (HappeningType), o1);
       if (dictionary.TryGetValue("happeningMobs", out obj))
@@ -195,7 +195,7 @@ namespace President.Models.Defs
     void IStaticSerializable.Deserialize(SerializationContext ctx, object o)
     {
       Dictionary<string, object> dictionary = o as Dictionary<string, object>;
-      object obj = (object) null;
+      object obj = null;
       object o1 = dictionary["happeningId"];
       // Only the happening id is kept in the reference.
       this.m_happeeningDef = new Def<HappeningDef>.Ref(new XorInt(Convert.ToInt32(o1), ctx));

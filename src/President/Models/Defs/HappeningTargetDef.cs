@@ -24,7 +24,7 @@ namespace President.Models.Defs
     void IStaticSerializable.Deserialize(SerializationContext ctx, object o)
     {
       Dictionary<string, object> dictionary = o as Dictionary<string, object>;
-      object obj = (object) null;
+      object obj = null;
       object o1 = dictionary["happeningId"];
       this.m_happening = new Def<HappeningDef>.Ref(new XorInt(Convert.ToInt32(o1), ctx));
       object o2 = dictionary["buildingTypeId"];

@@ -24,7 +24,7 @@ namespace President.Models.Defs
 
     public override void OnAddElement(T o)
     {
-      object obj = (object) null;
+      object obj = null;
       if (this.m_dictionary.TryGetValue(this.m_retriever.Retrieve(o), out obj))
       {
         (obj as HashSet<O>).Add(this.m_retriever.RetrieveTarget(o));
@@ -39,7 +39,7 @@ namespace President.Models.Defs
 
     public override void OnRemoveElement(T o)
     {
-      object obj = (object) null;
+      object obj = null;
       if (this.m_dictionary.TryGetValue(this.m_retriever.Retrieve(o), out obj))
         (obj as HashSet<O>).Remove(this.m_retriever.RetrieveTarget(o));
       else
@@ -48,7 +48,7 @@ namespace President.Models.Defs
 
     public HashSet<O> Get(int id)
     {
-      object obj = (object) null;
+      object obj = null;
       return this.m_dictionary.TryGetValue(id, out obj) ? obj as HashSet<O> : this.m_empty;
     }
   }
