@@ -53,7 +53,7 @@ namespace President.Models
 			// Null or empty names return null without any lookup.
 			if (string.IsNullOrEmpty(name))
 			{
-				return (T)((object)null);
+				return null;
 			}
 			WeakReference weakReference = null;
 			SerializableAsset<T>.s_table.TryGetValue(name, out weakReference);
@@ -69,12 +69,12 @@ namespace President.Models
 			string text = SerializableAsset<T>.LoadText(name);
 			if (text == null)
 			{
-				return (T)((object)null);
+				return null;
 			}
-			T t = Serializer.jsonSerializer.Deserialize<T>(text, null);
+			T asset = Serializer.jsonSerializer.Deserialize<T>(text, null);
 			// The name is set after deserialization, so JSON content cannot override it.
-			t.name = name;
-			weakReference = new WeakReference(t);
+			asset.name = name;
+			weakReference = new WeakReference(asset);
 			SerializableAsset<T>.s_table[name] = weakReference;
 			// Returns through the weak reference, but the local variable keeps the asset alive
 			// until then.
