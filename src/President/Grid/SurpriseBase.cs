@@ -436,9 +436,9 @@ namespace President.Grid
             // Example with 3 rewards: the wait is 6.2 seconds. The last shrink ends 4.1 seconds
             // after this point, so every OnCompleteItem runs before the items are destroyed.
             yield return new WaitForSeconds(5f + (items.Count + 1) * 0.3f);
-            foreach (VisitorCapsuleInsideItem item2 in items)
+            foreach (VisitorCapsuleInsideItem item in items)
             {
-                UnityEngine.Object.Destroy(item2.gameObject);
+                UnityEngine.Object.Destroy(item.gameObject);
             }
             callback();
             yield break;

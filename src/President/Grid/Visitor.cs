@@ -279,8 +279,8 @@ public partial class Visitor : MonoBehaviour, ITapHandler
 				mob.Roate(270f);
 				mob.transform.position = dropPosition + Core.GridLayerExtensions.ToVector(GridLayer.BUILDING);
 			});
-		MeshRenderer[] componentsInChildren = mob.GetComponentsInChildren<MeshRenderer>();
-		foreach (MeshRenderer meshRenderer in componentsInChildren)
+		MeshRenderer[] renderers = mob.GetComponentsInChildren<MeshRenderer>();
+		foreach (MeshRenderer meshRenderer in renderers)
 		{
 			// Only the first renderer named "Sprite" supplies the texture.
 			if (!(meshRenderer.gameObject.name != "Sprite") && !(meshRenderer == null))
