@@ -349,11 +349,11 @@ namespace President.Grid
             SingletonBehaviour<GridCamera>.Instance.SetArea(session.isMulti ? session.self.area.range : session.self.area.def.maxSize);
 
             if (session.buildings == null) return;
-            var temp = session.buildings.GetHead();
-            if (temp.Count() == 0) return;
+            var heads = session.buildings.GetHead();
+            if (heads.Count() == 0) return;
             // The camera goes to the first head building owned by self. It stays put when there is
             // none. Zoom is changed only in a rival city.
-            var headquarter = temp.Where(b => b.user.IsSameUser(session.self)).FirstOrDefault();
+            var headquarter = heads.Where(b => b.user.IsSameUser(session.self)).FirstOrDefault();
             if (headquarter == null) return;
 
             var pos = GridToWorld(headquarter.pos);
@@ -554,9 +554,9 @@ namespace President.Grid
         /// </summary>
         public Building CreateBuildingForDisplay(BuildingDef def)
         {
-            var temp = new TemporaryBuildingModel(def.defaultParam);
-            temp.ForcedHighGraphics();
-            var building = CreateBuilding(temp, BuildingConfig.External);
+            var temporaryModel = new TemporaryBuildingModel(def.defaultParam);
+            temporaryModel.ForcedHighGraphics();
+            var building = CreateBuilding(temporaryModel, BuildingConfig.External);
             if (building == null) return null;
             building.ProcessEvents();
             Destroy(building.GetComponent<FloatingPowerSupplyPresenter>());

@@ -360,8 +360,8 @@ namespace President.Grid {
 							}
 
 							if (balloon.buildingModel == null) {
-								var temp = balloon.model as TemporaryBuildingModel;
-								if (temp == null || !temp.canInput) {
+								var temporaryModel = balloon.model as TemporaryBuildingModel;
+								if (temporaryModel == null || !temporaryModel.canInput) {
 									return;
 								}
 							} else if (Core.LockExtensions.IsLocked(balloon.buildingModel)) {

@@ -41,12 +41,12 @@ namespace President.Grid
 		/// <returns></returns>
 		public bool Equals(IMobPath p)
 		{
-			GridPath tmp = p as GridPath;
-			if (tmp == null) {
+			GridPath other = p as GridPath;
+			if (other == null) {
 				return false;
 			}
 
-			return m_grid == tmp.m_grid;
+			return m_grid == other.m_grid;
 		}
 
 		/// <summary>
@@ -73,13 +73,13 @@ namespace President.Grid
 		/// <returns></returns>
 		public float GetAngle(IMobPath p)
 		{
-			GridPath tmp = p as GridPath;
-			if (tmp == null) {
+			GridPath other = p as GridPath;
+			if (other == null) {
 				return 0f;
 			}
 
-			float sa = m_grid.x - tmp.m_grid.x;
-			float sb = m_grid.y - tmp.m_grid.y;
+			float sa = m_grid.x - other.m_grid.x;
+			float sb = m_grid.y - other.m_grid.y;
 			
 			// The x difference is tested first, so a diagonal neighbour resolves by x. The same
 			// square gives 270, and a non-GridPath target gives 0.
@@ -96,14 +96,14 @@ namespace President.Grid
 		
 		public float GetAngleForAttacker(IMobPath p)
 		{
-			GridPath tmp = p as GridPath;
-			if (tmp == null) {
+			GridPath other = p as GridPath;
+			if (other == null) {
 				return 0f;
 			}
 
 			// This is the vector from the target to this square, and the result runs from -180 to
 			// 180. For example, a target at (0,0) seen from (1,1) gives 45.
-			Vector3 target = m_grid - tmp.m_grid;
+			Vector3 target = m_grid - other.m_grid;
 
 			return Mathf.Atan2(target.y, target.x) * Mathf.Rad2Deg;
 		}

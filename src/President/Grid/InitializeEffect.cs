@@ -132,9 +132,9 @@ namespace President.Grid
         {
             if (m_onComplete != null)
             {
-                var tmp = m_onComplete;
+                var onComplete = m_onComplete;
                 m_onComplete = null;
-                tmp();
+                onComplete();
             }
         }
         private bool isCompleteScreenEffect;

@@ -108,12 +108,12 @@ namespace President.Grid
 
         public bool Equals(IMobPath p)
         {
-            RoadWalkPath tmp = p as RoadWalkPath;
-            if (tmp == null) {
+            RoadWalkPath other = p as RoadWalkPath;
+            if (other == null) {
                 return false;
             }
 
-            return (m_g == tmp.m_g) && (m_p == tmp.m_p);
+            return (m_g == other.m_g) && (m_p == other.m_p);
         }
 
         public Vector3 GetPosition()

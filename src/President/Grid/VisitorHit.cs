@@ -22,8 +22,8 @@ namespace President.Grid
 				transform.position = pos;
 				var centerPos = gold.GetCenterPosition();
 				var center = new Vector2(centerPos.x, centerPos.y);
-				var temp = transform.position;
-				var visitorPos = new Vector2(temp.x, transform.position.y);
+				var worldPosition = transform.position;
+				var visitorPos = new Vector2(worldPosition.x, transform.position.y);
 				// Unsigned angle, 0 to 180 degrees, between the two position vectors, applied as Y
 				// rotation over 2 seconds.
 				float angle = Vector2.Angle(visitorPos, center);

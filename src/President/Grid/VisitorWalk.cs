@@ -86,8 +86,8 @@ namespace President.Grid
 			tran.Rotate(0f, 45f + angle, 0f);
 
 			//今いるいるところをチェック
-			var temp = ((RoadWalkPath)m_movement.GetCurrentPath()).GetGrid();
-			var now = Session.current.buildings.GetAt(new Vector2(temp.x, temp.y));
+			var grid = ((RoadWalkPath)m_movement.GetCurrentPath()).GetGrid();
+			var now = Session.current.buildings.GetAt(new Vector2(grid.x, grid.y));
 			// An empty cell ends the walk early.
 			if (now == null)
 			{
