@@ -2569,10 +2569,10 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 				return m_temporaryTransmitElectricity;
 			}
 			set {
-				var tmp = m_temporaryTransmitElectricity;
+				var previous = m_temporaryTransmitElectricity;
 				m_temporaryTransmitElectricity = value;
 				// Emits only when the value actually changes.
-				if (!tmp.Equals(value))
+				if (!previous.Equals(value))
 					Emit();
 			}
 		}
@@ -2582,9 +2582,9 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 				return m_temporaryTransmitWater;
 			}
 			set {
-				var tmp = m_temporaryTransmitWater;
+				var previous = m_temporaryTransmitWater;
 				m_temporaryTransmitWater = value;
-				if (!tmp.Equals(value))
+				if (!previous.Equals(value))
 					Emit();
 			}
 		}

@@ -39,10 +39,10 @@ namespace President.Models
             {
                 // Listed buildings that no longer exist are skipped instead of failing
                 // preparation.
-                var tmp = building.buildingHash.GetValue(context.buildings);
-                if (tmp != null)
+                var target = building.buildingHash.GetValue(context.buildings);
+                if (target != null)
                 {
-                    Lock(tmp);
+                    Lock(target);
                 }
             }
             return base.PrepareImpl(context);

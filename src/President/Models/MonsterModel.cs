@@ -133,11 +133,11 @@ namespace President.Models {
         }
 
         public void CheckGridPos(UserModel user) {
-            var tmp = new Vector2((int)pos.x, (int)pos.y);
+            var gridPos = new Vector2((int)pos.x, (int)pos.y);
             // Collision and the MOVE event run only when the truncated cell changes, not on every
             // position change.
-            if (m_gridPos != tmp) {
-                this.m_gridPos = tmp;
+            if (m_gridPos != gridPos) {
+                this.m_gridPos = gridPos;
                 MoveCollide(user);
 
                 OnEvent(new Event(EventType.MOVE, this));

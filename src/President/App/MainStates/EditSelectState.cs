@@ -87,7 +87,7 @@ namespace President.App.MainStates
                 // With two identical buildings and one entry, the second finds nothing and is left
                 // where it is.
                 var tempdata = savedata.ToList();
-                var tmp = new HashSet<BuildingModel>();
+                var keptBuildings = new HashSet<BuildingModel>();
 
                 foreach (var b in remain)
                 {
@@ -100,11 +100,11 @@ namespace President.App.MainStates
                     }
                     // A fixed building the preset does not contain stays where it is, together
                     // with its combined buildings, and the player is asked to confirm.
-                    tmp.AddRange(GetCombinedBuildings(b, curr.ToList()));
+                    keptBuildings.AddRange(GetCombinedBuildings(b, curr.ToList()));
                     confirm = true;
                 }
 
-                foreach (var b in tmp)
+                foreach (var b in keptBuildings)
                 {
                     remain.Remove(b);
                     strge.Remove(b);
@@ -116,8 +116,8 @@ namespace President.App.MainStates
             {
                 // First throws when no entry matches, so every building still in strge must have a
                 // matching preset entry by this point.
-                BuildingSaveDataModel tmp = savedata.First(s => s.Hit(f));
-                savedata.Remove(tmp);
+                BuildingSaveDataModel entry = savedata.First(s => s.Hit(f));
+                savedata.Remove(entry);
                 remain.Remove(f);
                 curr.Restore(f);
 
@@ -179,25 +179,25 @@ namespace President.App.MainStates
             {
                 foreach (var s in GetCombinedBuildings(b, remain))
                 {
-                    var tmp = savedata.First(ss => ss.Hit(s));
-                    savedata.Remove(tmp);
+                    var entry = savedata.First(ss => ss.Hit(s));
+                    savedata.Remove(entry);
                     remain.Remove(s);
 
                     buildings.Add(s);
 
-                    tmp.Apply(s);
+                    entry.Apply(s);
                     curr.Restore(s);
                 }
             }
 
             foreach (var f in remain)
             {
-                var tmp = savedata.First(ss => ss.Hit(f));
-                savedata.Remove(tmp);
+                var entry = savedata.First(ss => ss.Hit(f));
+                savedata.Remove(entry);
 
                 buildings.Add(f);
 
-                tmp.Apply(f);
+                entry.Apply(f);
                 curr.Restore(f);
             }
 

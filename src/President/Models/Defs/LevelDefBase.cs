@@ -141,8 +141,8 @@ namespace President.Models.Defs
 			} else {
 				m_rewards = new List<Reward>(ary.Count);
 				for (int i=0; i<ary.Count; i++) {
-					Reward tmp = (Reward)ObjSerializer.DeserializeObject(ctx, typeof(Reward), ary[i]);
-					m_rewards.Add(tmp);
+					Reward reward = (Reward)ObjSerializer.DeserializeObject(ctx, typeof(Reward), ary[i]);
+					m_rewards.Add(reward);
 				}
 			}
 		}

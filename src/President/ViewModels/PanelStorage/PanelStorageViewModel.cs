@@ -220,9 +220,9 @@ namespace President.ViewModels.PanelStorage
 		{
 			get
 			{
-				var temp = m_coinEffect;
+				var pending = m_coinEffect;
 				m_coinEffect = 0;
-				return temp;
+				return pending;
 			}
 			set
 			{
