@@ -76,42 +76,42 @@ namespace President.Models.Defs {
 		/// </summary>
 		void IStaticSerializable.Deserialize(SerializationContext ctx, object o) {
 			var m = o as Dictionary<string, object>;
-			object tmp = null;
-			tmp = m["name"];
-			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable (ctx, typeof(TranslateModel), tmp);
-			if (m.TryGetValue ("description", out tmp)) {
-				m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable (ctx, typeof(TranslateModel), tmp);
+			object value = null;
+			value = m["name"];
+			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable (ctx, typeof(TranslateModel), value);
+			if (m.TryGetValue ("description", out value)) {
+				m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable (ctx, typeof(TranslateModel), value);
 			}
-			tmp = m["themeId"];
-			m_theme = new Def<ThemeDef>.Ref (new XorInt (Convert.ToInt32 (tmp), ctx));
-			tmp = m["buildingTypeId"];
-			m_type = new Def<BuildingTypeDef>.Ref (new XorInt (Convert.ToInt32 (tmp), ctx));
-			tmp = m["shapeX"];
-			m_shapeX = new XorInt (Convert.ToInt32 (tmp), ctx);
-			tmp = m["shapeY"];
-			m_shapeY = new XorInt (Convert.ToInt32 (tmp), ctx);
-			tmp = m["cost"];
-			m_cost = new XorInt (Convert.ToInt32 (tmp), ctx);
-			if (m.TryGetValue ("stockCost", out tmp)) {
-				m_stockCost = new XorInt (Convert.ToInt32 (tmp), ctx);
+			value = m["themeId"];
+			m_theme = new Def<ThemeDef>.Ref (new XorInt (Convert.ToInt32 (value), ctx));
+			value = m["buildingTypeId"];
+			m_type = new Def<BuildingTypeDef>.Ref (new XorInt (Convert.ToInt32 (value), ctx));
+			value = m["shapeX"];
+			m_shapeX = new XorInt (Convert.ToInt32 (value), ctx);
+			value = m["shapeY"];
+			m_shapeY = new XorInt (Convert.ToInt32 (value), ctx);
+			value = m["cost"];
+			m_cost = new XorInt (Convert.ToInt32 (value), ctx);
+			if (m.TryGetValue ("stockCost", out value)) {
+				m_stockCost = new XorInt (Convert.ToInt32 (value), ctx);
 			}
-			if (m.TryGetValue ("stars", out tmp)) {
-				m_stars = new XorInt (Convert.ToInt32 (tmp), ctx);
+			if (m.TryGetValue ("stars", out value)) {
+				m_stars = new XorInt (Convert.ToInt32 (value), ctx);
 			}
-			tmp = m["isSpecial"];
-			m_isSpecial = Convert.ToBoolean (tmp);
-			if (m.TryGetValue ("canMulti", out tmp)) {
-				m_canMulti = Convert.ToBoolean (tmp);
+			value = m["isSpecial"];
+			m_isSpecial = Convert.ToBoolean (value);
+			if (m.TryGetValue ("canMulti", out value)) {
+				m_canMulti = Convert.ToBoolean (value);
 			}
-			tmp = m["soundName"];
-			m_sound = (TranslateModel)ObjSerializer.DeserializeIObjSerializable (ctx, typeof(TranslateModel), tmp);
-			tmp = m["fileName"];
-			m_image = (GraphicsResourceRepresentation)ObjSerializer.DeserializeIObjSerializable (ctx, typeof(GraphicsResourceRepresentation), tmp);
-			if (m.TryGetValue ("activeSkill", out tmp)) {
-				m_activeSkill = (BuildingActiveSkill)ObjSerializer.DeserializeObject (ctx, typeof(BuildingActiveSkill), tmp);
+			value = m["soundName"];
+			m_sound = (TranslateModel)ObjSerializer.DeserializeIObjSerializable (ctx, typeof(TranslateModel), value);
+			value = m["fileName"];
+			m_image = (GraphicsResourceRepresentation)ObjSerializer.DeserializeIObjSerializable (ctx, typeof(GraphicsResourceRepresentation), value);
+			if (m.TryGetValue ("activeSkill", out value)) {
+				m_activeSkill = (BuildingActiveSkill)ObjSerializer.DeserializeObject (ctx, typeof(BuildingActiveSkill), value);
 			}
-			if (m.TryGetValue ("passiveSkills", out tmp)) {
-				var list = tmp as System.Collections.IList;
+			if (m.TryGetValue ("passiveSkills", out value)) {
+				var list = value as System.Collections.IList;
 				if (list == null) {
 					// A value that is present but not a list sets the skills to null, not to an
 					// empty list, so readers must allow for null.
@@ -124,8 +124,8 @@ namespace President.Models.Defs {
 					}
 				}
 			}
-			if (m.TryGetValue ("placableTypeInfo", out tmp)) {
-				var list = tmp as System.Collections.IList;
+			if (m.TryGetValue ("placableTypeInfo", out value)) {
+				var list = value as System.Collections.IList;
 				if (list == null) {
 					// Unlike the getter below, this null is kept in the field; placableFieldType
 					// turns it into an empty list.
@@ -139,10 +139,10 @@ namespace President.Models.Defs {
 				}
 			}
 			// The id is read last, so a failure earlier leaves m_id unset.
-			tmp = m["id"];
-			m_id = new XorInt (Convert.ToInt32 (tmp), ctx);
-			if (m.TryGetValue ("v", out tmp)) {
-				m_compatibleVersion = new XorInt (Convert.ToInt32 (tmp), ctx);
+			value = m["id"];
+			m_id = new XorInt (Convert.ToInt32 (value), ctx);
+			if (m.TryGetValue ("v", out value)) {
+				m_compatibleVersion = new XorInt (Convert.ToInt32 (value), ctx);
 			}
 		}
 		#endregion

@@ -92,31 +92,31 @@ namespace President.Models.Defs
             // its initializer.
             var dict = o as Dictionary<string, object>;
 
-            object case_base = null;
-            case_base = dict["buildingParamId"];
+            object value = null;
+            value = dict["buildingParamId"];
             m_building = new Def<BuildingParameterDef>.Ref(
-                        new XorInt(System.Convert.ToInt32(case_base), ctx));
+                        new XorInt(System.Convert.ToInt32(value), ctx));
 
-            case_base = dict["itemId"];
+            value = dict["itemId"];
             m_item = new Def<ItemDef>.Ref(
-                        new XorInt(System.Convert.ToInt32(case_base), ctx));
+                        new XorInt(System.Convert.ToInt32(value), ctx));
 
-            if (dict.TryGetValue("level", out case_base))
+            if (dict.TryGetValue("level", out value))
             {
-                m_level = new XorInt(System.Convert.ToInt32(case_base), ctx);
+                m_level = new XorInt(System.Convert.ToInt32(value), ctx);
             }
 
-            case_base = dict["time"];
-            m_time = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), case_base);
+            value = dict["time"];
+            m_time = (ScalableTimeSpan)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(ScalableTimeSpan), value);
 
-            case_base = dict["productCount"];
-            m_count = new XorInt(System.Convert.ToInt32(case_base), ctx);
+            value = dict["productCount"];
+            m_count = new XorInt(System.Convert.ToInt32(value), ctx);
 
             // A needItems value that is present but not a list replaces the empty default with
             // null. needItems then returns null, and price treats it as no items.
-            if (dict.TryGetValue("needItems", out case_base))
+            if (dict.TryGetValue("needItems", out value))
             {
-                var list = case_base as System.Collections.IList;
+                var list = value as System.Collections.IList;
                 if (list == null)
                 {
                     m_needItems = null;
@@ -133,26 +133,26 @@ namespace President.Models.Defs
                 }
             }
 
-            case_base = dict["needCoins"];
-            m_needCoins = new XorInt(System.Convert.ToInt32(case_base), ctx);
+            value = dict["needCoins"];
+            m_needCoins = new XorInt(System.Convert.ToInt32(value), ctx);
 
-            if (dict.TryGetValue("soundName", out case_base))
+            if (dict.TryGetValue("soundName", out value))
             {
-                m_soundName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), case_base);
+                m_soundName = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
             }
 
-            if (dict.TryGetValue("dp", out case_base))
+            if (dict.TryGetValue("dp", out value))
             {
-                m_developmentPoint = new XorInt(System.Convert.ToInt32(case_base), ctx);
+                m_developmentPoint = new XorInt(System.Convert.ToInt32(value), ctx);
             }
 
             // id must be present. v is optional and leaves the compatible version unchanged when
             // absent.
-            case_base = dict["id"];
-            m_id = new XorInt(System.Convert.ToInt32(case_base), ctx);
-            if (dict.TryGetValue("v", out case_base))
+            value = dict["id"];
+            m_id = new XorInt(System.Convert.ToInt32(value), ctx);
+            if (dict.TryGetValue("v", out value))
             {
-                m_compatibleVersion = new XorInt(System.Convert.ToInt32(case_base), ctx);
+                m_compatibleVersion = new XorInt(System.Convert.ToInt32(value), ctx);
             }
         }
 

@@ -64,22 +64,22 @@ namespace President.Models.Defs
         {
             var dict = o as Dictionary<string, object>;
 
-            object def_base = null;
+            object value = null;
             // type is optional and keeps its default value when absent. levelId, buildingParamId
             // and id must be present, or the indexer throws.
-            if (dict.TryGetValue("type", out def_base))
+            if (dict.TryGetValue("type", out value))
             {
-                m_type = (BuildingPromotionType)(int)ObjSerializer.DeserializeEnum(ctx, typeof(BuildingPromotionType), def_base);
+                m_type = (BuildingPromotionType)(int)ObjSerializer.DeserializeEnum(ctx, typeof(BuildingPromotionType), value);
             }
 
-            def_base = dict["levelId"];
-            m_level = new Def<LevelDef>.Ref(new XorInt(System.Convert.ToInt32(def_base), ctx));
+            value = dict["levelId"];
+            m_level = new Def<LevelDef>.Ref(new XorInt(System.Convert.ToInt32(value), ctx));
 
-            if (dict.TryGetValue("buildingPromotionTriggers", out def_base))
+            if (dict.TryGetValue("buildingPromotionTriggers", out value))
             {
                 // A triggers value that is present but not a list leaves combines null rather than
                 // empty.
-                var list = def_base as System.Collections.IList;
+                var list = value as System.Collections.IList;
                 if (list == null)
                 {
                     m_combines = null;
@@ -95,14 +95,14 @@ namespace President.Models.Defs
                 }
             }
 
-            def_base = dict["buildingParamId"];
-            m_to = new Def<BuildingParameterDef>.Ref(new XorInt(System.Convert.ToInt32(def_base), ctx));
+            value = dict["buildingParamId"];
+            m_to = new Def<BuildingParameterDef>.Ref(new XorInt(System.Convert.ToInt32(value), ctx));
 
-            def_base = dict["id"];
-            m_id = new XorInt(System.Convert.ToInt32(def_base), ctx);
-            if (dict.TryGetValue("v", out def_base))
+            value = dict["id"];
+            m_id = new XorInt(System.Convert.ToInt32(value), ctx);
+            if (dict.TryGetValue("v", out value))
             {
-                m_compatibleVersion = new XorInt(System.Convert.ToInt32(def_base), ctx);
+                m_compatibleVersion = new XorInt(System.Convert.ToInt32(value), ctx);
             }
         }
 

@@ -15,43 +15,43 @@ namespace President.Models.Defs
     {
     void IStaticSerializable.Deserialize(SerializationContext ctx, object o) {
         // A row that is not a dictionary gives null here and fails at the first key read.
-        var obj = o as Dictionary<string, object>;
-        object v = null;
+        var dictionary = o as Dictionary<string, object>;
+        object value = null;
 		{
-			v = obj["name"];
-			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+			value = dictionary["name"];
+			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
 		{
-			v = obj["saleCoin"];
+			value = dictionary["saleCoin"];
 			// Convert.ToInt32 rounds fractional numbers to the nearest even integer, so 2.5
 			// becomes 2 and 3.5 becomes 4. It throws OverflowException outside the int range.
-			m_saleCoin = new XorInt(System.Convert.ToInt32(v), ctx);
+			m_saleCoin = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 		{
-			v = obj["gold"];
-			m_gold = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), v);
+			value = dictionary["gold"];
+			m_gold = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), value);
 		}
-		if (obj.TryGetValue("canFillByGold", out v)) {
-			m_canFillByGold = System.Convert.ToBoolean(v);
-		}
-		{
-			v = obj["fileName"];
-			m_image = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+		if (dictionary.TryGetValue("canFillByGold", out value)) {
+			m_canFillByGold = System.Convert.ToBoolean(value);
 		}
 		{
-			v = obj["description"];
-			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
-		}
-		if (obj.TryGetValue("developmentPointMultiplier", out v)) {
-			m_developmentPointMultiplier = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), v);
+			value = dictionary["fileName"];
+			m_image = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
 		{
-			v = obj["id"];
-			m_id = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["description"];
+			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
+		}
+		if (dictionary.TryGetValue("developmentPointMultiplier", out value)) {
+			m_developmentPointMultiplier = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), value);
+		}
+		{
+			value = dictionary["id"];
+			m_id = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 		// Without "v" the compatible version is not assigned here.
-		if (obj.TryGetValue("v", out v)) {
-			m_compatibleVersion = new XorInt(System.Convert.ToInt32(v), ctx);
+		if (dictionary.TryGetValue("v", out value)) {
+			m_compatibleVersion = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 	}
 /// <summary>
@@ -69,40 +69,40 @@ public override TYPE type { get { return TYPE.CAPSULE; } }
     /// Reads the same keys as CapsuleItemDef; only the reported type differs.
     /// </summary>
     void IStaticSerializable.Deserialize(SerializationContext ctx, object o) {
-        var obj = o as Dictionary<string, object>;
-        object v = null;
+        var dictionary = o as Dictionary<string, object>;
+        object value = null;
 		{
-			v = obj["name"];
-			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
-		}
-		{
-			v = obj["saleCoin"];
-			m_saleCoin = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["name"];
+			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
 		{
-			v = obj["gold"];
-			m_gold = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), v);
-		}
-		if (obj.TryGetValue("canFillByGold", out v)) {
-			m_canFillByGold = System.Convert.ToBoolean(v);
+			value = dictionary["saleCoin"];
+			m_saleCoin = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 		{
-			v = obj["fileName"];
-			m_image = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+			value = dictionary["gold"];
+			m_gold = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), value);
+		}
+		if (dictionary.TryGetValue("canFillByGold", out value)) {
+			m_canFillByGold = System.Convert.ToBoolean(value);
 		}
 		{
-			v = obj["description"];
-			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
-		}
-		if (obj.TryGetValue("developmentPointMultiplier", out v)) {
-			m_developmentPointMultiplier = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), v);
+			value = dictionary["fileName"];
+			m_image = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
 		{
-			v = obj["id"];
-			m_id = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["description"];
+			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
-		if (obj.TryGetValue("v", out v)) {
-			m_compatibleVersion = new XorInt(System.Convert.ToInt32(v), ctx);
+		if (dictionary.TryGetValue("developmentPointMultiplier", out value)) {
+			m_developmentPointMultiplier = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), value);
+		}
+		{
+			value = dictionary["id"];
+			m_id = new XorInt(System.Convert.ToInt32(value), ctx);
+		}
+		if (dictionary.TryGetValue("v", out value)) {
+			m_compatibleVersion = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 	}
 public override TYPE type { get { return TYPE.DEFAULT; } }
@@ -119,46 +119,46 @@ public override TYPE type { get { return TYPE.DEFAULT; } }
     /// Same reads as the other item types, with the required attackerId read first.
     /// </summary>
     void IStaticSerializable.Deserialize(SerializationContext ctx, object o) {
-        var obj = o as Dictionary<string, object>;
-        object v = null;
+        var dictionary = o as Dictionary<string, object>;
+        object value = null;
 		{
-			v = obj["attackerId"];
+			value = dictionary["attackerId"];
 			// Only the attacker id is stored at load; attacker reads the AttackerDef through this
 			// reference on each access.
-			m_attacker = new Def<AttackerDef>.Ref(new XorInt(System.Convert.ToInt32(v), ctx));
+			m_attacker = new Def<AttackerDef>.Ref(new XorInt(System.Convert.ToInt32(value), ctx));
 		}
 		{
-			v = obj["name"];
-			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+			value = dictionary["name"];
+			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
 		{
-			v = obj["saleCoin"];
-			m_saleCoin = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["saleCoin"];
+			m_saleCoin = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 		{
-			v = obj["gold"];
-			m_gold = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), v);
+			value = dictionary["gold"];
+			m_gold = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), value);
 		}
-		if (obj.TryGetValue("canFillByGold", out v)) {
-			m_canFillByGold = System.Convert.ToBoolean(v);
-		}
-		{
-			v = obj["fileName"];
-			m_image = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+		if (dictionary.TryGetValue("canFillByGold", out value)) {
+			m_canFillByGold = System.Convert.ToBoolean(value);
 		}
 		{
-			v = obj["description"];
-			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
-		}
-		if (obj.TryGetValue("developmentPointMultiplier", out v)) {
-			m_developmentPointMultiplier = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), v);
+			value = dictionary["fileName"];
+			m_image = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
 		{
-			v = obj["id"];
-			m_id = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["description"];
+			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
-		if (obj.TryGetValue("v", out v)) {
-			m_compatibleVersion = new XorInt(System.Convert.ToInt32(v), ctx);
+		if (dictionary.TryGetValue("developmentPointMultiplier", out value)) {
+			m_developmentPointMultiplier = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), value);
+		}
+		{
+			value = dictionary["id"];
+			m_id = new XorInt(System.Convert.ToInt32(value), ctx);
+		}
+		if (dictionary.TryGetValue("v", out value)) {
+			m_compatibleVersion = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 	}
 public override TYPE type { get { return TYPE.SPECIALIST; } }
@@ -176,46 +176,46 @@ public AttackerDef attacker { get { return m_attacker.Value; } }
     /// Same reads as the other item types, with the required value duration read first.
     /// </summary>
     void IStaticSerializable.Deserialize(SerializationContext ctx, object o) {
-        var obj = o as Dictionary<string, object>;
-        object v = null;
+        var dictionary = o as Dictionary<string, object>;
+        object value = null;
 		{
 			// The value key is required and parsed by DeserializeTimeSpan, so there is no default
 			// duration.
-			v = obj["value"];
-			m_value = (TimeSpan)ObjSerializer.DeserializeTimeSpan(ctx, typeof(TimeSpan), v);
+			value = dictionary["value"];
+			m_value = (TimeSpan)ObjSerializer.DeserializeTimeSpan(ctx, typeof(TimeSpan), value);
 		}
 		{
-			v = obj["name"];
-			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+			value = dictionary["name"];
+			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
 		{
-			v = obj["saleCoin"];
-			m_saleCoin = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["saleCoin"];
+			m_saleCoin = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 		{
-			v = obj["gold"];
-			m_gold = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), v);
+			value = dictionary["gold"];
+			m_gold = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), value);
 		}
-		if (obj.TryGetValue("canFillByGold", out v)) {
-			m_canFillByGold = System.Convert.ToBoolean(v);
-		}
-		{
-			v = obj["fileName"];
-			m_image = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+		if (dictionary.TryGetValue("canFillByGold", out value)) {
+			m_canFillByGold = System.Convert.ToBoolean(value);
 		}
 		{
-			v = obj["description"];
-			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
-		}
-		if (obj.TryGetValue("developmentPointMultiplier", out v)) {
-			m_developmentPointMultiplier = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), v);
+			value = dictionary["fileName"];
+			m_image = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
 		{
-			v = obj["id"];
-			m_id = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["description"];
+			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
-		if (obj.TryGetValue("v", out v)) {
-			m_compatibleVersion = new XorInt(System.Convert.ToInt32(v), ctx);
+		if (dictionary.TryGetValue("developmentPointMultiplier", out value)) {
+			m_developmentPointMultiplier = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), value);
+		}
+		{
+			value = dictionary["id"];
+			m_id = new XorInt(System.Convert.ToInt32(value), ctx);
+		}
+		if (dictionary.TryGetValue("v", out value)) {
+			m_compatibleVersion = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 	}
 public override TYPE type { get { return TYPE.TICKET; } }
@@ -230,40 +230,40 @@ public TimeSpan value { get { return m_value; } }
     /// Reads the same keys as CapsuleItemDef; only the reported type differs.
     /// </summary>
     void IStaticSerializable.Deserialize(SerializationContext ctx, object o) {
-        var obj = o as Dictionary<string, object>;
-        object v = null;
+        var dictionary = o as Dictionary<string, object>;
+        object value = null;
 		{
-			v = obj["name"];
-			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
-		}
-		{
-			v = obj["saleCoin"];
-			m_saleCoin = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["name"];
+			m_name = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
 		{
-			v = obj["gold"];
-			m_gold = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), v);
-		}
-		if (obj.TryGetValue("canFillByGold", out v)) {
-			m_canFillByGold = System.Convert.ToBoolean(v);
+			value = dictionary["saleCoin"];
+			m_saleCoin = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 		{
-			v = obj["fileName"];
-			m_image = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+			value = dictionary["gold"];
+			m_gold = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), value);
+		}
+		if (dictionary.TryGetValue("canFillByGold", out value)) {
+			m_canFillByGold = System.Convert.ToBoolean(value);
 		}
 		{
-			v = obj["description"];
-			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
-		}
-		if (obj.TryGetValue("developmentPointMultiplier", out v)) {
-			m_developmentPointMultiplier = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), v);
+			value = dictionary["fileName"];
+			m_image = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
 		{
-			v = obj["id"];
-			m_id = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["description"];
+			m_description = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
-		if (obj.TryGetValue("v", out v)) {
-			m_compatibleVersion = new XorInt(System.Convert.ToInt32(v), ctx);
+		if (dictionary.TryGetValue("developmentPointMultiplier", out value)) {
+			m_developmentPointMultiplier = (XorFloat)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(XorFloat), value);
+		}
+		{
+			value = dictionary["id"];
+			m_id = new XorInt(System.Convert.ToInt32(value), ctx);
+		}
+		if (dictionary.TryGetValue("v", out value)) {
+			m_compatibleVersion = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 	}
 public override TYPE type { get { return TYPE.EVENT; } }

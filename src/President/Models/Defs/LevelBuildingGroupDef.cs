@@ -26,26 +26,26 @@ namespace President.Models.Defs
         int ILevelable.GetTargetValue() { return level.value; }
 
     void IStaticSerializable.Deserialize(SerializationContext ctx, object o) {
-        var obj = o as Dictionary<string, object>;
-        object v = null;
+        var dictionary = o as Dictionary<string, object>;
+        object value = null;
 		{
-			v = obj["levelId"];
-			m_level = new Def<LevelDef>.Ref(new XorInt(System.Convert.ToInt32(v), ctx));
+			value = dictionary["levelId"];
+			m_level = new Def<LevelDef>.Ref(new XorInt(System.Convert.ToInt32(value), ctx));
 		}
 		{
-			v = obj["groupId"];
-			m_group = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["groupId"];
+			m_group = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 		{
-			v = obj["cost"];
-			m_cost = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["cost"];
+			m_cost = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 		{
-			v = obj["id"];
-			m_id = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["id"];
+			m_id = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
-		if (obj.TryGetValue("v", out v)) {
-			m_compatibleVersion = new XorInt(System.Convert.ToInt32(v), ctx);
+		if (dictionary.TryGetValue("v", out value)) {
+			m_compatibleVersion = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 	}
 public LevelDef level { get { return m_level.Value; } }

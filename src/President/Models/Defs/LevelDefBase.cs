@@ -111,31 +111,31 @@ namespace President.Models.Defs
         private TranslateModel m_bodyAnim;
 
     void IStaticSerializable.Deserialize(SerializationContext ctx, object o) {
-        var obj = o as Dictionary<string, object>;
-        object v = null;
+        var dictionary = o as Dictionary<string, object>;
+        object value = null;
 		{
-			v = obj["totalPeople"];
-			m_people = new XorInt(System.Convert.ToInt32(v), ctx);
-		}
-		{
-			v = obj["mobCount"];
-			m_mobCount = new XorInt(System.Convert.ToInt32(v), ctx);
-		}
-		if (obj.TryGetValue("personId", out v)) {
-			m_person = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["totalPeople"];
+			m_people = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 		{
-			v = obj["missionId"];
-			m_missionId = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["mobCount"];
+			m_mobCount = new XorInt(System.Convert.ToInt32(value), ctx);
+		}
+		if (dictionary.TryGetValue("personId", out value)) {
+			m_person = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 		{
-			v = obj["message"];
-			m_message = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+			value = dictionary["missionId"];
+			m_missionId = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
-		if (obj.TryGetValue("rewards", out v)) {
+		{
+			value = dictionary["message"];
+			m_message = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
+		}
+		if (dictionary.TryGetValue("rewards", out value)) {
 			// A rewards key holding something other than a list leaves m_rewards null, the same as
 			// an absent key.
-			var ary = v as System.Collections.IList;
+			var ary = value as System.Collections.IList;
 			if (ary == null) {
 				m_rewards = null;
 			} else {
@@ -146,39 +146,39 @@ namespace President.Models.Defs
 				}
 			}
 		}
-		if (obj.TryGetValue("members", out v)) {
-			m_members = ((System.Collections.IList)v).Cast<object>().Select(x => System.Convert.ToInt32(x)).ToList();
+		if (dictionary.TryGetValue("members", out value)) {
+			m_members = ((System.Collections.IList)value).Cast<object>().Select(x => System.Convert.ToInt32(x)).ToList();
 		}
-		if (obj.TryGetValue("items", out v)) {
-			m_items = ((System.Collections.IList)v).Cast<object>().Select(x => (Reward)ObjSerializer.DeserializeObject(ctx, typeof(Reward), x)).ToList();
+		if (dictionary.TryGetValue("items", out value)) {
+			m_items = ((System.Collections.IList)value).Cast<object>().Select(x => (Reward)ObjSerializer.DeserializeObject(ctx, typeof(Reward), x)).ToList();
 		}
-		if (obj.TryGetValue("message_member", out v)) {
-			m_messageMember = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+		if (dictionary.TryGetValue("message_member", out value)) {
+			m_messageMember = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
-		if (obj.TryGetValue("message_item", out v)) {
-			m_messageItem = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+		if (dictionary.TryGetValue("message_item", out value)) {
+			m_messageItem = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
-		if (obj.TryGetValue("message_thanks", out v)) {
-			m_messageThanks = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
-		}
-		{
-			v = obj["voiceFileName"];
-			m_voice = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+		if (dictionary.TryGetValue("message_thanks", out value)) {
+			m_messageThanks = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
 		{
-			v = obj["faceAnimationFileName"];
-			m_faceAnim = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+			value = dictionary["voiceFileName"];
+			m_voice = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
 		{
-			v = obj["bodyAnimationFileName"];
-			m_bodyAnim = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), v);
+			value = dictionary["faceAnimationFileName"];
+			m_faceAnim = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
 		{
-			v = obj["id"];
-			m_id = new XorInt(System.Convert.ToInt32(v), ctx);
+			value = dictionary["bodyAnimationFileName"];
+			m_bodyAnim = (TranslateModel)ObjSerializer.DeserializeIObjSerializable(ctx, typeof(TranslateModel), value);
 		}
-		if (obj.TryGetValue("v", out v)) {
-			m_compatibleVersion = new XorInt(System.Convert.ToInt32(v), ctx);
+		{
+			value = dictionary["id"];
+			m_id = new XorInt(System.Convert.ToInt32(value), ctx);
+		}
+		if (dictionary.TryGetValue("v", out value)) {
+			m_compatibleVersion = new XorInt(System.Convert.ToInt32(value), ctx);
 		}
 	}
 public int value { get { return id; } }
