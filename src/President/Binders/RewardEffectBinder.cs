@@ -47,8 +47,8 @@ namespace President.Binders{
 				var item = r as ItemReward;
 				if( item != null ){
 					int itemId = item.item.id;
-					int num  = Mathf.Clamp( amount, 1, 30 );
-					ExpStarController.Instance.AddNormalProduceUIStar(this.transform, num, itemId);
+					int starCount  = Mathf.Clamp( amount, 1, 30 );
+					ExpStarController.Instance.AddNormalProduceUIStar(this.transform, starCount, itemId);
 					continue;
 				}
 				
@@ -56,7 +56,7 @@ namespace President.Binders{
 				if( bp != null ){
 					// Battle points always show at least 10 effects: 500 points give 10, 2500 give
 					// 25.
-					int coinNum = Mathf.Clamp( (int)amount / 100, 10, 30 );
+					int coinNum = Mathf.Clamp( amount / 100, 10, 30 );
 					ExpStarController.Instance.AddBattlePointUIStar(this.transform, coinNum);
 				}
 			}

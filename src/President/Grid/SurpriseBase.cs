@@ -86,8 +86,8 @@ namespace President.Grid
         {
             this.m_model = surprise;
             // True when the self and user ids match. The view model receives it.
-            bool flag = Session.current.self.id == Session.current.user.id;
-            this.vm = new SurpriseViewModel((int)this.m_model.remainingCount, flag, new Action(this.OnBalloon), new Action(this.OnTapTreasure));
+            bool isOwnCity = Session.current.self.id == Session.current.user.id;
+            this.vm = new SurpriseViewModel((int)this.m_model.remainingCount, isOwnCity, new Action(this.OnBalloon), new Action(this.OnTapTreasure));
             this.vm.m_percentage = this.GetPercentage();
             this.vm.m_isShowProgress = true;
             base.GetComponent<Binders.BindingContext>().SetViewModel(this.vm);
@@ -436,9 +436,9 @@ namespace President.Grid
             // Example with 3 rewards: the wait is 6.2 seconds. The last shrink ends 4.1 seconds
             // after this point, so every OnCompleteItem runs before the items are destroyed.
             yield return new WaitForSeconds(5f + (items.Count + 1) * 0.3f);
-            foreach (VisitorCapsuleInsideItem item2 in items)
+            foreach (VisitorCapsuleInsideItem item in items)
             {
-                UnityEngine.Object.Destroy(item2.gameObject);
+                UnityEngine.Object.Destroy(item.gameObject);
             }
             callback();
             yield break;
@@ -547,15 +547,15 @@ namespace President.Grid
                 return;
             }
             // 通信処理
-            if (this.syncTimer >= 3.0f)
+            if (this.syncTimer >= SYNC_INTERVAL)
             {
                 this.SyncAction();
                 this.syncTimer = 0.0f;
             }
             syncTimer += Time.deltaTime;
             // The event times out at startAt plus duration, even when the count has not run out.
-            TimeSpan timeSpan2 = TimeProvider.time - this.surprise.startAt.AddSeconds(this.surprise.duration);
-            if (timeSpan2.TotalSeconds >= 0.0)
+            TimeSpan overdue = TimeProvider.time - this.surprise.startAt.AddSeconds(this.surprise.duration);
+            if (overdue.TotalSeconds >= 0.0)
             {
                 this.surpriseState = SurpriseState.SurpriseExpired;
                 this.VisitorsReset();
@@ -605,10 +605,10 @@ namespace President.Grid
 
         protected int GetPercentage()
         {
-            float num = (float)this.GetTotalCount();
+            float totalCount = (float)this.GetTotalCount();
             // Example: totalCount 45 of maxCount 60 gives 75. The fraction is truncated.
-            float num2 = num / (float)this.surprise.maxCount * 100f;
-            return (int)num2;
+            float percentage = totalCount / (float)this.surprise.maxCount * 100f;
+            return (int)percentage;
         }
     }
 }

@@ -1534,8 +1534,7 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 			// The cycle length is base coins per cycle ÷ effective coins per minute: 300 coins at
 			// 10 per minute is 30 minutes, and a coefficient of 2 makes it 15.
 			double adjustIncreaseTimeMin = BuildingParameterExtensions.GetParam(def, level).GetIncreaseCoin() / incPerMin;
-			TimeSpan increaseTs = TimeSpan.FromMinutes(adjustIncreaseTimeMin);
-			return increaseTs;
+			return TimeSpan.FromMinutes(adjustIncreaseTimeMin);
 		}
 
 		public void Collect(int collectCoin)
@@ -2159,7 +2158,7 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 						select p;
 			foreach(var skill in skills){
 				// Each rate is truncated before summing, so 2.5 + 2.5 gives 4.
-				rate += (int)skill.GetCoinRate();
+				rate += skill.GetCoinRate();
 			}
 
 			return rate;
@@ -2179,7 +2178,7 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 					where p.IsEffect(target)
 						select p;
 			foreach(var skill in skills){
-				value += (int)skill.GetCoinValue();
+				value += skill.GetCoinValue();
 			}
 
 			return value;
@@ -2570,10 +2569,10 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 				return m_temporaryTransmitElectricity;
 			}
 			set {
-				var tmp = m_temporaryTransmitElectricity;
+				var previous = m_temporaryTransmitElectricity;
 				m_temporaryTransmitElectricity = value;
 				// Emits only when the value actually changes.
-				if (!tmp.Equals(value))
+				if (!previous.Equals(value))
 					Emit();
 			}
 		}
@@ -2583,9 +2582,9 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 				return m_temporaryTransmitWater;
 			}
 			set {
-				var tmp = m_temporaryTransmitWater;
+				var previous = m_temporaryTransmitWater;
 				m_temporaryTransmitWater = value;
-				if (!tmp.Equals(value))
+				if (!previous.Equals(value))
 					Emit();
 			}
 		}
@@ -2629,7 +2628,7 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 				plusValue += i.GetWaterValue();
 				// Area percents are truncated and summed, then applied to base: base 100 with 15%
 				// and +10 gives 25.
-				persentValue += (int)i.GetWaterRate();
+				persentValue += i.GetWaterRate();
 			}
 			
 			return plusValue + Round.ToInt((persentValue / 100f) * value);
@@ -2659,7 +2658,7 @@ public void Emit(EventType type = EventType.NONE, object obj = null)
 				select i;
 			foreach(var i in areaModels){
 				plusValue += i.GetElectricityValue();
-				persentValue += (int)i.GetElectricityRate();
+				persentValue += i.GetElectricityRate();
 			}
 			
 			return plusValue + Round.ToInt((persentValue / 100f) * value);

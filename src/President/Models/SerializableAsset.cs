@@ -53,13 +53,13 @@ namespace President.Models
 			// Null or empty names return null without any lookup.
 			if (string.IsNullOrEmpty(name))
 			{
-				return (T)((object)null);
+				return null;
 			}
 			WeakReference weakReference = null;
 			SerializableAsset<T>.s_table.TryGetValue(name, out weakReference);
 			if (weakReference != null && weakReference.IsAlive)
 			{
-				return (T)((object)weakReference.Target);
+				return (T)weakReference.Target;
 			}
 			// Drops the dead entry before loading again.
 			if (weakReference != null)
@@ -69,16 +69,16 @@ namespace President.Models
 			string text = SerializableAsset<T>.LoadText(name);
 			if (text == null)
 			{
-				return (T)((object)null);
+				return null;
 			}
-			T t = Serializer.jsonSerializer.Deserialize<T>(text, null);
+			T asset = Serializer.jsonSerializer.Deserialize<T>(text, null);
 			// The name is set after deserialization, so JSON content cannot override it.
-			t.name = name;
-			weakReference = new WeakReference(t);
+			asset.name = name;
+			weakReference = new WeakReference(asset);
 			SerializableAsset<T>.s_table[name] = weakReference;
 			// Returns through the weak reference, but the local variable keeps the asset alive
 			// until then.
-			return (T)((object)weakReference.Target);
+			return (T)weakReference.Target;
 		}
 
 		public override string ToString()
