@@ -76,10 +76,8 @@ namespace President.Binders
                 if (__value == rivalue){
                     return;
                 }
-                // Despite the name, this is true when the new value is larger, which is why it is
-                // paired with m_enableWhenCountUp.
-                var isCountDown = __value < rivalue;
-				if(m_countUp && ((isCountDown == false && m_enableWhenCountDown) || (isCountDown == true && m_enableWhenCountUp)))
+                var isCountUp = __value < rivalue;
+				if(m_countUp && ((isCountUp == false && m_enableWhenCountDown) || (isCountUp == true && m_enableWhenCountUp)))
 				{
 					// A count still running restarts from the number on screen, with no delay.
 					if(__time > 0 && __time < m_countUpTime)
@@ -97,7 +95,7 @@ namespace President.Binders
 						}
 						else
 						{
-							__time = (isCountDown == false) ? -m_countDownDelay : -m_countUpDelay;
+							__time = (isCountUp == false) ? -m_countDownDelay : -m_countUpDelay;
 						}
 					}
 
