@@ -105,6 +105,28 @@ namespace President.Tests
 			}
 		}
 
+		// A sale the server never takes (it is down) fails: the flower comes back and its sale coin goes again.
+		[Fact]
+		public void MarketSaleThatFailsGivesTheFlowerBackAndTakesItsCoinAgain()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				var market = InTheCityWith(player, 5, "GridFacade/b_Market_8");
+				var user = Session.current.self;
+				var coin = user.coin;
+				var flowers = user.items.Get(Def<ItemDef>.Get(1)).count;
+
+				Touch(player, market);
+				const string Row = "PanelManager/MarketPanel/List/Target/Item(Clone)/";
+				Assert.True(player.RunUntil(() => GameObject.Find(Row + "SellButton") != null, 10));
+				player.server.Stop();
+				player.Tap(Row + "SellButton");
+				Assert.True(player.RunUntil(() => user.items.Get(Def<ItemDef>.Get(1)).count == flowers - 1, 10));
+				Assert.True(player.RunUntil(() => user.items.Get(Def<ItemDef>.Get(1)).count == flowers, 60));
+				Assert.Equal(coin, user.coin);
+			}
+		}
+
 		// The city with the building of the shop's second menu item (its tab N: the Depot 4, the Market 5) bought, placed
 		// by a touch on the field (cell 23,20) and completed once its time is up (a new user holds three flowers).
 		static BuildingModel InTheCityWith(InProcessPlayer player, int tab, string path)

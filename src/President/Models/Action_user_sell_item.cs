@@ -53,11 +53,11 @@ namespace President.Models
 
         public override bool FinishImpl(UserModel context)
         {
-            // On failure only the items go back. The fee collected in Prepare is not reversed
-            // here.
+            // On failure the items go back and the coins paid for them in Prepare are taken back.
             if (IsManageable(context) && failed)
             {
                 context.items.Add(m_itemId.Value, (uint)m_sellCount);
+                context.coin -= m_itemId.Value.saleCoin * m_sellCount;
             }
             return true;
         }
