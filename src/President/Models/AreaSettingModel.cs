@@ -73,12 +73,11 @@ namespace President.Models
         public AreaSettingModel() { }
 
         /// <summary>
-        /// The startAt argument is ignored: the start is the current TimeProvider time, and the end
-        /// is that time plus duration.
+        /// The start is the startAt argument, and the end is that time plus duration.
         /// </summary>
         public AreaSettingModel(AreaSettingModel src, DateTime startAt, TimeSpan duration)
         {
-            m_startAt = TimeProvider.time;
+            m_startAt = startAt;
             m_endAt = m_startAt + duration;
 
             m_timeScale = src.timeScale;
