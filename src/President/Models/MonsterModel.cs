@@ -166,10 +166,9 @@ namespace President.Models {
         }
 
         public void Pass(BuildingModel building, System.DateTime time, string abilityHash) {
-            // Pass breaks a non-target building on contact, yet still records it as actBuilding,
-            // which makes isAttack true.
+            // Pass breaks a non-target building on contact; only Attack records actBuilding, so
+            // isMove stays true.
             building.Broken(abilityHash);
-            m_actBuilding = new CollectionManager<BuildingModel>.Ref(building);
             this.m_lastExecTime = time;
             this.m_collidedBuildings.Add(new CollectionManager<BuildingModel>.Ref(building));
             this.OnEvent(new Event(EventType.PASS, this, building));
