@@ -6,8 +6,9 @@ namespace President.Models
     {
         public static GroundType GetAt(this IGroundInformationProvider ground, Vector2 vec)
         {
-            // The underlying GetAt takes y before x, so the vector's components are passed in
-            // reverse order.
+            // GetAt is declared (x, y), but FieldTypeGroundInfomationProvider, the provider in use,
+            // reads it as GetFieldType(y, x); passed swapped, it reads the field cell [x, y] that
+            // AreaFieldTypeDef.PlacableBuilding checks.
             return ground.GetAt((int) vec.y, (int) vec.x);
         }
     }
