@@ -36,7 +36,35 @@ namespace President.Tests
 			PlayerLoop.Frame();
 			Assert.Equal("<second>", text.text);
 		}
-	
+
+		class PassiveViewModel : ViewModel
+		{
+			public string description { get; set; }
+			public string icon { get; set; }
+		}
+
+		[Fact]
+		public void PassiveTextBinderShowsItsTextPath()
+		{
+			var root = new GameObject("panel");
+			var context = root.AddComponent<BindingContext>();
+			var label = new GameObject("label");
+			label.SetActive(false);
+			label.transform.parent = root.transform;
+			var text = label.AddComponent<TextMesh>();
+			text.font = new Font();
+			var binder = label.AddComponent<TextBinderPassive>();
+			// what the prefab sets on the binder: its text path and its icon path
+			typeof(TextBinderPassive).GetField("m_targetTextPath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.SetValue(binder, "description");
+			typeof(TextBinderPassive).GetField("m_targetIconPath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.SetValue(binder, "icon");
+			label.SetActive(true);
+
+			context.SetViewModel(new PassiveViewModel { description = "Coin +10%", icon = "" });
+			Assert.Equal("Coin +10%", text.text);
+		}
+
 		class VolumeViewModel : ViewModel
 		{
 			public float volume;

@@ -45,6 +45,11 @@ namespace President.Binders
             yield return m_targetIconPath;
         }
 
+        protected override string GetText()
+        {
+            return string.Format("{0}", GetValue(m_targetTextPath));
+        }
+
         protected override void AwakeImpl()
         {
             base.AwakeImpl();
