@@ -65,6 +65,17 @@ namespace President.Tests
 			Assert.Equal("Coin +10%", text.text);
 		}
 
+		// A left-anchored tk2d label wider than twice its LineMove's maxTextWidth moves left by the excess, 10 per character.
+		[Fact]
+		public void LineMoveMovesATk2dLabelWiderThanItsLimit()
+		{
+			var label = new GameObject("label");
+			label.AddComponent<tk2dTextMesh>().text = "Mayor2";
+			label.AddComponent<President.UI.LineMove>().maxTextWidth = 20f;
+			PlayerLoop.Frame();
+			Assert.Equal(new Vector3(-20f, 0f, 0f), label.transform.localPosition);
+		}
+	
 		class VolumeViewModel : ViewModel
 		{
 			public float volume;

@@ -87,7 +87,7 @@ namespace President.UI {
             int fontSize = textMesh != null ? textMesh.fontSize : 10;
             float width = 0f;
             CharacterInfo characterInfo;
-            Font font = textMesh.font;
+            Font font = textMesh != null ? textMesh.font : null;
             // Glyph widths are scaled by characterSize / 10, the same scale LineBreak uses.
             var variable = (textMesh != null ? textMesh.characterSize : 10f) / m_calcVariable;
 
@@ -96,7 +96,12 @@ namespace President.UI {
             var tokens = parser.GetTokens().Where(x => x.length > 0).ToList();
             foreach (var x in tokens)
             {
-                if (!font.GetCharacterInfo(x.GetChar(), out characterInfo, textMesh.fontSize, textMesh.fontStyle))
+                // A tk2dTextMesh has no font to measure: each character counts as fontSize wide.
+                if (font == null)
+                {
+                    characterInfo = new CharacterInfo { width = fontSize };
+                }
+                else if (!font.GetCharacterInfo(x.GetChar(), out characterInfo, textMesh.fontSize, textMesh.fontStyle))
                 {
                     Logging.Debug("text.lineMove", string.Format("'{0}' is not contained in font texture.", x.GetChar()));
                     textMesh.font.RequestCharactersInTexture(
