@@ -166,6 +166,25 @@ namespace President.Tests
 			}
 		}
 
+		// A lock step on the HUD's shop button, an unlock step naming a panel that is not open, then an unlock step naming
+		// the HUD: the last one turns the shop button's collider back on.
+		[Fact]
+		public void UnlockStepOfAPanelNotOpenKeepsTheLocksForALaterUnlock()
+		{
+			using (var player = new InProcessPlayer())
+			{
+				player.ToTheCity();
+				var collider = GameObject.Find("GameUI/ShopButton").GetComponent<Collider>();
+				var insts = Serializer.jsonSerializer.Deserialize<Instructions>("{ \"langPack\": \"en_US\", \"lockGameUI\": false, \"instructions\": ["
+					+ "{ \"type\": \"LOCK_PANEL_UI_SINGLE\", \"panel\": \"GameUI\", \"target\": \"ShopButton\" },"
+					+ "{ \"type\": \"UNLOCK_PANEL_UI\", \"panel\": \"BuildPanel\" },"
+					+ "{ \"type\": \"UNLOCK_PANEL_UI\", \"panel\": \"GameUI\" } ] }", null);
+				var done = false;
+				TutorialController.Instance.ExecuteInstruction(insts, null, x => done = true);
+				Assert.True(player.RunUntil(() => done, 10));
+				Assert.True(collider.enabled);
+			}
+		}
 
 		static Dictionary<string, object> Building(string hash, GameServer.User user, int buildingId, int x, int y, long at)
 		{

@@ -103,8 +103,8 @@ namespace President.Tutorial.Defs
 				panel = PanelManager.Instance.GetPanel(m_panelName);
 			}
 
-			// Colliders are re-enabled only when the panel is found, but the list is cleared
-			// either way.
+			// Colliders are re-enabled only when the panel is found, and the list is cleared only
+			// then, so a later unlock can still re-enable them.
 			if( panel != null ) { 
 				// Re-enables every collider recorded by any panel, not only the named one.
 				foreach (var ui in PanelUIColliderManager.GetLockUIList())
@@ -115,9 +115,9 @@ namespace President.Tutorial.Defs
 						ui.enabled = true;
 					}
 				}
-			}
 
-			PanelUIColliderManager.Reset ();
+				PanelUIColliderManager.Reset ();
+			}
 		}
 	}
 	

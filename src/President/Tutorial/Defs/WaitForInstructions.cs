@@ -269,16 +269,16 @@ namespace President.Tutorial.Defs
                     if (ButtonBase.LastClickButton != null && ButtonBase.LastClickButton.name == m_button) {
                         if (panel != null) {
                             // Colliders locked by PanelUIColliderManager are turned back on only
-                            // when a panel was resolved, but the manager is reset in either case.
+                            // when a panel was resolved, and only then is the manager reset.
                             var colliders = PanelUIColliderManager.GetLockUIList ();
                             foreach (var col in colliders) {
                                 if (col != null) {
                                     col.enabled = true;
                                 }
                             }
+                            PanelUIColliderManager.Reset ();
                         }
-                        PanelUIColliderManager.Reset ();
-                        // One extra frame passes after the reset before the step completes.
+                        // One extra frame passes before the step completes.
                         yield return 0;
                         yield break;
                     }
