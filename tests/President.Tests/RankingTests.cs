@@ -25,10 +25,16 @@ namespace President.Tests
 				var rival = player.server.users.Create("rival-device", 1, Template());
 				rival.developmentPoint = 50;
 				player.ToTheCity();
+				player.server.users.All().Single(u => u != rival).follows.Add(rival.id);
 
 				player.Tap("GameUI/RankingButton");
 				Assert.True(player.RunUntil(() => player.state is PlayerRankingState && Rows("PlayerRankingPanel", "Name").Length == 2));
 				Assert.Equal(new[] { "Rival1", "Mayor2" }, Rows("PlayerRankingPanel", "Name"));
+				// the rival, followed by the user but not following back, is no follow exchange
+				var rivalRow = GameObject.Find("PanelManager/PlayerRankingPanel/List/Target").GetComponentsInChildren<President.Binders.BindingContext>()
+					.Select(c => c.viewModel).OfType<President.ViewModels.PlayerViewModel>().Single(p => p.name == "Rival1");
+				Assert.True(rivalRow.model.user.follow);
+				Assert.False(rivalRow.isFollowExchange);
 				Assert.Equal(new[] { "1st", "2nd" }, Rows("PlayerRankingPanel", "Order"));
 				Assert.Equal(new[] { "50", "0" }, Rows("PlayerRankingPanel", "Point"));
 

@@ -201,7 +201,7 @@ namespace President.ViewModels
 		
 		public bool isFollowExchange
 		{
-			get{ return m_model.user.follow && m_model.user.follow; }
+			get{ return m_model.user.follow && m_model.user.follower; }
 		}
 		
 		public string order
