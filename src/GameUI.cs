@@ -1014,7 +1014,7 @@ public partial class GameUI : Panel, IHasStateHolder {
 
 	public ConfirmGoldPanel ConfirmAreaRelease( AreaDef def,Action onOk,Action onCancel ) {
 		var panel = panelManager.Show<ConfirmGoldPanel>( "ConfirmAreaReleasePanel",p => {
-			var message = "CONFIRM_AREA_RELEASE";
+			var message = GameString.GetString( Message.Common_msg.CONFIRM_AREA_RELEASE );
 			p.message = string.Format( message,def.name );
 			p.goldCost = def.point;
 			p.currentGold = Session.current.user.battlePoint;
