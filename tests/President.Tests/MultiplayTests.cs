@@ -82,6 +82,10 @@ namespace President.Tests
 				var moves = player.serverLog.Count(l => l.Contains("Happening_movableMoved"));
 				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 10;
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isMulti, 180), "state: " + player.state + "\n" + other.Tail());
+				// the setup's first session, thrown away, leaves none of its visitors: the match's own (the player's and the other's) alone
+				var visitors = ((System.Collections.Generic.List<GameObject>)typeof(GameObject).GetField("s_all", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))
+					.Select(g => g.GetComponent<President.Grid.Visitor>()).Where(v => v != null).ToList();
+				Assert.True(visitors.ToHashSet().SetEquals(Session.current.otherVisitors.Append(Session.current.selfVisitor)), visitors.Count + " visitors");
 				// the match holds none of A's city's buildings (its house waits in the match's storage)
 				Assert.DoesNotContain(Session.current.buildings, b => b.def.name == "Small House");
 				Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax/user-matchings/entry -> 200") && l.Contains("2 waiting, multiplay area"));

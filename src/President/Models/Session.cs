@@ -1279,7 +1279,8 @@ namespace President.Models
             SingletonBehaviour<MultiPlayManager>.Instance.OnReconnect -= OnReconnect;
             SingletonBehaviour<ApiRequester>.Instance.OnReceiveResponse -= OnReceiveResponce;
             SingletonBehaviour<EventPanelEffectController>.Instance.Dispose();
-            // Visitor objects are destroyed only when a friend view or visitors exist.
+            // The friend's and visiting visitors are destroyed only when a friend view or visitors
+            // exist; the other users' visitors, made in the constructor, always.
             if (isExistFriend)
             {
                 if (isFriendView)
@@ -1300,15 +1301,15 @@ namespace President.Models
                     }
                     m_visitors.Clear();
                 }
+            }
 
-                if (m_otherVisitors != null)
+            if (m_otherVisitors != null)
+            {
+                foreach (Visitor visitor in m_otherVisitors)
                 {
-                    foreach (Visitor visitor in m_otherVisitors)
-                    {
-                        UnityEngine.Object.Destroy(visitor.gameObject);
-                    }
-                    m_otherVisitors.Clear();
+                    UnityEngine.Object.Destroy(visitor.gameObject);
                 }
+                m_otherVisitors.Clear();
             }
 
             if (surpriseObject != null)
