@@ -248,12 +248,12 @@ public struct RectArea : IEnumerable<Vector2>, IObjSerializable, IObjDeserializa
 	public static RectArea GetRandomArea(Vector2 shape, RectArea randomRange, IEnumerable<RectArea> inviolableAreaes) {
 		// Upper bounds are exclusive, so a shape never reaches the last column or row of
 		// randomRange.
+		int apower = 0;
 		while (true) {
 			int x = UnityEngine.Random.Range (randomRange.x, (int)(randomRange.x + randomRange.width - shape.x));
 			int y = UnityEngine.Random.Range(randomRange.y, (int)(randomRange.y + randomRange.height - shape.y));
 			var rect =  new RectArea (x, y, (int)shape.x, (int)shape.y);
 
-			int apower = 0;
 			bool collided = false;
 
 			foreach (RectArea inviolableArea in inviolableAreaes) {
@@ -261,18 +261,17 @@ public struct RectArea : IEnumerable<Vector2>, IObjSerializable, IObjDeserializa
 					collided = true;
 					break;
 				}
-
-				apower++;
-				// The count goes up only for each area that does not collide, and it is never
-				// reset between tries.
-				if (apower > 200) {
-					var logger = new Logger ("RectArea");
-					logger.Error ("Random Rect Create Failed");
-					return rect;
-				}
 			}
 			
 			if (!collided) {
+				return rect;
+			}
+
+			apower++;
+			// After 200 tries that all collided, the last one is returned as it is.
+			if (apower > 200) {
+				var logger = new Logger ("RectArea");
+				logger.Error ("Random Rect Create Failed");
 				return rect;
 			}
 		}
