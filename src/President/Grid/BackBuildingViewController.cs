@@ -315,7 +315,7 @@ namespace President.Grid
             IColorProviderExtensions.UpdateColor(this, c, 0.0f, 0.0f);
             alpha = c.a;
 
-            Toggle(m_shouldIgnore);
+            Toggle(to.a <= 0.0f || isForcedAlpha);
         }
 
         /// <summary>
@@ -334,11 +334,11 @@ namespace President.Grid
                 IColorProviderExtensions.UpdateColor(this, t.first, 0.0f, t.second);
                 alpha = t.first.a;
 
-                // Any alpha below 1, or a forced alpha, counts as hidden: collisions ignore the
-                // building and Toggle(true) runs.
+                // Any alpha below 1, or a forced alpha, makes collisions ignore the building; only
+                // a 0 alpha, or a forced one, hides it by Toggle(true), so a tinted one still shows.
                 m_shouldIgnore = (t.first.a < 1.0f || isForcedAlpha);
 
-                Toggle(m_shouldIgnore);
+                Toggle(t.first.a <= 0.0f || isForcedAlpha);
             }
         }
 
