@@ -34,10 +34,8 @@ namespace President.Grid
             temp = (GameObject)Instantiate(Resources.Load(filePath));
 
             m_charactor = temp;
-            m_charactor.transform.localPosition = Vector3.zero;
-            // The position is set before parenting, so it is local to the old parent rather than
-            // to this train.
             m_charactor.transform.parent = this.transform;
+            m_charactor.transform.localPosition = Vector3.zero;
             m_charactor.transform.localScale = Vector3.one * 0.7f;
 
             // carry
