@@ -118,10 +118,10 @@ namespace President.Grid
 							position.x = (int)position.x + 1;
 							break;
 						case 2:
-							position.y = (int)position.y + 1;
+							position.y = (int)position.y - 1;
 							break;
 						case 3:
-							position.y = (int)position.y - 1;
+							position.y = (int)position.y + 1;
 							break;
 					}
 				}
