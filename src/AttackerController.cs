@@ -206,12 +206,9 @@ public class AttackerController : Singleton<AttackerController> {
             if(building.hp > 0)
             {
                 // The multiply happens in double before the divide so small counts do not truncate
-                // to zero early, e.g. 5 items at 40 of 100 hp gives 2.
-                collectable.count = (int)((itemDef.count * (double)building.hp) / building.buildingParam.hp);
-            }
-            else
-            {
-                collectable.count = 0;
+                // to zero early, e.g. 5 items at 40 of 100 hp gives 2. Buildings of the same item
+                // add to its entry.
+                collectable.count += (int)((itemDef.count * (double)building.hp) / building.buildingParam.hp);
             }
             Debug.Log("Added (Set) item " + itemDef.item.id + " to " + collectable.count);
         }
@@ -226,17 +223,14 @@ public class AttackerController : Singleton<AttackerController> {
     public void UpdateItemLootUI()
     {
         var item_buildings = Session.current.buildings.attackables[Session.current.self].GetAttackableBuildingsByType(AttackableBuildingIndexer.AttackableBuildingType.ITEM);
+        foreach (var collectable in collectableItems.Values) collectable.count = 0;
         foreach (var building in item_buildings ?? new HashSet<BuildingModel>())
         {
             var itemDef = building.GetGenerateItem();
             var collectable = GetCollectableItem(itemDef.item, false);
             if (building.hp > 0)
             {
-                collectable.count = (int)((itemDef.count * (double)building.hp) / building.buildingParam.hp);
-            }
-            else
-            {
-                collectable.count = 0;
+                collectable.count += (int)((itemDef.count * (double)building.hp) / building.buildingParam.hp);
             }
             Debug.Log("Added (Updated) item " + itemDef.item.id + " to " + collectable.count);
         }
@@ -275,19 +269,17 @@ public class AttackerController : Singleton<AttackerController> {
         int total_coins = collectableCoins;
 
         var item_buildings = Session.current.buildings.attackables[Session.current.self].GetAttackableBuildingsByType(AttackableBuildingIndexer.AttackableBuildingType.ITEM);
+        foreach (var collectable in collectableItems.Values) collectable.count = 0;
         foreach (var building in item_buildings ?? new HashSet<BuildingModel>())
         {
             var itemDef = building.GetGenerateItem();
             var collectable = GetCollectableItem(itemDef.item, false);
             if (building.hp > 0)
             {
-                collectable.count = (int)((itemDef.count * (double)building.hp) / building.buildingParam.hp);
+                var count = (int)((itemDef.count * (double)building.hp) / building.buildingParam.hp);
+                collectable.count += count;
+                total_coins += itemDef.item.saleCoin * count;
             }
-            else
-            {
-                collectable.count = 0;
-            }
-            total_coins += itemDef.item.saleCoin * collectable.count;
             Debug.Log("Added (Updated) item coins " + itemDef.item.id + " to " + itemDef.item.saleCoin);
 
         }

@@ -29,6 +29,11 @@ namespace President.Tests
 						{ "canMessage", false }, { "isOnlyTemplate", true } } },
 					{ "passport", new Dictionary<string, object> { { "isSetPassport", false }, { "passportId", 1 }, { "clothVariationNum", 0 }, { "skinVariationNum", 0 } } } };
 				var rival = player.server.users.Create("rival-device", 1, template);
+				// two power stations, each with a flower to loot
+				var built = System.DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds();
+				foreach (var (hash, x) in new[] { ("power1", 22), ("power2", 26) })
+					lock (rival.actions) rival.buildings.Add(new Dictionary<string, object> { { "hash", hash }, { "userId", rival.id }, { "buildingId", 5 }, { "level", 1 },
+						{ "x", x }, { "y", 22 }, { "rotation", false }, { "buildStartedAt", built }, { "completedAt", built }, { "collectedAt", built } });
 				player.ToTheCity();
 				MultiplayTests.MonsterWalks(player);
 				TutorialTests.PracticeAttack(player);
@@ -42,6 +47,8 @@ namespace President.Tests
 				((TimeProvider)TimeProvider.defaultProvider).timeAdd += 10;
 				Assert.True(player.RunUntil(() => player.state is InGameState && Session.current.isRivalCity, 90), "state: " + player.state + string.Join("\n", player.serverLog.Where(l => l.Contains("attack"))));
 				Assert.Equal(rival.id, Session.current.self.id);
+				// the loot's item frame counts the flowers of both stations
+				Assert.Equal(2, GameUI.Instance.itemFrameModel.itemCount1);
 				foreach (var route in new[] { "/attack/entry", "/attack/bind", "/attack/join", "/attack/show" })
 					Assert.Contains(player.serverLog, l => l.StartsWith("POST /ajax" + route + " -> 200"));
 
