@@ -14,17 +14,23 @@ namespace President.Tests
 			public string title { get; set; }
 		}
 
-		[Fact]
-		public void TextBinderShowsTheViewModelsChangedProperty()
+		// A label under a panel's BindingContext, inactive until its binder is set up.
+		static TextMesh InactiveLabel(out BindingContext context)
 		{
 			var root = new GameObject("panel");
-			var context = root.AddComponent<BindingContext>();
+			context = root.AddComponent<BindingContext>();
 			var label = new GameObject("label");
 			label.SetActive(false);
 			label.transform.parent = root.transform;
-			var text = label.AddComponent<TextMesh>();
-			label.AddComponent<TextBinder>().Set("title", "<{0}>");
-			label.SetActive(true);
+			return label.AddComponent<TextMesh>();
+		}
+
+		[Fact]
+		public void TextBinderShowsTheViewModelsChangedProperty()
+		{
+			var text = InactiveLabel(out var context);
+			text.gameObject.AddComponent<TextBinder>().Set("title", "<{0}>");
+			text.gameObject.SetActive(true);
 
 			var vm = new TitleViewModel { title = "first" };
 			context.SetViewModel(vm);
@@ -46,20 +52,15 @@ namespace President.Tests
 		[Fact]
 		public void PassiveTextBinderShowsItsTextPath()
 		{
-			var root = new GameObject("panel");
-			var context = root.AddComponent<BindingContext>();
-			var label = new GameObject("label");
-			label.SetActive(false);
-			label.transform.parent = root.transform;
-			var text = label.AddComponent<TextMesh>();
+			var text = InactiveLabel(out var context);
 			text.font = new Font();
-			var binder = label.AddComponent<TextBinderPassive>();
+			var binder = text.gameObject.AddComponent<TextBinderPassive>();
 			// what the prefab sets on the binder: its text path and its icon path
 			typeof(TextBinderPassive).GetField("m_targetTextPath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.SetValue(binder, "description");
 			typeof(TextBinderPassive).GetField("m_targetIconPath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.SetValue(binder, "icon");
-			label.SetActive(true);
+			text.gameObject.SetActive(true);
 
 			context.SetViewModel(new PassiveViewModel { description = "Coin +10%", icon = "" });
 			Assert.Equal("Coin +10%", text.text);

@@ -80,7 +80,7 @@ namespace President.Tests
 		}
 
 		[Fact]
-		public void MarketSellsAFlowerForItsSaleCoin()
+		public void MarketSellsAFlowerForItsSaleCoinAndAFailedSaleGivesItBack()
 		{
 			using (var player = new InProcessPlayer())
 			{
@@ -102,28 +102,15 @@ namespace President.Tests
 				lock (serverUser.actions) Assert.Equal(flowers - 1, Flowers(serverUser));
 				player.Tap("PanelManager/MarketPanel/CloseButton");
 				Assert.True(player.RunUntil(() => player.state is InGameState, 10), "state: " + player.state);
-			}
-		}
 
-		// A sale the server never takes (it is down) fails: the flower comes back and its sale coin goes again.
-		[Fact]
-		public void MarketSaleThatFailsGivesTheFlowerBackAndTakesItsCoinAgain()
-		{
-			using (var player = new InProcessPlayer())
-			{
-				var market = InTheCityWith(player, 5, "GridFacade/b_Market_8");
-				var user = Session.current.self;
-				var coin = user.coin;
-				var flowers = user.items.Get(Def<ItemDef>.Get(1)).count;
-
+				// a sale the server never takes (it is down) fails: the flower comes back and its sale coin goes again
 				Touch(player, market);
-				const string Row = "PanelManager/MarketPanel/List/Target/Item(Clone)/";
 				Assert.True(player.RunUntil(() => GameObject.Find(Row + "SellButton") != null, 10));
 				player.server.Stop();
 				player.Tap(Row + "SellButton");
-				Assert.True(player.RunUntil(() => user.items.Get(Def<ItemDef>.Get(1)).count == flowers - 1, 10));
-				Assert.True(player.RunUntil(() => user.items.Get(Def<ItemDef>.Get(1)).count == flowers, 60));
-				Assert.Equal(coin, user.coin);
+				Assert.True(player.RunUntil(() => user.items.Get(Def<ItemDef>.Get(1)).count == flowers - 2, 10));
+				Assert.True(player.RunUntil(() => user.items.Get(Def<ItemDef>.Get(1)).count == flowers - 1, 60));
+				Assert.Equal(coin + 10, user.coin);
 			}
 		}
 
